@@ -1,0 +1,4 @@
+public partial class Magic_Bricks_ExecuteURL
+{
+    protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+}

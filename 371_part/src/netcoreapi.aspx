@@ -1,0 +1,13 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeFile="netcoreapi.aspx.cs" Inherits="Evladex_netcoreapi" %>
+
+<!DOCTYPE html>
+
+<html xmlns="http://www.w3.org/1999/xhtml">
+<head runat="server">
+    <title></title>
+</head>
+<body>
+    <form id="form1" runat="server">
+    </form>
+</body>
+</html>

@@ -1,0 +1,137 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Data;
+using System.Drawing;
+
+public partial class ACDStatus : System.Web.UI.Page
+{
+    FunciotnClass FunctionClassObj = new FunciotnClass();
+    DataTable dtTemp = new DataTable();
+    DataTable dtTemp1 = new DataTable();
+    DataTable dtTemp2 = new DataTable();
+    DataTable dtACDName = new DataTable();
+    string ACDCode = "";
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        lblMessage.Text = "";
+        GridViewHelper helper = new GridViewHelper(this.GVACD_Status);
+        helper.RegisterGroup("Process_Name", true, true);
+        helper.GroupHeader += new GroupEvent(helper_GroupHeader);
+        if (!IsPostBack)
+        {
+            if (Request.QueryString["Process"] != null)
+            {
+                Title = Request.QueryString["Process"].ToString() + " : ACD Status";
+            }
+            string query2 = @"SELECT ACD_Code,ISNULL(SUM(CASE WHEN out_in = 'in' AND ACD_CODE!='' AND Acd_Time IS NOT NULL THEN 1 ELSE 0 END),0) Call_Offred,
+                        ISNULL(SUM(CASE WHEN Acd_Time IS NOT NULL and agent_time IS NOT NULL AND out_in = 'in' THEN 1 ELSE 0 END), 0) Call_Ansd_in, 
+                         ISNULL(SUM(CASE WHEN Acd_Time IS NOT NULL and agent_time IS NULL AND out_in = 'in' THEN 1 ELSE 0 END), 0) Call_Abnd,
+                         ISNULL(SUM(CASE WHEN Out_In = 'Out' THEN 1 ELSE 0 END), 0) CallDialed,
+                         ISNULL(SUM(CASE WHEN Out_In = 'Out' AND Call_Type <> -1 THEN 1 ELSE 0 END), 0) OutCall,
+                         ISNULL(SUM(CASE WHEN Acd_Time IS NOT NULL and agent_time IS NOT NULL AND out_in = 'out' THEN 1 ELSE 0 END), 0) Call_Ansd_out, 
+                         ISNULL(SUM(CASE WHEN Acd_Time IS NOT NULL and agent_time IS NULL AND out_in = 'out' THEN 1 ELSE 0 END), 0) Call_drop_out, (ISNULL(SUM(CASE WHEN Out_In = 'Out' AND Call_Type <> -1 THEN 1 ELSE 0 END), 0) * 100) / NULLIF((ISNULL(SUM(CASE WHEN Out_In = 'Out' THEN 1 ELSE 0 END), 0)), 0)  ConnectPer,
+						 (ISNULL(SUM(CASE WHEN Acd_Time IS NOT NULL and agent_time IS NULL AND out_in = 'out' THEN 1 ELSE 0 END), 0) * 100) / NULLIF((ISNULL(SUM(CASE WHEN Out_In = 'Out' AND Call_Type <> -1 THEN 1 ELSE 0 END), 0)), 0) CallDropPer, 0 ChannelReq
+                         FROM CDR with (nolock) WHERE 1=1 ";
+            if (Session["StartDate"] != null && !string.IsNullOrEmpty(Session["StartDate"].ToString()))
+            {
+                query2 += Session["StartDate"].ToString().Replace("Last_Call_Time", "Start_Time");
+            }
+            if (Session["EndDate"] != null && !string.IsNullOrEmpty(Session["EndDate"].ToString()))
+            {
+                query2 += Session["EndDate"].ToString().Replace("Last_Call_Time", "Start_Time");
+            }
+            ViewState["sqlQuery2"] = query2;
+
+            ViewState["sqlQuery1"] = @"SELECT Extention_ACD.ACD_CODE ACDCode,Process_Name,Campaign_Name ACDName,Count(Agent_Name) Agents,SUM(CASE WHEN State = 'Idle' AND Crm_State = 'IDLE' THEN 1 ELSE 0 END) Idle,SUM(CASE WHEN CRM_State = 'Break' THEN 1 ELSE 0 END) [Break],SUM(CASE WHEN State = 'RINGING' OR State = 'RING' THEN 1 ELSE 0 END) ringing,SUM(CASE WHEN State = 'INCOMING' OR State = 'OUTGOING' THEN 1 ELSE 0 END) OnCall,SUM(CASE WHEN State = 'ON HOLD' THEN 1 ELSE 0 END) HOLD,SUM(CASE WHEN State != 'Idle' AND CRM_State != 'Break' AND State != 'RINGING' AND State != 'RING' AND State != 'INCOMING' AND State != 'OUTGOING' THEN 1 ELSE 0 END) busy,Pacing,SUM(CASE WHEN State = 'Idle' AND CRM_State = 'wrapup' THEN 1 ELSE 0 END) Wrapup,ISNULL(queue_call,0) queue,CONVERT(DECIMAL(5,2),ISNULL(DATEDIFF(SS,queue_wait,GETDATE())/60.00,0)) queue_time  FROM Admin_Extention_Master with (nolock) JOIN Extention_ACD ON Admin_Extention_Master.Extention_No = Extention_ACD.Extention_No  JOIN Campaign_Master with (nolock) ON Campaign_Master.Campaign_Id = Extention_ACD.Campaign_Id JOIN Process with (nolock) ON Process.Pid = Campaign_Master.Process_Id WHERE Agent_Name IS NOT NULL AND  Campaign_Master.Campaign_Id IN (" + Session["CampaignId"] + ") GROUP BY Extention_ACD.ACD_Code,Process_Name,Campaign_Name,Pacing,queue_call,queue_wait order BY Extention_ACD.ACD_Code";
+        }
+        BindData();
+    }
+    private void helper_GroupHeader(String groupName, object[] values, GridViewRow row)
+    {
+        if (groupName == "Process_Name")
+        {
+            row.BackColor = System.Drawing.Color.FromArgb(60,0,9);
+            row.Cells[0].ForeColor = Color.White;
+            row.Cells[0].Font.Size = 12;
+            row.Cells[0].Font.Name = "Verdana";
+            row.Cells[0].Text = "&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;Process : " + row.Cells[0].Text + "<div style='float:right;margin-right:5px'>" + DateTime.Now.ToString("dd-MM-yyyy hh:mm:ss")+"</div>";
+        }
+    }
+    protected void Timer1_Tick(object sender, EventArgs e)
+    {
+        
+    }
+    protected void GVACD_Status_RowDataBound(object sender, GridViewRowEventArgs e)
+    {
+        if (e.Row.RowType == DataControlRowType.DataRow)
+        {
+            if (dtTemp.Rows[e.Row.RowIndex]["Agents"].ToString().Trim() == "0")
+            { e.Row.Cells[2].Text = ""; }
+            if (dtTemp.Rows[e.Row.RowIndex]["Idle"].ToString().Trim() == "0")
+            { e.Row.Cells[3].Text = ""; }
+            if (dtTemp.Rows[e.Row.RowIndex]["Break"].ToString().Trim() == "0")
+            { e.Row.Cells[4].Text = ""; }
+            if (dtTemp.Rows[e.Row.RowIndex]["Ringing"].ToString().Trim() == "0")
+            { e.Row.Cells[5].Text = ""; }
+            if (dtTemp.Rows[e.Row.RowIndex]["OnCall"].ToString().Trim() == "0")
+            { e.Row.Cells[6].Text = ""; }
+            if (dtTemp.Rows[e.Row.RowIndex]["Busy"].ToString().Trim() == "0")
+            { e.Row.Cells[7].Text = ""; }
+            if (dtTemp.Rows[e.Row.RowIndex]["wrapup"].ToString().Trim() == "0")
+            { e.Row.Cells[8].Text = ""; }
+            if (dtTemp.Rows[e.Row.RowIndex]["Queue"].ToString().Trim() == "0")
+            { e.Row.Cells[9].Text = ""; }
+            if (FunctionClassObj.StringToDecimal(dtTemp.Rows[e.Row.RowIndex]["Queue_Time"].ToString().Trim()) == 0)
+            { e.Row.Cells[10].Text = ""; }
+        }
+    }
+    protected void GVACD_Status_Sorting(object sender, GridViewSortEventArgs e)
+    {
+        Session["OrderBy"] = e.SortExpression;
+        BindData();
+    }
+    public void BindData()
+    {
+        try
+        {
+            dtTemp = FunctionClassObj.GetData(Convert.ToString(ViewState["sqlQuery1"]));
+            if (dtTemp.Rows.Count > 0)
+            {
+                GVACD_Status.DataSource = dtTemp;
+                GVACD_Status.DataBind();
+
+                DataTable dt = FunctionClassObj.GetData("select acd_code[ACD],SUM(CASE WHEN status = 'INCOMING' THEN 1 ELSE 0 END)INCOMING,SUM(CASE WHEN status = 'OUTGOING' THEN 1 ELSE 0 END)OUTGOING,SUM(CASE WHEN status IN('RINGING', 'RING') THEN 1 ELSE 0 END)RINGING,SUM(CASE WHEN status = 'DIALING' THEN 1 ELSE 0 END)DIALING,COUNT(Status) Total from Trunk_Status with (nolock) where campaign_id IN (" + Session["CampaignId"] + ")  group by acd_code");
+                gvTrunckStatus.DataSource = dt;
+                gvTrunckStatus.DataBind();
+
+                ACDCode = dtTemp.AsEnumerable().Select(row => row["ACDCode"].ToString()).Aggregate((s1, s2) => s1 + "','" + s2);
+                DataTable dts = FunctionClassObj.GetData(Convert.ToString(ViewState["sqlQuery2"]) + " AND ACD_Code IN('" + ACDCode + "') group by ACD_Code order by ACD_Code");
+                if (dtTemp.Rows.Count == dts.Rows.Count)
+                {
+                    for (int i = 0; dtTemp.Rows.Count > i; i++)
+                    {
+                        if (FunctionClassObj.StringToInt(dts.Rows[i]["ConnectPer"].ToString()) > 0)
+                        {
+                            dts.Rows[i]["ChannelReq"] = ((FunctionClassObj.StringToInt(dtTemp.Rows[i]["Agents"].ToString()) - FunctionClassObj.StringToInt(dtTemp.Rows[i]["Wrapup"].ToString()))
+                            * 100 / FunctionClassObj.StringToInt(dts.Rows[i]["ConnectPer"].ToString()));
+                        }
+                    }
+                }
+                gvcallana.DataSource = dts;
+                gvcallana.DataBind();
+            }
+            else
+            {
+                lblMessage.Text = "No ACD Found!!";
+            }
+        }
+        catch (Exception ex)
+        {
+            lblMessage.Text = ex.Message;
+        }
+    }
+}
