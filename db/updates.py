@@ -1,0 +1,29 @@
+#!/usr/bin/env python3
+"""Runs the schema-update pages once, as the admin would: signs in on Login.aspx, then on each Updates page
+presses Update and confirms with the admin password. Used by start.sh on a fresh database."""
+import html, http.cookiejar, re, sys, urllib.parse, urllib.request
+
+site = sys.argv[1]
+password = sys.argv[2] if len(sys.argv) > 2 else 'admin'
+opener = urllib.request.build_opener(urllib.request.HTTPCookieProcessor(http.cookiejar.CookieJar()))
+
+def fetch(url, fields=None):
+    data = urllib.parse.urlencode(fields).encode() if fields is not None else None
+    with opener.open(url, data) as r:
+        return r.geturl(), r.read().decode('utf-8', 'replace')
+
+def post_back(url, page, fields):
+    form = {m.group(1): html.unescape(m.group(2)) for m in
+            re.finditer(r'<input[^>]*type="hidden"[^>]*name="([^"]*)"[^>]*value="([^"]*)"', page)}
+    form.update(fields)
+    return fetch(url, form)
+
+url, page = fetch(site + '/Login.aspx')
+url, page = post_back(url, page, {'AdminUserName': 'admin', 'AdminPassword': password,
+                                  'imgBtnLoginAdmin.x': '1', 'imgBtnLoginAdmin.y': '1'})
+for name in ('Updates2010', 'Updates2011', 'Updates2012', 'Updates'):
+    url, page = fetch(site + '/' + name + '.aspx')
+    url, page = post_back(url, page, {'btnOk': 'Update'})
+    url, page = post_back(url, page, {'Admin_Password': password, 'btnConfirmOk': 'OK'})
+    error = re.search(r'id="ErrorMessage"[^>]*>([^<]+)<', page)
+    print(name + ': ' + (error.group(1) if error else 'done'))

@@ -1,0 +1,52 @@
+#!/usr/bin/env bash
+# Starts the program on this machine: PostgreSQL, the SQL Server stand-in (stubs/SqlServer), the site on
+# fastcgi-mono-server4 and nginx in front of it. With --fresh it first makes a new database from
+# db/schema.sql and runs the schema-update pages once. Prints the address of Login.aspx.
+set -euo pipefail
+ROOT=$(cd "$(dirname "$0")" && pwd)
+RUN=$ROOT/.run
+SITE_PORT=${SITE_PORT:-8080}
+FCGI_PORT=${FCGI_PORT:-9000}
+SQL_PORT=${SQL_PORT:-1433}
+export PG_CONN=${PG_CONN:-Host=127.0.0.1;Port=5432;Username=backend;Password=backend;Database=backend}
+export MONO_IOMAP=all
+mkdir -p "$RUN"
+wait_port() { for _ in $(seq 1 120); do (echo > /dev/tcp/127.0.0.1/$1) 2>/dev/null && return 0; sleep 0.5; done; echo "port $1 did not open" >&2; return 1; }
+
+# PostgreSQL, with the stand-in's role and database.
+PGVER=$(ls /etc/postgresql | sort -n | tail -1)
+pg_ctlcluster "$PGVER" main start 2>/dev/null || true
+wait_port 5432
+su postgres -c "psql -tAc \"SELECT 1 FROM pg_roles WHERE rolname='backend'\"" | grep -q 1 ||
+  su postgres -c "psql -qc \"CREATE ROLE backend LOGIN SUPERUSER PASSWORD 'backend'\""
+FRESH=0
+if [ "${1:-}" = "--fresh" ] || ! su postgres -c "psql -tAc \"SELECT 1 FROM pg_database WHERE datname='backend'\"" | grep -q 1; then
+  FRESH=1
+  pkill -f "SqlServer.dll" 2>/dev/null || true
+  su postgres -c "psql -qc 'DROP DATABASE IF EXISTS backend WITH (FORCE)'"
+  su postgres -c "psql -qc 'CREATE DATABASE backend OWNER backend'"
+fi
+
+# Build the stand-in and the site (incremental).
+dotnet build "$ROOT/stubs/SqlServer/SqlServer.csproj" -c Release -v q -nologo -o "$RUN/sqlserver" >/dev/null
+dotnet build "$ROOT/Backend.csproj" -v q -nologo >/dev/null
+
+if [ $FRESH = 1 ]; then dotnet "$RUN/sqlserver/SqlServer.dll" --exec "$ROOT/db/schema.sql"; fi
+if ! (echo > /dev/tcp/127.0.0.1/$SQL_PORT) 2>/dev/null; then
+  nohup dotnet "$RUN/sqlserver/SqlServer.dll" --port "$SQL_PORT" > "$RUN/sqlserver.log" 2>&1 &
+  wait_port "$SQL_PORT"
+fi
+
+# The site: fastcgi-mono-server4 behind nginx.
+pkill -f "fastcgi-mono-server4.exe.*tcp:127.0.0.1:$FCGI_PORT" 2>/dev/null || true
+[ -f "$RUN/nginx.pid" ] && kill "$(cat "$RUN/nginx.pid")" 2>/dev/null || true
+sleep 0.5
+nohup fastcgi-mono-server4 /applications=/:"$ROOT/web" /socket=tcp:127.0.0.1:$FCGI_PORT /logfile="$RUN/fastcgi.log" /printlog=True > "$RUN/fastcgi.out" 2>&1 &
+wait_port "$FCGI_PORT"
+sed -e "s#@RUN@#$RUN#g" -e "s#@WEB@#$ROOT/web#g" -e "s#@SITE_PORT@#$SITE_PORT#g" -e "s#@FCGI_PORT@#$FCGI_PORT#g" \
+  "$ROOT/host/nginx.conf" > "$RUN/nginx.conf"
+nginx -c "$RUN/nginx.conf"
+wait_port "$SITE_PORT"
+
+if [ $FRESH = 1 ]; then python3 "$ROOT/db/updates.py" "http://127.0.0.1:$SITE_PORT"; fi
+echo "Login: http://127.0.0.1:$SITE_PORT/Login.aspx"

@@ -1,0 +1,64 @@
+using System.Data;
+using System.Data.SqlClient;
+using System.Net;
+using System.Text.RegularExpressions;
+
+// A browser's session with the running site: cookies, and Web Forms post-backs that send back the page's
+// hidden fields (__VIEWSTATE, __EVENTVALIDATION, ...) with the fields and the button or event target given.
+public class Site
+{
+    public static readonly string Url = Environment.GetEnvironmentVariable("SITE_URL") ?? "http://127.0.0.1:8080";
+    public static readonly string Db = Environment.GetEnvironmentVariable("SQL_CONN") ?? "Data Source=127.0.0.1,1433;Initial Catalog=backend;User ID=sa;Password=sa;Pooling=false";
+    readonly HttpClient http = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = true });
+    public string Html = "";
+    public Uri Address;
+
+    public string Get(string path) => Send(new HttpRequestMessage(HttpMethod.Get, Url + "/" + path.TrimStart('/')));
+
+    public string PostForm(string path, IDictionary<string, string> fields) =>
+        Send(new HttpRequestMessage(HttpMethod.Post, Url + "/" + path.TrimStart('/')) { Content = new FormUrlEncodedContent(fields) });
+
+    // Posts the current page back: its hidden fields, then the given fields; a button is a field "name" = "text",
+    // an image button "name.x"/"name.y", a LinkButton or AutoPostBack an __EVENTTARGET.
+    public string PostBack(IDictionary<string, string> fields, string eventTarget = "")
+    {
+        var form = Hidden(Html);
+        form["__EVENTTARGET"] = eventTarget;
+        foreach (var f in fields) form[f.Key] = f.Value;
+        return Send(new HttpRequestMessage(HttpMethod.Post, Address) { Content = new FormUrlEncodedContent(form) });
+    }
+
+    string Send(HttpRequestMessage request)
+    {
+        var response = http.Send(request);
+        Address = response.RequestMessage.RequestUri;
+        return Html = response.Content.ReadAsStringAsync().Result;
+    }
+
+    public static Dictionary<string, string> Hidden(string html)
+    {
+        var fields = new Dictionary<string, string>();
+        foreach (Match m in Regex.Matches(html, "<input[^>]*type=\"hidden\"[^>]*>", RegexOptions.IgnoreCase))
+        {
+            var name = Regex.Match(m.Value, "name=\"([^\"]*)\"").Groups[1].Value;
+            if (name != "") fields[name] = WebUtility.HtmlDecode(Regex.Match(m.Value, "value=\"([^\"]*)\"").Groups[1].Value);
+        }
+        return fields;
+    }
+
+    public static DataTable Query(string sql, params SqlParameter[] parameters)
+    {
+        using var con = new SqlConnection(Db);
+        using var cmd = new SqlCommand(sql, con);
+        cmd.Parameters.AddRange(parameters);
+        var table = new DataTable();
+        new SqlDataAdapter(cmd).Fill(table);
+        return table;
+    }
+
+    public static object Scalar(string sql, params SqlParameter[] parameters)
+    {
+        var table = Query(sql, parameters);
+        return table.Rows.Count == 0 ? null : table.Rows[0][0];
+    }
+}
