@@ -8,7 +8,8 @@ RUN=$ROOT/.run
 SITE_PORT=${SITE_PORT:-8080}
 FCGI_PORT=${FCGI_PORT:-9000}
 SQL_PORT=${SQL_PORT:-1433}
-export PG_CONN=${PG_CONN:-Host=127.0.0.1;Port=5432;Username=backend;Password=backend;Database=backend}
+DB_NAME=${DB_NAME:-backend}
+export PG_CONN=${PG_CONN:-Host=/var/run/postgresql;Username=backend;Password=backend;Database=$DB_NAME}
 export MONO_IOMAP=all
 mkdir -p "$RUN"
 wait_port() { for _ in $(seq 1 120); do (echo > /dev/tcp/127.0.0.1/$1) 2>/dev/null && return 0; sleep 0.5; done; echo "port $1 did not open" >&2; return 1; }
@@ -16,29 +17,32 @@ wait_port() { for _ in $(seq 1 120); do (echo > /dev/tcp/127.0.0.1/$1) 2>/dev/nu
 # PostgreSQL, with the stand-in's role and database.
 PGVER=$(ls /etc/postgresql | sort -n | tail -1)
 pg_ctlcluster "$PGVER" main start 2>/dev/null || true
-wait_port 5432
+HBA=/etc/postgresql/$PGVER/main/pg_hba.conf
+if ! grep -q "^local all backend scram-sha-256" "$HBA"; then
+  sed -i '0,/^local/s//local all backend scram-sha-256\n&/' "$HBA"
+  pg_ctlcluster "$PGVER" main reload
+fi
+for _ in $(seq 1 60); do pg_isready -q && break; sleep 0.5; done
 su postgres -c "psql -tAc \"SELECT 1 FROM pg_roles WHERE rolname='backend'\"" | grep -q 1 ||
   su postgres -c "psql -qc \"CREATE ROLE backend LOGIN SUPERUSER PASSWORD 'backend'\""
 FRESH=0
-if [ "${1:-}" = "--fresh" ] || ! su postgres -c "psql -tAc \"SELECT 1 FROM pg_database WHERE datname='backend'\"" | grep -q 1; then
+if [ "${1:-}" = "--fresh" ] || ! su postgres -c "psql -tAc \"SELECT 1 FROM pg_database WHERE datname='$DB_NAME'\"" | grep -q 1; then
   FRESH=1
-  pkill -f "SqlServer.dll" 2>/dev/null || true
-  su postgres -c "psql -qc 'DROP DATABASE IF EXISTS backend WITH (FORCE)'"
-  su postgres -c "psql -qc 'CREATE DATABASE backend OWNER backend'"
+  su postgres -c "psql -qc 'DROP DATABASE IF EXISTS $DB_NAME WITH (FORCE)'"
+  su postgres -c "psql -qc 'CREATE DATABASE $DB_NAME OWNER backend'"
 fi
 
-# Build the stand-in and the site (incremental).
+# Build the stand-in (stopped first, so that a new build is the one started) and the site.
+pkill -f "$RUN/sqlserver/SqlServer.dll --port" 2>/dev/null || true
 dotnet build "$ROOT/stubs/SqlServer/SqlServer.csproj" -c Release -v q -nologo -o "$RUN/sqlserver" >/dev/null
 dotnet build "$ROOT/Backend.csproj" -v q -nologo >/dev/null
 
 if [ $FRESH = 1 ]; then dotnet "$RUN/sqlserver/SqlServer.dll" --exec "$ROOT/db/schema.sql"; fi
-if ! (echo > /dev/tcp/127.0.0.1/$SQL_PORT) 2>/dev/null; then
-  nohup dotnet "$RUN/sqlserver/SqlServer.dll" --port "$SQL_PORT" > "$RUN/sqlserver.log" 2>&1 &
-  wait_port "$SQL_PORT"
-fi
+nohup dotnet "$RUN/sqlserver/SqlServer.dll" --port "$SQL_PORT" > "$RUN/sqlserver.log" 2>&1 &
+wait_port "$SQL_PORT"
 
 # The site: fastcgi-mono-server4 behind nginx.
-pkill -f "fastcgi-mono-server4.exe.*tcp:127.0.0.1:$FCGI_PORT" 2>/dev/null || true
+pkill -f "fastcgi-mono-server4.exe /applications=/:$ROOT/web " 2>/dev/null || true
 [ -f "$RUN/nginx.pid" ] && kill "$(cat "$RUN/nginx.pid")" 2>/dev/null || true
 sleep 0.5
 nohup fastcgi-mono-server4 /applications=/:"$ROOT/web" /socket=tcp:127.0.0.1:$FCGI_PORT /logfile="$RUN/fastcgi.log" /printlog=True > "$RUN/fastcgi.out" 2>&1 &

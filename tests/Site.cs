@@ -15,12 +15,12 @@ public class Site
 
     public string Get(string path) => Send(new HttpRequestMessage(HttpMethod.Get, Url + "/" + path.TrimStart('/')));
 
-    public string PostForm(string path, IDictionary<string, string> fields) =>
+    public string PostForm(string path, Dictionary<string, string> fields) =>
         Send(new HttpRequestMessage(HttpMethod.Post, Url + "/" + path.TrimStart('/')) { Content = new FormUrlEncodedContent(fields) });
 
     // Posts the current page back: its hidden fields, then the given fields; a button is a field "name" = "text",
     // an image button "name.x"/"name.y", a LinkButton or AutoPostBack an __EVENTTARGET.
-    public string PostBack(IDictionary<string, string> fields, string eventTarget = "")
+    public string PostBack(Dictionary<string, string> fields, string eventTarget = "")
     {
         var form = Hidden(Html);
         form["__EVENTTARGET"] = eventTarget;

@@ -157,7 +157,7 @@ public partial class Updates2010 : System.Web.UI.Page
 
                 #region AMS_Log/Extention_Master
                 FunctionClassObj.CreateTable("AMS_Log", "[Log_Date] [datetime],[Extention_No] [Varchar](10),[Agent_Name] [Varchar](30) ,[State] [Varchar] (20)," +
-                  "[Duration] [Char(10)],[Caller_Id] [Varchar](16),[Called_No] [Varchar](16),[Pid] [int],[Campaign_Id] [int]");
+                  "[Duration] [Char](10),[Caller_Id] [Varchar](16),[Called_No] [Varchar](16),[Pid] [int],[Campaign_Id] [int]");
                 FunctionClassObj.AddColumn("Admin_Extention_Master", "CRM_State", "Varchar(30)");
                 FunctionClassObj.AddColumn("Admin_Extention_Master", "State_Time", "datetime");
                 // The update time is stamped partway through the run. The steps after it still

@@ -1,0 +1,481 @@
+-- Base schema: the tables, procedures and seed rows that the jobs need and that no code of the project
+-- creates. Loaded on a fresh database before the schema-update pages (Updates2010, Updates2011,
+-- Updates2012, Updates) run; those pages and process creation make and extend the rest.
+-- Columns that the update pages add are left to them, except those that Login, the admin's first
+-- sign-in or the seed rows need before the pages have run.
+
+CREATE TABLE dbo.Company_Setup (
+    [Company_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Company_Name] [varchar](70) NULL,
+    [Ip_Address] [varchar](30) NULL,
+    [Last_Updated_On] [datetime] NULL,
+    [Updated_By] [varchar](50) NULL,
+    [Company_Logo] [varchar](70) NULL,
+    [Authentication_String] [varchar](200) NULL,
+    [IVRBlasting_On] [varchar](50) NULL,
+    [PreviewReportExcel_Text] [varchar](200) NULL,
+    [TMS_IP] [varchar](30) NULL,
+    [Authenticate_with_active_directory] [bit] NULL DEFAULT 0,
+    [Admin_Multi_Login] [bit] NULL DEFAULT 0,
+    [User_Multi_Login] [bit] NULL DEFAULT 0,
+    [Admin_Reset_Pwd] [bit] NULL DEFAULT 0,
+    [Admin_Reset_Pwd_Days] [int] NULL,
+    [Software_Key] [varchar](100) NULL,
+    [Max_Agent] [varchar](100) NULL,
+    [SW_Modules] [varchar](100) NULL,
+    [AMC_Upto] [varchar](100) NULL,
+    [isDemo] [varchar](10) NULL
+)
+GO
+
+CREATE TABLE dbo.User_Master (
+    [User_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [User_Name] [varchar](30) NOT NULL,
+    [User_Pwd] [varchar](100) NULL,
+    [IsTeamLeader] [bit] NULL DEFAULT 0,
+    [Can_Log_Out_Agent] [bit] NULL DEFAULT 0,
+    [View_Calllog] [bit] NULL DEFAULT 0,
+    [Full_Control] [bit] NULL DEFAULT 0,
+    [Disable] [bit] NULL DEFAULT 0,
+    [Pwd_Change_On] [datetime] NULL,
+    [Contact_No] [varchar](16) NULL,
+    [User_Login_IP] [varchar](20) NULL,
+    [User_Otp] [varchar](10) NULL,
+    [User_Otp_Attempt_Count] [int] NULL,
+    [time_stamp] [timestamp] NULL
+)
+GO
+
+-- The user table under its old name: Updates2010 adds its rights columns, drops User_Master and renames
+-- this one to User_Master. It has User_Master's columns and admin row, so signing in goes on after that.
+CREATE TABLE dbo.Admin_User_Master (
+    [User_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [User_Name] [varchar](30) NOT NULL,
+    [User_Pwd] [varchar](100) NULL,
+    [IsTeamLeader] [bit] NULL DEFAULT 0,
+    [Can_Log_Out_Agent] [bit] NULL DEFAULT 0,
+    [View_Calllog] [bit] NULL DEFAULT 0,
+    [Full_Control] [bit] NULL DEFAULT 0,
+    [Disable] [bit] NULL DEFAULT 0,
+    [Pwd_Change_On] [datetime] NULL,
+    [Contact_No] [varchar](16) NULL,
+    [User_Login_IP] [varchar](20) NULL,
+    [User_Otp] [varchar](10) NULL,
+    [User_Otp_Attempt_Count] [int] NULL,
+    [time_stamp] [timestamp] NULL
+)
+GO
+
+-- The old form fields table: Updates2010 adds Parent_Id to it and then drops it; Updates makes the new one.
+CREATE TABLE dbo.Form_Details (
+    [Form_Id] [int] NOT NULL,
+    [Field_Name] [varchar](50) NOT NULL
+)
+GO
+
+CREATE TABLE dbo.User_Log (
+    [Log_Date] [datetime] NULL,
+    [User_Id] [int] NULL,
+    [Log_Desc] [varchar](max) NULL,
+    [UserIp] [varchar](15) NULL
+)
+GO
+
+CREATE TABLE dbo.Menu_Master (
+    [Form_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Form_Url] [varchar](60) NULL,
+    [Menu_Name] [varchar](60) NULL,
+    [Menu_Type] [varchar](30) NULL,
+    [Order_No] [int] NULL,
+    [Left_Icon_Url] [varchar](150) NULL
+)
+GO
+
+CREATE TABLE dbo.Rights_Master (
+    [Rights_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Form_Id] [int] NULL,
+    [User_Id] [int] NULL,
+    [Form_Open] [bit] NULL DEFAULT 0,
+    [Form_Insert] [bit] NULL DEFAULT 0,
+    [Form_Update] [bit] NULL DEFAULT 0,
+    [Form_Delete] [bit] NULL DEFAULT 0
+)
+GO
+
+CREATE TABLE dbo.Process (
+    [Pid] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Process_Name] [varchar](50) NULL,
+    [Process_Code] [varchar](10) NULL,
+    [Process_Status] [bit] NULL DEFAULT 0,
+    [No_Of_Master_Column] [int] NULL,
+    [No_Of_Log_Column] [int] NULL,
+    [Enable_CallStatus] [bit] NULL DEFAULT 0,
+    [Script_Id] [int] NULL,
+    [Primary_Key_Field] [varchar](70) NULL,
+    [Allow_Set_DNC] [bit] NULL DEFAULT 0,
+    [Allow_Call_Transfer] [bit] NULL DEFAULT 0,
+    [No_Callback_On_Manual] [bit] NULL DEFAULT 0,
+    [Allow_Agent_View_Queue_Status] [bit] NULL DEFAULT 0,
+    [Max_Try_For_AutoCallBack] [int] NULL,
+    [Duplicate_No_In_Campaign] [bit] NULL DEFAULT 0,
+    [Show_Process_Script_Automatic] [bit] NULL DEFAULT 0,
+    [Enable_Incoming_Last_Master_Id] [bit] NULL DEFAULT 0,
+    [Allow_Disposition_wise_calling] [bit] NULL DEFAULT 0,
+    [Schedule_Authentication_String] [varchar](200) NULL,
+    [Zendesk_Url] [varchar](200) NULL,
+    [Zendesk_UserName] [varchar](100) NULL,
+    [Zendesk_Password] [varchar](100) NULL,
+    [Context] [varchar](50) NULL,
+    [IsBackend] [bit] NULL DEFAULT 0,
+    [IsMulti_ACD_Login] [bit] NULL DEFAULT 0,
+    [time_stamp] [timestamp] NULL
+)
+GO
+
+CREATE TABLE dbo.Process_Master (
+    [pid] [int] NOT NULL,
+    [Field_Description] [varchar](70) NULL,
+    [Field_Name] [varchar](70) NOT NULL,
+    [Group_Name] [varchar](100) NULL,
+    [Call_Status] [varchar](200) NULL,
+    [Field_Type] [varchar](30) NULL,
+    [Field_Length] [int] NULL,
+    [Decimal_Length] [int] NULL,
+    [Control_Type] [varchar](30) NULL,
+    [Control_Width] [int] NULL,
+    [Control_Lines] [int] NULL,
+    [Combo_Value] [varchar](max) NULL,
+    [Default_Value] [varchar](100) NULL,
+    [Allow_Null] [bit] NULL DEFAULT 0,
+    [Editable] [bit] NULL DEFAULT 0,
+    [Show_In_TMS] [bit] NULL DEFAULT 0,
+    PRIMARY KEY ([pid], [Field_Name])
+)
+GO
+
+CREATE TABLE dbo.Process_Log (
+    [pid] [int] NOT NULL,
+    [Field_Description] [varchar](70) NULL,
+    [Field_Name] [varchar](70) NOT NULL,
+    [Group_Name] [varchar](100) NULL,
+    [Call_Status] [varchar](200) NULL,
+    [Field_Type] [varchar](30) NULL,
+    [Field_Length] [int] NULL,
+    [Decimal_Length] [int] NULL,
+    [Control_Type] [varchar](30) NULL,
+    [Control_Width] [int] NULL,
+    [Control_Lines] [int] NULL,
+    [Combo_Value] [varchar](max) NULL,
+    [Default_Value] [varchar](100) NULL,
+    [Allow_Null] [bit] NULL DEFAULT 0,
+    [Editable] [bit] NULL DEFAULT 0,
+    PRIMARY KEY ([pid], [Field_Name])
+)
+GO
+
+CREATE TABLE dbo.GroupName (
+    [Pid] [int] NULL,
+    [Group_Name] [varchar](100) NULL,
+    [Combobox_Values] [varchar](max) NULL,
+    [Validation_Value] [varchar](100) NULL,
+    [Default_Open] [bit] NULL DEFAULT 0,
+    [Field_Name] [varchar](70) NULL,
+    [Field_Length] [int] NULL,
+    [Group_Color] [varchar](20) NULL
+)
+GO
+
+CREATE TABLE dbo.CallStatus (
+    [Pid] [int] NULL,
+    [Call_Status] [varchar](60) NULL,
+    [Disposition] [varchar](60) NULL,
+    [SetCallBackNotRequired] [bit] NULL DEFAULT 0,
+    [No_Did_SMS] [bit] NULL DEFAULT 0
+)
+GO
+
+CREATE TABLE dbo.Campaign_Master (
+    [Campaign_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Campaign_Name] [varchar](50) NULL,
+    [Process_Id] [int] NULL,
+    [Status] [bit] NULL,
+    [Type] [varchar](20) NULL,
+    [StartDate] [datetime] NULL,
+    [EndDate] [datetime] NULL,
+    [From_Hrs] [varchar](10) NULL,
+    [To_Hrs] [varchar](10) NULL,
+    [Manual_Mode_On] [bit] NULL DEFAULT 0,
+    [Campaign_Script_Id] [int] NULL,
+    [Agent_Mapping] [bit] NULL DEFAULT 0,
+    [Custom_URL] [varchar](500) NULL,
+    [time_stamp] [timestamp] NULL
+)
+GO
+
+CREATE TABLE dbo.Campaign_Mapping (
+    [SrNo] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Campaign_Id] [int] NULL,
+    [Customer_Id] [int] NULL,
+    [Dialed] [bit] NULL DEFAULT 0,
+    [Agent_Id] [varchar](100) NULL,
+    [Call_Again_Time] [datetime] NULL,
+    [Call_Again_Type] [varchar](30) NULL
+)
+GO
+
+CREATE TABLE dbo.Admin_Agent_Master (
+    [Agent_Name] [varchar](30) NOT NULL PRIMARY KEY,
+    [Agent_Pwd] [varchar](100) NULL,
+    [Pid] [int] NULL DEFAULT 0,
+    [Contact_No] [varchar](16) NULL,
+    [Group_Id] [int] NULL,
+    [Show_All_Process_Call] [bit] NULL DEFAULT 0,
+    [Export_Report] [bit] NULL DEFAULT 0,
+    [View_Custom_Report] [bit] NULL DEFAULT 0,
+    [Agent_Manual_Dial] [bit] NULL DEFAULT 0,
+    [Agent_Target] [int] NULL,
+    [WeekOff] [varchar](20) NULL,
+    [Otp] [varchar](10) NULL,
+    [Agent_Create_Date] [datetime] NULL DEFAULT GETDATE(),
+    [Disable] [bit] NULL DEFAULT 0,
+    [time_stamp] [timestamp] NULL
+)
+GO
+
+CREATE TABLE dbo.Admin_Extention_Master (
+    [Extention_No] [varchar](15) NOT NULL PRIMARY KEY,
+    [Computer_Name] [varchar](100) NULL,
+    [Pid] [int] NULL DEFAULT 0,
+    [State] [varchar](30) NULL,
+    [Caller_Id] [varchar](16) NULL,
+    [Called_No] [varchar](16) NULL,
+    [Dial_Time] [datetime] NULL,
+    [Manual_On] [bit] NULL DEFAULT 0,
+    [PBX_Command] [varchar](200) NULL,
+    [EMR_Check] [bit] NULL DEFAULT 0,
+    [Client_Id] [varchar](50) NULL,
+    [ELVARO_Master_Id] [int] NULL,
+    [TmsCallKey] [varchar](100) NULL,
+    [time_stamp] [timestamp] NULL
+)
+GO
+
+CREATE TABLE dbo.Computer_Master (
+    [Computer_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Computer_Name] [varchar](100) NOT NULL,
+    [Computer_Desc] [varchar](30) NULL,
+    [Extention_No] [varchar](10) NULL,
+    [time_stamp] [timestamp] NOT NULL
+)
+GO
+
+CREATE TABLE dbo.Extension_Process (
+    [Process_Id] [int] NULL,
+    [Extension_No] [varchar](10) NULL
+)
+GO
+
+CREATE TABLE dbo.Admin_Agent_Campaign (
+    [Agent_Name] [varchar](30) NULL,
+    [Campaign_Id] [int] NULL
+)
+GO
+
+CREATE TABLE dbo.Agent_Campaign_Skill_Level (
+    [Agent_Name] [varchar](30) NULL,
+    [Campaign_Id] [int] NULL,
+    [Skill_Level] [int] NULL
+)
+GO
+
+CREATE TABLE dbo.Process_Rights (
+    [Process_Id] [int] NULL,
+    [User_Id] [int] NULL,
+    [View_Process] [bit] NULL DEFAULT 0,
+    [View_Report] [bit] NULL DEFAULT 0,
+    [Import_Data] [bit] NULL DEFAULT 0,
+    [Export_Data] [bit] NULL DEFAULT 0
+)
+GO
+
+CREATE TABLE dbo.Attendance_Shift_Master (
+    [Shift_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Shift_Name] [varchar](10) NULL,
+    [From_Hrs] [varchar](10) NULL,
+    [To_Hrs] [varchar](10) NULL,
+    [Half_Day_Duration] [int] NULL,
+    [time_stamp] [timestamp] NULL
+)
+GO
+
+CREATE TABLE dbo.Context_Master (
+    [Context_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Context_Name] [varchar](30) NULL,
+    [Context_Desc] [varchar](50) NULL,
+    [time_stamp] [timestamp] NULL
+)
+GO
+
+CREATE TABLE dbo.TMS_Ticket_Master (
+    [Ticket_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Ticket_Prefix] [varchar](10) NULL,
+    [Ticket_Suffix] [int] NULL,
+    [Customer_Id] [int] NULL,
+    [Process_Id] [int] NULL,
+    [Subject] [nvarchar](500) NULL,
+    [Body_Text] [nvarchar](max) NULL,
+    [Start_Date] [datetime] NULL,
+    [From] [varchar](320) NULL,
+    [To] [varchar](max) NULL,
+    [Start_Mode] [varchar](20) NULL,
+    [Status_Id] [int] NULL,
+    [Priority_Id] [int] NULL,
+    [Queue_Id] [int] NULL,
+    [Category_Name] [varchar](100) NULL,
+    [Login_Id] [int] NULL,
+    [Last_Updated_By] [int] NULL,
+    [Last_Updated_On] [datetime] NULL,
+    [isChecked] [bit] NULL DEFAULT 0,
+    [Checked_By] [int] NULL,
+    [Checked_On] [datetime] NULL,
+    [isAssigned] [bit] NULL DEFAULT 0,
+    [Assigned_To] [int] NULL,
+    [Assigned_By] [int] NULL,
+    [Assigned_On] [datetime] NULL,
+    [isClosed] [bit] NULL DEFAULT 0
+)
+GO
+
+-- Sign-ins of the ticketing module (TMS); the update pages add its rights and queue columns.
+CREATE TABLE dbo.TMS_Login_Master (
+    [Login_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Login_Name] [varchar](30) NULL,
+    [Login_Password] [varchar](100) NULL,
+    [Email_Id] [int] NULL,
+    [Manager_Id] [int] NULL,
+    [Records_Per_Page] [int] NULL,
+    [Refresh_Interval] [int] NULL,
+    [isActive] [bit] NULL DEFAULT 1,
+    [Last_Login] [datetime] NULL
+)
+GO
+
+-- Briefings for agents. 'Agent','Add' (an agent signs in to process @Pid): the process's active
+-- briefings the agent has no row for become new for the agent. 'User' (a user adds or edits briefing
+-- @Briefing_Id): it becomes new again for every agent of the process. 'GetBriefing': the agent's
+-- briefings, unseen (NEW) first, with the text last written for each.
+CREATE PROCEDURE dbo.sp_Briefing
+    @Type varchar(20),
+    @Mode varchar(20),
+    @Name varchar(50),
+    @UserId varchar(20),
+    @Pid int,
+    @Briefing_Id int = 0
+AS
+BEGIN
+    IF @Type = 'Agent' AND @Mode = 'Add'
+        INSERT INTO Briefing_Agent_Log (Briefing_Id, Agent_name, Log_Date)
+        SELECT M.Briefing_Id, @Name, GETDATE() FROM Briefing_Master M
+        WHERE M.Process_Id = @Pid AND M.IsActive = 1
+          AND NOT EXISTS (SELECT 1 FROM Briefing_Agent_Log A WHERE A.Briefing_Id = M.Briefing_Id AND A.Agent_name = @Name)
+    ELSE IF @Type = 'User'
+    BEGIN
+        DELETE FROM Briefing_Agent_Log WHERE Briefing_Id = @Briefing_Id
+        IF @Mode <> 'Delete'
+            INSERT INTO Briefing_Agent_Log (Briefing_Id, Agent_name, Log_Date)
+            SELECT @Briefing_Id, Agent_Name, GETDATE() FROM Admin_Agent_Master
+            WHERE (Pid = @Pid OR Pid = 0) AND Disable = 0
+    END
+    ELSE IF @Type = 'GetBriefing'
+        SELECT TOP 20 U.B_Script,
+               CASE WHEN A.Seen_Time IS NULL THEN 'NEW' ELSE 'SEEN' END B_Status,
+               U.Briefing_Name + ' | ' + CONVERT(VARCHAR, U.Log_Date, 103) + ' ' + CONVERT(VARCHAR, U.Log_Date, 108) b_Subject
+        FROM Briefing_Agent_Log A
+        JOIN Briefing_Master M ON M.Briefing_Id = A.Briefing_Id
+        JOIN Briefing_User_Log U ON U.Log_ID = (SELECT MAX(Log_ID) FROM Briefing_User_Log WHERE Briefing_Id = A.Briefing_Id)
+        WHERE A.Agent_name = @Name AND M.Process_Id = @Pid AND M.IsActive = 1
+        ORDER BY CASE WHEN A.Seen_Time IS NULL THEN 0 ELSE 1 END, U.Log_Date DESC
+END
+GO
+
+-- The next due callback of process @ProcessId for agent @AgentName: from the signed-in campaigns
+-- @CampaignId (comma list), or any active campaign of the process when the process allows callbacks
+-- from any campaign; only the agent's own or unmapped callbacks when the process maps callbacks to
+-- agents. @SetDialed = 1 marks the row dialed. The per-process tables and the columns the update
+-- pages add are reached through dynamic SQL.
+CREATE PROCEDURE dbo.getCallBack
+    @ProcessId varchar(10),
+    @CampaignId varchar(max),
+    @AgentName varchar(30),
+    @SetDialed bit = 0
+AS
+BEGIN
+    DECLARE @Pid int, @Mapping varchar(60), @Master varchar(60), @Where nvarchar(max), @Sql nvarchar(max)
+    SET @Pid = CONVERT(int, @ProcessId)
+    SET @Mapping = 'Campaign_' + CONVERT(varchar(10), @Pid) + '_Mapping'
+    SET @Master = 'Process_' + CONVERT(varchar(10), @Pid) + '_Master'
+    IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = @Mapping)
+       OR NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = @Master)
+        RETURN
+    SET @Where = N' FROM ' + @Mapping + N' C JOIN ' + @Master + N' M ON M.Master_Id = C.Customer_Id'
+        + N' JOIN Process P ON P.Pid = @Pid'
+        + N' WHERE C.Call_Again_Time <= GETDATE() AND ISNULL(C.Do_Not_Call, 0) = 0'
+        + N' AND ((ISNULL(P.Callback_FromAnyCampaign, 0) = 1 AND C.Campaign_Id IN (SELECT Campaign_Id FROM Campaign_Master WHERE Status = 1 AND Process_Id = @Pid))'
+        + N' OR '','' + @CampaignId + '','' LIKE ''%,'' + CONVERT(varchar(10), C.Campaign_Id) + '',%'')'
+        + N' AND (ISNULL(P.Callback_AgentMapping, 0) = 0 OR C.Agent_Id IS NULL OR C.Agent_Id = '''' OR ISNULL(C.Map_To_Agent, 0) = 0 OR C.Agent_Id = @AgentName)'
+    SET @Sql = N'SELECT TOP 1 M.Phone_No, M.Master_Id, C.SrNo, C.Call_Again_Type, C.Call_Again_PhoneNo, C.Call_Again_Time, C.Campaign_Id'
+        + @Where + N' ORDER BY C.Call_Again_Time'
+    IF @SetDialed = 1
+        SET @Sql = @Sql + N'; UPDATE ' + @Mapping + N' SET Dialed = 1 WHERE SrNo = (SELECT TOP 1 C.SrNo' + @Where + N' ORDER BY C.Call_Again_Time)'
+    EXEC sp_executesql @Sql, N'@Pid int, @CampaignId varchar(max), @AgentName varchar(30)', @Pid, @CampaignId, @AgentName
+END
+GO
+
+-- Polled each second by ReadFromSql for the agent consoles' SignalR feed. First result: each signed-in
+-- extension with its state, timers (seconds, or hh:mm:ss), notification and callback settings;
+-- second result: the campaigns each of those extensions is signed in to. Dynamic SQL, since the
+-- columns it reads are added by the update pages.
+CREATE PROCEDURE dbo.sp_ForSignalR
+AS
+BEGIN
+    DECLARE @Sql nvarchar(max)
+    SET @Sql = N'SELECT E.Extention_No, E.Agent_Name, E.Pid PId, E.Campaign_Id, E.State, E.CRM_State, E.Caller_Id, E.API_NO,'
+        + N' ISNULL(E.Connection_Id, '''') Connection_Id, E.Admin_notification, E.notification_Sender, C.queue_call,'
+        + N' CASE WHEN E.CRM_State = ''Break'' THEN CONVERT(char(8), DATEADD(ss, DATEDIFF(ss, E.State_Time, GETDATE()), ''00:00:00''), 108) ELSE ''00:00:00'' END BREAKTime,'
+        + N' CONVERT(char(8), DATEADD(ss, DATEDIFF(ss, E.State_Time, GETDATE()), ''00:00:00''), 108) StateTime,'
+        + N' DATEDIFF(ss, E.State_Time, GETDATE()) sTime, DATEDIFF(ss, E.Last_Time, GETDATE()) LastTime,'
+        + N' NULL param1, NULL param2, NULL param3, C.Check_Cb_on_Pd_Mode, C.Dial_Mode,'
+        + N' CASE WHEN ISNULL(P.No_Callback_On_Manual, 0) = 1 AND ISNULL(E.Manual_On, 0) = 1 THEN 1 ELSE 0 END NOCAllBAckONManual,'
+        + N' P.Stop_Call_Back, P.Call_back_Interval_Time,'
+        + N' (SELECT TOP 1 O.Agent_Url FROM OMNI_Setup O WHERE O.CID = E.Campaign_Id) Agent_Url'
+        + N' FROM Admin_Extention_Master E LEFT JOIN Campaign_Master C ON C.Campaign_Id = E.Campaign_Id LEFT JOIN Process P ON P.Pid = E.Pid'
+        + N' WHERE E.Agent_Name IS NOT NULL AND E.Agent_Name <> '''';'
+        + N' SELECT A.Extention_No, A.Campaign_Id FROM Extention_ACD A JOIN Admin_Extention_Master E ON E.Extention_No = A.Extention_No'
+        + N' WHERE E.Agent_Name IS NOT NULL AND E.Agent_Name <> '''''
+    EXEC sp_executesql @Sql
+END
+GO
+
+-- Seed. The company row registers nothing: no software key, no AMC date, no agent or module
+-- licence (Max_Agent stays NULL, so the update pages' default of 2 never reaches it).
+INSERT INTO Company_Setup (Company_Name, Admin_Multi_Login, User_Multi_Login) VALUES ('Company', 1, 1)
+GO
+
+-- The admin (User_Id 1); password 'admin' as FunciotnClass.GetHash stores it.
+INSERT INTO User_Master (User_Name, User_Pwd, IsTeamLeader, Full_Control, Disable) VALUES ('admin', '8C6976E5B5410415BDE908BD4DEE15', 0, 1, 0)
+GO
+INSERT INTO Admin_User_Master (User_Name, User_Pwd, IsTeamLeader, Full_Control, Disable) VALUES ('admin', '8C6976E5B5410415BDE908BD4DEE15', 0, 1, 0)
+GO
+
+INSERT INTO Process (Process_Name, Process_Status, IsBackend) VALUES ('Process1', 1, 0)
+GO
+
+INSERT INTO Campaign_Master (Campaign_Name, Process_Id, Status, Type, StartDate, EndDate, From_Hrs, To_Hrs) VALUES ('Campaign1', 1, 1, 'Inbound', '20000101', '20991231', '00:00:00', '23:59:59')
+GO
+
+-- The agent; password 'agent1' hashed the same way.
+INSERT INTO Admin_Agent_Master (Agent_Name, Agent_Pwd, Pid, Disable) VALUES ('agent1', 'CD5078BE17D044D575D02E11B9F77B', 1, 0)
+GO
+
+INSERT INTO Admin_Extention_Master (Extention_No, Pid) VALUES ('101', 1)
+GO

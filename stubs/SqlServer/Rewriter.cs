@@ -1,0 +1,364 @@
+// SQL Server stand-in: T-SQL tokenizer and the token rewrites that turn T-SQL idioms into PostgreSQL.
+using System.Globalization;
+using System.Text;
+
+enum K { Word, Name, Str, Num, Op, Var, Bin, Raw }
+
+class Tok
+{
+    public K K; public string T;
+    public Tok(K k, string t) { K = k; T = t; }
+    public bool Is(string w) => K == K.Word && string.Equals(T, w, StringComparison.OrdinalIgnoreCase);
+    public bool IsAny(params string[] ws) => K == K.Word && ws.Any(w => string.Equals(T, w, StringComparison.OrdinalIgnoreCase));
+    public bool IsOp(string o) => K == K.Op && T == o;
+    public bool IsIdent => K == K.Word || K == K.Name;
+    public override string ToString() => Rw.Emit(this);
+}
+
+static class Rw
+{
+    static readonly HashSet<string> PgReserved = new(StringComparer.OrdinalIgnoreCase) {
+        "all","analyse","analyze","and","any","array","as","asc","asymmetric","both","case","cast","check","collate","column","constraint",
+        "create","current_catalog","current_date","current_role","current_time","current_timestamp","current_user","default","deferrable",
+        "desc","distinct","do","else","end","except","false","fetch","for","foreign","from","grant","group","having","in","initially",
+        "intersect","into","lateral","leading","limit","localtime","localtimestamp","not","null","offset","on","only","or","order","placing",
+        "primary","references","returning","select","session_user","some","symmetric","table","then","to","trailing","true","union","unique",
+        "user","using","variadic","when","where","window","with","authorization","binary","collation","concurrently","cross","current_schema",
+        "freeze","full","ilike","inner","is","isnull","join","left","like","natural","notnull","outer","overlaps","right","similar",
+        "tablesample","verbose" };
+
+    // ---------- lexer ----------
+    public static List<Tok> Lex(string s)
+    {
+        var r = new List<Tok>(); int i = 0, n = s.Length;
+        while (i < n)
+        {
+            char c = s[i];
+            if (char.IsWhiteSpace(c)) { i++; continue; }
+            if (c == '-' && i + 1 < n && s[i + 1] == '-') { while (i < n && s[i] != '\n') i++; continue; }
+            if (c == '/' && i + 1 < n && s[i + 1] == '*')
+            {
+                int depth = 0;
+                do
+                {
+                    if (i + 1 < n && s[i] == '/' && s[i + 1] == '*') { depth++; i += 2; }
+                    else if (i + 1 < n && s[i] == '*' && s[i + 1] == '/') { depth--; i += 2; }
+                    else i++;
+                } while (depth > 0 && i < n);
+                continue;
+            }
+            if ((c == 'N' || c == 'n') && i + 1 < n && s[i + 1] == '\'') { i++; c = '\''; }
+            if (c == '\'' || c == '[' || c == '"')
+            {
+                char close = c == '[' ? ']' : c; var sb = new StringBuilder(); i++;
+                while (i < n)
+                {
+                    if (s[i] == close) { if (i + 1 < n && s[i + 1] == close) { sb.Append(close); i += 2; continue; } i++; break; }
+                    sb.Append(s[i++]);
+                }
+                r.Add(new Tok(c == '\'' ? K.Str : K.Name, sb.ToString()));
+                continue;
+            }
+            if (c == '0' && i + 1 < n && (s[i + 1] == 'x' || s[i + 1] == 'X'))
+            {
+                int st = i; i += 2; while (i < n && Uri.IsHexDigit(s[i])) i++;
+                r.Add(new Tok(K.Bin, s.Substring(st + 2, i - st - 2))); continue;
+            }
+            if (char.IsDigit(c) || (c == '.' && i + 1 < n && char.IsDigit(s[i + 1])))
+            {
+                int st = i; while (i < n && (char.IsDigit(s[i]) || s[i] == '.')) i++;
+                if (i < n && (s[i] == 'e' || s[i] == 'E') && i + 1 < n && (char.IsDigit(s[i + 1]) || ((s[i + 1] == '-' || s[i + 1] == '+') && i + 2 < n && char.IsDigit(s[i + 2]))))
+                { i += 2; while (i < n && char.IsDigit(s[i])) i++; }
+                r.Add(new Tok(K.Num, s.Substring(st, i - st))); continue;
+            }
+            if (char.IsLetter(c) || c == '_' || c == '#' || c == '@')
+            {
+                int st = i; i++;
+                while (i < n && (char.IsLetterOrDigit(s[i]) || s[i] == '_' || s[i] == '#' || s[i] == '@' || s[i] == '$')) i++;
+                string w = s.Substring(st, i - st);
+                r.Add(new Tok(c == '@' ? K.Var : K.Word, w)); continue;
+            }
+            string two = i + 1 < n ? s.Substring(i, 2) : "";
+            if (two is "<>" or "!=" or ">=" or "<=" or "!<" or "!>" or "::" or "||" or "+=" or "-=" or "*=" or "/=")
+            { r.Add(new Tok(K.Op, two)); i += 2; continue; }
+            r.Add(new Tok(K.Op, c.ToString())); i++;
+        }
+        return r;
+    }
+
+    // ---------- emit ----------
+    public static string Emit(Tok t) => t.K switch
+    {
+        K.Str => "'" + t.T.Replace("'", "''") + "'",
+        K.Name => Ident(t.T),
+        K.Word => t.T.StartsWith('#') ? "tmp_" + t.T.TrimStart('#') : t.T,
+        K.Bin => "'\\x" + t.T + "'::bytea",
+        K.Op => t.T == "!<" ? ">=" : t.T == "!>" ? "<=" : t.T,
+        _ => t.T
+    };
+
+    public static string Ident(string name)
+    {
+        if (name.StartsWith('#')) name = "tmp_" + name.TrimStart('#');
+        bool simple = name.Length > 0 && (char.IsLetter(name[0]) || name[0] == '_') && name.All(ch => char.IsLetterOrDigit(ch) || ch == '_');
+        return simple && !PgReserved.Contains(name) ? name : "\"" + name.ToLowerInvariant().Replace("\"", "\"\"") + "\"";
+    }
+
+    public static string Join(IEnumerable<Tok> ts) => string.Join(" ", ts.Select(Emit));
+
+    public static string Literal(object v) => v switch
+    {
+        null or DBNull => "NULL",
+        string s => "'" + s.Replace("'", "''") + "'",
+        bool b => b ? "true" : "false",
+        DateTime d => "CAST('" + d.ToString("yyyy-MM-dd HH:mm:ss.ffffff", CultureInfo.InvariantCulture) + "' AS timestamp)",
+        DateTimeOffset d => "CAST('" + d.UtcDateTime.ToString("yyyy-MM-dd HH:mm:ss.ffffff", CultureInfo.InvariantCulture) + "' AS timestamp)",
+        TimeSpan ts => "CAST('" + ts.ToString("c", CultureInfo.InvariantCulture) + "' AS time)",
+        byte[] b => "'\\x" + Convert.ToHexString(b) + "'::bytea",
+        Guid g => "'" + g + "'",
+        double d => d.ToString("R", CultureInfo.InvariantCulture),
+        float f => f.ToString("R", CultureInfo.InvariantCulture),
+        IFormattable f => f.ToString(null, CultureInfo.InvariantCulture),
+        _ => "'" + v.ToString().Replace("'", "''") + "'"
+    };
+
+    // ---------- helpers ----------
+    public static int Match(List<Tok> t, int open)
+    {
+        int d = 0;
+        for (int i = open; i < t.Count; i++)
+        {
+            if (t[i].IsOp("(")) d++;
+            else if (t[i].IsOp(")") && --d == 0) return i;
+        }
+        throw new TsqlError(102, "Incorrect syntax: missing ')'.");
+    }
+
+    public static List<List<Tok>> Split(List<Tok> t, int from, int to, string sep = ",")
+    {
+        var r = new List<List<Tok>> { new() }; int d = 0;
+        for (int i = from; i < to; i++)
+        {
+            if (t[i].IsOp("(")) d++; else if (t[i].IsOp(")")) d--;
+            if (d == 0 && t[i].IsOp(sep)) { r.Add(new()); continue; }
+            r[^1].Add(t[i]);
+        }
+        return r;
+    }
+
+    public static int Find(List<Tok> t, int from, Func<Tok, bool> f, int to = -1)
+    {
+        int d = 0; if (to < 0) to = t.Count;
+        for (int i = from; i < to; i++)
+        {
+            if (d == 0 && f(t[i])) return i;
+            if (t[i].IsOp("(")) d++; else if (t[i].IsOp(")")) d--;
+            if (d < 0) return -1;
+        }
+        return -1;
+    }
+
+    static Tok Raw(string s) => new(K.Raw, s);
+
+    // ---------- type mapping ----------
+    public static string MapType(List<Tok> t)
+    {
+        if (t.Count == 0) return "citext";
+        string n = t[0].T.ToLowerInvariant();
+        var args = t.Count > 2 && t[1].IsOp("(") ? string.Join("", t.Skip(2).TakeWhile(x => !x.IsOp(")")).Select(x => x.T)) : null;
+        return n switch
+        {
+            "varchar" or "nvarchar" or "char" or "nchar" or "text" or "ntext" or "sysname" or "xml" or "character" => "citext",
+            "int" or "integer" => "integer",
+            "bigint" => "bigint",
+            "smallint" or "tinyint" => "smallint",
+            "bit" => "boolean",
+            "decimal" or "numeric" or "dec" => "numeric(" + (args ?? "18,0") + ")",
+            "money" or "smallmoney" => "numeric(19,4)",
+            "float" => "double precision",
+            "real" => "real",
+            "datetime" or "smalldatetime" or "datetime2" => "timestamp",
+            "datetimeoffset" => "timestamptz",
+            "date" => "date",
+            "time" => args != null ? "time(" + Math.Min(6, int.Parse(args)) + ")" : "time",
+            "uniqueidentifier" => "uuid",
+            "varbinary" or "binary" or "image" or "rowversion" or "timestamp" => "bytea",
+            _ => Join(t)
+        };
+    }
+
+    public static bool IsCharType(List<Tok> t) => t.Count > 0 && t[0].IsAny("varchar", "nvarchar", "char", "nchar", "text", "ntext", "sysname");
+    static int? TypeLen(List<Tok> t) => t.Count > 2 && t[1].IsOp("(") && t[2].K == K.Num ? int.Parse(t[2].T) : null;
+
+    // ---------- statement rewrite ----------
+    public static string Rewrite(List<Tok> t)
+    {
+        t = Cleanup(t);
+        t = ForXml(t);
+        t = Top(t);
+        t = Funcs(t);
+        if (t.Count > 1 && t[0].Is("DELETE") && !t[1].Is("FROM")) t.Insert(1, new Tok(K.Word, "FROM"));
+        int into = t[0].Is("SELECT") ? Find(t, 1, x => x.Is("INTO")) : -1;
+        if (into > 0 && into + 1 < t.Count && t[into + 1].T.StartsWith('#')) t.Insert(into + 1, new Tok(K.Word, "TEMP"));
+        if (t.Count > 1 && t[0].Is("INSERT") && !t[1].Is("INTO")) t.Insert(1, new Tok(K.Word, "INTO"));
+        return Join(t);
+    }
+
+    // dbo., WITH (NOLOCK), (NOLOCK), COLLATE x, INFORMATION_SCHEMA
+    static readonly string[] Hints = { "nolock", "readpast", "rowlock", "updlock", "holdlock", "tablock", "tablockx", "readuncommitted", "readcommitted", "xlock", "paglock", "index", "forceseek", "noexpand" };
+    public static List<Tok> Cleanup(List<Tok> t)
+    {
+        var o = new List<Tok>();
+        for (int i = 0; i < t.Count; i++)
+        {
+            var x = t[i];
+            if (x.IsIdent && x.T.Equals("dbo", StringComparison.OrdinalIgnoreCase) && i + 1 < t.Count && t[i + 1].IsOp(".")) { i++; continue; }
+            if (x.Is("WITH") && i + 2 < t.Count && t[i + 1].IsOp("(") && t[i + 2].IsAny(Hints)) { i = Match(t, i + 1); continue; }
+            if (x.IsOp("(") && i + 2 < t.Count && t[i + 1].IsAny(Hints) && t[i + 2].IsOp(")") && i > 0 && t[i - 1].IsIdent) { i += 2; continue; }
+            if (x.Is("COLLATE") && i + 1 < t.Count) { i++; continue; }
+            if (x.IsIdent && x.T.Equals("INFORMATION_SCHEMA", StringComparison.OrdinalIgnoreCase)) { o.Add(new Tok(K.Word, "tsql_information_schema")); continue; }
+            o.Add(x);
+        }
+        return o;
+    }
+
+    // SELECT [DISTINCT] TOP n ... -> ... LIMIT n at the end of that query level
+    static List<Tok> Top(List<Tok> t)
+    {
+        var o = new List<Tok>(); var limits = new Stack<List<Tok>>(); limits.Push(null);
+        for (int i = 0; i < t.Count; i++)
+        {
+            var x = t[i];
+            if (x.IsOp("(")) { limits.Push(null); o.Add(x); continue; }
+            if (x.IsOp(")")) { var l = limits.Count > 1 ? limits.Pop() : null; if (l != null) { o.Add(new Tok(K.Word, "LIMIT")); o.AddRange(l); } o.Add(x); continue; }
+            if (x.Is("SELECT"))
+            {
+                o.Add(x);
+                int j = i + 1;
+                if (j < t.Count && t[j].IsAny("DISTINCT", "ALL")) o.Add(t[j++]);
+                if (j < t.Count && t[j].Is("TOP"))
+                {
+                    List<Tok> n;
+                    if (t[j + 1].IsOp("(")) { int c = Match(t, j + 1); n = t.GetRange(j + 1, c - j); j = c + 1; }
+                    else { n = new List<Tok> { t[j + 1] }; j += 2; }
+                    if (j < t.Count && t[j].Is("PERCENT")) j++;
+                    if (j + 1 < t.Count && t[j].Is("WITH") && t[j + 1].Is("TIES")) j += 2;
+                    limits.Pop(); limits.Push(n);
+                }
+                i = j - 1; continue;
+            }
+            o.Add(x);
+        }
+        var root = limits.Last();
+        if (root != null) { o.Add(new Tok(K.Word, "LIMIT")); o.AddRange(root); }
+        return o;
+    }
+
+    // (SELECT ',' + x FROM t [ORDER BY ..] FOR XML PATH('')) -> (SELECT string_agg(.., '' ORDER BY ..) FROM t)
+    static List<Tok> ForXml(List<Tok> t)
+    {
+        for (int f = 0; f + 2 < t.Count; f++)
+        {
+            if (!(t[f].Is("FOR") && t[f + 1].Is("XML") && t[f + 2].Is("PATH"))) continue;
+            int end = Match(t, f + 3) + 1;
+            int open = f - 1, d = 0;
+            for (; open >= 0; open--) { if (t[open].IsOp(")")) d++; else if (t[open].IsOp("(")) { if (d == 0) break; d--; } }
+            int sel = open + 1;
+            int from = Find(t, sel + 1, x => x.Is("FROM"), f); if (from < 0) from = f;
+            int ord = Find(t, sel + 1, x => x.Is("ORDER"), f);
+            var items = Split(t, sel + 1, from).Select(it =>
+            {
+                int asIdx = it.FindLastIndex(x => x.Is("AS"));
+                if (asIdx > 0 && asIdx == it.Count - 2) it = it.GetRange(0, asIdx);
+                return "CAST((" + Join(it) + ") AS text)";
+            });
+            var n = new List<Tok>(t.GetRange(0, sel + 1));
+            n.Add(Raw("string_agg(" + string.Join(" || ", items) + ", ''" + (ord > 0 ? " " + Join(t.GetRange(ord, f - ord)) : "") + ")"));
+            n.AddRange(t.GetRange(from, (ord > 0 ? ord : f) - from));
+            n.AddRange(t.GetRange(end, t.Count - end));
+            t = n; f = 0;
+        }
+        return t;
+    }
+
+    // CONVERT, CAST, DATEDIFF/DATEADD/DATEPART/DATENAME units, IIF, CHAR()
+    static readonly string[] DateFns = { "datediff", "dateadd", "datepart", "datename", "datediff_big" };
+    public static List<Tok> Funcs(List<Tok> t)
+    {
+        var o = new List<Tok>();
+        for (int i = 0; i < t.Count; i++)
+        {
+            var x = t[i];
+            if (x.K == K.Word && i + 1 < t.Count && t[i + 1].IsOp("(") && !(i > 0 && t[i - 1].IsOp(".")))
+            {
+                string w = x.T.ToLowerInvariant();
+                if (w == "count" && Rw.Match(t, i + 1) is int cc && !(cc + 1 < t.Count && t[cc + 1].Is("OVER")))
+                {
+                    o.Add(Raw("CAST(count(" + Join(Funcs(t.GetRange(i + 2, cc - i - 2))) + ") AS integer)")); i = cc; continue;
+                }
+                if (w is "convert" or "try_convert" or "cast" or "try_cast" or "iif" or "char" or "nchar" || DateFns.Contains(w))
+                {
+                    int close = Match(t, i + 1);
+                    var args = Split(t, i + 2, close);
+                    string s;
+                    if (w is "cast" or "try_cast")
+                    {
+                        var a = args[0]; int asIdx = a.FindLastIndex(y => y.Is("AS"));
+                        s = Conv(a.GetRange(asIdx + 1, a.Count - asIdx - 1), Funcs(a.GetRange(0, asIdx)), null);
+                    }
+                    else if (w is "convert" or "try_convert") s = Conv(args[0], Funcs(args[1]), args.Count > 2 ? Join(Funcs(args[2])) : null);
+                    else if (w == "iif") s = "CASE WHEN " + Join(Funcs(args[0])) + " THEN " + Join(Funcs(args[1])) + " ELSE " + Join(Funcs(args[2])) + " END";
+                    else if (w is "char" or "nchar") s = "chr(" + Join(Funcs(args[0])) + ")";
+                    else
+                    {
+                        if (args[0].Count == 1 && args[0][0].IsIdent) args[0] = new List<Tok> { new Tok(K.Str, args[0][0].T) };
+                        s = (w == "datediff_big" ? "datediff" : w) + "(" + string.Join(", ", args.Select(a => Join(Funcs(a)))) + ")";
+                    }
+                    o.Add(Raw(s)); i = close; continue;
+                }
+            }
+            o.Add(x);
+        }
+        return o;
+    }
+
+    static string Conv(List<Tok> type, List<Tok> expr, string style)
+    {
+        string e = Join(expr);
+        if (IsCharType(type))
+        {
+            string s = "tsql_str(" + e + ", " + (style ?? "NULL") + ")";
+            var len = TypeLen(type);
+            if (len != null) s = "left(" + s + ", " + len + ")";
+            return "CAST(" + s + " AS citext)";
+        }
+        string pg = MapType(type);
+        if (pg is "timestamp" or "date" && style != null) return "CAST(tsql_todate(" + e + ", " + style + ") AS " + pg + ")";
+        return "CAST(" + e + " AS " + pg + ")";
+    }
+
+    static readonly HashSet<string> Keywords = new() { "select", "from", "where", "case", "when", "then", "else", "end", "and", "or", "not", "null",
+        "as", "on", "join", "inner", "outer", "group", "order", "by", "having", "top", "distinct", "in", "is", "like", "between", "exists", "union",
+        "all", "insert", "into", "values", "update", "set", "delete", "over", "asc", "desc", "limit", "true", "false" };
+
+    // Names used in the query text (not as function names): lower -> spelling; and names used as functions.
+    public static (Dictionary<string, string> names, HashSet<string> funcs) Spellings(List<Tok> t)
+    {
+        var names = new Dictionary<string, string>(); var funcs = new HashSet<string>();
+        for (int i = 0; i < t.Count; i++)
+        {
+            if (!t[i].IsIdent) continue;
+            string l = t[i].T.ToLowerInvariant();
+            if (t[i].K == K.Word && i + 1 < t.Count && t[i + 1].IsOp("(")) { funcs.Add(l); continue; }
+            if (t[i].K == K.Word && Keywords.Contains(l)) continue;
+            names.TryAdd(l, t[i].T);
+        }
+        return (names, funcs);
+    }
+}
+
+class TsqlError : Exception
+{
+    public int Number; public byte Class;
+    public TsqlError(int number, string msg, byte cls = 16) : base(msg) { Number = number; Class = cls; }
+}
