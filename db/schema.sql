@@ -1,6 +1,7 @@
 -- Base schema: the tables, procedures and seed rows that the jobs need and that no code of the project
 -- creates. Loaded on a fresh database before the schema-update pages (Updates2010, Updates2011,
--- Updates2012, Updates) run; those pages and process creation make and extend the rest.
+-- Updates2012, Updates2013, Reset_AllPrimaryKey, Updates) run; those pages and process creation make
+-- and extend the rest.
 -- Columns that the update pages add are left to them, except those that Login, the admin's first
 -- sign-in or the seed rows need before the pages have run.
 

@@ -21,9 +21,11 @@ def post_back(url, page, fields):
 url, page = fetch(site + '/Login.aspx')
 url, page = post_back(url, page, {'AdminUserName': 'admin', 'AdminPassword': password,
                                   'imgBtnLoginAdmin.x': '1', 'imgBtnLoginAdmin.y': '1'})
-for name in ('Updates2010', 'Updates2011', 'Updates2012', 'Updates'):
+# Reset_AllPrimaryKey (ResetAllPrimaryKey) opens on its confirm step; it adds the auto_e_no keys that Updates joins on.
+for name in ('Updates2010', 'Updates2011', 'Updates2012', 'Updates2013', 'Reset_AllPrimaryKey', 'Updates'):
     url, page = fetch(site + '/' + name + '.aspx')
-    url, page = post_back(url, page, {'btnOk': 'Update'})
+    if name != 'Reset_AllPrimaryKey':
+        url, page = post_back(url, page, {'btnOk': 'Update'})
     url, page = post_back(url, page, {'Admin_Password': password, 'btnConfirmOk': 'OK'})
     error = re.search(r'id="ErrorMessage"[^>]*>([^<]+)<', page)
     print(name + ': ' + (error.group(1) if error else 'done'))

@@ -35,6 +35,8 @@ public class LoginTests
     {
         var site = new Site();
         site.Get("Login.aspx");
+        // The user name posts back first (its TextChanged binds the agent's process and campaigns), as in a browser.
+        site.PostBack(new() { ["txtUserName"] = "agent1" }, "txtUserName");
         site.PostBack(new() { ["txtUserName"] = "agent1", ["txtPassword"] = "agent1", ["ddlExtention"] = "101", ["ddlProcess"] = "1", ["ddlCampaign"] = "1", ["imgBtnLogin.x"] = "5", ["imgBtnLogin.y"] = "5" });
         Assert.Contains("Your software has already expired", site.Html);
     }

@@ -35,6 +35,27 @@ public class UpdatesTests
         Assert.True(Has("CDR", "Feedback"));
     }
 
+    static bool HasKey(string table) =>
+        Site.Query("SELECT TABLE_NAME FROM INFORMATION_SCHEMA.TABLE_CONSTRAINTS WHERE CONSTRAINT_TYPE = 'PRIMARY KEY' AND TABLE_NAME = @t",
+            new SqlParameter("@t", table)).Rows.Count == 1;
+
+    [Fact]
+    public void Updates2013_CreatesCustomReportUsersAndHangupCauses()
+    {
+        Assert.True(Has("Custom_Report_User"));
+        Assert.True(Has("SMS_Log", "Schedule_DateTime"));
+        Assert.True(Has("Process_HangupCause"));
+    }
+
+    [Fact]
+    public void ResetAllPrimaryKey_AddsMissingKeys()
+    {
+        Assert.True(Has("Custom_Report_SearchFields", "auto_e_no"));
+        Assert.True(HasKey("Custom_Report_SearchFields"));
+        Assert.True(HasKey("CDR"));
+        Assert.True(HasKey("Trunk_Master"));
+    }
+
     [Fact]
     public void Updates_CreatesTrunkGroupsAndVideoCallLog()
     {

@@ -402,17 +402,17 @@ public class FunciotnClass
             ExecuteCommand("CREATE TABLE " + tableName + " (" + columnDefinitions + ")");
     }
 
-    // Adds the column once; nothing when the table already has it (a missing table is an error, as ALTER TABLE gives).
+    // Adds the column once; nothing when the table already has it or the table is not there.
     public void AddColumn(string tableName, string columnName, string dataType)
     {
-        if (!IsColumnExist(tableName, columnName))
+        if (IsTableExist(tableName) && !IsColumnExist(tableName, columnName))
             ExecuteCommand("ALTER TABLE " + tableName + " ADD " + columnName + " " + dataType);
     }
 
     // As above; existing rows get the default value too.
     public void AddColumn(string tableName, string columnName, string dataType, string defaultValue)
     {
-        if (!IsColumnExist(tableName, columnName))
+        if (IsTableExist(tableName) && !IsColumnExist(tableName, columnName))
             ExecuteCommand("ALTER TABLE " + tableName + " ADD " + columnName + " " + dataType + " DEFAULT (" + SqlDefault(defaultValue) + ") WITH VALUES");
     }
 
@@ -432,10 +432,11 @@ public class FunciotnClass
         return "'" + value.Replace("'", "''") + "'";
     }
 
-    // A missing table or column is an error, as ALTER TABLE gives.
+    // Changes the column's type when the column is there.
     public void AlterColumn(string tableName, string columnName, string dataType)
     {
-        ExecuteCommand("ALTER TABLE " + tableName + " ALTER COLUMN " + columnName + " " + dataType);
+        if (IsColumnExist(tableName, columnName))
+            ExecuteCommand("ALTER TABLE " + tableName + " ALTER COLUMN " + columnName + " " + dataType);
     }
 
     // Drops the column (and the default constraint that would block it) when it is there.
