@@ -27,7 +27,7 @@ public partial class extcrm : System.Web.UI.Page
 
 
             result = "-1";
-            WebRequest tRequest = WebRequest.Create("https://fcm.googleapis.com/fcm/send");
+            WebRequest tRequest = WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["FcmSendUrl"] ?? "https://fcm.googleapis.com/fcm/send");
             tRequest.ContentType = "application/json";
             tRequest.Headers.Add(HttpRequestHeader.Authorization, "key=" + dtAuth.Rows[0]["Auth_Key"].ToString());
             tRequest.Headers.Add(string.Format("Sender: id={0}", dtAuth.Rows[0]["Sender_Id"].ToString()));

@@ -45,7 +45,7 @@ public partial class Smobile : System.Web.UI.Page
   private void LoadRecord()
     {
         string requestUri = "";
-        requestUri = "http://203.0.113.10/servicecrmapi/workorder/getworkorderdetails4callcenter/?CallCode=" + Uri.EscapeDataString(CallCode) + "&IMEINO=" + Uri.EscapeDataString(IMEINO) + "&MobileNo=" + Uri.EscapeDataString(PhoneNo);
+        requestUri = (System.Configuration.ConfigurationManager.AppSettings["SmobileServiceUrl"] ?? "http://203.0.113.10") + "/servicecrmapi/workorder/getworkorderdetails4callcenter/?CallCode=" + Uri.EscapeDataString(CallCode) + "&IMEINO=" + Uri.EscapeDataString(IMEINO) + "&MobileNo=" + Uri.EscapeDataString(PhoneNo);
 
         HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(requestUri);
         httpWebRequest.ContentType = "application/json";

@@ -8,9 +8,9 @@ using System.Net;
 public partial class AfterSaveSelrarel : MyDataPage
 {
     /// <summary>
-    /// Every saved listing is posted to this one endpoint over plain HTTP.
+    /// Every saved listing is posted to this one endpoint (setting SelrarelUploadUrl).
     /// </summary>
-    string Url = "http://property-portal.example/API/uploadProperty.php";
+    string Url = System.Configuration.ConfigurationManager.AppSettings["SelrarelUploadUrl"] ?? "http://property-portal.example/API/uploadProperty.php";
     protected void Page_Load(object sender, EventArgs e)
     {
         if (!IsPostBack)
