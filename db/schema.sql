@@ -479,3 +479,149 @@ GO
 
 INSERT INTO Admin_Extention_Master (Extention_No, Pid) VALUES ('101', 1)
 GO
+
+-- Quality (QA) module. No page creates these: the QA setup row (kept by QA_Admin_Form_Questions), the
+-- processes given a QA page (QualityPageMaster), the team lead's assignment log and the audit rows (QA_TL).
+CREATE TABLE dbo.QA_Setup_Master (
+    [recording_type] [varchar](200) NULL,
+    [disposition] [varchar](max) NULL,
+    [is_show_tl_dash] [bit] NULL,
+    [is_show_tl_header] [bit] NULL,
+    [show_report] [varchar](200) NULL,
+    [is_showreport_weekwise] [bit] NULL,
+    [upload_recording] [bit] NULL,
+    [rating_selection] [varchar](10) NULL,
+    [is_showlogic] [bit] NULL,
+    [HidePhone] [bit] NULL,
+    [HideWrongDisp] [bit] NULL
+)
+GO
+
+CREATE TABLE dbo.QA_Page_Master1 (
+    [Process_id] [int] NULL,
+    [isparameterwisefatal] [bit] NULL,
+    [Callstatus] [varchar](max) NULL,
+    [SubCallStatus] [varchar](max) NULL,
+    [QAProcess_ID] [varchar](50) NULL,
+    [QA_Start_Date] [datetime] NULL,
+    [Qa_Rec_type] [varchar](10) NULL,
+    [Lead_Disposition] [varchar](100) NULL
+)
+GO
+
+CREATE TABLE dbo.QA_Assign_Log_ByTL (
+    [Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Log_Id] [int] NULL,
+    [Process_ID] [int] NULL,
+    [TL] [varchar](50) NULL,
+    [Assign_To] [varchar](50) NULL,
+    [Assign_date] [datetime] NULL
+)
+GO
+
+CREATE TABLE dbo.QA_AgentDetails (
+    [Q_id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [P_id] [int] NULL,
+    [Agent_Name] [varchar](50) NULL,
+    [Auditor_Name] [varchar](50) NULL,
+    [Date_of_Call] [datetime] NULL,
+    [Date_of_Audit] [datetime] NULL,
+    [CallerEMPID] [varchar](50) NULL,
+    [TLname] [varchar](50) NULL,
+    [Disposition] [varchar](100) NULL,
+    [CallDuration] [varchar](20) NULL,
+    [FTR] [varchar](10) NULL,
+    [Log_ID] [varchar](50) NULL,
+    [TL_Remarks] [varchar](max) NULL
+)
+GO
+
+-- Gives process @Pid's call log the QA columns (run by QualityPageMaster when a process gets a QA page):
+-- the QA agent's and team lead's assignment, and the QA and team lead statuses.
+CREATE PROCEDURE dbo.QA_column_add
+    @Pid varchar(10)
+AS
+BEGIN
+    DECLARE @Log varchar(60), @Sql nvarchar(max)
+    SET @Log = 'Process_' + CONVERT(varchar(10), CONVERT(int, @Pid)) + '_Log'
+    SET @Sql = N''
+    IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = @Log AND COLUMN_NAME = 'Status')
+        SET @Sql = @Sql + N'ALTER TABLE ' + @Log + N' ADD Status int NULL;'
+    IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = @Log AND COLUMN_NAME = 'QA_Assign_Agent')
+        SET @Sql = @Sql + N'ALTER TABLE ' + @Log + N' ADD QA_Assign_Agent varchar(50) NULL;'
+    IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = @Log AND COLUMN_NAME = 'QA_Disposition')
+        SET @Sql = @Sql + N'ALTER TABLE ' + @Log + N' ADD QA_Disposition varchar(100) NULL;'
+    IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = @Log AND COLUMN_NAME = 'TL_Status')
+        SET @Sql = @Sql + N'ALTER TABLE ' + @Log + N' ADD TL_Status int NULL;'
+    IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = @Log AND COLUMN_NAME = 'QA_Assign_TLAgent')
+        SET @Sql = @Sql + N'ALTER TABLE ' + @Log + N' ADD QA_Assign_TLAgent varchar(50) NULL;'
+    IF @Sql <> N''
+        EXEC sp_executesql @Sql
+END
+GO
+
+-- The QA calls of process @Pid for one user: a team lead (@User_Type 'Quality TL', @Suserid his name)
+-- sees the calls of his agents, a QA agent those assigned to him, a manager all (or @QAAgent's,
+-- @Agent's). Nine counts by QA status: all, pending (no QA status yet), quality rework, quality hold,
+-- TL approve, TL hold, TL call, TL rework done, TL reject. Dates are yyyy-mm-dd or ''.
+CREATE PROCEDURE dbo.QA_COUNT
+    @Pid varchar(10),
+    @FromDate varchar(30),
+    @ToDate varchar(30),
+    @User_Type varchar(30),
+    @Suserid varchar(50) = '',
+    @QAAgent varchar(50) = '',
+    @Agent varchar(50) = ''
+AS
+BEGIN
+    DECLARE @From nvarchar(max), @Sql nvarchar(max)
+    SET @From = N' FROM Process_' + CONVERT(varchar(10), CONVERT(int, @Pid)) + N'_Log L'
+        + N' WHERE (@FromDate = '''' OR L.Start_Time >= CONVERT(datetime, NULLIF(@FromDate, '''')))'
+        + N' AND (@ToDate = '''' OR L.Start_Time < DATEADD(dd, 1, CONVERT(datetime, NULLIF(@ToDate, ''''))))'
+        + N' AND (@User_Type <> ''Quality TL'' OR L.Team_Leader_Id = (SELECT TOP 1 User_Id FROM User_Master WHERE User_Name = @Suserid))'
+        + N' AND (@User_Type <> ''Quality Agent'' OR L.QA_Assign_Agent = @Suserid)'
+        + N' AND (@QAAgent IS NULL OR @QAAgent = '''' OR L.QA_Assign_Agent = @QAAgent)'
+        + N' AND (@Agent IS NULL OR @Agent = '''' OR L.Agent_Name = @Agent)'
+    SET @Sql = N'SELECT COUNT(*)' + @From + N'; SELECT COUNT(*)' + @From + N' AND L.QA_Disposition IS NULL'
+        + N'; SELECT COUNT(*)' + @From + N' AND UPPER(L.QA_Disposition) = ''QUALITY REWORK'''
+        + N'; SELECT COUNT(*)' + @From + N' AND UPPER(L.QA_Disposition) = ''QUALITY HOLD'''
+        + N'; SELECT COUNT(*)' + @From + N' AND UPPER(L.QA_Disposition) = ''TL APPROVE'''
+        + N'; SELECT COUNT(*)' + @From + N' AND UPPER(L.QA_Disposition) = ''TL HOLD'''
+        + N'; SELECT COUNT(*)' + @From + N' AND UPPER(L.QA_Disposition) = ''TL CALL'''
+        + N'; SELECT COUNT(*)' + @From + N' AND UPPER(L.QA_Disposition) = ''TL REWORK DONE'''
+        + N'; SELECT COUNT(*)' + @From + N' AND UPPER(L.QA_Disposition) = ''TL REJECT'''
+    EXEC sp_executesql @Sql, N'@FromDate varchar(30), @ToDate varchar(30), @User_Type varchar(30), @Suserid varchar(50), @QAAgent varchar(50), @Agent varchar(50)',
+        @FromDate, @ToDate, @User_Type, @Suserid, @QAAgent, @Agent
+END
+GO
+
+-- The team lead's page of QA calls (QA_TL): the calls of process @Pid whose team lead is user @UserId,
+-- in status @RType ('' or TOTAL: all; PENDING: no QA status yet; else that QA status), disposition and
+-- sub-disposition (or any), MM/dd/yyyy dates (or ''); rows @Start+1 .. @Start+@RecordCount by log id,
+-- the grid's columns 1-4 being Master_Id, Agent_Name, Log_Id, Crm_Unique_Id; then the number of matches.
+CREATE PROCEDURE dbo.QA_Manger_TLWise
+    @Start int,
+    @RecordCount varchar(10),
+    @Pid varchar(10),
+    @FromDate varchar(30),
+    @ToDate varchar(30),
+    @UserId varchar(20),
+    @RType varchar(50),
+    @Disposition varchar(100),
+    @SubDisposition varchar(100)
+AS
+BEGIN
+    DECLARE @From nvarchar(max), @Sql nvarchar(max)
+    SET @From = N' FROM Process_' + CONVERT(varchar(10), CONVERT(int, @Pid)) + N'_Log L'
+        + N' WHERE L.Team_Leader_Id = CONVERT(int, @UserId)'
+        + N' AND (@FromDate = '''' OR L.Start_Time >= CONVERT(datetime, NULLIF(@FromDate, ''''), 101))'
+        + N' AND (@ToDate = '''' OR L.Start_Time < DATEADD(dd, 1, CONVERT(datetime, NULLIF(@ToDate, ''''), 101)))'
+        + N' AND (@Disposition IN (''--select--'', '''') OR L.CallStatus = @Disposition)'
+        + N' AND (@SubDisposition = '''' OR L.SAN_Sub_Disposition = @SubDisposition)'
+        + N' AND (@RType IN ('''', ''TOTAL'') OR (@RType = ''PENDING'' AND L.QA_Disposition IS NULL) OR UPPER(L.QA_Disposition) = UPPER(@RType))'
+    SET @Sql = N'SELECT L.Master_Id, L.Agent_Name, L.Log_Id, L.Crm_Unique_Id, L.CallStatus, L.Start_Time, L.QA_Disposition' + @From
+        + N' ORDER BY L.Log_Id OFFSET @Start ROWS FETCH NEXT CONVERT(int, @RecordCount) ROWS ONLY; SELECT COUNT(*)' + @From
+    EXEC sp_executesql @Sql, N'@Start int, @RecordCount varchar(10), @FromDate varchar(30), @ToDate varchar(30), @UserId varchar(20), @RType varchar(50), @Disposition varchar(100), @SubDisposition varchar(100)',
+        @Start, @RecordCount, @FromDate, @ToDate, @UserId, @RType, @Disposition, @SubDisposition
+END
+GO
