@@ -479,3 +479,77 @@ GO
 
 INSERT INTO Admin_Extention_Master (Extention_No, Pid) VALUES ('101', 1)
 GO
+
+-- Admin/fenestrationAPI.aspx logs each lead it posts to the partner's lead API here.
+CREATE TABLE dbo.WINSHILD_Log (
+    [Log_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Log_Date] [datetime] NULL,
+    [JsonData] [varchar](max) NULL,
+    [RESPONSE] [varchar](max) NULL
+)
+GO
+
+-- Quality audits of agents' calls (QA module): QA_TL inserts them; Dashboard.aspx shows an agent's own and
+-- saves the agent's feedback flag.
+CREATE TABLE dbo.QA_AgentDetails (
+    [Q_id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [P_id] [int] NULL,
+    [Agent_Name] [varchar](50) NULL,
+    [Auditor_Name] [varchar](50) NULL,
+    [Date_of_Call] [datetime] NULL,
+    [Date_of_Audit] [datetime] NULL,
+    [CallerEMPID] [varchar](50) NULL,
+    [TLname] [varchar](50) NULL,
+    [Disposition] [varchar](100) NULL,
+    [CallDuration] [varchar](20) NULL,
+    [FTR] [varchar](20) NULL,
+    [Log_ID] [int] NULL,
+    [FeedbackDone] [int] NULL DEFAULT 0,
+    [TL_Remarks] [varchar](max) NULL
+)
+GO
+
+-- Dashboard.aspx: the agent's audits, newest first, with the feedback flag the agent sets.
+CREATE PROCEDURE dbo.GET_QA_DASHBOARD
+    @Agent_Name varchar(50)
+AS
+BEGIN
+    SELECT Q_id, P_id, Auditor_Name, Date_of_Call, Date_of_Audit, Disposition, CallDuration, FTR, ISNULL(FeedbackDone, 0) FeedbackDone
+    FROM QA_AgentDetails WHERE Agent_Name = @Agent_Name ORDER BY Q_id DESC
+END
+GO
+
+-- Dashboard.aspx: the agent's audits of this month, and of this week.
+CREATE PROCEDURE dbo.get_QA_Dashboard_Month
+    @Agent_Name varchar(50)
+AS
+BEGIN
+    SELECT COUNT(*) Audits, SUM(CASE WHEN ISNULL(FeedbackDone, 0) = 0 THEN 1 ELSE 0 END) Feedback_Pending
+    FROM QA_AgentDetails WHERE Agent_Name = @Agent_Name AND DATEDIFF(mm, Date_of_Audit, GETDATE()) = 0
+END
+GO
+
+CREATE PROCEDURE dbo.get_QA_Dashboard_week
+    @Agent_Name varchar(50)
+AS
+BEGIN
+    SELECT COUNT(*) Audits, SUM(CASE WHEN ISNULL(FeedbackDone, 0) = 0 THEN 1 ELSE 0 END) Feedback_Pending
+    FROM QA_AgentDetails WHERE Agent_Name = @Agent_Name AND DATEDIFF(wk, Date_of_Audit, GETDATE()) = 0
+END
+GO
+
+-- Dashboard.aspx: the agent's calls in process @Pid (Process_<Pid>_Log), newest first; the per-process
+-- table is reached through dynamic SQL.
+CREATE PROCEDURE dbo.QA_AgentDashboard
+    @Pid varchar(10),
+    @Agent_Name varchar(50)
+AS
+BEGIN
+    DECLARE @Log varchar(60), @Sql nvarchar(max)
+    SET @Log = 'Process_' + CONVERT(varchar(10), CONVERT(int, @Pid)) + '_Log'
+    IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = @Log)
+        RETURN
+    SET @Sql = N'SELECT TOP 50 SrNo, Phone_No, CallStatus, Start_Time FROM ' + @Log + N' WHERE Agent_Name = @Agent_Name ORDER BY Start_Time DESC'
+    EXEC sp_executesql @Sql, N'@Agent_Name varchar(50)', @Agent_Name
+END
+GO

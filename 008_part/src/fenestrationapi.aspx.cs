@@ -219,7 +219,7 @@ public class Admin_fenestrationAPI : MyDataPage
             try
             {
 
-                var httpWebRequest = (HttpWebRequest)WebRequest.Create("http://partner-leads.example/api/leads/");
+                var httpWebRequest = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["FenestrationLeadUrl"]);
                 httpWebRequest.Method = "POST";
                 httpWebRequest.ContentType = "application/json";
 
