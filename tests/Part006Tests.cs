@@ -22,10 +22,11 @@ public class Part006Tests
     public void LoginSignsTheAgentInOnTheExtensionAndLogsIt_ASecondLoginIsRefused()
     {
         FreshExtension("9061", "api9061");
+        var logins = Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM AMS_Log WHERE Agent_Name = 'api9061' AND State = 'Login'"));
         Assert.Contains("\"ErrorCode\":\"200\"", Api("RequestFor=Login&Pid=1&Cid=1&AgentName=api9061&ExtNo=9061"));
         Assert.Equal("api9061", Ext("Agent_Name", "9061"));
         Assert.Equal("Idle", Ext("CRM_State", "9061"));
-        Assert.Equal(1, Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM AMS_Log WHERE Agent_Name = 'api9061' AND State = 'Login'")));
+        Assert.Equal(logins + 1, Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM AMS_Log WHERE Agent_Name = 'api9061' AND State = 'Login'")));
         Assert.Contains("\"ErrorCode\":\"1011\"", Api("RequestFor=Login&Pid=1&Cid=1&AgentName=api9061&ExtNo=9061"));
         Assert.Contains("\"ErrorCode\":\"1010\"", Api("RequestFor=Login&Pid=1&Cid=1&AgentName=nobody9061&ExtNo=9061"));
     }

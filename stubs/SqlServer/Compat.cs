@@ -93,9 +93,6 @@ SELECT CASE tsql_unit($1)
   WHEN 'hour' THEN $3 + trunc($2) * interval '1 hour' WHEN 'minute' THEN $3 + trunc($2) * interval '1 minute'
   WHEN 'second' THEN $3 + trunc($2) * interval '1 second' WHEN 'millisecond' THEN $3 + trunc($2) * interval '1 millisecond'
   ELSE $3 + trunc($2) * interval '1 day' END$f$;
--- A string date as SQL Server reads it: a time alone ('00:00:00') is that time on 1900-01-01.
-CREATE OR REPLACE FUNCTION dateadd(text, float8, text) RETURNS timestamp LANGUAGE sql IMMUTABLE AS $f$
-SELECT dateadd($1, $2, CASE WHEN $3 ~ '^\s*\d{1,2}:\d{2}' THEN ('1900-01-01 ' || $3)::timestamp ELSE tsql_todate($3, NULL) END)$f$;
 CREATE OR REPLACE FUNCTION datepart(text, timestamp) RETURNS integer LANGUAGE sql IMMUTABLE AS $f$
 SELECT (CASE tsql_unit($1) WHEN 'dayofyear' THEN extract(doy FROM $2) WHEN 'weekday' THEN extract(dow FROM $2) + 1
   WHEN 'week' THEN extract(week FROM $2) WHEN 'millisecond' THEN extract(milliseconds FROM $2)::int % 1000
@@ -141,6 +138,9 @@ SELECT CASE WHEN nullif(trim(s), '') IS NULL THEN CASE WHEN s IS NULL THEN NULL 
   WHEN style IN (10, 110) THEN to_timestamp(s, 'MM-DD-YYYY HH24:MI:SS')::timestamp
   WHEN style IN (12, 112) THEN to_timestamp(s, 'YYYYMMDD')::timestamp
   ELSE s::timestamp END$f$;
+-- A string date as SQL Server reads it: a time alone ('00:00:00') is that time on 1900-01-01.
+CREATE OR REPLACE FUNCTION dateadd(text, float8, text) RETURNS timestamp LANGUAGE sql IMMUTABLE AS $f$
+SELECT dateadd($1, $2, CASE WHEN $3 ~ '^\s*\d{1,2}:\d{2}' THEN ('1900-01-01 ' || $3)::timestamp ELSE tsql_todate($3, NULL::int) END)$f$;
 CREATE OR REPLACE FUNCTION tsql_todate(d timestamp, style int) RETURNS timestamp LANGUAGE sql IMMUTABLE AS 'SELECT d';
 
 CREATE OR REPLACE VIEW tsql_objects AS
