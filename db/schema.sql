@@ -533,6 +533,7 @@ CREATE TABLE dbo.QA_AgentDetails (
     [CallDuration] [varchar](20) NULL,
     [FTR] [varchar](10) NULL,
     [Log_ID] [varchar](50) NULL,
+    [FeedbackDone] [int] NULL DEFAULT 0,
     [TL_Remarks] [varchar](max) NULL
 )
 GO
@@ -624,5 +625,60 @@ BEGIN
         + N' ORDER BY L.Log_Id OFFSET @Start ROWS FETCH NEXT CONVERT(int, @RecordCount) ROWS ONLY; SELECT COUNT(*)' + @From
     EXEC sp_executesql @Sql, N'@Start int, @RecordCount varchar(10), @FromDate varchar(30), @ToDate varchar(30), @UserId varchar(20), @RType varchar(50), @Disposition varchar(100), @SubDisposition varchar(100)',
         @Start, @RecordCount, @FromDate, @ToDate, @UserId, @RType, @Disposition, @SubDisposition
+END
+GO
+
+-- Admin/fenestrationAPI.aspx logs each lead it posts to the partner's lead API here.
+CREATE TABLE dbo.WINSHILD_Log (
+    [Log_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Log_Date] [datetime] NULL,
+    [JsonData] [varchar](max) NULL,
+    [RESPONSE] [varchar](max) NULL
+)
+GO
+
+
+-- Dashboard.aspx: the agent's audits, newest first, with the feedback flag the agent sets.
+CREATE PROCEDURE dbo.GET_QA_DASHBOARD
+    @Agent_Name varchar(50)
+AS
+BEGIN
+    SELECT Q_id, P_id, Auditor_Name, Date_of_Call, Date_of_Audit, Disposition, CallDuration, FTR, ISNULL(FeedbackDone, 0) FeedbackDone
+    FROM QA_AgentDetails WHERE Agent_Name = @Agent_Name ORDER BY Q_id DESC
+END
+GO
+
+-- Dashboard.aspx: the agent's audits of this month, and of this week.
+CREATE PROCEDURE dbo.get_QA_Dashboard_Month
+    @Agent_Name varchar(50)
+AS
+BEGIN
+    SELECT COUNT(*) Audits, SUM(CASE WHEN ISNULL(FeedbackDone, 0) = 0 THEN 1 ELSE 0 END) Feedback_Pending
+    FROM QA_AgentDetails WHERE Agent_Name = @Agent_Name AND DATEDIFF(mm, Date_of_Audit, GETDATE()) = 0
+END
+GO
+
+CREATE PROCEDURE dbo.get_QA_Dashboard_week
+    @Agent_Name varchar(50)
+AS
+BEGIN
+    SELECT COUNT(*) Audits, SUM(CASE WHEN ISNULL(FeedbackDone, 0) = 0 THEN 1 ELSE 0 END) Feedback_Pending
+    FROM QA_AgentDetails WHERE Agent_Name = @Agent_Name AND DATEDIFF(wk, Date_of_Audit, GETDATE()) = 0
+END
+GO
+
+-- Dashboard.aspx: the agent's calls in process @Pid (Process_<Pid>_Log), newest first; the per-process
+-- table is reached through dynamic SQL.
+CREATE PROCEDURE dbo.QA_AgentDashboard
+    @Pid varchar(10),
+    @Agent_Name varchar(50)
+AS
+BEGIN
+    DECLARE @Log varchar(60), @Sql nvarchar(max)
+    SET @Log = 'Process_' + CONVERT(varchar(10), CONVERT(int, @Pid)) + '_Log'
+    IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = @Log)
+        RETURN
+    SET @Sql = N'SELECT TOP 50 SrNo, Phone_No, CallStatus, Start_Time FROM ' + @Log + N' WHERE Agent_Name = @Agent_Name ORDER BY Start_Time DESC'
+    EXEC sp_executesql @Sql, N'@Agent_Name varchar(50)', @Agent_Name
 END
 GO
