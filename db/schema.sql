@@ -479,3 +479,21 @@ GO
 
 INSERT INTO Admin_Extention_Master (Extention_No, Pid) VALUES ('101', 1)
 GO
+
+-- Each agent's sales target for the day (AgentTargetMaster).
+CREATE TABLE dbo.Agent_Target_Master (
+    [Agent_Name] [varchar](50) NULL,
+    [Target_Date] [datetime] NULL,
+    [Target_Amount] [decimal](18, 2) NULL
+)
+GO
+
+-- Replies of the app push that ACS/acsdialno sends for each number it dials.
+CREATE TABLE dbo.Welrivan_API_LOG (
+    [Log_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Log_Date] [datetime] NULL,
+    [Master_Id] [int] NULL,
+    [PhoneNo] [varchar](20) NULL,
+    [Resp] [nvarchar](max) NULL
+)
+GO

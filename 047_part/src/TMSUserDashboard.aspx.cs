@@ -16,7 +16,7 @@ public partial class TMS_TMSUserDashboard : System.Web.UI.Page
     {
         if (Session["iLoginId"] == null)
         {
-            Response.Redirect("~/TMS/TMSUserDashboard.aspx");
+            Response.Redirect("~/TMS/TMSLogin.aspx");
         }
         // The default queue is read on every request, not only on first load, because the status
         // link clicks on postback also filter by it.

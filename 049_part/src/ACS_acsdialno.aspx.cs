@@ -78,7 +78,7 @@ public partial class ACS_acsdialno : System.Web.UI.Page
             string sCampaign = System.Data.DataTableExtensions.AsEnumerable(FunctionClassObj.GetData("SELECT Campaign_Id FROM Admin_Agent_Campaign WHERE Agent_Name='" + SqlText(dtAgnet.Rows[0]["Agent_NAme"].ToString()) + "'")).Select<System.Data.DataRow, string>((System.Data.DataRow row) => row["Campaign_Id"].ToString()).Aggregate<string>((string s1, string s2) => s1 + "," + s2);
             
             sResult = "-1";
-            var request = (HttpWebRequest)WebRequest.Create("https://fcm.googleapis.com/fcm/send");
+            var request = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["FCM_Url"]);
             request.ContentType = "application/json";
             request.Headers.Add(HttpRequestHeader.Authorization, "key=" + dtComp.Rows[0]["Auth_Key"].ToString());
             request.Headers.Add(string.Format("Sender: id={0}", dtComp.Rows[0]["Sender_Id"].ToString()));

@@ -130,6 +130,9 @@ namespace EO.Web
             RenderItems(writer, Items);
         }
 
+        // An app-relative url (~/) is resolved; a relative one ("../Admin/x.aspx") is written as given, for the browser to resolve.
+        string Url(string url) { return url.StartsWith("~") ? ResolveClientUrl(url) : url; }
+
         void RenderItems(HtmlTextWriter writer, MenuItemCollection items)
         {
             if (items.Count == 0) return;
@@ -137,11 +140,11 @@ namespace EO.Web
             foreach (MenuItem m in items)
             {
                 writer.RenderBeginTag(HtmlTextWriterTag.Li);
-                if (!string.IsNullOrEmpty(m.NavigateUrl)) writer.AddAttribute(HtmlTextWriterAttribute.Href, ResolveClientUrl(m.NavigateUrl));
+                if (!string.IsNullOrEmpty(m.NavigateUrl)) writer.AddAttribute(HtmlTextWriterAttribute.Href, Url(m.NavigateUrl));
                 writer.RenderBeginTag(HtmlTextWriterTag.A);
                 if (!string.IsNullOrEmpty(m.LeftIcon.Url))
                 {
-                    writer.AddAttribute(HtmlTextWriterAttribute.Src, ResolveClientUrl(m.LeftIcon.Url));
+                    writer.AddAttribute(HtmlTextWriterAttribute.Src, Url(m.LeftIcon.Url));
                     writer.AddAttribute(HtmlTextWriterAttribute.Alt, "");
                     writer.RenderBeginTag(HtmlTextWriterTag.Img);
                     writer.RenderEndTag();

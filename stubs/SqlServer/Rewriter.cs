@@ -204,7 +204,7 @@ static class Rw
         return Join(t);
     }
 
-    // dbo., WITH (NOLOCK), (NOLOCK), COLLATE x, INFORMATION_SCHEMA
+    // [database].dbo., dbo., WITH (NOLOCK), (NOLOCK), COLLATE x, INFORMATION_SCHEMA
     static readonly string[] Hints = { "nolock", "readpast", "rowlock", "updlock", "holdlock", "tablock", "tablockx", "readuncommitted", "readcommitted", "xlock", "paglock", "index", "forceseek", "noexpand" };
     public static List<Tok> Cleanup(List<Tok> t)
     {
@@ -212,6 +212,7 @@ static class Rw
         for (int i = 0; i < t.Count; i++)
         {
             var x = t[i];
+            if (x.IsIdent && i + 3 < t.Count && t[i + 1].IsOp(".") && t[i + 2].IsIdent && t[i + 2].T.Equals("dbo", StringComparison.OrdinalIgnoreCase) && t[i + 3].IsOp(".")) { i++; continue; } // [database].dbo.
             if (x.IsIdent && x.T.Equals("dbo", StringComparison.OrdinalIgnoreCase) && i + 1 < t.Count && t[i + 1].IsOp(".")) { i++; continue; }
             if (x.Is("WITH") && i + 2 < t.Count && t[i + 1].IsOp("(") && t[i + 2].IsAny(Hints)) { i = Match(t, i + 1); continue; }
             if (x.IsOp("(") && i + 2 < t.Count && t[i + 1].IsAny(Hints) && t[i + 2].IsOp(")") && i > 0 && t[i - 1].IsIdent) { i += 2; continue; }
