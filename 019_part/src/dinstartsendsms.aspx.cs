@@ -52,7 +52,7 @@ public partial class SoldaTo_dinstartsendsms : System.Web.UI.Page
         }
     }
 
-    string url = "http://192.168.1.17/api/send_sms";
+    string url = System.Configuration.ConfigurationManager.AppSettings["DinstarSmsUrl"];
 
     private static bool TryFormatPorts(string value, out string ports)
     {

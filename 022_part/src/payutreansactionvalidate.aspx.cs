@@ -38,7 +38,7 @@ public partial class payutreansactionvalidate : System.Web.UI.Page
             }
             // var1 must carry the same TrxID that was hashed above.
             string postData = "key=" + Key + "&command=verify_payment&hash=" + GetStringFromHash(hashVal) + "&var1=" + TrxID;
-            System.Net.WebRequest req = System.Net.WebRequest.Create("https://test.payu.in/merchant/postservice.php?form=2");
+            System.Net.WebRequest req = System.Net.WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["PayUVerifyUrl"]);
             req.Method = "POST";
             req.ContentType = "application/x-www-form-urlencoded";
             // 180000 ms is three minutes.
