@@ -11,12 +11,18 @@ public class Site
     public static readonly string Db = Environment.GetEnvironmentVariable("SQL_CONN") ?? "Data Source=127.0.0.1,1433;Initial Catalog=backend;User ID=sa;Password=sa;Pooling=false";
     readonly HttpClient http = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = true });
     public string Html = "";
+
+    // A browser always names itself; the admin master page reads the User-Agent.
+    public Site() => http.DefaultRequestHeaders.UserAgent.ParseAdd("Mozilla/5.0");
     public Uri Address;
 
     public string Get(string path) => Send(new HttpRequestMessage(HttpMethod.Get, Url + "/" + path.TrimStart('/')));
 
     public string PostForm(string path, Dictionary<string, string> fields) =>
         Send(new HttpRequestMessage(HttpMethod.Post, Url + "/" + path.TrimStart('/')) { Content = new FormUrlEncodedContent(fields) });
+
+    public string PostJson(string path, string json) =>
+        Send(new HttpRequestMessage(HttpMethod.Post, Url + "/" + path.TrimStart('/')) { Content = new StringContent(json, System.Text.Encoding.UTF8, "application/json") });
 
     // Posts the current page back: its hidden fields, then the given fields; a button is a field "name" = "text",
     // an image button "name.x"/"name.y", a LinkButton or AutoPostBack an __EVENTTARGET.

@@ -55,6 +55,7 @@ public partial class payutreansactionvalidate : System.Web.UI.Page
             var readStream = new StreamReader(stream, sEncode);
 
             string JSONResponse = readStream.ReadToEnd();
+            resp.Close();
 
             JObject ob = JObject.Parse(JSONResponse);
 
