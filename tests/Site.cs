@@ -20,6 +20,9 @@ public class Site
     public string PostForm(string path, Dictionary<string, string> fields) =>
         Send(new HttpRequestMessage(HttpMethod.Post, Url + "/" + path.TrimStart('/')) { Content = new FormUrlEncodedContent(fields) });
 
+    public string PostJson(string path, string json) =>
+        Send(new HttpRequestMessage(HttpMethod.Post, Url + "/" + path.TrimStart('/')) { Content = new StringContent(json, System.Text.Encoding.UTF8, "application/json") });
+
     // Posts the current page back: its hidden fields, then the given fields; a button is a field "name" = "text",
     // an image button "name.x"/"name.y", a LinkButton or AutoPostBack an __EVENTTARGET.
     public string PostBack(Dictionary<string, string> fields, string eventTarget = "")
