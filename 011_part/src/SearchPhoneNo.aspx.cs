@@ -10,7 +10,7 @@ using System.Data.SqlClient;
 
 
 
-public partial class SearchPhoneNo : Telec_IVR.MyDataPage
+public partial class SearchPhoneNo : MyDataPage
 {
     protected void Page_Load(object sender, EventArgs e)
     {

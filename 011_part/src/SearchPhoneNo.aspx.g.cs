@@ -6,7 +6,7 @@
 /// <remarks>
 /// Auto-generated class.
 /// </remarks>
-public partial class SearchPhoneNo : Telec_IVR.MyDataPage, System.Web.SessionState.IRequiresSessionState {
+public partial class SearchPhoneNo : MyDataPage, System.Web.SessionState.IRequiresSessionState {
 
     /// <summary>
     /// Label12 control.
