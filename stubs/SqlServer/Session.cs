@@ -673,7 +673,7 @@ class Session : IDisposable
         string decl = string.Join("", type.Select(x => x.T)).ToLowerInvariant();
         rec.Add((col, decl));
         string pg = Rw.MapType(type);
-        if (type[0].IsAny("timestamp", "rowversion")) { pg = "bigint DEFAULT nextval('tsql_rowversion')"; rv.Add(col); }
+        if (type[0].IsIdent && type[0].T.ToLowerInvariant() is "timestamp" or "rowversion") { pg = "bigint DEFAULT nextval('tsql_rowversion')"; rv.Add(col); }
         var rest = new List<Tok>();
         for (int i = j; i < d.Count; i++)
         {
