@@ -456,6 +456,18 @@ BEGIN
 END
 GO
 
+-- ManageDealerAPI's dealers with their lead share and API text.
+CREATE TABLE dbo.Pointers_Dealer_API_Master (
+    [Dealer_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Dealer_Name] [varchar](100) NULL,
+    [Dealer_API] [varchar](max) NULL,
+    [Lead_Percent] [int] NULL,
+    [IsActive] [bit] NULL,
+    [Update_Date] [datetime] NULL,
+    [time_stamp] [timestamp] NULL
+)
+GO
+
 -- Seed. The company row registers nothing: no software key, no AMC date, no agent or module
 -- licence (Max_Agent stays NULL, so the update pages' default of 2 never reaches it).
 INSERT INTO Company_Setup (Company_Name, Admin_Multi_Login, User_Multi_Login) VALUES ('Company', 1, 1)

@@ -1,4 +1,4 @@
-<%@ Page Title="Manage Dealer API" Language="C#" MasterPageFile="~/masterpage.master" AutoEventWireup="true" EnableEventValidation="false" ValidateRequest="false" CodeFile="managedealerapi.aspx.cs" Inherits="ManageDealerAPI" %>
+<%@ Page Title="Manage Dealer API" Language="C#" MasterPageFile="~/Administrator/MasterPage.master" AutoEventWireup="true" EnableEventValidation="false" ValidateRequest="false" Inherits="ManageDealerAPI" %>
 
 <%@ Register Assembly="AjaxControlToolkit" Namespace="AjaxControlToolkit" TagPrefix="ajaxToolkit" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="ContentPlaceHolder1" runat="Server">

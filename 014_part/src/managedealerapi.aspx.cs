@@ -96,7 +96,7 @@ public partial class ManageDealerAPI : MyDataPage
             case "Delete":
                 rowId = Convert.ToInt32(lblRowId.Text);
                 base.MyRefresh(command);
-                FunctionClassObj.ODBCExecuteCommand("DELETE Dealer_API_Master WHERE Dealer_Id = '" + lblUniqueId.Text + "'");
+                FunctionClassObj.ODBCExecuteCommand("DELETE " + TableName + " WHERE Dealer_Id = '" + lblUniqueId.Text + "'");
                 Master.DisplayMessage("Record deleted sucessfully!!");
                 AddUserLog("Dealer Name " + Dealer_Name.SelectedValue + " Deleted.");
                 if (dtMain.Rows.Count == 0)
