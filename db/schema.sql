@@ -468,6 +468,16 @@ CREATE TABLE dbo.Pointers_Dealer_API_Master (
 )
 GO
 
+-- The blind-transfer API's request/response log (JalraBex/blinedtransferapi.aspx inserts by position).
+CREATE TABLE dbo.Transfer_API_LOG (
+    [URL] [varchar](200) NULL,
+    [Request] [varchar](max) NULL,
+    [Log_Date] [datetime] NULL,
+    [Response] [varchar](max) NULL,
+    [IP_Address] [varchar](50) NULL
+)
+GO
+
 -- Seed. The company row registers nothing: no software key, no AMC date, no agent or module
 -- licence (Max_Agent stays NULL, so the update pages' default of 2 never reaches it).
 INSERT INTO Company_Setup (Company_Name, Admin_Multi_Login, User_Multi_Login) VALUES ('Company', 1, 1)
