@@ -478,6 +478,31 @@ CREATE TABLE dbo.Transfer_API_LOG (
 )
 GO
 
+-- CareButton_API: the push buttons' IMEI-to-phone map and the dealers' managers.
+CREATE TABLE dbo.CareButtonMapping ([IMEI_NO] [varchar](30) NULL, [GSM_NO] [varchar](16) NULL, [Tractorsr_no] [varchar](30) NULL, [CustNo] [varchar](16) NULL, [DealerNo] [varchar](16) NULL)
+GO
+CREATE TABLE dbo.Escorts_Dealer_Details ([DealerCode] [varchar](30) NULL, [RBMNAME] [varchar](100) NULL, [RBMNO] [varchar](16) NULL, [TBMNAME] [varchar](100) NULL, [TBMNO] [varchar](16) NULL,
+    [WSMNAME] [varchar](100) NULL, [WSMNO] [varchar](16) NULL, [RSMNAME] [varchar](100) NULL, [RSMNO] [varchar](16) NULL, [TSMNAME] [varchar](100) NULL, [TSMNO] [varchar](16) NULL)
+GO
+-- Stand-in for the dealer system's tables that CareButton_API reads over a linked server (the stand-in reads
+-- server.db.dbo.X as X): the columns the API's query names.
+CREATE TABLE dbo.Edr_ProspectMst ([PM_PKProspectID] [int] NULL, [PM_MobileNo] [varchar](16) NULL, [PM_Name] [varchar](100) NULL, [PM_Address] [varchar](200) NULL, [PM_FKVillageID] [int] NULL)
+GO
+CREATE TABLE dbo.Edr_EnquiryDetail ([ED_FKProspectID] [int] NULL, [ED_FKDealerID] [int] NULL)
+GO
+CREATE TABLE dbo.Adm_MstDealer ([PKDealerID] [int] NULL, [FirmName] [varchar](100) NULL, [DealerCode] [varchar](30) NULL)
+GO
+CREATE TABLE dbo.Edr_VehicleHistory ([VH_FKProspectID] [int] NULL, [VH_SerialNo] [varchar](30) NULL, [VH_TrnDate] [datetime] NULL, [VH_DelStatus] [int] NULL, [VH_TrnCode] [varchar](10) NULL)
+GO
+CREATE TABLE dbo.Edr_ProductionDetail ([PD_SerialNo] [varchar](30) NULL, [PD_FKModelID] [int] NULL)
+GO
+CREATE TABLE dbo.Adm_mstModelVariants ([MV_PKvariantID] [int] NULL, [MV_FKMktModelID] [int] NULL)
+GO
+CREATE TABLE dbo.ADM_MstMktModel ([MM_PKModelID] [int] NULL, [MM_ModelName] [varchar](100) NULL)
+GO
+CREATE TABLE dbo.VIEW_ADM_VILLAGEMASTER ([VILLAGEID] [int] NULL, [VILLAGE] [varchar](100) NULL, [TEHSILNAME] [varchar](100) NULL, [DISTRICT] [varchar](100) NULL, [STATENAME] [varchar](100) NULL)
+GO
+
 -- Seed. The company row registers nothing: no software key, no AMC date, no agent or module
 -- licence (Max_Agent stays NULL, so the update pages' default of 2 never reaches it).
 INSERT INTO Company_Setup (Company_Name, Admin_Multi_Login, User_Multi_Login) VALUES ('Company', 1, 1)

@@ -49,7 +49,7 @@ public partial class calnevia : System.Web.UI.Page
                         }
                         else
                         {
-                            String response = ExecuteURLInBackground("https://online.pay2all.in/web-api/v2/paynow?api_token=" + api_token + "&number=" + Phone_No + "&amount=" + FunctionClassObj.StringToInt(dtCampaignDetails.Rows[0]["SAN_Loyalty_Amount"].ToString()));
+                            String response = ExecuteURLInBackground(System.Configuration.ConfigurationManager.AppSettings["Pay2AllPayNowUrl"] + "?api_token=" + api_token + "&number=" + Phone_No + "&amount=" + FunctionClassObj.StringToInt(dtCampaignDetails.Rows[0]["SAN_Loyalty_Amount"].ToString()));
                             if (response.Contains("payid"))
                             {
                                 JsonData data = Newtonsoft.Json.JsonConvert.DeserializeObject<JsonData>(response);

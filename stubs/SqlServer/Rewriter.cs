@@ -212,7 +212,11 @@ static class Rw
         for (int i = 0; i < t.Count; i++)
         {
             var x = t[i];
-            if (x.IsIdent && x.T.Equals("dbo", StringComparison.OrdinalIgnoreCase) && i + 1 < t.Count && t[i + 1].IsOp(".")) { i++; continue; }
+            if (x.IsIdent && x.T.Equals("dbo", StringComparison.OrdinalIgnoreCase) && i + 1 < t.Count && t[i + 1].IsOp("."))
+            {   // server.db.dbo.t and db.dbo.t: linked servers' and other databases' tables stand in this one database
+                while (o.Count >= 2 && o[^1].IsOp(".") && o[^2].IsIdent) o.RemoveRange(o.Count - 2, 2);
+                i++; continue;
+            }
             if (x.Is("WITH") && i + 2 < t.Count && t[i + 1].IsOp("(") && t[i + 2].IsAny(Hints)) { i = Match(t, i + 1); continue; }
             if (x.IsOp("(") && i + 2 < t.Count && t[i + 1].IsAny(Hints) && t[i + 2].IsOp(")") && i > 0 && t[i - 1].IsIdent) { i += 2; continue; }
             if (x.Is("COLLATE") && i + 1 < t.Count) { i++; continue; }
