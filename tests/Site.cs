@@ -3,6 +3,9 @@ using System.Data.SqlClient;
 using System.Net;
 using System.Text.RegularExpressions;
 
+// The tests share one site and database (sign-in counts, extensions): they run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 // A browser's session with the running site: cookies, and Web Forms post-backs that send back the page's
 // hidden fields (__VIEWSTATE, __EVENTVALIDATION, ...) with the fields and the button or event target given.
 public class Site
@@ -12,6 +15,9 @@ public class Site
     readonly HttpClient http = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = true });
     public string Html = "";
     public Uri Address;
+
+    // A browser names itself; the admin master page reads the User-Agent.
+    public Site() => http.DefaultRequestHeaders.UserAgent.ParseAdd("Mozilla/5.0");
 
     public string Get(string path) => Send(new HttpRequestMessage(HttpMethod.Get, Url + "/" + path.TrimStart('/')));
 
