@@ -480,3 +480,11 @@ GO
 
 INSERT INTO Admin_Extention_Master (Extention_No, Pid) VALUES ('101', 1)
 GO
+
+-- Which SMS template goes out for each kind of call and recipient (DrabetixSMSTemplateConfig; read by the after-save mail hook).
+CREATE TABLE dbo.Drabetix_SMS_Template_Master (
+    [Main_Type] [varchar](50) NULL,
+    [Email_To_Type] [varchar](50) NULL,
+    [EMail_Template_Id] [int] NULL
+)
+GO

@@ -43,7 +43,7 @@ public partial class Magic_Bricks_ExecuteURL : System.Web.UI.Page
                             Yes_No_Projects = "yes";
                         }
                     }
-                    runmyUrlInBackground("http://www.melvarios.com/bricks/callCentreConnect.html?name=" + Customer_Name + "&email=" + Email_Id + "&isdCode=1&contactNum=" + Phone_No + "&projectId= " + strLastProject + "&message=I am looking to buy a " + Property_Type + " in " + Locality + "," + City + ". Required " + Time_Frame_To_Buy + " , Site Visit required " + Yes_No_Projects + ". Please call. Warm Regards.&userType=I");
+                    runmyUrlInBackground(System.Configuration.ConfigurationManager.AppSettings["MagicBricksURL"] + "callCentreConnect.html?name=" + Customer_Name + "&email=" + Email_Id + "&isdCode=1&contactNum=" + Phone_No + "&projectId= " + strLastProject + "&message=I am looking to buy a " + Property_Type + " in " + Locality + "," + City + ". Required " + Time_Frame_To_Buy + " , Site Visit required " + Yes_No_Projects + ". Please call. Warm Regards.&userType=I");
                 }
 
                 if (Request.QueryString["BrokerIntrested"] != null && Request.QueryString["BrokerTable"] != null && IsSafeTableName(Request.QueryString["BrokerTable"].ToString()))
@@ -58,7 +58,7 @@ public partial class Magic_Bricks_ExecuteURL : System.Web.UI.Page
                             continue;
                         }
                         string strGetData = FunciotnClassObj.ExecuteScalarString("SELECT User_Ref_Number FROM " + Request.QueryString["BrokerTable"].ToString() + " WHERE Master_Id = " + BrokerId);
-                        runmyUrlInBackground("http://www.melvarios.com/bricks/callCentreConnectBroker.html?name=" + Customer_Name + "&email=" + Email_Id + "&isdCode=1&contactNum=" + Phone_No + "&referenceId= " + strGetData + "&message=I am looking to buy a " + Property_Type + " in " + Locality + "," + City + ". Required " + Time_Frame_To_Buy + ". Please call. Warm Regards.");
+                        runmyUrlInBackground(System.Configuration.ConfigurationManager.AppSettings["MagicBricksURL"] + "callCentreConnectBroker.html?name=" + Customer_Name + "&email=" + Email_Id + "&isdCode=1&contactNum=" + Phone_No + "&referenceId= " + strGetData + "&message=I am looking to buy a " + Property_Type + " in " + Locality + "," + City + ". Required " + Time_Frame_To_Buy + ". Please call. Warm Regards.");
                     }
                 }
 
