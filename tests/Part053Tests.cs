@@ -43,4 +43,17 @@ public class Part053Tests
         Assert.Contains("Record already Exists.", site.Html);
         Assert.Equal(1, Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM Branch_Master WHERE Branch_Name = @n", new SqlParameter("@n", name))));
     }
+
+    [Fact]
+    public void DeleteRemovesTheShownBranch()
+    {
+        var name = "ZZ" + Guid.NewGuid().ToString("N")[..8];
+        var site = Admin();
+        AddBranch(site, name);
+        site.PostBack(new() { [P + "imgBtnLast.x"] = "3", [P + "imgBtnLast.y"] = "3" });
+        Assert.Contains("value=\"" + name + "\"", site.Html);
+        site.PostBack(new() { [P + "imgBtnDelete.x"] = "3", [P + "imgBtnDelete.y"] = "3" });
+        Assert.Contains("Record deleted successfully!!", site.Html);
+        Assert.Null(Site.Scalar("SELECT Branch_Id FROM Branch_Master WHERE Branch_Name = @n", new SqlParameter("@n", name)));
+    }
 }

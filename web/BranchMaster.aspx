@@ -56,7 +56,7 @@
         <asp:TextBox ID="Branch_PhoneNo" runat="server" />
         <asp:TextBox ID="Branch_EmailId" runat="server" />
         <asp:TextBox ID="Branch_Remarks" runat="server" TextMode="MultiLine" />
-        <asp:Label ID="lblCurrentPosition" runat="server" Text="0" Visible="false" />
+        <asp:Label ID="lblCurrentPosition" runat="server" Text="1" Visible="false" />
         <asp:Label ID="lblRowId" runat="server" Text="0" Visible="false" />
         <asp:Label ID="lblMode" runat="server" Text="Edit" Visible="false" />
         <asp:Label ID="lblAddRight" runat="server" Visible="false" />
