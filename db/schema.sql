@@ -626,3 +626,11 @@ BEGIN
         @Start, @RecordCount, @FromDate, @ToDate, @UserId, @RType, @Disposition, @SubDisposition
 END
 GO
+
+-- Which e-mail template serves which case (main type, addressee) in the after-save mail hooks.
+CREATE TABLE dbo.Drabetix_Email_Template_Master (
+    [EMail_Template_Id] [int] NULL,
+    [Main_Type] [varchar](50) NULL,
+    [Email_To_Type] [varchar](50) NULL
+)
+GO

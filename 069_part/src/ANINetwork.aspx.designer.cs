@@ -2,7 +2,7 @@ public partial class ANINetwork
 {
     protected global::System.Web.UI.ScriptManager ScriptManager1;
 
-    protected global::System.Web.UI.HtmlControls.HtmlIframe iframe1;
+    protected global::System.Web.UI.HtmlControls.HtmlGenericControl iframe1;
 
     protected global::System.Web.UI.UpdatePanel UpdatePanel1;
 
