@@ -755,3 +755,11 @@ CREATE TABLE dbo.Drabetix_SMS_Template_Master (
     [EMail_Template_Id] [int] NULL
 )
 GO
+
+-- Which e-mail template serves which case (main type, addressee) in the after-save mail hooks.
+CREATE TABLE dbo.Drabetix_Email_Template_Master (
+    [EMail_Template_Id] [int] NULL,
+    [Main_Type] [varchar](50) NULL,
+    [Email_To_Type] [varchar](50) NULL
+)
+GO
