@@ -480,3 +480,22 @@ GO
 
 INSERT INTO Admin_Extention_Master (Extention_No, Pid) VALUES ('101', 1)
 GO
+
+-- TMS address book (TMSAddressBookAgent): customers with their phone numbers and e-mail ids.
+CREATE TABLE dbo.TMS_Address_Book (
+    [Customer_Id] [int] IDENTITY(1,1) NOT NULL,
+    [Customer_Name] [varchar](100) NULL,
+    [Customer_Address] [varchar](500) NULL,
+    [time_stamp] [timestamp] NOT NULL
+)
+GO
+CREATE TABLE dbo.TMS_Address_Book_Detail (
+    [Customer_Id] [int] NOT NULL,
+    [Phone_No] [varchar](16) NOT NULL
+)
+GO
+CREATE TABLE dbo.TMS_Address_Book_Detail1 (
+    [Customer_Id] [int] NOT NULL,
+    [Email_Id] [varchar](100) NOT NULL
+)
+GO

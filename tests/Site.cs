@@ -11,6 +11,8 @@ public class Site
     public static readonly string Db = Environment.GetEnvironmentVariable("SQL_CONN") ?? "Data Source=127.0.0.1,1433;Initial Catalog=backend;User ID=sa;Password=sa;Pooling=false";
     readonly HttpClient http = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = true });
     public string Html = "";
+    // A browser names itself; the admin master page reads Request.UserAgent.
+    public Site() { http.DefaultRequestHeaders.UserAgent.ParseAdd("Mozilla/5.0"); }
     public Uri Address;
 
     public string Get(string path) => Send(new HttpRequestMessage(HttpMethod.Get, Url + "/" + path.TrimStart('/')));

@@ -18,7 +18,7 @@ public class lantelioAftersave : System.Web.UI.Page
 {
     protected HtmlForm form1;
 
-    String url = "https://www.clickpost.in/api/v2/operation_feedback/?username=lantelio&key=YOUR_API_KEY";
+    String url = System.Configuration.ConfigurationManager.AppSettings["ClickpostFeedbackUrl"];
     FunciotnClass FunctionClassObj = new FunciotnClass();
     String PID = "1";
     String sjson = "";

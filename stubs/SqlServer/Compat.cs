@@ -37,6 +37,14 @@ DO $$ DECLARE t text; BEGIN
     END IF;
   END LOOP;
 END $$;
+-- bit compared with '' (the rewriter types an empty literal in a comparison as citext): '' is 0, as SQL Server converts it.
+CREATE OR REPLACE FUNCTION tsql_eq(boolean, citext) RETURNS boolean LANGUAGE sql IMMUTABLE STRICT AS 'SELECT $1 = (trim($2) NOT IN ('''', ''0'') AND lower(trim($2)) <> ''false'')';
+CREATE OR REPLACE FUNCTION tsql_ne(boolean, citext) RETURNS boolean LANGUAGE sql IMMUTABLE STRICT AS 'SELECT NOT tsql_eq($1, $2)';
+DO $$ BEGIN
+  IF NOT EXISTS (SELECT 1 FROM pg_operator WHERE oprname = '=' AND oprleft = 'boolean'::regtype AND oprright = 'citext'::regtype) THEN
+    CREATE OPERATOR = (LEFTARG = boolean, RIGHTARG = citext, FUNCTION = tsql_eq);
+    CREATE OPERATOR <> (LEFTARG = boolean, RIGHTARG = citext, FUNCTION = tsql_ne); END IF;
+END $$;
 CREATE OR REPLACE FUNCTION tsql_adddays(timestamp, float8) RETURNS timestamp LANGUAGE sql IMMUTABLE AS 'SELECT $1 + $2 * interval ''1 day''';
 CREATE OR REPLACE FUNCTION tsql_subdays(timestamp, float8) RETURNS timestamp LANGUAGE sql IMMUTABLE AS 'SELECT $1 - $2 * interval ''1 day''';
 DO $$ BEGIN

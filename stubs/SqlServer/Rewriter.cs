@@ -312,11 +312,16 @@ static class Rw
                     else
                     {
                         if (args[0].Count == 1 && args[0][0].IsIdent) args[0] = new List<Tok> { new Tok(K.Str, args[0][0].T) };
+                        // A time-only literal as a date ('00:00:00') is that time on 1900-01-01, as SQL Server reads it.
+                        for (int a = 1; a < args.Count; a++)
+                            if (args[a].Count == 1 && args[a][0].K == K.Str && System.Text.RegularExpressions.Regex.IsMatch(args[a][0].T, @"^\d{1,2}:\d{2}(:\d{2}(\.\d+)?)?$")) args[a] = new List<Tok> { new Tok(K.Str, "1900-01-01 " + args[a][0].T) };
                         s = (w == "datediff_big" ? "datediff" : w) + "(" + string.Join(", ", args.Select(a => Join(Funcs(a)))) + ")";
                     }
                     o.Add(Raw(s)); i = close; continue;
                 }
             }
+            // An empty literal compared with a column is typed citext, so a bit column meets '' as SQL Server's 0.
+            if (x.K == K.Str && x.T == "" && i > 0 && (t[i - 1].IsOp("=") || t[i - 1].IsOp("<>") || t[i - 1].IsOp("!="))) { o.Add(Raw("''::citext")); continue; }
             o.Add(x);
         }
         return o;
