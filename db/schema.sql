@@ -456,6 +456,13 @@ BEGIN
 END
 GO
 
+-- The call detail records as Updates2011 creates them, with out_in and agent_name, which the dialer writes
+-- and no update page adds; the update pages add the rest.
+CREATE TABLE CDR (auto_e_no int IDENTITY(1,1), start_time datetime NOT NULL, acd_time datetime, agent_time datetime, end_time datetime,
+    phone_no varchar(10), did_no varchar(12), called_no varchar(20), durn decimal(10,2), trunk_no varchar(15), call_type decimal(1,0),
+    acd_code varchar(20), cause varchar(10), unique_id varchar(20), Contact_Pers varchar(30), out_in varchar(10), agent_name varchar(30))
+GO
+
 -- Seed. The company row registers nothing: no software key, no AMC date, no agent or module
 -- licence (Max_Agent stays NULL, so the update pages' default of 2 never reaches it).
 INSERT INTO Company_Setup (Company_Name, Admin_Multi_Login, User_Multi_Login) VALUES ('Company', 1, 1)
@@ -478,4 +485,8 @@ INSERT INTO Admin_Agent_Master (Agent_Name, Agent_Pwd, Pid, Disable) VALUES ('ag
 GO
 
 INSERT INTO Admin_Extention_Master (Extention_No, Pid) VALUES ('101', 1)
+GO
+
+-- The DORDEVO SMS API's log (035_part): the number, the request sent to the gateway and its answer.
+CREATE TABLE DORDEVO_SMS_API_LOG (PhoneNo varchar(20) NULL, LogDate datetime NULL, Req varchar(max) NULL, Resp varchar(max) NULL)
 GO

@@ -12,7 +12,7 @@ public class Evladex_DORDEVO_dordevosmsapi : System.Web.UI.Page
 
     string UserId = "YOUR_USERNAME";
     string Passowrd = "YOUR_PASSWORD";
-    string API = "https://YOUR-BASE-URL.api.infobip.com/sms/2/text/advanced";
+    string API = System.Configuration.ConfigurationManager.AppSettings["DORDEVOSMSAPI"];
 
     protected void Page_Load(object sender, EventArgs e)
     {

@@ -3,7 +3,6 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
-using BE;
 using Newtonsoft.Json.Linq;
 
 public partial class videocallingwebhook : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState

@@ -93,6 +93,9 @@ SELECT CASE tsql_unit($1)
   WHEN 'hour' THEN $3 + trunc($2) * interval '1 hour' WHEN 'minute' THEN $3 + trunc($2) * interval '1 minute'
   WHEN 'second' THEN $3 + trunc($2) * interval '1 second' WHEN 'millisecond' THEN $3 + trunc($2) * interval '1 millisecond'
   ELSE $3 + trunc($2) * interval '1 day' END$f$;
+-- A time-only string ('00:00:00') is that time on 1900-01-01, as SQL Server reads it.
+CREATE OR REPLACE FUNCTION dateadd(text, float8, text) RETURNS timestamp LANGUAGE sql IMMUTABLE AS $f$
+SELECT dateadd($1, $2, CASE WHEN $3 ~ '^\s*\d{1,2}:\d{2}' THEN ('1900-01-01 ' || $3)::timestamp ELSE $3::timestamp END)$f$;
 CREATE OR REPLACE FUNCTION datepart(text, timestamp) RETURNS integer LANGUAGE sql IMMUTABLE AS $f$
 SELECT (CASE tsql_unit($1) WHEN 'dayofyear' THEN extract(doy FROM $2) WHEN 'weekday' THEN extract(dow FROM $2) + 1
   WHEN 'week' THEN extract(week FROM $2) WHEN 'millisecond' THEN extract(milliseconds FROM $2)::int % 1000
