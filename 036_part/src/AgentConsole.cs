@@ -18,7 +18,7 @@ public class AgentConsole: MyDataPage, System.Web.SessionState.IRequiresSessionS
     protected System.Web.UI.WebControls.HiddenField CID;
     protected System.Web.UI.WebControls.HiddenField EnbleSoftPhone;
     protected System.Web.UI.ScriptManager ScriptManager1;
-    protected System.Web.UI.HtmlControls.HtmlIframe callWaiting;
+    protected System.Web.UI.HtmlControls.HtmlGenericControl callWaiting;
     protected AjaxControlToolkit.TabPanel TabPanel7;
     protected System.Web.UI.WebControls.GridView gvDispositionCampaign;
     protected System.Web.UI.WebControls.Button btnRefreshDisp;
@@ -49,11 +49,11 @@ public class AgentConsole: MyDataPage, System.Web.SessionState.IRequiresSessionS
     protected AjaxControlToolkit.TabPanel TabPanel4;
     protected System.Web.UI.WebControls.Literal LiteralScript;
     protected AjaxControlToolkit.TabPanel TabPanel6;
-    protected System.Web.UI.HtmlControls.HtmlIframe Iframe1;
+    protected System.Web.UI.HtmlControls.HtmlGenericControl Iframe1;
     protected AjaxControlToolkit.TabPanel TabPanel5;
-    protected System.Web.UI.HtmlControls.HtmlIframe iframeTMS;
+    protected System.Web.UI.HtmlControls.HtmlGenericControl iframeTMS;
     protected AjaxControlToolkit.TabPanel TabPanel8;
-    protected System.Web.UI.HtmlControls.HtmlIframe iframe2;
+    protected System.Web.UI.HtmlControls.HtmlGenericControl iframe2;
     protected AjaxControlToolkit.TabPanel TabPanel9;
     protected System.Web.UI.HtmlControls.HtmlGenericControl SpanAgentBriefing;
     protected System.Web.UI.WebControls.RequiredFieldValidator RequiredFieldValidatorBr;
@@ -67,7 +67,7 @@ public class AgentConsole: MyDataPage, System.Web.SessionState.IRequiresSessionS
     protected System.Web.UI.WebControls.ListView Briefing_Agent;
     protected System.Web.UI.UpdatePanel updpnlBriefing;
     protected AjaxControlToolkit.TabPanel TabPanel10;
-    protected System.Web.UI.HtmlControls.HtmlIframe iframeChatHistory;
+    protected System.Web.UI.HtmlControls.HtmlGenericControl iframeChatHistory;
     protected AjaxControlToolkit.TabPanel Tabpanel11;
     protected AjaxControlToolkit.TabContainer TabContainer1;
     protected System.Web.UI.WebControls.Label Hide_Phone_No;
@@ -99,7 +99,7 @@ public class AgentConsole: MyDataPage, System.Web.SessionState.IRequiresSessionS
     protected System.Web.UI.WebControls.LinkButton Logout;
     protected System.Web.UI.WebControls.HyperLink LinkButton1;
     protected System.Web.UI.HtmlControls.HtmlGenericControl chngpwd;
-    protected System.Web.UI.HtmlControls.HtmlIframe softphone;
+    protected System.Web.UI.HtmlControls.HtmlGenericControl softphone;
     protected System.Web.UI.HtmlControls.HtmlGenericControl softPhoneDiv;
     protected System.Web.UI.WebControls.Label ErrorMessage;
     protected System.Web.UI.HtmlControls.HtmlGenericControl ShowError;

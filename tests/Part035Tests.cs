@@ -1,0 +1,49 @@
+using System.Data.SqlClient;
+using System.Net;
+using Xunit;
+
+// 035_part: Evladex/DORDEVO/dordevosmsapi.aspx sends PhoneNo and msg to the SMS gateway (setting DORDEVOSMSAPI,
+// a listener here on 127.0.0.1:8099) and logs request and answer in DORDEVO_SMS_API_LOG.
+public class Part035Tests
+{
+    static string Send(string phone, int status, string answer, out string received)
+    {
+        using var gateway = new HttpListener();
+        gateway.Prefixes.Add("http://127.0.0.1:8099/sms/2/text/advanced/");
+        gateway.Start();
+        var served = Task.Run(() =>
+        {
+            var ctx = gateway.GetContext();
+            var body = new StreamReader(ctx.Request.InputStream).ReadToEnd();
+            ctx.Response.StatusCode = status;
+            using (var w = new StreamWriter(ctx.Response.OutputStream)) w.Write(answer);
+            return body;
+        });
+        var reply = new Site().Get("Evladex/DORDEVO/dordevosmsapi.aspx?PhoneNo=" + phone + "&msg=" + Uri.EscapeDataString("Hi O'Neil"));
+        received = served.Result;
+        return reply;
+    }
+
+    static string Logged(string phone) =>
+        (string)Site.Scalar("SELECT Resp FROM DORDEVO_SMS_API_LOG WHERE PhoneNo = @p", new SqlParameter("@p", phone));
+
+    [Fact]
+    public void SendsTheMessageAndLogsTheGatewaysAnswer()
+    {
+        var phone = "9" + DateTime.Now.ToString("HHmmssfff");
+        var reply = Send(phone, 200, "{\"messages\":[{\"to\":\"" + phone + "\"}]}", out var received);
+        Assert.Contains("\"to\":\"" + phone + "\"", received);
+        Assert.Contains("\"text\":\"Hi O'Neil\"", received);
+        Assert.Equal("{\"messages\":[{\"to\":\"" + phone + "\"}]}", reply);
+        Assert.Equal(reply, Logged(phone));
+    }
+
+    [Fact]
+    public void AGatewayRefusalIsLoggedWithItsBody()
+    {
+        var phone = "8" + DateTime.Now.ToString("HHmmssfff");
+        var reply = Send(phone, 401, "{\"requestError\":\"UNAUTHORIZED\"}", out _);
+        Assert.Equal("{\"requestError\":\"UNAUTHORIZED\"}", reply);
+        Assert.Equal(reply, Logged(phone));
+    }
+}
