@@ -18,9 +18,6 @@ public class Site
     public Site() { http.DefaultRequestHeaders.UserAgent.ParseAdd("Mozilla/5.0"); }
     public Uri Address;
 
-    // A browser sends its name; the admin master page reads it.
-    public Site() { http.DefaultRequestHeaders.Add("User-Agent", "Mozilla/5.0"); }
-
     public string Get(string path) => Send(new HttpRequestMessage(HttpMethod.Get, Url + "/" + path.TrimStart('/')));
 
     public string PostForm(string path, Dictionary<string, string> fields) =>
