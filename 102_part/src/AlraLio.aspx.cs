@@ -8,7 +8,7 @@ using System.Data.SqlClient;
 public partial class Evladex_AlraLio : System.Web.UI.Page
 {
     private FunciotnClass FunctionClassObj = new FunciotnClass();
-    private string Url = "http://contactcenter.example/api/Retailer/AddDormantRetailerTicket";
+    private string Url = System.Configuration.ConfigurationManager.AppSettings["AlraLioTicketUrl"];
     private string PId = "1";
     private string resp = "";
 

@@ -26,7 +26,7 @@ public partial class PNSAPI : System.Web.UI.Page
                     LogId = dt.Rows[0]["log_id"].ToString();
                     // Call_Abnd is empty unless Acd_Time is set and out_in is not 'acd'; an empty
                     // Reason is sent as 'system'.
-                    url = @"http://vendors.partner.example/Controllers/PNStoBLcallEndAPI.php?status=" + dtd.Rows[0]["Call_Abnd"].ToString() + "&crtObjectId=" + dt.Rows[0]["log_id"].ToString() + "&call_duration=" + dtd.Rows[0]["Duration"].ToString() + "&hangup_det=" + dtd.Rows[0]["Reason"].ToString() + "";
+                    url = System.Configuration.ConfigurationManager.AppSettings["PNSCallEndUrl"] + "?status=" + dtd.Rows[0]["Call_Abnd"].ToString() + "&crtObjectId=" + dt.Rows[0]["log_id"].ToString() + "&call_duration=" + dtd.Rows[0]["Duration"].ToString() + "&hangup_det=" + dtd.Rows[0]["Reason"].ToString() + "";
                     x = FunctionClassObj.ExecuteURLInBackground(url);
                 }
             }
