@@ -782,3 +782,33 @@ CREATE TABLE dbo.TMS_Address_Book_Detail1 (
     [Email_Id] [varchar](100) NOT NULL
 )
 GO
+
+-- The calls that the partner's API asks for (DorteNo/apfapi.aspx): the call log of the process named
+-- @ProcessName between @FromDate and @ToDate, each with the process name. Dynamic SQL, since the log is
+-- the process's own table.
+CREATE PROCEDURE dbo.AllProcessToSalesForceInsert
+    @FromDate varchar(30),
+    @ToDate varchar(30),
+    @ProcessName varchar(100)
+AS
+BEGIN
+    DECLARE @Pid int, @Sql nvarchar(max)
+    SELECT @Pid = Pid FROM Process WHERE Process_Name = @ProcessName
+    IF @Pid IS NULL OR NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_' + CONVERT(varchar(10), @Pid) + '_Log')
+        RETURN
+    SET @Sql = N'SELECT @ProcessName Process_Name, L.* FROM Process_' + CONVERT(varchar(10), @Pid) + N'_Log L'
+        + N' WHERE L.Start_Time BETWEEN CONVERT(datetime, @FromDate) AND CONVERT(datetime, @ToDate) ORDER BY L.Start_Time'
+    EXEC sp_executesql @Sql, N'@FromDate varchar(30), @ToDate varchar(30), @ProcessName varchar(100)', @FromDate, @ToDate, @ProcessName
+END
+GO
+
+-- What the after-call pages sent to a partner's API and what came back.
+CREATE TABLE dbo.APIlog (
+    [Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Master_id] [varchar](50) NULL,
+    [Log_id] [varchar](50) NULL,
+    [URL] [varchar](max) NULL,
+    [Responce] [varchar](max) NULL,
+    [Created_Date] [datetime] NULL
+)
+GO
