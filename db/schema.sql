@@ -812,3 +812,20 @@ CREATE TABLE dbo.APIlog (
     [Created_Date] [datetime] NULL
 )
 GO
+
+-- The leads waiting for a call from the agent at extension @ExtNo (CWYLLOGApp.aspx): the rows of the
+-- extension's process master not called yet (Flag_status 0), as Master_Id, Status, Phone_No. Dynamic
+-- SQL, since the master is the process's own table.
+CREATE PROCEDURE dbo.Get_CWYLRec
+    @ExtNo varchar(20)
+AS
+BEGIN
+    DECLARE @Pid int, @Sql nvarchar(max)
+    SELECT @Pid = Pid FROM Admin_Extention_Master WHERE Extention_No = @ExtNo
+    IF @Pid IS NULL OR NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = 'Process_' + CONVERT(varchar(10), @Pid) + '_Master' AND COLUMN_NAME = 'Flag_status')
+        RETURN
+    SET @Sql = N'SELECT Master_Id, ''New'' Status, Phone_No FROM Process_' + CONVERT(varchar(10), @Pid) + N'_Master'
+        + N' WHERE ISNULL(Flag_status, 0) = 0 ORDER BY Master_Id'
+    EXEC sp_executesql @Sql
+END
+GO
