@@ -6,7 +6,7 @@ using Xunit;
 public class Part106Tests
 {
     [Fact]
-    public void WaitingLeadIsListedAndCallWaitsForTheLastCallsDisposition()
+    public void WaitingLeadIsListedAndCalledOnceTheExtensionIsIdle()
     {
         Part011Tests.Process1Tables();
         if (Site.Scalar("SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = 'Process_1_Master' AND COLUMN_NAME = 'Flag_status'") == null)
@@ -21,6 +21,13 @@ public class Part106Tests
         var button = Regex.Match(site.Html, $"name=\"([^\"]+)\" value=\"Call\"[^<]*</td><td>{id}</td>").Groups[1].Value;
         site.PostBack(new() { [button] = "Call" });
         Assert.Contains("Please Disposed your call", site.Html);
+
+        // Idle: the call is put on the extension.
+        if (Site.Query("SELECT 1 FROM Admin_Agent_Campaign WHERE Agent_Name = 'agent1'").Rows.Count == 0)
+            Site.Query("INSERT INTO Admin_Agent_Campaign (Agent_Name, Campaign_Id) VALUES ('agent1', 1)");
+        Site.Query("UPDATE Admin_Extention_Master SET CRM_State = 'Idle' WHERE Extention_No = '101'");
+        site.PostBack(new() { [Regex.Match(site.Html, $"name=\"([^\"]+)\" value=\"Call\"[^<]*</td><td>{id}</td>").Groups[1].Value] = "Call" });
+        Assert.Equal(id, Convert.ToInt32(Site.Scalar("SELECT San_Master_Id FROM Admin_Extention_Master WHERE Extention_No = '101'")));
         Site.Query("UPDATE Admin_Extention_Master SET CRM_State = NULL WHERE Extention_No = '101'");
     }
 }
