@@ -747,3 +747,89 @@ CREATE TABLE dbo.Welrivan_API_LOG (
     [Resp] [nvarchar](max) NULL
 )
 GO
+
+-- ZensaVik/Documentation: the document kinds its drop-downs list and the documents kept per customer.
+CREATE TABLE dbo.VW_Registration_Master (
+    [Registration_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Registration_Type] [varchar](100) NULL
+)
+GO
+CREATE TABLE dbo.VW_Register_Master (
+    [Register_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Register_Type] [varchar](100) NULL
+)
+GO
+CREATE TABLE dbo.VW_Individual_Master (
+    [Individual_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Individual_Type] [varchar](100) NULL
+)
+GO
+CREATE TABLE dbo.VW_Document_Master (
+    [Document_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Document_Type] [varchar](100) NULL,
+    [Color] [varchar](10) NULL
+)
+GO
+CREATE TABLE dbo.VW_Documentation (
+    [Unique_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Master_Id] [int] NULL,
+    [Registration_ID] [int] NULL,
+    [Register_Id] [int] NULL,
+    [Document_Id] [int] NULL,
+    [Individual_Id] [int] NULL,
+    [Place] [varchar](100) NULL,
+    [Date] [datetime] NULL,
+    [Reg_Date] [datetime] NULL,
+    [Name] [varchar](100) NULL,
+    [Comment] [varchar](500) NULL,
+    [Document_Available] [varchar](20) NULL,
+    [Document_IN_Office] [varchar](20) NULL,
+    [Attachment] [varchar](200) NULL,
+    [Doc_Reached] [varchar](20) NULL,
+    [Document_Submitted] [varchar](20) NULL,
+    [Document_Att] [varchar](50) NULL,
+    [P_Start] [datetime] NULL,
+    [P_End] [datetime] NULL,
+    [AT_Date] [datetime] NULL,
+    [SAC_Date] [datetime] NULL,
+    [Translation_Date] [datetime] NULL,
+    [Notary_Date] [datetime] NULL,
+    [Collector_Date] [datetime] NULL,
+    [Apostile_Date] [datetime] NULL,
+    [Sent_to_PT_Date] [datetime] NULL,
+    [Received_in_PT_Date] [datetime] NULL,
+    [Submitted_Date] [datetime] NULL,
+    [Concluded_Date] [datetime] NULL
+)
+GO
+
+-- getdriverdetail (ConnectionString1): the transport office's drivers and their consignment notes.
+CREATE TABLE dbo.DRIVER (
+    [DRIVER] [varchar](50) NOT NULL PRIMARY KEY,
+    [PHONE_NO] [varchar](20) NULL,
+    [LICENSE_NO] [varchar](30) NULL,
+    [EXP_DT] [datetime] NULL
+)
+GO
+CREATE TABLE dbo.GR@10 (
+    [GR_NO] [varchar](20) NOT NULL PRIMARY KEY,
+    [DT] [datetime] NULL,
+    [DRIVER] [varchar](50) NULL,
+    [TRK_NO] [varchar](20) NULL,
+    [CONSIGNOR] [varchar](100) NULL,
+    [CONSIGNEE] [varchar](100) NULL,
+    [BILL_PARTY] [varchar](100) NULL,
+    [BROKER_NAME] [varchar](100) NULL,
+    [ITEM_CODE] [varchar](30) NULL,
+    [WT_ACTUAL] [decimal](18, 2) NULL,
+    [E_WAY_BILL] [varchar](30) NULL,
+    [PLACE] [varchar](100) NULL,
+    [QTY] [int] NULL,
+    [CONT_NO1] [varchar](20) NULL,
+    [SIZE1] [varchar](10) NULL,
+    [SEAL_NO1] [varchar](20) NULL,
+    [CONT_NO2] [varchar](20) NULL,
+    [SIZE2] [varchar](10) NULL,
+    [SEAL_NO2] [varchar](20) NULL
+)
+GO

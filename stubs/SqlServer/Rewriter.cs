@@ -91,7 +91,7 @@ static class Rw
     {
         K.Str => "'" + t.T.Replace("'", "''") + "'",
         K.Name => Ident(t.T),
-        K.Word => t.T.StartsWith('#') ? "tmp_" + t.T.TrimStart('#') : t.T,
+        K.Word => t.T.StartsWith('#') ? "tmp_" + t.T.TrimStart('#') : t.T.Contains('@') ? Ident(t.T) : t.T,
         K.Bin => "'\\x" + t.T + "'::bytea",
         K.Op => t.T == "!<" ? ">=" : t.T == "!>" ? "<=" : t.T,
         _ => t.T

@@ -1,0 +1,4 @@
+public partial class getdriverdetail
+{
+    protected global::System.Web.UI.WebControls.GridView gvDriver;
+}
