@@ -550,14 +550,14 @@ public partial class cp_DataManagement : MyDataPage, System.Web.SessionState.IRe
                     tlCell1.HorizontalAlign = HorizontalAlign.Left;
                     tlCell1.VerticalAlign = VerticalAlign.Top;
 
-                    txtNewFileName = new TextBox();
-                    txtNewFileName.ID = "Phone_No";
-                    txtNewFileName.Style["Position"] = "Static";
-                    txtNewFileName.BorderStyle = BorderStyle.Solid;
-                    txtNewFileName.BorderWidth = 1;
-                    txtNewFileName.Font.Size = Font_Size;
+                    TextBox1 = new TextBox();
+                    TextBox1.ID = "Phone_No";
+                    TextBox1.Style["Position"] = "Static";
+                    TextBox1.BorderStyle = BorderStyle.Solid;
+                    TextBox1.BorderWidth = 1;
+                    TextBox1.Font.Size = Font_Size;
                     tlRow1.Cells.Add(tlCell1);
-                    tlCell1.Controls.Add(txtNewFileName);
+                    tlCell1.Controls.Add(TextBox1);
                 }
                 else
                 {
@@ -585,23 +585,23 @@ public partial class cp_DataManagement : MyDataPage, System.Web.SessionState.IRe
 
                     if (fieldType == "Decimal")
                     {
-                        txtNewFileName = new TextBox();
-                        txtNewFileName.ID = "From_" + controlName;
-                        txtNewFileName.BorderStyle = BorderStyle.Solid;
-                        txtNewFileName.BorderWidth = 1;
-                        txtNewFileName.Width = 50;
-                        txtNewFileName.ToolTip = "From";
-                        txtNewFileName.Font.Size = Font_Size;
-                        tlCell1.Controls.Add(txtNewFileName);
+                        TextBox1 = new TextBox();
+                        TextBox1.ID = "From_" + controlName;
+                        TextBox1.BorderStyle = BorderStyle.Solid;
+                        TextBox1.BorderWidth = 1;
+                        TextBox1.Width = 50;
+                        TextBox1.ToolTip = "From";
+                        TextBox1.Font.Size = Font_Size;
+                        tlCell1.Controls.Add(TextBox1);
 
-                        txtNewFileName = new TextBox();
-                        txtNewFileName.ID = "To_" + controlName;
-                        txtNewFileName.BorderStyle = BorderStyle.Solid;
-                        txtNewFileName.BorderWidth = 1;
-                        txtNewFileName.Width = 50;
-                        txtNewFileName.Font.Size = Font_Size;
-                        txtNewFileName.ToolTip = "To";
-                        tlCell1.Controls.Add(txtNewFileName);
+                        TextBox1 = new TextBox();
+                        TextBox1.ID = "To_" + controlName;
+                        TextBox1.BorderStyle = BorderStyle.Solid;
+                        TextBox1.BorderWidth = 1;
+                        TextBox1.Width = 50;
+                        TextBox1.Font.Size = Font_Size;
+                        TextBox1.ToolTip = "To";
+                        tlCell1.Controls.Add(TextBox1);
 
                         if (tableType == "Log")
                         {
@@ -615,13 +615,13 @@ public partial class cp_DataManagement : MyDataPage, System.Web.SessionState.IRe
                     {
                         if (controlType == "Text Box")
                         {
-                            txtNewFileName = new TextBox();
-                            txtNewFileName.ID = controlName;
-                            txtNewFileName.Style["Position"] = "Static";
-                            txtNewFileName.BorderStyle = BorderStyle.Solid;
-                            txtNewFileName.BorderWidth = 1;
-                            txtNewFileName.Font.Size = Font_Size;
-                            tlCell1.Controls.Add(txtNewFileName);
+                            TextBox1 = new TextBox();
+                            TextBox1.ID = controlName;
+                            TextBox1.Style["Position"] = "Static";
+                            TextBox1.BorderStyle = BorderStyle.Solid;
+                            TextBox1.BorderWidth = 1;
+                            TextBox1.Font.Size = Font_Size;
+                            tlCell1.Controls.Add(TextBox1);
 
                             if (tableType == "Log")
                             {
@@ -797,13 +797,13 @@ public partial class cp_DataManagement : MyDataPage, System.Web.SessionState.IRe
                         }
                         else if (controlType == "Date Time Picker")
                         {
-                            txtNewFileName = new TextBox();
-                            txtNewFileName.ID = controlName;
-                            txtNewFileName.Style["Position"] = "Static";
-                            txtNewFileName.BorderStyle = BorderStyle.Solid;
-                            txtNewFileName.BorderWidth = 1;
-                            txtNewFileName.Font.Size = Font_Size;
-                            tlCell1.Controls.Add(txtNewFileName);
+                            TextBox1 = new TextBox();
+                            TextBox1.ID = controlName;
+                            TextBox1.Style["Position"] = "Static";
+                            TextBox1.BorderStyle = BorderStyle.Solid;
+                            TextBox1.BorderWidth = 1;
+                            TextBox1.Font.Size = Font_Size;
+                            tlCell1.Controls.Add(TextBox1);
 
                             //calender
                             AjaxControlToolkit.CalendarExtender ce = new AjaxControlToolkit.CalendarExtender();
