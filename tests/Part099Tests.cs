@@ -19,7 +19,8 @@ public class Part099Tests
                     Call_Again_Time datetime, Call_Again_Type varchar(50), Disposition varchar(50), No_Of_Attempts int, Do_Not_Call bit, Call_Connected bit, Hangup_Cause int)
                 INSERT INTO Process_{pid}_Master (Phone_No) VALUES ('9800099099')
                 INSERT INTO File_{pid}_Master (File_Name, Mark_For_Deletion) VALUES ('dm.csv', 0)
-                INSERT INTO Campaign_{pid}_Mapping (Campaign_Id, Customer_Id, File_Id, Dialed) SELECT Campaign_Id, 1, 1, 0 FROM Campaign_Master WHERE Campaign_Name = 'DataMgmtCampaign'");
+                INSERT INTO Campaign_Master (Campaign_Name, Process_Id, Status) VALUES ('DataMgmtOther', {pid}, 1)
+                INSERT INTO Campaign_{pid}_Mapping (Campaign_Id, Customer_Id, File_Id, Dialed) SELECT Campaign_Id, 1, 1, 0 FROM Campaign_Master WHERE Campaign_Name IN ('DataMgmtCampaign', 'DataMgmtOther')");
         }
         return (pid, Convert.ToInt32(Site.Scalar("SELECT Campaign_Id FROM Campaign_Master WHERE Campaign_Name = 'DataMgmtCampaign'")));
     }
@@ -42,6 +43,22 @@ public class Part099Tests
         site.PostBack(new() { ["ddlProcessName"] = pid.ToString(), ["ddlCampaign"] = campaign.ToString(), ["ddlAgentName"] = "dmagent", ["GridView1$ctl02$SelectAll"] = "on", ["btnAllocate"] = "Allocate" });
         Assert.Contains("1 Records Allocated to dmagent", site.Html);
         Assert.Equal(1, Convert.ToInt32(Site.Scalar($"SELECT COUNT(*) FROM Campaign_{pid}_Mapping WHERE Agent_Id = 'dmagent' AND Map_To_Agent = 1")));
+    }
+
+    // Apply All allocates by the search condition alone: the other campaign's record stays as it was.
+    [Fact]
+    public void AllocatingAllTouchesOnlyTheSearchedCampaign()
+    {
+        var (pid, campaign) = Process();
+        Site.Query($"UPDATE Campaign_{pid}_Mapping SET Agent_Id = NULL, Map_To_Agent = NULL");
+        var site = Part011Tests.Admin();
+        site.Get("cp/DataManagement.aspx");
+        site.PostBack(new() { ["ddlProcessName"] = pid.ToString() }, "ddlProcessName");
+        site.PostBack(new() { ["ddlProcessName"] = pid.ToString(), ["ddlCampaign"] = campaign.ToString() }, "ddlCampaign");
+        site.PostBack(new() { ["ddlProcessName"] = pid.ToString(), ["ddlCampaign"] = campaign.ToString(), ["ddlAgentName"] = "dmagent", ["Apply_All"] = "on", ["btnAllocate"] = "Allocate" });
+        var mapped = Convert.ToInt32(Site.Scalar($"SELECT COUNT(*) FROM Campaign_{pid}_Mapping WHERE Campaign_Id = {campaign}"));
+        Assert.Contains(mapped + " Records Allocated to dmagent", site.Html);
+        Assert.Equal(mapped, Convert.ToInt32(Site.Scalar($"SELECT COUNT(*) FROM Campaign_{pid}_Mapping WHERE Agent_Id = 'dmagent'")));
     }
 
     [Fact]

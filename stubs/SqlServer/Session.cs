@@ -185,6 +185,7 @@ class Session : IDisposable
         t = Subst(t, sc);
         var sp = Rw.Spellings(t);
         if (t.Count > 3 && t[0].Is("DELETE") && t[1].IsIdent && t[2].Is("FROM")) t = DeleteFrom(t);
+        if (t.Count > 3 && t[0].Is("UPDATE") && t[1].IsIdent && t[2].Is("SET")) t = UpdateFrom(t);
         bool insert = t[0].Is("INSERT");
         string returning = null, idCol = null;
         if (insert)
@@ -247,6 +248,42 @@ class Session : IDisposable
         var r = new List<Tok> { new(K.Raw, $"DELETE FROM {Rw.Ident(table)} WHERE ctid IN (SELECT {Rw.Ident(alias)}.ctid") };
         r.AddRange(t.Skip(2));
         r.Add(new Tok(K.Op, ")"));
+        return r;
+    }
+
+    // UPDATE x SET ... FROM t [AS] a, ... : SQL Server updates the FROM's one reference to x (t or its alias a), where
+    // PostgreSQL would join a second copy of t. That first FROM entry becomes the target: UPDATE t AS a SET ... FROM the rest,
+    // an inner JOIN's ON going to the WHERE.
+    static readonly string[] FromEnd = { "WHERE", "JOIN", "INNER", "LEFT", "RIGHT", "FULL", "CROSS", "ON", "OPTION" };
+    static List<Tok> UpdateFrom(List<Tok> t)
+    {
+        string x = t[1].T;
+        int from = Rw.Find(t, 3, y => y.Is("FROM"));
+        if (from < 0 || from + 1 >= t.Count || !t[from + 1].IsIdent) return t;
+        int i = from + 2;
+        string table = t[from + 1].T, alias = table;
+        if (i < t.Count && t[i].Is("AS")) i++;
+        if (i < t.Count && t[i].IsIdent && !t[i].IsAny(FromEnd)) alias = t[i++].T;
+        if (!x.Equals(table, StringComparison.OrdinalIgnoreCase) && !x.Equals(alias, StringComparison.OrdinalIgnoreCase)) return t;
+        var r = t.GetRange(0, from + 1);
+        r[1] = new Tok(K.Raw, Rw.Ident(table) + " AS " + Rw.Ident(alias));
+        int where = Rw.Find(t, i, y => y.Is("WHERE"));
+        if (i < t.Count && t[i].IsOp(",")) r.AddRange(t.Skip(i + 1));
+        else if (i < t.Count && (t[i].Is("JOIN") || t[i].Is("INNER") && i + 1 < t.Count && t[i + 1].Is("JOIN")))
+        {
+            int on = Rw.Find(t, i, y => y.Is("ON"));
+            int end = Rw.Find(t, on + 1, y => y.IsAny("WHERE", "JOIN", "INNER", "LEFT", "RIGHT", "FULL", "CROSS", "OPTION") || y.IsOp(","));
+            if (on < 0) return t;
+            if (end < 0) end = t.Count;
+            r.AddRange(t.GetRange(i + (t[i].Is("INNER") ? 2 : 1), on - i - (t[i].Is("INNER") ? 2 : 1)));
+            var cond = t.GetRange(on + 1, end - on - 1);
+            if (where < 0) { r.AddRange(t.GetRange(end, t.Count - end)); r.Add(new Tok(K.Word, "WHERE")); r.AddRange(cond); return r; }
+            r.AddRange(t.GetRange(end, where - end + 1));
+            r.Add(new Tok(K.Op, "(")); r.AddRange(cond); r.Add(new Tok(K.Op, ")")); r.Add(new Tok(K.Word, "AND"));
+            r.AddRange(t.Skip(where + 1));
+        }
+        else if (i == t.Count || t[i].Is("WHERE")) { r.RemoveAt(r.Count - 1); r.AddRange(t.Skip(i)); }
+        else return t;
         return r;
     }
 
