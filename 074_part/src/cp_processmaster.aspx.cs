@@ -227,6 +227,7 @@ public partial class cp_ProcessCreation : MyDataPage, IRequiresSessionState
                             AddUserLog("Process " + txtProcessName.Text + " Added.");
 
                             Session["UserProcessId"] = Session["UserProcessId"] + "," + txtPid.Text;
+                            TableQuery = TableQuery.Replace("WHERE PID IN(", "WHERE PID IN(" + txtPid.Text + ",");
                         }
                         else // Edit
                         {
@@ -341,7 +342,7 @@ public partial class cp_ProcessCreation : MyDataPage, IRequiresSessionState
                         if (Use_Evvatra.Checked)
                         {
                             //Evvatra token genrate with new password
-                            IvrTokenClient evvatra = new IvrTokenClient();
+                            garterix evvatra = new garterix();
                             evvatra.GetToken("force", txtPid.Text);
                         }
                     }

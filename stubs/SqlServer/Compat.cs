@@ -194,6 +194,7 @@ CREATE OR REPLACE VIEW sys.columns AS SELECT c.object_id, c.name, c.column_id, t
   FROM tsql_cols c JOIN tsql_types t ON t.name = c.type_name;
 CREATE OR REPLACE VIEW sys.default_constraints AS SELECT ('DF_' || table_name || '_' || name)::citext AS name, object_id AS parent_object_id,
   column_id AS parent_column_id, column_default AS definition, 'D'::citext AS type FROM tsql_cols WHERE column_default NOT LIKE 'nextval%';
+CREATE OR REPLACE VIEW sys.masked_columns AS SELECT c.*, false AS is_masked, NULL::citext AS masking_function FROM sys.columns c;
 CREATE OR REPLACE VIEW sys.identity_columns AS SELECT object_id, name, column_id, 1 AS seed_value, 1 AS increment_value FROM tsql_cols WHERE is_identity;
 CREATE OR REPLACE VIEW sys.indexes AS
   SELECT i.indrelid::int AS object_id, coalesce(n.spelling, ic.relname)::citext AS name, row_number() OVER (PARTITION BY i.indrelid ORDER BY i.indexrelid)::int AS index_id,

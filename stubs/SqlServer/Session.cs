@@ -201,6 +201,7 @@ class Session : IDisposable
             {
                 int ti = t[1].Is("INTO") ? 2 : 1;
                 idCol = IdentityColumn(t[ti].T);
+                EmptyToZero(t, ti);
                 if (ti + 1 < t.Count && t[ti + 1].IsAny("VALUES", "SELECT", "EXEC", "EXECUTE"))
                 {
                     var cols = Scalar(@"SELECT string_agg(quote_ident(attname), ', ' ORDER BY attnum) FROM pg_attribute a LEFT JOIN pg_attrdef d ON d.adrelid = a.attrelid AND d.adnum = a.attnum
@@ -230,6 +231,28 @@ class Session : IDisposable
             rowCount = rd.FieldCount > 0 ? n : Math.Max(0, rd.RecordsAffected);
             Sink.Done(rowCount, cmd != 0, cmd);
         });
+    }
+
+    // INSERT INTO t (cols) VALUES (..., '', ...): SQL Server takes '' as 0 for a bit or number column.
+    void EmptyToZero(List<Tok> t, int ti)
+    {
+        if (ti + 1 >= t.Count || !t[ti + 1].IsOp("(")) return;
+        int ce = Rw.Match(t, ti + 1);
+        if (ce + 2 >= t.Count || !t[ce + 1].Is("VALUES") || !t[ce + 2].IsOp("(")) return;
+        var cols = Rw.Split(t, ti + 2, ce);
+        int ve = Rw.Match(t, ce + 2), i = ce + 3;
+        var vals = Rw.Split(t, ce + 3, ve);
+        if (cols.Count != vals.Count || !vals.Any(v => v.Count == 1 && v[0].K == K.Str && v[0].T == "")) return;
+        var types = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        Pg("SELECT attname::text, format_type(atttypid, NULL) FROM pg_attribute WHERE attrelid = to_regclass(@t) AND attnum > 0 AND NOT attisdropped",
+            rd => { while (rd.Read()) types[rd.GetString(0)] = rd.GetString(1); }, ("t", Rw.Ident(t[ti].T)));
+        for (int c = 0; c < vals.Count; i += vals[c].Count + 1, c++)
+        {
+            if (vals[c].Count != 1 || vals[c][0].K != K.Str || vals[c][0].T != "" || cols[c].Count != 1) continue;
+            types.TryGetValue(cols[c][0].T, out var ty);
+            if (ty == "boolean") t[i] = new Tok(K.Raw, "false");
+            else if (ty is "integer" or "smallint" or "bigint" or "numeric" or "double precision" or "real") t[i] = new Tok(K.Raw, "0");
+        }
     }
 
     // DELETE x FROM sources WHERE w  ->  DELETE FROM table WHERE ctid IN (SELECT x.ctid FROM sources WHERE w)

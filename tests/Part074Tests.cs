@@ -1,0 +1,78 @@
+using System.Data.SqlClient;
+using Xunit;
+
+// 074_part: cp/ProcessMaster.aspx (cp_ProcessCreation), the process master that creates a process and its tables.
+public class Part074Tests
+{
+    const string P = "ctl00$ContentPlaceHolder1$";
+    static Dictionary<string, string> Save(Dictionary<string, string> fields)
+    {
+        fields[P + "imgBtnSave.x"] = fields[P + "imgBtnSave.y"] = "2";
+        return fields;
+    }
+
+    // Creates a process as the admin would on the process master: its settings (first tab), then one master
+    // field (tab 4) and one log field (tab 6). Afterwards Process_<pid>_Master (Customer_Name), Process_<pid>_Log
+    // (Remarks), Campaign_<pid>_Mapping and File_<pid>_Master exist. Returns the new pid.
+    public static int CreateProcess(Site admin, string name)
+    {
+        admin.Get("cp/ProcessMaster.aspx");
+        admin.PostBack(new() { [P + "imgBtnAdd.x"] = "2", [P + "imgBtnAdd.y"] = "2" });
+        admin.PostBack(Save(new() { [P + "txtProcessName"] = name, [P + "txtFontSize"] = "12" }));
+        int pid = Convert.ToInt32(Site.Scalar("SELECT Pid FROM Process WHERE Process_Name = @n", new SqlParameter("@n", name)));
+        foreach (var (tab, grid, add, field) in new[] { ("4", "gvDetails", "LinkButtonAddMasterTable", "Customer_Name"), ("6", "gvLogTable", "LinkButtonAddLogTable", "Remarks") })
+        {
+            admin.PostBack(new() { ["__EVENTARGUMENT"] = tab }, P + "TabContainer1");
+            admin.PostBack(new(), P + add);
+            var row = P + grid + "$ctl02$";
+            admin.PostBack(Save(new() { [row + "Field_Description"] = field.Replace('_', ' '), [row + "Field_Name"] = field, [row + "Field_Length"] = "50" }));
+        }
+        return pid;
+    }
+
+    static string NewName() => "T" + Guid.NewGuid().ToString("N")[..10];
+
+    [Fact]
+    public void SavingANewProcessCreatesItsTables()
+    {
+        var site = Part043Tests.SignedInAdmin();
+        int pid = CreateProcess(site, NewName());
+        Assert.Contains("Record saved sucessfully!!", site.Html);
+        Assert.Equal("Customer_Name", Site.Scalar("SELECT Field_Name FROM Process_Master WHERE Pid = @p", new SqlParameter("@p", pid)));
+        Assert.Equal(0, Site.Query($"SELECT Master_Id, Phone_No, Customer_Name FROM Process_{pid}_Master").Rows.Count);
+        Assert.Equal(0, Site.Query($"SELECT Log_Id, Master_Id, Remarks FROM Process_{pid}_Log").Rows.Count);
+        Assert.Equal(0, Site.Query($"SELECT SrNo, Campaign_Id, Customer_Id FROM Campaign_{pid}_Mapping").Rows.Count);
+        Assert.Equal("Incoming Call", Site.Scalar($"SELECT File_Name FROM File_{pid}_Master"));
+    }
+
+    [Fact]
+    public void AProcessNameIsTakenOnlyOnce()
+    {
+        var site = Part043Tests.SignedInAdmin();
+        var name = NewName();
+        site.Get("cp/ProcessMaster.aspx");
+        for (int i = 0; i < 2; i++)
+        {
+            site.PostBack(new() { [P + "imgBtnAdd.x"] = "2", [P + "imgBtnAdd.y"] = "2" });
+            site.PostBack(Save(new() { [P + "txtProcessName"] = name, [P + "txtFontSize"] = "12" }));
+        }
+        Assert.Contains("Process Name already Exists", site.Html);
+        Assert.Equal(1, Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM Process WHERE Process_Name = @n", new SqlParameter("@n", name))));
+    }
+
+    [Fact]
+    public void AReservedFieldNameMakesNoColumn()
+    {
+        var site = Part043Tests.SignedInAdmin();
+        var name = NewName();
+        site.Get("cp/ProcessMaster.aspx");
+        site.PostBack(new() { [P + "imgBtnAdd.x"] = "2", [P + "imgBtnAdd.y"] = "2" });
+        site.PostBack(Save(new() { [P + "txtProcessName"] = name, [P + "txtFontSize"] = "12" }));
+        site.PostBack(new() { ["__EVENTARGUMENT"] = "4" }, P + "TabContainer1");
+        site.PostBack(new(), P + "LinkButtonAddMasterTable");
+        var row = P + "gvDetails$ctl02$";
+        site.PostBack(Save(new() { [row + "Field_Description"] = "Phone", [row + "Field_Name"] = "Phone_No", [row + "Field_Length"] = "16" }));
+        Assert.Contains("Field Name Phone_No not permitted", site.Html);
+        Assert.Null(Site.Scalar("SELECT Field_Name FROM Process_Master JOIN Process ON Process.Pid = Process_Master.Pid WHERE Process_Name = @n", new SqlParameter("@n", name)));
+    }
+}
