@@ -75,4 +75,16 @@ public class Part074Tests
         Assert.Contains("Field Name Phone_No not permitted", site.Html);
         Assert.Null(Site.Scalar("SELECT Field_Name FROM Process_Master JOIN Process ON Process.Pid = Process_Master.Pid WHERE Process_Name = @n", new SqlParameter("@n", name)));
     }
+
+    [Fact]
+    public void TheSavedProcessIsShownWhenAnotherWasAddedSinceSignIn()
+    {
+        var site = Part043Tests.SignedInAdmin();
+        Part074Tests.CreateProcess(Part043Tests.SignedInAdmin(), "A" + Guid.NewGuid().ToString("N")[..10]);
+        var name = NewName();
+        site.Get("cp/ProcessMaster.aspx");
+        site.PostBack(new() { [P + "imgBtnAdd.x"] = "2", [P + "imgBtnAdd.y"] = "2" });
+        site.PostBack(Save(new() { [P + "txtProcessName"] = name, [P + "txtFontSize"] = "12" }));
+        Assert.Contains($"value=\"{name}\"", site.Html);
+    }
 }

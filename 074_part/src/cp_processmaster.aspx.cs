@@ -625,7 +625,7 @@ public partial class cp_ProcessCreation : MyDataPage, IRequiresSessionState
 
                     Master.DisplayMessage("Record saved sucessfully!!");
 
-                    currentPosition = FunctionClassObj.ExecuteScalar("SELECT row_no FROM (SELECT *,row_number() Over (Order By " + TableOrderBy + ") AS row_no FROM " + TableName + ") AS " + TableName + " WHERE pid = '" + txtPid.Text + "'");
+                    currentPosition = FunctionClassObj.ExecuteScalar("SELECT row_no FROM (" + TableQuery + ") AS " + TableName + " WHERE pid = '" + txtPid.Text + "'");
                     lblCurrentPosition.Text = Convert.ToString(currentPosition);
 
                     lblMode.Text = "Edit";
