@@ -30,6 +30,17 @@ public class Site
         return Send(new HttpRequestMessage(HttpMethod.Post, Address) { Content = new FormUrlEncodedContent(form) });
     }
 
+    // Posts the current page back as multipart/form-data, with one file in the given file input.
+    public string PostBackFile(Dictionary<string, string> fields, string fileField, string fileName, byte[] content)
+    {
+        var form = Hidden(Html);
+        foreach (var f in fields) form[f.Key] = f.Value;
+        var body = new MultipartFormDataContent();
+        foreach (var f in form) body.Add(new StringContent(f.Value), f.Key);
+        body.Add(new ByteArrayContent(content), fileField, fileName);
+        return Send(new HttpRequestMessage(HttpMethod.Post, Address) { Content = body });
+    }
+
     string Send(HttpRequestMessage request)
     {
         var response = http.Send(request);

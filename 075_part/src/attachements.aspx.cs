@@ -7,6 +7,7 @@ using System.Web.UI.WebControls;
 using System.IO;
 using System.Web.Profile;
 using System.Web.UI.WebControls.WebParts;
+using ASP;
 
 public class Attachements : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {
@@ -70,7 +71,7 @@ public class Attachements : System.Web.UI.Page, System.Web.SessionState.IRequire
                 return;
             }
 
-            string Path = "~\\Process_" + Process_Id.Text + "_Attachement\\" + Attachement_Description.SelectedItem + "-" + Process_Id.Text + "-" + Master_Id.Text + System.IO.Path.GetExtension(Attachement_Path.PostedFile.FileName);
+            string Path = "~/Process_" + Process_Id.Text + "_Attachement/" + Attachement_Description.SelectedItem + "-" + Process_Id.Text + "-" + Master_Id.Text + System.IO.Path.GetExtension(Attachement_Path.PostedFile.FileName);
             Attachement_Path.SaveAs(Server.MapPath(Path));
 
             FunctionClassObj.ExecuteCommand("INSERT INTO Process_" + Process_Id.Text + "_Attachement(Master_Id,Attachement_Description,Attachement_Path) Values('" + Master_Id.Text + "','" + Quote(Convert.ToString(Attachement_Description.SelectedItem)) + "','" + Quote(Path) + "')");
