@@ -125,7 +125,7 @@ public partial class Admin_ProcessGroupRights : MyDataPage
                 {
                     if (dtTemp.Rows[i][0].ToString() != "--Select--" && !string.IsNullOrEmpty(dtTemp.Rows[i][0].ToString()))
                     {
-                        FunctionClassObj.ExecuteCommand("INSERT INTO Process_Rights_Reports Values( " +
+                        FunctionClassObj.ExecuteCommand("INSERT INTO Process_Rights_Reports(User_Id,Report_Days_From,Report_Id) Values( " +
                         FunctionClassObj.StringToInt(dtUsers.Rows[j]["User_Id"].ToString()) + "," + FunctionClassObj.StringToInt(dtTemp.Rows[i]["Report_Days_From"].ToString()) + "," +
                             FunctionClassObj.StringToInt(dtTemp.Rows[i]["Report_Id"].ToString()) +
                         ")");

@@ -25,7 +25,7 @@ END $$;
 DO $$ DECLARE t text; BEGIN
   FOREACH t IN ARRAY ARRAY['integer', 'bigint', 'numeric'] LOOP
     EXECUTE format($q$CREATE OR REPLACE FUNCTION tsql_eq(citext, %1$s) RETURNS boolean LANGUAGE sql IMMUTABLE STRICT AS
-      'SELECT CASE WHEN $1 ~ ''^\s*[-+]?\d+(\.\d+)?\s*$'' THEN trim($1)::numeric = $2 ELSE false END';
+      'SELECT CASE WHEN $1 ~ ''^\s*[-+]?\d+(\.\d+)?\s*$'' THEN trim($1)::numeric = $2 WHEN trim($1) = '''' THEN $2 = 0 ELSE false END';
       CREATE OR REPLACE FUNCTION tsql_eq(%1$s, citext) RETURNS boolean LANGUAGE sql IMMUTABLE STRICT AS 'SELECT tsql_eq($2, $1)';
       CREATE OR REPLACE FUNCTION tsql_ne(citext, %1$s) RETURNS boolean LANGUAGE sql IMMUTABLE STRICT AS 'SELECT NOT tsql_eq($1, $2)';
       CREATE OR REPLACE FUNCTION tsql_ne(%1$s, citext) RETURNS boolean LANGUAGE sql IMMUTABLE STRICT AS 'SELECT NOT tsql_eq($2, $1)'$q$, t);

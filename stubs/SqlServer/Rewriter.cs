@@ -208,10 +208,13 @@ static class Rw
     static readonly string[] Hints = { "nolock", "readpast", "rowlock", "updlock", "holdlock", "tablock", "tablockx", "readuncommitted", "readcommitted", "xlock", "paglock", "index", "forceseek", "noexpand" };
     public static List<Tok> Cleanup(List<Tok> t)
     {
-        var o = new List<Tok>();
+        var o = new List<Tok>(); bool set = false;
         for (int i = 0; i < t.Count; i++)
         {
             var x = t[i];
+            if (x.IsAny("SET", "WHERE", "FROM", "ON")) set = x.Is("SET");
+            // col = '' in a condition: typed citext, so that a number column compares it as SQL Server does ('' is 0).
+            if (!set && x.K == K.Str && x.T == "" && i > 0 && (t[i - 1].IsOp("=") || t[i - 1].IsOp("<>") || t[i - 1].IsOp("!="))) { o.Add(new Tok(K.Raw, "''::citext")); continue; }
             if (x.IsIdent && i + 3 < t.Count && t[i + 1].IsOp(".") && t[i + 2].IsIdent && t[i + 2].T.Equals("dbo", StringComparison.OrdinalIgnoreCase) && t[i + 3].IsOp(".")) { i++; continue; } // [database].dbo.
             if (x.IsIdent && x.T.Equals("dbo", StringComparison.OrdinalIgnoreCase) && i + 1 < t.Count && t[i + 1].IsOp(".")) { i++; continue; }
             if (x.Is("WITH") && i + 2 < t.Count && t[i + 1].IsOp("(") && t[i + 2].IsAny(Hints)) { i = Match(t, i + 1); continue; }
