@@ -700,3 +700,27 @@ CREATE TABLE dbo.Welrivan_API_LOG (
     [Resp] [nvarchar](max) NULL
 )
 GO
+
+-- Masters that biharlokshikayat copies from the grievance portal, and the log of the complaints it registers there.
+CREATE TABLE dbo.BI_State_Master ([State_code] [varchar](10) NULL, [State_EN] [varchar](100) NULL, [State_HN] [nvarchar](100) NULL)
+GO
+CREATE TABLE dbo.BI_District_Master ([state_code] [varchar](10) NULL, [Dist_no] [varchar](10) NULL, [District_EN] [varchar](100) NULL, [District_HN] [nvarchar](100) NULL)
+GO
+CREATE TABLE dbo.BI_SubDivision_Master ([Dist_no] [varchar](10) NULL, [Sub_Div_No] [varchar](10) NULL, [Sub_Div_Name_Hn] [nvarchar](100) NULL)
+GO
+CREATE TABLE dbo.BI_Block_Master ([Dist_No] [varchar](10) NULL, [Sub_Div_No] [varchar](10) NULL, [BLOCK_NO] [varchar](10) NULL, [BLOCK_NAME_HN] [nvarchar](100) NULL)
+GO
+CREATE TABLE dbo.BI_Department_Master ([State_Code] [varchar](10) NULL, [Dept_Code] [varchar](10) NULL, [Dept_Name_En] [varchar](200) NULL, [Dept_Name_Hn] [nvarchar](200) NULL, [Office_code] [varchar](20) NULL)
+GO
+CREATE TABLE dbo.BI_Profit_Code_Master ([Dept_Code] [varchar](10) NULL, [Prft_Code] [varchar](10) NULL, [Prft_Name_En] [varchar](200) NULL, [Prft_Name_Hn] [nvarchar](200) NULL)
+GO
+CREATE TABLE dbo.BI_OfficerList_Master ([Dept_Code] [varchar](10) NULL, [Prft_Code] [varchar](10) NULL, [Prft_Officer_Name_En] [varchar](200) NULL, [Prft_Officer_Name_Hn] [nvarchar](200) NULL, [OfficerLevel] [varchar](10) NULL)
+GO
+CREATE TABLE dbo.BI_Office_Master ([Dept_Code] [varchar](10) NULL, [Prft_Code] [varchar](10) NULL, [Prft_Officer_Name_Hn] [nvarchar](200) NULL, [OfficerLevel] [varchar](10) NULL, [karyalya] [nvarchar](200) NULL)
+GO
+CREATE TABLE dbo.BIHAR_LOKSEVA_URL_LOG ([LOG_DATE] [datetime] NULL, [MASTER_ID] [int] NULL, [LOG_ID] [int] NULL, [URL] [nvarchar](max) NULL, [RESP] [nvarchar](max) NULL)
+GO
+
+-- Request and reply of each disposition that Lorsanex/lorsanexapi posts to the insurer's lead system.
+CREATE TABLE dbo.Zentatro_APILog ([LogId] [bigint] NULL, [LOGDate] [datetime] NULL, [Request] [nvarchar](max) NULL, [Response] [nvarchar](max) NULL)
+GO

@@ -20,6 +20,8 @@ using Newtonsoft.Json.Linq;
 
        String apicode = "YOUR_API_CODE";
        String PID = "1";
+       // The portal's Callcenter.asmx/ base (setting BiharLokshikayatUrl).
+       String apiUrl = System.Configuration.ConfigurationManager.AppSettings["BiharLokshikayatUrl"];
 
         private static string SqlText(string value)
         {
@@ -47,7 +49,7 @@ using Newtonsoft.Json.Linq;
                             return;
 
                         }
-                        string url = "http://lokshikayat.bihar.gov.in/Callcenter.asmx/callCenterGrivance?apicode=" + apicode + "&OfficeCode=99996" + "&CounterCode=01" + "&Department=" + FunctionClassObj.StringToInt(dt1.Rows[0]["Dept_Code"].ToString()) + "&DepartmentName=" + dt1.Rows[0]["DepName"].ToString() + "&District=" + FunctionClassObj.StringToInt(dt1.Rows[0]["Dist_no"].ToString()) + "&DistrictName=" + dt1.Rows[0]["District"].ToString() + "&SubDivision=" + FunctionClassObj.StringToInt(dt1.Rows[0]["Sub_Div_No"].ToString()) + "&SubDivisionName=" + dt1.Rows[0]["Subdivision"].ToString() + "&ComplaintName=" + dt1.Rows[0]["Complainant_name"].ToString() + "&ComplaintFatherName=" + dt1.Rows[0]["Guardians_name"].ToString() 
+                        string url = apiUrl + "callCenterGrivance?apicode=" + apicode + "&OfficeCode=99996" + "&CounterCode=01" + "&Department=" + FunctionClassObj.StringToInt(dt1.Rows[0]["Dept_Code"].ToString()) + "&DepartmentName=" + dt1.Rows[0]["DepName"].ToString() + "&District=" + FunctionClassObj.StringToInt(dt1.Rows[0]["Dist_no"].ToString()) + "&DistrictName=" + dt1.Rows[0]["District"].ToString() + "&SubDivision=" + FunctionClassObj.StringToInt(dt1.Rows[0]["Sub_Div_No"].ToString()) + "&SubDivisionName=" + dt1.Rows[0]["Subdivision"].ToString() + "&ComplaintName=" + dt1.Rows[0]["Complainant_name"].ToString() + "&ComplaintFatherName=" + dt1.Rows[0]["Guardians_name"].ToString() 
                             + "&Address=" + dt1.Rows[0]["Address"].ToString() + "&TownVillage=" + dt1.Rows[0]["Village"].ToString() + "&PostOffice=" + dt1.Rows[0]["Post_Office"].ToString()
                             + "&ComplaintDistrict=" + FunctionClassObj.StringToInt(dt1.Rows[0]["Dist_no"].ToString()) + "&ComplaintDistrictName=" + dt1.Rows[0]["District"].ToString() + "&ComplaintSubDivision=" + FunctionClassObj.StringToInt(dt1.Rows[0]["Sub_Div_No"].ToString()) + "&ComplaintSubDivisionName=" + dt1.Rows[0]["Subdivision"].ToString() + "&ComplaintBlock=" + FunctionClassObj.StringToInt(dt1.Rows[0]["BLOCK_NO"].ToString()) + "&ComplaintBlockName=" + dt1.Rows[0]["BLOCK"].ToString() + "&Gender=" + dt1.Rows[0]["Gender"].ToString() + "&MobileNo=" + dt1.Rows[0]["Phone_No"].ToString() + "&Email=" + dt1.Rows[0]["EMail"].ToString() + "&Aadhar=" + dt1.Rows[0]["Adhar"].ToString() + "&PIN=" + dt1.Rows[0]["Pin_Code"].ToString() + "&GrievanceDepartment=" + FunctionClassObj.StringToInt(dt1.Rows[0]["Dept_Code"].ToString()) + "&GrievanceDepartmentName=" + dt1.Rows[0]["DepName"].ToString() + "&GrievanceProfit=" + FunctionClassObj.StringToInt(dt1.Rows[0]["Prft_Code"].ToString()) + "&GrievanceProfitName=" + dt1.Rows[0]["Prft_Name_Hn"].ToString()
                             + "&GrievanceOfficer=" + dt1.Rows[0]["Designation_of_officer_ddl"].ToString() 
@@ -74,7 +76,7 @@ using Newtonsoft.Json.Linq;
                 {
                     InsertDepartment();
 
-                    string ResString = FunctionClassObj.ExecuteURLInBackground("http://lokshikayat.bihar.gov.in/Callcenter.asmx/MasterState?apicode=" + apicode);
+                    string ResString = FunctionClassObj.ExecuteURLInBackground(apiUrl + "MasterState?apicode=" + apicode);
                     RootObjectState root = Newtonsoft.Json.JsonConvert.DeserializeObject<RootObjectState>(ResString);
                     string insstr = "";
 
@@ -106,7 +108,7 @@ using Newtonsoft.Json.Linq;
         {
 
            string ResString = FunctionClassObj.ExecuteURLInBackground(
-              "http://lokshikayat.bihar.gov.in/Callcenter.asmx/MasterDistrict?apicode=" + apicode + "&stateCode=" + State_code);
+              apiUrl + "MasterDistrict?apicode=" + apicode + "&stateCode=" + State_code);
             RootObjectDist root = Newtonsoft.Json.JsonConvert.DeserializeObject<RootObjectDist>(ResString);
             string insstr = "";
             for (int i = 0; root.dt.Count > i; i++)
@@ -132,7 +134,7 @@ using Newtonsoft.Json.Linq;
         public void InsertSubDivision(string dist_code)
         {
             string ResString = FunctionClassObj.ExecuteURLInBackground(
-               "http://lokshikayat.bihar.gov.in/Callcenter.asmx/MasterSubDivision?apicode=" + apicode + "&districtCode=" + dist_code);
+               apiUrl + "MasterSubDivision?apicode=" + apicode + "&districtCode=" + dist_code);
             RootObjectSubDist root = Newtonsoft.Json.JsonConvert.DeserializeObject<RootObjectSubDist>(ResString);
             string insstr = "";
             for (int i = 0; root.dt.Count > i; i++)
@@ -158,7 +160,7 @@ using Newtonsoft.Json.Linq;
         public void InsertBlockMaster(string dist_code, string sub_dist_code)
         {
             string ResString = FunctionClassObj.ExecuteURLInBackground(
-                "http://lokshikayat.bihar.gov.in/Callcenter.asmx/MasterBlock?apicode=" + apicode + "&DistrictCode=" + dist_code + "&SubDivCode=" + sub_dist_code);
+                apiUrl + "MasterBlock?apicode=" + apicode + "&DistrictCode=" + dist_code + "&SubDivCode=" + sub_dist_code);
             RootObjectMasterBlock root = Newtonsoft.Json.JsonConvert.DeserializeObject<RootObjectMasterBlock>(ResString);
             string insstr = "";
             for (int i = 0; root.dt.Count > i; i++)
@@ -181,7 +183,7 @@ using Newtonsoft.Json.Linq;
 
         public void InsertDepartment()
         {
-            string ResString = FunctionClassObj.ExecuteURLInBackground("http://lokshikayat.bihar.gov.in/Callcenter.asmx/MasterDepartment?apicode=" + apicode);
+            string ResString = FunctionClassObj.ExecuteURLInBackground(apiUrl + "MasterDepartment?apicode=" + apicode);
             RootObjectDepartment root = Newtonsoft.Json.JsonConvert.DeserializeObject<RootObjectDepartment>(ResString);
             string insstr = "";
             for (int i = 0; root.dt.Count > i; i++)
@@ -205,7 +207,7 @@ using Newtonsoft.Json.Linq;
         }
         public void GetProfitCode(string DepartmentCode)
         {
-            string ResString = FunctionClassObj.ExecuteURLInBackground("http://lokshikayat.bihar.gov.in/Callcenter.asmx/GetProfitCode?apicode=" + apicode + "&DepartmentCode=" + DepartmentCode);
+            string ResString = FunctionClassObj.ExecuteURLInBackground(apiUrl + "GetProfitCode?apicode=" + apicode + "&DepartmentCode=" + DepartmentCode);
             RootObjectProfit root = Newtonsoft.Json.JsonConvert.DeserializeObject<RootObjectProfit>(ResString);
             string insstr = "";
             for (int i = 0; root.dt.Count > i; i++)
@@ -231,7 +233,7 @@ using Newtonsoft.Json.Linq;
 
         public void InsertOfficerList(string DepartmentCode, string Prft_Code)
         {
-            string ResString = FunctionClassObj.ExecuteURLInBackground("http://lokshikayat.bihar.gov.in/Callcenter.asmx/GetOfficerList?apicode=" + apicode + "&DepartmentCode=" + DepartmentCode + "&Prft_Code=" + Prft_Code);
+            string ResString = FunctionClassObj.ExecuteURLInBackground(apiUrl + "GetOfficerList?apicode=" + apicode + "&DepartmentCode=" + DepartmentCode + "&Prft_Code=" + Prft_Code);
             RootObjectOfficerList root = Newtonsoft.Json.JsonConvert.DeserializeObject<RootObjectOfficerList>(ResString);
             string insstr = "";
             for (int i = 0; root.dt.Count > i; i++)
@@ -256,7 +258,7 @@ using Newtonsoft.Json.Linq;
         public void InsertOfficeList(string DepartmentCode, string Prft_Code, string Prft_Officer_Name_Hn, string OfficerLevel)
         {
             string ResString = FunctionClassObj.ExecuteURLInBackground(
-                                         "http://lokshikayat.bihar.gov.in/Callcenter.asmx/GetOffice?apicode=" + apicode + "&DepartmentCode=" + DepartmentCode + "&Prft_Code=" + Prft_Code + "&Prft_Officer_Name_Hn=" + Prft_Officer_Name_Hn + "&OfficerLevel=" + OfficerLevel);
+                                         apiUrl + "GetOffice?apicode=" + apicode + "&DepartmentCode=" + DepartmentCode + "&Prft_Code=" + Prft_Code + "&Prft_Officer_Name_Hn=" + Prft_Officer_Name_Hn + "&OfficerLevel=" + OfficerLevel);
             RootObjectOffice root = Newtonsoft.Json.JsonConvert.DeserializeObject<RootObjectOffice>(ResString);
             string insstr = "";
             for (int i = 0; root.dt.Count > i; i++)

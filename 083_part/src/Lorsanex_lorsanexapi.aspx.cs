@@ -20,7 +20,8 @@ public partial class Lorsanex_lorsanexapi : System.Web.UI.Page
 {
 
     FunciotnClass FunctionClassObj = new FunciotnClass();
-    string API = "https://lmsuat.insurer.example/lms/index.php?r=webService/VendorLeadDisposition";
+    // The insurer's VendorLeadDisposition endpoint (setting LorsanexApiUrl).
+    string API = System.Configuration.ConfigurationManager.AppSettings["LorsanexApiUrl"];
 
     string PID = "1";
 
