@@ -457,6 +457,53 @@ BEGIN
 END
 GO
 
+-- ManageDealerAPI's dealers with their lead share and API text.
+CREATE TABLE dbo.Pointers_Dealer_API_Master (
+    [Dealer_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Dealer_Name] [varchar](100) NULL,
+    [Dealer_API] [varchar](max) NULL,
+    [Lead_Percent] [int] NULL,
+    [IsActive] [bit] NULL,
+    [Update_Date] [datetime] NULL,
+    [time_stamp] [timestamp] NULL
+)
+GO
+
+-- The blind-transfer API's request/response log (JalraBex/blinedtransferapi.aspx inserts by position).
+CREATE TABLE dbo.Transfer_API_LOG (
+    [URL] [varchar](200) NULL,
+    [Request] [varchar](max) NULL,
+    [Log_Date] [datetime] NULL,
+    [Response] [varchar](max) NULL,
+    [IP_Address] [varchar](50) NULL
+)
+GO
+
+-- CareButton_API: the push buttons' IMEI-to-phone map and the dealers' managers.
+CREATE TABLE dbo.CareButtonMapping ([IMEI_NO] [varchar](30) NULL, [GSM_NO] [varchar](16) NULL, [Tractorsr_no] [varchar](30) NULL, [CustNo] [varchar](16) NULL, [DealerNo] [varchar](16) NULL)
+GO
+CREATE TABLE dbo.Escorts_Dealer_Details ([DealerCode] [varchar](30) NULL, [RBMNAME] [varchar](100) NULL, [RBMNO] [varchar](16) NULL, [TBMNAME] [varchar](100) NULL, [TBMNO] [varchar](16) NULL,
+    [WSMNAME] [varchar](100) NULL, [WSMNO] [varchar](16) NULL, [RSMNAME] [varchar](100) NULL, [RSMNO] [varchar](16) NULL, [TSMNAME] [varchar](100) NULL, [TSMNO] [varchar](16) NULL)
+GO
+-- Stand-in for the dealer system's tables that CareButton_API reads over a linked server (the stand-in reads
+-- server.db.dbo.X as X): the columns the API's query names.
+CREATE TABLE dbo.Edr_ProspectMst ([PM_PKProspectID] [int] NULL, [PM_MobileNo] [varchar](16) NULL, [PM_Name] [varchar](100) NULL, [PM_Address] [varchar](200) NULL, [PM_FKVillageID] [int] NULL)
+GO
+CREATE TABLE dbo.Edr_EnquiryDetail ([ED_FKProspectID] [int] NULL, [ED_FKDealerID] [int] NULL)
+GO
+CREATE TABLE dbo.Adm_MstDealer ([PKDealerID] [int] NULL, [FirmName] [varchar](100) NULL, [DealerCode] [varchar](30) NULL)
+GO
+CREATE TABLE dbo.Edr_VehicleHistory ([VH_FKProspectID] [int] NULL, [VH_SerialNo] [varchar](30) NULL, [VH_TrnDate] [datetime] NULL, [VH_DelStatus] [int] NULL, [VH_TrnCode] [varchar](10) NULL)
+GO
+CREATE TABLE dbo.Edr_ProductionDetail ([PD_SerialNo] [varchar](30) NULL, [PD_FKModelID] [int] NULL)
+GO
+CREATE TABLE dbo.Adm_mstModelVariants ([MV_PKvariantID] [int] NULL, [MV_FKMktModelID] [int] NULL)
+GO
+CREATE TABLE dbo.ADM_MstMktModel ([MM_PKModelID] [int] NULL, [MM_ModelName] [varchar](100) NULL)
+GO
+CREATE TABLE dbo.VIEW_ADM_VILLAGEMASTER ([VILLAGEID] [int] NULL, [VILLAGE] [varchar](100) NULL, [TEHSILNAME] [varchar](100) NULL, [DISTRICT] [varchar](100) NULL, [STATENAME] [varchar](100) NULL)
+GO
+
 -- Seed. The company row registers nothing: no software key, no AMC date, no agent or module
 -- licence (Max_Agent stays NULL, so the update pages' default of 2 never reaches it).
 INSERT INTO Company_Setup (Company_Name, Admin_Multi_Login, User_Multi_Login) VALUES ('Company', 1, 1)
@@ -723,4 +770,38 @@ GO
 
 -- Request and reply of each disposition that Lorsanex/lorsanexapi posts to the insurer's lead system.
 CREATE TABLE dbo.Zentatro_APILog ([LogId] [bigint] NULL, [LOGDate] [datetime] NULL, [Request] [nvarchar](max) NULL, [Response] [nvarchar](max) NULL)
+
+-- Which SMS template goes out for each kind of call and recipient (DrabetixSMSTemplateConfig; read by the after-save mail hook).
+CREATE TABLE dbo.Drabetix_SMS_Template_Master (
+    [Main_Type] [varchar](50) NULL,
+    [Email_To_Type] [varchar](50) NULL,
+    [EMail_Template_Id] [int] NULL
+)
+GO
+
+-- Which e-mail template serves which case (main type, addressee) in the after-save mail hooks.
+CREATE TABLE dbo.Drabetix_Email_Template_Master (
+    [EMail_Template_Id] [int] NULL,
+    [Main_Type] [varchar](50) NULL,
+    [Email_To_Type] [varchar](50) NULL
+)
+GO
+
+-- TMS address book (TMSAddressBookAgent): customers with their phone numbers and e-mail ids.
+CREATE TABLE dbo.TMS_Address_Book (
+    [Customer_Id] [int] IDENTITY(1,1) NOT NULL,
+    [Customer_Name] [varchar](100) NULL,
+    [Customer_Address] [varchar](500) NULL,
+    [time_stamp] [timestamp] NOT NULL
+)
+GO
+CREATE TABLE dbo.TMS_Address_Book_Detail (
+    [Customer_Id] [int] NOT NULL,
+    [Phone_No] [varchar](16) NOT NULL
+)
+GO
+CREATE TABLE dbo.TMS_Address_Book_Detail1 (
+    [Customer_Id] [int] NOT NULL,
+    [Email_Id] [varchar](100) NOT NULL
+)
 GO

@@ -3,6 +3,9 @@ using System.Data.SqlClient;
 using System.Net;
 using System.Text.RegularExpressions;
 
+// The tests share one site and database (sign-in counts, extensions): they run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 // A browser's session with the running site: cookies, and Web Forms post-backs that send back the page's
 // hidden fields (__VIEWSTATE, __EVENTVALIDATION, ...) with the fields and the button or event target given.
 public class Site
@@ -19,6 +22,9 @@ public class Site
 
     public string PostForm(string path, Dictionary<string, string> fields) =>
         Send(new HttpRequestMessage(HttpMethod.Post, Url + "/" + path.TrimStart('/')) { Content = new FormUrlEncodedContent(fields) });
+
+    public string PostJson(string path, string json) =>
+        Send(new HttpRequestMessage(HttpMethod.Post, Url + "/" + path.TrimStart('/')) { Content = new StringContent(json, System.Text.Encoding.UTF8, "application/json") });
 
     // Posts the current page back: its hidden fields, then the given fields; a button is a field "name" = "text",
     // an image button "name.x"/"name.y", a LinkButton or AutoPostBack an __EVENTTARGET.

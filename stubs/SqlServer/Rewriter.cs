@@ -212,8 +212,11 @@ static class Rw
         for (int i = 0; i < t.Count; i++)
         {
             var x = t[i];
-            if (x.IsIdent && i + 3 < t.Count && t[i + 1].IsOp(".") && t[i + 2].IsIdent && t[i + 2].T.Equals("dbo", StringComparison.OrdinalIgnoreCase) && t[i + 3].IsOp(".")) { i++; continue; } // [database].dbo.
-            if (x.IsIdent && x.T.Equals("dbo", StringComparison.OrdinalIgnoreCase) && i + 1 < t.Count && t[i + 1].IsOp(".")) { i++; continue; }
+            if (x.IsIdent && x.T.Equals("dbo", StringComparison.OrdinalIgnoreCase) && i + 1 < t.Count && t[i + 1].IsOp("."))
+            {   // server.db.dbo.t and db.dbo.t: linked servers' and other databases' tables stand in this one database
+                while (o.Count >= 2 && o[^1].IsOp(".") && o[^2].IsIdent) o.RemoveRange(o.Count - 2, 2);
+                i++; continue;
+            }
             if (x.Is("WITH") && i + 2 < t.Count && t[i + 1].IsOp("(") && t[i + 2].IsAny(Hints)) { i = Match(t, i + 1); continue; }
             if (x.IsOp("(") && i + 2 < t.Count && t[i + 1].IsAny(Hints) && t[i + 2].IsOp(")") && i > 0 && t[i - 1].IsIdent) { i += 2; continue; }
             if (x.Is("COLLATE") && i + 1 < t.Count) { i++; continue; }
@@ -313,11 +316,16 @@ static class Rw
                     else
                     {
                         if (args[0].Count == 1 && args[0][0].IsIdent) args[0] = new List<Tok> { new Tok(K.Str, args[0][0].T) };
+                        // A time-only literal as a date ('00:00:00') is that time on 1900-01-01, as SQL Server reads it.
+                        for (int a = 1; a < args.Count; a++)
+                            if (args[a].Count == 1 && args[a][0].K == K.Str && System.Text.RegularExpressions.Regex.IsMatch(args[a][0].T, @"^\d{1,2}:\d{2}(:\d{2}(\.\d+)?)?$")) args[a] = new List<Tok> { new Tok(K.Str, "1900-01-01 " + args[a][0].T) };
                         s = (w == "datediff_big" ? "datediff" : w) + "(" + string.Join(", ", args.Select(a => Join(Funcs(a)))) + ")";
                     }
                     o.Add(Raw(s)); i = close; continue;
                 }
             }
+            // An empty literal compared with a column is typed citext, so a bit column meets '' as SQL Server's 0.
+            if (x.K == K.Str && x.T == "" && i > 0 && (t[i - 1].IsOp("=") || t[i - 1].IsOp("<>") || t[i - 1].IsOp("!="))) { o.Add(Raw("''::citext")); continue; }
             o.Add(x);
         }
         return o;
