@@ -770,6 +770,7 @@ GO
 
 -- Request and reply of each disposition that Lorsanex/lorsanexapi posts to the insurer's lead system.
 CREATE TABLE dbo.Zentatro_APILog ([LogId] [bigint] NULL, [LOGDate] [datetime] NULL, [Request] [nvarchar](max) NULL, [Response] [nvarchar](max) NULL)
+GO
 
 -- Which SMS template goes out for each kind of call and recipient (DrabetixSMSTemplateConfig; read by the after-save mail hook).
 CREATE TABLE dbo.Drabetix_SMS_Template_Master (
