@@ -612,7 +612,8 @@ GO
 -- The QA calls of process @Pid for one user: a team lead (@User_Type 'Quality TL', @Suserid his name)
 -- sees the calls of his agents, a QA agent those assigned to him, a manager all (or @QAAgent's,
 -- @Agent's). Nine counts by QA status: all, pending (no QA status yet), quality rework, quality hold,
--- TL approve, TL hold, TL call, TL rework done, TL reject. Dates are yyyy-mm-dd or ''.
+-- TL approve, TL hold, TL call, TL rework done, TL reject; a manager's twelve are below. Dates are yyyy-mm-dd or '';
+-- '--select--' (a list's placeholder) is any.
 CREATE PROCEDURE dbo.QA_COUNT
     @Pid varchar(10),
     @FromDate varchar(30),
@@ -629,8 +630,24 @@ BEGIN
         + N' AND (@ToDate = '''' OR L.Start_Time < DATEADD(dd, 1, CONVERT(datetime, NULLIF(@ToDate, ''''))))'
         + N' AND (@User_Type <> ''Quality TL'' OR L.Team_Leader_Id = (SELECT TOP 1 User_Id FROM User_Master WHERE User_Name = @Suserid))'
         + N' AND (@User_Type <> ''Quality Agent'' OR L.QA_Assign_Agent = @Suserid)'
-        + N' AND (@QAAgent IS NULL OR @QAAgent = '''' OR L.QA_Assign_Agent = @QAAgent)'
-        + N' AND (@Agent IS NULL OR @Agent = '''' OR L.Agent_Name = @Agent)'
+        + N' AND (@QAAgent IS NULL OR @QAAgent IN ('''', ''--select--'') OR L.QA_Assign_Agent = @QAAgent)'
+        + N' AND (@Agent IS NULL OR @Agent IN ('''', ''--select--'') OR L.Agent_Name = @Agent)'
+    IF @User_Type = 'Quality Manager'
+    BEGIN
+        -- The manager's twelve counts, in the order of his status buttons (QAmanager).
+        SET @Sql = N'SELECT COUNT(*)' + @From + N'; SELECT COUNT(*)' + @From + N' AND L.QA_Assign_Agent IS NULL'
+        + N'; SELECT COUNT(*)' + @From + N' AND UPPER(L.QA_Disposition) = ''QUALITY APPROVE'''
+        + N'; SELECT COUNT(*)' + @From + N' AND UPPER(L.QA_Disposition) = ''QUALITY REWORK'''
+        + N'; SELECT COUNT(*)' + @From + N' AND UPPER(L.QA_Disposition) = ''QUALITY HOLD'''
+        + N'; SELECT COUNT(*)' + @From + N' AND UPPER(L.QA_Disposition) = ''QUALITY REJECT'''
+        + N'; SELECT COUNT(*)' + @From + N' AND UPPER(L.QA_Disposition) = ''QUALITY PENDING'''
+        + N'; SELECT COUNT(*)' + @From + N' AND UPPER(L.QA_Disposition) = ''TL APPROVE'''
+        + N'; SELECT COUNT(*)' + @From + N' AND UPPER(L.QA_Disposition) = ''TL HOLD'''
+        + N'; SELECT COUNT(*)' + @From + N' AND UPPER(L.QA_Disposition) = ''TL CALL'''
+        + N'; SELECT COUNT(*)' + @From + N' AND UPPER(L.QA_Disposition) = ''REWORK DONE'''
+        + N'; SELECT COUNT(*)' + @From + N' AND UPPER(L.QA_Disposition) = ''TL REJECT'''
+    END
+    ELSE
     SET @Sql = N'SELECT COUNT(*)' + @From + N'; SELECT COUNT(*)' + @From + N' AND L.QA_Disposition IS NULL'
         + N'; SELECT COUNT(*)' + @From + N' AND UPPER(L.QA_Disposition) = ''QUALITY REWORK'''
         + N'; SELECT COUNT(*)' + @From + N' AND UPPER(L.QA_Disposition) = ''QUALITY HOLD'''
@@ -745,5 +762,66 @@ CREATE TABLE dbo.Welrivan_API_LOG (
     [Master_Id] [int] NULL,
     [PhoneNo] [varchar](20) NULL,
     [Resp] [nvarchar](max) NULL
+)
+GO
+
+-- QAmanager.aspx: each call the manager hands to a QA agent.
+CREATE TABLE dbo.QA_Assign_Log (
+    [Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Log_Id] [int] NULL,
+    [Process_ID] [int] NULL,
+    [Manager] [varchar](50) NULL,
+    [Assign_To] [varchar](50) NULL,
+    [Assign_date] [datetime] NULL
+)
+GO
+
+-- The manager's page of QA calls (QAmanager): the calls of process @Process_Id in status @Status ('' or TOTAL:
+-- all; NOT ASSIGN: no QA agent yet; else that QA status), of QA agent @QAAgent, agent @Agent, disposition
+-- @Status_Name and sub-disposition @SubStatus (each '' or '--select--': any), yyyy-mm-dd dates (or ''); rows
+-- @CurrentPage+1 .. @CurrentPage+@PageSize by log id, the grid's 4th column being Log_Id; then the number of matches.
+CREATE PROCEDURE dbo.QA_DashBoardPending
+    @User_Group varchar(30),
+    @CurrentPage varchar(10),
+    @PageSize varchar(10),
+    @Process_Id varchar(10),
+    @FromDate varchar(30),
+    @ToDate varchar(30),
+    @QAAgent varchar(50),
+    @Status varchar(50),
+    @Agent varchar(50),
+    @Status_Name varchar(100),
+    @SubStatus varchar(100)
+AS
+BEGIN
+    DECLARE @From nvarchar(max), @Sql nvarchar(max)
+    SET @From = N' FROM Process_' + CONVERT(varchar(10), CONVERT(int, @Process_Id)) + N'_Log L'
+        + N' WHERE (@FromDate = '''' OR L.Start_Time >= CONVERT(datetime, NULLIF(@FromDate, '''')))'
+        + N' AND (@ToDate = '''' OR L.Start_Time < DATEADD(dd, 1, CONVERT(datetime, NULLIF(@ToDate, ''''))))'
+        + N' AND (@QAAgent IN ('''', ''--select--'') OR L.QA_Assign_Agent = @QAAgent)'
+        + N' AND (@Agent IN ('''', ''--select--'') OR L.Agent_Name = @Agent)'
+        + N' AND (@Status_Name IN ('''', ''--select--'') OR L.CallStatus = @Status_Name)'
+        + N' AND (@SubStatus IN ('''', ''--select--'') OR L.SAN_Sub_Disposition = @SubStatus)'
+        + N' AND (@Status IN ('''', ''TOTAL'') OR (@Status = ''NOT ASSIGN'' AND L.QA_Assign_Agent IS NULL) OR UPPER(L.QA_Disposition) = UPPER(@Status))'
+    SET @Sql = N'SELECT L.Master_Id, L.Agent_Name, L.CallStatus, L.Log_Id, L.Start_Time, L.QA_Assign_Agent, L.QA_Disposition' + @From
+        + N' ORDER BY L.Log_Id OFFSET CONVERT(int, @CurrentPage) ROWS FETCH NEXT CONVERT(int, @PageSize) ROWS ONLY; SELECT COUNT(*)' + @From
+    EXEC sp_executesql @Sql, N'@CurrentPage varchar(10), @PageSize varchar(10), @FromDate varchar(30), @ToDate varchar(30), @QAAgent varchar(50), @Status varchar(50), @Agent varchar(50), @Status_Name varchar(100), @SubStatus varchar(100)',
+        @CurrentPage, @PageSize, @FromDate, @ToDate, @QAAgent, @Status, @Agent, @Status_Name, @SubStatus
+END
+GO
+
+-- BELSANIA/Payzap.aspx: each quick invoice sent to the payment gateway, its reply, and the invoice list it last returned.
+CREATE TABLE dbo.BELSANIA_PAYZAPP (
+    [Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [MasterId] [bigint] NULL,
+    [Request] [varchar](max) NULL,
+    [Response] [varchar](max) NULL,
+    [error_desc] [varchar](500) NULL,
+    [invoice_id] [varchar](50) NULL,
+    [invoice_status] [varchar](50) NULL,
+    [tiny_url] [varchar](500) NULL,
+    [qr_code] [varchar](max) NULL,
+    [responseType] [varchar](20) NULL,
+    [Invoice_Response] [varchar](max) NULL
 )
 GO

@@ -18,9 +18,6 @@ public class Site
     public Site() { http.DefaultRequestHeaders.UserAgent.ParseAdd("Mozilla/5.0"); }
     public Uri Address;
 
-    // A browser names itself; the admin master page reads the User-Agent.
-    public Site() => http.DefaultRequestHeaders.UserAgent.ParseAdd("Mozilla/5.0");
-
     public string Get(string path) => Send(new HttpRequestMessage(HttpMethod.Get, Url + "/" + path.TrimStart('/')));
 
     public string PostForm(string path, Dictionary<string, string> fields) =>

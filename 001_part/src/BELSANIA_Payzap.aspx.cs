@@ -26,7 +26,7 @@ public partial class BELSANIA_Payzap : System.Web.UI.Page
     protected HtmlForm form1;
 
     FunciotnClass functionClassObj = new FunciotnClass();
-    string Url = "https://login.ccavenue.com/apis/servlet/DoWebTrans";
+    string Url = System.Configuration.ConfigurationManager.AppSettings["PayzappUrl"];
     string accessCode = "YOUR_ACCESS_CODE";
     string workingKey = "YOUR_WORKING_KEY";
     

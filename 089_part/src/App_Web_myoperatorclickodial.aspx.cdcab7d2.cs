@@ -16,7 +16,7 @@ public class myoperatorclickodial : System.Web.UI.Page
 {
     protected HtmlForm form1;
     FunciotnClass FunctionCalssObj = new FunciotnClass();
-    string URL = "https://developers.myoperator.co/clickOcall";
+    string URL = System.Configuration.ConfigurationManager.AppSettings["MyOperatorClickUrl"];
     string Myoperatortoken = "YOUR_MYOPERATOR_TOKEN";
     protected void Page_Load(object sender, EventArgs e)
     {

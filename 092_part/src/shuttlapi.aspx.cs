@@ -3,7 +3,6 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.IO;
-using Leap.Connector.Base;
 using System.Data.SqlClient;
 using System.Data.OleDb;
 using ExcelDataReader;
