@@ -2,7 +2,7 @@ using System.Data.SqlClient;
 using Xunit;
 
 // QAmanager.aspx: the quality manager's calls of a process by QA status; Assign hands the checked calls to a QA
-// agent and logs the assignment. Needs Process_1_Log (per-process table, made here as process creation would).
+// agent and logs the assignment. Needs Process_1_Log (per-process table: Part011's fixture, with the columns QA reads).
 public class Part090Tests
 {
     [Fact]
@@ -20,9 +20,8 @@ public class Part090Tests
             INSERT INTO CallStatus (Pid, Call_Status) VALUES (1, 'Interested')
             INSERT INTO Admin_Agent_Master (Agent_Name, Agent_Pwd, Pid, Disable, Emp_Code) VALUES ('agent90', 'x', 1, 0, 'E90')
             END");
-        Site.Query(@"IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_1_Log')
-            CREATE TABLE Process_1_Log (Log_Id int IDENTITY(1,1) PRIMARY KEY, Master_Id int, Start_Time datetime)");
-        // Other tests make Process_1_Log with the columns they need.
+        Part011Tests.Process1Tables();
+        // Process 1's call log as the QA pages need it.
         foreach (var c in new[] { "Agent_Name varchar(50)", "CallStatus varchar(60)", "SAN_Sub_Disposition varchar(60)", "Team_Leader_Id int" })
             Site.Query("IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = 'Process_1_Log' AND COLUMN_NAME = '" + c.Split(' ')[0] + "') ALTER TABLE Process_1_Log ADD " + c);
         Site.Query("EXEC QA_column_add '1'");
