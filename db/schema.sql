@@ -961,6 +961,9 @@ CREATE TABLE dbo.GR@10 (
     [CONT_NO2] [varchar](20) NULL,
     [SIZE2] [varchar](10) NULL,
     [SEAL_NO2] [varchar](20) NULL
+)
+GO
+
 -- QAmanager.aspx: each call the manager hands to a QA agent.
 CREATE TABLE dbo.QA_Assign_Log (
     [Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
