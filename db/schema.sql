@@ -782,3 +782,14 @@ CREATE TABLE dbo.TMS_Address_Book_Detail1 (
     [Email_Id] [varchar](100) NOT NULL
 )
 GO
+
+-- QA parameters (QA/Parameters.aspx): the headings of the quality form, with their colours and order.
+CREATE TABLE dbo.QA_Parameter_Master (
+    [parameter_id] [int] IDENTITY(1,1) NOT NULL,
+    [parameter_Name] [varchar](100) NULL,
+    [Font_Color] [varchar](20) NULL,
+    [BackGround_Color] [varchar](20) NULL,
+    [Order_By] [int] NULL,
+    [time_stamp] [timestamp] NOT NULL
+)
+GO

@@ -24,7 +24,7 @@ public partial class testdial : System.Web.UI.Page
     {
         try
         {
-            String postParams = FunctionClassObj.ExecuteURLInBackground("http://192.168.1.137:82/test1.aspx");
+            String postParams = FunctionClassObj.ExecuteURLInBackground(System.Configuration.ConfigurationManager.AppSettings["TestDialUrl"] ?? "http://192.168.1.137:82/test1.aspx");
             File.WriteAllText(Server.MapPath("temp//test123.html"), postParams);
             Response.Write(postParams);
             return;

@@ -41,9 +41,9 @@ public partial class JalraBex_Jalrabexapi : System.Web.UI.Page
             Response.Write("PhoneNo:" + HttpUtility.HtmlEncode(PhoneNo) + ",CountryCode:" + HttpUtility.HtmlEncode(CountryCode));
             System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Ssl3 | System.Net.SecurityProtocolType.Tls | System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls12;
 
-            var client = new RestClient("https://mapi.jalrabex.com/wservce/users/OTPverification/");
+            var client = new RestClient(System.Configuration.ConfigurationManager.AppSettings["JalraBexOtpUrl"] ?? "https://mapi.jalrabex.com/wservce/users/OTPverification/");
             client.Timeout = -1;
-            var request = new RestRequest(Method.POST);
+            var request = new RestRequest(RestSharp.Method.POST);
             request.AlwaysMultipartFormData = true;
             request.AddParameter("token", "YOUR_API_TOKEN");
             request.AddParameter("mobile_num", CountryCode == "" ? (Request.QueryString["PhoneNo"].Substring(i)) : (CountryCode == "91" ? PhoneNo : (Request.QueryString["PhoneNo"].Substring(i))));

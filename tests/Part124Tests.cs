@@ -1,0 +1,37 @@
+using Xunit;
+
+// Admin/ProcessEntryMaster.aspx: named entries of a process, each with its master and log fields.
+public class Part124Tests
+{
+    const string C = "ctl00$ContentPlaceHolder1$";
+    const string T = C + "TabContainer1$TabPanel1$";
+
+    static Site AddAndSave(string name)
+    {
+        var site = new Site();
+        site.Get("Login.aspx");
+        site.PostBack(new() { ["AdminUserName"] = "admin", ["AdminPassword"] = "admin", ["imgBtnLoginAdmin.x"] = "5", ["imgBtnLoginAdmin.y"] = "5" });
+        site.Get("Admin/ProcessEntryMaster.aspx");
+        site.PostBack(new() { [C + "imgBtnAdd.x"] = "1", [C + "imgBtnAdd.y"] = "1" });
+        site.PostBack(new() { [C + "imgBtnSave.x"] = "1", [C + "imgBtnSave.y"] = "1", [T + "ddlProcessName"] = "1", [T + "txtEntryName"] = name });
+        return site;
+    }
+
+    [Fact]
+    public void AddedEntryIsSaved()
+    {
+        Site.Query("DELETE FROM Entry_Master WHERE Entry_Name = 'PART124 ENTRY'");
+        var site = AddAndSave("PART124 ENTRY");
+        Assert.Contains("Record saved sucessfully!!", site.Html);
+        Assert.Equal(1, Convert.ToInt32(Site.Scalar("SELECT Pid FROM Entry_Master WHERE Entry_Name = 'PART124 ENTRY'")));
+    }
+
+    [Fact]
+    public void ExistingEntryNameIsRefused()
+    {
+        Site.Query("IF NOT EXISTS (SELECT Entry_Id FROM Entry_Master WHERE Entry_Name = 'PART124 TWICE') INSERT INTO Entry_Master (Entry_Name, Pid) VALUES ('PART124 TWICE', 1)");
+        var site = AddAndSave("PART124 TWICE");
+        Assert.Contains("Entry Name already Exists", site.Html);
+        Assert.Equal(1, Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM Entry_Master WHERE Entry_Name = 'PART124 TWICE'")));
+    }
+}
