@@ -26,9 +26,9 @@ public class Part122Tests
     {
         var site = PickReport();
         var sql = site.PostBack(new() { ["ddlProcess_Name"] = "1", ["lstReport_Name"] = id, ["Admin_Password"] = "admin", ["btnConfirmOk"] = "OK" });
+        Assert.StartsWith("------------------------------------------Report Master PART122 REPORT", sql);
         Assert.Contains("'PART122 REPORT',1,'", sql);
         Assert.Contains("'Phone_No','", sql);
-        Assert.DoesNotContain("<html", sql);
     }
 
     [Fact]

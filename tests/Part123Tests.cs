@@ -3,7 +3,7 @@ using Xunit;
 // QA/Parameters.aspx: the QA parameter master (headings of the quality form, their colours and order).
 public class Part123Tests
 {
-    const string P = "ctl00$ContentPlaceHolder1$TabContainer1$TabPanel1$";
+    const string P = "ctl00$ContentPlaceHolder1$";
 
     static Site AddAndSave(string name)
     {
@@ -11,8 +11,8 @@ public class Part123Tests
         site.Get("Login.aspx");
         site.PostBack(new() { ["AdminUserName"] = "admin", ["AdminPassword"] = "admin", ["imgBtnLoginAdmin.x"] = "5", ["imgBtnLoginAdmin.y"] = "5" });
         site.Get("QA/Parameters.aspx");
-        site.PostBack(new() { ["ctl00$ContentPlaceHolder1$imgBtnAdd.x"] = "1", ["ctl00$ContentPlaceHolder1$imgBtnAdd.y"] = "1" });
-        site.PostBack(new() { ["ctl00$ContentPlaceHolder1$imgBtnSave.x"] = "1", ["ctl00$ContentPlaceHolder1$imgBtnSave.y"] = "1",
+        site.PostBack(new() { [P + "imgBtnAdd.x"] = "1", [P + "imgBtnAdd.y"] = "1" });
+        site.PostBack(new() { [P + "imgBtnSave.x"] = "1", [P + "imgBtnSave.y"] = "1",
             [P + "txtparameter"] = name, [P + "txtorder"] = "3", [P + "TextBox1"] = "FFFFFF", [P + "TextBox2"] = "000080" });
         return site;
     }
