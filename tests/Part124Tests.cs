@@ -28,7 +28,7 @@ public class Part124Tests
     [Fact]
     public void MasterFieldAddedOnItsTabIsSaved()
     {
-        Site.Query("IF NOT EXISTS (SELECT 1 FROM Process_Master WHERE Pid = 1 AND Field_Name = 'Customer_Name') INSERT INTO Process_Master (Pid, Field_Name) VALUES (1, 'Customer_Name')");
+        Site.Query("IF NOT EXISTS (SELECT 1 FROM Process_Master WHERE Pid = 1 AND Field_Name = 'Customer_Name') INSERT INTO Process_Master (Pid, Field_Name, Field_Description, Field_Type, Control_Type, Field_Length, Order_No) VALUES (1, 'Customer_Name', 'Customer Name', 'Varchar', 'Text Box', 50, 1)");
         Site.Query("DELETE FROM Entry_Master WHERE Entry_Name = 'PART124 FIELDS'");
         var site = AddAndSave("PART124 FIELDS");
         var id = Site.Scalar("SELECT Entry_Id FROM Entry_Master WHERE Entry_Name = 'PART124 FIELDS'");
