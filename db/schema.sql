@@ -1024,3 +1024,14 @@ CREATE TABLE dbo.BELSANIA_PAYZAPP (
     [Invoice_Response] [varchar](max) NULL
 )
 GO
+
+-- QA parameters (QA/Parameters.aspx): the headings of the quality form, with their colours and order.
+CREATE TABLE dbo.QA_Parameter_Master (
+    [parameter_id] [int] IDENTITY(1,1) NOT NULL,
+    [parameter_Name] [varchar](100) NULL,
+    [Font_Color] [varchar](20) NULL,
+    [BackGround_Color] [varchar](20) NULL,
+    [Order_By] [int] NULL,
+    [time_stamp] [timestamp] NOT NULL
+)
+GO
