@@ -1035,3 +1035,26 @@ CREATE TABLE dbo.QA_Parameter_Master (
     [time_stamp] [timestamp] NOT NULL
 )
 GO
+
+-- ClientDefault.aspx: clients and the input fields mapped to each (read by Admin/CaseMapping).
+CREATE TABLE dbo.TACT_Client_Master (
+    [Client_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Client_Name] [varchar](100) NULL,
+    [time_stamp] [timestamp] NOT NULL
+)
+GO
+CREATE TABLE dbo.TACT_Client_Details (
+    [Client_Id] [int] NULL,
+    [Input_Id] [int] NULL
+)
+GO
+
+-- leadsquad.aspx: each lead update / note sent to the CRM and its reply.
+CREATE TABLE dbo.Gaddizo_LeadSquadLog (
+    [Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [LogId] [int] NULL,
+    [LogDate] [datetime] NULL,
+    [Request] [varchar](max) NULL,
+    [Response] [varchar](max) NULL
+)
+GO

@@ -12,8 +12,8 @@ using System.Net.Mail;
 
 public partial class leadsquad : System.Web.UI.Page
 {
-    string URLLeadUpdate = "https://api.leadsquared.com/v2/LeadManagement.svc/Lead.Update?accessKey=YOUR_ACCESS_KEY&secretKey=YOUR_SECRET_KEY&leadId=";
-    string URLCreateNotes = "https://api.leadsquared.com/v2/LeadManagement.svc/CreateNote?accessKey=YOUR_ACCESS_KEY&secretKey=YOUR_SECRET_KEY";
+    string URLLeadUpdate = System.Configuration.ConfigurationManager.AppSettings["LeadSquaredApiUrl"] + "v2/LeadManagement.svc/Lead.Update?accessKey=YOUR_ACCESS_KEY&secretKey=YOUR_SECRET_KEY&leadId=";
+    string URLCreateNotes = System.Configuration.ConfigurationManager.AppSettings["LeadSquaredApiUrl"] + "v2/LeadManagement.svc/CreateNote?accessKey=YOUR_ACCESS_KEY&secretKey=YOUR_SECRET_KEY";
     FunciotnClass FunctionClassObj = new FunciotnClass();
     protected void Page_Load(object sender, EventArgs e)
     {

@@ -174,7 +174,7 @@ public class Admin_AboutUs : System.Web.UI.Page, IRequiresSessionState
         string result = "";
         try
         {
-            using (SqlConnection con = new SqlConnection("Server=db.example,1435;Initial Catalog=<catalog>;User Id=<user>;Password=<password>"))
+            using (SqlConnection con = new SqlConnection(System.Configuration.ConfigurationManager.AppSettings["RegistrationServer"]))
             {
                 DataTable dt = new DataTable();
                 try
@@ -241,7 +241,7 @@ public class Admin_AboutUs : System.Web.UI.Page, IRequiresSessionState
                             string versionMode = "";
                             // versionMode is filled in by isDemoCopyOfSoftware, so the || sees the
                             // value set by that call.
-                            if (FunciotnClassObj.isDemoCopyOfSoftware(ref versionMode) || versionMode == "3")
+                            if (FunciotnClassObj.isDemoCopyOfSoftware(out versionMode) || versionMode == "3")
                             {
                                 if (!FunciotnClassObj.isAMCExpired())
                                 {

@@ -1,0 +1,4 @@
+public partial class Script
+{
+    protected global::System.Web.UI.WebControls.Literal LiteralScript;
+}

@@ -1,0 +1,4 @@
+public partial class ShowError
+{
+    protected global::System.Web.UI.WebControls.TextBox MessageTextBox;
+}
