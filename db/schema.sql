@@ -1058,3 +1058,36 @@ CREATE TABLE dbo.Gaddizo_LeadSquadLog (
     [Response] [varchar](max) NULL
 )
 GO
+
+-- BELSANIA/OPSModule.aspx: which OPS stage groups each user works in, every stage decision it saves, the field
+-- executives offered for dispatch and the payments a rejection marks not OK.
+CREATE TABLE dbo.OPSgrouprights (
+    [Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [User_Id] [int] NULL,
+    [Group_Id] [int] NULL,
+    [Group_Access] [bit] NULL
+)
+GO
+CREATE TABLE dbo.OPS_Agent (
+    [Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [PID] [varchar](10) NULL, [Log_ID] [varchar](20) NULL, [User_Name] [varchar](50) NULL, [Agent_Name] [varchar](50) NULL,
+    [Status] [varchar](20) NULL, [Remark] [varchar](500) NULL, [Check_Dep_Date] [varchar](20) NULL, [Bank_Status] [varchar](50) NULL,
+    [Bank_Voucher_Number] [varchar](50) NULL, [Bank_Clearance_Date] [varchar](20) NULL, [Document_Handover_To] [varchar](100) NULL,
+    [Document_Handover_Date] [varchar](20) NULL, [Document_Handedover_Company] [varchar](100) NULL, [64VB] [varchar](20) NULL,
+    [Policy_dispatch_Address] [varchar](500) NULL, [Policy_Dispatch_Pin_Code] [varchar](10) NULL, [Policy_Dispatch_Date] [varchar](20) NULL,
+    [Courier_Company_FEName] [varchar](100) NULL, [Docket_No] [varchar](50) NULL, [Handover_Date] [varchar](20) NULL,
+    [Handover_Person] [varchar](100) NULL, [relation] [varchar](50) NULL, [Contact_No] [varchar](20) NULL, [Date] [datetime] NULL
+)
+GO
+CREATE TABLE dbo.tbl_FieldExecutive (
+    [Fe_id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [FE_Name] [varchar](100) NULL
+)
+GO
+CREATE TABLE dbo.Fe_Payment_Dateils (
+    [Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [master_id] [int] NULL,
+    [Mode] [varchar](20) NULL,
+    [Payment_OK] [varchar](5) NULL
+)
+GO

@@ -224,6 +224,7 @@ static class Rw
             if (x.IsOp("(") && i + 2 < t.Count && t[i + 1].IsAny(Hints) && t[i + 2].IsOp(")") && i > 0 && t[i - 1].IsIdent) { i += 2; continue; }
             if (x.Is("COLLATE") && i + 1 < t.Count) { i++; continue; }
             if (x.IsIdent && x.T.Equals("INFORMATION_SCHEMA", StringComparison.OrdinalIgnoreCase)) { o.Add(new Tok(K.Word, "tsql_information_schema")); continue; }
+            if (x.Is("FORMAT") && i + 1 < t.Count && t[i + 1].IsOp("(")) { o.Add(new Tok(K.Word, "tsql_format")); continue; }
             o.Add(x);
         }
         return o;
