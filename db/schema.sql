@@ -1091,3 +1091,42 @@ CREATE TABLE dbo.Fe_Payment_Dateils (
     [Payment_OK] [varchar](5) NULL
 )
 GO
+
+-- BELSANIA/OPSModule.aspx's search: the calls of process @Pid (with their customer, their latest campaign mapping
+-- and whether a field payment is recorded: flag) from @FromDate to @ToDate (yyyy-mm-dd or ''), of agent @AgentName,
+-- registration @RegistrationNo, process name @Process and payment mode @PaymentMode ('' is any); rows @Start+1 ..
+-- @Start+@PageSize by log id, then the number of matches. The page reads its grid's cells 28 (the agent the call
+-- goes back to) and 47-49 (log, customer, mapping) after its 24 own columns: columns 4 and 23-25 here.
+CREATE PROCEDURE dbo.BELSANIA_OPSMudule
+    @Start int,
+    @PageSize varchar(10),
+    @Pid varchar(10),
+    @FromDate varchar(30),
+    @ToDate varchar(30),
+    @GroupName varchar(50),
+    @AgentName varchar(50),
+    @RegistrationNo varchar(50),
+    @Process varchar(100),
+    @PaymentMode varchar(50)
+AS
+BEGIN
+    DECLARE @P varchar(10), @From nvarchar(max), @Sql nvarchar(max)
+    SET @P = CONVERT(varchar(10), CONVERT(int, @Pid))
+    SET @From = N' FROM Process_' + @P + N'_Log L JOIN Process_' + @P + N'_Master M ON M.Master_Id = L.Master_Id'
+        + N' WHERE (@FromDate = '''' OR L.Start_Time >= CONVERT(datetime, NULLIF(@FromDate, '''')))'
+        + N' AND (@ToDate = '''' OR L.Start_Time < DATEADD(dd, 1, CONVERT(datetime, NULLIF(@ToDate, ''''))))'
+        + N' AND (@AgentName = '''' OR L.Agent_Name = @AgentName)'
+        + N' AND (@RegistrationNo = '''' OR M.Registration_No = @RegistrationNo)'
+        + N' AND (@Process = '''' OR M.ProcessName = @Process)'
+        + N' AND (@PaymentMode = '''' OR M.Payment_Mode = @PaymentMode)'
+    SET @Sql = N'SELECT L.Start_Time, M.Phone_No, M.Registration_No, M.ProcessName, L.Agent_Name Agent_Id, M.Payment_Mode, L.CallStatus,'
+        + N' L.Agent1_Status, L.Agent1_Remark, L.Check_Dep_Date, L.Bank_Voucher_Number, L.Bank_Clearance_Date, L.Bank_Status,'
+        + N' L.Document_Handover_To, L.Document_Handover_Date, L.Document_Handedover_Company, L.[64VB], L.Policy_dispatch_Address,'
+        + N' L.Policy_Dispatch_Pin_Code, L.Policy_Dispatch_Date, L.Courier_Company_FEName, L.Docket_No,'
+        + N' (SELECT TOP 1 F.Mode FROM Fe_Payment_Dateils F WHERE F.master_id = L.Master_Id) flag, L.Log_Id, L.Master_Id Customer_Id,'
+        + N' (SELECT TOP 1 C.SrNo FROM Campaign_' + @P + N'_Mapping C WHERE C.Customer_Id = L.Master_Id ORDER BY C.SrNo DESC) Srno'
+        + @From + N' ORDER BY L.Log_Id OFFSET @Start ROWS FETCH NEXT CONVERT(int, @PageSize) ROWS ONLY; SELECT COUNT(*)' + @From
+    EXEC sp_executesql @Sql, N'@Start int, @PageSize varchar(10), @FromDate varchar(30), @ToDate varchar(30), @AgentName varchar(50), @RegistrationNo varchar(50), @Process varchar(100), @PaymentMode varchar(50)',
+        @Start, @PageSize, @FromDate, @ToDate, @AgentName, @RegistrationNo, @Process, @PaymentMode
+END
+GO
