@@ -35,8 +35,9 @@ public class Part182Tests
     public void UnknownLogIsLoggedWithoutCall()
     {
         LeadColumns();
+        var logged = Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM Gaddizo_LeadSquadLog WHERE LogId = 987654"));
         var html = new Site().Get("leadsquad.aspx?LogId=987654");
         Assert.Contains("LeadUpdate: No record found Log_Id:987654", html);
-        Assert.Equal(1, Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM Gaddizo_LeadSquadLog WHERE LogId = 987654")));
+        Assert.Equal(logged + 1, Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM Gaddizo_LeadSquadLog WHERE LogId = 987654")));
     }
 }

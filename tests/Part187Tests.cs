@@ -11,7 +11,7 @@ public class Part187Tests
             Site.Query("ALTER TABLE " + table + " ADD [" + column + "] " + type);
     }
 
-    // Process 1's call with the OPS fields, the admin in stage OPSAgent1, payment modes and the process names list.
+    // Process 1's call with the OPS fields, the admin in stage OPSAgent1, payment modes and process 4, whose names the page lists.
     static string Call()
     {
         Part011Tests.Process1Tables();
@@ -21,8 +21,8 @@ public class Part187Tests
             "Policy_Dispatch_Pin_Code", "Policy_Dispatch_Date", "Courier_Company_FEName", "Courier_Flag", "Docket_No", "Handover_Date", "Handover_Person", "relation", "Contact_No" })
             Column("Process_1_Log", c, "varchar(100)");
         Column("Process_1_Log", "LastModify", "datetime");
-        if (Site.Query("SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_4_Master'").Rows.Count == 0)
-            Site.Query("CREATE TABLE Process_4_Master (Master_Id int IDENTITY(1,1) PRIMARY KEY, Dealer_Code varchar(20), Email_id varchar(100), Email_ID_BHL varchar(100), Email_ID_HL varchar(100), Email_Id_MA varchar(100))");
+        for (int i = 0; i < 4 && Site.Query("SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_4_Master'").Rows.Count == 0; i++)
+            Part074Tests.CreateProcess(Part043Tests.SignedInAdmin(), "Ops" + Guid.NewGuid().ToString("N")[..6]);
         Column("Process_4_Master", "ProcessName", "varchar(100)");
         Site.Query(@"IF NOT EXISTS (SELECT 1 FROM Process_Log WHERE pid = 1 AND Field_Name = 'Payment_Mode')
                 INSERT INTO Process_Log (pid, Field_Description, Field_Name, Combo_Value) VALUES (1, 'Payment_Mode', 'Payment_Mode', '''Cash'',''Cheque''')
