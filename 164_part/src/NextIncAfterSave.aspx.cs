@@ -71,10 +71,10 @@ public partial class NextIncAfterSave : System.Web.UI.Page
 
     public void AfterSaveURL(string sType)
     {
-        string url1 = "https://telephony.leadsquared.com/1/api/Telephony/LogCallComplete/YOUR_API_KEY";
+        string url1 = System.Configuration.ConfigurationManager.AppSettings["LeadSquaredTelephonyUrl"] + "LogCallComplete/YOUR_API_KEY";
         if (sType != "AFTERSAVE")
         {
-            url1 = "https://telephony.leadsquared.com/1/api/Telephony/AgentPopup/YOUR_API_KEY";
+            url1 = System.Configuration.ConfigurationManager.AppSettings["LeadSquaredTelephonyUrl"] + "AgentPopup/YOUR_API_KEY";
         }
         // Both paths need PID, Extention_No and Agent_Name in session; if any is missing, ToString
         // throws.

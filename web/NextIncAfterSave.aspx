@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" CodeFile="NextIncAfterSave.aspx.cs" Inherits="NextIncAfterSave" %>
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="NextIncAfterSave" %>
 
 <!DOCTYPE html>
 
