@@ -946,3 +946,25 @@ CREATE TABLE dbo.GR@10 (
     [SEAL_NO2] [varchar](20) NULL
 )
 GO
+
+-- Qa/PlayRecording.aspx and QA/QualityMonitoringForm.aspx: the call (its agent, team leader), the calls counted for the
+-- recording rule (1: this call; 2: the customer's calls by the agent(s); else all the customer's calls) and their recordings.
+CREATE PROCEDURE dbo.QA_Monitringform
+    @Type varchar(10),
+    @Pid varchar(10),
+    @Log_Id varchar(20),
+    @Agent varchar(500)
+AS
+BEGIN
+    DECLARE @Log nvarchar(100), @Where nvarchar(max), @Sql nvarchar(max)
+    SET @Log = N'Process_' + CONVERT(varchar(10), CONVERT(int, @Pid))
+    SET @Where = N' L.Log_Id = CONVERT(int, @Log_Id)'
+    IF @Type <> '1'
+        SET @Where = N' L.Master_Id = (SELECT TOP 1 Master_Id FROM ' + @Log + N'_Log WHERE Log_Id = CONVERT(int, @Log_Id))'
+            + CASE WHEN @Type = '2' THEN N' AND CHARINDEX('','' + L.Agent_Name + '','', '','' + @Agent + '','') > 0' ELSE N'' END
+    SET @Sql = N'SELECT L.Phone_No, L.Agent_Name, L.Start_Time, U.User_Name, A.Emp_Code FROM ' + @Log + N'_Log L LEFT JOIN Admin_Agent_Master A ON A.Agent_Name = L.Agent_Name LEFT JOIN User_Master U ON U.User_Id = A.Team_Leader_Id WHERE L.Log_Id = CONVERT(int, @Log_Id);'
+        + N' SELECT COUNT(*) Total_Call, SUM(L.Duration) durn FROM ' + @Log + N'_Log L WHERE' + @Where + N';'
+        + N' SELECT S.rec_file, S.crm_unique_id, S.PBX_IP FROM ' + @Log + N'_SubLog S JOIN ' + @Log + N'_Log L ON L.CRM_Unique_Id = S.crm_unique_id WHERE' + @Where
+    EXEC sp_executesql @Sql, N'@Log_Id varchar(20), @Agent varchar(500)', @Log_Id, @Agent
+END
+GO
