@@ -968,3 +968,35 @@ BEGIN
     EXEC sp_executesql @Sql, N'@Log_Id varchar(20), @Agent varchar(500)', @Log_Id, @Agent
 END
 GO
+
+-- TMS ticket queues, priorities and statuses (the ticket screens read them; AfterSaveURlSymeria.aspx opens a
+-- ticket in the named queue with the first priority and status by Order_No) and the ticket's log.
+CREATE TABLE dbo.TMS_Queue_Master (
+    [Queue_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Queue_Name] [varchar](100) NULL,
+    [isActive] [bit] NULL DEFAULT 1
+)
+GO
+CREATE TABLE dbo.TMS_Priority_Master (
+    [Priority_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Priority_Name] [varchar](50) NULL,
+    [Order_No] [int] NULL,
+    [isActive] [bit] NULL DEFAULT 1
+)
+GO
+CREATE TABLE dbo.TMS_Status_Master (
+    [Status_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Status_Name] [varchar](50) NULL,
+    [Order_No] [int] NULL,
+    [isActive] [bit] NULL DEFAULT 1
+)
+GO
+CREATE TABLE dbo.TMS_Ticket_Log (
+    [Log_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Log_Date] [datetime] NULL,
+    [Ticket_Id] [int] NULL,
+    [Login_Id] [int] NULL,
+    [Log_Action] [varchar](100) NULL,
+    [Action_Detail] [varchar](max) NULL
+)
+GO
