@@ -1035,3 +1035,57 @@ CREATE TABLE dbo.QA_Parameter_Master (
     [time_stamp] [timestamp] NOT NULL
 )
 GO
+
+-- Qa/PlayRecording.aspx and QA/QualityMonitoringForm.aspx: the call (its agent, team leader), the calls counted for the
+-- recording rule (1: this call; 2: the customer's calls by the agent(s); else all the customer's calls) and their recordings.
+CREATE PROCEDURE dbo.QA_Monitringform
+    @Type varchar(10),
+    @Pid varchar(10),
+    @Log_Id varchar(20),
+    @Agent varchar(500)
+AS
+BEGIN
+    DECLARE @Log nvarchar(100), @Where nvarchar(max), @Sql nvarchar(max)
+    SET @Log = N'Process_' + CONVERT(varchar(10), CONVERT(int, @Pid))
+    SET @Where = N' L.Log_Id = CONVERT(int, @Log_Id)'
+    IF @Type <> '1'
+        SET @Where = N' L.Master_Id = (SELECT TOP 1 Master_Id FROM ' + @Log + N'_Log WHERE Log_Id = CONVERT(int, @Log_Id))'
+            + CASE WHEN @Type = '2' THEN N' AND CHARINDEX('','' + L.Agent_Name + '','', '','' + @Agent + '','') > 0' ELSE N'' END
+    SET @Sql = N'SELECT L.Phone_No, L.Agent_Name, L.Start_Time, U.User_Name, A.Emp_Code FROM ' + @Log + N'_Log L LEFT JOIN Admin_Agent_Master A ON A.Agent_Name = L.Agent_Name LEFT JOIN User_Master U ON U.User_Id = A.Team_Leader_Id WHERE L.Log_Id = CONVERT(int, @Log_Id);'
+        + N' SELECT COUNT(*) Total_Call, SUM(L.Duration) durn FROM ' + @Log + N'_Log L WHERE' + @Where + N';'
+        + N' SELECT S.rec_file, S.crm_unique_id, S.PBX_IP FROM ' + @Log + N'_SubLog S JOIN ' + @Log + N'_Log L ON L.CRM_Unique_Id = S.crm_unique_id WHERE' + @Where
+    EXEC sp_executesql @Sql, N'@Log_Id varchar(20), @Agent varchar(500)', @Log_Id, @Agent
+END
+GO
+
+-- TMS ticket queues, priorities and statuses (the ticket screens read them; AfterSaveURlSymeria.aspx opens a
+-- ticket in the named queue with the first priority and status by Order_No) and the ticket's log.
+CREATE TABLE dbo.TMS_Queue_Master (
+    [Queue_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Queue_Name] [varchar](100) NULL,
+    [isActive] [bit] NULL DEFAULT 1
+)
+GO
+CREATE TABLE dbo.TMS_Priority_Master (
+    [Priority_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Priority_Name] [varchar](50) NULL,
+    [Order_No] [int] NULL,
+    [isActive] [bit] NULL DEFAULT 1
+)
+GO
+CREATE TABLE dbo.TMS_Status_Master (
+    [Status_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Status_Name] [varchar](50) NULL,
+    [Order_No] [int] NULL,
+    [isActive] [bit] NULL DEFAULT 1
+)
+GO
+CREATE TABLE dbo.TMS_Ticket_Log (
+    [Log_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Log_Date] [datetime] NULL,
+    [Ticket_Id] [int] NULL,
+    [Login_Id] [int] NULL,
+    [Log_Action] [varchar](100) NULL,
+    [Action_Detail] [varchar](max) NULL
+)
+GO
