@@ -101,6 +101,8 @@ SELECT CASE tsql_unit($1)
   WHEN 'hour' THEN $3 + trunc($2) * interval '1 hour' WHEN 'minute' THEN $3 + trunc($2) * interval '1 minute'
   WHEN 'second' THEN $3 + trunc($2) * interval '1 second' WHEN 'millisecond' THEN $3 + trunc($2) * interval '1 millisecond'
   ELSE $3 + trunc($2) * interval '1 day' END$f$;
+-- DATEADD on a date gives a date, as SQL Server's does (a recursive calendar CTE keeps its column's type)
+CREATE OR REPLACE FUNCTION dateadd(text, float8, date) RETURNS date LANGUAGE sql IMMUTABLE AS $f$SELECT dateadd($1, $2, $3::timestamp)::date$f$;
 CREATE OR REPLACE FUNCTION datepart(text, timestamp) RETURNS integer LANGUAGE sql IMMUTABLE AS $f$
 SELECT (CASE tsql_unit($1) WHEN 'dayofyear' THEN extract(doy FROM $2) WHEN 'weekday' THEN extract(dow FROM $2) + 1
   WHEN 'week' THEN extract(week FROM $2) WHEN 'millisecond' THEN extract(milliseconds FROM $2)::int % 1000

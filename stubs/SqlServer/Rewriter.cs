@@ -198,8 +198,12 @@ static class Rw
         t = Top(t);
         t = Funcs(t);
         if (t.Count > 1 && t[0].Is("DELETE") && !t[1].Is("FROM")) t.Insert(1, new Tok(K.Word, "FROM"));
-        int into = t[0].Is("SELECT") ? Find(t, 1, x => x.Is("INTO")) : -1;
-        if (into > 0 && into + 1 < t.Count && t[into + 1].T.StartsWith('#')) t.Insert(into + 1, new Tok(K.Word, "TEMP"));
+        int into = t[0].IsAny("SELECT", "WITH") ? Find(t, 1, x => x.Is("INTO")) : -1;
+        if (into > 0 && !t[into - 1].Is("INSERT") && into + 1 < t.Count && t[into + 1].T.StartsWith('#')) t.Insert(into + 1, new Tok(K.Word, "TEMP"));
+        // WITH x AS (... FROM x ...): a CTE that names itself is recursive, which PostgreSQL wants said
+        int cteAs = t[0].Is("WITH") && t.Count > 3 && t[1].IsIdent ? Find(t, 2, x => x.Is("AS")) : -1;
+        if (cteAs > 0 && cteAs + 1 < t.Count && t[cteAs + 1].IsOp("(") && t.GetRange(cteAs + 2, Match(t, cteAs + 1) - cteAs - 2).Any(x => x.IsIdent && x.T.Equals(t[1].T, StringComparison.OrdinalIgnoreCase)))
+            t.Insert(1, new Tok(K.Word, "RECURSIVE"));
         if (t.Count > 1 && t[0].Is("INSERT") && !t[1].Is("INTO")) t.Insert(1, new Tok(K.Word, "INTO"));
         return Join(t);
     }
