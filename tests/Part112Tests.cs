@@ -15,4 +15,21 @@ public class Part112Tests
         Assert.True((bool)row[0]);
         Assert.True((bool)row[1]);
     }
+
+    [Fact]
+    public void DocumentsToBeBilledComeWithTheClient()
+    {
+        Part011Tests.Process1Tables();
+        if (Site.Query("SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = 'Process_1_Master' AND COLUMN_NAME = 'Client_Name'").Rows.Count == 0)
+            Site.Query("ALTER TABLE Process_1_Master ADD Client_Name varchar(100), Email_Address varchar(100), Client_Location varchar(100)");
+        var master = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Master (Phone_No, Client_Name) VALUES ('9811122233', 'Veer'); SELECT SCOPE_IDENTITY()"));
+        Site.Query(@"INSERT INTO VW_Registration_Master (Registration_Type) VALUES ('GST'); INSERT INTO VW_Register_Master (Register_Type) VALUES ('New');
+            INSERT INTO VW_Document_Master (Document_Type) VALUES ('PAN'); INSERT INTO VW_Individual_Master (Individual_Type) VALUES ('Director')");
+        Site.Query(@"INSERT INTO VW_Documentation (Master_Id, Registration_Id, Register_Id, Document_Id, Individual_Id, Document_Att) SELECT @m, MAX(Registration_Id),
+            (SELECT MAX(Register_Id) FROM VW_Register_Master), (SELECT MAX(Document_Id) FROM VW_Document_Master), (SELECT MAX(Individual_Id) FROM VW_Individual_Master), 'To be billed'
+            FROM VW_Registration_Master", new SqlParameter("@m", master));
+        var json = new Site().Get("ZensaVik/VWAPI.aspx?RequestFor=Document&MID=" + master);
+        Assert.Contains("\"Client_Name\":\"Veer\"", json);
+        Assert.Contains("\"Document_Type\":\"PAN\"", json);
+    }
 }
