@@ -21,4 +21,16 @@ public class Part111Tests
         Assert.Equal(1, Convert.ToInt32(Site.Scalar("SELECT Pid FROM Admin_Extention_Master WHERE Extention_No = @n", new SqlParameter("@n", no))));
         Assert.Equal(1, Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM Admin_Extention_Master WHERE Extention_No = @n", new SqlParameter("@n", no))));
     }
+
+    [Fact]
+    public void RangeAddStopsAtTheUnlicensedLimitOfTen()
+    {
+        for (int n = Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM Admin_Extention_Master")); n < 10; n++)
+            Site.Query("INSERT INTO Admin_Extention_Master (Extention_No, Pid) VALUES (@n, 1)", new SqlParameter("@n", "85" + n));
+        var site = Part011Tests.Admin();
+        site.Get("cp/ExtentionMaster.aspx");
+        site.PostBack(new() { [P + "importProcess_Name"] = "1", [P + "txtExtFrom"] = "7701", [P + "txtExtTo"] = "7702", [P + "btnOk"] = "Add" });
+        Assert.Contains("0 Extension(s) added successfully.", site.Html);
+        Assert.Null(Site.Scalar("SELECT Extention_No FROM Admin_Extention_Master WHERE Extention_No IN ('7701', '7702')"));
+    }
 }
