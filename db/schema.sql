@@ -502,6 +502,11 @@ GO
 CREATE TABLE dbo.ADM_MstMktModel ([MM_PKModelID] [int] NULL, [MM_ModelName] [varchar](100) NULL)
 GO
 CREATE TABLE dbo.VIEW_ADM_VILLAGEMASTER ([VILLAGEID] [int] NULL, [VILLAGE] [varchar](100) NULL, [TEHSILNAME] [varchar](100) NULL, [DISTRICT] [varchar](100) NULL, [STATENAME] [varchar](100) NULL)
+-- The call detail records as Updates2011 creates them, with out_in and agent_name, which the dialer writes
+-- and no update page adds; the update pages add the rest.
+CREATE TABLE CDR (auto_e_no int IDENTITY(1,1), start_time datetime NOT NULL, acd_time datetime, agent_time datetime, end_time datetime,
+    phone_no varchar(10), did_no varchar(12), called_no varchar(20), durn decimal(10,2), trunk_no varchar(15), call_type decimal(1,0),
+    acd_code varchar(20), cause varchar(10), unique_id varchar(20), Contact_Pers varchar(30), out_in varchar(10), agent_name varchar(30))
 GO
 
 -- Seed. The company row registers nothing: no software key, no AMC date, no agent or module
@@ -748,6 +753,30 @@ CREATE TABLE dbo.Welrivan_API_LOG (
 )
 GO
 
+-- Masters that biharlokshikayat copies from the grievance portal, and the log of the complaints it registers there.
+CREATE TABLE dbo.BI_State_Master ([State_code] [varchar](10) NULL, [State_EN] [varchar](100) NULL, [State_HN] [nvarchar](100) NULL)
+GO
+CREATE TABLE dbo.BI_District_Master ([state_code] [varchar](10) NULL, [Dist_no] [varchar](10) NULL, [District_EN] [varchar](100) NULL, [District_HN] [nvarchar](100) NULL)
+GO
+CREATE TABLE dbo.BI_SubDivision_Master ([Dist_no] [varchar](10) NULL, [Sub_Div_No] [varchar](10) NULL, [Sub_Div_Name_Hn] [nvarchar](100) NULL)
+GO
+CREATE TABLE dbo.BI_Block_Master ([Dist_No] [varchar](10) NULL, [Sub_Div_No] [varchar](10) NULL, [BLOCK_NO] [varchar](10) NULL, [BLOCK_NAME_HN] [nvarchar](100) NULL)
+GO
+CREATE TABLE dbo.BI_Department_Master ([State_Code] [varchar](10) NULL, [Dept_Code] [varchar](10) NULL, [Dept_Name_En] [varchar](200) NULL, [Dept_Name_Hn] [nvarchar](200) NULL, [Office_code] [varchar](20) NULL)
+GO
+CREATE TABLE dbo.BI_Profit_Code_Master ([Dept_Code] [varchar](10) NULL, [Prft_Code] [varchar](10) NULL, [Prft_Name_En] [varchar](200) NULL, [Prft_Name_Hn] [nvarchar](200) NULL)
+GO
+CREATE TABLE dbo.BI_OfficerList_Master ([Dept_Code] [varchar](10) NULL, [Prft_Code] [varchar](10) NULL, [Prft_Officer_Name_En] [varchar](200) NULL, [Prft_Officer_Name_Hn] [nvarchar](200) NULL, [OfficerLevel] [varchar](10) NULL)
+GO
+CREATE TABLE dbo.BI_Office_Master ([Dept_Code] [varchar](10) NULL, [Prft_Code] [varchar](10) NULL, [Prft_Officer_Name_Hn] [nvarchar](200) NULL, [OfficerLevel] [varchar](10) NULL, [karyalya] [nvarchar](200) NULL)
+GO
+CREATE TABLE dbo.BIHAR_LOKSEVA_URL_LOG ([LOG_DATE] [datetime] NULL, [MASTER_ID] [int] NULL, [LOG_ID] [int] NULL, [URL] [nvarchar](max) NULL, [RESP] [nvarchar](max) NULL)
+GO
+
+-- Request and reply of each disposition that Lorsanex/lorsanexapi posts to the insurer's lead system.
+CREATE TABLE dbo.Zentatro_APILog ([LogId] [bigint] NULL, [LOGDate] [datetime] NULL, [Request] [nvarchar](max) NULL, [Response] [nvarchar](max) NULL)
+GO
+
 -- Which SMS template goes out for each kind of call and recipient (DrabetixSMSTemplateConfig; read by the after-save mail hook).
 CREATE TABLE dbo.Drabetix_SMS_Template_Master (
     [Main_Type] [varchar](50) NULL,
@@ -780,6 +809,141 @@ GO
 CREATE TABLE dbo.TMS_Address_Book_Detail1 (
     [Customer_Id] [int] NOT NULL,
     [Email_Id] [varchar](100) NOT NULL
+)
+-- The DORDEVO SMS API's log (035_part): the number, the request sent to the gateway and its answer.
+CREATE TABLE DORDEVO_SMS_API_LOG (PhoneNo varchar(20) NULL, LogDate datetime NULL, Req varchar(max) NULL, Resp varchar(max) NULL)
+GO
+
+-- The calls that the partner's API asks for (DorteNo/apfapi.aspx): the call log of the process named
+-- @ProcessName between @FromDate and @ToDate, each with the process name. Dynamic SQL, since the log is
+-- the process's own table.
+CREATE PROCEDURE dbo.AllProcessToSalesForceInsert
+    @FromDate varchar(30),
+    @ToDate varchar(30),
+    @ProcessName varchar(100)
+AS
+BEGIN
+    DECLARE @Pid int, @Sql nvarchar(max)
+    SELECT @Pid = Pid FROM Process WHERE Process_Name = @ProcessName
+    IF @Pid IS NULL OR NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_' + CONVERT(varchar(10), @Pid) + '_Log')
+        RETURN
+    SET @Sql = N'SELECT @ProcessName Process_Name, L.* FROM Process_' + CONVERT(varchar(10), @Pid) + N'_Log L'
+        + N' WHERE L.Start_Time BETWEEN CONVERT(datetime, @FromDate) AND CONVERT(datetime, @ToDate) ORDER BY L.Start_Time'
+    EXEC sp_executesql @Sql, N'@FromDate varchar(30), @ToDate varchar(30), @ProcessName varchar(100)', @FromDate, @ToDate, @ProcessName
+END
+GO
+
+-- What the after-call pages sent to a partner's API and what came back.
+CREATE TABLE dbo.APIlog (
+    [Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Master_id] [varchar](50) NULL,
+    [Log_id] [varchar](50) NULL,
+    [URL] [varchar](max) NULL,
+    [Responce] [varchar](max) NULL,
+    [Created_Date] [datetime] NULL
+)
+GO
+
+-- The leads waiting for a call from the agent at extension @ExtNo (CWYLLOGApp.aspx): the rows of the
+-- extension's process master not called yet (Flag_status 0), as Master_Id, Status, Phone_No. Dynamic
+-- SQL, since the master is the process's own table.
+CREATE PROCEDURE dbo.Get_CWYLRec
+    @ExtNo varchar(20)
+AS
+BEGIN
+    DECLARE @Pid int, @Sql nvarchar(max)
+    SELECT @Pid = Pid FROM Admin_Extention_Master WHERE Extention_No = @ExtNo
+    IF @Pid IS NULL OR NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = 'Process_' + CONVERT(varchar(10), @Pid) + '_Master' AND COLUMN_NAME = 'Flag_status')
+        RETURN
+    SET @Sql = N'SELECT Master_Id, ''New'' Status, Phone_No FROM Process_' + CONVERT(varchar(10), @Pid) + N'_Master'
+        + N' WHERE ISNULL(Flag_status, 0) = 0 ORDER BY Master_Id'
+    EXEC sp_executesql @Sql
+END
+GO
+
+-- ZensaVik/Documentation: the document kinds its drop-downs list and the documents kept per customer.
+CREATE TABLE dbo.VW_Registration_Master (
+    [Registration_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Registration_Type] [varchar](100) NULL
+)
+GO
+CREATE TABLE dbo.VW_Register_Master (
+    [Register_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Register_Type] [varchar](100) NULL
+)
+GO
+CREATE TABLE dbo.VW_Individual_Master (
+    [Individual_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Individual_Type] [varchar](100) NULL
+)
+GO
+CREATE TABLE dbo.VW_Document_Master (
+    [Document_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Document_Type] [varchar](100) NULL,
+    [Color] [varchar](10) NULL
+)
+GO
+CREATE TABLE dbo.VW_Documentation (
+    [Unique_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Master_Id] [int] NULL,
+    [Registration_ID] [int] NULL,
+    [Register_Id] [int] NULL,
+    [Document_Id] [int] NULL,
+    [Individual_Id] [int] NULL,
+    [Place] [varchar](100) NULL,
+    [Date] [datetime] NULL,
+    [Reg_Date] [datetime] NULL,
+    [Name] [varchar](100) NULL,
+    [Comment] [varchar](500) NULL,
+    [Document_Available] [varchar](20) NULL,
+    [Document_IN_Office] [varchar](20) NULL,
+    [Attachment] [varchar](200) NULL,
+    [Doc_Reached] [varchar](20) NULL,
+    [Document_Submitted] [varchar](20) NULL,
+    [Document_Att] [varchar](50) NULL,
+    [P_Start] [datetime] NULL,
+    [P_End] [datetime] NULL,
+    [AT_Date] [datetime] NULL,
+    [SAC_Date] [datetime] NULL,
+    [Translation_Date] [datetime] NULL,
+    [Notary_Date] [datetime] NULL,
+    [Collector_Date] [datetime] NULL,
+    [Apostile_Date] [datetime] NULL,
+    [Sent_to_PT_Date] [datetime] NULL,
+    [Received_in_PT_Date] [datetime] NULL,
+    [Submitted_Date] [datetime] NULL,
+    [Concluded_Date] [datetime] NULL
+)
+GO
+
+-- getdriverdetail (ConnectionString1): the transport office's drivers and their consignment notes.
+CREATE TABLE dbo.DRIVER (
+    [DRIVER] [varchar](50) NOT NULL PRIMARY KEY,
+    [PHONE_NO] [varchar](20) NULL,
+    [LICENSE_NO] [varchar](30) NULL,
+    [EXP_DT] [datetime] NULL
+)
+GO
+CREATE TABLE dbo.GR@10 (
+    [GR_NO] [varchar](20) NOT NULL PRIMARY KEY,
+    [DT] [datetime] NULL,
+    [DRIVER] [varchar](50) NULL,
+    [TRK_NO] [varchar](20) NULL,
+    [CONSIGNOR] [varchar](100) NULL,
+    [CONSIGNEE] [varchar](100) NULL,
+    [BILL_PARTY] [varchar](100) NULL,
+    [BROKER_NAME] [varchar](100) NULL,
+    [ITEM_CODE] [varchar](30) NULL,
+    [WT_ACTUAL] [decimal](18, 2) NULL,
+    [E_WAY_BILL] [varchar](30) NULL,
+    [PLACE] [varchar](100) NULL,
+    [QTY] [int] NULL,
+    [CONT_NO1] [varchar](20) NULL,
+    [SIZE1] [varchar](10) NULL,
+    [SEAL_NO1] [varchar](20) NULL,
+    [CONT_NO2] [varchar](20) NULL,
+    [SIZE2] [varchar](10) NULL,
+    [SEAL_NO2] [varchar](20) NULL
 )
 GO
 

@@ -25,7 +25,7 @@ END $$;
 DO $$ DECLARE t text; BEGIN
   FOREACH t IN ARRAY ARRAY['integer', 'bigint', 'numeric'] LOOP
     EXECUTE format($q$CREATE OR REPLACE FUNCTION tsql_eq(citext, %1$s) RETURNS boolean LANGUAGE sql IMMUTABLE STRICT AS
-      'SELECT CASE WHEN $1 ~ ''^\s*[-+]?\d+(\.\d+)?\s*$'' THEN trim($1)::numeric = $2 ELSE false END';
+      'SELECT CASE WHEN $1 ~ ''^\s*[-+]?\d+(\.\d+)?\s*$'' THEN trim($1)::numeric = $2 WHEN trim($1) = '''' THEN $2 = 0 ELSE false END';
       CREATE OR REPLACE FUNCTION tsql_eq(%1$s, citext) RETURNS boolean LANGUAGE sql IMMUTABLE STRICT AS 'SELECT tsql_eq($2, $1)';
       CREATE OR REPLACE FUNCTION tsql_ne(citext, %1$s) RETURNS boolean LANGUAGE sql IMMUTABLE STRICT AS 'SELECT NOT tsql_eq($1, $2)';
       CREATE OR REPLACE FUNCTION tsql_ne(%1$s, citext) RETURNS boolean LANGUAGE sql IMMUTABLE STRICT AS 'SELECT NOT tsql_eq($2, $1)'$q$, t);
@@ -103,6 +103,9 @@ SELECT CASE tsql_unit($1)
   ELSE $3 + trunc($2) * interval '1 day' END$f$;
 -- DATEADD on a date gives a date, as SQL Server's does (a recursive calendar CTE keeps its column's type)
 CREATE OR REPLACE FUNCTION dateadd(text, float8, date) RETURNS date LANGUAGE sql IMMUTABLE AS $f$SELECT dateadd($1, $2, $3::timestamp)::date$f$;
+-- A time-only string ('00:00:00') is that time on 1900-01-01, as SQL Server reads it.
+CREATE OR REPLACE FUNCTION dateadd(text, float8, text) RETURNS timestamp LANGUAGE sql IMMUTABLE AS $f$
+SELECT dateadd($1, $2, CASE WHEN $3 ~ '^\s*\d{1,2}:\d{2}' THEN ('1900-01-01 ' || $3)::timestamp ELSE $3::timestamp END)$f$;
 CREATE OR REPLACE FUNCTION datepart(text, timestamp) RETURNS integer LANGUAGE sql IMMUTABLE AS $f$
 SELECT (CASE tsql_unit($1) WHEN 'dayofyear' THEN extract(doy FROM $2) WHEN 'weekday' THEN extract(dow FROM $2) + 1
   WHEN 'week' THEN extract(week FROM $2) WHEN 'millisecond' THEN extract(milliseconds FROM $2)::int % 1000
@@ -204,6 +207,7 @@ CREATE OR REPLACE VIEW sys.columns AS SELECT c.object_id, c.name, c.column_id, t
   FROM tsql_cols c JOIN tsql_types t ON t.name = c.type_name;
 CREATE OR REPLACE VIEW sys.default_constraints AS SELECT ('DF_' || table_name || '_' || name)::citext AS name, object_id AS parent_object_id,
   column_id AS parent_column_id, column_default AS definition, 'D'::citext AS type FROM tsql_cols WHERE column_default NOT LIKE 'nextval%';
+CREATE OR REPLACE VIEW sys.masked_columns AS SELECT c.*, false AS is_masked, NULL::citext AS masking_function FROM sys.columns c;
 CREATE OR REPLACE VIEW sys.identity_columns AS SELECT object_id, name, column_id, 1 AS seed_value, 1 AS increment_value FROM tsql_cols WHERE is_identity;
 CREATE OR REPLACE VIEW sys.indexes AS
   SELECT i.indrelid::int AS object_id, coalesce(n.spelling, ic.relname)::citext AS name, row_number() OVER (PARTITION BY i.indrelid ORDER BY i.indexrelid)::int AS index_id,

@@ -91,7 +91,7 @@ static class Rw
     {
         K.Str => "'" + t.T.Replace("'", "''") + "'",
         K.Name => Ident(t.T),
-        K.Word => t.T.StartsWith('#') ? "tmp_" + t.T.TrimStart('#') : t.T,
+        K.Word => t.T.StartsWith('#') ? "tmp_" + t.T.TrimStart('#') : t.T.Contains('@') ? Ident(t.T) : t.T,
         K.Bin => "'\\x" + t.T + "'::bytea",
         K.Op => t.T == "!<" ? ">=" : t.T == "!>" ? "<=" : t.T,
         _ => t.T
@@ -212,10 +212,13 @@ static class Rw
     static readonly string[] Hints = { "nolock", "readpast", "rowlock", "updlock", "holdlock", "tablock", "tablockx", "readuncommitted", "readcommitted", "xlock", "paglock", "index", "forceseek", "noexpand" };
     public static List<Tok> Cleanup(List<Tok> t)
     {
-        var o = new List<Tok>();
+        var o = new List<Tok>(); bool set = false;
         for (int i = 0; i < t.Count; i++)
         {
             var x = t[i];
+            if (x.IsAny("SET", "WHERE", "FROM", "ON")) set = x.Is("SET");
+            // col = '' in a condition: typed citext, so that a number column compares it as SQL Server does ('' is 0).
+            if (!set && x.K == K.Str && x.T == "" && i > 0 && (t[i - 1].IsOp("=") || t[i - 1].IsOp("<>") || t[i - 1].IsOp("!="))) { o.Add(new Tok(K.Raw, "''::citext")); continue; }
             if (x.IsIdent && x.T.Equals("dbo", StringComparison.OrdinalIgnoreCase) && i + 1 < t.Count && t[i + 1].IsOp("."))
             {   // server.db.dbo.t and db.dbo.t: linked servers' and other databases' tables stand in this one database
                 while (o.Count >= 2 && o[^1].IsOp(".") && o[^2].IsIdent) o.RemoveRange(o.Count - 2, 2);

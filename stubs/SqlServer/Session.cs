@@ -185,6 +185,7 @@ class Session : IDisposable
         t = Subst(t, sc);
         var sp = Rw.Spellings(t);
         if (t.Count > 3 && t[0].Is("DELETE") && t[1].IsIdent && t[2].Is("FROM")) t = DeleteFrom(t);
+        if (t.Count > 3 && t[0].Is("UPDATE") && t[1].IsIdent && t[2].Is("SET")) t = UpdateFrom(t);
         bool insert = t[0].Is("INSERT");
         string returning = null, idCol = null;
         if (insert)
@@ -201,6 +202,7 @@ class Session : IDisposable
             {
                 int ti = t[1].Is("INTO") ? 2 : 1;
                 idCol = IdentityColumn(t[ti].T);
+                EmptyToZero(t, ti);
                 if (ti + 1 < t.Count && t[ti + 1].IsAny("VALUES", "SELECT", "EXEC", "EXECUTE"))
                 {
                     var cols = Scalar(@"SELECT string_agg(quote_ident(attname), ', ' ORDER BY attnum) FROM pg_attribute a LEFT JOIN pg_attrdef d ON d.adrelid = a.attrelid AND d.adnum = a.attnum
@@ -232,6 +234,28 @@ class Session : IDisposable
         });
     }
 
+    // INSERT INTO t (cols) VALUES (..., '', ...): SQL Server takes '' as 0 for a bit or number column.
+    void EmptyToZero(List<Tok> t, int ti)
+    {
+        if (ti + 1 >= t.Count || !t[ti + 1].IsOp("(")) return;
+        int ce = Rw.Match(t, ti + 1);
+        if (ce + 2 >= t.Count || !t[ce + 1].Is("VALUES") || !t[ce + 2].IsOp("(")) return;
+        var cols = Rw.Split(t, ti + 2, ce);
+        int ve = Rw.Match(t, ce + 2), i = ce + 3;
+        var vals = Rw.Split(t, ce + 3, ve);
+        if (cols.Count != vals.Count || !vals.Any(v => v.Count == 1 && v[0].K == K.Str && v[0].T == "")) return;
+        var types = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        Pg("SELECT attname::text, format_type(atttypid, NULL) FROM pg_attribute WHERE attrelid = to_regclass(@t) AND attnum > 0 AND NOT attisdropped",
+            rd => { while (rd.Read()) types[rd.GetString(0)] = rd.GetString(1); }, ("t", Rw.Ident(t[ti].T)));
+        for (int c = 0; c < vals.Count; i += vals[c].Count + 1, c++)
+        {
+            if (vals[c].Count != 1 || vals[c][0].K != K.Str || vals[c][0].T != "" || cols[c].Count != 1) continue;
+            types.TryGetValue(cols[c][0].T, out var ty);
+            if (ty == "boolean") t[i] = new Tok(K.Raw, "false");
+            else if (ty is "integer" or "smallint" or "bigint" or "numeric" or "double precision" or "real") t[i] = new Tok(K.Raw, "0");
+        }
+    }
+
     // DELETE x FROM sources WHERE w  ->  DELETE FROM table WHERE ctid IN (SELECT x.ctid FROM sources WHERE w)
     static List<Tok> DeleteFrom(List<Tok> t)
     {
@@ -247,6 +271,42 @@ class Session : IDisposable
         var r = new List<Tok> { new(K.Raw, $"DELETE FROM {Rw.Ident(table)} WHERE ctid IN (SELECT {Rw.Ident(alias)}.ctid") };
         r.AddRange(t.Skip(2));
         r.Add(new Tok(K.Op, ")"));
+        return r;
+    }
+
+    // UPDATE x SET ... FROM t [AS] a, ... : SQL Server updates the FROM's one reference to x (t or its alias a), where
+    // PostgreSQL would join a second copy of t. That first FROM entry becomes the target: UPDATE t AS a SET ... FROM the rest,
+    // an inner JOIN's ON going to the WHERE.
+    static readonly string[] FromEnd = { "WHERE", "JOIN", "INNER", "LEFT", "RIGHT", "FULL", "CROSS", "ON", "OPTION" };
+    static List<Tok> UpdateFrom(List<Tok> t)
+    {
+        string x = t[1].T;
+        int from = Rw.Find(t, 3, y => y.Is("FROM"));
+        if (from < 0 || from + 1 >= t.Count || !t[from + 1].IsIdent) return t;
+        int i = from + 2;
+        string table = t[from + 1].T, alias = table;
+        if (i < t.Count && t[i].Is("AS")) i++;
+        if (i < t.Count && t[i].IsIdent && !t[i].IsAny(FromEnd)) alias = t[i++].T;
+        if (!x.Equals(table, StringComparison.OrdinalIgnoreCase) && !x.Equals(alias, StringComparison.OrdinalIgnoreCase)) return t;
+        var r = t.GetRange(0, from + 1);
+        r[1] = new Tok(K.Raw, Rw.Ident(table) + " AS " + Rw.Ident(alias));
+        int where = Rw.Find(t, i, y => y.Is("WHERE"));
+        if (i < t.Count && t[i].IsOp(",")) r.AddRange(t.Skip(i + 1));
+        else if (i < t.Count && (t[i].Is("JOIN") || t[i].Is("INNER") && i + 1 < t.Count && t[i + 1].Is("JOIN")))
+        {
+            int on = Rw.Find(t, i, y => y.Is("ON"));
+            int end = Rw.Find(t, on + 1, y => y.IsAny("WHERE", "JOIN", "INNER", "LEFT", "RIGHT", "FULL", "CROSS", "OPTION") || y.IsOp(","));
+            if (on < 0) return t;
+            if (end < 0) end = t.Count;
+            r.AddRange(t.GetRange(i + (t[i].Is("INNER") ? 2 : 1), on - i - (t[i].Is("INNER") ? 2 : 1)));
+            var cond = t.GetRange(on + 1, end - on - 1);
+            if (where < 0) { r.AddRange(t.GetRange(end, t.Count - end)); r.Add(new Tok(K.Word, "WHERE")); r.AddRange(cond); return r; }
+            r.AddRange(t.GetRange(end, where - end + 1));
+            r.Add(new Tok(K.Op, "(")); r.AddRange(cond); r.Add(new Tok(K.Op, ")")); r.Add(new Tok(K.Word, "AND"));
+            r.AddRange(t.Skip(where + 1));
+        }
+        else if (i == t.Count || t[i].Is("WHERE")) { r.RemoveAt(r.Count - 1); r.AddRange(t.Skip(i)); }
+        else return t;
         return r;
     }
 
