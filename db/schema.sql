@@ -947,20 +947,10 @@ CREATE TABLE dbo.GR@10 (
 )
 GO
 
--- The documentation module's tables that the VW API (ZensaVik/VWAPI.aspx) reads and updates: a customer's documents
--- by registration, register, document and individual type, with their payment state.
-CREATE TABLE [dbo].[VW_Registration_Master] ([Registration_Id] [int] IDENTITY(1,1) NOT NULL, [Registration_Type] [varchar](100) NULL, [RegistrationCode] [varchar](50) NULL, [Color] [varchar](10) NULL)
+-- The VW API (ZensaVik/VWAPI.aspx) reads the codes and issue details of each document and keeps its payment state.
+ALTER TABLE dbo.VW_Registration_Master ADD [RegistrationCode] [varchar](50) NULL
 GO
-CREATE TABLE [dbo].[VW_Register_Master] ([Register_Id] [int] IDENTITY(1,1) NOT NULL, [Register_Type] [varchar](100) NULL)
+ALTER TABLE dbo.VW_Document_Master ADD [DocumentCode] [varchar](50) NULL
 GO
-CREATE TABLE [dbo].[VW_Document_Master] ([Document_Id] [int] IDENTITY(1,1) NOT NULL, [Document_Type] [varchar](100) NULL, [DocumentCode] [varchar](50) NULL)
-GO
-CREATE TABLE [dbo].[VW_Individual_Master] ([Individual_Id] [int] IDENTITY(1,1) NOT NULL, [Individual_Type] [varchar](100) NULL)
-GO
-CREATE TABLE [dbo].[VW_Documentation] ([Unique_Id] [int] IDENTITY(1,1) NOT NULL, [Master_Id] [int] NULL, [Registration_Id] [int] NULL,
-    [Register_Id] [int] NULL, [Document_Id] [int] NULL, [Individual_Id] [int] NULL, [Document_Att] [varchar](50) NULL,
-    [Document_Submitted] [bit] NULL, [Place] [varchar](100) NULL, [Date] [datetime] NULL, [Reg_Date] [datetime] NULL, [Name] [varchar](100) NULL,
-    [Comment] [varchar](500) NULL, [Document_Available] [bit] NULL, [Document_IN_Office] [bit] NULL, [Attachment] [varchar](200) NULL,
-    [Doc_Reached] [bit] NULL, [AT_Date] [datetime] NULL, [SAC_Date] [datetime] NULL, [Payment_Done] [bit] NULL, [INR_Status] [bit] NULL,
-    [EURO_Status] [bit] NULL, [DocIssueDate] [datetime] NULL, [RegBill] [varchar](50) NULL)
+ALTER TABLE dbo.VW_Documentation ADD [DocIssueDate] [datetime] NULL, [RegBill] [varchar](50) NULL, [Payment_Done] [bit] NULL, [INR_Status] [bit] NULL, [EURO_Status] [bit] NULL
 GO
