@@ -964,6 +964,14 @@ CREATE TABLE dbo.GR@10 (
 )
 GO
 
+-- The VW API (ZensaVik/VWAPI.aspx) reads the codes and issue details of each document and keeps its payment state.
+ALTER TABLE dbo.VW_Registration_Master ADD [RegistrationCode] [varchar](50) NULL
+GO
+ALTER TABLE dbo.VW_Document_Master ADD [DocumentCode] [varchar](50) NULL
+GO
+ALTER TABLE dbo.VW_Documentation ADD [DocIssueDate] [datetime] NULL, [RegBill] [varchar](50) NULL, [Payment_Done] [bit] NULL, [INR_Status] [bit] NULL, [EURO_Status] [bit] NULL
+GO
+
 -- QAmanager.aspx: each call the manager hands to a QA agent.
 CREATE TABLE dbo.QA_Assign_Log (
     [Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
