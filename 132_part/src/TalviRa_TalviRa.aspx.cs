@@ -223,7 +223,7 @@ public partial class TalviRa_TalviRa : System.Web.UI.Page
                     else
                     {
                         FunctionClassObj.ExecuteCommand("UpdateCRMState 'Manual','" + Request.QueryString["Extention_No"].ToString().Replace("'", "''") + "','" + PhoneNo + "','" + DateTime.Now.ToString("yyyyMMdd-HHmmss-ffff") + "','" + Agent_Name + "'," + Pid + "," + Cid + ",'',0,'OUT'");
-                        string url = "http://192.168.1.250:81/dial.php?command=dial&number=" + HttpUtility.UrlEncode(PhoneNo) + "&ext=" + HttpUtility.UrlEncode(Request.QueryString["Extention_No"].ToString()) + "&lid=" + HttpUtility.UrlEncode(Request.QueryString["LeadId"].ToString()) + "&user_id=" + HttpUtility.UrlEncode(Request.QueryString["user_id"].ToString());
+                        string url = System.Configuration.ConfigurationManager.AppSettings["TalviRaDialURL"] + "dial.php?command=dial&number=" + HttpUtility.UrlEncode(PhoneNo) + "&ext=" + HttpUtility.UrlEncode(Request.QueryString["Extention_No"].ToString()) + "&lid=" + HttpUtility.UrlEncode(Request.QueryString["LeadId"].ToString()) + "&user_id=" + HttpUtility.UrlEncode(Request.QueryString["user_id"].ToString());
 
 
                         HttpWebRequest request = (HttpWebRequest)System.Net.WebRequest.Create(url);
