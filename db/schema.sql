@@ -789,3 +789,8 @@ CREATE TABLE dbo.TMS_Address_Book_Detail1 (
 -- The DORDEVO SMS API's log (035_part): the number, the request sent to the gateway and its answer.
 CREATE TABLE DORDEVO_SMS_API_LOG (PhoneNo varchar(20) NULL, LogDate datetime NULL, Req varchar(max) NULL, Resp varchar(max) NULL)
 GO
+-- Clients and the inputs each is mapped to by default (133_part's case mapping reads them; 181_part's ClientDefault writes them).
+CREATE TABLE TACT_Client_Master (Client_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, Client_Name varchar(100) NULL, time_stamp timestamp NULL)
+GO
+CREATE TABLE TACT_Client_Details (Client_Id int NULL, Input_Id int NULL)
+GO
