@@ -201,7 +201,24 @@ static class Rw
         int into = t[0].Is("SELECT") ? Find(t, 1, x => x.Is("INTO")) : -1;
         if (into > 0 && into + 1 < t.Count && t[into + 1].T.StartsWith('#')) t.Insert(into + 1, new Tok(K.Word, "TEMP"));
         if (t.Count > 1 && t[0].Is("INSERT") && !t[1].Is("INTO")) t.Insert(1, new Tok(K.Word, "INTO"));
+        if (t.Count > 3 && t[0].Is("UPDATE") && t[1].IsIdent && t[2].Is("SET")) t = UpdateFrom(t);
         return Join(t);
+    }
+
+    // UPDATE t SET .. FROM a, t x WHERE ..: SQL Server updates the FROM's one t (as x); PostgreSQL would join a second t.
+    static List<Tok> UpdateFrom(List<Tok> t)
+    {
+        int from = Find(t, 3, x => x.Is("FROM")); if (from < 0) return t;
+        int end = Find(t, from + 1, x => x.IsAny("WHERE", "OPTION")); if (end < 0) end = t.Count;
+        var items = Split(t, from + 1, end);
+        var self = items.FindIndex(i => i.Count is 2 or 3 && i[0].IsIdent && string.Equals(i[0].T, t[1].T, StringComparison.OrdinalIgnoreCase) && i[^1].IsIdent && !i[^1].IsAny("JOIN", "ON"));
+        if (self < 0 || items.Count < 2) return t;
+        var alias = items[self][^1]; items.RemoveAt(self);
+        var r = new List<Tok> { t[0], t[1], new(K.Word, "AS"), alias };
+        r.AddRange(t.GetRange(2, from - 1));
+        for (int i = 0; i < items.Count; i++) { if (i > 0) r.Add(new(K.Op, ",")); r.AddRange(items[i]); }
+        r.AddRange(t.GetRange(end, t.Count - end));
+        return r;
     }
 
     // [database].dbo., dbo., WITH (NOLOCK), (NOLOCK), COLLATE x, INFORMATION_SCHEMA
