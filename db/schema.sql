@@ -794,3 +794,21 @@ CREATE TABLE TACT_Client_Master (Client_Id int IDENTITY(1,1) NOT NULL PRIMARY KE
 GO
 CREATE TABLE TACT_Client_Details (Client_Id int NULL, Input_Id int NULL)
 GO
+-- The ticket trail (FunciotnClass.TicketActionLog), projects' mail ids, sub-dispositions' mail templates and the
+-- ticket module's mail accounts, as 140_part's after-save hook reads and writes them.
+CREATE TABLE TMS_Ticket_Log (Log_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, Log_Date datetime NULL, Ticket_Id int NULL, Login_Id int NULL, Log_Action varchar(100) NULL, Action_Detail varchar(max) NULL)
+GO
+CREATE TABLE Project_Master (Project_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, Project_Name varchar(100) NULL, Email_Id varchar(100) NULL)
+GO
+CREATE TABLE Sub_Disposition_Master (Sub_Disposition varchar(100) NULL, Email_Template int NULL)
+GO
+CREATE TABLE TMS_Email_Accounts (Account_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, Display_Name varchar(100) NULL, Email_Id varchar(100) NULL)
+GO
+-- Enquiries that agents capture on Escort/ATLEnquiryCapturingForm.aspx (136_part).
+CREATE TABLE ATL_EnquiryCapturing_Form (SNO int IDENTITY(1,1) NOT NULL PRIMARY KEY, Cust_Name varchar(100) NULL, Cust_No varchar(20) NULL, Refree_Name varchar(100) NULL, Refree_No varchar(20) NULL,
+    State varchar(100) NULL, District varchar(100) NULL, Tehshil varchar(100) NULL, Village_ID varchar(20) NULL, Village varchar(100) NULL, Model_Interested varchar(100) NULL, Model_Interested_ID varchar(100) NULL,
+    Enquiry_CapturedBy varchar(50) NULL, Insert_Date datetime NULL, p_ID varchar(10) NULL, Master_ID varchar(20) NULL)
+GO
+-- Upload requests queued on Evladex/sbicollection.aspx (139_part); the uploader sets File_Status and Message when done.
+CREATE TABLE FENSANORAutoUploadTableLog (UID int IDENTITY(1,1) NOT NULL PRIMARY KEY, USERID int NULL, Log_Date datetime NULL, File_Status bit NULL, Message varchar(500) NULL)
+GO

@@ -13,6 +13,12 @@ DO $$ BEGIN
   IF NOT EXISTS (SELECT 1 FROM pg_cast WHERE castsource = 'citext'::regtype AND casttarget = 'timestamp'::regtype) THEN
     CREATE CAST (citext AS timestamp) WITH INOUT AS IMPLICIT; END IF;
 END $$;
+-- '' stored into an int column is 0, as SQL Server converts it (the rewriter types an empty INSERT value as citext).
+CREATE OR REPLACE FUNCTION tsql_int(citext) RETURNS integer LANGUAGE sql IMMUTABLE STRICT AS 'SELECT coalesce(nullif(trim($1), ''''), ''0'')::integer';
+DO $$ BEGIN
+  IF NOT EXISTS (SELECT 1 FROM pg_cast WHERE castsource = 'citext'::regtype AND casttarget = 'integer'::regtype) THEN
+    CREATE CAST (citext AS integer) WITH FUNCTION tsql_int(citext) AS ASSIGNMENT; END IF;
+END $$;
 
 CREATE OR REPLACE FUNCTION tsql_rowversion_bump() RETURNS trigger LANGUAGE plpgsql AS $f$
 BEGIN NEW := jsonb_populate_record(NEW, jsonb_build_object(TG_ARGV[0], nextval('tsql_rowversion'))); RETURN NEW; END $f$;

@@ -201,6 +201,12 @@ static class Rw
         int into = t[0].Is("SELECT") ? Find(t, 1, x => x.Is("INTO")) : -1;
         if (into > 0 && into + 1 < t.Count && t[into + 1].T.StartsWith('#')) t.Insert(into + 1, new Tok(K.Word, "TEMP"));
         if (t.Count > 1 && t[0].Is("INSERT") && !t[1].Is("INTO")) t.Insert(1, new Tok(K.Word, "INTO"));
+        int values = t[0].Is("INSERT") ? Find(t, 1, x => x.Is("VALUES")) : -1;
+        for (int i = values + 2, d = 1; values > 0 && i + 1 < t.Count && d > 0; i++)
+        {   // an empty value goes as citext: stored into an int column it is 0, as in SQL Server
+            if (t[i].IsOp("(")) d++; else if (t[i].IsOp(")")) d--;
+            else if (d == 1 && t[i].K == K.Str && t[i].T == "" && (t[i - 1].IsOp("(") || t[i - 1].IsOp(",")) && (t[i + 1].IsOp(",") || t[i + 1].IsOp(")"))) t[i] = Raw("''::citext");
+        }
         if (t.Count > 3 && t[0].Is("UPDATE") && t[1].IsIdent && t[2].Is("SET")) t = UpdateFrom(t);
         return Join(t);
     }

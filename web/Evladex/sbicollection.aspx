@@ -15,7 +15,7 @@
     <asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="todate" />
     <cc1:ValidatorCalloutExtender ID="ValidatorCalloutExtender2" runat="server" TargetControlID="RequiredFieldValidator2" />
     <asp:Button ID="ToExcel" runat="server" Text="Excel" OnClick="ToExcel_Click" />
-    <asp:Button ID="btnUpload" runat="server" Text="Upload" CausesValidation="false" OnClick="btnUpload_Click" />
+    <asp:Button ID="btnUpload" runat="server" Text="Upload" OnClick="btnUpload_Click" />
     <asp:Label ID="lblMsg" runat="server" />
     <asp:Timer ID="Timer1" runat="server" Enabled="false" OnTick="Timer1_Tick" />
   </ContentTemplate></asp:UpdatePanel>
