@@ -44,7 +44,7 @@ public partial class Evladex_allcrm : MyDataPage, System.Web.SessionState.IRequi
             txtExtensionNo.Text = Request.QueryString["ExtNo"];
             lblCRM_Unique_ID.Text = Request.QueryString["CRMUID"];
             lblprocessid.Text = GetProcesId();
-            DataTable _dtCampaign = FunctionClassObj.GetData("getMasterDetailsOtherDB '" + SqlText(Request.QueryString["CustomerName'"]) + "','" + SqlText(Request.QueryString["UniqRefNo"]) + "','" + SqlText(Request.QueryString["AgentName"]) + "','" + SqlText(Request.QueryString["ExtNo"]) + "','"
+            DataTable _dtCampaign = FunctionClassObj.GetData("getMasterDetailsOtherDB '" + SqlText(Request.QueryString["CustomerName"]) + "','" + SqlText(Request.QueryString["UniqRefNo"]) + "','" + SqlText(Request.QueryString["AgentName"]) + "','" + SqlText(Request.QueryString["ExtNo"]) + "','"
                 + SqlText(Request.QueryString["LoginServer"]) + "','" + SqlText(Request.QueryString["RequestServer"]) + "','" + SqlText(Request.QueryString["CRMUID"]) + "'," + SqlNumber(Request.QueryString["PID"]) + "");
             if (_dtCampaign.Rows.Count > 0)
             {
