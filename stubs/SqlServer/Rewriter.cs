@@ -205,7 +205,30 @@ static class Rw
         if (cteAs > 0 && cteAs + 1 < t.Count && t[cteAs + 1].IsOp("(") && t.GetRange(cteAs + 2, Match(t, cteAs + 1) - cteAs - 2).Any(x => x.IsIdent && x.T.Equals(t[1].T, StringComparison.OrdinalIgnoreCase)))
             t.Insert(1, new Tok(K.Word, "RECURSIVE"));
         if (t.Count > 1 && t[0].Is("INSERT") && !t[1].Is("INTO")) t.Insert(1, new Tok(K.Word, "INTO"));
+        int values = t[0].Is("INSERT") ? Find(t, 1, x => x.Is("VALUES")) : -1;
+        for (int i = values + 2, d = 1; values > 0 && i + 1 < t.Count && d > 0; i++)
+        {   // an empty value goes as citext: stored into an int column it is 0, as in SQL Server
+            if (t[i].IsOp("(")) d++; else if (t[i].IsOp(")")) d--;
+            else if (d == 1 && t[i].K == K.Str && t[i].T == "" && (t[i - 1].IsOp("(") || t[i - 1].IsOp(",")) && (t[i + 1].IsOp(",") || t[i + 1].IsOp(")"))) t[i] = Raw("''::citext");
+        }
+        if (t.Count > 3 && t[0].Is("UPDATE") && t[1].IsIdent && t[2].Is("SET")) t = UpdateFrom(t);
         return Join(t);
+    }
+
+    // UPDATE t SET .. FROM a, t x WHERE ..: SQL Server updates the FROM's one t (as x); PostgreSQL would join a second t.
+    static List<Tok> UpdateFrom(List<Tok> t)
+    {
+        int from = Find(t, 3, x => x.Is("FROM")); if (from < 0) return t;
+        int end = Find(t, from + 1, x => x.IsAny("WHERE", "OPTION")); if (end < 0) end = t.Count;
+        var items = Split(t, from + 1, end);
+        var self = items.FindIndex(i => i.Count is 2 or 3 && i[0].IsIdent && string.Equals(i[0].T, t[1].T, StringComparison.OrdinalIgnoreCase) && i[^1].IsIdent && !i[^1].IsAny("JOIN", "ON"));
+        if (self < 0 || items.Count < 2) return t;
+        var alias = items[self][^1]; items.RemoveAt(self);
+        var r = new List<Tok> { t[0], t[1], new(K.Word, "AS"), alias };
+        r.AddRange(t.GetRange(2, from - 1));
+        for (int i = 0; i < items.Count; i++) { if (i > 0) r.Add(new(K.Op, ",")); r.AddRange(items[i]); }
+        r.AddRange(t.GetRange(end, t.Count - end));
+        return r;
     }
 
     // [database].dbo., dbo., WITH (NOLOCK), (NOLOCK), COLLATE x, INFORMATION_SCHEMA
