@@ -946,3 +946,52 @@ CREATE TABLE dbo.GR@10 (
     [SEAL_NO2] [varchar](20) NULL
 )
 GO
+
+-- Ticket conversations (TMS) and their look-ups, read by TMS/UserViewTicket.aspx; FunciotnClass.AddTicketConversation writes them.
+CREATE TABLE dbo.TMS_Status_Master ([Status_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [Status_Name] [varchar](50) NULL, [Status_Type] [varchar](30) NULL)
+GO
+CREATE TABLE dbo.TMS_Priority_Master ([Priority_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [Priority_Name] [varchar](50) NULL)
+GO
+CREATE TABLE dbo.TMS_Queue_Master ([Queue_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [Queue_Name] [varchar](50) NULL)
+GO
+CREATE TABLE dbo.TMS_Conversation_Master (
+    [Conversation_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Conversation_Date] [datetime] NULL,
+    [Conversation_Type] [varchar](20) NULL,
+    [Ticket_Id] [int] NULL,
+    [Phone_No] [varchar](20) NULL,
+    [Email_Uid] [varchar](100) NULL,
+    [Account_Id] [int] NULL,
+    [From] [varchar](320) NULL,
+    [To] [varchar](max) NULL,
+    [Cc] [varchar](max) NULL,
+    [Bcc] [varchar](max) NULL,
+    [Subject] [nvarchar](500) NULL,
+    [Conversation] [nvarchar](max) NULL,
+    [Email_RawContent] [nvarchar](max) NULL,
+    [Status_Id] [int] NULL,
+    [Priority_Id] [int] NULL,
+    [Queue_Id] [int] NULL,
+    [Login_Id] [int] NULL,
+    [Email_Status] [varchar](20) NULL,
+    [SMS_Status] [varchar](20) NULL,
+    [No_Of_Try] [int] NULL,
+    [Max_Try] [int] NULL
+)
+GO
+CREATE TABLE dbo.TMS_Conversation_Attachements ([Attachement_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [Conversation_Id] [int] NULL, [Attachement_FilePath] [varchar](500) NULL)
+GO
+
+-- Requests and replies of the lead APIs (Evladex/Evladex_FaceBookReverseAPI.aspx), in the column order their INSERT ... VALUES gives.
+CREATE TABLE dbo.API_LOG ([URL] [varchar](500) NULL, [Request] [nvarchar](max) NULL, [Log_Date] [datetime] NULL, [Response] [nvarchar](max) NULL, [IPAddress] [varchar](50) NULL, [HitFrom] [varchar](50) NULL)
+GO
+-- Leads from the social-media lead form that Evladex/Evladex_FaceBookReverseAPI.aspx verifies.
+CREATE TABLE dbo.Tbl_MaxOTPFacebook ([Leadgen_id] [varchar](50) NULL, [Income] [int] NULL, [Phone_number] [varchar](20) NULL, [Full_name] [varchar](100) NULL, [dob] [datetime] NULL)
+GO
+-- Hands Radiate/AuthIdApi.aspx a new authentication id (written from its name and its one caller).
+CREATE PROCEDURE dbo.Sp_GetAuthId
+AS
+BEGIN
+    SELECT CONVERT(varchar(36), NEWID())
+END
+GO

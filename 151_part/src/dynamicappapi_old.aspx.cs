@@ -355,7 +355,7 @@ public partial class DynamicAppAPI : System.Web.UI.Page
                    " Values(1," + MasterId + ",1,1,0,0,1,NULL,NULL,NULL,'" + dtDeviceId.Rows[0]["agent_Name"].ToString().Replace("'", "''") + "')");
 
 
-                var httpWebRequest = (HttpWebRequest)WebRequest.Create("https://fcm.googleapis.com/fcm/send");
+                var httpWebRequest = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["FcmSendUrl"]);
                 httpWebRequest.ContentType = "application/json";
                 httpWebRequest.Headers.Add(HttpRequestHeader.Authorization, "key=" + dtAuthKey.Rows[0]["Auth_Key"].ToString());
                 httpWebRequest.Headers.Add(string.Format("Sender: id={0}", dtAuthKey.Rows[0]["Sender_Id"].ToString()));
@@ -435,7 +435,7 @@ public partial class DynamicAppAPI : System.Web.UI.Page
 
             for (int i = 0; i < dtDeviceId.Rows.Count; i++)
             {
-                var httpWebRequest = (HttpWebRequest)WebRequest.Create("https://fcm.googleapis.com/fcm/send");
+                var httpWebRequest = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["FcmSendUrl"]);
                 httpWebRequest.ContentType = "application/json";
                 httpWebRequest.Headers.Add(HttpRequestHeader.Authorization, "key=" + dtAuthKey.Rows[0]["Auth_Key"].ToString());
                 httpWebRequest.Headers.Add(string.Format("Sender: id={0}", dtAuthKey.Rows[0]["Sender_Id"].ToString()));

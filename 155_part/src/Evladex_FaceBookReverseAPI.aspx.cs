@@ -13,7 +13,7 @@ public partial class Evladex_Evladex_FaceBookReverseAPI : System.Web.UI.Page
     string RequestName = string.Empty;
     string MyIpaddress = string.Empty;
     string PId = "27";
-    string DisposeCallUrl = "https://graph.facebook.com/v12.0/<DATASET_ID>/events?access_token=<ACCESS_TOKEN>";
+    string DisposeCallUrl = System.Configuration.ConfigurationManager.AppSettings["FaceBookEventsUrl"];
     protected void Page_Load(object sender, EventArgs e)
     {
         try

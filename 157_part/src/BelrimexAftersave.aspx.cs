@@ -48,11 +48,11 @@ public partial class BelrimexAftersave : System.Web.UI.Page // BelrimexAftersave
                 // stays SUCCESS.
                 if (DtCdr.Rows.Count > 0)
                 {
-                    URL = "http://crm.example/crm/get.php?callResult=SUCCESS&dispositioncode=" + DtLog.Rows[0]["CallStatus"].ToString() + "&uniquecode=" + DtLog.Rows[0]["CRM_UNIQUE_ID"].ToString() + "&agentId=" + DtLog.Rows[0]["Agent_Name"].ToString() + "&callduration=" + DtCdr.Rows[0]["DURN"].ToString() + "&callrecordingurl=" + DtCdr.Rows[0]["rec_file"].ToString();
+                    URL = WebConfigurationManager.AppSettings["BelrimexCrmUrl"] + "?callResult=SUCCESS&dispositioncode=" + DtLog.Rows[0]["CallStatus"].ToString() + "&uniquecode=" + DtLog.Rows[0]["CRM_UNIQUE_ID"].ToString() + "&agentId=" + DtLog.Rows[0]["Agent_Name"].ToString() + "&callduration=" + DtCdr.Rows[0]["DURN"].ToString() + "&callrecordingurl=" + DtCdr.Rows[0]["rec_file"].ToString();
                 }
                 else
                 {
-                    URL = "http://crm.example/crm/get.php?callResult=SUCCESS&dispositioncode=" + DtLog.Rows[0]["CallStatus"].ToString() + "&uniquecode=" + DtLog.Rows[0]["CRM_UNIQUE_ID"].ToString() + "&agentId=" + DtLog.Rows[0]["Agent_Name"].ToString() + "&callduration=&callrecordingurl=";
+                    URL = WebConfigurationManager.AppSettings["BelrimexCrmUrl"] + "?callResult=SUCCESS&dispositioncode=" + DtLog.Rows[0]["CallStatus"].ToString() + "&uniquecode=" + DtLog.Rows[0]["CRM_UNIQUE_ID"].ToString() + "&agentId=" + DtLog.Rows[0]["Agent_Name"].ToString() + "&callduration=&callrecordingurl=";
                 }
                 string Response1 = FunctionClassObj.ExecuteURLInBackground(URL);
                 // Request and reply are HTML-encoded before they are shown.

@@ -1,0 +1,4 @@
+public partial class Radiate_AuthIdApi
+{
+    protected FunciotnClass FunctionClassObj;
+}
