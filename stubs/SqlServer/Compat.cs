@@ -45,6 +45,16 @@ DO $$ BEGIN
     CREATE OPERATOR = (LEFTARG = boolean, RIGHTARG = citext, FUNCTION = tsql_eq);
     CREATE OPERATOR <> (LEFTARG = boolean, RIGHTARG = citext, FUNCTION = tsql_ne); END IF;
 END $$;
+-- datetime met with '' (ISNULL(d, ''), d <> ''): '' is 1900-01-01, as SQL Server converts it.
+CREATE OR REPLACE FUNCTION tsql_date(text) RETURNS timestamp LANGUAGE sql IMMUTABLE STRICT AS 'SELECT CASE WHEN trim($1) = '''' THEN timestamp ''1900-01-01'' ELSE $1::timestamp END';
+CREATE OR REPLACE FUNCTION isnull(timestamp, text) RETURNS timestamp LANGUAGE sql IMMUTABLE AS 'SELECT coalesce($1, tsql_date($2))';
+CREATE OR REPLACE FUNCTION tsql_eq(timestamp, citext) RETURNS boolean LANGUAGE sql IMMUTABLE STRICT AS 'SELECT $1 = tsql_date($2::text)';
+CREATE OR REPLACE FUNCTION tsql_ne(timestamp, citext) RETURNS boolean LANGUAGE sql IMMUTABLE STRICT AS 'SELECT NOT tsql_eq($1, $2)';
+DO $$ BEGIN
+  IF NOT EXISTS (SELECT 1 FROM pg_operator WHERE oprname = '=' AND oprleft = 'timestamp'::regtype AND oprright = 'citext'::regtype) THEN
+    CREATE OPERATOR = (LEFTARG = timestamp, RIGHTARG = citext, FUNCTION = tsql_eq);
+    CREATE OPERATOR <> (LEFTARG = timestamp, RIGHTARG = citext, FUNCTION = tsql_ne); END IF;
+END $$;
 CREATE OR REPLACE FUNCTION tsql_adddays(timestamp, float8) RETURNS timestamp LANGUAGE sql IMMUTABLE AS 'SELECT $1 + $2 * interval ''1 day''';
 CREATE OR REPLACE FUNCTION tsql_subdays(timestamp, float8) RETURNS timestamp LANGUAGE sql IMMUTABLE AS 'SELECT $1 - $2 * interval ''1 day''';
 DO $$ BEGIN
