@@ -558,7 +558,40 @@ CREATE TABLE dbo.QA_Page_Master1 (
     [QAProcess_ID] [varchar](50) NULL,
     [QA_Start_Date] [datetime] NULL,
     [Qa_Rec_type] [varchar](10) NULL,
-    [Lead_Disposition] [varchar](100) NULL
+    [Lead_Disposition] [varchar](100) NULL,
+    [time_stamp] [timestamp] NULL
+)
+GO
+
+-- QualityPageMaster: each process's audit questions, the parameters they are grouped by, and its QA logic tab.
+CREATE TABLE dbo.QA_Page_Master (
+    [Process_id] [int] NULL,
+    [parameter_Name] [varchar](100) NULL,
+    [status] [varchar](50) NULL,
+    [Question] [varchar](max) NULL,
+    [Weightage] [decimal](18, 2) NULL,
+    [isparameterwisefatal] [bit] NULL
+)
+GO
+
+CREATE TABLE dbo.QA_Parameter_Master (
+    [parameter_id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [parameter_Name] [varchar](100) NULL,
+    [Font_Color] [varchar](20) NULL,
+    [BackGround_Color] [varchar](20) NULL,
+    [Order_By] [int] NULL,
+    [time_stamp] [timestamp] NULL
+)
+GO
+
+CREATE TABLE dbo.QA_Process_Logic (
+    [pid] [int] NULL,
+    [QA_Disposition] [varchar](100) NULL,
+    [Max_Attemp] [varchar](10) NULL,
+    [Max_Count] [varchar](10) NULL,
+    [Disposition] [varchar](100) NULL,
+    [SubDisposition] [varchar](100) NULL,
+    [TL_Disposition] [varchar](100) NULL
 )
 GO
 
@@ -944,5 +977,14 @@ CREATE TABLE dbo.GR@10 (
     [CONT_NO2] [varchar](20) NULL,
     [SIZE2] [varchar](10) NULL,
     [SEAL_NO2] [varchar](20) NULL
+)
+GO
+
+-- brisalioaftersave: each trade update sent to the broker's API and its answer.
+CREATE TABLE dbo.Brisalio_log (
+    [Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [logdate] [datetime] NULL,
+    [Request] [varchar](max) NULL,
+    [response] [varchar](max) NULL
 )
 GO

@@ -25,7 +25,7 @@ public partial class brisalioaftersave : System.Web.UI.Page
         public List<Payload> payload { get; set; }
     }
     FunciotnClass functionClassObj = new FunciotnClass();
-    string API = "http://api-gateway.example:7213/posttrade/update";
+    string API = System.Configuration.ConfigurationManager.AppSettings["BrisalioTradeUrl"];
     protected void Page_Load(object sender, EventArgs e)
     {
         if (!IsPostBack)
