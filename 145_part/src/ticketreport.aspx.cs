@@ -29,7 +29,7 @@ public partial class TicketReport : MyDataPage
         {
             // Registers the menu entry only when missing, so the access check on the next line can
             // find this page on a fresh database.
-            FunctionClassObj.ExecuteCommand("if not exists(SELECT Menu_Name FROM Menu_Master WHERE Menu_Name = 'Ticket Reports') INSERT INTO Menu_Master Values('TicketReport.aspx','Ticket Reports','Report','31','')");           
+            FunctionClassObj.ExecuteCommand("if not exists(SELECT Menu_Name FROM Menu_Master WHERE Menu_Name = 'Ticket Reports') INSERT INTO Menu_Master(Form_Url,Menu_Name,Menu_Type,Order_No,Left_Icon_Url) Values('TicketReport.aspx','Ticket Reports','Report','31','')");           
             IsAuthenticatedUser(Path.GetFileName(HttpContext.Current.Request.Url.AbsolutePath), Path.GetFileNameWithoutExtension(HttpContext.Current.Request.Url.AbsolutePath), Convert.ToString(Session["UserId"]), ref lblAddRight, ref lblEditRight, ref lblDelRight); //Check for user Authentication
             // Lists only processes this user may view; quotes in the user id are doubled to keep
             // the SQL literal intact.
