@@ -9,6 +9,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Collections.Generic;
 using System.IO;
+using AjaxControlToolkit;
 
 public partial class QA_QualityPageMaster : MyDataPage
 {

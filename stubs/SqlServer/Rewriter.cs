@@ -195,6 +195,7 @@ static class Rw
     {
         t = Cleanup(t);
         t = ForXml(t);
+        t = XmlSplit(t);
         t = Top(t);
         t = Funcs(t);
         if (t.Count > 1 && t[0].Is("DELETE") && !t[1].Is("FROM")) t.Insert(1, new Tok(K.Word, "FROM"));
@@ -284,6 +285,31 @@ static class Rw
             n.AddRange(t.GetRange(from, (ord > 0 ? ord : f) - from));
             n.AddRange(t.GetRange(end, t.Count - end));
             t = n; f = 0;
+        }
+        return t;
+    }
+
+    // SELECT S.a.value('.', 'T') AS x FROM (SELECT CAST('<M>' + REPLACE(col, sep, '</M><M>') + '</M>' AS XML) AS String FROM t ..) AS A
+    // CROSS APPLY String.nodes('/M') AS S(a)  ->  SELECT unnest(string_to_array(CAST(col AS text), sep)) AS x FROM t ..
+    static List<Tok> XmlSplit(List<Tok> t)
+    {
+        for (int c = 0; c + 12 < t.Count; c++)
+        {
+            if (!(t[c].Is("CROSS") && t[c + 1].Is("APPLY") && t[c + 3].IsOp(".") && t[c + 4].Is("nodes") && t[c + 8].Is("AS"))) continue;
+            int end = Match(t, c + 10) + 1, close = c - 3;
+            if (!t[close].IsOp(")")) continue;
+            int open = close; for (int d = 0; open >= 0; open--) { if (t[open].IsOp(")")) d++; else if (t[open].IsOp("(") && --d == 0) break; }
+            int rep = t.FindIndex(open, close - open, x => x.Is("REPLACE")), from = Find(t, open + 1, x => x.Is("FROM"), close);
+            int sel = open - 1; while (sel > 0 && !t[sel].Is("SELECT")) sel--;
+            int asx = Find(t, sel, x => x.Is("AS"), open);
+            if (rep < 0 || from < 0 || asx < 0 || !t[open - 1].Is("FROM")) continue;
+            var args = Split(t, rep + 2, Match(t, rep + 1));
+            var n = new List<Tok>(t.GetRange(0, sel + 1));
+            n.Add(Raw("unnest(string_to_array(CAST(" + Join(args[0]) + " AS text), " + Join(args[1]) + "))"));
+            n.AddRange(t.GetRange(asx, 2));
+            n.AddRange(t.GetRange(from, close - from));
+            n.AddRange(t.GetRange(end, t.Count - end));
+            t = n;
         }
         return t;
     }
