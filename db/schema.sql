@@ -563,7 +563,7 @@ CREATE TABLE dbo.QA_Page_Master1 (
 )
 GO
 
--- QualityPageMaster: each process's audit questions, the parameters they are grouped by, and its QA logic tab.
+-- QualityPageMaster: each process's audit questions and its QA logic tab.
 CREATE TABLE dbo.QA_Page_Master (
     [Process_id] [int] NULL,
     [parameter_Name] [varchar](100) NULL,
@@ -571,16 +571,6 @@ CREATE TABLE dbo.QA_Page_Master (
     [Question] [varchar](max) NULL,
     [Weightage] [decimal](18, 2) NULL,
     [isparameterwisefatal] [bit] NULL
-)
-GO
-
-CREATE TABLE dbo.QA_Parameter_Master (
-    [parameter_id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    [parameter_Name] [varchar](100) NULL,
-    [Font_Color] [varchar](20) NULL,
-    [BackGround_Color] [varchar](20) NULL,
-    [Order_By] [int] NULL,
-    [time_stamp] [timestamp] NULL
 )
 GO
 
