@@ -558,7 +558,30 @@ CREATE TABLE dbo.QA_Page_Master1 (
     [QAProcess_ID] [varchar](50) NULL,
     [QA_Start_Date] [datetime] NULL,
     [Qa_Rec_type] [varchar](10) NULL,
-    [Lead_Disposition] [varchar](100) NULL
+    [Lead_Disposition] [varchar](100) NULL,
+    [time_stamp] [timestamp] NULL
+)
+GO
+
+-- QualityPageMaster: each process's audit questions and its QA logic tab.
+CREATE TABLE dbo.QA_Page_Master (
+    [Process_id] [int] NULL,
+    [parameter_Name] [varchar](100) NULL,
+    [status] [varchar](50) NULL,
+    [Question] [varchar](max) NULL,
+    [Weightage] [decimal](18, 2) NULL,
+    [isparameterwisefatal] [bit] NULL
+)
+GO
+
+CREATE TABLE dbo.QA_Process_Logic (
+    [pid] [int] NULL,
+    [QA_Disposition] [varchar](100) NULL,
+    [Max_Attemp] [varchar](10) NULL,
+    [Max_Count] [varchar](10) NULL,
+    [Disposition] [varchar](100) NULL,
+    [SubDisposition] [varchar](100) NULL,
+    [TL_Disposition] [varchar](100) NULL
 )
 GO
 
@@ -1161,4 +1184,12 @@ AS
 BEGIN
     SELECT CONVERT(varchar(36), NEWID())
 END
+GO
+-- brisalioaftersave: each trade update sent to the broker's API and its answer.
+CREATE TABLE dbo.Brisalio_log (
+    [Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [logdate] [datetime] NULL,
+    [Request] [varchar](max) NULL,
+    [response] [varchar](max) NULL
+)
 GO
