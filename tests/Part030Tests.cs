@@ -16,8 +16,7 @@ public class Part030Tests
             INSERT INTO QA_Page_Master1 (Process_id) VALUES (1)
             INSERT INTO Admin_Agent_Master (Agent_Name, Agent_Pwd, Pid, Disable, Team_Leader_Id, Emp_Code) SELECT 'qaagent30', 'x', 1, 0, User_Id, 'E30' FROM User_Master WHERE User_Name = 'qatl30'
             END");
-        Site.Query(@"IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_1_Log')
-            CREATE TABLE Process_1_Log (Log_Id int IDENTITY(1,1) PRIMARY KEY, Master_Id int, Crm_Unique_Id varchar(50), Agent_Name varchar(50), Start_Time datetime, CallStatus varchar(60), SAN_Sub_Disposition varchar(60), Team_Leader_Id int)");
+        Part011Tests.Process1Tables();
         Site.Query("IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_1_SubLog') CREATE TABLE Process_1_SubLog (Crm_Unique_Id varchar(50), Durn float)");
         Site.Query("EXEC QA_column_add '1'");
         var tl = Site.Scalar("SELECT User_Id FROM User_Master WHERE User_Name = 'qatl30'");

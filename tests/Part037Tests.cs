@@ -16,7 +16,7 @@ public class Part037Tests
     [Fact]
     public void ExportsTheProcessLogHeader()
     {
-        Site.Query("IF NOT EXISTS (SELECT 1 FROM Process_Rights WHERE Process_Id = 1 AND User_Id = '1') INSERT INTO Process_Rights (Process_Id, User_Id, Import_Data) VALUES (1, '1', 'True');" +
+        Site.Query("IF NOT EXISTS (SELECT 1 FROM Process_Rights WHERE Process_Id = 1 AND User_Id = '1' AND Import_Data = 'True') INSERT INTO Process_Rights (Process_Id, User_Id, Import_Data) VALUES (1, '1', 'True');" +
             "IF NOT EXISTS (SELECT 1 FROM Process_Log WHERE Pid = 1 AND Field_Name = @f) INSERT INTO Process_Log (Pid, Field_Name, Field_Length, Field_Type) VALUES (1, @f, 50, 'Varchar');" +
             "IF NOT EXISTS (SELECT 1 FROM Process_Log WHERE Pid = 1 AND Field_Name = 'Frame1') INSERT INTO Process_Log (Pid, Field_Name, Field_Length, Field_Type) VALUES (1, 'Frame1', 0, 'I-Frame')",
             new SqlParameter("@f", "Customer_Name"));

@@ -12,7 +12,8 @@ public class Part044Tests
     public void SearchBuildsTheCallLogQueryAndOpensThePreview()
     {
         // Process 1 as its admin sets it up: report rights for the admin, one master and one log field.
-        if (Site.Query("SELECT 1 FROM Process_Rights WHERE User_Id = 1 AND Process_Id = 1").Rows.Count == 0)
+        Part011Tests.Process1Tables();
+        if (Site.Query("SELECT 1 FROM Process_Rights WHERE User_Id = 1 AND Process_Id = 1 AND View_Report = 1").Rows.Count == 0)
             Exec("INSERT INTO Process_Rights (Process_Id, User_Id, View_Process, View_Report, Import_Data, Export_Data) VALUES (1, 1, 1, 1, 0, 1)");
         if (Site.Query("SELECT 1 FROM Process_Master WHERE Pid = 1 AND Field_Name = 'Customer_Name'").Rows.Count == 0)
             Exec("INSERT INTO Process_Master (Pid, Field_Name, Field_Description, Field_Type, Control_Type, Field_Length, Order_No) VALUES (1, 'Customer_Name', 'Customer Name', 'Varchar', 'Text Box', 50, 1)");

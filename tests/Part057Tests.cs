@@ -11,6 +11,8 @@ public class Part057Tests
         Site.Query("IF NOT EXISTS (SELECT * FROM sysobjects WHERE name = 'Process_113_Log') CREATE TABLE Process_113_Log (Log_Id int IDENTITY(1,1) PRIMARY KEY, Master_Id int, Start_Time datetime, CallStatus varchar(50), Agent_Name varchar(50))");
         if (Site.Scalar("SELECT Email_Template_Id FROM Email_Template WHERE Email_Template_Id = 4") == null)
             Site.Query("SET IDENTITY_INSERT Email_Template ON; INSERT INTO Email_Template (Email_Template_Id, Email_Subject, Email_Content) VALUES (4, 'Lead ##Customer_Name##', 'Call ##Phone_No##'); SET IDENTITY_INSERT Email_Template OFF");
+        else // the page reads template 4, whichever test made it
+            Site.Query("UPDATE Email_Template SET Email_Subject = 'Lead ##Customer_Name##', Email_Content = 'Call ##Phone_No##' WHERE Email_Template_Id = 4");
         var dealer = Guid.NewGuid().ToString("N")[..8] + "@mail.example";
         var id = Convert.ToInt32(Site.Scalar("INSERT INTO Process_113_Master (Customer_Name, Phone_No, ABM_Email, Dealer_Email) VALUES ('Asha', '9000', '', @d); SELECT SCOPE_IDENTITY()", new SqlParameter("@d", dealer)));
         Site.Query("INSERT INTO Process_113_Log (Master_Id, Start_Time, CallStatus, Agent_Name) VALUES (@id, GETDATE(), 'Valid', 'agent1')", new SqlParameter("@id", id));

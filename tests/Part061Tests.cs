@@ -6,7 +6,7 @@ public class Part061Tests
     [Fact]
     public void SearchListsTheUsersOpenCase()
     {
-        Site.Query("IF NOT EXISTS (SELECT name FROM sysobjects WHERE name = 'Process_1_Master') CREATE TABLE Process_1_Master (Master_Id int IDENTITY(1,1) PRIMARY KEY, Phone_No varchar(16), SANAssigned_Date datetime, SANClose_Date datetime)");
+        Part011Tests.Process1Tables();
         Site.Query("INSERT INTO Process_1_Master (Phone_No, SANAssigned_Date) VALUES ('9061061061', GETDATE())");
         Site.Query("INSERT INTO Input_Master (Process_Id, Input_Name) VALUES (1, 'Part061 Open')");
         Site.Query("IF NOT EXISTS (SELECT User_Id FROM Process_Rights WHERE User_Id = 1 AND Process_Id = 1) INSERT INTO Process_Rights (Process_Id, User_Id, View_Process) VALUES (1, 1, 1)");

@@ -12,7 +12,7 @@ public class Part076Tests
         var tag = Guid.NewGuid().ToString("N")[..8];
         var empty = Convert.ToInt32(Site.Scalar("INSERT INTO User_Mastre_Group_Rights(Group_Name) VALUES(@g); SELECT SCOPE_IDENTITY()", new SqlParameter("@g", "E" + tag)));
         var gid = Convert.ToInt32(Site.Scalar("INSERT INTO User_Mastre_Group_Rights(Group_Name) VALUES(@g); SELECT SCOPE_IDENTITY()", new SqlParameter("@g", "G" + tag)));
-        var uid = Convert.ToInt32(Site.Scalar("INSERT INTO User_Master(User_Id,User_Name,User_Group_Id) SELECT MAX(User_Id) + 1, @u, @g FROM User_Master; SELECT User_Id FROM User_Master WHERE User_Name = @u",
+        var uid = Convert.ToInt32(Site.Scalar("INSERT INTO User_Master(User_Name,User_Group_Id) VALUES(@u, @g); SELECT User_Id FROM User_Master WHERE User_Name = @u",
             new SqlParameter("@u", "U" + tag), new SqlParameter("@g", gid)));
         var rid = Convert.ToInt32(Site.Scalar("INSERT INTO Report_Master(Report_Name,Pid) VALUES(@r,0); SELECT SCOPE_IDENTITY()", new SqlParameter("@r", "R" + tag)));
 

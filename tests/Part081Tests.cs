@@ -12,7 +12,8 @@ public class Part081Tests
         Site.Query("IF NOT EXISTS (SELECT 1 FROM Email_Accounts WHERE Process_Id = 1 AND isDefault = 1)"
             + " INSERT INTO Email_Accounts (Process_Id, Email_Id, User_Name, Password, SMTP_Server, SMTP_Port, SMTP_IsSSl, isDefault) VALUES (1, 'crm1@example.com', '', '', '127.0.0.1', '2525', 0, 1);"
             + " IF NOT EXISTS (SELECT 1 FROM Email_Template WHERE Template_Name = 'Qualified')"
-            + " INSERT INTO Email_Template (Template_Name, Email_Subject, Email_Content) VALUES ('Qualified', 'Qualified lead ##Phone_No##', 'Call ##Phone_No##')");
+            + " INSERT INTO Email_Template (Template_Name, Email_Subject, Email_Content) VALUES ('Qualified', 'Qualified lead ##Phone_No##', 'Call ##Phone_No##')"
+            + " ELSE UPDATE Email_Template SET Email_Subject = 'Qualified lead ##Phone_No##', Email_Content = 'Call ##Phone_No##' WHERE Template_Name = 'Qualified'");
         var phone = "98081" + DateTime.Now.Ticks % 100000;
         var id = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Master (Phone_No) VALUES (@p); SELECT SCOPE_IDENTITY()", new SqlParameter("@p", phone)));
 

@@ -14,6 +14,14 @@ public class Site
     public static readonly string Db = Environment.GetEnvironmentVariable("SQL_CONN") ?? "Data Source=127.0.0.1,1433;Initial Catalog=backend;User ID=sa;Password=sa;Pooling=false";
     readonly HttpClient http = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = true });
     public string Html = "";
+    // Customers' pages name their processes' tables (Process_4_Master, Process_9_Master, ...), which tests make by
+    // hand: processes that the tests create on the process master get pids from 1001 on, clear of those.
+    static Site()
+    {
+        if (Convert.ToInt32(Scalar("SELECT COUNT(*) FROM Process WHERE Pid >= 1000")) == 0)
+            Query("SET IDENTITY_INSERT Process ON; INSERT INTO Process (Pid, Process_Name) VALUES (1000, 'Reserved'); SET IDENTITY_INSERT Process OFF; DELETE FROM Process WHERE Pid = 1000");
+    }
+
     // A browser names itself; the admin master page reads Request.UserAgent.
     public Site() { http.DefaultRequestHeaders.UserAgent.ParseAdd("Mozilla/5.0"); }
     public Uri Address;

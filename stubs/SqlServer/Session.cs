@@ -30,6 +30,8 @@ class Session : IDisposable
 {
     public static string ConnString = Environment.GetEnvironmentVariable("PG_CONN") ?? "Host=127.0.0.1;Port=5432;Username=backend;Password=backend;Database=backend";
     public static readonly ConcurrentDictionary<string, string> Names = new();
+    // Each table's own column spellings ("table.col" -> spelling), for the columns a * brings.
+    public static readonly ConcurrentDictionary<string, string> TableCols = new();
     public ISink Sink;
     static readonly bool Debug = Environment.GetEnvironmentVariable("TSQL_DEBUG") == "1";
     public int TxDepth;
@@ -56,8 +58,8 @@ class Session : IDisposable
         using (var cmd = new NpgsqlCommand(Compat.Sql, c)) cmd.ExecuteNonQuery();
         using (var cmd = new NpgsqlCommand("ALTER DATABASE " + c.Database + " SET datestyle = 'ISO, MDY'", c)) cmd.ExecuteNonQuery();
         c.ReloadTypes();
-        using var rd = new NpgsqlCommand("SELECT lower(spelling), spelling FROM tsql_names", c).ExecuteReader();
-        while (rd.Read()) Names[rd.GetString(0)] = rd.GetString(1);
+        using var rd = new NpgsqlCommand("SELECT lower(spelling), spelling, tbl, col FROM tsql_names", c).ExecuteReader();
+        while (rd.Read()) { Names[rd.GetString(0)] = rd.GetString(1); if (rd.GetString(3) != "") TableCols[rd.GetString(2) + "." + rd.GetString(3)] = rd.GetString(1); }
     }
 
     public void Reset()
@@ -391,6 +393,7 @@ class Session : IDisposable
     {
         if (sp.names.TryGetValue(pg, out var s)) return s;
         if (pg == "?column?" || pg.StartsWith("tsql_") || sp.funcs.Contains(pg)) return "";
+        foreach (var table in sp.names.Keys) if (TableCols.TryGetValue(table + "." + pg, out s)) return s;
         if (Names.TryGetValue(pg, out s)) return s;
         return Derived.Contains(pg) ? "" : pg;
     }
@@ -691,6 +694,7 @@ class Session : IDisposable
         Query("INSERT INTO tsql_names(tbl, col, spelling, decl) VALUES (@n, @n1, @n2, @n3) ON CONFLICT (tbl, col) DO UPDATE SET spelling = EXCLUDED.spelling, decl = coalesce(EXCLUDED.decl, tsql_names.decl)",
             tl.ToLowerInvariant(), cl.ToLowerInvariant(), col == "" ? table : col, decl);
         Names[(col == "" ? table : col).ToLowerInvariant()] = col == "" ? table : col;
+        if (col != "") TableCols[tl.ToLowerInvariant() + "." + cl.ToLowerInvariant()] = col;
     }
 
     void CreateTable(List<Tok> t, Scope sc)
