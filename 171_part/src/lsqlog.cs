@@ -7,6 +7,8 @@ using System.Data;
 using System.Net;
 using System.IO;
 
+// CKBirlaleadsquared is built from 460_part/src/CKBirlaleadsquared.aspx.cs; this copy stays out of the build.
+#if CKBIRLALEADSQUARED_COPY
 public partial class CKBirlaleadsquared : System.Web.UI.Page
 {
 
@@ -375,6 +377,7 @@ public partial class CKBirlaleadsquared : System.Web.UI.Page
     }
     #endregion
 }
+#endif
 
 #region Common Methods And Functions
 

@@ -23,7 +23,7 @@ public class synwaysmsapi : System.Web.UI.Page
             }
             var client = new RestClient("http://"+gatewayIP+"/API/SendSMS");
             client.Timeout = -1;
-            var request = new RestRequest(Method.POST);
+            var request = new RestRequest(RestSharp.Method.POST);
             request.AddHeader("Authorization", "Basic " + getBasicAuth());
             request.AddHeader("Content-Type", "application/json");
          dynamic body;

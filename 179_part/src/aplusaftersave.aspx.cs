@@ -15,7 +15,7 @@ public partial class aplusaftersave : System.Web.UI.Page
 {
 
     FunciotnClass FunctionClassObj = new FunciotnClass();
-    string Url = "http://lead-service.example/WebService/Lead.asmx/OnlineLead";
+    string Url = System.Configuration.ConfigurationManager.AppSettings["AplusLeadUrl"];
     string PID = "1";
     string resp = "";
     protected void Page_Load(object sender, EventArgs e)
