@@ -45,6 +45,12 @@ DO $$ BEGIN
     CREATE OPERATOR = (LEFTARG = boolean, RIGHTARG = citext, FUNCTION = tsql_eq);
     CREATE OPERATOR <> (LEFTARG = boolean, RIGHTARG = citext, FUNCTION = tsql_ne); END IF;
 END $$;
+-- A text value stored in a bit column ('', '0', 'False' as 0; '1', 'True' as 1), as SQL Server converts it.
+CREATE OR REPLACE FUNCTION tsql_tobool(citext) RETURNS boolean LANGUAGE sql IMMUTABLE STRICT AS 'SELECT trim($1) NOT IN ('''', ''0'') AND lower(trim($1)) <> ''false''';
+DO $$ BEGIN
+  IF NOT EXISTS (SELECT 1 FROM pg_cast WHERE castsource = 'citext'::regtype AND casttarget = 'boolean'::regtype) THEN
+    CREATE CAST (citext AS boolean) WITH FUNCTION tsql_tobool(citext) AS ASSIGNMENT; END IF;
+END $$;
 CREATE OR REPLACE FUNCTION tsql_adddays(timestamp, float8) RETURNS timestamp LANGUAGE sql IMMUTABLE AS 'SELECT $1 + $2 * interval ''1 day''';
 CREATE OR REPLACE FUNCTION tsql_subdays(timestamp, float8) RETURNS timestamp LANGUAGE sql IMMUTABLE AS 'SELECT $1 - $2 * interval ''1 day''';
 DO $$ BEGIN
