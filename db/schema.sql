@@ -558,7 +558,30 @@ CREATE TABLE dbo.QA_Page_Master1 (
     [QAProcess_ID] [varchar](50) NULL,
     [QA_Start_Date] [datetime] NULL,
     [Qa_Rec_type] [varchar](10) NULL,
-    [Lead_Disposition] [varchar](100) NULL
+    [Lead_Disposition] [varchar](100) NULL,
+    [time_stamp] [timestamp] NULL
+)
+GO
+
+-- QualityPageMaster: each process's audit questions and its QA logic tab.
+CREATE TABLE dbo.QA_Page_Master (
+    [Process_id] [int] NULL,
+    [parameter_Name] [varchar](100) NULL,
+    [status] [varchar](50) NULL,
+    [Question] [varchar](max) NULL,
+    [Weightage] [decimal](18, 2) NULL,
+    [isparameterwisefatal] [bit] NULL
+)
+GO
+
+CREATE TABLE dbo.QA_Process_Logic (
+    [pid] [int] NULL,
+    [QA_Disposition] [varchar](100) NULL,
+    [Max_Attemp] [varchar](10) NULL,
+    [Max_Count] [varchar](10) NULL,
+    [Disposition] [varchar](100) NULL,
+    [SubDisposition] [varchar](100) NULL,
+    [TL_Disposition] [varchar](100) NULL
 )
 GO
 
@@ -964,6 +987,14 @@ CREATE TABLE dbo.GR@10 (
 )
 GO
 
+-- The VW API (ZensaVik/VWAPI.aspx) reads the codes and issue details of each document and keeps its payment state.
+ALTER TABLE dbo.VW_Registration_Master ADD [RegistrationCode] [varchar](50) NULL
+GO
+ALTER TABLE dbo.VW_Document_Master ADD [DocumentCode] [varchar](50) NULL
+GO
+ALTER TABLE dbo.VW_Documentation ADD [DocIssueDate] [datetime] NULL, [RegBill] [varchar](50) NULL, [Payment_Done] [bit] NULL, [INR_Status] [bit] NULL, [EURO_Status] [bit] NULL
+GO
+
 -- QAmanager.aspx: each call the manager hands to a QA agent.
 CREATE TABLE dbo.QA_Assign_Log (
     [Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
@@ -1033,19 +1064,6 @@ CREATE TABLE dbo.QA_Parameter_Master (
     [BackGround_Color] [varchar](20) NULL,
     [Order_By] [int] NULL,
     [time_stamp] [timestamp] NOT NULL
-)
-GO
-
--- ClientDefault.aspx: clients and the input fields mapped to each (read by Admin/CaseMapping).
-CREATE TABLE dbo.TACT_Client_Master (
-    [Client_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
-    [Client_Name] [varchar](100) NULL,
-    [time_stamp] [timestamp] NOT NULL
-)
-GO
-CREATE TABLE dbo.TACT_Client_Details (
-    [Client_Id] [int] NULL,
-    [Input_Id] [int] NULL
 )
 GO
 
@@ -1129,4 +1147,131 @@ BEGIN
     EXEC sp_executesql @Sql, N'@Start int, @PageSize varchar(10), @FromDate varchar(30), @ToDate varchar(30), @AgentName varchar(50), @RegistrationNo varchar(50), @Process varchar(100), @PaymentMode varchar(50)',
         @Start, @PageSize, @FromDate, @ToDate, @AgentName, @RegistrationNo, @Process, @PaymentMode
 END
+GO
+
+-- Qa/PlayRecording.aspx and QA/QualityMonitoringForm.aspx: the call (its agent, team leader), the calls counted for the
+-- recording rule (1: this call; 2: the customer's calls by the agent(s); else all the customer's calls) and their recordings.
+CREATE PROCEDURE dbo.QA_Monitringform
+    @Type varchar(10),
+    @Pid varchar(10),
+    @Log_Id varchar(20),
+    @Agent varchar(500)
+AS
+BEGIN
+    DECLARE @Log nvarchar(100), @Where nvarchar(max), @Sql nvarchar(max)
+    SET @Log = N'Process_' + CONVERT(varchar(10), CONVERT(int, @Pid))
+    SET @Where = N' L.Log_Id = CONVERT(int, @Log_Id)'
+    IF @Type <> '1'
+        SET @Where = N' L.Master_Id = (SELECT TOP 1 Master_Id FROM ' + @Log + N'_Log WHERE Log_Id = CONVERT(int, @Log_Id))'
+            + CASE WHEN @Type = '2' THEN N' AND CHARINDEX('','' + L.Agent_Name + '','', '','' + @Agent + '','') > 0' ELSE N'' END
+    SET @Sql = N'SELECT L.Phone_No, L.Agent_Name, L.Start_Time, U.User_Name, A.Emp_Code FROM ' + @Log + N'_Log L LEFT JOIN Admin_Agent_Master A ON A.Agent_Name = L.Agent_Name LEFT JOIN User_Master U ON U.User_Id = A.Team_Leader_Id WHERE L.Log_Id = CONVERT(int, @Log_Id);'
+        + N' SELECT COUNT(*) Total_Call, SUM(L.Duration) durn FROM ' + @Log + N'_Log L WHERE' + @Where + N';'
+        + N' SELECT S.rec_file, S.crm_unique_id, S.PBX_IP FROM ' + @Log + N'_SubLog S JOIN ' + @Log + N'_Log L ON L.CRM_Unique_Id = S.crm_unique_id WHERE' + @Where
+    EXEC sp_executesql @Sql, N'@Log_Id varchar(20), @Agent varchar(500)', @Log_Id, @Agent
+END
+GO
+
+-- TMS ticket queues, priorities and statuses (the ticket screens read them; AfterSaveURlSymeria.aspx opens a
+-- ticket in the named queue with the first priority and status by Order_No) and the ticket's log.
+CREATE TABLE dbo.TMS_Queue_Master (
+    [Queue_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Queue_Name] [varchar](100) NULL,
+    [isActive] [bit] NULL DEFAULT 1
+)
+GO
+CREATE TABLE dbo.TMS_Priority_Master (
+    [Priority_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Priority_Name] [varchar](50) NULL,
+    [Order_No] [int] NULL,
+    [isActive] [bit] NULL DEFAULT 1
+)
+GO
+CREATE TABLE dbo.TMS_Status_Master (
+    [Status_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Status_Name] [varchar](50) NULL,
+    [Status_Type] [varchar](30) NULL,
+    [Order_No] [int] NULL,
+    [isActive] [bit] NULL DEFAULT 1
+)
+GO
+CREATE TABLE dbo.TMS_Ticket_Log (
+    [Log_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Log_Date] [datetime] NULL,
+    [Ticket_Id] [int] NULL,
+    [Login_Id] [int] NULL,
+    [Log_Action] [varchar](100) NULL,
+    [Action_Detail] [varchar](max) NULL
+)
+GO
+-- Clients and the inputs each is mapped to by default (133_part's case mapping reads them; 181_part's ClientDefault writes them).
+CREATE TABLE TACT_Client_Master (Client_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, Client_Name varchar(100) NULL, time_stamp timestamp NULL)
+GO
+CREATE TABLE TACT_Client_Details (Client_Id int NULL, Input_Id int NULL)
+GO
+-- The ticket trail (FunciotnClass.TicketActionLog), projects' mail ids, sub-dispositions' mail templates and the
+-- ticket module's mail accounts, as 140_part's after-save hook reads and writes them.
+CREATE TABLE Project_Master (Project_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, Project_Name varchar(100) NULL, Email_Id varchar(100) NULL)
+GO
+CREATE TABLE Sub_Disposition_Master (Sub_Disposition varchar(100) NULL, Email_Template int NULL)
+GO
+CREATE TABLE TMS_Email_Accounts (Account_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, Display_Name varchar(100) NULL, Email_Id varchar(100) NULL)
+GO
+-- Enquiries that agents capture on Escort/ATLEnquiryCapturingForm.aspx (136_part).
+CREATE TABLE ATL_EnquiryCapturing_Form (SNO int IDENTITY(1,1) NOT NULL PRIMARY KEY, Cust_Name varchar(100) NULL, Cust_No varchar(20) NULL, Refree_Name varchar(100) NULL, Refree_No varchar(20) NULL,
+    State varchar(100) NULL, District varchar(100) NULL, Tehshil varchar(100) NULL, Village_ID varchar(20) NULL, Village varchar(100) NULL, Model_Interested varchar(100) NULL, Model_Interested_ID varchar(100) NULL,
+    Enquiry_CapturedBy varchar(50) NULL, Insert_Date datetime NULL, p_ID varchar(10) NULL, Master_ID varchar(20) NULL)
+GO
+-- Upload requests queued on Evladex/sbicollection.aspx (139_part); the uploader sets File_Status and Message when done.
+CREATE TABLE FENSANORAutoUploadTableLog (UID int IDENTITY(1,1) NOT NULL PRIMARY KEY, USERID int NULL, Log_Date datetime NULL, File_Status bit NULL, Message varchar(500) NULL)
+GO
+
+-- Ticket conversations (TMS) and their look-ups, read by TMS/UserViewTicket.aspx; FunciotnClass.AddTicketConversation writes them.
+CREATE TABLE dbo.TMS_Conversation_Master (
+    [Conversation_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Conversation_Date] [datetime] NULL,
+    [Conversation_Type] [varchar](20) NULL,
+    [Ticket_Id] [int] NULL,
+    [Phone_No] [varchar](20) NULL,
+    [Email_Uid] [varchar](100) NULL,
+    [Account_Id] [int] NULL,
+    [From] [varchar](320) NULL,
+    [To] [varchar](max) NULL,
+    [Cc] [varchar](max) NULL,
+    [Bcc] [varchar](max) NULL,
+    [Subject] [nvarchar](500) NULL,
+    [Conversation] [nvarchar](max) NULL,
+    [Email_RawContent] [nvarchar](max) NULL,
+    [Status_Id] [int] NULL,
+    [Priority_Id] [int] NULL,
+    [Queue_Id] [int] NULL,
+    [Login_Id] [int] NULL,
+    [Email_Status] [varchar](20) NULL,
+    [SMS_Status] [varchar](20) NULL,
+    [No_Of_Try] [int] NULL,
+    [Max_Try] [int] NULL
+)
+GO
+CREATE TABLE dbo.TMS_Conversation_Attachements ([Attachement_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [Conversation_Id] [int] NULL, [Attachement_FilePath] [varchar](500) NULL)
+GO
+
+-- Requests and replies of the lead APIs (Evladex/Evladex_FaceBookReverseAPI.aspx), in the column order their INSERT ... VALUES gives.
+CREATE TABLE dbo.API_LOG ([URL] [varchar](500) NULL, [Request] [nvarchar](max) NULL, [Log_Date] [datetime] NULL, [Response] [nvarchar](max) NULL, [IPAddress] [varchar](50) NULL, [HitFrom] [varchar](50) NULL)
+GO
+-- Leads from the social-media lead form that Evladex/Evladex_FaceBookReverseAPI.aspx verifies.
+CREATE TABLE dbo.Tbl_MaxOTPFacebook ([Leadgen_id] [varchar](50) NULL, [Income] [int] NULL, [Phone_number] [varchar](20) NULL, [Full_name] [varchar](100) NULL, [dob] [datetime] NULL)
+GO
+-- Hands Radiate/AuthIdApi.aspx a new authentication id (written from its name and its one caller).
+CREATE PROCEDURE dbo.Sp_GetAuthId
+AS
+BEGIN
+    SELECT CONVERT(varchar(36), NEWID())
+END
+GO
+-- brisalioaftersave: each trade update sent to the broker's API and its answer.
+CREATE TABLE dbo.Brisalio_log (
+    [Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [logdate] [datetime] NULL,
+    [Request] [varchar](max) NULL,
+    [response] [varchar](max) NULL
+)
 GO

@@ -13,6 +13,12 @@ DO $$ BEGIN
   IF NOT EXISTS (SELECT 1 FROM pg_cast WHERE castsource = 'citext'::regtype AND casttarget = 'timestamp'::regtype) THEN
     CREATE CAST (citext AS timestamp) WITH INOUT AS IMPLICIT; END IF;
 END $$;
+-- '' stored into an int column is 0, as SQL Server converts it (the rewriter types an empty INSERT value as citext).
+CREATE OR REPLACE FUNCTION tsql_int(citext) RETURNS integer LANGUAGE sql IMMUTABLE STRICT AS 'SELECT coalesce(nullif(trim($1), ''''), ''0'')::integer';
+DO $$ BEGIN
+  IF NOT EXISTS (SELECT 1 FROM pg_cast WHERE castsource = 'citext'::regtype AND casttarget = 'integer'::regtype) THEN
+    CREATE CAST (citext AS integer) WITH FUNCTION tsql_int(citext) AS ASSIGNMENT; END IF;
+END $$;
 
 CREATE OR REPLACE FUNCTION tsql_rowversion_bump() RETURNS trigger LANGUAGE plpgsql AS $f$
 BEGIN NEW := jsonb_populate_record(NEW, jsonb_build_object(TG_ARGV[0], nextval('tsql_rowversion'))); RETURN NEW; END $f$;
@@ -44,6 +50,22 @@ DO $$ BEGIN
   IF NOT EXISTS (SELECT 1 FROM pg_operator WHERE oprname = '=' AND oprleft = 'boolean'::regtype AND oprright = 'citext'::regtype) THEN
     CREATE OPERATOR = (LEFTARG = boolean, RIGHTARG = citext, FUNCTION = tsql_eq);
     CREATE OPERATOR <> (LEFTARG = boolean, RIGHTARG = citext, FUNCTION = tsql_ne); END IF;
+END $$;
+-- datetime met with '' (ISNULL(d, ''), d <> ''): '' is 1900-01-01, as SQL Server converts it.
+CREATE OR REPLACE FUNCTION tsql_date(text) RETURNS timestamp LANGUAGE sql IMMUTABLE STRICT AS 'SELECT CASE WHEN trim($1) = '''' THEN timestamp ''1900-01-01'' ELSE $1::timestamp END';
+CREATE OR REPLACE FUNCTION isnull(timestamp, text) RETURNS timestamp LANGUAGE sql IMMUTABLE AS 'SELECT coalesce($1, tsql_date($2))';
+CREATE OR REPLACE FUNCTION tsql_eq(timestamp, citext) RETURNS boolean LANGUAGE sql IMMUTABLE STRICT AS 'SELECT $1 = tsql_date($2::text)';
+CREATE OR REPLACE FUNCTION tsql_ne(timestamp, citext) RETURNS boolean LANGUAGE sql IMMUTABLE STRICT AS 'SELECT NOT tsql_eq($1, $2)';
+DO $$ BEGIN
+  IF NOT EXISTS (SELECT 1 FROM pg_operator WHERE oprname = '=' AND oprleft = 'timestamp'::regtype AND oprright = 'citext'::regtype) THEN
+    CREATE OPERATOR = (LEFTARG = timestamp, RIGHTARG = citext, FUNCTION = tsql_eq);
+    CREATE OPERATOR <> (LEFTARG = timestamp, RIGHTARG = citext, FUNCTION = tsql_ne); END IF;
+END $$;
+-- A text value stored in a bit column ('', '0', 'False' as 0; '1', 'True' as 1), as SQL Server converts it.
+CREATE OR REPLACE FUNCTION tsql_tobool(citext) RETURNS boolean LANGUAGE sql IMMUTABLE STRICT AS 'SELECT trim($1) NOT IN ('''', ''0'') AND lower(trim($1)) <> ''false''';
+DO $$ BEGIN
+  IF NOT EXISTS (SELECT 1 FROM pg_cast WHERE castsource = 'citext'::regtype AND casttarget = 'boolean'::regtype) THEN
+    CREATE CAST (citext AS boolean) WITH FUNCTION tsql_tobool(citext) AS ASSIGNMENT; END IF;
 END $$;
 CREATE OR REPLACE FUNCTION tsql_adddays(timestamp, float8) RETURNS timestamp LANGUAGE sql IMMUTABLE AS 'SELECT $1 + $2 * interval ''1 day''';
 CREATE OR REPLACE FUNCTION tsql_subdays(timestamp, float8) RETURNS timestamp LANGUAGE sql IMMUTABLE AS 'SELECT $1 - $2 * interval ''1 day''';
@@ -101,6 +123,8 @@ SELECT CASE tsql_unit($1)
   WHEN 'hour' THEN $3 + trunc($2) * interval '1 hour' WHEN 'minute' THEN $3 + trunc($2) * interval '1 minute'
   WHEN 'second' THEN $3 + trunc($2) * interval '1 second' WHEN 'millisecond' THEN $3 + trunc($2) * interval '1 millisecond'
   ELSE $3 + trunc($2) * interval '1 day' END$f$;
+-- DATEADD on a date gives a date, as SQL Server's does (a recursive calendar CTE keeps its column's type)
+CREATE OR REPLACE FUNCTION dateadd(text, float8, date) RETURNS date LANGUAGE sql IMMUTABLE AS $f$SELECT dateadd($1, $2, $3::timestamp)::date$f$;
 -- A time-only string ('00:00:00') is that time on 1900-01-01, as SQL Server reads it.
 CREATE OR REPLACE FUNCTION dateadd(text, float8, text) RETURNS timestamp LANGUAGE sql IMMUTABLE AS $f$
 SELECT dateadd($1, $2, CASE WHEN $3 ~ '^\s*\d{1,2}:\d{2}' THEN ('1900-01-01 ' || $3)::timestamp ELSE $3::timestamp END)$f$;

@@ -195,13 +195,41 @@ static class Rw
     {
         t = Cleanup(t);
         t = ForXml(t);
+        t = XmlSplit(t);
         t = Top(t);
         t = Funcs(t);
         if (t.Count > 1 && t[0].Is("DELETE") && !t[1].Is("FROM")) t.Insert(1, new Tok(K.Word, "FROM"));
-        int into = t[0].Is("SELECT") ? Find(t, 1, x => x.Is("INTO")) : -1;
-        if (into > 0 && into + 1 < t.Count && t[into + 1].T.StartsWith('#')) t.Insert(into + 1, new Tok(K.Word, "TEMP"));
+        int into = t[0].IsAny("SELECT", "WITH") ? Find(t, 1, x => x.Is("INTO")) : -1;
+        if (into > 0 && !t[into - 1].Is("INSERT") && into + 1 < t.Count && t[into + 1].T.StartsWith('#')) t.Insert(into + 1, new Tok(K.Word, "TEMP"));
+        // WITH x AS (... FROM x ...): a CTE that names itself is recursive, which PostgreSQL wants said
+        int cteAs = t[0].Is("WITH") && t.Count > 3 && t[1].IsIdent ? Find(t, 2, x => x.Is("AS")) : -1;
+        if (cteAs > 0 && cteAs + 1 < t.Count && t[cteAs + 1].IsOp("(") && t.GetRange(cteAs + 2, Match(t, cteAs + 1) - cteAs - 2).Any(x => x.IsIdent && x.T.Equals(t[1].T, StringComparison.OrdinalIgnoreCase)))
+            t.Insert(1, new Tok(K.Word, "RECURSIVE"));
         if (t.Count > 1 && t[0].Is("INSERT") && !t[1].Is("INTO")) t.Insert(1, new Tok(K.Word, "INTO"));
+        int values = t[0].Is("INSERT") ? Find(t, 1, x => x.Is("VALUES")) : -1;
+        for (int i = values + 2, d = 1; values > 0 && i + 1 < t.Count && d > 0; i++)
+        {   // an empty value goes as citext: stored into an int column it is 0, as in SQL Server
+            if (t[i].IsOp("(")) d++; else if (t[i].IsOp(")")) d--;
+            else if (d == 1 && t[i].K == K.Str && t[i].T == "" && (t[i - 1].IsOp("(") || t[i - 1].IsOp(",")) && (t[i + 1].IsOp(",") || t[i + 1].IsOp(")"))) t[i] = Raw("''::citext");
+        }
+        if (t.Count > 3 && t[0].Is("UPDATE") && t[1].IsIdent && t[2].Is("SET")) t = UpdateFrom(t);
         return Join(t);
+    }
+
+    // UPDATE t SET .. FROM a, t x WHERE ..: SQL Server updates the FROM's one t (as x); PostgreSQL would join a second t.
+    static List<Tok> UpdateFrom(List<Tok> t)
+    {
+        int from = Find(t, 3, x => x.Is("FROM")); if (from < 0) return t;
+        int end = Find(t, from + 1, x => x.IsAny("WHERE", "OPTION")); if (end < 0) end = t.Count;
+        var items = Split(t, from + 1, end);
+        var self = items.FindIndex(i => i.Count is 2 or 3 && i[0].IsIdent && string.Equals(i[0].T, t[1].T, StringComparison.OrdinalIgnoreCase) && i[^1].IsIdent && !i[^1].IsAny("JOIN", "ON"));
+        if (self < 0 || items.Count < 2) return t;
+        var alias = items[self][^1]; items.RemoveAt(self);
+        var r = new List<Tok> { t[0], t[1], new(K.Word, "AS"), alias };
+        r.AddRange(t.GetRange(2, from - 1));
+        for (int i = 0; i < items.Count; i++) { if (i > 0) r.Add(new(K.Op, ",")); r.AddRange(items[i]); }
+        r.AddRange(t.GetRange(end, t.Count - end));
+        return r;
     }
 
     // [database].dbo., dbo., WITH (NOLOCK), (NOLOCK), COLLATE x, INFORMATION_SCHEMA
@@ -285,6 +313,31 @@ static class Rw
             n.AddRange(t.GetRange(from, (ord > 0 ? ord : f) - from));
             n.AddRange(t.GetRange(end, t.Count - end));
             t = n; f = 0;
+        }
+        return t;
+    }
+
+    // SELECT S.a.value('.', 'T') AS x FROM (SELECT CAST('<M>' + REPLACE(col, sep, '</M><M>') + '</M>' AS XML) AS String FROM t ..) AS A
+    // CROSS APPLY String.nodes('/M') AS S(a)  ->  SELECT unnest(string_to_array(CAST(col AS text), sep)) AS x FROM t ..
+    static List<Tok> XmlSplit(List<Tok> t)
+    {
+        for (int c = 0; c + 12 < t.Count; c++)
+        {
+            if (!(t[c].Is("CROSS") && t[c + 1].Is("APPLY") && t[c + 3].IsOp(".") && t[c + 4].Is("nodes") && t[c + 8].Is("AS"))) continue;
+            int end = Match(t, c + 10) + 1, close = c - 3;
+            if (!t[close].IsOp(")")) continue;
+            int open = close; for (int d = 0; open >= 0; open--) { if (t[open].IsOp(")")) d++; else if (t[open].IsOp("(") && --d == 0) break; }
+            int rep = t.FindIndex(open, close - open, x => x.Is("REPLACE")), from = Find(t, open + 1, x => x.Is("FROM"), close);
+            int sel = open - 1; while (sel > 0 && !t[sel].Is("SELECT")) sel--;
+            int asx = Find(t, sel, x => x.Is("AS"), open);
+            if (rep < 0 || from < 0 || asx < 0 || !t[open - 1].Is("FROM")) continue;
+            var args = Split(t, rep + 2, Match(t, rep + 1));
+            var n = new List<Tok>(t.GetRange(0, sel + 1));
+            n.Add(Raw("unnest(string_to_array(CAST(" + Join(args[0]) + " AS text), " + Join(args[1]) + "))"));
+            n.AddRange(t.GetRange(asx, 2));
+            n.AddRange(t.GetRange(from, close - from));
+            n.AddRange(t.GetRange(end, t.Count - end));
+            t = n;
         }
         return t;
     }
