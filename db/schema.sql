@@ -1193,3 +1193,23 @@ CREATE TABLE dbo.Brisalio_log (
     [response] [varchar](max) NULL
 )
 GO
+
+-- Which e-mail template goes to whom (customer, dealer) for each disposition and sub-disposition (the Lanromex
+-- e-mail template configuration; read by the Lanromex after-save mail hook).
+CREATE TABLE dbo.Lanromex_Email_Template_Master (
+    [Master_Table_Disposition] [varchar](100) NULL,
+    [Master_Table_Sub_Disposition] [varchar](200) NULL,
+    [Email_To_Type] [varchar](50) NULL,
+    [EMail_Template_Id] [int] NULL
+)
+GO
+
+-- Which SMS template goes to whom for each disposition and sub-disposition (AdminSmsTemplateConfig; read by the
+-- Lanromex after-save mail hook).
+CREATE TABLE dbo.SyroTro_Template_Master (
+    [Master_Table_Disposition] [varchar](100) NULL,
+    [Master_Table_Sub_Disposition] [varchar](200) NULL,
+    [SMS_To_Type] [varchar](50) NULL,
+    [SMS_Template_Id] [int] NULL
+)
+GO

@@ -25,7 +25,7 @@ public partial class LORDELIA_LORDELIAList : System.Web.UI.Page, System.Web.Sess
         {
            
             string Strqu = "Select * from branch_master where branch_id=@branch_id";
-            String str = "Server=dbserver.example;Database=webcrm;User Id=sa;Password=<password>";
+            String str = System.Configuration.ConfigurationManager.ConnectionStrings["ConnectionString"].ConnectionString;
             using (System.Data.SqlClient.SqlConnection con = new System.Data.SqlClient.SqlConnection(str))
             {
 

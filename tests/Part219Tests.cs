@@ -1,0 +1,22 @@
+using System.Data.SqlClient;
+using Xunit;
+
+// 219_part: Evladex/ZendeLixApi.aspx, a lead from a publisher into process 1, in the publisher's campaign; once a day.
+public class Part219Tests
+{
+    [Fact]
+    public void APublishersLeadLandsOnceADayInItsCampaign()
+    {
+        Part011Tests.Process1Tables();
+        if (Site.Query("SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = 'Process_1_Master' AND COLUMN_NAME = 'Publisher'").Rows.Count == 0)
+            Site.Query("ALTER TABLE Process_1_Master ADD Publisher varchar(50)");
+        var phone = "96" + DateTime.Now.ToString("HHmmssfff")[..8];
+        var site = new Site();
+        Assert.Equal("publisher required.", site.Get("Evladex/ZendeLixApi.aspx?PhoneNo=" + phone));
+        Assert.Equal("Success", site.Get("Evladex/ZendeLixApi.aspx?PhoneNo=" + phone + "&Publisher=PACrossSell&Customer_Name=Ravi"));
+        Assert.Equal("Record Already exists.", site.Get("Evladex/ZendeLixApi.aspx?PhoneNo=" + phone + "&Publisher=PACrossSell"));
+
+        var row = Site.Query("SELECT Customer_Name, Publisher, Campaign_Id FROM Process_1_Master JOIN Campaign_1_Mapping ON Customer_Id = Master_Id WHERE Phone_No = @p", new SqlParameter("@p", phone));
+        Assert.Equal(new object[] { "Ravi", "PACrossSell", 20 }, row.Rows.Cast<System.Data.DataRow>().Single().ItemArray);
+    }
+}
