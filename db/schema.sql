@@ -1193,3 +1193,43 @@ CREATE TABLE dbo.Brisalio_log (
     [response] [varchar](max) NULL
 )
 GO
+-- SyroTroTemplateConfig: the SMS template sent for each disposition / sub-disposition and receiver.
+CREATE TABLE dbo.SyroTro_Template_Master (
+    [Master_Table_Disposition] [varchar](100) NULL,
+    [Master_Table_Sub_Disposition] [varchar](200) NULL,
+    [SMS_To_Type] [varchar](50) NULL,
+    [SMS_Template_Id] [int] NULL
+)
+GO
+-- Evladex/knowlaritydialer: each click-to-call request sent to the dialer's API and its answer.
+CREATE TABLE dbo.KnowlarityDialer_log (
+    [Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [logdate] [datetime] NULL,
+    [Request] [varchar](max) NULL,
+    [response] [varchar](max) NULL
+)
+GO
+-- fenterix: each call log posted to the CRM's webhook and its answer.
+CREATE TABLE dbo.INSTA_LOG (
+    [Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Log_Id] [int] NULL,
+    [Log_Date] [datetime] NULL,
+    [Request] [varchar](max) NULL,
+    [Response] [varchar](max) NULL
+)
+GO
+-- Evladex/sbicpppolicycreation: each policy request sent to the insurer's gateway and its answer.
+CREATE TABLE dbo.zenbeza_FENSANOR_ZENBEZA_API_LOG (
+    [Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Log_Date] [datetime] NULL,
+    [Log_Id] [int] NULL,
+    [API_Response] [varchar](max) NULL,
+    [api_request] [varchar](max) NULL
+)
+GO
+-- Evladex/sbicpppolicycreation: the customer's P-block consent flag per campaign.
+CREATE TABLE dbo.PBlockConsent (
+    [CID] [int] NULL,
+    [PBlockConsent] [varchar](10) NULL
+)
+GO

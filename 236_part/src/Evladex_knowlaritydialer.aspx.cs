@@ -7,7 +7,7 @@ using Newtonsoft.Json;
 
 public partial class Evladex_knowlaritydialer : System.Web.UI.Page
 {
-    string API = "https://kpi.knowlarity.com/Basic/v1/account/call/makecall";
+    string API = System.Configuration.ConfigurationManager.AppSettings["KnowlarityCallUrl"];
     string sk_number = "+910000000000";
 
     FunciotnClass functionClass = new FunciotnClass();

@@ -11,7 +11,7 @@ using System.IO;
 public partial class fenterix : System.Web.UI.Page
 {
     FunciotnClass functionClassObj = new FunciotnClass();
-    string webhook = "https://hooks.zapier.com/hooks/catch/ACCOUNT_ID/HOOK_ID/";
+    string webhook = System.Configuration.ConfigurationManager.AppSettings["FenterixWebhookUrl"];
     string PID = "1";
     protected void Page_Load(object sender, EventArgs e)
     {

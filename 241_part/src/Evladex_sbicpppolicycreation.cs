@@ -118,8 +118,8 @@ public partial class Evladex_sbicpppolicycreation : System.Web.UI.Page
     }
     private FunciotnClass FunctionClassObj = new FunciotnClass();
     string PID = "11";
-    string URL = "https://insurance-gateway.example/jalsavik/REST/ManageInsurance/01/CreateInsuranceSR";
-    string encdecUrl = "http://10.20.10.53:8080/EncryptAndDecrypt/api/";
+    string URL = System.Configuration.ConfigurationManager.AppSettings["SbicInsuranceSRUrl"];
+    string encdecUrl = System.Configuration.ConfigurationManager.AppSettings["SbicEncDecUrl"];
     string ENCDecKey = "YOUR_ENCRYPTION_KEY";
     protected void Page_Load(object sender, EventArgs e)
     {
