@@ -251,6 +251,8 @@ static class Rw
             if (x.Is("WITH") && i + 2 < t.Count && t[i + 1].IsOp("(") && t[i + 2].IsAny(Hints)) { i = Match(t, i + 1); continue; }
             if (x.IsOp("(") && i + 2 < t.Count && t[i + 1].IsAny(Hints) && t[i + 2].IsOp(")") && i > 0 && t[i - 1].IsIdent) { i += 2; continue; }
             if (x.Is("COLLATE") && i + 1 < t.Count) { i++; continue; }
+            // LIKE 'temp[0-9]%' (a character class): SIMILAR TO, which takes the same %, _ and [..] (its other specials escaped).
+            if (x.Is("LIKE") && i + 1 < t.Count && t[i + 1].K == K.Str && t[i + 1].T.Contains('[')) { o.Add(new Tok(K.Raw, "SIMILAR TO")); o.Add(new Tok(K.Str, System.Text.RegularExpressions.Regex.Replace(t[++i].T, @"[|*+?{}()]", @"\$0"))); continue; }
             if (x.IsIdent && x.T.Equals("INFORMATION_SCHEMA", StringComparison.OrdinalIgnoreCase)) { o.Add(new Tok(K.Word, "tsql_information_schema")); continue; }
             o.Add(x);
         }
