@@ -267,6 +267,7 @@ public partial class Evladex_sbicpppolicycreation : System.Web.UI.Page
             var httpWebRequest = (HttpWebRequest)WebRequest.Create(encdecUrl + stype + "?data=" + content + "&key=" + key);
             httpWebRequest.Method = "POST";
             httpWebRequest.ContentType = "text/plain;charset=UTF-8";
+            httpWebRequest.ContentLength = 0; // Mono sends a body-less POST without Content-Length (411); .NET sends 0
             var httpResponse = (HttpWebResponse)httpWebRequest.GetResponse();
             using (var sr = new StreamReader(httpResponse.GetResponseStream()))
             {
