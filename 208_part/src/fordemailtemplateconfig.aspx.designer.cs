@@ -1,0 +1,4 @@
+public partial class LanromexEmailTemplateConfig
+{
+    protected global::System.Web.UI.WebControls.GridView gvEmailTemplateMaster;
+}
