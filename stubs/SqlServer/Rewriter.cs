@@ -223,11 +223,46 @@ static class Rw
         int end = Find(t, from + 1, x => x.IsAny("WHERE", "OPTION")); if (end < 0) end = t.Count;
         var items = Split(t, from + 1, end);
         var self = items.FindIndex(i => i.Count is 2 or 3 && i[0].IsIdent && string.Equals(i[0].T, t[1].T, StringComparison.OrdinalIgnoreCase) && i[^1].IsIdent && !i[^1].IsAny("JOIN", "ON"));
+        if (self < 0 && items.Count == 1) return UpdateJoin(t, from, end);
         if (self < 0 || items.Count < 2) return t;
         var alias = items[self][^1]; items.RemoveAt(self);
         var r = new List<Tok> { t[0], t[1], new(K.Word, "AS"), alias };
         r.AddRange(t.GetRange(2, from - 1));
         for (int i = 0; i < items.Count; i++) { if (i > 0) r.Add(new(K.Op, ",")); r.AddRange(items[i]); }
+        r.AddRange(t.GetRange(end, t.Count - end));
+        return r;
+    }
+
+    // UPDATE t SET .. FROM a JOIN t [x] ON c1 JOIN b ON c2 WHERE w (inner joins only): PostgreSQL may not join the
+    // target in FROM nor name it in an ON, so -> UPDATE t [AS x] SET .. FROM a, b WHERE c1 AND c2 AND (w).
+    static List<Tok> UpdateJoin(List<Tok> t, int from, int end)
+    {
+        var refs = new List<List<Tok>>(); var conds = new List<List<Tok>>(); var cur = new List<Tok>(); bool inOn = false; int d = 0;
+        for (int i = from + 1; i < end; i++)
+        {
+            var x = t[i];
+            if (x.IsOp("(")) d++; else if (x.IsOp(")")) d--;
+            if (d == 0 && x.IsAny("LEFT", "RIGHT", "FULL", "CROSS", "OUTER", "APPLY")) return t;
+            if (d == 0 && (x.Is("JOIN") || x.Is("INNER"))) { if (x.Is("INNER")) i++; if (!inOn) refs.Add(cur); cur = new(); inOn = false; continue; }
+            if (d == 0 && x.Is("ON")) { refs.Add(cur); cur = new(); conds.Add(cur); inOn = true; continue; }
+            cur.Add(x);
+        }
+        if (!inOn) refs.Add(cur);
+        int self = refs.FindIndex(r => r.Count is 1 or 2 or 3 && string.Equals(r[0].T, t[1].T, StringComparison.OrdinalIgnoreCase));
+        if (self < 0 || refs.Count < 2) return t;
+        var head = new List<Tok> { t[0], t[1] };
+        if (refs[self].Count > 1) { head.Add(new(K.Word, "AS")); head.Add(refs[self][^1]); }
+        refs.RemoveAt(self);
+        var r = new List<Tok>(head); r.AddRange(t.GetRange(2, from - 1));
+        for (int i = 0; i < refs.Count; i++) { if (i > 0) r.Add(new(K.Op, ",")); r.AddRange(refs[i]); }
+        r.Add(new(K.Word, "WHERE"));
+        for (int i = 0; i < conds.Count; i++) { if (i > 0) r.Add(new(K.Word, "AND")); r.Add(new(K.Op, "(")); r.AddRange(conds[i]); r.Add(new(K.Op, ")")); }
+        if (end < t.Count && t[end].Is("WHERE"))
+        {
+            int stop = Find(t, end + 1, x => x.Is("OPTION")); if (stop < 0) stop = t.Count;
+            r.Add(new(K.Word, "AND")); r.Add(new(K.Op, "(")); r.AddRange(t.GetRange(end + 1, stop - end - 1)); r.Add(new(K.Op, ")"));
+            end = stop;
+        }
         r.AddRange(t.GetRange(end, t.Count - end));
         return r;
     }
