@@ -1193,12 +1193,3 @@ CREATE TABLE dbo.Brisalio_log (
     [response] [varchar](max) NULL
 )
 GO
-
--- Which e-mail template goes to whom for each disposition and sub-disposition (LanromexEmailTemplateConfig; read by the Lanromex after-save mail hook).
-CREATE TABLE dbo.Lanromex_Email_Template_Master (
-    [Master_Table_Disposition] [varchar](100) NULL,
-    [Master_Table_Sub_Disposition] [varchar](100) NULL,
-    [Email_To_Type] [varchar](50) NULL,
-    [EMail_Template_Id] [int] NULL
-)
-GO
