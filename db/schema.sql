@@ -1193,3 +1193,16 @@ CREATE TABLE dbo.Brisalio_log (
     [response] [varchar](max) NULL
 )
 GO
+-- Magic_Bricks/melvariosSearchPage.aspx: its settings (kept by melvariosSettings) and the brokers and projects offered to each customer.
+CREATE TABLE dbo.Canon_MelvaRio_Settings ([Broker_Records] [int] NULL, [Broker_Table_Name] [varchar](100) NULL, [Developer_Records] [int] NULL, [Developer_Table_Name] [varchar](100) NULL, [Leads_Per_Day] [varchar](10) NULL, [Process_Table_Name] [varchar](100) NULL, [Locality_Table_Name] [varchar](100) NULL, [Montly_Target_Per] [varchar](10) NULL, [Max_Developer_Records] [varchar](10) NULL DEFAULT ('4'), [Budget_Per] [varchar](10) NULL DEFAULT ('10'))
+GO
+CREATE TABLE dbo.Broker_Request ([Request_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [Customer_Id] [int] NULL, [Broker_Id] [int] NULL, [Request_Date] [datetime] NULL DEFAULT (GETDATE()))
+GO
+CREATE TABLE dbo.Developer_Request ([Request_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [Customer_Id] [int] NULL, [Developer_Id] [int] NULL, [Project_Id] [int] NULL, [Not_Intrested] [bit] NULL DEFAULT (0), [SiteVisit_Request] [bit] NULL DEFAULT (0), [Remarks] [varchar](500) NULL, [Request_Date] [datetime] NULL DEFAULT (GETDATE()))
+GO
+-- LANROMEX/mgageserviceresponse.aspx: the SMS gateway's delivery reports.
+CREATE TABLE dbo.Mgage_response ([Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [Phone_No] [varchar](20) NULL, [Response] [varchar](100) NULL, [SubmitDate] [varchar](50) NULL, [date] [datetime] NULL)
+GO
+-- Evladex/ZENBEZA/cppivrvalidation.aspx: the OTPs sent for the IVR confirmation of a plan (API_Status set by ZENBEZA_CPPOTPVarification).
+CREATE TABLE dbo.ZENBEZA_IVR_OTP_Confirmation ([ID] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [LOG_Date] [datetime] NULL, [CRMUID] [varchar](50) NULL, [MasterId] [int] NULL, [OTP] [varchar](10) NULL, [PlanType] [varchar](50) NULL, [PlanValue] [varchar](50) NULL, [ProductName] [varchar](100) NULL, [EMI_Tenure] [varchar](50) NULL, [Amount] [varchar](50) NULL, [ExtNo] [varchar](20) NULL, [PhoneNo] [varchar](20) NULL, [IVRLanguage] [varchar](50) NULL, [AgentName] [varchar](50) NULL, [API_Status] [varchar](50) NULL, [Update_Time] [datetime] NULL)
+GO

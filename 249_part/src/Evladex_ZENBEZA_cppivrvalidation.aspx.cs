@@ -83,9 +83,9 @@ public partial class Evladex_ZENBEZA_cppivrvalidation : System.Web.UI.Page
             if (CheckValidation())
             {
 
-                var client = new RestClient("http://10.20.10.123/pbxadmin/sanpbxapi");
+                var client = new RestClient(System.Configuration.ConfigurationManager.AppSettings["ZenbezaPbxApiUrl"]);
                 client.Timeout = -1;
-                var request = new RestRequest(Method.POST);
+                var request = new RestRequest(RestSharp.Method.POST);
                 request.AddHeader("Content-Type", "text/plain");
                 request.AddHeader("Authorization", "Basic PBX_API_CREDENTIALS");
                 var body = new { operation = "ari", extn = txtExtensionNo.Text, application_name = "ari-ivr" };
@@ -124,9 +124,9 @@ public partial class Evladex_ZENBEZA_cppivrvalidation : System.Web.UI.Page
                 {
                     SendCPPOPT();
                 }
-                var client = new RestClient("http://10.20.10.123/pbxadmin/sanpbxapi");
+                var client = new RestClient(System.Configuration.ConfigurationManager.AppSettings["ZenbezaPbxApiUrl"]);
                 client.Timeout = -1;
-                var request = new RestRequest(Method.POST);
+                var request = new RestRequest(RestSharp.Method.POST);
                 request.AddHeader("Content-Type", "text/plain");
                 request.AddHeader("Authorization", "Basic PBX_API_CREDENTIALS");
                 var body = new { operation = "ariplayback", extn = btncallARIAPi.ToolTip, application_name = "ari-ivr" };

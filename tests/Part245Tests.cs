@@ -1,0 +1,41 @@
+using System.Data.SqlClient;
+using System.Net;
+using Xunit;
+
+// 245_part: Evladex/UpdateFromValtaNo.aspx, the lead partner's outcome push for process 20's records, by phone number.
+public class Part245Tests
+{
+    static string Post(string auth, string body)
+    {
+        using var http = new HttpClient();
+        var request = new HttpRequestMessage(HttpMethod.Post, Site.Url + "/Evladex/UpdateFromValtaNo.aspx") { Content = new StringContent(body) };
+        request.Headers.TryAddWithoutValidation("Authorization", auth);
+        return http.Send(request).Content.ReadAsStringAsync().Result;
+    }
+
+    [Fact]
+    public void OutcomeIsStoredAndANegativeOneIsCalledAgain()
+    {
+        Site.Query("IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_20_Master') BEGIN"
+            + " CREATE TABLE Process_20_Master (Master_Id int IDENTITY(1,1) PRIMARY KEY, Phone_No varchar(20), Outcome varchar(50), LeadId varchar(50), Outcome_From_VYMO varchar(50), Failure_Reason varchar(50), ADM_Name varchar(50), ADM_Phone varchar(20), ADM_Code varchar(20));"
+            + " CREATE TABLE Campaign_20_Mapping (SrNo int IDENTITY(1,1) PRIMARY KEY, Customer_Id int, Dialed bit, Call_Again_Time datetime, Call_Again_Type varchar(50)) END");
+        var phone = "98" + DateTime.Now.Ticks % 100000000;
+        var id = Convert.ToInt32(Site.Scalar("INSERT INTO Process_20_Master (Phone_No) VALUES (@p); SELECT SCOPE_IDENTITY()", new SqlParameter("@p", phone)));
+        Site.Query("INSERT INTO Campaign_20_Mapping (Customer_Id, Dialed) VALUES (@m, 1)", new SqlParameter("@m", id));
+
+        var answer = Post("basic <AUTHORIZATION_TOKEN>", "[{\"LEADID\":\"L1\",\"Phone_No\":\"" + phone + "\",\"Outcome\":\"Not Convienced\",\"Outcome_From_VYMO\":\"No\",\"Failure_Reason\":\"Price\",\"ADM_Name\":\"Ravi\",\"ADM_Phone\":\"9000\",\"ADM_Code\":\"A1\"},"
+            + "{\"LEADID\":\"L2\",\"Phone_No\":\"1\",\"Outcome\":\"x\",\"Outcome_From_VYMO\":\"\",\"Failure_Reason\":\"\",\"ADM_Name\":\"\",\"ADM_Phone\":\"\",\"ADM_Code\":\"\"}]");
+
+        Assert.Equal("[{\"response\":\"SUCCESS\",\"Phone_No\":\"" + phone + "\"},{\"response\":\"Phone no not found\",\"Phone_No\":\"1\"}]", answer);
+        var row = Site.Query("SELECT Outcome, LeadId, ADM_Code FROM Process_20_Master WHERE Master_Id = @m", new SqlParameter("@m", id)).Rows[0];
+        Assert.Equal(new object[] { "Not Convienced", "L1", "A1" }, row.ItemArray);
+        var map = Site.Query("SELECT Dialed, Call_Again_Type FROM Campaign_20_Mapping WHERE Customer_Id = @m", new SqlParameter("@m", id)).Rows[0];
+        Assert.Equal(new object[] { false, "Appointment outcome negative" }, map.ItemArray);
+    }
+
+    [Fact]
+    public void AWrongAuthorizationIsRefused()
+    {
+        Assert.Equal("[{\"response\":\"Authorization header not match\",\"Phone_No\":\"\"}]", Post("basic other", "[]"));
+    }
+}

@@ -1,0 +1,24 @@
+using System.Data.SqlClient;
+using Xunit;
+
+// 246_part: LANROMEX/mgageserviceresponse.aspx, the SMS gateway's delivery report: stored, and set on the record of
+// process 190 that the SMS was sent for (SMS_Log.MID), with a log entry.
+public class Part246Tests
+{
+    [Fact]
+    public void AReportIsStoredAndSetOnTheRecord()
+    {
+        Site.Query("IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_190_Master') BEGIN"
+            + " CREATE TABLE Process_190_Master (Master_Id int IDENTITY(1,1) PRIMARY KEY, Phone_No varchar(20), SMS_Response varchar(100));"
+            + " CREATE TABLE Process_190_Log (Log_Id int IDENTITY(1,1) PRIMARY KEY, Master_Id int, Start_Time datetime, End_Time datetime, CallType varchar(20), CallStatus varchar(50)) END;"
+            + " IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = 'SMS_Log' AND COLUMN_NAME = 'MID') ALTER TABLE SMS_Log ADD MID int");
+        var phone = "97" + DateTime.Now.Ticks % 100000000;
+        var id = Convert.ToInt32(Site.Scalar("INSERT INTO Process_190_Master (Phone_No) VALUES (@p); SELECT SCOPE_IDENTITY()", new SqlParameter("@p", phone)));
+        Site.Query("INSERT INTO SMS_Log (Log_Date, Phone_No, SMS_Message, MID) VALUES (GETDATE(), @p, 'Rate us', @m)", new SqlParameter("@p", phone), new SqlParameter("@m", id));
+
+        Assert.Equal("OK", new Site().Get("LANROMEX/mgageserviceresponse.aspx?mnumber=91" + phone + "&carrierstatus=DELIVRD&submitdt=2026-01-01"));
+        Assert.Equal("DELIVRD", Site.Scalar("SELECT SMS_Response FROM Process_190_Master WHERE Master_Id = @m", new SqlParameter("@m", id)));
+        Assert.Equal("SMS Feedback", Site.Scalar("SELECT CallStatus FROM Process_190_Log WHERE Master_Id = @m", new SqlParameter("@m", id)));
+        Assert.Equal("DELIVRD", Site.Scalar("SELECT Response FROM Mgage_response WHERE Phone_No = @p", new SqlParameter("@p", phone)));
+    }
+}
