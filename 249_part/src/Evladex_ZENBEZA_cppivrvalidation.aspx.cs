@@ -191,13 +191,13 @@ public partial class Evladex_ZENBEZA_cppivrvalidation : System.Web.UI.Page
             {
 
                 strTemplateId = "3104";
-                strURL = "https://www.uengage.in/ueapi/sendTemplate?longSms=1&usr=sms.user@example.com&pwd=SMS_PASSWORD&mobileNo={0}&senderId=CARDSA&templateId=3131&param=" + OTP + "::" + strPlan_Value + "";
+                strURL = System.Configuration.ConfigurationManager.AppSettings["ZenbezaSmsUrl"] + "?longSms=1&usr=sms.user@example.com&pwd=SMS_PASSWORD&mobileNo={0}&senderId=CARDSA&templateId=3131&param=" + OTP + "::" + strPlan_Value + "";
 
             }
             else
             {
                 strTemplateId = "3105";
-                strURL = "https://www.uengage.in/ueapi/sendTemplate?longSms=1&usr=sms.user@example.com&pwd=SMS_PASSWORD&mobileNo={0}&senderId=CARDSB&templateId=3130&param=" + OTP + "::" + strPlan_Value + "";
+                strURL = System.Configuration.ConfigurationManager.AppSettings["ZenbezaSmsUrl"] + "?longSms=1&usr=sms.user@example.com&pwd=SMS_PASSWORD&mobileNo={0}&senderId=CARDSB&templateId=3130&param=" + OTP + "::" + strPlan_Value + "";
             }
 
 
