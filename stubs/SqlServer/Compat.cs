@@ -177,9 +177,6 @@ SELECT CASE WHEN nullif(trim(s), '') IS NULL THEN CASE WHEN s IS NULL THEN NULL 
 CREATE OR REPLACE FUNCTION dateadd(text, float8, text) RETURNS timestamp LANGUAGE sql IMMUTABLE AS $f$
 SELECT dateadd($1, $2, CASE WHEN $3 ~ '^\s*\d{1,2}:\d{2}' THEN ('1900-01-01 ' || $3)::timestamp ELSE tsql_todate($3, NULL::int) END)$f$;
 CREATE OR REPLACE FUNCTION tsql_todate(d timestamp, style int) RETURNS timestamp LANGUAGE sql IMMUTABLE AS 'SELECT d';
--- A number as a date is that many days from 1900-01-01 (DATEADD(month, DATEDIFF(month, 0, GETDATE()), 0)).
-CREATE OR REPLACE FUNCTION datediff(text, integer, timestamp) RETURNS integer LANGUAGE sql IMMUTABLE AS $f$SELECT datediff($1, '1900-01-01'::timestamp + $2 * interval '1 day', $3)$f$;
-CREATE OR REPLACE FUNCTION dateadd(text, float8, integer) RETURNS timestamp LANGUAGE sql IMMUTABLE AS $f$SELECT dateadd($1, $2, '1900-01-01'::timestamp + $3 * interval '1 day')$f$;
 
 CREATE OR REPLACE VIEW tsql_objects AS
   SELECT coalesce(n.spelling, c.relname)::citext AS name, c.oid::int AS object_id,

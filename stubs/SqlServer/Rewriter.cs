@@ -375,6 +375,9 @@ static class Rw
                         // A time-only literal as a date ('00:00:00') is that time on 1900-01-01, as SQL Server reads it.
                         for (int a = 1; a < args.Count; a++)
                             if (args[a].Count == 1 && args[a][0].K == K.Str && System.Text.RegularExpressions.Regex.IsMatch(args[a][0].T, @"^\d{1,2}:\d{2}(:\d{2}(\.\d+)?)?$")) args[a] = new List<Tok> { new Tok(K.Str, "1900-01-01 " + args[a][0].T) };
+                        // A whole number as a date is that many days after 1900-01-01 (DATEADD(month, DATEDIFF(month, 0, GETDATE()), 0)).
+                        for (int a = w == "dateadd" ? 2 : 1; a < args.Count; a++)
+                            if (args[a].Count == 1 && args[a][0].K == K.Num && int.TryParse(args[a][0].T, out int days)) args[a] = new List<Tok> { new Tok(K.Str, new DateTime(1900, 1, 1).AddDays(days).ToString("yyyy-MM-dd")) };
                         s = (w == "datediff_big" ? "datediff" : w) + "(" + string.Join(", ", args.Select(a => Join(Funcs(a)))) + ")";
                     }
                     o.Add(Raw(s)); i = close; continue;
