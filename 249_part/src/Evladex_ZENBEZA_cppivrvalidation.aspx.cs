@@ -83,9 +83,9 @@ public partial class Evladex_ZENBEZA_cppivrvalidation : System.Web.UI.Page
             if (CheckValidation())
             {
 
-                var client = new RestClient("http://10.20.10.123/pbxadmin/sanpbxapi");
+                var client = new RestClient(System.Configuration.ConfigurationManager.AppSettings["ZenbezaPbxApiUrl"]);
                 client.Timeout = -1;
-                var request = new RestRequest(Method.POST);
+                var request = new RestRequest(RestSharp.Method.POST);
                 request.AddHeader("Content-Type", "text/plain");
                 request.AddHeader("Authorization", "Basic PBX_API_CREDENTIALS");
                 var body = new { operation = "ari", extn = txtExtensionNo.Text, application_name = "ari-ivr" };
@@ -124,9 +124,9 @@ public partial class Evladex_ZENBEZA_cppivrvalidation : System.Web.UI.Page
                 {
                     SendCPPOPT();
                 }
-                var client = new RestClient("http://10.20.10.123/pbxadmin/sanpbxapi");
+                var client = new RestClient(System.Configuration.ConfigurationManager.AppSettings["ZenbezaPbxApiUrl"]);
                 client.Timeout = -1;
-                var request = new RestRequest(Method.POST);
+                var request = new RestRequest(RestSharp.Method.POST);
                 request.AddHeader("Content-Type", "text/plain");
                 request.AddHeader("Authorization", "Basic PBX_API_CREDENTIALS");
                 var body = new { operation = "ariplayback", extn = btncallARIAPi.ToolTip, application_name = "ari-ivr" };
@@ -191,13 +191,13 @@ public partial class Evladex_ZENBEZA_cppivrvalidation : System.Web.UI.Page
             {
 
                 strTemplateId = "3104";
-                strURL = "https://www.uengage.in/ueapi/sendTemplate?longSms=1&usr=sms.user@example.com&pwd=SMS_PASSWORD&mobileNo={0}&senderId=CARDSA&templateId=3131&param=" + OTP + "::" + strPlan_Value + "";
+                strURL = System.Configuration.ConfigurationManager.AppSettings["ZenbezaSmsUrl"] + "?longSms=1&usr=sms.user@example.com&pwd=SMS_PASSWORD&mobileNo={0}&senderId=CARDSA&templateId=3131&param=" + OTP + "::" + strPlan_Value + "";
 
             }
             else
             {
                 strTemplateId = "3105";
-                strURL = "https://www.uengage.in/ueapi/sendTemplate?longSms=1&usr=sms.user@example.com&pwd=SMS_PASSWORD&mobileNo={0}&senderId=CARDSB&templateId=3130&param=" + OTP + "::" + strPlan_Value + "";
+                strURL = System.Configuration.ConfigurationManager.AppSettings["ZenbezaSmsUrl"] + "?longSms=1&usr=sms.user@example.com&pwd=SMS_PASSWORD&mobileNo={0}&senderId=CARDSB&templateId=3130&param=" + OTP + "::" + strPlan_Value + "";
             }
 
 
