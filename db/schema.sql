@@ -1089,3 +1089,39 @@ CREATE TABLE dbo.TMS_Ticket_Log (
     [Action_Detail] [varchar](max) NULL
 )
 GO
+-- 192_part (Evladex/dordevoapi.aspx): the lead API's request log, the decrypted leads and the per-lead errors.
+CREATE TABLE dbo.DORDEVO_API_LOG (
+    [Log_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [API_name] [varchar](50) NULL,
+    [LogDate] [datetime] NULL,
+    [jsonData] [varchar](max) NULL
+)
+GO
+CREATE TABLE dbo.dordevo_api_data (
+    [Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [logdate] [datetime] NULL,
+    [name] [varchar](200) NULL,
+    [city] [varchar](100) NULL,
+    [emailid] [varchar](100) NULL,
+    [mobileno] [varchar](20) NULL,
+    [campaignid] [varchar](50) NULL,
+    [leadid] [varchar](50) NULL,
+    [remark] [varchar](max) NULL,
+    [filler1] [varchar](max) NULL
+)
+GO
+CREATE TABLE dbo.DORDEVO_API_ERROR_LOG (
+    [Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [LogDate] [datetime] NULL,
+    [LeadId] [varchar](50) NULL,
+    [Error] [varchar](max) NULL
+)
+GO
+-- 195_part (Evladex/reverseapiotpsale.aspx): requests that failed, with the error.
+CREATE TABLE dbo.OTP_Reverse_API_Log (
+    [Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [LogDate] [datetime] NULL,
+    [Request] [varchar](max) NULL,
+    [error] [varchar](max) NULL
+)
+GO

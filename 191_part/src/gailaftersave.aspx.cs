@@ -11,7 +11,7 @@ using Newtonsoft.Json;
 public partial class gailaftersave : System.Web.UI.Page
 {
     private string PID="1";
-    private string URL = "";
+    private string URL = System.Configuration.ConfigurationManager.AppSettings["GailAfterSaveUrl"];
     FunciotnClass Fc = new FunciotnClass();
     protected void Page_Load(object sender, EventArgs e)
     {

@@ -9,12 +9,12 @@ public partial class BELSANIA_BELSANIAPayU : MyDataPage, IRequiresSessionState
 {
     #region "Declarations/Classes"
 
-    string tokenAPI = "https://accounts.payu.in/oauth/token";
-    string API = "https://www.payumoney.com/invoicing/v2";
+    string tokenAPI = System.Configuration.ConfigurationManager.AppSettings["PayUTokenAPI"];
+    string API = System.Configuration.ConfigurationManager.AppSettings["PayUInvoiceAPI"];
     /// <summary>
     /// Same address as API plus a trailing slash, so anything appended forms a sub-path.
     /// </summary>
-    string APIPAymentStatus = "https://www.payumoney.com/invoicing/v2/";
+    string APIPAymentStatus = System.Configuration.ConfigurationManager.AppSettings["PayUInvoiceAPI"] + "/";
     public class RootObject
     {
         public int status { get; set; }

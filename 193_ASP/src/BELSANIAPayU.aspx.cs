@@ -64,8 +64,8 @@ public partial class BELSANIA_BELSANIAPayU : MyDataPage
 
                     // The gateway dates are divided by 1000, turning milliseconds into Unix
                     // seconds; for example, 1700000000000 becomes 1700000000.
-                    ltrPmtStatus.Text += @"<tr><td>Invoice Create Date </td><td>:</td><td>" + (FunciotnClass.FromUnixTime((long)(Convert.ToInt64(result.createdDate.result.ToString()) / 1000)) + 19800) + "</td></tr>";
-                    ltrPmtStatus.Text += @"<tr><td>Invoice Expire Date</td><td>:</td><td>" + (FunciotnClass.FromUnixTime((long)(Convert.ToInt64(result.expiryDate.result.ToString()) / 1000)) + 19800) + "</td></tr>";
+                    ltrPmtStatus.Text += @"<tr><td>Invoice Create Date </td><td>:</td><td>" + FunciotnClass.FromUnixTime((long)(Convert.ToInt64(result.createdDate.result.ToString()) / 1000) + 19800) + "</td></tr>";
+                    ltrPmtStatus.Text += @"<tr><td>Invoice Expire Date</td><td>:</td><td>" + FunciotnClass.FromUnixTime((long)(Convert.ToInt64(result.expiryDate.result.ToString()) / 1000) + 19800) + "</td></tr>";
 
                     ltrPmtStatus.Text += @"<tr><td>Payment Url </td><td>:</td><td>" + HttpUtility.HtmlEncode(Convert.ToString(result.shortenedurl)) + "</td></tr>";
                 }

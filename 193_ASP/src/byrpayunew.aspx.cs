@@ -6,16 +6,10 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.IO;
-using InsurerService;
-using Insure.DAX;
 using Newtonsoft.Json;
 
 public partial class BELSANIA_BELSANIAPayU : MyDataPage
 {
-    /// <summary>
-    /// Both token methods post to this one endpoint and differ only in the requested scope.
-    /// </summary>
-    string tokenAPI = "https://auth.example/oauth/token";
 
     protected void Page_Load(object sender, EventArgs e)
     {

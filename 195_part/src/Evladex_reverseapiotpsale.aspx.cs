@@ -103,7 +103,7 @@ public partial class Evladex_reverseapiotpsale : System.Web.UI.Page
     }
     public void SetResponse(String msg, String scode, DataTable dt)
     {
-        a<String, string,DataTable> MyJsonResponse = new a<String, string,DataTable>(msg, scode, dt);
+        var MyJsonResponse = new { msg, scode, dt };
         String jsonstring = JsonConvert.SerializeObject(MyJsonResponse, Newtonsoft.Json.Formatting.None);
         HttpContext.Current.Response.Clear();
         HttpContext.Current.Response.ContentType = "application/json";

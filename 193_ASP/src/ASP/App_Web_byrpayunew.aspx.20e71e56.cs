@@ -1,6 +1,5 @@
 #pragma warning disable 1591
 
-namespace ASP {
     
     
     /// <summary>
@@ -141,6 +140,6 @@ namespace ASP {
             }
         }
     }
-}
+
 
 #pragma warning restore 1591
