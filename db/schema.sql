@@ -1125,3 +1125,13 @@ CREATE TABLE dbo.OTP_Reverse_API_Log (
     [error] [varchar](max) NULL
 )
 GO
+-- 200_part (TMS/TMSLogin.aspx) reads the queues a TMS user may view; TMSLoginMaster (569_part) fills it.
+CREATE TABLE dbo.TMS_Agent_Queue_Master (
+    [Agent_Id] [int] NOT NULL,
+    [Queue_Id] [int] NOT NULL,
+    [Queue_View] [bit] NULL,
+    [Queue_Add] [bit] NULL,
+    [Queue_Edit] [bit] NULL,
+    [Queue_Move] [bit] NULL
+)
+GO

@@ -197,6 +197,9 @@ static class Rw
         t = ForXml(t);
         t = Top(t);
         t = Funcs(t);
+        // WITH x AS (.. x ..): a CTE that reads itself is WITH RECURSIVE in PostgreSQL.
+        if (t.Count > 4 && t[0].Is("WITH") && t[2].Is("AS") && t[3].IsOp("(") && Find(t, 4, x => x.K == K.Word && x.Is(t[1].T), Match(t, 3)) > 0)
+            t.Insert(1, new Tok(K.Word, "RECURSIVE"));
         if (t.Count > 1 && t[0].Is("DELETE") && !t[1].Is("FROM")) t.Insert(1, new Tok(K.Word, "FROM"));
         int into = t[0].Is("SELECT") ? Find(t, 1, x => x.Is("INTO")) : -1;
         if (into > 0 && into + 1 < t.Count && t[into + 1].T.StartsWith('#')) t.Insert(into + 1, new Tok(K.Word, "TEMP"));

@@ -1,0 +1,2 @@
+// `using DataAccessLayer;` (tmslogin) names an own namespace that holds nothing the page calls.
+namespace DataAccessLayer { }
