@@ -193,6 +193,14 @@ static class Rw
     // ---------- statement rewrite ----------
     public static string Rewrite(List<Tok> t)
     {
+        // OPENQUERY(linked, 'query'): the linked server's tables stand in this database; its query runs as a derived table.
+        for (int i = 0; i + 5 < t.Count; i++)
+            if (t[i].Is("OPENQUERY") && t[i + 1].IsOp("(") && t[i + 4].K == K.Str && t[i + 5].IsOp(")"))
+            {
+                var q = t[i + 4].T;
+                t.RemoveRange(i, 6);
+                t.Insert(i, Raw("(" + q + ") AS openquery" + i));
+            }
         t = Cleanup(t);
         t = ForXml(t);
         t = Top(t);
