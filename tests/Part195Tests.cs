@@ -18,9 +18,9 @@ public class Part195Tests
         var auth = "Basic " + Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes("YOUR_USER_ID:YOUR_PASSWORD"));
         Assert.Contains("\"invalid Authorization\"", Post("Basic eDp5", "{}"));
         Assert.Contains("\"ToDate cant be less than FromDate\"", Post(auth, "{\"FromDate\":\"12-10-2026\",\"ToDate\":\"12-01-2026\"}"));
-        var marker = "12-0" + (DateTime.Now.Second % 9 + 1) + "-2026";
+        var marker = Guid.NewGuid().ToString("N");
         // The report procedure's name is left blank in the code, so the report call fails and the request is logged.
-        Assert.Contains("\"there is some error\"", Post(auth, "{\"FromDate\":\"" + marker + "\",\"ToDate\":\"12-13-2026\"}"));
+        Assert.Contains("\"there is some error\"", Post(auth, "{\"FromDate\":\"12-01-2026\",\"ToDate\":\"12-13-2026\",\"Ref\":\"" + marker + "\"}"));
         Assert.NotNull(Site.Scalar("SELECT error FROM OTP_Reverse_API_Log WHERE Request LIKE @r", new SqlParameter("@r", "%" + marker + "%")));
     }
 }
