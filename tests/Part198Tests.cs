@@ -10,9 +10,8 @@ public class Part198Tests
     {
         var admin = Part043Tests.SignedInAdmin();
         if (Site.Scalar("SELECT Pid FROM Process WHERE Pid = 2") == null) Part074Tests.CreateProcess(admin, "T" + Guid.NewGuid().ToString("N")[..10]);
-        Part191Tests.ProcessFields(admin, 2, new[] { "Name", "Package", "Post", "District", "pincode", "OrderId", "Order_on_Dashboard" }, new[] { "Remarks" });
-        // The process master refuses "state" as a field name (a reserved word there); the page reads it all the same.
-        Site.Query("IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = 'Process_2_Master' AND COLUMN_NAME = 'state') ALTER TABLE Process_2_Master ADD state varchar(50)");
+        Part083Tests.Fields("Process_2_Master", "Name,Package,Post,District,state,pincode,OrderId,Order_on_Dashboard");
+        Part083Tests.Fields("Process_2_Log", "SrNo,Phone_No,Campaign_Id,Start_Time,End_Time,CallStatus,Remarks");
         var phone = "97" + DateTime.Now.Ticks % 100000000;
         int mid = Convert.ToInt32(Site.Scalar("INSERT INTO Process_2_Master (Phone_No, Name, OrderId) VALUES (@p, 'Ravi', 'OD198'); SELECT SCOPE_IDENTITY()", new SqlParameter("@p", phone)));
         Site.Query("INSERT INTO Process_2_Log (Master_Id, SrNo, Phone_No, Campaign_Id, Start_Time, CallStatus) VALUES (@m, 3, @p, 1, GETDATE(), 'Book Order'), (@m, 3, @p, 1, GETDATE(), 'Confirm order')",
