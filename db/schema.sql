@@ -1340,3 +1340,49 @@ GO
 -- Evladex/ZENBEZA/cppivrvalidation.aspx: the OTPs sent for the IVR confirmation of a plan (API_Status set by ZENBEZA_CPPOTPVarification).
 CREATE TABLE dbo.ZENBEZA_IVR_OTP_Confirmation ([ID] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [LOG_Date] [datetime] NULL, [CRMUID] [varchar](50) NULL, [MasterId] [int] NULL, [OTP] [varchar](10) NULL, [PlanType] [varchar](50) NULL, [PlanValue] [varchar](50) NULL, [ProductName] [varchar](100) NULL, [EMI_Tenure] [varchar](50) NULL, [Amount] [varchar](50) NULL, [ExtNo] [varchar](20) NULL, [PhoneNo] [varchar](20) NULL, [IVRLanguage] [varchar](50) NULL, [AgentName] [varchar](50) NULL, [API_Status] [varchar](50) NULL, [Update_Time] [datetime] NULL)
 GO
+-- 192_part (Evladex/dordevoapi.aspx): the lead API's request log, the decrypted leads and the per-lead errors.
+CREATE TABLE dbo.DORDEVO_API_LOG (
+    [Log_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [API_name] [varchar](50) NULL,
+    [LogDate] [datetime] NULL,
+    [jsonData] [varchar](max) NULL
+)
+GO
+CREATE TABLE dbo.dordevo_api_data (
+    [Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [logdate] [datetime] NULL,
+    [name] [varchar](200) NULL,
+    [city] [varchar](100) NULL,
+    [emailid] [varchar](100) NULL,
+    [mobileno] [varchar](20) NULL,
+    [campaignid] [varchar](50) NULL,
+    [leadid] [varchar](50) NULL,
+    [remark] [varchar](max) NULL,
+    [filler1] [varchar](max) NULL
+)
+GO
+CREATE TABLE dbo.DORDEVO_API_ERROR_LOG (
+    [Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [LogDate] [datetime] NULL,
+    [LeadId] [varchar](50) NULL,
+    [Error] [varchar](max) NULL
+)
+GO
+-- 195_part (Evladex/reverseapiotpsale.aspx): requests that failed, with the error.
+CREATE TABLE dbo.OTP_Reverse_API_Log (
+    [Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [LogDate] [datetime] NULL,
+    [Request] [varchar](max) NULL,
+    [error] [varchar](max) NULL
+)
+GO
+-- 200_part (TMS/TMSLogin.aspx) reads the queues a TMS user may view; TMSLoginMaster (569_part) fills it.
+CREATE TABLE dbo.TMS_Agent_Queue_Master (
+    [Agent_Id] [int] NOT NULL,
+    [Queue_Id] [int] NOT NULL,
+    [Queue_View] [bit] NULL,
+    [Queue_Add] [bit] NULL,
+    [Queue_Edit] [bit] NULL,
+    [Queue_Move] [bit] NULL
+)
+GO

@@ -193,11 +193,22 @@ static class Rw
     // ---------- statement rewrite ----------
     public static string Rewrite(List<Tok> t)
     {
+        // OPENQUERY(linked, 'query'): the linked server's tables stand in this database; its query runs as a derived table.
+        for (int i = 0; i + 5 < t.Count; i++)
+            if (t[i].Is("OPENQUERY") && t[i + 1].IsOp("(") && t[i + 4].K == K.Str && t[i + 5].IsOp(")"))
+            {
+                var q = t[i + 4].T;
+                t.RemoveRange(i, 6);
+                t.Insert(i, Raw("(" + q + ") AS openquery" + i));
+            }
         t = Cleanup(t);
         t = ForXml(t);
         t = XmlSplit(t);
         t = Top(t);
         t = Funcs(t);
+        // WITH x AS (.. x ..): a CTE that reads itself is WITH RECURSIVE in PostgreSQL.
+        if (t.Count > 4 && t[0].Is("WITH") && t[2].Is("AS") && t[3].IsOp("(") && Find(t, 4, x => x.K == K.Word && x.Is(t[1].T), Match(t, 3)) > 0)
+            t.Insert(1, new Tok(K.Word, "RECURSIVE"));
         if (t.Count > 1 && t[0].Is("DELETE") && !t[1].Is("FROM")) t.Insert(1, new Tok(K.Word, "FROM"));
         int into = t[0].IsAny("SELECT", "WITH") ? Find(t, 1, x => x.Is("INTO")) : -1;
         if (into > 0 && !t[into - 1].Is("INSERT") && into + 1 < t.Count && t[into + 1].T.StartsWith('#')) t.Insert(into + 1, new Tok(K.Word, "TEMP"));
