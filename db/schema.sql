@@ -1193,3 +1193,9 @@ CREATE TABLE dbo.Brisalio_log (
     [response] [varchar](max) NULL
 )
 GO
+-- omniaftersave.aspx: each omni-channel after-save call as the query string gave it.
+CREATE TABLE dbo.OmniLog_AfterSave ([Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [CallFrom] [varchar](50) NULL, [PhoneNo] [varchar](20) NULL, [EmailId] [varchar](100) NULL, [PID] [varchar](10) NULL, [LogId] [varchar](20) NULL, [Disposition] [varchar](100) NULL, [ClientName] [varchar](100) NULL, [CID] [varchar](50) NULL, [Remarks] [varchar](500) NULL)
+GO
+-- Evladex/ValtaNoCreateLead.aspx: each IVR response with the lead request sent and the answer.
+CREATE TABLE dbo.ValtaNo_log ([Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [PhoneNo] [varchar](20) NULL, [IVRResponse] [varchar](10) NULL, [Request] [varchar](max) NULL, [Response] [varchar](max) NULL)
+GO

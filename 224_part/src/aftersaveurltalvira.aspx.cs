@@ -60,7 +60,7 @@ public partial class AfterSaveUrlTalviRa : System.Web.UI.Page
             {
                 #region ExternalURL
 
-               string Url = "http://partner-portal.example/policies/update-policies.php?LID=" +
+               string Url = System.Configuration.ConfigurationManager.AppSettings["TalviRaPolicyUpdateUrl"] + "?LID=" +
                                     HttpUtility.UrlEncode(dtTemp.Rows[0]["Lead_ID"].ToString()) +
                                     "&Name=" + HttpUtility.UrlEncode(dtTemp.Rows[0]["Customer_Name"].ToString()) +
                                     "&PhoneNumber=" + HttpUtility.UrlEncode(dtTemp.Rows[0]["Phone_No"].ToString()) +
@@ -78,7 +78,7 @@ public partial class AfterSaveUrlTalviRa : System.Web.UI.Page
                                     "&DOB="+HttpUtility.UrlEncode(dtTemp.Rows[0]["date_of_birth1"].ToString().Replace("/", "-")) +
                                      "&net_premium="+HttpUtility.UrlEncode(dtTemp.Rows[0]["net_premium"].ToString()) +
                                     "&Coverage="+HttpUtility.UrlEncode(CoverageConvert(dtTemp.Rows[0]["Coverage1"].ToString())) +
-                                    "&TL_ID="+HttpUtility.UrlEncode(dtTemp.Rows[0]["TL_ID"].ToString()) +
+                                    "&TL_ID="+HttpUtility.UrlEncode(dtTemp.Rows[0]["TEAM"].ToString()) +
                                     "&sum_assured="+HttpUtility.UrlEncode(dtTemp.Rows[0]["sum_assured1"].ToString()) +
                                     "&Tenure="+HttpUtility.UrlEncode(dtTemp.Rows[0]["Tenure"].ToString()) 
                                     ;

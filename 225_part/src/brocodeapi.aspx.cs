@@ -11,7 +11,7 @@ using Newtonsoft.Json;
 public partial class Lorsanex_BrocodeApi : System.Web.UI.Page
 {
     FunciotnClass FunctionClassObj = new FunciotnClass();
-    string API = "https://api.example/BroCode/rest/CallDisposition/DispositionData";
+    string API = System.Configuration.ConfigurationManager.AppSettings["BrocodeApiUrl"];
     string PID = "13";
     string userName = "<API_USERNAME>";
     string userPassword = "<API_PASSWORD>";

@@ -49,7 +49,7 @@ public partial class Evladex_ValtaNoCreateLead : System.Web.UI.Page
                 {
                     if (dt.Rows.Count > 0)
                     {
-                        var apiUrl = "https://staging.lms.getvymo.com/push/create-lead?client_id=YOUR_CLIENT_ID&api_auth_token=YOUR_API_AUTH_TOKEN";
+                        var apiUrl = System.Configuration.ConfigurationManager.AppSettings["ValtaNoLeadUrl"] + "?client_id=YOUR_CLIENT_ID&api_auth_token=YOUR_API_AUTH_TOKEN";
                         RootObject rootObject = new RootObject();
                         List<Lead> leads = new List<Lead>();
 

@@ -7,6 +7,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Web.SessionState;
+using SANExternalCode;
 
 public class cp_adduser : MyDataPage, System.Web.SessionState.IRequiresSessionState 
 {

@@ -39,7 +39,7 @@ public class PelrotorKisan_iffcokisanaftersave : System.Web.UI.Page
                     
                     if(dtLog.Rows[0]["BBBankCode"].ToString()=="")
                     {
-                        csURL = "https://coopportal.example/brfsy/coopgrivances.asmx/ImportGrivances?Userid=YOUR_USER_ID&Password=YOUR_PASSWORD&TicketNo="
+                        csURL = System.Configuration.ConfigurationManager.AppSettings["CoopGrievancesUrl"] + "ImportGrivances?Userid=YOUR_USER_ID&Password=YOUR_PASSWORD&TicketNo="
                             + UrlParam(FunctionClassObj.ExecuteScalarString("select ticket_unique_id from [TMS_PELROTOR].[dbo].[Ticket_Master] WHERE Log_id=" + logId))
                             + "&GrievancesType=" + GetCatValue("GrievancesType_Log", dtLog.Rows[0]["GrievancesType_Log"].ToString())
                             + "&CallerCategory=" + GetCatValue("CallerCategory_Log", dtLog.Rows[0]["CallerCategory_Log"].ToString())
@@ -58,7 +58,7 @@ public class PelrotorKisan_iffcokisanaftersave : System.Web.UI.Page
                     }
                     else
                     {
-                        csURL = "https://coopportal.example/brfsy/coopgrivances.asmx/ImportGrivancesTest?Userid=YOUR_USER_ID&Password=YOUR_PASSWORD&TicketNo="
+                        csURL = System.Configuration.ConfigurationManager.AppSettings["CoopGrievancesUrl"] + "ImportGrivancesTest?Userid=YOUR_USER_ID&Password=YOUR_PASSWORD&TicketNo="
                             + UrlParam(FunctionClassObj.ExecuteScalarString("select ticket_unique_id from [TMS_PELROTOR].[dbo].[Ticket_Master] WHERE Log_id=" + logId))
                             + "&GrievancesType=" + GetCatValue("GrievancesType_Log", dtLog.Rows[0]["GrievancesType_Log"].ToString())
                             + "&CallerCategory=" + GetCatValue("CallerCategory_Log", dtLog.Rows[0]["CallerCategory_Log"].ToString())

@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" CodeFile="aftersaveurltalvira.aspx.cs" Inherits="AfterSaveUrlTalviRa" %>
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="AfterSaveUrlTalviRa" %>
 
 <!DOCTYPE html>
 

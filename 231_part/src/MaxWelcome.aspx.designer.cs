@@ -1,0 +1,4 @@
+public partial class MaxWelcome
+{
+    protected global::System.Web.UI.WebControls.GridView gvData;
+}

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="Lorsanex_BrocodeApi" %>
