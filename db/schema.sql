@@ -1199,3 +1199,8 @@ GO
 -- Evladex/ValtaNoCreateLead.aspx: each IVR response with the lead request sent and the answer.
 CREATE TABLE dbo.ValtaNo_log ([Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [PhoneNo] [varchar](20) NULL, [IVRResponse] [varchar](10) NULL, [Request] [varchar](max) NULL, [Response] [varchar](max) NULL)
 GO
+-- PelrotorKisan/iffcokisanaftersave.aspx: the co-operative banks and their branches, with the portal's codes.
+CREATE TABLE dbo.PELROTORKisan_Bank_Details ([BankCode] [varchar](20) NULL, [BankName] [varchar](200) NULL)
+GO
+CREATE TABLE dbo.PELROTORKisan_Bank_Branch_Details ([BranchCode] [int] NULL, [BranchName] [varchar](200) NULL, [BankCode] [varchar](20) NULL)
+GO

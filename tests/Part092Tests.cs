@@ -14,15 +14,18 @@ public class Part092Tests
         return http.PostAsync(Site.Url + "/rendaro.aspx", new StringContent(json)).Result.Content.ReadAsStringAsync().Result;
     }
 
-    [Fact]
-    public void LeadIsStoredAndQueued()
-    {
+    internal static void Process2Tables() =>
         Site.Query(@"IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_2_Master')
             BEGIN
             CREATE TABLE Process_2_Master (Master_Id int IDENTITY(1,1) NOT NULL, Phone_No varchar(16), SAN_InsertDate datetime, SAN_FileName varchar(100), SAN_DNC int, Name varchar(50), Email varchar(50), Primary_Phone varchar(16), Alternatenumber varchar(16), Priority varchar(5), Stage varchar(50), Groups varchar(50), Region varchar(50), Referred_Phone_No varchar(16), Referred_Name varchar(50))
             CREATE TABLE File_2_Master (File_Id int IDENTITY(1,1) NOT NULL, File_Name varchar(100), Inserted_On datetime, Updated_On datetime, IsActive bit, Mark_For_Deletion bit)
             CREATE TABLE Campaign_2_Mapping (SrNo int IDENTITY(1,1) NOT NULL, Campaign_Id int, Customer_Id int, Dialed bit, No_Of_Attempts int, Do_Not_Call bit, Stop_Calling bit, File_Id int, Call_Again_PhoneNo varchar(16), Call_Again_Time datetime, Call_Again_Type varchar(50), Call_Connected bit, Unique_Id varchar(50))
             END");
+
+    [Fact]
+    public void LeadIsStoredAndQueued()
+    {
+        Process2Tables();
         Site.Query("DELETE FROM Process_2_Master WHERE Phone_No = '9876500092'");
 
         Assert.Contains("\"response_code\":\"112\"", Post(Lead.Replace("PRIO", "25")));
