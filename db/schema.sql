@@ -1204,3 +1204,26 @@ CREATE TABLE dbo.PELROTORKisan_Bank_Details ([BankCode] [varchar](20) NULL, [Ban
 GO
 CREATE TABLE dbo.PELROTORKisan_Bank_Branch_Details ([BranchCode] [int] NULL, [BranchName] [varchar](200) NULL, [BankCode] [varchar](20) NULL)
 GO
+-- The ACD (queue) performance totals of the calls in CDR that meet @SqlCondition (" AND ..." on CDR's columns and
+-- Campaign_Id, the campaign whose ACD code the call came in on); times in seconds. Written from its callers
+-- (Admin/CampaignDashBoard.aspx, the CDR reports).
+CREATE PROCEDURE dbo.getACDReport
+    @SqlCondition nvarchar(max)
+AS
+BEGIN
+    DECLARE @Sql nvarchar(max)
+    SET @Sql = N'SELECT SUM(CASE WHEN out_in = ''In'' AND Acd_Time IS NOT NULL THEN 1 ELSE 0 END) Call_Offred,'
+        + N' SUM(CASE WHEN out_in = ''Out'' THEN 1 ELSE 0 END) Outgoing,'
+        + N' SUM(CASE WHEN Acd_Time IS NOT NULL AND agent_time IS NOT NULL THEN 1 ELSE 0 END) Call_Ansd,'
+        + N' SUM(CASE WHEN Acd_Time IS NOT NULL AND agent_time IS NULL THEN 1 ELSE 0 END) Call_Abnd,'
+        + N' ISNULL(SUM(DATEDIFF(ss, Acd_Time, agent_time)), 0) Ring_Time,'
+        + N' ISNULL(AVG(DATEDIFF(ss, Start_Time, Acd_Time)), 0) Wait_Before_Ring,'
+        + N' ISNULL(AVG(DATEDIFF(ss, Acd_Time, agent_time)), 0) Wait_Before_Ans,'
+        + N' ISNULL(AVG(CASE WHEN agent_time IS NOT NULL THEN DATEDIFF(ss, agent_time, End_Time) END), 0) Avg_Talk_Time,'
+        + N' COUNT(DISTINCT Agent_Name) Avg_No_Of_Agent'
+        + N' FROM (SELECT CDR.*, Campaign_Master.Campaign_Id FROM CDR LEFT JOIN Campaign_Master ON CDR.Acd_Code = Campaign_Master.Acd_Code) CDR'
+        + N' WHERE out_in <> ''ACD'' ' + @SqlCondition
+        + N' HAVING COUNT(*) > 0'
+    EXEC sp_executesql @Sql
+END
+GO
