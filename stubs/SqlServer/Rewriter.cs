@@ -198,6 +198,7 @@ static class Rw
         t = XmlSplit(t);
         t = Top(t);
         t = Funcs(t);
+        t = UnionOrder(t);
         if (t.Count > 1 && t[0].Is("DELETE") && !t[1].Is("FROM")) t.Insert(1, new Tok(K.Word, "FROM"));
         int into = t[0].IsAny("SELECT", "WITH") ? Find(t, 1, x => x.Is("INTO")) : -1;
         if (into > 0 && !t[into - 1].Is("INSERT") && into + 1 < t.Count && t[into + 1].T.StartsWith('#')) t.Insert(into + 1, new Tok(K.Word, "TEMP"));
@@ -214,6 +215,32 @@ static class Rw
         }
         if (t.Count > 3 && t[0].Is("UPDATE") && t[1].IsIdent && t[2].Is("SET")) t = UpdateFrom(t);
         return Join(t);
+    }
+
+    // SELECT t.a x ... UNION SELECT ... ORDER BY a: SQL Server takes a column that the first select list gives under another
+    // name; PostgreSQL orders a UNION only by its output names, so the column goes by that name.
+    static List<Tok> UnionOrder(List<Tok> t)
+    {
+        if (!t[0].Is("SELECT")) return t;
+        int d = 0, from = -1, union = -1, order = -1;
+        for (int i = 0; i < t.Count; i++)
+        {
+            if (t[i].IsOp("(")) d++; else if (t[i].IsOp(")")) d--;
+            else if (d == 0 && from < 0 && t[i].Is("FROM")) from = i;
+            else if (d == 0 && t[i].Is("UNION")) union = i;
+            else if (d == 0 && union > 0 && i + 1 < t.Count && t[i].Is("ORDER") && t[i + 1].Is("BY")) order = i + 2;
+        }
+        if (from < 0 || union < 0 || order < 0) return t;
+        var names = new Dictionary<string, Tok>(StringComparer.OrdinalIgnoreCase); var outs = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+        foreach (var item in Split(t, 1, from))
+        {
+            var alias = item[^1]; outs.Add(alias.T);
+            int e = item.Count - (item.Count > 2 && item[^2].Is("AS") ? 3 : 2);
+            if (e >= 0 && item[e].IsIdent && (e == 0 || item[e - 1].IsOp(".")) && alias.IsIdent && !alias.T.Equals(item[e].T, StringComparison.OrdinalIgnoreCase)) names.TryAdd(item[e].T, alias);
+        }
+        for (int i = order; i < t.Count; i++)
+            if (t[i].IsIdent && names.TryGetValue(t[i].T, out var a) && !outs.Contains(t[i].T) && !t[i - 1].IsOp(".") && (i + 1 == t.Count || !t[i + 1].IsOp("."))) t[i] = a;
+        return t;
     }
 
     // UPDATE t SET .. FROM a, t x WHERE ..: SQL Server updates the FROM's one t (as x); PostgreSQL would join a second t.
