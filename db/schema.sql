@@ -1275,3 +1275,62 @@ CREATE TABLE dbo.Brisalio_log (
     [response] [varchar](max) NULL
 )
 GO
+-- Chat/Chat.aspx: the messages of each chat request, the customer's and the agent's; rFlag = 1 once shown.
+CREATE TABLE dbo.Chat_Room ([SrNo] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [Request_Id] [int] NULL, [Request_Name] [varchar](100) NULL, [Agent_Name] [varchar](50) NULL,
+    [Message] [nvarchar](max) NULL, [Message_Time] [datetime] NULL, [Message_Mode] [varchar](20) NULL, [rFlag] [bit] NOT NULL DEFAULT 0)
+GO
+-- FENSANORDetails.aspx: the one row of SFTP and mail settings that the page shows and updates.
+CREATE TABLE dbo.FENSANOR_DETAILS ([SFTPhost] [varchar](100) NULL, [SFTPport] [int] NULL, [SFTPuserName] [varchar](100) NULL, [SFTPPassword] [varchar](100) NULL,
+    [SFTPdestinationpath] [varchar](300) NULL, [ExcelPwd] [varchar](100) NULL, [CloseEmail] [varchar](300) NULL, [FromEmail] [varchar](100) NULL, [SMTP_server] [varchar](100) NULL,
+    [EmailUserName] [varchar](100) NULL, [EmailPassword] [varchar](100) NULL, [SMTP_Port] [int] NULL, [Success_Mail] [varchar](300) NULL, [SMTP_isSSL] [bit] NULL)
+GO
+INSERT INTO dbo.FENSANOR_DETAILS (SFTPport, SMTP_Port, SMTP_isSSL) VALUES (22, 25, 0)
+GO
+-- Radiate/InsertRecord.aspx: the answer given for each posted lead.
+CREATE TABLE dbo.JALRABEX_LOG ([Log_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [Log_Date] [datetime] NULL, [LEAP_AUTH_ID] [varchar](100) NULL, [Response] [varchar](max) NULL, [Response_For] [varchar](50) NULL)
+GO
+-- Radiate/InsertRecord.aspx weighs two databases by this: the leads of process 1 not dialed yet (written from its name and caller).
+CREATE PROCEDURE dbo.SP_GarmemexLeadInsertDataPendencychek
+AS
+BEGIN
+    IF EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Campaign_1_Mapping')
+        EXEC sp_executesql N'SELECT COUNT(*) FROM Campaign_1_Mapping WHERE ISNULL(Dialed, 0) = 0'
+    ELSE
+        SELECT 0
+END
+GO
+-- Admin/Dashboard.aspx: dashboards over a process's data, their fields and the users they pop up for.
+CREATE TABLE dbo.Dashboard_Master ([Dashboard_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [Dashboard_Name] [varchar](100) NULL, [Process_Id] [int] NULL,
+    [Refresh_Interval] [int] NULL, [IsEditable] [bit] NULL, [Only_Last_Call_Log] [bit] NULL, [Show_In_New_Window] [bit] NULL, [Auto_Popup] [bit] NULL, [Dashboard_Query] [varchar](max) NULL)
+GO
+CREATE TABLE dbo.Dashboard_Details ([Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [Dashboard_Id] [int] NULL, [Field_Name] [varchar](100) NULL, [Field_Formula] [varchar](max) NULL,
+    [Field_Type] [varchar](50) NULL, [Function_Name] [varchar](50) NULL, [Display_Name] [varchar](100) NULL, [Order_By] [bit] NULL, [Criteria] [varchar](500) NULL, [Visible_Field] [bit] NULL, [Order_No] [int] NULL)
+GO
+CREATE TABLE dbo.Dashboard_User ([Dashboard_Id] [int] NULL, [User_Id] [int] NULL)
+GO
+-- The signed-in agents of campaigns @CampaignId (comma list) with their state, the time in it, and
+-- whether the campaign's threshold for that state (seconds) is passed; grouped by process, then
+-- @OrderBy. Dynamic SQL, since the columns it reads are added by the update pages.
+CREATE PROCEDURE dbo.sp_GetAgentStatusCampaignWise
+    @CampaignId varchar(max),
+    @UserId varchar(20),
+    @OrderBy varchar(200) = '',
+    @IpExt varchar(20) = ''
+AS
+BEGIN
+    DECLARE @Sql nvarchar(max)
+    SET @Sql = N'SELECT P.Process_Name, E.Extention_No ExtNo, E.Agent_Name AgentName, E.State, E.CRM_State,'
+        + N' CONVERT(char(8), DATEADD(ss, DATEDIFF(ss, E.State_Time, GETDATE()), ''00:00:00''), 108) State_Time, C.Campaign_Name, E.Called_No Phone_No,'
+        + N' CASE WHEN ISNULL(E.Manual_On, 0) = 1 THEN ''ON'' ELSE ''Off'' END Manual_On, CASE WHEN ISNULL(E.Pause_Ext, 0) = 1 THEN ''U'' ELSE ''P'' END Pause,'
+        + N' CASE WHEN ISNULL(E.State, '''') = '''' THEN ''Red'' ELSE ''Green'' END xlite, CASE WHEN ISNULL(E.DND, 0) = 1 THEN ''Red'' ELSE ''Green'' END DND,'
+        + N' CASE WHEN E.CRM_State = ''Break'' AND C.Break_Threshold_Time > 0 AND DATEDIFF(ss, E.State_Time, GETDATE()) > C.Break_Threshold_Time THEN ''true'' ELSE ''false'' END Break_Threshold_Reached,'
+        + N' CASE WHEN E.State = ''Idle'' AND C.Idle_Threshold_Time > 0 AND DATEDIFF(ss, E.State_Time, GETDATE()) > C.Idle_Threshold_Time THEN ''true'' ELSE ''false'' END Idle_Threshold_Reached,'
+        + N' CASE WHEN E.State = ''Incoming'' AND C.Incoming_Threshold_Time > 0 AND DATEDIFF(ss, E.State_Time, GETDATE()) > C.Incoming_Threshold_Time THEN ''true'' ELSE ''false'' END Incoming_Threshold_Reached,'
+        + N' CASE WHEN E.State = ''Outgoing'' AND C.Outgoing_Threshold_Time > 0 AND DATEDIFF(ss, E.State_Time, GETDATE()) > C.Outgoing_Threshold_Time THEN ''true'' ELSE ''false'' END Outgoing_Threshold_Reached,'
+        + N' CASE WHEN E.CRM_State = ''Wrapup'' AND C.Wrapup_Threshold_Time > 0 AND DATEDIFF(ss, E.State_Time, GETDATE()) > C.Wrapup_Threshold_Time THEN ''true'' ELSE ''false'' END Wrapup_Threshold_Reached'
+        + N' FROM Admin_Extention_Master E JOIN Campaign_Master C ON C.Campaign_Id = E.Campaign_Id LEFT JOIN Process P ON P.Pid = C.Process_Id'
+        + N' WHERE E.Agent_Name IS NOT NULL AND E.Agent_Name <> '''' AND '','' + @CampaignId + '','' LIKE ''%,'' + CONVERT(varchar(10), E.Campaign_Id) + '',%'''
+        + N' ORDER BY P.Process_Name' + CASE WHEN ISNULL(@OrderBy, '') = '' THEN N', E.Extention_No' ELSE N', ' + @OrderBy END
+    EXEC sp_executesql @Sql, N'@CampaignId varchar(max)', @CampaignId
+END
+GO
