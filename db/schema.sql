@@ -1330,7 +1330,7 @@ BEGIN
         + N' CASE WHEN E.CRM_State = ''Wrapup'' AND C.Wrapup_Threshold_Time > 0 AND DATEDIFF(ss, E.State_Time, GETDATE()) > C.Wrapup_Threshold_Time THEN ''true'' ELSE ''false'' END Wrapup_Threshold_Reached'
         + N' FROM Admin_Extention_Master E JOIN Campaign_Master C ON C.Campaign_Id = E.Campaign_Id LEFT JOIN Process P ON P.Pid = C.Process_Id'
         + N' WHERE E.Agent_Name IS NOT NULL AND E.Agent_Name <> '''' AND '','' + @CampaignId + '','' LIKE ''%,'' + CONVERT(varchar(10), E.Campaign_Id) + '',%'''
-        + N' ORDER BY P.Process_Name' + CASE WHEN ISNULL(@OrderBy, '') = '' THEN N', E.Extention_No' ELSE N', ' + @OrderBy END
+        + N' ORDER BY P.Process_Name' + CASE WHEN @OrderBy IS NULL OR @OrderBy = '' THEN N', E.Extention_No' ELSE N', ' + @OrderBy END
     EXEC sp_executesql @Sql, N'@CampaignId varchar(max)', @CampaignId
 END
 GO

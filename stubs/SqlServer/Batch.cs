@@ -88,6 +88,7 @@ static class Parser
                 break;
             }
             if (w == "set" && kind is "update" or "merge") continue;
+            if (w is "insert" or "update" or "delete" && kind == "with" && !seenSelect) { kind = w; continue; }   // WITH cte AS (...) INSERT/UPDATE/DELETE
             if (w is "insert" or "update" or "delete" && prev != null && (prev.IsAny("ON", "FOR", "AFTER", "OF", "THEN", "INSTEAD") || prev.IsOp(","))) continue;
             if (w is "alter" or "drop" or "create" && !(next != null && next.IsAny(ObjectKinds))) continue;
             if (w == "if" && prev != null && prev.IsAny(ObjectKinds)) continue;

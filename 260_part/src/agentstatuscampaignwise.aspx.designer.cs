@@ -1,0 +1,13 @@
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+
+public partial class AgentStatusCampaignWise
+{
+    protected GridView GVAgent;
+    protected Timer Timer1;
+    protected AjaxControlToolkit.ModalPopupExtender ModalPopupExtender1;
+    protected HtmlInputHidden ipExtn, sqlQuery, agentname, btnPausetext;
+    protected Label lblCampaign_Id;
+    protected CheckBoxList GridViewColumns;
+}
