@@ -15,9 +15,9 @@
   <asp:CheckBoxList ID="GridViewColumns" runat="server">
     <asp:ListItem Selected="True">Process</asp:ListItem><asp:ListItem Selected="True">No</asp:ListItem><asp:ListItem Selected="True">Agent</asp:ListItem><asp:ListItem Selected="True">Ext</asp:ListItem>
     <asp:ListItem Selected="True">State</asp:ListItem><asp:ListItem Selected="True">CRM State</asp:ListItem><asp:ListItem Selected="True">State Time</asp:ListItem><asp:ListItem Selected="True">Campaign</asp:ListItem>
-    <asp:ListItem Selected="True">Phone</asp:ListItem><asp:ListItem Selected="True">Calls</asp:ListItem><asp:ListItem Selected="True">Talk</asp:ListItem><asp:ListItem Selected="True">Idle</asp:ListItem>
-    <asp:ListItem Selected="True">Break</asp:ListItem><asp:ListItem Selected="True">Wrapup</asp:ListItem><asp:ListItem Selected="True">DND</asp:ListItem>
-    <asp:ListItem Selected="True">Manual</asp:ListItem><asp:ListItem Selected="True">Manual On</asp:ListItem><asp:ListItem Selected="True">Login</asp:ListItem><asp:ListItem Selected="True">Pause</asp:ListItem><asp:ListItem>Logout</asp:ListItem>
+    <asp:ListItem Selected="True">Phone</asp:ListItem><asp:ListItem Selected="True">Break Threshold</asp:ListItem><asp:ListItem Selected="True">Idle Threshold</asp:ListItem><asp:ListItem Selected="True">Incoming Threshold</asp:ListItem>
+    <asp:ListItem Selected="True">Outgoing Threshold</asp:ListItem><asp:ListItem Selected="True">Wrapup Threshold</asp:ListItem><asp:ListItem Selected="True">DND</asp:ListItem>
+    <asp:ListItem Selected="True">Manual</asp:ListItem><asp:ListItem Selected="True">Manual On</asp:ListItem><asp:ListItem Selected="True">Phone</asp:ListItem><asp:ListItem Selected="True">Pause</asp:ListItem><asp:ListItem>Logout</asp:ListItem>
   </asp:CheckBoxList>
   <asp:GridView ID="GVAgent" runat="server" AutoGenerateColumns="false" AllowSorting="true" OnRowDataBound="GVAgent_RowDataBound" OnRowCreated="GVAgent_RowCreated" OnSorting="GVAgent_Sorting">
     <Columns>
@@ -30,15 +30,15 @@
       <asp:BoundField DataField="State_Time" HeaderText="State Time" />
       <asp:BoundField DataField="Campaign_Name" HeaderText="Campaign" />
       <asp:BoundField DataField="Phone_No" HeaderText="Phone" />
-      <asp:BoundField DataField="Calls" HeaderText="Calls" />
-      <asp:BoundField DataField="Talk_Time" HeaderText="Talk" />
-      <asp:BoundField DataField="Idle_Time" HeaderText="Idle" />
-      <asp:BoundField DataField="Break_Time" HeaderText="Break" />
-      <asp:BoundField DataField="Wrapup_Time" HeaderText="Wrapup" />
+      <asp:BoundField DataField="Break_Threshold_Reached" HeaderText="Break Threshold" />
+      <asp:BoundField DataField="Idle_Threshold_Reached" HeaderText="Idle Threshold" />
+      <asp:BoundField DataField="Incoming_Threshold_Reached" HeaderText="Incoming Threshold" />
+      <asp:BoundField DataField="Outgoing_Threshold_Reached" HeaderText="Outgoing Threshold" />
+      <asp:BoundField DataField="Wrapup_Threshold_Reached" HeaderText="Wrapup Threshold" />
       <asp:TemplateField HeaderText="DND"><ItemTemplate><asp:Label ID="lblDND" runat="server" Text="&#9679;" /></ItemTemplate></asp:TemplateField>
       <asp:TemplateField HeaderText="Manual"><ItemTemplate><asp:Label ID="lblManualOn" runat="server" Text='<%# Eval("Manual_On") %>' /></ItemTemplate></asp:TemplateField>
       <asp:BoundField DataField="Manual_On" HeaderText="Manual On" />
-      <asp:BoundField DataField="Login_Time" HeaderText="Login" />
+      <asp:BoundField DataField="xlite" HeaderText="Phone" />
       <asp:TemplateField HeaderText="Pause"><ItemTemplate><asp:Button ID="btnPause" runat="server" Text='<%# Eval("Pause") %>' OnClick="btnPause_Click" /></ItemTemplate></asp:TemplateField>
       <asp:TemplateField HeaderText="Logout"><ItemTemplate><asp:Button ID="btnLogout" runat="server" Text="Logout" ToolTip="Logout" OnClick="btnLogout_Click" /></ItemTemplate></asp:TemplateField>
     </Columns>

@@ -251,6 +251,12 @@ static class Rw
             if (x.Is("WITH") && i + 2 < t.Count && t[i + 1].IsOp("(") && t[i + 2].IsAny(Hints)) { i = Match(t, i + 1); continue; }
             if (x.IsOp("(") && i + 2 < t.Count && t[i + 1].IsAny(Hints) && t[i + 2].IsOp(")") && i > 0 && t[i - 1].IsIdent) { i += 2; continue; }
             if (x.Is("COLLATE") && i + 1 < t.Count) { i++; continue; }
+            if (x.Is("WITH") && i + 1 < t.Count && t[i + 1].IsAny("CUBE", "ROLLUP"))
+            {   // GROUP BY a, b WITH CUBE: PostgreSQL says GROUP BY CUBE (a, b)
+                int b = o.Count - 1, d = 0;
+                for (; b > 0; b--) { if (o[b].IsOp(")")) d++; else if (o[b].IsOp("(")) d--; else if (d == 0 && o[b].Is("BY") && o[b - 1].Is("GROUP")) break; }
+                o.InsertRange(b + 1, new[] { new Tok(K.Word, t[i + 1].T.ToUpperInvariant()), new Tok(K.Op, "(") }); o.Add(new Tok(K.Op, ")")); i++; continue;
+            }
             if (x.IsIdent && x.T.Equals("INFORMATION_SCHEMA", StringComparison.OrdinalIgnoreCase)) { o.Add(new Tok(K.Word, "tsql_information_schema")); continue; }
             if (x.Is("FORMAT") && i + 1 < t.Count && t[i + 1].IsOp("(")) { o.Add(new Tok(K.Word, "tsql_format")); continue; }
             o.Add(x);
