@@ -323,6 +323,12 @@ static class Rw
             if (x.Is("COLLATE") && i + 1 < t.Count) { i++; continue; }
             // LIKE 'temp[0-9]%' (a character class): SIMILAR TO, which takes the same %, _ and [..] (its other specials escaped).
             if (x.Is("LIKE") && i + 1 < t.Count && t[i + 1].K == K.Str && t[i + 1].T.Contains('[')) { o.Add(new Tok(K.Raw, "SIMILAR TO")); o.Add(new Tok(K.Str, System.Text.RegularExpressions.Regex.Replace(t[++i].T, @"[|*+?{}()]", @"\$0"))); continue; }
+            if (x.Is("WITH") && i + 1 < t.Count && t[i + 1].IsAny("CUBE", "ROLLUP"))
+            {   // GROUP BY a, b WITH CUBE: PostgreSQL says GROUP BY CUBE (a, b)
+                int b = o.Count - 1, d = 0;
+                for (; b > 0; b--) { if (o[b].IsOp(")")) d++; else if (o[b].IsOp("(")) d--; else if (d == 0 && o[b].Is("BY") && o[b - 1].Is("GROUP")) break; }
+                o.InsertRange(b + 1, new[] { new Tok(K.Word, t[i + 1].T.ToUpperInvariant()), new Tok(K.Op, "(") }); o.Add(new Tok(K.Op, ")")); i++; continue;
+            }
             if (x.IsIdent && x.T.Equals("INFORMATION_SCHEMA", StringComparison.OrdinalIgnoreCase)) { o.Add(new Tok(K.Word, "tsql_information_schema")); continue; }
             if (x.Is("FORMAT") && i + 1 < t.Count && t[i + 1].IsOp("(")) { o.Add(new Tok(K.Word, "tsql_format")); continue; }
             o.Add(x);
