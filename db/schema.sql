@@ -1295,3 +1295,22 @@ CREATE TABLE dbo.SyroTro_Template_Master (
     [SMS_Template_Id] [int] NULL
 )
 GO
+
+-- 263_part lorrarioaftersave: one row per call of the after-save hook (request and answer).
+CREATE TABLE dbo.AfterSave_API_LOG (
+    [Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Log_Id] [int] NULL,
+    [LogDate] [datetime] NULL,
+    [req_Data] [nvarchar](max) NULL,
+    [Res_Data] [nvarchar](max) NULL
+);
+GO
+
+-- 268_part AfterSaveAPI: one row per call of the after-save hook (answer and JSON sent).
+CREATE TABLE dbo.After_Save_API_log (
+    [Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Date] [datetime] NULL,
+    [Response] [nvarchar](max) NULL,
+    [Json_Data] [nvarchar](max) NULL
+);
+GO

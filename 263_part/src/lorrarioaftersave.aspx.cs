@@ -15,7 +15,7 @@ public partial class lorrarioaftersave : System.Web.UI.Page
         string PID = "1";
         string RefNo = "";
 
-        string DataAPI = " http://dialer.example/vicidial/elision_api.php";
+        string DataAPI = ConfigurationManager.AppSettings["LorrarioDataAPI"];
         protected void Page_Load(object sender, EventArgs e)
         {
             if (Request.QueryString["LogId"] != null)
@@ -39,7 +39,7 @@ public partial class lorrarioaftersave : System.Web.UI.Page
                 System.Net.ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
                                     var client = new RestClient(DataAPI);
                                     client.Timeout = -1;
-                                    var request = new RestRequest(Method.POST);
+                                    var request = new RestRequest(RestSharp.Method.POST);
 
                                     request.AddParameter("function", "add_lead");
                                     request.AddParameter("source", "external");

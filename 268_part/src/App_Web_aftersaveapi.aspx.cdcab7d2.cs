@@ -53,13 +53,13 @@ public class AfterSaveAPI : MyDataPage, System.Web.SessionState.IRequiresSession
                     // if nothing matches, Rows[0] throws and the catch reports the error.
                     var CallDetails = FunctionClassObj.GetData(@"SELECT TOP 1 ISNULL(Call_Connected,0) Call_Connected,CONVERT(VARCHAR,PL.Start_Time,120) Start_Time,PL.Unique_Id,Crm_Unique_Id,(case when CallStatus IS NULL then 'System Dispose' else CallStatus end) CallStatus,(case when CallStatus IS NULL then 'System Dispose' else SAN_Sub_Disposition end) SAN_Sub_Disposition,datediff(ms,call_start_time,cdr.start_time) ring_time,datediff(ms,cdr.start_time,cdr.end_time) Talk_time,Pl.Agent_Name,Rec_file FROM Process_" + Pid + @"_Log PL left join cdr on cdr.Unique_Id=PL.unique_id Where log_id=" + LogId + " ORDER BY Start_time DESC");
 
-                    Url = "https://dialer.example/connect/request";
+                    Url = System.Configuration.ConfigurationManager.AppSettings["AfterSaveApiUrl"] + "connect/request";
 
                     // Call_Connected is read as text, so Convert.ToBoolean accepts only "True" or
                     // "False"; any other stored form throws and the post is never sent.
                     if (!Convert.ToBoolean(CallDetails.Rows[0]["Call_Connected"].ToString()))
                     {
-                        Url = "https://dialer.example/disconnect/request";
+                        Url = System.Configuration.ConfigurationManager.AppSettings["AfterSaveApiUrl"] + "disconnect/request";
                     }
                     var httpWebRequest = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(Url);
                     httpWebRequest.ContentType = "application/json";
