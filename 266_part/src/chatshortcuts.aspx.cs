@@ -250,12 +250,12 @@ public partial class Admin_ChatShortCuts : MyDataPage
                     {
                         if (lblMode.Text == "Add")
                         {
-                            FunctionClassObj.ExecuteCommand("insert into Chat_ShortCuts_test (PID, CID, ShortCuts, msg) values (" + ddlProcessName.SelectedValue + ", " + ddlCampaignName.SelectedValue + ", '" + txtShortCutCode.Text.Replace("'", "''") + "', '" + txtShortCutDescription.Text.Replace("'", "''") + "')");
+                            FunctionClassObj.ExecuteCommand("insert into " + TableName + " (PID, CID, ShortCuts, msg) values (" + ddlProcessName.SelectedValue + ", " + ddlCampaignName.SelectedValue + ", '" + txtShortCutCode.Text.Replace("'", "''") + "', '" + txtShortCutDescription.Text.Replace("'", "''") + "')");
                             Master.DisplayMessage("Records saved successfully.");
                         }
                         else
                         {
-                            FunctionClassObj.ExecuteCommand("update Chat_ShortCuts_test set PID = " + ddlProcessName.SelectedValue + ", CID=" + ddlCampaignName.SelectedValue + ", ShortCuts = '" + txtShortCutCode.Text.Replace("'", "''") + "', msg='" + txtShortCutDescription.Text.Replace("'", "''") + "' where Id = " + lblChatShortcutId.Text);
+                            FunctionClassObj.ExecuteCommand("update " + TableName + " set PID = " + ddlProcessName.SelectedValue + ", CID=" + ddlCampaignName.SelectedValue + ", ShortCuts = '" + txtShortCutCode.Text.Replace("'", "''") + "', msg='" + txtShortCutDescription.Text.Replace("'", "''") + "' where Id = " + lblChatShortcutId.Text);
                             Master.DisplayMessage("Records updated successfully.");
                         }
                         currentPosition = FunctionClassObj.ExecuteScalar("SELECT row_no FROM (SELECT *,row_number() OVER (ORDER BY " + TableOrderBy + ") AS row_no FROM " + TableName + ") AS " + TableName + " WHERE Id = '" + lblChatShortcutId.Text.Trim().Replace("'", "") + "'");
