@@ -12,8 +12,6 @@ public class Part137Tests
         Part011Tests.Process1Tables();
         if (Site.Query("SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = 'Process_1_Master' AND COLUMN_NAME = 'Churn_Date'").Rows.Count == 0)
             Site.Query(@"ALTER TABLE Process_1_Master ADD Churn_Date datetime
-                ALTER TABLE Campaign_1_Mapping ADD Stop_Calling bit, No_Of_Attempts int, Data_Churn_Counter int
-                ALTER TABLE File_1_Master ADD Mark_For_Deletion bit
                 INSERT INTO Process_Master (Pid, Field_Name, Field_Description, Field_Type, Control_Type) VALUES (1, 'Churn_Date', 'Churn Date', 'Date', 'Text Box')");
         var file = Convert.ToInt32(Site.Scalar("INSERT INTO File_1_Master (File_Name, Mark_For_Deletion) VALUES (@f, 0); SELECT SCOPE_IDENTITY()", new SqlParameter("@f", "churn" + Guid.NewGuid().ToString("N")[..8])));
         foreach (var day in new[] { "2026-01-15", "2026-03-15" })

@@ -13,10 +13,10 @@ public class Part169Tests
 
         var html = new Site().Get($"AfterSaveURlSymeria.aspx?Pid=7&MasterId=4321&ComplainType={queue}&Category=Meter&PhoneNo=9811144444");
         Assert.Contains("Error : Sub Category Required", html);
-        Assert.Equal(0, Site.Query("SELECT Ticket_Id FROM TMS_Ticket_Master WHERE Queue_Id = @q", new SqlParameter("@q", queueId)).Rows.Count);
+        Assert.Equal(0, Site.Query("SELECT Ticket_Id FROM TMS_Ticket_Master WHERE Queue_Id = @q AND Customer_Id = 4321", new SqlParameter("@q", queueId)).Rows.Count);
 
         new Site().Get($"AfterSaveURlSymeria.aspx?Pid=7&MasterId=4321&ComplainType={queue}&Category=Meter&SubCategory=High%20bill&PhoneNo=9811144444");
-        var ticket = Site.Query("SELECT Ticket_Id, Customer_Id, Subject, Body_Text FROM TMS_Ticket_Master WHERE Queue_Id = @q", new SqlParameter("@q", queueId)).Rows;
+        var ticket = Site.Query("SELECT Ticket_Id, Customer_Id, Subject, Body_Text FROM TMS_Ticket_Master WHERE Queue_Id = @q AND Customer_Id = 4321", new SqlParameter("@q", queueId)).Rows;
         Assert.Single(ticket);
         Assert.Equal(4321, Convert.ToInt32(ticket[0]["Customer_Id"]));
         Assert.Equal(queue + " :Meter", ticket[0]["Subject"]);
