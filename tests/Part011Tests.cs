@@ -11,7 +11,7 @@ public class Part011Tests
         if (Site.Query("SELECT TABLE_NAME FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_1_Master'").Rows.Count == 1) return;
         Site.Query(@"CREATE TABLE Process_1_Master (Master_Id int IDENTITY(1,1) NOT NULL, Phone_No varchar(16), SAN_EMAIL_ID varchar(80), SAN_Caller_Name varchar(30),
                 Branch_Id int NOT NULL DEFAULT 0, SAN_InsertDate datetime, SAN_FileName varchar(70), IsDNC bit, SANClose_Date datetime, SAN_DNC bit, SAN_Unique_Id varchar(50),
-                IsEdited bit, Customer_Name varchar(50), SANAssigned_Date datetime)
+                IsEdited bit, Customer_Name varchar(50), SANAssigned_Date datetime, Client_Name varchar(100), Email_Address varchar(100), Client_Location varchar(100))
             CREATE TABLE File_1_Master (File_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, File_Name varchar(200), Inserted_On datetime, Updated_On datetime, isActive bit,
                 Mark_For_Deletion bit, File_Priority int, Retain_CallBack bit, Valid_Up_To datetime)
             CREATE TABLE Campaign_1_Mapping (SrNo int IDENTITY(1,1) NOT NULL PRIMARY KEY, Campaign_Id int, Customer_Id int, Dialed bit, Agent_Id varchar(100), Call_Again_Time datetime,

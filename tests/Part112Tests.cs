@@ -20,8 +20,6 @@ public class Part112Tests
     public void DocumentsToBeBilledComeWithTheClient()
     {
         Part011Tests.Process1Tables();
-        if (Site.Query("SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = 'Process_1_Master' AND COLUMN_NAME = 'Client_Name'").Rows.Count == 0)
-            Site.Query("ALTER TABLE Process_1_Master ADD Client_Name varchar(100), Email_Address varchar(100), Client_Location varchar(100)");
         var master = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Master (Phone_No, Client_Name) VALUES ('9811122233', 'Veer'); SELECT SCOPE_IDENTITY()"));
         Site.Query(@"INSERT INTO VW_Registration_Master (Registration_Type) VALUES ('GST'); INSERT INTO VW_Register_Master (Register_Type) VALUES ('New');
             INSERT INTO VW_Document_Master (Document_Type) VALUES ('PAN'); INSERT INTO VW_Individual_Master (Individual_Type) VALUES ('Director')");

@@ -8,8 +8,6 @@ public class Part133Tests
     public void ClientDefaultsAreShownAndTheChosenUserIsSaved()
     {
         Part011Tests.Process1Tables();
-        if (Site.Query("SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = 'Process_1_Master' AND COLUMN_NAME = 'Client_Name'").Rows.Count == 0)
-            Site.Query("ALTER TABLE Process_1_Master ADD Client_Name varchar(100), SANAssigned_Date datetime, SANClose_Date datetime");
         var client = "C" + Guid.NewGuid().ToString("N")[..8];
         var input = Convert.ToInt32(Site.Scalar("INSERT INTO Input_Master (Input_Name, Process_Id) VALUES (@c, 1); SELECT SCOPE_IDENTITY()", new SqlParameter("@c", "In" + client)));
         var clientId = Convert.ToInt32(Site.Scalar("INSERT INTO TACT_Client_Master (Client_Name) VALUES (@c); SELECT SCOPE_IDENTITY()", new SqlParameter("@c", client)));
