@@ -2,16 +2,12 @@ using System;
 using System.Web;
 using System.Web.Security;
 using System.Web.UI;
-using DocumentFormat.OpenXml.InkML;
 using Newtonsoft.Json;
 using System.Web.UI.HtmlControls;
 using System.Net.Mail;
 using System.Web.UI.WebControls;
 using System.Drawing.Imaging;
 using System.Security.Cryptography;
-using DocumentFormat.OpenXml.Bibliography;
-using DocumentFormat.OpenXml.EMMA;
-using DocumentFormat.OpenXml.Wordprocessing;
 
 public partial class DynamicAppAPI : System.Web.UI.Page
 {

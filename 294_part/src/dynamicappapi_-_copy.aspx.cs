@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Web.Configuration;
 using System.IO;
-using MySql.Data.MySqlClient;
 using System.Net.Mail;
 using System.Net;
 using System.Security.Cryptography;

@@ -35,7 +35,7 @@ public partial class Evladex_EvladexAftersave : MyDataPage
             string sPostData = "<DATASET><CONSTANT><ApiKey>YOUR_API_KEY</ApiKey><RefIp></RefIp><RefWeb></RefWeb></CONSTANT><INPUT><Unique_id>contact@mailer.example</Unique_id><AddEmail>contact@mailer.example</AddEmail><AddMobile>5550100000</AddMobile><AttributeValues><RECORD><ID>2</ID><Value>Alex</Value></RECORD></AttributeValues><Attributecount>1</Attributecount><ListMember>54</ListMember><DoubleOptin></DoubleOptin><TriggerEmail></TriggerEmail></INPUT></DATASET>";
 
             // Url encode this post string
-            string sTarget = "http://api.exacttouch.com/API/mailing/?type=contact&activity=Add&data=" + Server.UrlEncode(sPostData);
+            string sTarget = System.Configuration.ConfigurationManager.AppSettings["EvladexMailingUrl"] + "?type=contact&activity=Add&data=" + Server.UrlEncode(sPostData);
 
             // Attempt to retrieve the response and write it out 
             HttpWebRequest webrequest = (HttpWebRequest)HttpWebRequest.Create(sTarget);
