@@ -499,7 +499,11 @@ CREATE TABLE dbo.Edr_ProductionDetail ([PD_SerialNo] [varchar](30) NULL, [PD_FKM
 GO
 CREATE TABLE dbo.Adm_mstModelVariants ([MV_PKvariantID] [int] NULL, [MV_FKMktModelID] [int] NULL)
 GO
-CREATE TABLE dbo.ADM_MstMktModel ([MM_PKModelID] [int] NULL, [MM_ModelName] [varchar](100) NULL)
+CREATE TABLE dbo.ADM_MstMktModel ([MM_PKModelID] [int] NULL, [MM_ModelName] [varchar](100) NULL, [MM_FKMakeID] [int] NULL, [MM_Status] [varchar](1) NULL)
+GO
+CREATE TABLE dbo.Adm_MstRegions ([PKRegionID] [int] NULL, [StateID] [int] NULL, [Name] [varchar](100) NULL, [Tag] [varchar](5) NULL, [Language] [varchar](50) NULL)
+GO
+CREATE TABLE dbo.POLPOPUP ([PH_Desc] [varchar](100) NULL, [PH_Tag] [varchar](10) NULL)
 GO
 CREATE TABLE dbo.VIEW_ADM_VILLAGEMASTER ([VILLAGEID] [int] NULL, [VILLAGE] [varchar](100) NULL, [TEHSILNAME] [varchar](100) NULL, [DISTRICT] [varchar](100) NULL, [STATENAME] [varchar](100) NULL)
 -- The call detail records as Updates2011 creates them, with out_in and agent_name, which the dialer writes
