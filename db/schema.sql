@@ -1327,3 +1327,26 @@ CREATE TABLE dbo.PBlockConsent (
     [PBlockConsent] [varchar](10) NULL
 )
 GO
+-- npfloeadpushapi: each lead pushed to the admissions portal and its answer.
+CREATE TABLE dbo.NoPaperForm_log (
+    [Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [logdate] [datetime] NULL,
+    [Request] [varchar](max) NULL,
+    [response] [varchar](max) NULL
+)
+GO
+-- SoldaTo/soldatoaftersave: each disposition pushed to the customer's web service and its answer.
+CREATE TABLE dbo.SoldaTo_Api_Log (
+    [Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Log_Date] [datetime] NULL,
+    [Request] [varchar](1000) NULL,
+    [Response] [varchar](500) NULL,
+    [AgentName] [varchar](100) NULL
+)
+GO
+-- AppStateLog: the application-state leads offered to agents; flag=1 once called.
+CREATE TABLE dbo.AppStateLog (
+    [master_id] [int] NULL,
+    [flag] [int] NULL
+)
+GO

@@ -8,7 +8,7 @@ public class npfloeadpushapi : System.Web.UI.Page
 {
     string PID = "1";
     FunciotnClass functionClassObj = new FunciotnClass();
-    string API = "https://testapi.nopaperforms.in/dataPorting/286/widget";
+    string API = System.Configuration.ConfigurationManager.AppSettings["NpfLeadPushUrl"];
     string ApiKey = "<API_KEY>";
     protected void Page_Load(object sender, EventArgs e)
     {

@@ -14,7 +14,6 @@ using System.Linq;
 using System.Web.Script.Serialization;
 using System.Web.Script.Services;
 using System.Web.Services;
-using Microsoft.ApplicationBlocks.Data;
 using System.Collections.Generic;
 
 public partial class Admin_ACDReports : MyDataPage

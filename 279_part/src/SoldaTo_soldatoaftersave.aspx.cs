@@ -15,7 +15,7 @@ public partial class SoldaTo_soldatoaftersave : System.Web.UI.Page
         long masterIdValue;
         if (Request.QueryString["masterId"] != null && IsSafeIdentifier(Request.QueryString["PID"]) && long.TryParse(Request.QueryString["masterId"], out masterIdValue))
         {
-            dtr = FunctionClassObj.GetData("SELECT TOP 1 SAN_Unique_Id AppId,SAN_Caller_Name ID FROM Process_" + Request.QueryString["PID"]+ "_Master PM JOIN pm.Process_" + Request.QueryString["PID"] + "_Log PL ON PM.Master_Id=PL.Master_Id WHERE Master_Id=" + Request.QueryString["masterId"] + " ORDER BY LOG_ID DESC");
+            dtr = FunctionClassObj.GetData("SELECT TOP 1 SAN_Unique_Id AppId,SAN_Caller_Name ID,* FROM Process_" + Request.QueryString["PID"]+ "_Master PM JOIN Process_" + Request.QueryString["PID"] + "_Log PL ON PM.Master_Id=PL.Master_Id WHERE PM.Master_Id=" + Request.QueryString["masterId"] + " ORDER BY LOG_ID DESC");
             DataTable dtpahget = FunctionClassObj.GetData("select auto_save,Dial_Randomly from Process where Pid='" + Request.QueryString["PID"] + "'");
             bool autosave = FunctionClassObj.StringToBoolean(dtpahget.Rows[0]["auto_save"].ToString());
             bool isdialrandomly = FunctionClassObj.StringToBoolean(dtpahget.Rows[0]["Dial_Randomly"].ToString());
@@ -74,11 +74,11 @@ public partial class SoldaTo_soldatoaftersave : System.Web.UI.Page
                 callbackdate = FunctionClassObj.DateToMDY(afget[0]);
                 callbacktime = afget[1];
             }
-            url = "http://soldato.in/WebService.asmx/insertresponse?appid=" + dtr.Rows[0]["AppId"].ToString() + "&id=" + dtr.Rows[0]["Id"].ToString() + "&status=" + dtr.Rows[0]["CallStatus"].ToString() + "&followupdate=" + callbackdate + "&folowuptime=" + callbacktime + "&remarks=" + remark + "&userid=" + dtr.Rows[0]["Agent_name"].ToString() + "&callduration=" + dtr.Rows[0]["Duration"].ToString() + "&recording_url=";
+            url = System.Configuration.ConfigurationManager.AppSettings["SoldaToApiUrl"] + "insertresponse?appid=" + dtr.Rows[0]["AppId"].ToString() + "&id=" + dtr.Rows[0]["Id"].ToString() + "&status=" + dtr.Rows[0]["CallStatus"].ToString() + "&followupdate=" + callbackdate + "&folowuptime=" + callbacktime + "&remarks=" + remark + "&userid=" + dtr.Rows[0]["Agent_name"].ToString() + "&callduration=" + dtr.Rows[0]["Duration"].ToString() + "&recording_url=";
             var request = (HttpWebRequest)WebRequest.Create(url);
             request.ContentType = "application/x-www-form-urlencoded";
             request.Method = "Get";
-            request.Host = "soldato.in";
+            request.Host = request.RequestUri.Authority;
             request.ContentLength = 0;
             var response = (HttpWebResponse)request.GetResponse();
             using (var streamReader = new StreamReader(response.GetResponseStream()))
@@ -95,7 +95,7 @@ public partial class SoldaTo_soldatoaftersave : System.Web.UI.Page
     }
     public void pushdetailsNew()
     {
-        string Callreturndatetime = FunctionClassObj.ExecuteScalarString("SELECT Call_Again_time from campaign_" + Request.QueryString["PID"] + "_Mappign where customer_id=" + dtr.Rows[0]["Master_Id"].ToString() + "");
+        string Callreturndatetime = FunctionClassObj.ExecuteScalarString("SELECT Call_Again_time from campaign_" + Request.QueryString["PID"] + "_Mapping where customer_id=" + dtr.Rows[0]["Master_Id"].ToString() + "");
         string extramti = "";
         string responsees = "";
         if (dtr.Columns.Contains("Customer_Name"))
@@ -161,11 +161,11 @@ public partial class SoldaTo_soldatoaftersave : System.Web.UI.Page
         string url="";
         try
         {
-            url = "http://soldato.in/WebService.asmx/insertcallstatus?logid=" + dtr.Rows[0]["Log_Id"].ToString() + "&userName=" + dtr.Rows[0]["Agent_Name"].ToString() + "&phoneNo=" + dtr.Rows[0]["Phone_No"].ToString() + "&callStatus=" + dtr.Rows[0]["CallStatus"].ToString() + "&callbackTime=" + Callreturndatetime + "&PID=" + Request.QueryString["PID"] + extramti;
+            url = System.Configuration.ConfigurationManager.AppSettings["SoldaToApiUrl"] + "insertcallstatus?logid=" + dtr.Rows[0]["Log_Id"].ToString() + "&userName=" + dtr.Rows[0]["Agent_Name"].ToString() + "&phoneNo=" + dtr.Rows[0]["Phone_No"].ToString() + "&callStatus=" + dtr.Rows[0]["CallStatus"].ToString() + "&callbackTime=" + Callreturndatetime + "&PID=" + Request.QueryString["PID"] + extramti;
             var request = (HttpWebRequest)WebRequest.Create(url);
             request.ContentType = "application/x-www-form-urlencoded";
             request.Method = "Get";
-            request.Host = "soldato.in";
+            request.Host = request.RequestUri.Authority;
             request.ContentLength = 0;
             var response = (HttpWebResponse)request.GetResponse();
             using (var streamReader = new StreamReader(response.GetResponseStream()))
