@@ -1386,3 +1386,11 @@ CREATE TABLE dbo.TMS_Agent_Queue_Master (
     [Queue_Move] [bit] NULL
 )
 GO
+-- 311_part (JalraBex/Brirorex/imaftersave.aspx) logs each partner reply here; no code creates it.
+CREATE TABLE dbo.Radiate_After_Save_log (
+    [Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Date] [datetime] NULL,
+    [Response] [nvarchar](max) NULL,
+    [Json_Data] [nvarchar](max) NULL
+)
+GO

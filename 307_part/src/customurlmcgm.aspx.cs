@@ -5,7 +5,7 @@ using System.Web;
 public partial class CustomUrl : System.Web.UI.Page
 {
     FunciotnClass FunctionClassObj = new FunciotnClass();
-    private string Url = "http://203.0.113.10:1306/api/Sanpd?calledno=##Phone_No##&extnNo=##ExtNo##&agentName=##Agent_Name##&TaskId=##TaskID##";
+    private string Url = System.Configuration.ConfigurationManager.AppSettings["McgmCustomUrl"] + "?calledno=##Phone_No##&extnNo=##ExtNo##&agentName=##Agent_Name##&TaskId=##TaskID##";
 
 
     protected void Page_Load(object sender, EventArgs e)

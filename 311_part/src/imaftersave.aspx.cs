@@ -85,5 +85,5 @@ public class JalraBex_Brirorex_imaftersave : System.Web.UI.Page
     private string redialRec = "";
     private string result = "";
     private string json = "";
-    private string Url = "https://partner-api.example/webservice/SanPDResponse.php";
+    private string Url = System.Configuration.ConfigurationManager.AppSettings["BrirorexRedialUrl"];
 }

@@ -12,7 +12,7 @@ public partial class lead_squared_api : System.Web.UI.Page
 {
     FunciotnClass FunctionClassObj = new FunciotnClass();
     MyDataPage obj = new MyDataPage();
-    string Url = "https://telephony-in21.leadsquared.com/1/api/Telephony/AgentPopup/YOUR_LEADSQUARED_API_KEY";
+    string Url = System.Configuration.ConfigurationManager.AppSettings["LeadSquaredPopupUrl"];
 
     #region "Class "
     public class RootObject
@@ -172,7 +172,7 @@ public partial class lead_squared_api : System.Web.UI.Page
     }
     public void AfterSaveURL()
     {
-        string callSaveUrl = "https://telephony-in21.leadsquared.com/1/api/Telephony/LogCallComplete/YOUR_LEADSQUARED_API_KEY";
+        string callSaveUrl = System.Configuration.ConfigurationManager.AppSettings["LeadSquaredCallCompleteUrl"];
         string process_id = "1";
 
         DataTable dtmasterr = FunctionClassObj.GetData("SELECT * FROM Process_" + process_id + "_Master Where Master_Id=" + long.Parse(Request.QueryString["MasterId"].ToString()) + "");
