@@ -1,4 +1,3 @@
-using GridViewHelper;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -19,7 +18,7 @@ public partial class ACDStatus : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
         lblMessage.Text = "";
-        GridViewHelper.GridViewHelper helper = new GridViewHelper.GridViewHelper(this.GVACD_Status);
+        GridViewHelper helper = new GridViewHelper(this.GVACD_Status);
         helper.RegisterGroup("Process_Name", true, true);
         helper.GroupHeader += new GroupEvent(helper_GroupHeader);
         if (!IsPostBack)
