@@ -13,7 +13,11 @@
 <Columns><asp:TemplateField>
 <HeaderTemplate><asp:CheckBox ID="chkSelectAll" runat="server" AutoPostBack="true" OnCheckedChanged="chkSelectAll_CheckedChanged" /></HeaderTemplate>
 <ItemTemplate><asp:CheckBox ID="chkSelect" runat="server" /><asp:LinkButton ID="playFile" runat="server" OnClick="playFile_Click" /></ItemTemplate>
-</asp:TemplateField></Columns>
+</asp:TemplateField>
+<asp:CommandField ShowEditButton="true" />
+<asp:CommandField ShowDeleteButton="true" DeleteText="View" />
+<asp:TemplateField><ItemTemplate><asp:LinkButton ID="lnkAttachment" runat="server" Text="Attachment" ToolTip='<%# Container.DataItemIndex %>' OnClick="lnkAttachment_Click" /></ItemTemplate></asp:TemplateField>
+</Columns>
 </asp:GridView>
 <asp:Panel ID="pnlExport" runat="server">
 <asp:TextBox ID="txtFileName" runat="server" />
