@@ -1533,3 +1533,6 @@ CREATE TABLE dbo.Radiate_After_Save_log (
     [Json_Data] [nvarchar](max) NULL
 )
 GO
+-- Evladex/ZENBEZA/encashonapp.aspx: the encash-on-app details that the agent saves before transferring the call to the IVR.
+CREATE TABLE dbo.EncashOnApp ([Auto_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [LogDate] [datetime] NULL, [Master_Id] [int] NULL, [ExtNo] [varchar](20) NULL, [CrmUID] [varchar](50) NULL, [AgentName] [varchar](50) NULL, [principle_Amount_Booked1] [varchar](50) NULL, [Tenure1] [varchar](50) NULL, [Booking_Date1] [datetime] NULL, [IFSC_Code] [varchar](20) NULL, [Bank_Name] [varchar](100) NULL, [state1] [varchar](100) NULL, [city1] [varchar](100) NULL, [Location] [varchar](100) NULL, [Branch1] [varchar](100) NULL, [address1] [varchar](200) NULL, [address2] [varchar](200) NULL, [pin1] [varchar](10) NULL, [Beneficiary_Name] [varchar](100) NULL)
+GO
