@@ -1420,3 +1420,24 @@ BEGIN
     EXEC sp_executesql @Sql
 END
 GO
+
+-- Call log of one process with its recording file (Crm_unique_Id) and its day folder (yyyyMMdd), for the
+-- recording search: process, campaign ('' = all), from and to day (MM/dd/yyyy), unique id ('' = all).
+CREATE PROCEDURE dbo.get_calllogwithrec
+    @ProcessId varchar(10),
+    @CampaignId varchar(10),
+    @FromDate varchar(30),
+    @ToDate varchar(30),
+    @UniqueId varchar(30)
+AS
+BEGIN
+    DECLARE @Log varchar(60), @Sql nvarchar(max)
+    SET @Log = 'Process_' + CONVERT(varchar(10), CONVERT(int, @ProcessId)) + '_Log'
+    IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = @Log)
+        RETURN
+    SET @Sql = N'SELECT Log_Id, Phone_No, Agent_Name, Start_Time, CallStatus, Unique_Id, Crm_unique_Id rec_file, CONVERT(varchar(8), Start_Time, 112) Wave_Folder FROM ' + @Log
+        + N' WHERE Start_Time >= CONVERT(datetime, @FromDate) AND Start_Time < DATEADD(day, 1, CONVERT(datetime, @ToDate))'
+        + N' AND (@CampaignId = '''' OR CONVERT(varchar(10), Campaign_Id) = @CampaignId) AND (@UniqueId = '''' OR Unique_Id = @UniqueId) ORDER BY Start_Time'
+    EXEC sp_executesql @Sql, N'@CampaignId varchar(10), @FromDate varchar(30), @ToDate varchar(30), @UniqueId varchar(30)', @CampaignId, @FromDate, @ToDate, @UniqueId
+END
+GO

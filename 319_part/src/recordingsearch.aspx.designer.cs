@@ -22,8 +22,8 @@ public partial class Evladex_RecordingSearch
     protected global::System.Web.UI.WebControls.GridView gvLogTable;
     protected global::System.Web.UI.WebControls.Label lblrecording;
     protected global::System.Web.UI.WebControls.ImageButton ImageButton2;
-    protected global::System.Web.UI.HtmlControls.HtmlSource audiosrc;
-    protected global::System.Web.UI.HtmlControls.HtmlAudio audio1;
+    protected global::System.Web.UI.HtmlControls.HtmlGenericControl audiosrc;
+    protected global::System.Web.UI.HtmlControls.HtmlGenericControl audio1;
     protected global::System.Web.UI.HtmlControls.HtmlGenericControl PanelItem;
     protected global::System.Web.UI.UpdatePanel UpdatePanel1;
     protected global::System.Web.UI.UpdateProgress UpdateProgress1;

@@ -1,0 +1,29 @@
+using System.Data.SqlClient;
+using Xunit;
+
+// HolidayMaster.aspx: the holiday master (add, save, the duplicate-date check).
+public class Part318Tests
+{
+    const string P = "ctl00$ContentPlaceHolder1$";
+
+    static void AddHoliday(Site site, string date, string desc)
+    {
+        site.PostBack(new() { [P + "imgBtnAdd.x"] = "3", [P + "imgBtnAdd.y"] = "3" });
+        site.PostBack(new() { [P + "TabContainer1$TabPanel1$Holiday_Date"] = date, [P + "TabContainer1$TabPanel1$Holiday_Desc"] = desc, [P + "imgBtnSave.x"] = "3", [P + "imgBtnSave.y"] = "3" });
+    }
+
+    [Fact]
+    public void AddedHolidayIsStoredAndTheSameDayIsRefused()
+    {
+        var year = new Random().Next(2100, 2900);
+        var desc = "H" + Guid.NewGuid().ToString("N")[..8];
+        var site = Part043Tests.SignedInAdmin();
+        site.Get("HolidayMaster.aspx");
+        AddHoliday(site, "15/08/" + year, desc);
+        Assert.Contains("Record saved sucessfully!!", site.Html);
+        Assert.Equal(new DateTime(year, 8, 15), Convert.ToDateTime(Site.Scalar("SELECT Holiday_Date FROM Holiday_Master WHERE Holiday_Desc = @d", new SqlParameter("@d", desc))));
+        AddHoliday(site, "15/08/" + year, desc + "b");
+        Assert.Contains("Holiday already Exists", site.Html);
+        Assert.Equal(0, Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM Holiday_Master WHERE Holiday_Desc = @d", new SqlParameter("@d", desc + "b"))));
+    }
+}

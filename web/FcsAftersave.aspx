@@ -1,0 +1,2 @@
+<%@ Page Language="C#" Inherits="FcsAftersave" %>
+<form id="form1" runat="server"></form>
