@@ -1536,3 +1536,24 @@ GO
 -- Evladex/ZENBEZA/encashonapp.aspx: the encash-on-app details that the agent saves before transferring the call to the IVR.
 CREATE TABLE dbo.EncashOnApp ([Auto_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [LogDate] [datetime] NULL, [Master_Id] [int] NULL, [ExtNo] [varchar](20) NULL, [CrmUID] [varchar](50) NULL, [AgentName] [varchar](50) NULL, [principle_Amount_Booked1] [varchar](50) NULL, [Tenure1] [varchar](50) NULL, [Booking_Date1] [datetime] NULL, [IFSC_Code] [varchar](20) NULL, [Bank_Name] [varchar](100) NULL, [state1] [varchar](100) NULL, [city1] [varchar](100) NULL, [Location] [varchar](100) NULL, [Branch1] [varchar](100) NULL, [address1] [varchar](200) NULL, [address2] [varchar](200) NULL, [pin1] [varchar](10) NULL, [Beneficiary_Name] [varchar](100) NULL)
 GO
+
+-- Call log of one process with its recording file (Crm_unique_Id) and its day folder (yyyyMMdd), for the
+-- recording search: process, campaign ('' = all), from and to day (MM/dd/yyyy), unique id ('' = all).
+CREATE PROCEDURE dbo.get_calllogwithrec
+    @ProcessId varchar(10),
+    @CampaignId varchar(10),
+    @FromDate varchar(30),
+    @ToDate varchar(30),
+    @UniqueId varchar(30)
+AS
+BEGIN
+    DECLARE @Log varchar(60), @Sql nvarchar(max)
+    SET @Log = 'Process_' + CONVERT(varchar(10), CONVERT(int, @ProcessId)) + '_Log'
+    IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = @Log)
+        RETURN
+    SET @Sql = N'SELECT Log_Id, Phone_No, Agent_Name, Start_Time, CallStatus, Unique_Id, Crm_unique_Id rec_file, CONVERT(varchar(8), Start_Time, 112) Wave_Folder FROM ' + @Log
+        + N' WHERE Start_Time >= CONVERT(datetime, @FromDate) AND Start_Time < DATEADD(day, 1, CONVERT(datetime, @ToDate))'
+        + N' AND (@CampaignId = '''' OR CONVERT(varchar(10), Campaign_Id) = @CampaignId) AND (@UniqueId = '''' OR Unique_Id = @UniqueId) ORDER BY Start_Time'
+    EXEC sp_executesql @Sql, N'@CampaignId varchar(10), @FromDate varchar(30), @ToDate varchar(30), @UniqueId varchar(30)', @CampaignId, @FromDate, @ToDate, @UniqueId
+END
+GO
