@@ -1,0 +1,4 @@
+public partial class duplicateData
+{
+    protected global::System.Web.UI.WebControls.GridView GridView1;
+}

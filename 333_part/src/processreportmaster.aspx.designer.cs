@@ -1,0 +1,16 @@
+public partial class ProcessReportMaster
+{
+    protected global::System.Web.UI.WebControls.ImageButton imgBtnAdd, imgBtnSave, imgBtnCancel, imgBtnDelete, imgBtnFirst, imgBtnPrevious, imgBtnNext, imgBtnLast, printExcel, printWord;
+    protected global::AjaxControlToolkit.TabContainer TabContainer1;
+    protected global::System.Web.UI.WebControls.DropDownList ddlProcessName, ProcessReportList, ddSearch, ddSearch1, Search_Opr1, Search_Opr2;
+    protected global::System.Web.UI.WebControls.TextBox txtReportName, Report_Query, txtSearch, txtSearch1;
+    protected global::System.Web.UI.WebControls.RadioButtonList RadioButtonList1, rdoReportOption, rbDisposed;
+    protected global::System.Web.UI.WebControls.CheckBox IsAgentReport, By_Master_fields, With_Call_Recording;
+    protected global::System.Web.UI.WebControls.DataGrid dgvSearchGrid;
+    protected global::System.Web.UI.WebControls.GridView gvDetails;
+    protected global::System.Web.UI.WebControls.Button btnCopy;
+    protected global::System.Web.UI.WebControls.HyperLink ExternalLinkProcessName;
+    protected global::System.Web.UI.WebControls.RequiredFieldValidator RequiredFieldValidator2;
+    protected global::System.Web.UI.WebControls.Label lblCurrentPosition, lblRowId, lblMode, lblAddRight, lblEditRight, lblDelRight, lblReportId;
+    public new Administrator_MasterPage Master { get { return (Administrator_MasterPage)base.Master; } }
+}

@@ -1,0 +1,15 @@
+using Xunit;
+
+// 332_part: duplicateData.aspx (duplicateData), the list of duplicate rows kept in the session, exported to Excel.
+public class Part332Tests
+{
+    [Fact]
+    public void ExportsTheGridToExcel()
+    {
+        var site = Part043Tests.SignedInAdmin();
+        site.Get("duplicateData.aspx");
+        Assert.Contains("printExcel", site.Html);
+        site.PostBack(new() { ["printExcel.x"] = "2", ["printExcel.y"] = "2" });
+        Assert.DoesNotContain("__VIEWSTATE", site.Html);
+    }
+}
