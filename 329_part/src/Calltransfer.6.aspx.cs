@@ -222,11 +222,11 @@ public partial class Calltransfer : MyDataPage
                     {
                         if (TextBox1.Text.Trim() != "")
                         {
-                            String[] strDate = TextBox1.Text.Split('/');
+                            String[] strDateParts = TextBox1.Text.Split('/');
 
-                            if (strDate.GetLength(0) == 3)
+                            if (strDateParts.GetLength(0) == 3)
                             {
-                                String strSelDate = strDate[1] + "/" + strDate[0] + "/" + strDate[2];
+                                String strSelDate = strDateParts[1] + "/" + strDateParts[0] + "/" + strDateParts[2];
 
                                 if (FunctionClassObj.IsDate(TextBox1.Text))
                                 {
