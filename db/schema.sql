@@ -1498,3 +1498,15 @@ CREATE TABLE dbo.After_Save_API_log (
     [Json_Data] [nvarchar](max) NULL
 );
 GO
+
+-- 327_part TalriTo_LeadHistory: one row per call to the lead partner's API (request, answer, masked token).
+CREATE TABLE dbo.TalriTo_Log (
+    [Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Phone_No] [varchar](50) NULL,
+    [LogDate] [datetime] NULL,
+    [Request] [nvarchar](max) NULL,
+    [Response] [nvarchar](max) NULL,
+    [RequestFor] [nvarchar](200) NULL,
+    [TOKEN] [nvarchar](max) NULL
+);
+GO

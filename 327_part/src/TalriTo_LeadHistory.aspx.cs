@@ -55,7 +55,7 @@ public partial class TalriTo_LeadHistory : System.Web.UI.Page
     {
         try
         {
-            var httpWebRequest = (HttpWebRequest)WebRequest.Create(@"https://auth.partner.example/apis/auth/partner/token/?grant_type=client_credentials&client_id=YOUR_CLIENT_ID&client_secret=YOUR_CLIENT_SECRET");
+            var httpWebRequest = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["TalriToAuthUrl"] + @"/apis/auth/partner/token/?grant_type=client_credentials&client_id=YOUR_CLIENT_ID&client_secret=YOUR_CLIENT_SECRET");
 
             httpWebRequest.ContentType = "application/json";
             httpWebRequest.Method = "POST";
@@ -100,7 +100,7 @@ public partial class TalriTo_LeadHistory : System.Web.UI.Page
         string responseData = "";
         try
         {
-            var httpWebRequest = (HttpWebRequest)WebRequest.Create(@"https://api.partner.example/apis/outsourced/get-lead-purchase-history/agency/" + Uri.EscapeDataString(Request.QueryString["PhoneNo"] ?? "") + "/term");
+            var httpWebRequest = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["TalriToApiUrl"] + @"/apis/outsourced/get-lead-purchase-history/agency/" + Uri.EscapeDataString(Request.QueryString["PhoneNo"] ?? "") + "/term");
 
             httpWebRequest.ContentType = "application/json";
             httpWebRequest.Method = "GET";
