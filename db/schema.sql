@@ -1557,3 +1557,15 @@ BEGIN
     EXEC sp_executesql @Sql, N'@CampaignId varchar(10), @FromDate varchar(30), @ToDate varchar(30), @UniqueId varchar(30)', @CampaignId, @FromDate, @ToDate, @UniqueId
 END
 GO
+
+-- 327_part TalriTo_LeadHistory: one row per call to the lead partner's API (request, answer, masked token).
+CREATE TABLE dbo.TalriTo_Log (
+    [Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Phone_No] [varchar](50) NULL,
+    [LogDate] [datetime] NULL,
+    [Request] [nvarchar](max) NULL,
+    [Response] [nvarchar](max) NULL,
+    [RequestFor] [nvarchar](200) NULL,
+    [TOKEN] [nvarchar](max) NULL
+);
+GO
