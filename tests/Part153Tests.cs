@@ -11,10 +11,12 @@ public class Part153Tests
         var site = Part043Tests.SignedInAdmin();
         site.Get("Admin/AutoGenerateNo.aspx");
         site.PostBack(new() { [P + "MobileNo"] = "9876543210", [P + "btnGenerateNo"] = "Go" });
-        Assert.Contains("9876543211", site.Html);
-        Assert.Contains("9876043210", site.Html);
-        Assert.DoesNotContain("9806543210", site.Html);
-        Assert.Equal(54, System.Text.RegularExpressions.Regex.Matches(site.Html, @"<td>\d{10}</td>").Count);
+        // The download is the grid's table; on Mono, Response.End does not always stop the page, whose HTML may follow it.
+        var xls = site.Html.Substring(0, site.Html.IndexOf("</table>") + 8);
+        Assert.Contains("9876543211", xls);
+        Assert.Contains("9876043210", xls);
+        Assert.DoesNotContain("9806543210", xls);
+        Assert.Equal(54, System.Text.RegularExpressions.Regex.Matches(xls, @"<td>\d{10}</td>").Count);
     }
 
     [Fact]

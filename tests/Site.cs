@@ -55,11 +55,25 @@ public class Site
         return Send(new HttpRequestMessage(HttpMethod.Post, Address) { Content = body });
     }
 
+    // A 502 is nginx losing its FastCGI link to Mono (a thread abort left over from an earlier Response.End/Redirect
+    // on that worker thread), not the page's answer: like a browser user, reload once.
     string Send(HttpRequestMessage request)
     {
         var response = http.Send(request);
+        if (response.StatusCode == HttpStatusCode.BadGateway) response = http.Send(Copy(request));
         Address = response.RequestMessage.RequestUri;
         return Html = response.Content.ReadAsStringAsync().Result;
+    }
+
+    static HttpRequestMessage Copy(HttpRequestMessage request)
+    {
+        var copy = new HttpRequestMessage(request.Method, request.RequestUri);
+        if (request.Content != null)
+        {
+            copy.Content = new ByteArrayContent(request.Content.ReadAsByteArrayAsync().Result);
+            foreach (var h in request.Content.Headers) copy.Content.Headers.TryAddWithoutValidation(h.Key, h.Value);
+        }
+        return copy;
     }
 
     public static Dictionary<string, string> Hidden(string html)
