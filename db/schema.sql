@@ -1569,3 +1569,16 @@ CREATE TABLE dbo.TalriTo_Log (
     [TOKEN] [nvarchar](max) NULL
 );
 GO
+-- 336_part (Evladex/dordevoapijson.aspx): the policies posted as plain JSON.
+CREATE TABLE dbo.dordevo_json_api_data ([Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [logdate] [datetime] NULL, [Policy_Number] [varchar](100) NULL, [Insured_Name] [varchar](200) NULL, [Insured_Mobile_Number] [varchar](20) NULL, [Insured_Email_ID] [varchar](100) NULL, [Proposer_details] [varchar](max) NULL, [Base_SA] [varchar](50) NULL, [Base_Outstanding_PT] [varchar](50) NULL, [Base_PPT] [varchar](50) NULL, [Base_Premium] [varchar](50) NULL, [Base_Premium_Payment_Frequency] [varchar](50) NULL, [Name_of_the_Rider] [varchar](200) NULL, [Rider_SA] [varchar](50) NULL, [Rider_PT] [varchar](50) NULL, [Rider_PPT] [varchar](50) NULL, [Rider_Premium] [varchar](50) NULL, [PASA_Name_of_the_Rider] [varchar](200) NULL, [PASA_Rider_SA] [varchar](50) NULL, [PASA_Rider_PT] [varchar](50) NULL, [PASA_Rider_PPT] [varchar](50) NULL, [PASA_Rider_Premium] [varchar](50) NULL)
+GO
+-- 339_part (ellezatypemaster.aspx): card types per process, with annual fee and recording file name.
+CREATE TABLE dbo.fensanor_card_type_master ([id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [pid] [int] NULL, [card_type] [varchar](100) NULL, [annual_fee] [varchar](50) NULL, [rec_name] [varchar](200) NULL, [time_stamp] [timestamp] NULL)
+GO
+-- 335_part (BravaLor.aspx): a customer's sales, looked up by phone number.
+CREATE TABLE dbo.Customer_Sales_Data ([Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [Phone_No] [varchar](20) NULL, [Sale_Date] [datetime] NULL, [Product] [varchar](200) NULL, [Amount] [varchar](50) NULL)
+GO
+CREATE PROCEDURE dbo.getCustomerSalesData @PhoneNo varchar(20)
+AS
+SELECT Sale_Date, Product, Amount FROM Customer_Sales_Data WHERE Phone_No = @PhoneNo ORDER BY Sale_Date
+GO

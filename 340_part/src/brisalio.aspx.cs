@@ -16,7 +16,7 @@ public partial class brisalio : System.Web.UI.Page
 
         try
         {
-            var request = WebRequest.Create("http://203.0.113.48:7213/posttrade/update") as HttpWebRequest;
+            var request = WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["BrisalioTradeUrl"]) as HttpWebRequest;
             request.Method = "POST";
             request.ContentType = "application/json";
             request.Headers.Add("request-info", @"{'rit':'1245','cver': '1.0v','ch': 'WEB','info': { 'auth-key':'YOUR_AUTH_KEY'},'reqts':'','payload':[]}".Replace("'", "\""));
