@@ -9,7 +9,7 @@ using Newtonsoft.Json;
 public partial class Radiate_leadsquadradiate : System.Web.UI.Page
 {
     FunciotnClass FunctionClassObj = new FunciotnClass();
-    string APIUrl = "https://api-in21.leadsquared.com/v2/Telephony.svc/LogCall?accessKey=YOUR_ACCESS_KEY&secretKey=YOUR_SECRET_KEY";
+    string APIUrl = System.Configuration.ConfigurationManager.AppSettings["RadiateLeadSquaredLogCallUrl"];
     string PID = "1";
     string Respo = "";
     string json = "";
