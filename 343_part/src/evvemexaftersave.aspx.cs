@@ -11,7 +11,7 @@ public partial class evvemexaftersave : System.Web.UI.Page
     FunciotnClass functionClassObj = new FunciotnClass();
 
     private string PID = "5";
-    private string API = "http://203.0.113.15/Evvemex_Integration/API/PostDialerDetails?Key=YOUR_API_KEY";
+    private string API = System.Configuration.ConfigurationManager.AppSettings["EvvemexDialerApiUrl"];
     protected void Page_Load(object sender, EventArgs e)
     {
         try
@@ -29,7 +29,7 @@ public partial class evvemexaftersave : System.Web.UI.Page
                     // A timeout of -1 lets the request wait with no time limit, so a stalled
                     // dialer API holds this page load open.
                     client.Timeout = -1;
-                    var request = new RestRequest(Method.POST);
+                    var request = new RestRequest(RestSharp.Method.POST);
                     request.AddHeader("Content-Type", "application/json");
 
                     Payload payload = new Payload();
