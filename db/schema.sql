@@ -1569,3 +1569,11 @@ CREATE TABLE dbo.TalriTo_Log (
     [TOKEN] [nvarchar](max) NULL
 );
 GO
+
+-- Radiate/leadsquadradiate.aspx: each call log posted to the CRM, with what it answered.
+CREATE TABLE Radiate_LeadSquadLog (Id int IDENTITY(1,1) PRIMARY KEY, LogId int, LogDate datetime, Request nvarchar(max), Response nvarchar(max))
+GO
+
+-- Admin/ProcessRuleMaster.aspx: the rules of a process (field value -> agent), in order.
+CREATE TABLE Process_Rule_Master (Process_Id int, Order_No int, Field_Name varchar(70), Field_Value varchar(200), Agent_Name varchar(50))
+GO

@@ -1,0 +1,23 @@
+using System.Data.SqlClient;
+using Xunit;
+
+// 341_part: Admin/ProcessRuleMaster.aspx keeps a process's rules (field value -> agent) in Process_Rule_Master.
+public class Part341Tests
+{
+    const string P = "ctl00$ContentPlaceHolder1$";
+
+    [Fact]
+    public void SavesTheRulesOfAProcess()
+    {
+        int pid = Part074Tests.CreateProcess(Part043Tests.SignedInAdmin(), "T" + Guid.NewGuid().ToString("N")[..10]);
+        var site = Part043Tests.SignedInAdmin();
+        site.Get("Admin/ProcessRuleMaster.aspx");
+        site.PostBack(new() { [P + "ddlProcessName"] = pid.ToString() }, P + "ddlProcessName");
+        site.PostBack(new(), P + "LinkButtonAddLink");
+        var row = P + "gvDetails$ctl02$";
+        site.PostBack(new() { [row + "Field_Name"] = "Customer_Name", [row + "Field_Value"] = "Pune", [row + "Agent_Name"] = "agent1", [P + "imgBtnSave.x"] = "2", [P + "imgBtnSave.y"] = "2" });
+        Assert.Contains("Recrod saved successfully!!", site.Html);
+        var rule = Site.Query("SELECT Order_No, Field_Name, Field_Value, Agent_Name FROM Process_Rule_Master WHERE Process_Id = @p", new SqlParameter("@p", pid)).Rows.Cast<System.Data.DataRow>().Single();
+        Assert.Equal("1|Customer_Name|Pune|agent1", string.Join("|", rule.ItemArray));
+    }
+}
