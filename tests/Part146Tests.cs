@@ -32,20 +32,26 @@ public class Part146Tests
         Assert.NotNull(Site.Scalar("SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = @t AND COLUMN_NAME = 'QA_Disposition'", new SqlParameter("@t", $"Process_{pid}_Log")));
 
         // The logic tab (shown when QA_Setup_Master.is_showlogic is set): the QA disposition a call gets after so many attempts.
-        if (Site.Scalar("SELECT 1 FROM QA_Setup_Master WHERE is_showlogic = 1") == null) Site.Query("INSERT INTO QA_Setup_Master (is_showlogic) VALUES (1)");
-        Site.Query("INSERT INTO CallStatus (Pid, Call_Status, Sub_Dispositions) VALUES (@p, 'Interested', 'Hot,Warm')", new SqlParameter("@p", pid));
-        site.Get("QA/QualityPageMaster.aspx");
-        site.PostBack(new() { [P + "searchProcess_name"] = pid.ToString() }, P + "searchProcess_name");
-        site.PostBack(new() { ["__EVENTARGUMENT"] = "1" }, P + "TabContainer1");
-        const string L = P + "Gridview1$ctl02$";
-        site.PostBack(new() { [L + "ddldispo"] = "Interested" }, L + "ddldispo");
-        Assert.Contains("<option value=\"Warm\">Warm</option>", site.Html);
-        foreach (var f in new[] { "parameter_Name", "status", "Question", "Weightage" }) form.Remove(Row + f);
-        form[P + "ddlqadisposition"] = "Quality Rework"; form[P + "txtmaxattmp"] = "3";
-        form[L + "TextBox1"] = "2"; form[L + "ddldispo"] = "Interested"; form[L + "ddlsub"] = "Warm"; form[L + "DropDownList2"] = "TL Call";
-        site.PostBack(form);
-        Assert.Contains("Record saved sucessfully!!", site.Html);
-        var l = Site.Query("SELECT QA_Disposition, Max_Attemp, Max_Count, SubDisposition, TL_Disposition FROM QA_Process_Logic WHERE pid = @p", new SqlParameter("@p", pid)).Rows[0];
-        Assert.Equal("Quality Rework|3|2|Warm|TL Call", string.Join("|", l.ItemArray));
+        // The settings row made here is taken out again: the setup page (Part298Tests) can't read its NULL bits.
+        bool made = Site.Scalar("SELECT 1 FROM QA_Setup_Master WHERE is_showlogic = 1") == null;
+        if (made) Site.Query("INSERT INTO QA_Setup_Master (is_showlogic) VALUES (1)");
+        try
+        {
+            Site.Query("INSERT INTO CallStatus (Pid, Call_Status, Sub_Dispositions) VALUES (@p, 'Interested', 'Hot,Warm')", new SqlParameter("@p", pid));
+            site.Get("QA/QualityPageMaster.aspx");
+            site.PostBack(new() { [P + "searchProcess_name"] = pid.ToString() }, P + "searchProcess_name");
+            site.PostBack(new() { ["__EVENTARGUMENT"] = "1" }, P + "TabContainer1");
+            const string L = P + "Gridview1$ctl02$";
+            site.PostBack(new() { [L + "ddldispo"] = "Interested" }, L + "ddldispo");
+            Assert.Contains("<option value=\"Warm\">Warm</option>", site.Html);
+            foreach (var f in new[] { "parameter_Name", "status", "Question", "Weightage" }) form.Remove(Row + f);
+            form[P + "ddlqadisposition"] = "Quality Rework"; form[P + "txtmaxattmp"] = "3";
+            form[L + "TextBox1"] = "2"; form[L + "ddldispo"] = "Interested"; form[L + "ddlsub"] = "Warm"; form[L + "DropDownList2"] = "TL Call";
+            site.PostBack(form);
+            Assert.Contains("Record saved sucessfully!!", site.Html);
+            var l = Site.Query("SELECT QA_Disposition, Max_Attemp, Max_Count, SubDisposition, TL_Disposition FROM QA_Process_Logic WHERE pid = @p", new SqlParameter("@p", pid)).Rows[0];
+            Assert.Equal("Quality Rework|3|2|Warm|TL Call", string.Join("|", l.ItemArray));
+        }
+        finally { if (made) Site.Query("DELETE FROM QA_Setup_Master WHERE is_showlogic = 1 AND is_show_tl_dash IS NULL"); }
     }
 }
