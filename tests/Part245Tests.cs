@@ -16,9 +16,7 @@ public class Part245Tests
     [Fact]
     public void OutcomeIsStoredAndANegativeOneIsCalledAgain()
     {
-        Site.Query("IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_20_Master') BEGIN"
-            + " CREATE TABLE Process_20_Master (Master_Id int IDENTITY(1,1) PRIMARY KEY, Phone_No varchar(20), Outcome varchar(50), LeadId varchar(50), Outcome_From_VYMO varchar(50), Failure_Reason varchar(50), ADM_Name varchar(50), ADM_Phone varchar(20), ADM_Code varchar(20));"
-            + " CREATE TABLE Campaign_20_Mapping (SrNo int IDENTITY(1,1) PRIMARY KEY, Customer_Id int, Dialed bit, Call_Again_Time datetime, Call_Again_Type varchar(50)) END");
+        Part229Tests.Process20Tables();
         var phone = "98" + DateTime.Now.Ticks % 100000000;
         var id = Convert.ToInt32(Site.Scalar("INSERT INTO Process_20_Master (Phone_No) VALUES (@p); SELECT SCOPE_IDENTITY()", new SqlParameter("@p", phone)));
         Site.Query("INSERT INTO Campaign_20_Mapping (Customer_Id, Dialed) VALUES (@m, 1)", new SqlParameter("@m", id));
