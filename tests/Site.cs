@@ -55,14 +55,19 @@ public class Site
         return Send(new HttpRequestMessage(HttpMethod.Post, Address) { Content = body });
     }
 
-    // A 502 is nginx losing its FastCGI link to Mono (a thread abort left over from an earlier Response.End/Redirect
-    // on that worker thread), not the page's answer: like a browser user, reload once.
+    // A 502, or a 500 "Thread was being aborted", is Mono's host failing on a thread abort left over from an earlier
+    // Response.End/Redirect on that worker thread, not the page's answer: like a browser user, reload once.
     string Send(HttpRequestMessage request)
     {
         var response = http.Send(request);
-        if (response.StatusCode == HttpStatusCode.BadGateway) response = http.Send(Copy(request));
+        var html = response.Content.ReadAsStringAsync().Result;
+        if (response.StatusCode == HttpStatusCode.BadGateway || (int)response.StatusCode == 500 && html.Contains("Thread was being aborted"))
+        {
+            response = http.Send(Copy(request));
+            html = response.Content.ReadAsStringAsync().Result;
+        }
         Address = response.RequestMessage.RequestUri;
-        return Html = response.Content.ReadAsStringAsync().Result;
+        return Html = html;
     }
 
     static HttpRequestMessage Copy(HttpRequestMessage request)
