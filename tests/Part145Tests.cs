@@ -9,6 +9,7 @@ public class Part145Tests
     [Fact]
     public void SubmitOpensTheReportWithTheFilters()
     {
+        Part011Tests.Process1Tables();
         var site = Part043Tests.SignedInAdmin();
         site.Get("TicketReport.aspx");
         Assert.Contains("<option value=\"1\">Process1</option>", site.Html);
