@@ -134,6 +134,8 @@ CREATE OR REPLACE FUNCTION datepart(text, timestamp) RETURNS integer LANGUAGE sq
 SELECT (CASE tsql_unit($1) WHEN 'dayofyear' THEN extract(doy FROM $2) WHEN 'weekday' THEN extract(dow FROM $2) + 1
   WHEN 'week' THEN extract(week FROM $2) WHEN 'millisecond' THEN extract(milliseconds FROM $2)::int % 1000
   WHEN 'second' THEN floor(extract(second FROM $2)) ELSE date_part(tsql_unit($1), $2) END)::int$f$;
+CREATE OR REPLACE FUNCTION datepart(text, text) RETURNS integer LANGUAGE sql IMMUTABLE AS $f$
+SELECT datepart($1, CASE WHEN $2 ~ '^\s*\d{1,2}:\d{2}' THEN ('1900-01-01 ' || $2)::timestamp ELSE $2::timestamp END)$f$;
 CREATE OR REPLACE FUNCTION datename(text, timestamp) RETURNS text LANGUAGE sql IMMUTABLE AS $f$
 SELECT CASE tsql_unit($1) WHEN 'month' THEN to_char($2, 'FMMonth') WHEN 'weekday' THEN to_char($2, 'FMDay') ELSE datepart($1, $2)::text END$f$;
 
