@@ -25,6 +25,7 @@ public class Site
     // A browser names itself; the admin master page reads Request.UserAgent.
     public Site() { http.DefaultRequestHeaders.UserAgent.ParseAdd("Mozilla/5.0"); }
     public Uri Address;
+    public string ContentType; // of the last answer
 
     public string Get(string path) => Send(new HttpRequestMessage(HttpMethod.Get, Url + "/" + path.TrimStart('/')));
 
@@ -67,6 +68,7 @@ public class Site
             html = response.Content.ReadAsStringAsync().Result;
         }
         Address = response.RequestMessage.RequestUri;
+        ContentType = response.Content.Headers.ContentType?.MediaType;
         return Html = html;
     }
 
