@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" CodeFile="Radiate_RadiateLiveReport.aspx.cs" Inherits="Radiate_RadiateLiveReport" %>
+<%@ Page Language="C#" Inherits="Radiate_RadiateLiveReport" %>
 
 <!DOCTYPE html>
 <html xmlns="http://www.w3.org/1999/xhtml">
