@@ -1590,3 +1590,9 @@ GO
 -- Admin/ProcessRuleMaster.aspx: the rules of a process (field value -> agent), in order.
 CREATE TABLE Process_Rule_Master (Process_Id int, Order_No int, Field_Name varchar(70), Field_Value varchar(200), Agent_Name varchar(50))
 GO
+
+-- ACDMaster.aspx: the ACD codes with their trunk group, and the dialer's copy of them (ACD_Group, reached over ODBC).
+CREATE TABLE ACD_Master (ACD_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, ACD_Code varchar(20) NULL, ACD_Name varchar(100) NULL, Group_Id int NULL, [time_stamp] [timestamp] NULL)
+GO
+CREATE TABLE ACD_Group (ACD_Code varchar(20) NULL, ACD_Name varchar(100) NULL, Trunk_G varchar(30) NULL)
+GO
