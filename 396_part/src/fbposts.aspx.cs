@@ -10,7 +10,7 @@ public class Admin_fbposts : MyDataPage, System.Web.SessionState.IRequiresSessio
     protected ScriptManager ScriptManager1;
     protected DropDownList ddlProcess;
     protected DropDownList ddlCampaign;
-    protected System.Web.UI.HtmlControls.HtmlIframe Iframefbposts;
+    protected System.Web.UI.HtmlControls.HtmlGenericControl Iframefbposts;
     protected Label lblCurrentPosition;
     protected Label lblRowId;
     protected Label lblMode;
