@@ -1596,3 +1596,7 @@ CREATE TABLE ACD_Master (ACD_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, ACD_Code
 GO
 CREATE TABLE ACD_Group (ACD_Code varchar(20) NULL, ACD_Name varchar(100) NULL, Trunk_G varchar(30) NULL)
 GO
+
+-- Admin/ACDGraph.aspx: the CDR states a user may pick for the ACD graph report (value = the report's field, display = its name).
+CREATE TABLE CDR_State_Master (Value_Name varchar(100) NULL, Display_Name varchar(100) NOT NULL PRIMARY KEY)
+GO
