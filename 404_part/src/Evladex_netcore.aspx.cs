@@ -55,7 +55,7 @@ public partial class Evladex_netcore : MyDataPage
                                     "<RECORD><ID>49</ID><Value>Campaignlist2</Value></RECORD></AttributeValues><Attributecount>4</Attributecount>" +
                                     "<ListMember>2</ListMember><Disabled>0</Disabled><Confirmed>1</Confirmed></INPUT></DATASET>";
 
-                    sFullUrl = "http://api.exacttouch.com/API/mailing/?type=contact&activity=Add&data=" + HttpUtility.UrlEncode(XmlPar);
+                    sFullUrl = System.Configuration.ConfigurationManager.AppSettings["EvladexMailingUrl"] + "?type=contact&activity=Add&data=" + HttpUtility.UrlEncode(XmlPar);
 
                     HttpWebRequest myHttpWebRequest = (HttpWebRequest)WebRequest.Create(sFullUrl);
                     HttpWebResponse myHttpWebResponse = (HttpWebResponse)myHttpWebRequest.GetResponse();
