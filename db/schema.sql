@@ -1600,3 +1600,17 @@ GO
 -- Admin/ACDGraph.aspx: the CDR states a user may pick for the ACD graph report (value = the report's field, display = its name).
 CREATE TABLE CDR_State_Master (Value_Name varchar(100) NULL, Display_Name varchar(100) NOT NULL PRIMARY KEY)
 GO
+
+-- TeldaTor/DranotraViewOrder.aspx: a customer's telecalling orders and their items.
+CREATE TABLE SC_ORDER_Master (Order_ID int IDENTITY(1,1) NOT NULL PRIMARY KEY, Master_Id int NULL, Order_No varchar(50) NULL, Order_Date datetime NULL, Order_Type varchar(50) NULL, Order_Sr_No int NULL, Total_Amt decimal(18,2) NULL, IsCancel bit NULL, State varchar(100) NULL)
+GO
+CREATE TABLE SC_Order_Item (Order_Item_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, Order_ID int NULL, Brand_Name varchar(100) NULL, Category_Name varchar(100) NULL, Subsegment varchar(100) NULL, Specification varchar(100) NULL, Size varchar(50) NULL, Item_Name varchar(100) NULL,
+    MRP decimal(18,2) NULL, QOH decimal(18,2) NULL, QTY decimal(18,2) NULL, Scheme_Applicable varchar(200) NULL, Scheme_Applied varchar(200) NULL, Rate_After_Discount decimal(18,2) NULL, Item_Total_Amt decimal(18,2) NULL)
+GO
+
+-- TeldaTor/DranotraViewOrder.aspx: the scheme that applies to an item for a quantity and state, and the rate after it.
+-- No scheme list came with the code: an item goes at its MRP, under no scheme.
+CREATE PROCEDURE dbo.SP_SC_DranoTra @Material varchar(30), @Qty varchar(20), @State varchar(100)
+AS
+SELECT '' AS SchemeApplicable, '' AS SchemeApplied, MRP AS RateAfterDiscount FROM Process_239_Master WHERE Material = @Material
+GO
