@@ -1590,3 +1590,16 @@ GO
 -- Admin/ProcessRuleMaster.aspx: the rules of a process (field value -> agent), in order.
 CREATE TABLE Process_Rule_Master (Process_Id int, Order_No int, Field_Name varchar(70), Field_Value varchar(200), Agent_Name varchar(50))
 GO
+
+-- The leads that Evladex/WELTETROSelveto.aspx takes as posted XML, one row per Unique_Id (a repeat post updates it).
+CREATE TABLE dbo.DALTAZASelvetoLeadDumP (
+    [Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Unique_Id] [bigint] NULL,
+    [Name] [varchar](100) NULL,
+    [Mobile_No] [varchar](20) NULL,
+    [Email] [varchar](100) NULL,
+    [City] [varchar](50) NULL,
+    [PinCode] [varchar](10) NULL,
+    [Created_Date] [datetime] NULL DEFAULT GETDATE()
+)
+GO
