@@ -1603,3 +1603,13 @@ CREATE TABLE dbo.DALTAZASelvetoLeadDumP (
     [Created_Date] [datetime] NULL DEFAULT GETDATE()
 )
 GO
+
+-- The hospitals that HospitalDetails.aspx looks up by state and city.
+CREATE TABLE dbo.Hospital_Master (
+    [Hospital_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [State_Name] [varchar](50) NULL,
+    [City_Name] [varchar](50) NULL,
+    [Hospital_Name] [varchar](200) NULL,
+    [Hospital_Address] [varchar](500) NULL
+)
+GO
