@@ -1613,3 +1613,12 @@ CREATE TABLE dbo.Hospital_Master (
     [Hospital_Address] [varchar](500) NULL
 )
 GO
+
+-- Which process field each field of the partner's lead API fills (SoldaTo/ApiFieldMappign.aspx), per process.
+CREATE TABLE dbo.SoldaTo_API_Mapping (
+    [Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [PID] [int] NULL,
+    [API_Field] [varchar](100) NULL,
+    [Process_Field] [varchar](100) NULL
+)
+GO
