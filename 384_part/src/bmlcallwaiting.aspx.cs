@@ -136,7 +136,7 @@ public partial class GALSALIXCallWaiting : System.Web.UI.Page
 
     public void AfterSaveURL()
     {
-        string Url = "https://telephony.leadsquared.com/1/api/Telephony/LogCallComplete/YOUR_API_KEY";
+        string Url = System.Configuration.ConfigurationManager.AppSettings["LeadSquaredTelephonyUrl"] + "LogCallComplete/YOUR_API_KEY";
 
         string strTransfer_RefId = Session["PID"].ToString();
         DataTable dt = FunctionClassObj.GetData("SELECT * FROM Process_" + strTransfer_RefId + "_Master Where Master_Id='" + SqlText(Request.QueryString["MasterId"].ToString()) + "'");
@@ -204,5 +204,5 @@ public partial class GALSALIXCallWaiting : System.Web.UI.Page
         public string CallSessionId { get; set; }
         public string AgentName { get; set; }
     }
-    string Url = "https://telephony.leadsquared.com/1/api/Telephony/AgentPopup/YOUR_API_KEY";
+    string Url = System.Configuration.ConfigurationManager.AppSettings["LeadSquaredTelephonyUrl"] + "AgentPopup/YOUR_API_KEY";
 }
