@@ -91,7 +91,7 @@ public partial class JalraBex_downloadrecording : System.Web.UI.Page
         // writes the message.
         Uri myUri = new Uri(URL);
         string MsgBYUniqueUrl = "";
-        HttpWebRequest request = (HttpWebRequest)WebRequest.Create("http://10.132.35.3/JalraBex/index.php");
+        HttpWebRequest request = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["JalraBexRecordingUrl"]);
         request.ContentType = "application/json";
         request.Method = "POST";
         using (var streamWriter = new StreamWriter(request.GetRequestStream()))
