@@ -1622,3 +1622,28 @@ CREATE TABLE dbo.SoldaTo_API_Mapping (
     [Process_Field] [varchar](100) NULL
 )
 GO
+
+-- A call of process @PID as evlalio/rblaftersave.aspx sends it to the partner: the call log row @LogId.
+CREATE PROCEDURE dbo.usp_getcalllogdetail
+    @LogId int,
+    @PID int
+AS
+BEGIN
+    DECLARE @Sql nvarchar(max)
+    IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_' + CONVERT(varchar(10), @PID) + '_Log')
+        RETURN
+    SET @Sql = N'SELECT * FROM Process_' + CONVERT(varchar(10), @PID) + N'_Log WHERE Log_Id = @LogId'
+    EXEC sp_executesql @Sql, N'@LogId int', @LogId
+END
+GO
+
+-- What evlalio/rblaftersave.aspx sent to the partner for a call and what came back.
+CREATE TABLE dbo.PRIDEREL_API_LOG (
+    [Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [LogID] [int] NULL,
+    [PID] [int] NULL,
+    [JsonReq] [nvarchar](max) NULL,
+    [jsonResp] [nvarchar](max) NULL,
+    [LogDate] [datetime] NULL
+)
+GO

@@ -6,7 +6,7 @@ using System.Web.UI.WebControls;
 public partial class evlalio_rblaftersave : System.Web.UI.Page
 {
     FunciotnClass functionClassObj = new FunciotnClass();
-    string API = "https://api.example";
+    string API = System.Configuration.ConfigurationManager.AppSettings["RblAfterSaveUrl"];
     protected void Page_Load(object sender, EventArgs e)
     {
         
