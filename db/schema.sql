@@ -1647,3 +1647,22 @@ CREATE TABLE dbo.PRIDEREL_API_LOG (
     [LogDate] [datetime] NULL
 )
 GO
+
+-- What Evladex/Taltatra_DolphinApi.aspx sent to the insurer's proposal tracker and what came back.
+CREATE TABLE dbo.Taltatra_dolphin_API_LOG (
+    [Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [JsonReq] [nvarchar](max) NULL,
+    [jsonResp] [nvarchar](max) NULL,
+    [LogDate] [datetime] NULL,
+    [proposalNumber] [varchar](50) NULL,
+    [proposalStatusDesc] [varchar](200) NULL
+)
+GO
+
+-- The insurer's proposal statuses (WorkFlowStatus) and whether a proposal in it may be called (Type 'Callable').
+CREATE TABLE dbo.MAX_SOLBEVEL_Callable_Status (
+    [Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [WorkFlowStatus] [varchar](200) NULL,
+    [Type] [varchar](50) NULL
+)
+GO

@@ -15,8 +15,8 @@ namespace Evladex_Taltatra_DolphinApi
 {
     public partial class Evladex_Taltatra_DolphinApi : System.Web.UI.Page
     {
-        private string TokenUrl = "https://uatapi.insurer.example/is/security/oauth/token";
-        private string ApiUrl = "https://uatapi.insurer.example/is/partner/proposal360/apptracker/proposalno/v3";
+        private string TokenUrl = System.Configuration.ConfigurationManager.AppSettings["TaltatraDolphinTokenUrl"];
+        private string ApiUrl = System.Configuration.ConfigurationManager.AppSettings["TaltatraDolphinApiUrl"];
         private string correlationId = "12345";
         private string appId = "YOUR_APP_ID";
         private string sclientId = "YOUR_CLIENT_ID";
