@@ -302,7 +302,7 @@ public partial class SendSMS : System.Web.UI.Page
         {
             ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
 
-            var request = (HttpWebRequest)WebRequest.Create("https://bot.surbo.io/opt/v1/transaction_message_push");
+            var request = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["SurboWhatsAppUrl"]);
             request.Method = "POST";
             request.ContentType = "application/json";
             request.Headers.Add("Authorization", "Token YOUR_AUTH_TOKEN");
@@ -360,7 +360,7 @@ public partial class SendSMS : System.Web.UI.Page
         {
             ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
 
-            var request = (HttpWebRequest)WebRequest.Create("https://bot.surbo.io/opt/v1/transaction_message_push");
+            var request = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["SurboWhatsAppUrl"]);
             request.Method = "POST";
             request.ContentType = "application/json";
             request.Headers.Add("Authorization", "Token YOUR_AUTH_TOKEN");
