@@ -3,6 +3,7 @@ static class Compat
 {
     public const string Sql = """
 CREATE EXTENSION IF NOT EXISTS citext;
+CREATE EXTENSION IF NOT EXISTS pgcrypto;
 CREATE SEQUENCE IF NOT EXISTS tsql_rowversion;
 CREATE TABLE IF NOT EXISTS tsql_names(tbl text NOT NULL, col text NOT NULL, spelling text NOT NULL, decl text, PRIMARY KEY(tbl, col));
 CREATE TABLE IF NOT EXISTS tsql_procs(id serial, name citext PRIMARY KEY, kind text NOT NULL DEFAULT 'P', parent citext, definition text NOT NULL, created timestamp DEFAULT localtimestamp);
@@ -252,6 +253,8 @@ CREATE OR REPLACE VIEW syscolumns AS SELECT c.name, c.object_id AS id, t.system_
 CREATE SCHEMA IF NOT EXISTS tsql_information_schema;
 CREATE OR REPLACE VIEW tsql_information_schema.tables AS SELECT current_database()::citext AS table_catalog, 'dbo'::citext AS table_schema,
   name AS table_name, (CASE type WHEN 'V' THEN 'VIEW' ELSE 'BASE TABLE' END)::citext AS table_type FROM tsql_objects WHERE type IN ('U', 'V');
+-- ENCRYPTBYPASSPHRASE(passphrase, text): the text encrypted with a key made from the passphrase, as varbinary.
+CREATE OR REPLACE FUNCTION encryptbypassphrase(text, text) RETURNS bytea LANGUAGE sql STRICT AS 'SELECT pgp_sym_encrypt($2, $1)';
 CREATE OR REPLACE VIEW tsql_information_schema.columns AS SELECT current_database()::citext AS table_catalog, 'dbo'::citext AS table_schema,
   table_name, name AS column_name, column_id AS ordinal_position, column_default, (CASE WHEN is_nullable THEN 'YES' ELSE 'NO' END)::citext AS is_nullable,
   type_name AS data_type, CASE WHEN type_name IN ('varchar', 'nvarchar', 'char', 'nchar', 'text', 'ntext', 'varbinary') THEN max_length END AS character_maximum_length,
