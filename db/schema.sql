@@ -1613,4 +1613,78 @@ GO
 CREATE PROCEDURE dbo.SP_SC_DranoTra @Material varchar(30), @Qty varchar(20), @State varchar(100)
 AS
 SELECT '' AS SchemeApplicable, '' AS SchemeApplied, MRP AS RateAfterDiscount FROM Process_239_Master WHERE Material = @Material
+-- The leads that Evladex/WELTETROSelveto.aspx takes as posted XML, one row per Unique_Id (a repeat post updates it).
+CREATE TABLE dbo.DALTAZASelvetoLeadDumP (
+    [Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Unique_Id] [bigint] NULL,
+    [Name] [varchar](100) NULL,
+    [Mobile_No] [varchar](20) NULL,
+    [Email] [varchar](100) NULL,
+    [City] [varchar](50) NULL,
+    [PinCode] [varchar](10) NULL,
+    [Created_Date] [datetime] NULL DEFAULT GETDATE()
+)
+GO
+
+-- The hospitals that HospitalDetails.aspx looks up by state and city.
+CREATE TABLE dbo.Hospital_Master (
+    [Hospital_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [State_Name] [varchar](50) NULL,
+    [City_Name] [varchar](50) NULL,
+    [Hospital_Name] [varchar](200) NULL,
+    [Hospital_Address] [varchar](500) NULL
+)
+GO
+
+-- Which process field each field of the partner's lead API fills (SoldaTo/ApiFieldMappign.aspx), per process.
+CREATE TABLE dbo.SoldaTo_API_Mapping (
+    [Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [PID] [int] NULL,
+    [API_Field] [varchar](100) NULL,
+    [Process_Field] [varchar](100) NULL
+)
+GO
+
+-- A call of process @PID as evlalio/rblaftersave.aspx sends it to the partner: the call log row @LogId.
+CREATE PROCEDURE dbo.usp_getcalllogdetail
+    @LogId int,
+    @PID int
+AS
+BEGIN
+    DECLARE @Sql nvarchar(max)
+    IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_' + CONVERT(varchar(10), @PID) + '_Log')
+        RETURN
+    SET @Sql = N'SELECT * FROM Process_' + CONVERT(varchar(10), @PID) + N'_Log WHERE Log_Id = @LogId'
+    EXEC sp_executesql @Sql, N'@LogId int', @LogId
+END
+GO
+
+-- What evlalio/rblaftersave.aspx sent to the partner for a call and what came back.
+CREATE TABLE dbo.PRIDEREL_API_LOG (
+    [Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [LogID] [int] NULL,
+    [PID] [int] NULL,
+    [JsonReq] [nvarchar](max) NULL,
+    [jsonResp] [nvarchar](max) NULL,
+    [LogDate] [datetime] NULL
+)
+GO
+
+-- What Evladex/Taltatra_DolphinApi.aspx sent to the insurer's proposal tracker and what came back.
+CREATE TABLE dbo.Taltatra_dolphin_API_LOG (
+    [Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [JsonReq] [nvarchar](max) NULL,
+    [jsonResp] [nvarchar](max) NULL,
+    [LogDate] [datetime] NULL,
+    [proposalNumber] [varchar](50) NULL,
+    [proposalStatusDesc] [varchar](200) NULL
+)
+GO
+
+-- The insurer's proposal statuses (WorkFlowStatus) and whether a proposal in it may be called (Type 'Callable').
+CREATE TABLE dbo.MAX_SOLBEVEL_Callable_Status (
+    [Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [WorkFlowStatus] [varchar](200) NULL,
+    [Type] [varchar](50) NULL
+)
 GO
