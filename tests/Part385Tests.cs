@@ -12,7 +12,8 @@ public class Part385Tests
         Part378Tests.Table("Process_3_Master", "Master_Id int IDENTITY(1,1) PRIMARY KEY", "Phone_No varchar(16)", "TTS_REC_URL varchar(300)", "TTS_SEC_REC_URL varchar(300)", "LEAP_AUTH_ID varchar(50)", "Rec_file varchar(100)", "sec_Rec_file varchar(100)");
         Part378Tests.Table("Process_3_Log", "Log_Id int IDENTITY(1,1) PRIMARY KEY", "Master_Id int", "Phone_No varchar(16)", "Start_Time datetime", "End_Time datetime", "HangupCause_Code varchar(10)", "CallStatus varchar(50)");
         Part378Tests.Table("Campaign_3_Mapping", "Customer_Id int", "Dialed int", "Disposition varchar(50)");
-        var id = Convert.ToInt32(Site.Scalar("INSERT INTO Process_3_Master (Phone_No, TTS_REC_URL, LEAP_AUTH_ID) VALUES ('9800088888', 'http://rec.example/get.php?sessionID=S1&rec_file_name=a.wav', 'AUTH1'); SELECT SCOPE_IDENTITY()"));
+        var id = Convert.ToInt32(Site.Scalar("INSERT INTO Process_3_Master (Phone_No, TTS_REC_URL, LEAP_AUTH_ID) VALUES (@p, 'http://rec.example/get.php?sessionID=S1&rec_file_name=a.wav', 'AUTH1'); SELECT SCOPE_IDENTITY()",
+            new SqlParameter("@p", "98" + Random.Shared.Next(10000000, 99999999)))); // a process's phone numbers are its key
         Site.Query("INSERT INTO Campaign_3_Mapping (Customer_Id, Dialed) VALUES (@id, 1)", new SqlParameter("@id", id));
         return id;
     }
@@ -39,6 +40,6 @@ public class Part385Tests
         new Site().Get("JalraBex/downloadrecording.aspx?MasterId=" + id);
 
         Assert.Equal("File not download", Site.Scalar("SELECT Disposition FROM Campaign_3_Mapping WHERE Customer_Id = @id", new SqlParameter("@id", id)));
-        Assert.Equal("210", Site.Scalar("SELECT HangupCause_Code FROM Process_3_Log WHERE Master_Id = @id", new SqlParameter("@id", id)));
+        Assert.Equal("210", Convert.ToString(Site.Scalar("SELECT HangupCause_Code FROM Process_3_Log WHERE Master_Id = @id", new SqlParameter("@id", id))));
     }
 }
