@@ -679,6 +679,18 @@ BEGIN
         + N'; SELECT COUNT(*)' + @From + N' AND UPPER(L.QA_Disposition) = ''REWORK DONE'''
         + N'; SELECT COUNT(*)' + @From + N' AND UPPER(L.QA_Disposition) = ''TL REJECT'''
     END
+    ELSE IF @User_Type = 'Quality Agent'
+    -- The QA agent's eleven counts, in the order of his status buttons (QA_Agent).
+    SET @Sql = N'SELECT COUNT(*)' + @From + N'; SELECT COUNT(*)' + @From + N' AND L.QA_Disposition IS NULL'
+        + N'; SELECT COUNT(*)' + @From + N' AND UPPER(L.QA_Disposition) = ''QUALITY APPROVE'''
+        + N'; SELECT COUNT(*)' + @From + N' AND UPPER(L.QA_Disposition) = ''QUALITY REWORK'''
+        + N'; SELECT COUNT(*)' + @From + N' AND UPPER(L.QA_Disposition) = ''QUALITY HOLD'''
+        + N'; SELECT COUNT(*)' + @From + N' AND UPPER(L.QA_Disposition) = ''QUALITY REJECT'''
+        + N'; SELECT COUNT(*)' + @From + N' AND UPPER(L.QA_Disposition) = ''TL APPROVE'''
+        + N'; SELECT COUNT(*)' + @From + N' AND UPPER(L.QA_Disposition) = ''TL HOLD'''
+        + N'; SELECT COUNT(*)' + @From + N' AND UPPER(L.QA_Disposition) = ''TL CALL'''
+        + N'; SELECT COUNT(*)' + @From + N' AND UPPER(L.QA_Disposition) = ''REWORK DONE'''
+        + N'; SELECT COUNT(*)' + @From + N' AND UPPER(L.QA_Disposition) = ''TL REJECT'''
     ELSE
     SET @Sql = N'SELECT COUNT(*)' + @From + N'; SELECT COUNT(*)' + @From + N' AND L.QA_Disposition IS NULL'
         + N'; SELECT COUNT(*)' + @From + N' AND UPPER(L.QA_Disposition) = ''QUALITY REWORK'''
@@ -721,6 +733,36 @@ BEGIN
         + N' ORDER BY L.Log_Id OFFSET @Start ROWS FETCH NEXT CONVERT(int, @RecordCount) ROWS ONLY; SELECT COUNT(*)' + @From
     EXEC sp_executesql @Sql, N'@Start int, @RecordCount varchar(10), @FromDate varchar(30), @ToDate varchar(30), @UserId varchar(20), @RType varchar(50), @Disposition varchar(100), @SubDisposition varchar(100)',
         @Start, @RecordCount, @FromDate, @ToDate, @UserId, @RType, @Disposition, @SubDisposition
+END
+GO
+
+-- The QA agent's page of QA calls (QA_Agent): the calls of process @Pid assigned to QA agent @UserName, in
+-- status @Type ('' or TOTAL: all; PENDING: no QA status yet; else that QA status), disposition and
+-- sub-disposition (or any), MM/dd/yyyy dates (or ''); rows @Start+1 .. @Start+@RecordPerPage by log id; then the number of matches.
+CREATE PROCEDURE dbo.QA_Manger_AgentWise
+    @Start int,
+    @RecordPerPage varchar(10),
+    @Pid varchar(10),
+    @FromDate varchar(30),
+    @ToDate varchar(30),
+    @UserName varchar(50),
+    @Type varchar(50),
+    @Disposition varchar(100),
+    @SubDisposition varchar(100)
+AS
+BEGIN
+    DECLARE @From nvarchar(max), @Sql nvarchar(max)
+    SET @From = N' FROM Process_' + CONVERT(varchar(10), CONVERT(int, @Pid)) + N'_Log L'
+        + N' WHERE L.QA_Assign_Agent = @UserName'
+        + N' AND (@FromDate = '''' OR L.Start_Time >= CONVERT(datetime, NULLIF(@FromDate, ''''), 101))'
+        + N' AND (@ToDate = '''' OR L.Start_Time < DATEADD(dd, 1, CONVERT(datetime, NULLIF(@ToDate, ''''), 101)))'
+        + N' AND (@Disposition IN (''--select--'', '''') OR L.CallStatus = @Disposition)'
+        + N' AND (@SubDisposition = '''' OR L.SAN_Sub_Disposition = @SubDisposition)'
+        + N' AND (@Type IN ('''', ''TOTAL'') OR (@Type = ''PENDING'' AND L.QA_Disposition IS NULL) OR UPPER(L.QA_Disposition) = UPPER(@Type))'
+    SET @Sql = N'SELECT L.Master_Id, L.Agent_Name, L.Log_Id, L.Crm_Unique_Id, L.CallStatus, L.Start_Time, L.QA_Disposition' + @From
+        + N' ORDER BY L.Log_Id OFFSET @Start ROWS FETCH NEXT CONVERT(int, @RecordPerPage) ROWS ONLY; SELECT COUNT(*)' + @From
+    EXEC sp_executesql @Sql, N'@Start int, @RecordPerPage varchar(10), @FromDate varchar(30), @ToDate varchar(30), @UserName varchar(50), @Type varchar(50), @Disposition varchar(100), @SubDisposition varchar(100)',
+        @Start, @RecordPerPage, @FromDate, @ToDate, @UserName, @Type, @Disposition, @SubDisposition
 END
 GO
 
