@@ -1632,3 +1632,17 @@ GO
 -- Admin/ProcessRuleMaster.aspx: the rules of a process (field value -> agent), in order.
 CREATE TABLE Process_Rule_Master (Process_Id int, Order_No int, Field_Name varchar(70), Field_Value varchar(200), Agent_Name varchar(50))
 GO
+
+-- Each lead that an after-save hook hands to another system by URL, and how the call went.
+CREATE TABLE dbo.InsertURL (
+    [ID] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Url] [varchar](max) NULL,
+    [CustMbNo] [varchar](20) NULL,
+    [InwardStatus] [varchar](100) NULL,
+    [Master_ID] [varchar](20) NULL,
+    [Priority] [int] NULL,
+    [Log_Date] [datetime] NULL,
+    [URL_HIT_STATUS] [bit] NULL DEFAULT 0,
+    [error_msg] [varchar](50) NULL
+)
+GO

@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" CodeFile="PRIDALINAfterSave.aspx.cs" Inherits="PRIDALINAfterSave" %>
+<%@ Page Language="C#" Inherits="PRIDALINAfterSave" %>
 
 <!DOCTYPE html>
 

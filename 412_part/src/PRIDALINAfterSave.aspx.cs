@@ -40,7 +40,7 @@ public partial class PRIDALINAfterSave : MyDataPage
             dtTemp = FunctionClassObj.GetData("SELECT * FROM Process_" + ProcessId + "_Master WHERE Master_Id=" + masterId.ToString());
             if (dtTemp.Rows.Count > 0)
             {
-                string URL = "http://203.0.113.10/SqlServer.aspx?Process=Customer Enquiry&Campaign=windshield_we&Medium_of_enquiry=Reference Insurance Co.&Source=Pelrotor Altario&PhoneNo=" + Uri.EscapeDataString(dtTemp.Rows[0]["Phone_No"].ToString()) + "&Customer_name=" + Uri.EscapeDataString(dtTemp.Rows[0]["Name_Of_Caller"].ToString()) + "&Registration_number=" + Uri.EscapeDataString(dtTemp.Rows[0]["Vehicle_Registration_Number_MCL"].ToString()) + "&CallAgainType=PRIDALIN Call&IsFileWise=1&SetCallBack=1";
+                string URL = System.Configuration.ConfigurationManager.AppSettings["PridalinUrl"] + "/SqlServer.aspx?Process=Customer Enquiry&Campaign=windshield_we&Medium_of_enquiry=Reference Insurance Co.&Source=Pelrotor Altario&PhoneNo=" + Uri.EscapeDataString(dtTemp.Rows[0]["Phone_No"].ToString()) + "&Customer_name=" + Uri.EscapeDataString(dtTemp.Rows[0]["Name_Of_Caller"].ToString()) + "&Registration_number=" + Uri.EscapeDataString(dtTemp.Rows[0]["Vehicle_Registration_Number_MCL"].ToString()) + "&CallAgainType=PRIDALIN Call&IsFileWise=1&SetCallBack=1";
                 string ID = "0";
                 // The row is written before the request so the outcome can be recorded against its
                 // SCOPE_IDENTITY id.
