@@ -1646,3 +1646,7 @@ CREATE TABLE dbo.InsertURL (
     [error_msg] [varchar](50) NULL
 )
 GO
+
+-- zallaLix/Zallalix.aspx: each look-up of a caller in the employee API, with its answer.
+CREATE TABLE dbo.ZallaLix_API_LOG ([Date] [datetime] NULL, [PhoneNo] [varchar](20) NULL, [Response] [varchar](max) NULL)
+GO

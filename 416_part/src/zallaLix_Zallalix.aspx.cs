@@ -42,10 +42,10 @@ public partial class zallaLix_Zallalix : MyDataPage
                 lblPhoneNo.Text = PhoneNo;
 
 
-                string url = "http://203.0.113.10/payroll/ivr/frmivr.aspx?id=" + PhoneNo ;
+                string url = System.Configuration.ConfigurationManager.AppSettings["ZallaLixUrl"] + "/payroll/ivr/frmivr.aspx?id=" + PhoneNo ;
                 ScriptManager.RegisterClientScriptBlock(this, GetType(), "Script123", "window.open('" + url + "','ScriptCustomUrl','height=400,width=500,resizable=yes')", true);
 
-                string apiurl = "http://203.0.113.10/EmpApi/Api/Employee/GetMobileNo/" + PhoneNo;
+                string apiurl = System.Configuration.ConfigurationManager.AppSettings["ZallaLixUrl"] + "/EmpApi/Api/Employee/GetMobileNo/" + PhoneNo;
                 var request = WebRequest.Create(apiurl) as HttpWebRequest;
 
                 request.Method = "GET";
@@ -203,7 +203,7 @@ public partial class zallaLix_Zallalix : MyDataPage
         Timer1.Enabled = false;
              
         Session["Pick_Time"]= Session["Start_Time"]  = DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss");
-        string url = "http://203.0.113.10/payroll/ivr/frmivr.aspx?id=" + lblPhoneNo.Text;
+        string url = System.Configuration.ConfigurationManager.AppSettings["ZallaLixUrl"] + "/payroll/ivr/frmivr.aspx?id=" + lblPhoneNo.Text;
         ScriptManager.RegisterClientScriptBlock(this, GetType(), "Script123", "window.open('" + url + "','ScriptCustomUrl','height=400,width=500,resizable=yes')", true);
 
 
