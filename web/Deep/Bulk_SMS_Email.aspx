@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" MasterPageFile="~/home/Outbound.master" CodeFile="deep_Bulk_SMS_Email.aspx.cs" Inherits="Deep_Bulk_SMS_Email" Title="Bulk SMS/EMAIL" %>
+<%@ Page Language="C#" AutoEventWireup="true" MasterPageFile="~/Administrator/MasterPage.master" Inherits="Deep_Bulk_SMS_Email" Title="Bulk SMS/EMAIL" %>
 
 <asp:Content ID="Content3" ContentPlaceHolderID="ContentPlaceHolder1" runat="Server">
     <asp:UpdatePanel runat="server" ID="UpdatePanel1">
