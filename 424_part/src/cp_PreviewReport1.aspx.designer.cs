@@ -1,0 +1,8 @@
+public partial class cp_PreviewReport1
+{
+    protected global::System.Web.UI.WebControls.Label lblMessage;
+    protected global::System.Web.UI.WebControls.GridView gvLogTable;
+    protected global::System.Web.UI.WebControls.TextBox txtFileName;
+    protected global::System.Web.UI.WebControls.DropDownList ddlExportTo;
+    protected global::AjaxControlToolkit.ModalPopupExtender ModalPopupExtender1;
+}
