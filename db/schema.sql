@@ -1590,3 +1590,27 @@ GO
 -- Admin/ProcessRuleMaster.aspx: the rules of a process (field value -> agent), in order.
 CREATE TABLE Process_Rule_Master (Process_Id int, Order_No int, Field_Name varchar(70), Field_Value varchar(200), Agent_Name varchar(50))
 GO
+
+-- ZensaVik/DocumentationSec: the second set of documents kept per customer.
+CREATE TABLE dbo.VW_DocumentationSec (
+    [Unique_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Master_Id] [int] NULL,
+    [Registration_ID] [int] NULL,
+    [Register_Id] [int] NULL,
+    [Document_Id] [int] NULL,
+    [Individual_Id] [int] NULL,
+    [Place] [varchar](100) NULL,
+    [Date] [datetime] NULL,
+    [Reg_Date] [datetime] NULL,
+    [Name] [varchar](100) NULL,
+    [Comment] [varchar](500) NULL,
+    [Document_Available] [varchar](20) NULL,
+    [Document_IN_Office] [varchar](20) NULL,
+    [Attachment] [varchar](200) NULL,
+    [Doc_Reached] [varchar](20) NULL,
+    [Document_Submitted] [varchar](20) NULL,
+    [Document_Att] [varchar](50) NULL,
+    [P_Start] [datetime] NULL,
+    [P_End] [datetime] NULL
+)
+GO
