@@ -20,7 +20,7 @@ public partial class cp_AddRights : MyDataPage, System.Web.SessionState.IRequire
         currentPosition = Convert.ToInt32(lblCurrentPosition.Text);
         if (!IsPostBack)
         {
-            if (IsAuthenticatedUser(System.IO.Path.GetFileName(System.Web.HttpContext.Current.Request.Url.AbsolutePath), System.IO.Path.GetFileNameWithoutExtension(System.Web.HttpContext.Current.Request.Url.AbsolutePath), Convert.ToString(Session["UserId"]), ref lblAddRight, ref lblEditRight, ref lblDelRight) == false) return;
+            IsAuthenticatedUser(System.IO.Path.GetFileName(System.Web.HttpContext.Current.Request.Url.AbsolutePath), System.IO.Path.GetFileNameWithoutExtension(System.Web.HttpContext.Current.Request.Url.AbsolutePath), Convert.ToString(Session["UserId"]), ref lblAddRight, ref lblEditRight, ref lblDelRight);
             lblAddRight.Text = "False";
             GetData();
             DisplayData();
