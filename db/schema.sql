@@ -1614,3 +1614,15 @@ CREATE TABLE dbo.VW_DocumentationSec (
     [P_End] [datetime] NULL
 )
 GO
+
+-- CustomReportDesigner.aspx keeps whether the query is hand-written in Custom_Query, which Updates only alters:
+-- the table as Updates2012 creates it (CreateTable then leaves it) with that column.
+CREATE TABLE dbo.Custom_Report_Master (
+    [Report_Id] [int] IDENTITY(1,1) NOT NULL,
+    [Report_Name] [varchar](60) NULL,
+    [Report_Query] [varchar](max) NULL,
+    [Allow_Export] [bit] NULL,
+    [time_stamp] [timestamp] NOT NULL,
+    [Custom_Query] [nvarchar](max) NULL
+)
+GO

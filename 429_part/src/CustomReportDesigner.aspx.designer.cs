@@ -1,0 +1,15 @@
+public partial class CustomReportDesigner
+{
+    protected global::System.Web.UI.WebControls.ImageButton imgBtnAdd, imgBtnSave, imgBtnCancel, imgBtnDelete, imgBtnFirst, imgBtnPrevious, imgBtnNext, imgBtnLast, printButton, printExcel, printWord;
+    protected global::AjaxControlToolkit.TabContainer TabContainer1;
+    protected global::System.Web.UI.WebControls.DropDownList CustomReportList, ddSearch, ddSearch1, Search_Opr1, Search_Opr2;
+    protected global::System.Web.UI.WebControls.TextBox txtReportName, Report_Query, Rdlc_Report, txtSearch, txtSearch1;
+    protected global::System.Web.UI.WebControls.CheckBox Custom_Query, Allow_Export, App_Report, chkSelectAll;
+    protected global::System.Web.UI.WebControls.GridView gvDetails, gvReporttables, gvSearchFields;
+    protected global::System.Web.UI.WebControls.DataList dlUsers;
+    protected global::System.Web.UI.WebControls.RequiredFieldValidator RequiredFieldValidator2;
+    protected global::System.Web.UI.WebControls.RadioButtonList RadioButtonList1;
+    protected global::System.Web.UI.WebControls.DataGrid dgvSearchGrid;
+    protected global::System.Web.UI.WebControls.Label lblCurrentPosition, lblRowId, lblMode, lblAddRight, lblEditRight, lblDelRight, lblReportId;
+    public new Administrator_MasterPage Master { get { return (Administrator_MasterPage)base.Master; } }
+}
