@@ -132,6 +132,25 @@ namespace AjaxControlToolkit
         }
     }
 
+    /// <summary>One pane of an accordion: its header and content, both always shown (no client script to fold them).</summary>
+    public class AccordionPane : WebControl
+    {
+        public AccordionPane() : base(HtmlTextWriterTag.Div) { }
+
+        [Browsable(false), PersistenceMode(PersistenceMode.InnerProperty), TemplateInstance(TemplateInstance.Single)]
+        public ITemplate Header { get; set; }
+
+        [Browsable(false), PersistenceMode(PersistenceMode.InnerProperty), TemplateInstance(TemplateInstance.Single)]
+        public ITemplate Content { get; set; }
+
+        protected override void OnInit(EventArgs e)
+        {
+            if (Header != null) Header.InstantiateIn(this);
+            if (Content != null) Content.InstantiateIn(this);
+            base.OnInit(e);
+        }
+    }
+
     /// <summary>The tabs of a TabContainer, in order: the TabPanels among its controls.</summary>
     public class TabPanelCollection : IEnumerable<TabPanel>
     {
