@@ -25,7 +25,7 @@ public partial class Radiate_JalraBexInbound : MyDataPage
         {
             // Only the last two characters of CLI are appended to the caller parameter, so CLI
             // must be at least two characters long or Substring throws.
-            string BaseUrl = "http://203.0.113.10:8081/get_caller_id/?display_number=55501234&caller=80555012" + Request.QueryString["CLI"].ToString().Substring(Request.QueryString["CLI"].ToString().Length - 2);
+            string BaseUrl = System.Configuration.ConfigurationManager.AppSettings["JalraBexCallerIdUrl"] + "?display_number=55501234&caller=80555012" + Request.QueryString["CLI"].ToString().Substring(Request.QueryString["CLI"].ToString().Length - 2);
            
             System.Net.HttpWebRequest request = System.Net.WebRequest.Create(BaseUrl) as System.Net.HttpWebRequest;
             request.Method = "GET";
