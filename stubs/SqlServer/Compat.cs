@@ -67,6 +67,12 @@ DO $$ BEGIN
   IF NOT EXISTS (SELECT 1 FROM pg_cast WHERE castsource = 'citext'::regtype AND casttarget = 'boolean'::regtype) THEN
     CREATE CAST (citext AS boolean) WITH FUNCTION tsql_tobool(citext) AS ASSIGNMENT; END IF;
 END $$;
+-- text + int adds numbers, as SQL Server converts the text to int ('' + '12' + '' + 0 is 12), not the datetime overload.
+CREATE OR REPLACE FUNCTION tsql_addint(text, integer) RETURNS integer LANGUAGE sql IMMUTABLE STRICT AS 'SELECT tsql_int($1::citext) + $2';
+DO $$ BEGIN
+  IF NOT EXISTS (SELECT 1 FROM pg_operator WHERE oprname = '+' AND oprleft = 'text'::regtype AND oprright = 'integer'::regtype) THEN
+    CREATE OPERATOR + (LEFTARG = text, RIGHTARG = integer, FUNCTION = tsql_addint); END IF;
+END $$;
 CREATE OR REPLACE FUNCTION tsql_adddays(timestamp, float8) RETURNS timestamp LANGUAGE sql IMMUTABLE AS 'SELECT $1 + $2 * interval ''1 day''';
 CREATE OR REPLACE FUNCTION tsql_subdays(timestamp, float8) RETURNS timestamp LANGUAGE sql IMMUTABLE AS 'SELECT $1 - $2 * interval ''1 day''';
 DO $$ BEGIN
