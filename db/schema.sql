@@ -1626,3 +1626,18 @@ CREATE TABLE dbo.Custom_Report_Master (
     [Custom_Query] [nvarchar](max) NULL
 )
 GO
+
+-- Admin/BranchAlbezoMaster.aspx keeps each branch's Albezo id, which no update page adds: the table as Updates2010
+-- creates it (CreateTable then leaves it) with that column.
+CREATE TABLE dbo.Branch_Master (
+    [Branch_Id] [int] IDENTITY(1,1),
+    [Branch_Name] [varchar](30),
+    [Contact_Person] [varchar](30),
+    [Branch_Address] [varchar](200),
+    [Branch_PhoneNo] [varchar](30),
+    [Branch_EmailId] [varchar](200),
+    [Branch_Remarks] [varchar](max),
+    [time_stamp] [timestamp],
+    [Albezo_Id] [varchar](50) NULL
+)
+GO
