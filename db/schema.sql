@@ -1641,3 +1641,29 @@ CREATE TABLE dbo.Branch_Master (
     [Albezo_Id] [varchar](50) NULL
 )
 GO
+
+-- Twitter/Twitter.aspx (written from its callers): GetTweets gives the Twitter account of a process and campaign
+-- (Omni_Setup, with its profile), then that account's tweets that answer none (newest first); GetTweetsChild the
+-- tweets answering one tweet. Dynamic SQL, since the update pages create the Twitter tables.
+CREATE PROCEDURE dbo.GetTweets
+    @Pid varchar(10),
+    @Cid varchar(10)
+AS
+BEGIN
+    DECLARE @Sql nvarchar(max)
+    SET @Sql = N'SELECT O.Twitter_Id, T.twiter_name, T.screen_name, T.profile_image_url FROM Omni_Setup O LEFT JOIN Twitter_Profile_Data T ON T.Twitter_Id = O.Twitter_Id'
+        + N' WHERE CONVERT(varchar(10), O.PID) = @Pid AND CONVERT(varchar(10), O.CID) = @Cid;'
+        + N' SELECT W.tweet_Id, W.Create_Time, W.Created_By, W.tweet_text, W.favorite_count, W.retweet_count, W.Tweet_Category FROM Twitter_Tweets W'
+        + N' JOIN Omni_Setup O ON O.Twitter_Id = W.For_User_Id WHERE CONVERT(varchar(10), O.PID) = @Pid AND CONVERT(varchar(10), O.CID) = @Cid'
+        + N' AND ISNULL(W.main_Tweet_id, '''') = '''' ORDER BY W.Create_Time DESC'
+    EXEC sp_executesql @Sql, N'@Pid varchar(10), @Cid varchar(10)', @Pid, @Cid
+END
+GO
+CREATE PROCEDURE dbo.GetTweetsChild
+    @Twitt_Id varchar(30)
+AS
+BEGIN
+    EXEC sp_executesql N'SELECT tweet_Id, Create_Time, Created_By, tweet_text, favorite_count, retweet_count, Tweet_Category FROM Twitter_Tweets WHERE main_Tweet_id = @Twitt_Id ORDER BY Create_Time',
+        N'@Twitt_Id varchar(30)', @Twitt_Id
+END
+GO

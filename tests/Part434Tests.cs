@@ -1,0 +1,37 @@
+using System.Data.SqlClient;
+using Xunit;
+
+// Twitter/Twitter.aspx: the page methods that list a process's tweets and favorite or unfavorite one through the
+// Twitter API (web.config TwitterApiUrl, the Outside stand-in), counting it on the tweet.
+[Collection("Outside")]
+public class Part434Tests
+{
+    [Fact]
+    public void ListsTweetsAndTogglesAFavorite()
+    {
+        var n = Random.Shared.Next(100000, 999999);
+        var account = "tw" + n;
+        Site.Query("INSERT INTO Omni_Setup (PID, CID, Twitter_Id, API_keys, API_Secret, Access_Token, Access_Token_Secret) VALUES (@n, @n, @a, 'key', 'secret', 'token', 'tsecret')",
+            new SqlParameter("@n", n), new SqlParameter("@a", account));
+        Site.Query("INSERT INTO Twitter_Tweets (For_User_Id, Create_Time, tweet_Id, tweet_text, favorite_count) VALUES (@a, GETDATE(), @t, 'Order late?', 0)",
+            new SqlParameter("@a", account), new SqlParameter("@t", "9" + n));
+        var site = new Site();
+        Assert.Contains("ddl_ProcessId", site.Get("Twitter/Twitter.aspx"));
+        Assert.Contains("\\\"tweet_text\\\":\\\"Order late?\\\"", site.PostJson("Twitter/Twitter.aspx/getInfoandTweets", $"{{\"pid\":\"{n}\",\"cid\":\"{n}\"}}"));
+
+        var favorite = $"{{\"Twitter_Id\":\"{account}\",\"TweetId\":\"9{n}\"}}";
+        using (var api = new Outside("{\"created_at\":\"now\",\"favorited\":true}"))
+        {
+            Assert.Contains("\\\"Message\\\":\\\"101\\\"", site.PostJson("Twitter/Twitter.aspx/TweetFavorites", favorite));
+            Assert.Equal("/1.1/favorites/create.json", api.Requests.Single().Path);
+            Assert.StartsWith("OAuth oauth_consumer_key=\"key\"", api.Requests.Single().Headers["Authorization"]);
+        }
+        Assert.Equal(1, Site.Scalar("SELECT favorite_count FROM Twitter_Tweets WHERE tweet_Id = @t", new SqlParameter("@t", "9" + n)));
+        using (var api = new Outside("{\"created_at\":\"now\",\"favorited\":false}"))
+        {
+            Assert.Contains("\\\"Message\\\":\\\"105\\\"", site.PostJson("Twitter/Twitter.aspx/TweetFavorites", favorite));
+            Assert.Equal("/1.1/favorites/destroy.json", api.Requests.Single().Path);
+        }
+        Assert.Equal(0, Site.Scalar("SELECT favorite_count FROM Twitter_Tweets WHERE tweet_Id = @t", new SqlParameter("@t", "9" + n)));
+    }
+}
