@@ -1745,4 +1745,79 @@ GO
 
 -- zallaLix/Zallalix.aspx: each look-up of a caller in the employee API, with its answer.
 CREATE TABLE dbo.ZallaLix_API_LOG ([Date] [datetime] NULL, [PhoneNo] [varchar](20) NULL, [Response] [varchar](max) NULL)
+-- ZensaVik/DocumentationSec: the second set of documents kept per customer.
+CREATE TABLE dbo.VW_DocumentationSec (
+    [Unique_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [Master_Id] [int] NULL,
+    [Registration_ID] [int] NULL,
+    [Register_Id] [int] NULL,
+    [Document_Id] [int] NULL,
+    [Individual_Id] [int] NULL,
+    [Place] [varchar](100) NULL,
+    [Date] [datetime] NULL,
+    [Reg_Date] [datetime] NULL,
+    [Name] [varchar](100) NULL,
+    [Comment] [varchar](500) NULL,
+    [Document_Available] [varchar](20) NULL,
+    [Document_IN_Office] [varchar](20) NULL,
+    [Attachment] [varchar](200) NULL,
+    [Doc_Reached] [varchar](20) NULL,
+    [Document_Submitted] [varchar](20) NULL,
+    [Document_Att] [varchar](50) NULL,
+    [P_Start] [datetime] NULL,
+    [P_End] [datetime] NULL
+)
+GO
+
+-- CustomReportDesigner.aspx keeps whether the query is hand-written in Custom_Query, which Updates only alters:
+-- the table as Updates2012 creates it (CreateTable then leaves it) with that column.
+CREATE TABLE dbo.Custom_Report_Master (
+    [Report_Id] [int] IDENTITY(1,1) NOT NULL,
+    [Report_Name] [varchar](60) NULL,
+    [Report_Query] [varchar](max) NULL,
+    [Allow_Export] [bit] NULL,
+    [time_stamp] [timestamp] NOT NULL,
+    [Custom_Query] [nvarchar](max) NULL
+)
+GO
+
+-- Admin/BranchAlbezoMaster.aspx keeps each branch's Albezo id, which no update page adds: the table as Updates2010
+-- creates it (CreateTable then leaves it) with that column.
+CREATE TABLE dbo.Branch_Master (
+    [Branch_Id] [int] IDENTITY(1,1),
+    [Branch_Name] [varchar](30),
+    [Contact_Person] [varchar](30),
+    [Branch_Address] [varchar](200),
+    [Branch_PhoneNo] [varchar](30),
+    [Branch_EmailId] [varchar](200),
+    [Branch_Remarks] [varchar](max),
+    [time_stamp] [timestamp],
+    [Albezo_Id] [varchar](50) NULL
+)
+GO
+
+-- Twitter/Twitter.aspx (written from its callers): GetTweets gives the Twitter account of a process and campaign
+-- (Omni_Setup, with its profile), then that account's tweets that answer none (newest first); GetTweetsChild the
+-- tweets answering one tweet. Dynamic SQL, since the update pages create the Twitter tables.
+CREATE PROCEDURE dbo.GetTweets
+    @Pid varchar(10),
+    @Cid varchar(10)
+AS
+BEGIN
+    DECLARE @Sql nvarchar(max)
+    SET @Sql = N'SELECT O.Twitter_Id, T.twiter_name, T.screen_name, T.profile_image_url FROM Omni_Setup O LEFT JOIN Twitter_Profile_Data T ON T.Twitter_Id = O.Twitter_Id'
+        + N' WHERE CONVERT(varchar(10), O.PID) = @Pid AND CONVERT(varchar(10), O.CID) = @Cid;'
+        + N' SELECT W.tweet_Id, W.Create_Time, W.Created_By, W.tweet_text, W.favorite_count, W.retweet_count, W.Tweet_Category FROM Twitter_Tweets W'
+        + N' JOIN Omni_Setup O ON O.Twitter_Id = W.For_User_Id WHERE CONVERT(varchar(10), O.PID) = @Pid AND CONVERT(varchar(10), O.CID) = @Cid'
+        + N' AND ISNULL(W.main_Tweet_id, '''') = '''' ORDER BY W.Create_Time DESC'
+    EXEC sp_executesql @Sql, N'@Pid varchar(10), @Cid varchar(10)', @Pid, @Cid
+END
+GO
+CREATE PROCEDURE dbo.GetTweetsChild
+    @Twitt_Id varchar(30)
+AS
+BEGIN
+    EXEC sp_executesql N'SELECT tweet_Id, Create_Time, Created_By, tweet_text, favorite_count, retweet_count, Tweet_Category FROM Twitter_Tweets WHERE main_Tweet_id = @Twitt_Id ORDER BY Create_Time',
+        N'@Twitt_Id varchar(30)', @Twitt_Id
+END
 GO
