@@ -31,9 +31,9 @@ public class avtest : System.Web.UI.Page
     }
     public void CallApi(string calltype)
     {
-        var client = new RestClient("http://vcall.example/Evladex/vcallapi.aspx");
+        var client = new RestClient(System.Configuration.ConfigurationManager.AppSettings["VcallApiUrl"]);
         client.Timeout = -1;
-        var request = new RestRequest(Method.POST);
+        var request = new RestRequest(RestSharp.Method.POST);
         request.AddHeader("Authorization", "Basic YOUR_CREDENTIALS");
         request.AddHeader("Content-Type", "application/json");
 
