@@ -61,6 +61,7 @@ public partial class AfterSaveExecuteURL : System.Web.UI.Page
                 // With no arguments, braces in the link are still parsed as format items, so a
                 // stray brace throws and ends up as the returned message.
                 string uriString = string.Format(APIString);
+                uriString = uriString.Replace("http://www.melvarios.com", System.Configuration.ConfigurationManager.AppSettings["MelvariosUrl"]);
 
                 System.Net.HttpWebRequest webRequest = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(uriString);
                 System.Net.HttpWebResponse webResponse = (System.Net.HttpWebResponse)webRequest.GetResponse();

@@ -83,6 +83,8 @@ CREATE OR REPLACE FUNCTION db_name() RETURNS text LANGUAGE sql STABLE AS 'SELECT
 CREATE OR REPLACE FUNCTION suser_sname() RETURNS text LANGUAGE sql STABLE AS $f$SELECT 'sa'::text$f$;
 CREATE OR REPLACE FUNCTION isnull(anycompatible, anycompatible) RETURNS anycompatible LANGUAGE sql IMMUTABLE AS 'SELECT coalesce($1, $2)';
 CREATE OR REPLACE FUNCTION isnull(integer, integer) RETURNS integer LANGUAGE sql IMMUTABLE AS 'SELECT coalesce($1, $2)';
+-- integer met with '' (ISNULL(n, '')): '' is 0, as SQL Server converts it.
+CREATE OR REPLACE FUNCTION isnull(integer, text) RETURNS integer LANGUAGE sql IMMUTABLE AS 'SELECT coalesce($1, CASE WHEN trim($2) = '''' THEN 0 ELSE $2::integer END)';
 CREATE OR REPLACE FUNCTION isnull(boolean, integer) RETURNS boolean LANGUAGE sql IMMUTABLE AS 'SELECT coalesce($1, $2 <> 0)';
 CREATE OR REPLACE FUNCTION isnull(boolean, text) RETURNS boolean LANGUAGE sql IMMUTABLE AS 'SELECT coalesce($1, $2::boolean)';
 CREATE OR REPLACE FUNCTION isnull(citext, integer) RETURNS citext LANGUAGE sql IMMUTABLE AS 'SELECT coalesce($1, $2::text::citext)';
