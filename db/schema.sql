@@ -1590,3 +1590,7 @@ GO
 -- Admin/ProcessRuleMaster.aspx: the rules of a process (field value -> agent), in order.
 CREATE TABLE Process_Rule_Master (Process_Id int, Order_No int, Field_Name varchar(70), Field_Value varchar(200), Agent_Name varchar(50))
 GO
+
+-- 467_part (Evladex/elleza.aspx): the tokens made for the card partner's link, per agent and customer.
+CREATE TABLE FENSANOR_TOKEN_LOG (Id int IDENTITY(1,1) PRIMARY KEY, Agent_Name varchar(50), MasterID int, PID int, hs_token varchar(200), token_time datetime, CID int, SrNO int, EXtNo varchar(20), ProcessType varchar(10))
+GO

@@ -17,7 +17,7 @@ public class Evladex_elleza : System.Web.UI.Page
     private static readonly RNGCryptoServiceProvider RandomSource = new RNGCryptoServiceProvider();
     FunciotnClass FunctionClassObj = new FunciotnClass();
     string SBIURL = "https://cardpartner.example/creditcards/b2b/crosssell/validateuser/hs_token/Evladex&yearOfBirth=YOB&addressPincode=PINCODE";
-    string TokenAPI = "http://192.168.1.153:8081/api/";
+    string TokenAPI = ConfigurationManager.AppSettings["EvladexTokenApi"];
     string channel = "Evladex";
     protected void Page_Load(object sender, EventArgs e)
     {
