@@ -11,7 +11,7 @@ SQL_PORT=${SQL_PORT:-1433}
 DB_NAME=${DB_NAME:-backend}
 export PG_CONN=${PG_CONN:-Host=/var/run/postgresql;Username=backend;Password=backend;Database=$DB_NAME}
 export MONO_IOMAP=all
-mkdir -p "$RUN"
+mkdir -p "$RUN" "$ROOT/web/ZippedFiles"
 wait_port() { for _ in $(seq 1 120); do (echo > /dev/tcp/127.0.0.1/$1) 2>/dev/null && return 0; sleep 0.5; done; echo "port $1 did not open" >&2; return 1; }
 
 # PostgreSQL, with the stand-in's role and database.

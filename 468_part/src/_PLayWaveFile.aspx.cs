@@ -27,9 +27,9 @@ public partial class cp_PLayWaveFile : System.Web.UI.Page
 
                 string[] fileNames = Directory.GetFiles(strWaveAddress + Request.QueryString["FolderName"].ToString() + "\\", "*" + Request.QueryString["file"].ToString() + "*");
 
-                if (!Directory.Exists(Server.MapPath("~\\WaveFiles")))
+                if (!Directory.Exists(Server.MapPath("~/WaveFiles")))
                 {
-                    Directory.CreateDirectory(Server.MapPath("~\\WaveFiles"));
+                    Directory.CreateDirectory(Server.MapPath("~/WaveFiles"));
                 }
 
         DataTable table = new DataTable();
@@ -45,9 +45,9 @@ public partial class cp_PLayWaveFile : System.Web.UI.Page
                 row = table.NewRow();
                 row[0] = strFiles.ToString().Substring((strFiles.LastIndexOf('\\') + 1));
 
-                row[1] = "~\\WaveFiles\\" + strFiles.ToString().Substring((strFiles.LastIndexOf('\\') + 1));
+                row[1] = "~/WaveFiles/" + strFiles.ToString().Substring((strFiles.LastIndexOf('\\') + 1));
                 
-                System.IO.File.Copy(strWaveAddress + Request.QueryString["FolderName"].ToString() + "\\" + strFiles.ToString().Substring((strFiles.LastIndexOf('\\') + 1)), Server.MapPath("~\\WaveFiles\\") + strFiles.ToString().Substring((strFiles.LastIndexOf('\\') + 1)), true);
+                System.IO.File.Copy(strWaveAddress + Request.QueryString["FolderName"].ToString() + "\\" + strFiles.ToString().Substring((strFiles.LastIndexOf('\\') + 1)), Server.MapPath("~/WaveFiles/") + strFiles.ToString().Substring((strFiles.LastIndexOf('\\') + 1)), true);
 
                 table.Rows.Add(row);
             }
@@ -80,7 +80,7 @@ public partial class cp_PLayWaveFile : System.Web.UI.Page
         string strPlayfilenames = "";
 
         // Removing Old Files
-        string[] filePaths = Directory.GetFiles(Server.MapPath("~\\ZippedFiles\\"));
+        string[] filePaths = Directory.GetFiles(Server.MapPath("~/ZippedFiles/"));
         foreach (string filePath in filePaths)
         {
             if (File.Exists(filePath))
@@ -93,7 +93,7 @@ public partial class cp_PLayWaveFile : System.Web.UI.Page
         string strZippedFileName = string.Format("{0:MMddyyyy-hhmmssffffff}", DateTime.Now);
 
         // Zipped File
-        ZipOutputStream zipOut = new ZipOutputStream(File.Create(Server.MapPath("~\\ZippedFiles\\") + strZippedFileName + ".zip"));
+        ZipOutputStream zipOut = new ZipOutputStream(File.Create(Server.MapPath("~/ZippedFiles/") + strZippedFileName + ".zip"));
         zipOut.SetLevel(5);
 
         foreach (GridViewRow gvr in gvPlay.Rows)

@@ -1,0 +1,4 @@
+public partial class cp_PLayWaveFile
+{
+    protected global::System.Web.UI.WebControls.GridView gvPlay;
+}
