@@ -1594,3 +1594,10 @@ GO
 -- 467_part (Evladex/elleza.aspx): the tokens made for the card partner's link, per agent and customer.
 CREATE TABLE FENSANOR_TOKEN_LOG (Id int IDENTITY(1,1) PRIMARY KEY, Agent_Name varchar(50), MasterID int, PID int, hs_token varchar(200), token_time datetime, CID int, SrNO int, EXtNo varchar(20), ProcessType varchar(10))
 GO
+
+-- ProcessDashBoard.aspx and ProcessRuleMaster.aspx (480_part, 466_part) read their rows' time_stamp (row_id) as the
+-- schema-update pages' tables have it.
+ALTER TABLE Dashboard_Master ADD Time_Stamp timestamp NULL
+GO
+ALTER TABLE Process_Rule_Master ADD Time_Stamp timestamp NULL
+GO
