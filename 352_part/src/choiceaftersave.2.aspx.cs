@@ -32,8 +32,8 @@ public partial class Evladex_Choice_Process_choiceaftersave : System.Web.UI.Page
     string PID = "1";
     string RefNo = "";
 
-    string TokenAPI = "https://login.microsoftonline.com/YOUR_TENANT_ID/oauth2/token";
-    string DataAPI = "https://crm.example/api/data/v9.1/ey_salesphonecalls({0})";
+    string TokenAPI = System.Configuration.ConfigurationManager.AppSettings["ChoiceTokenUrl"];
+    string DataAPI = System.Configuration.ConfigurationManager.AppSettings["ChoiceDataUrl"];
 
 
 }

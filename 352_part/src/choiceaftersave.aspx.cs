@@ -47,7 +47,7 @@ public partial class Evladex_Choice_Process_choiceaftersave : System.Web.UI.Page
 
             var clientToken = new RestClient(TokenAPI);
             clientToken.Timeout = -1;
-            var requestToken = new RestRequest(Method.POST);
+            var requestToken = new RestRequest(RestSharp.Method.POST);
             requestToken.AddHeader("Content-Type", "application/x-www-form-urlencoded");
             requestToken.AddParameter("client_secret", "<client-secret>");
             requestToken.AddParameter("client_id", "<client-id>");

@@ -139,9 +139,9 @@ SELECT datepart($1, CASE WHEN $2 ~ '^\s*\d{1,2}:\d{2}' THEN ('1900-01-01 ' || $2
 CREATE OR REPLACE FUNCTION datename(text, timestamp) RETURNS text LANGUAGE sql IMMUTABLE AS $f$
 SELECT CASE tsql_unit($1) WHEN 'month' THEN to_char($2, 'FMMonth') WHEN 'weekday' THEN to_char($2, 'FMDay') ELSE datepart($1, $2)::text END$f$;
 
--- FORMAT(date, '.NET pattern') (renamed tsql_format, as pg's own format takes text): the pattern's yyyy/dd/HH/hh/mm/ss as to_char takes them (MM stays the month).
+-- FORMAT(date, '.NET pattern') (renamed tsql_format, as pg's own format takes text): the pattern's yyyy/dd/HH/hh/mm/ss as to_char takes them (MM stays the month; a literal T is quoted).
 CREATE OR REPLACE FUNCTION tsql_format(timestamp, text) RETURNS text LANGUAGE sql IMMUTABLE AS $f$
-SELECT to_char($1, replace(replace(replace(replace(replace(replace($2, 'yyyy', 'YYYY'), 'dd', 'DD'), 'HH', 'HH24'), 'hh', 'HH12'), 'mm', 'MI'), 'ss', 'SS'))$f$;
+SELECT to_char($1, replace(replace(replace(replace(replace(replace(replace($2, 'T', '"T"'), 'yyyy', 'YYYY'), 'dd', 'DD'), 'HH', 'HH24'), 'hh', 'HH12'), 'mm', 'MI'), 'ss', 'SS'))$f$;
 CREATE OR REPLACE FUNCTION tsql_fmt(d timestamp, style int) RETURNS text LANGUAGE sql IMMUTABLE AS $f$
 SELECT CASE coalesce(style, 0)
   WHEN 1 THEN to_char(d, 'MM/DD/YY') WHEN 101 THEN to_char(d, 'MM/DD/YYYY')
