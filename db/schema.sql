@@ -1590,3 +1590,11 @@ GO
 -- Admin/ProcessRuleMaster.aspx: the rules of a process (field value -> agent), in order.
 CREATE TABLE Process_Rule_Master (Process_Id int, Order_No int, Field_Name varchar(70), Field_Value varchar(200), Agent_Name varchar(50))
 GO
+
+-- TortaTro/NextINCAfterSave.aspx: each call posted to the call-log service, with what it answered.
+CREATE TABLE NextINC_API_LOG (Id int IDENTITY(1,1) PRIMARY KEY, Log_Date datetime, Log_Id varchar(50), Json_Data nvarchar(max), APIResponse nvarchar(max), PID varchar(20))
+GO
+
+-- Evladex/choicereverseapi.aspx: each call's analytics event URL, with what came back.
+CREATE TABLE Choice_Reverse_API_LOG (Id int IDENTITY(1,1) PRIMARY KEY, MasterId int, LogDate datetime, Req nvarchar(max), Res nvarchar(max))
+GO

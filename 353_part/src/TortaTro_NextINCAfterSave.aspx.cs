@@ -21,7 +21,7 @@ public partial class TortaTro_NextINCAfterSave : System.Web.UI.Page
      {
         string returnMsg = "";
         string str = "";
-         string object_api = "http://calllog.example/Call_log/api/Home/AddDetails";
+         string object_api = System.Configuration.ConfigurationManager.AppSettings["NextINCCallLogUrl"];
 
         try
         {
