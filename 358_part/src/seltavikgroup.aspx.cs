@@ -57,10 +57,12 @@ public partial class SeltaVikGroup_SeltaVikGroup : System.Web.UI.Page
 
 
 
-                var httpWebRequest1 = (HttpWebRequest)WebRequest.Create("https://login.salesforce.com/services/oauth2/token?grant_type=password&client_id=YOUR_CLIENT_ID&client_secret=YOUR_CLIENT_SECRET&username=apiuser@calllog.example&password=YOUR_PASSWORD");
+                var httpWebRequest1 = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["SeltaVikTokenUrl"]);
 
                 httpWebRequest1.ContentType = "application/json";
                 httpWebRequest1.Method = "POST";
+                // Mono sends a POST with no body without Content-Length (.NET sends 0); servers answer 411.
+                httpWebRequest1.ContentLength = 0;
 
 
                 // This must be set before GetResponse opens the connection; otherwise the
@@ -88,7 +90,7 @@ public partial class SeltaVikGroup_SeltaVikGroup : System.Web.UI.Page
                     }
                 }
 
-                var httpWebRequest2 = (HttpWebRequest)WebRequest.Create("https://ap2.salesforce.com/services/apexrest/CallLog/Create");
+                var httpWebRequest2 = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["SeltaVikCallLogUrl"]);
 
                 httpWebRequest2.ContentType = "application/json";
                 httpWebRequest2.Method = "POST";
