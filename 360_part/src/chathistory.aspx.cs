@@ -24,7 +24,7 @@ public partial class ChatHistory : System.Web.UI.Page
         }
         // Registered on every request so the export button always does a full postback; a partial
         // AJAX postback could not deliver a file download.
-        ScriptManager.RegisterPostBackControl(btnToExcel);
+        ScriptManager.GetCurrent(this).RegisterPostBackControl(btnToExcel);
     }
 
     /// <summary>
