@@ -1598,3 +1598,7 @@ GO
 -- Evladex/choicereverseapi.aspx: each call's analytics event URL, with what came back.
 CREATE TABLE Choice_Reverse_API_LOG (Id int IDENTITY(1,1) PRIMARY KEY, MasterId int, LogDate datetime, Req nvarchar(max), Res nvarchar(max))
 GO
+
+-- SearchCouponDetails.aspx (and garrivia.aspx): each call to the voucher service, with what it answered.
+CREATE TABLE GarriVia_API_Log (Id int IDENTITY(1,1) PRIMARY KEY, Phone_No varchar(20), PromotionId varchar(50), Master_ID varchar(20), APIResponse nvarchar(max), Log_Date datetime, Action_By varchar(50), Action varchar(100), Push_Data nvarchar(max))
+GO

@@ -13,8 +13,8 @@ using System.Web.SessionState;
 
 public partial class SearchCouponDetails : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {
-    public static string SecondURL = "http://communication.voucher-notify.example/api/voucher/";
-    public static string URL = "http://crmwebservices.voucher-api.example/api/voucher/";
+    public static string SecondURL = System.Configuration.ConfigurationManager.AppSettings["VoucherNotifyUrl"];
+    public static string URL = System.Configuration.ConfigurationManager.AppSettings["VoucherApiUrl"];
     public static string Wresponse = "";
     public static string Username = "YOUR_USERNAME";
     public static string Password = "YOUR_PASSWORD";
