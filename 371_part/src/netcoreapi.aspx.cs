@@ -68,8 +68,8 @@ public partial class Evladex_netcoreapi : System.Web.UI.Page
                 }
                 // The JSON is appended to the query string as is, not URL-encoded, so its quotes
                 // and braces travel raw in the URL; the request body stays empty despite POST.
-                string urlAddContact = "http://api.netcoresmartech.com/apiv2?type=contact&activity=Addsync&listid=121&apikey=YOUR_API_KEY&data=" + json;
-                string urlUpdateContact = "http://api.netcoresmartech.com/apiv2?type=contact&activity=update&listid=121&apikey=YOUR_API_KEY&data=" + json;
+                string urlAddContact = System.Configuration.ConfigurationManager.AppSettings["NetcoreApiUrl"] + "?type=contact&activity=Addsync&listid=121&apikey=YOUR_API_KEY&data=" + json;
+                string urlUpdateContact = System.Configuration.ConfigurationManager.AppSettings["NetcoreApiUrl"] + "?type=contact&activity=update&listid=121&apikey=YOUR_API_KEY&data=" + json;
                 
                 string url = "";
                 // The branch depends only on what StringToInt returns for the constant "0"; it
@@ -86,6 +86,8 @@ public partial class Evladex_netcoreapi : System.Web.UI.Page
                 HttpWebRequest httpRequest = (HttpWebRequest)WebRequest.Create(url);
                 httpRequest.ContentType = "application/json";
                 httpRequest.Method = "POST";
+                // Mono sends a POST with no body without Content-Length (.NET sends 0); servers answer 411.
+                httpRequest.ContentLength = 0;
                 HttpWebResponse httpResponse = (HttpWebResponse)httpRequest.GetResponse();
                 StreamReader sr = new StreamReader(httpResponse.GetResponseStream());
                 APIResult = sr.ReadToEnd();

@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" CodeFile="netcoreapi.aspx.cs" Inherits="Evladex_netcoreapi" %>
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="Evladex_netcoreapi" %>
 
 <!DOCTYPE html>
 
