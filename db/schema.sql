@@ -1602,3 +1602,7 @@ GO
 -- SearchCouponDetails.aspx (and garrivia.aspx): each call to the voucher service, with what it answered.
 CREATE TABLE GarriVia_API_Log (Id int IDENTITY(1,1) PRIMARY KEY, Phone_No varchar(20), PromotionId varchar(50), Master_ID varchar(20), APIResponse nvarchar(max), Log_Date datetime, Action_By varchar(50), Action varchar(100), Push_Data nvarchar(max))
 GO
+
+-- IRCTC/IRCTC.aspx: the Hindi and English message templates of each complaint sub-type.
+CREATE TABLE SUBType_Master (Subtype_Id int IDENTITY(1,1) PRIMARY KEY, Subtype_Name nvarchar(200), Template_INHindi nvarchar(max), Template_INEnglish nvarchar(max))
+GO
