@@ -1829,4 +1829,18 @@ GO
 ALTER TABLE Dashboard_Master ADD Time_Stamp timestamp NULL
 GO
 ALTER TABLE Process_Rule_Master ADD Time_Stamp timestamp NULL
+-- TortaTro/NextINCAfterSave.aspx: each call posted to the call-log service, with what it answered.
+CREATE TABLE NextINC_API_LOG (Id int IDENTITY(1,1) PRIMARY KEY, Log_Date datetime, Log_Id varchar(50), Json_Data nvarchar(max), APIResponse nvarchar(max), PID varchar(20))
+GO
+
+-- Evladex/choicereverseapi.aspx: each call's analytics event URL, with what came back.
+CREATE TABLE Choice_Reverse_API_LOG (Id int IDENTITY(1,1) PRIMARY KEY, MasterId int, LogDate datetime, Req nvarchar(max), Res nvarchar(max))
+GO
+
+-- SearchCouponDetails.aspx (and garrivia.aspx): each call to the voucher service, with what it answered.
+CREATE TABLE GarriVia_API_Log (Id int IDENTITY(1,1) PRIMARY KEY, Phone_No varchar(20), PromotionId varchar(50), Master_ID varchar(20), APIResponse nvarchar(max), Log_Date datetime, Action_By varchar(50), Action varchar(100), Push_Data nvarchar(max))
+GO
+
+-- IRCTC/IRCTC.aspx: the Hindi and English message templates of each complaint sub-type.
+CREATE TABLE SUBType_Master (Subtype_Id int IDENTITY(1,1) PRIMARY KEY, Subtype_Name nvarchar(200), Template_INHindi nvarchar(max), Template_INEnglish nvarchar(max))
 GO
