@@ -92,7 +92,7 @@ public partial class Evladex_phoneonsmsapi : System.Web.UI.Page
 
                     //address for Transactional API
 
-                    HttpWebRequest request_09 = (HttpWebRequest)WebRequest.Create("https://c4c.phonon.in/BulkSMS/XMLSend");
+                    HttpWebRequest request_09 = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["PhononSmsUrl"]);
 
                     //address for Transactional API finish
                     request_09.Method = "POST";
