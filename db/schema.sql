@@ -1590,3 +1590,20 @@ GO
 -- Admin/ProcessRuleMaster.aspx: the rules of a process (field value -> agent), in order.
 CREATE TABLE Process_Rule_Master (Process_Id int, Order_No int, Field_Name varchar(70), Field_Value varchar(200), Agent_Name varchar(50))
 GO
+
+-- Admin/viewdata.aspx: the customers of process @Pid that file @FileId brought into campaign @Cid, with their
+-- dialling state; @rType NULL is all of them, Dialed those called, Pending those not yet called.
+CREATE PROCEDURE dbo.GETALLFILEDATA
+    @Pid int,
+    @Cid int,
+    @FileId int,
+    @rType varchar(30) = NULL
+AS
+BEGIN
+    DECLARE @Sql nvarchar(max)
+    SET @Sql = N'SELECT M.*, C.Dialed, C.Disposition, C.No_Of_Attempts, C.Last_Call_Time FROM Process_' + CONVERT(varchar(10), @Pid) + N'_Master M JOIN Campaign_'
+        + CONVERT(varchar(10), @Pid) + N'_Mapping C ON C.Customer_Id = M.Master_Id WHERE C.Campaign_Id = @Cid AND C.File_Id = @FileId'
+        + N' AND (@rType IS NULL OR (@rType = ''Dialed'' AND C.Dialed = 1) OR (@rType = ''Pending'' AND ISNULL(C.Dialed, 0) = 0))'
+    EXEC sp_executesql @Sql, N'@Cid int, @FileId int, @rType varchar(30)', @Cid, @FileId, @rType
+END
+GO

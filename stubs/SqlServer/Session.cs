@@ -551,7 +551,7 @@ class Session : IDisposable
                 string pn = null;
                 if (v.Count > 2 && v[0].K == K.Var && v[1].IsOp("=")) { pn = v[0].T; v = v.GetRange(2, v.Count - 2); }
                 if (v.Count == 1 && v[0].Is("DEFAULT")) continue;
-                object val = v.Count == 1 && v[0].K == K.Num ? decimal.Parse(v[0].T, CultureInfo.InvariantCulture) : v.Count == 1 && v[0].K == K.Word ? v[0].T : Eval(v, sc);
+                object val = v.Count == 1 && v[0].K == K.Num ? decimal.Parse(v[0].T, CultureInfo.InvariantCulture) : v.Count == 1 && v[0].K == K.Word && !v[0].Is("NULL") ? v[0].T : Eval(v, sc);
                 if (val is decimal dv && dv == Math.Truncate(dv) && Math.Abs(dv) < int.MaxValue) val = (int)dv;
                 args.Add(new Arg(pn, val, output, output && v.Count == 1 && v[0].K == K.Var ? v[0].T : null));
             }
