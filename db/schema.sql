@@ -1591,6 +1591,19 @@ GO
 CREATE TABLE Process_Rule_Master (Process_Id int, Order_No int, Field_Name varchar(70), Field_Value varchar(200), Agent_Name varchar(50))
 GO
 
+-- TMSQueueMaster.aspx: a queue's parent, mail account, auto-replies, process, its mail accounts, escalation levels
+-- and mail categories (Auto_Email_To and Process_Id come from Updates2012/2013); TMS mail/SMS templates (isSMSTemplate) the queue's auto-replies name.
+ALTER TABLE dbo.TMS_Queue_Master ADD [Parent_Id] [int] NULL, [Default_Account_Id] [int] NULL, [Auto_Reply_Email] [int] NULL, [Auto_Reply_Account] [int] NULL, [Auto_Reply_SMS] [int] NULL, [Auto_Reply_SMSAPI] [int] NULL, [time_stamp] [timestamp] NULL
+GO
+CREATE TABLE TMS_Queue_EmailAccount (Queue_Id int NULL, Account_Id int NULL)
+GO
+CREATE TABLE TMS_Queue_Escalation_Matrix (Queue_Id int NULL, Escalation_Level int NULL, Escalation_Days int NULL, Escalation_Hrs int NULL, Escalation_Mins int NULL, Email_Ids varchar(500) NULL)
+GO
+CREATE TABLE TMS_Email_Category (Queue_Id int NULL, TMS_Category_Id int NULL, Email varchar(200) NULL)
+GO
+CREATE TABLE TMS_Template_Master (Template_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, Template_Name varchar(100) NULL, isSMSTemplate bit NULL DEFAULT 0)
+GO
+
 -- Admin/viewdata.aspx: the customers of process @Pid that file @FileId brought into campaign @Cid, with their
 -- dialling state; @rType NULL is all of them, Dialed those called, Pending those not yet called.
 CREATE PROCEDURE dbo.GETALLFILEDATA

@@ -237,8 +237,13 @@ class Session : IDisposable
     }
 
     // INSERT INTO t (cols) VALUES (..., '', ...): SQL Server takes '' as 0 for a bit or number column.
+    // INSERT INTO t SELECT .., '', ..: the '' is typed citext, which an int column takes as 0 (tsql_int).
     void EmptyToZero(List<Tok> t, int ti)
     {
+        if (ti + 1 < t.Count && t[ti + 1].Is("SELECT"))
+            for (int k = ti + 2; k < t.Count; k++)
+                if (t[k].K == K.Str && t[k].T == "" && (t[k - 1].IsOp(",") || t[k - 1].Is("SELECT")) && (k + 1 == t.Count || t[k + 1].IsOp(",") || t[k + 1].IsAny("UNION", "FROM")))
+                    t[k] = new Tok(K.Raw, "''::citext");
         if (ti + 1 >= t.Count || !t[ti + 1].IsOp("(")) return;
         int ce = Rw.Match(t, ti + 1);
         if (ce + 2 >= t.Count || !t[ce + 1].Is("VALUES") || !t[ce + 2].IsOp("(")) return;
