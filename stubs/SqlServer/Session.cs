@@ -187,6 +187,7 @@ class Session : IDisposable
         t = Subst(t, sc);
         var sp = Rw.Spellings(t);
         if (t.Count > 3 && t[0].Is("DELETE") && t[1].IsIdent && t[2].Is("FROM")) t = DeleteFrom(t);
+        if (t.Count > 3 && t[0].Is("WITH")) t = CteDelete(t);
         if (t.Count > 3 && t[0].Is("UPDATE") && t[1].IsIdent && t[2].Is("SET")) t = UpdateFrom(t);
         bool insert = t[0].Is("INSERT");
         string returning = null, idCol = null;
@@ -261,6 +262,27 @@ class Session : IDisposable
             if (ty == "boolean") t[i] = new Tok(K.Raw, "false");
             else if (ty is "integer" or "smallint" or "bigint" or "numeric" or "double precision" or "real") t[i] = new Tok(K.Raw, "0");
         }
+    }
+
+    // WITH c(cols) AS (SELECT .. FROM table ..) DELETE c WHERE w  ->  the CTE also names each row's ctid, and
+    // DELETE FROM table WHERE ctid IN (SELECT tsql_ctid FROM c WHERE w)
+    static List<Tok> CteDelete(List<Tok> t)
+    {
+        int p = 2, cols = -1;
+        if (t[p].IsOp("(")) { cols = p; p = Rw.Match(t, p) + 1; }
+        if (p + 1 >= t.Count || !t[p].Is("AS") || !t[p + 1].IsOp("(")) return t;
+        int qe = Rw.Match(t, p + 1), d = qe + 1;
+        if (d + 1 >= t.Count || !t[d].Is("DELETE")) return t;
+        int n = t[d + 1].Is("FROM") ? d + 2 : d + 1;
+        int from = Rw.Find(t, p + 2, x => x.Is("FROM"), qe);
+        if (n >= t.Count || !t[n].T.Equals(t[1].T, StringComparison.OrdinalIgnoreCase) || from < 0 || !t[from + 1].IsIdent) return t;
+        var r = t.GetRange(0, d);
+        r.Insert(from, new Tok(K.Raw, ", ctid AS tsql_ctid"));
+        if (cols >= 0) r.Insert(Rw.Match(t, cols), new Tok(K.Raw, ", tsql_ctid"));
+        r.Add(new Tok(K.Raw, $"DELETE FROM {Rw.Ident(t[from + 1].T)} WHERE ctid IN (SELECT tsql_ctid FROM"));
+        r.AddRange(t.Skip(n));
+        r.Add(new Tok(K.Op, ")"));
+        return r;
     }
 
     // DELETE x FROM sources WHERE w  ->  DELETE FROM table WHERE ctid IN (SELECT x.ctid FROM sources WHERE w)
