@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" CodeFile="doMyFile.aspx.cs" Inherits="test1" %>
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="test1" %>
 
 <!DOCTYPE html>
 
