@@ -1620,3 +1620,7 @@ BEGIN
     EXEC sp_executesql @Sql, N'@Cid int, @FileId int, @rType varchar(30)', @Cid, @FileId, @rType
 END
 GO
+
+-- JalraBex/OldRecording.aspx: each agent's recordings from before (by file name).
+CREATE TABLE JALRABEX_AGENT_OLD_RECORDING (Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, AGENTNAME varchar(50) NULL, RecordingName varchar(300) NULL)
+GO
