@@ -6,6 +6,7 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.IO;
 using Newtonsoft.Json;
+using SANExternalCode;
 
 public partial class Evladex_vcallapi : System.Web.UI.Page
 {
