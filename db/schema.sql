@@ -1624,3 +1624,7 @@ GO
 -- JalraBex/OldRecording.aspx: each agent's recordings from before (by file name).
 CREATE TABLE JALRABEX_AGENT_OLD_RECORDING (Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, AGENTNAME varchar(50) NULL, RecordingName varchar(300) NULL)
 GO
+
+-- SBIAPI.aspx: each IVR request (its URL, account number, pressed digit and phone number).
+CREATE TABLE encash_ivr_log (Log_Date datetime NULL, Request_Url varchar(max) NULL, Response varchar(max) NULL, Acc_No varchar(50) NULL, Press_Digit varchar(10) NULL, Phone_No varchar(20) NULL)
+GO

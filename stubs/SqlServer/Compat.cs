@@ -3,6 +3,9 @@ static class Compat
 {
     public const string Sql = """
 CREATE EXTENSION IF NOT EXISTS citext;
+CREATE EXTENSION IF NOT EXISTS pgcrypto;
+-- ENCRYPTBYPASSPHRASE(phrase, text): the text encrypted under the phrase (varbinary), by pgcrypto's symmetric PGP.
+CREATE OR REPLACE FUNCTION encryptbypassphrase(text, text) RETURNS bytea LANGUAGE sql STRICT AS 'SELECT pgp_sym_encrypt($2, $1)';
 CREATE SEQUENCE IF NOT EXISTS tsql_rowversion;
 CREATE TABLE IF NOT EXISTS tsql_names(tbl text NOT NULL, col text NOT NULL, spelling text NOT NULL, decl text, PRIMARY KEY(tbl, col));
 CREATE TABLE IF NOT EXISTS tsql_procs(id serial, name citext PRIMARY KEY, kind text NOT NULL DEFAULT 'P', parent citext, definition text NOT NULL, created timestamp DEFAULT localtimestamp);
