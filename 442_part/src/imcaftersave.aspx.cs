@@ -26,8 +26,8 @@ public partial class imcaftersave : System.Web.UI.Page
         req.AddParam("caller_no", Request.QueryString["Phone_No"]);
         req.AddParam("voice_tag", Request.QueryString["Rec_File_Name"]);
         Chilkat.HttpResponse resp = null;
-        // The false argument sends the request over plain HTTP on port 80, without TLS.
-        resp = http.SynchronousRequest("voicetag.example", 80, false, req);
+        // The false argument sends the request over plain HTTP, without TLS.
+        resp = http.SynchronousRequest(WebConfigurationManager.AppSettings["VoiceTagHost"], Convert.ToInt32(WebConfigurationManager.AppSettings["VoiceTagPort"]), false, req);
 
         // The response is read only when the request succeeded, because on failure there may be no
         // response to read.
