@@ -7,7 +7,9 @@ public class Part446Tests
 {
     static void Columns(string table, string columns)
     {
-        Site.Query($"IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = '{table}') CREATE TABLE {table} (Master_Id int IDENTITY(1,1) PRIMARY KEY)");
+        // Process_4_Master as Part070Tests and Part187Tests make it, who take it as it is where it stands.
+        Site.Query($"IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = '{table}') CREATE TABLE {table} (Master_Id int IDENTITY(1,1) PRIMARY KEY"
+            + (table == "Process_4_Master" ? ", Dealer_Code varchar(20), Email_id varchar(100), Email_ID_BHL varchar(100), Email_ID_HL varchar(100), Email_Id_MA varchar(100))" : ")"));
         foreach (var c in columns.Split(';'))
             if (Site.Query("SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = @t AND COLUMN_NAME = @c", new SqlParameter("@t", table), new SqlParameter("@c", c.Split(' ')[0])).Rows.Count == 0)
                 Site.Query($"ALTER TABLE {table} ADD {c}");
