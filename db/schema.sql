@@ -1843,4 +1843,40 @@ GO
 
 -- IRCTC/IRCTC.aspx: the Hindi and English message templates of each complaint sub-type.
 CREATE TABLE SUBType_Master (Subtype_Id int IDENTITY(1,1) PRIMARY KEY, Subtype_Name nvarchar(200), Template_INHindi nvarchar(max), Template_INEnglish nvarchar(max))
+-- TMSQueueMaster.aspx: a queue's parent, mail account, auto-replies, process, its mail accounts, escalation levels
+-- and mail categories (Auto_Email_To and Process_Id come from Updates2012/2013); TMS mail/SMS templates (isSMSTemplate) the queue's auto-replies name.
+ALTER TABLE dbo.TMS_Queue_Master ADD [Parent_Id] [int] NULL, [Default_Account_Id] [int] NULL, [Auto_Reply_Email] [int] NULL, [Auto_Reply_Account] [int] NULL, [Auto_Reply_SMS] [int] NULL, [Auto_Reply_SMSAPI] [int] NULL, [time_stamp] [timestamp] NULL
+GO
+CREATE TABLE TMS_Queue_EmailAccount (Queue_Id int NULL, Account_Id int NULL)
+GO
+CREATE TABLE TMS_Queue_Escalation_Matrix (Queue_Id int NULL, Escalation_Level int NULL, Escalation_Days int NULL, Escalation_Hrs int NULL, Escalation_Mins int NULL, Email_Ids varchar(500) NULL)
+GO
+CREATE TABLE TMS_Email_Category (Queue_Id int NULL, TMS_Category_Id int NULL, Email varchar(200) NULL)
+GO
+CREATE TABLE TMS_Template_Master (Template_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, Template_Name varchar(100) NULL, isSMSTemplate bit NULL DEFAULT 0)
+GO
+
+-- Admin/viewdata.aspx: the customers of process @Pid that file @FileId brought into campaign @Cid, with their
+-- dialling state; @rType NULL is all of them, Dialed those called, Pending those not yet called.
+CREATE PROCEDURE dbo.GETALLFILEDATA
+    @Pid int,
+    @Cid int,
+    @FileId int,
+    @rType varchar(30) = NULL
+AS
+BEGIN
+    DECLARE @Sql nvarchar(max)
+    SET @Sql = N'SELECT M.*, C.Dialed, C.Disposition, C.No_Of_Attempts, C.Last_Call_Time FROM Process_' + CONVERT(varchar(10), @Pid) + N'_Master M JOIN Campaign_'
+        + CONVERT(varchar(10), @Pid) + N'_Mapping C ON C.Customer_Id = M.Master_Id WHERE C.Campaign_Id = @Cid AND C.File_Id = @FileId'
+        + N' AND (@rType IS NULL OR (@rType = ''Dialed'' AND C.Dialed = 1) OR (@rType = ''Pending'' AND ISNULL(C.Dialed, 0) = 0))'
+    EXEC sp_executesql @Sql, N'@Cid int, @FileId int, @rType varchar(30)', @Cid, @FileId, @rType
+END
+GO
+
+-- JalraBex/OldRecording.aspx: each agent's recordings from before (by file name).
+CREATE TABLE JALRABEX_AGENT_OLD_RECORDING (Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, AGENTNAME varchar(50) NULL, RecordingName varchar(300) NULL)
+GO
+
+-- SBIAPI.aspx: each IVR request (its URL, account number, pressed digit and phone number).
+CREATE TABLE encash_ivr_log (Log_Date datetime NULL, Request_Url varchar(max) NULL, Response varchar(max) NULL, Acc_No varchar(50) NULL, Press_Digit varchar(10) NULL, Phone_No varchar(20) NULL)
 GO
