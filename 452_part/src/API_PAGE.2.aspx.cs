@@ -12,8 +12,6 @@ using System.Globalization;
 
 public partial class API_PAGE : System.Web.UI.Page, IRequiresSessionState
 {
-    FunciotnClass FunctionClassObj;
-
     private static string EscapeSql(string value)
     {
         return (value ?? "").Replace("'", "''");

@@ -12,10 +12,6 @@ using System.Data.Odbc;
 
 public partial class API_PAGE : System.Web.UI.Page
 {
-    private static string EscapeSql(string value)
-    {
-        return value == null ? null : value.Replace("'", "''");
-    }
 
 #region Barging Start =========================================================================
 public void Barging()

@@ -16,8 +16,6 @@ using System.Data.SqlTypes;
 
 public partial class API_PAGE : System.Web.UI.Page, IRequiresSessionState
 {
-    FunciotnClass FunctionClassObj;
-
     protected void Page_Load(object sender, EventArgs e)
     {
         try
