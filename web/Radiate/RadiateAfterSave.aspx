@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="Radiate_RadiateAfterSave" %>
