@@ -1590,3 +1590,6 @@ GO
 -- Admin/ProcessRuleMaster.aspx: the rules of a process (field value -> agent), in order.
 CREATE TABLE Process_Rule_Master (Process_Id int, Order_No int, Field_Name varchar(70), Field_Value varchar(200), Agent_Name varchar(50))
 GO
+-- 458_part (LMSAfterSave.aspx) logs each lender call-end reply here; no code creates it.
+CREATE TABLE dbo.LMS_Save_log ([Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [Date] [datetime] NULL, [Response] [nvarchar](max) NULL, [Json_Data] [nvarchar](max) NULL)
+GO
