@@ -104,7 +104,10 @@ namespace AjaxControlToolkit
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
-            if (FindNear(TargetControlID) is IButtonControl target) target.Click += (s, a) => Show();
+            // Mono's ImageButton refuses an EventHandler through IButtonControl.Click: it takes its own handler type.
+            Control t = FindNear(TargetControlID);
+            if (t is ImageButton image) image.Click += (s, a) => Show();
+            else if (t is IButtonControl target) target.Click += (s, a) => Show();
             foreach (string id in new[] { OkControlID, CancelControlID })
                 if (FindNear(id) is IButtonControl b) b.Click += (s, a) => Hide();
         }
