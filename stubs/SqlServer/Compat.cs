@@ -19,6 +19,12 @@ DO $$ BEGIN
   IF NOT EXISTS (SELECT 1 FROM pg_cast WHERE castsource = 'citext'::regtype AND casttarget = 'integer'::regtype) THEN
     CREATE CAST (citext AS integer) WITH FUNCTION tsql_int(citext) AS ASSIGNMENT; END IF;
 END $$;
+-- CONVERT(SMALLINT, bit): PostgreSQL has no boolean -> smallint cast; SQL Server gives 0/1.
+CREATE OR REPLACE FUNCTION tsql_bool_int2(boolean) RETURNS smallint LANGUAGE sql IMMUTABLE STRICT AS 'SELECT $1::int::smallint';
+DO $$ BEGIN
+  IF NOT EXISTS (SELECT 1 FROM pg_cast WHERE castsource = 'boolean'::regtype AND casttarget = 'smallint'::regtype) THEN
+    CREATE CAST (boolean AS smallint) WITH FUNCTION tsql_bool_int2(boolean); END IF;
+END $$;
 
 CREATE OR REPLACE FUNCTION tsql_rowversion_bump() RETURNS trigger LANGUAGE plpgsql AS $f$
 BEGIN NEW := jsonb_populate_record(NEW, jsonb_build_object(TG_ARGV[0], nextval('tsql_rowversion'))); RETURN NEW; END $f$;
