@@ -1593,3 +1593,6 @@ GO
 -- 458_part (LMSAfterSave.aspx) logs each lender call-end reply here; no code creates it.
 CREATE TABLE dbo.LMS_Save_log ([Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [Date] [datetime] NULL, [Response] [nvarchar](max) NULL, [Json_Data] [nvarchar](max) NULL)
 GO
+-- 460_part (CKBirlaleadsquared.aspx) logs each LeadSquared request and reply here; no code creates it.
+CREATE TABLE dbo.Ck_Cydatix_LeadSquadLog ([Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [MasterId] [int] NULL, [LogDate] [datetime] NULL, [Request] [nvarchar](max) NULL, [Response] [nvarchar](max) NULL)
+GO

@@ -53,7 +53,7 @@ public partial class CKBirlaleadsquared : System.Web.UI.Page
                 if (dtRecord.Rows.Count > 0)
                 {
                     //search by phone api
-                    String Url = "https://api-in21.leadsquared.com/v2/LeadManagement.svc/RetrieveLeadByPhoneNumber?accessKey=" + accessKey + "&secretKey=" + secretKey + "&phone=" + dtRecord.Rows[0]["Phone_No"].ToString() + "&searchByOtherField=true";
+                    String Url = System.Configuration.ConfigurationManager.AppSettings["LeadSquaredApiUrl"] + "v2/LeadManagement.svc/RetrieveLeadByPhoneNumber?accessKey=" + accessKey + "&secretKey=" + secretKey + "&phone=" + dtRecord.Rows[0]["Phone_No"].ToString() + "&searchByOtherField=true";
                     getResponse = CallAPI("SearchPhoneNo", Url, "GET");
                     // CallAPI prefixes non-HTTP failures with "APIError". An empty array also
                     // takes the else branch, so a number with no lead prints this message before
@@ -82,7 +82,7 @@ public partial class CKBirlaleadsquared : System.Web.UI.Page
                     if (isRecordExist == false)
                     {
                         getResponse = "";
-                        String UrlPost = "https://api-in21.leadsquared.com/v2/ProspectActivity.svc/CreateCustom?accessKey=" + accessKey + "&secretKey=" + secretKey;
+                        String UrlPost = System.Configuration.ConfigurationManager.AppSettings["LeadSquaredApiUrl"] + "v2/ProspectActivity.svc/CreateCustom?accessKey=" + accessKey + "&secretKey=" + secretKey;
                         getResponse = CallAPI("PostNewLead", UrlPost, "POST");
                         Response.Write(HttpUtility.HtmlEncode(getResponse));
                         return;
@@ -90,7 +90,7 @@ public partial class CKBirlaleadsquared : System.Web.UI.Page
                     // postactivity
                     getResponse = "";
                     // Posts the activity against the ProspectID of the first search result.
-                    String UrlPostActivity = "https://api-in21.leadsquared.com/v2/ProspectActivity.svc/Create?accessKey=" + accessKey + "&secretKey=" + secretKey;
+                    String UrlPostActivity = System.Configuration.ConfigurationManager.AppSettings["LeadSquaredApiUrl"] + "v2/ProspectActivity.svc/Create?accessKey=" + accessKey + "&secretKey=" + secretKey;
                     getResponse = CallAPI("PostNewActivity", UrlPostActivity, "POST");
 
                     Response.End();
@@ -317,7 +317,7 @@ public partial class CKBirlaleadsquared : System.Web.UI.Page
     /// </summary>
     public void LogCallComplete()
     {
-        string URL = "https://telephony-in21.leadsquared.com/1/api/Telephony/LogCallComplete/YOUR_API_TOKEN";
+        string URL = System.Configuration.ConfigurationManager.AppSettings["LeadSquaredTelephonyUrl"] + "LogCallComplete/YOUR_API_TOKEN";
         string sPID = Request.QueryString["PID"];
         string sReturn = "";
         string strRaw = "";

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 
+// Message .. AfterSaveCls are copies of the classes built from 171_part/src/lsqlog.cs.
+#if JSONCLASSES_COPY
 /// <summary>
 /// Id and RelatedId returned by the activity Create call.
 /// </summary>
@@ -223,6 +225,7 @@ public class AfterSaveCls
     public string AgentName { get; set; }
 }
 
+#endif
 /// <summary>
 /// One Attribute and Value pair in the LeadDetails list of CreateCustom.
 /// </summary>
