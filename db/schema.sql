@@ -1879,4 +1879,9 @@ GO
 
 -- SBIAPI.aspx: each IVR request (its URL, account number, pressed digit and phone number).
 CREATE TABLE encash_ivr_log (Log_Date datetime NULL, Request_Url varchar(max) NULL, Response varchar(max) NULL, Acc_No varchar(50) NULL, Press_Digit varchar(10) NULL, Phone_No varchar(20) NULL)
+-- 458_part (LMSAfterSave.aspx) logs each lender call-end reply here; no code creates it.
+CREATE TABLE dbo.LMS_Save_log ([Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [Date] [datetime] NULL, [Response] [nvarchar](max) NULL, [Json_Data] [nvarchar](max) NULL)
+GO
+-- 460_part (CKBirlaleadsquared.aspx) logs each LeadSquared request and reply here; no code creates it.
+CREATE TABLE dbo.Ck_Cydatix_LeadSquadLog ([Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [MasterId] [int] NULL, [LogDate] [datetime] NULL, [Request] [nvarchar](max) NULL, [Response] [nvarchar](max) NULL)
 GO
