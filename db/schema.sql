@@ -1655,6 +1655,7 @@ GO
 CREATE PROCEDURE dbo.SP_SC_DranoTra @Material varchar(30), @Qty varchar(20), @State varchar(100)
 AS
 SELECT '' AS SchemeApplicable, '' AS SchemeApplied, MRP AS RateAfterDiscount FROM Process_239_Master WHERE Material = @Material
+GO
 -- The leads that Evladex/WELTETROSelveto.aspx takes as posted XML, one row per Unique_Id (a repeat post updates it).
 CREATE TABLE dbo.DALTAZASelvetoLeadDumP (
     [Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
@@ -1820,6 +1821,7 @@ BEGIN
     EXEC sp_executesql N'SELECT tweet_Id, Create_Time, Created_By, tweet_text, favorite_count, retweet_count, Tweet_Category FROM Twitter_Tweets WHERE main_Tweet_id = @Twitt_Id ORDER BY Create_Time',
         N'@Twitt_Id varchar(30)', @Twitt_Id
 END
+GO
 -- 467_part (Evladex/elleza.aspx): the tokens made for the card partner's link, per agent and customer.
 CREATE TABLE FENSANOR_TOKEN_LOG (Id int IDENTITY(1,1) PRIMARY KEY, Agent_Name varchar(50), MasterID int, PID int, hs_token varchar(200), token_time datetime, CID int, SrNO int, EXtNo varchar(20), ProcessType varchar(10))
 GO
