@@ -1688,3 +1688,7 @@ CREATE TABLE dbo.MAX_SOLBEVEL_Callable_Status (
     [Type] [varchar](50) NULL
 )
 GO
+-- Chat/Default.aspx: a customer's chat request, accepted by an agent on the chat request status page.
+CREATE TABLE dbo.Chat_Request ([Request_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [Request_Name] [varchar](100) NULL, [Request_Email_Id] [varchar](100) NULL,
+    [Request_Message] [nvarchar](max) NULL, [Request_Time] [datetime] NULL, [Requested_Accpted] [bit] NULL, [Requested_Accpted_By] [varchar](50) NULL, [Requested_Accpted_Time] [datetime] NULL)
+GO
