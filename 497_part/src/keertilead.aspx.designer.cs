@@ -1,0 +1,5 @@
+public partial class EvvatraLead
+{
+    protected global::System.Web.UI.WebControls.Repeater rowRepeater;
+    protected global::System.Web.UI.WebControls.GridView gvData;
+}
