@@ -8,7 +8,7 @@ using System.Web.UI.WebControls;
 /// </summary>
 public class Bihartms : System.Web.UI.Page
 {
-    protected System.Web.UI.HtmlControls.HtmlIframe iframeTMS;
+    protected System.Web.UI.HtmlControls.HtmlGenericControl iframeTMS;
     protected System.Web.UI.HtmlControls.HtmlForm form1;
 
     FunciotnClass FunctionClassObj = new FunciotnClass();
