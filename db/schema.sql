@@ -1695,3 +1695,26 @@ GO
 -- Evladex/dordevoVYMOapi.aspx: the leads that the lead app posts, one row a lead.
 CREATE TABLE dbo.dordevo_VYMO_api_data ([ID] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [logdate] [datetime] NULL, [IPAD_Lead_ID] [varchar](500) NULL, [AgentName] [varchar](500) NULL, [AgentID] [varchar](500) NULL, [CallCenter_Allocation] [varchar](500) NULL, [INTERACTION_ID] [varchar](500) NULL, [Date_and_Time] [varchar](500) NULL, [SIS_ID] [varchar](500) NULL, [OPPORTUNITY_ID] [varchar](500) NULL, [COMPANY_NAME] [varchar](500) NULL, [Financial_Waiver] [varchar](500) NULL, [Resident_Indian] [varchar](500) NULL, [Rider1] [varchar](500) NULL, [Rider2] [varchar](500) NULL, [Rider3] [varchar](500) NULL, [Rider4] [varchar](500) NULL, [Rider5] [varchar](500) NULL, [Source_Inculcation] [varchar](500) NULL, [utm_term] [varchar](500) NULL, [utm_content] [varchar](500) NULL, [utm_adgroup] [varchar](500) NULL, [CAMCode] [varchar](500) NULL, [sub_campaign] [varchar](500) NULL, [MCID] [varchar](500) NULL, [GAID] [varchar](500) NULL, [Business_type_id] [varchar](500) NULL, [Channel] [varchar](500) NULL, [Flow] [varchar](500) NULL, [Lead_Type] [varchar](500) NULL, [Smoker_Flag] [varchar](500) NULL, [Date_of_Birth] [varchar](500) NULL, [Age] [varchar](500) NULL, [Gender] [varchar](500) NULL, [Income] [varchar](500) NULL, [Beaur_API_Flag] [varchar](500) NULL, [Annual_Income] [varchar](500) NULL, [NRI_Customer_Flag] [varchar](500) NULL, [PAN_Number] [varchar](500) NULL, [Preferred_Language] [varchar](500) NULL, [SELLANEX_Employee] [varchar](500) NULL, [CURNT_STATE] [varchar](500) NULL, [CURNT_CITY] [varchar](500) NULL, [CURNT_DISTRICT_LANDMARK] [varchar](500) NULL, [CURNT_ADDRESS3] [varchar](500) NULL, [CURNT_ADDRESS2] [varchar](500) NULL, [CURNT_ADDRESS] [varchar](500) NULL, [Country] [varchar](500) NULL, [Existing_Policy_holder] [varchar](500) NULL, [Married_Status] [varchar](500) NULL, [GC_PASA_FLAG] [varchar](500) NULL, [CURNT_ZIP_CODE] [varchar](500) NULL, [PLAN_CODE] [varchar](500) NULL, [PRODUCT_NAME] [varchar](500) NULL, [SUM_ASSURED] [varchar](500) NULL, [POLICY_TERM] [varchar](500) NULL, [PREMIUM_PAYMENT_TERM] [varchar](500) NULL, [PREMIUM_MODE] [varchar](500) NULL, [PREMIUM_BASE] [varchar](500) NULL, [Premium] [varchar](500) NULL, [utm_campaign] [varchar](500) NULL, [GST] [varchar](500) NULL, [utm_medium] [varchar](500) NULL, [utm_source] [varchar](500) NULL, [POLICY_NO] [varchar](500) NULL, [PAYMENT_ID] [varchar](500) NULL, [PAYMENT_TIMESTAMP] [varchar](500) NULL, [PAYMENT_STATUS] [varchar](500) NULL, [PAGE_NAME] [varchar](500) NULL, [EVENT_NAME] [varchar](500) NULL, [additional_field4] [varchar](500) NULL, [additional_field3] [varchar](500) NULL, [additional_field2] [varchar](500) NULL, [additional_field1] [varchar](500) NULL, [Remarks] [varchar](500) NULL, [cid] [varchar](500) NULL, [First_Name] [varchar](500) NULL, [OTP_Verified] [varchar](500) NULL, [Middle_Name] [varchar](500) NULL, [Last_Name] [varchar](500) NULL, [Mobile_Number] [varchar](500) NULL, [Email] [varchar](500) NULL, [Address_Location] [varchar](500) NULL)
 GO
+-- QA/QualityMonitoringForm.aspx: the rest of an audit's columns, and the audit's answers, one row a question.
+ALTER TABLE dbo.QA_AgentDetails ADD [Customer_Name] [varchar](100) NULL, [Mobile] [varchar](20) NULL, [External_Performance] [int] NULL,
+    [Internal_Performance] [int] NULL, [Fatal_Error_Call] [int] NULL, [call_summary] [varchar](max) NULL, [areas_of_strength] [varchar](max) NULL,
+    [areas_of_development] [varchar](max) NULL, [RecordingUrl] [varchar](500) NULL, [ManagerName] [varchar](50) NULL, [LeadID] [varchar](50) NULL,
+    [LeadStatusTime] [varchar](50) NULL, [Audit] [varchar](50) NULL, [Week] [varchar](20) NULL, [LeadSource] [varchar](50) NULL,
+    [EvaluationMode] [varchar](50) NULL, [Call_Class] [varchar](50) NULL, [Verifier_Code] [varchar](50) NULL, [No_Of_Call_Recordings] [varchar](10) NULL,
+    [ACPT] [varchar](50) NULL, [ShowInTLDashboard] [bit] NULL, [Recoeding_path] [varchar](500) NULL, [WrongDisposition] [varchar](10) NULL, [time_stamp] [timestamp] NULL
+GO
+CREATE TABLE dbo.QA_MonitoringFormDetails ([Q_id] [int] NULL, [P_id] [int] NULL, [Parameter_Name] [varchar](100) NULL, [Status] [varchar](50) NULL,
+    [Question] [varchar](max) NULL, [Weightage] [varchar](20) NULL, [Applicable_Weightage] [varchar](20) NULL, [Agents_Grade] [varchar](20) NULL,
+    [rating] [varchar](10) NULL, [QA_comment] [varchar](max) NULL, [Order_No] [int] NULL, [WrongDisposition] [varchar](10) NULL)
+GO
+-- QA/QualityMonitoringForm.aspx: the audited call's log row (process @Pid), shown as its fields' names and values.
+CREATE PROCEDURE dbo.QA_MonitoringDetail
+    @Pid varchar(10),
+    @Log_id varchar(20)
+AS
+BEGIN
+    DECLARE @Sql nvarchar(max)
+    SET @Sql = N'SELECT * FROM Process_' + CONVERT(varchar(10), CONVERT(int, @Pid)) + N'_Log WHERE Log_Id = CONVERT(int, @Log_id)'
+    EXEC sp_executesql @Sql, N'@Log_id varchar(20)', @Log_id
+END
+GO
