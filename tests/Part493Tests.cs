@@ -21,5 +21,6 @@ public class Part493Tests
         Assert.Equal("Verified", Site.Scalar("SELECT API_Status FROM ZENBEZA_IVR_OTP_Confirmation WHERE ID = @i", new SqlParameter("@i", id)));
         Assert.Equal("Verified|CPPAPI", string.Join("|", Site.Query("SELECT Admin_notification, notification_Sender FROM Admin_Extention_Master WHERE Extention_No = @e", new SqlParameter("@e", ext)).Rows[0].ItemArray));
         Assert.Contains("No Data Found", site.Get("Evladex/ZENBEZA/cppotpvarification.aspx?RequestFor=GETOTPDETAIL&PhoneNo=" + phone));
+        Site.Query("DELETE FROM Admin_Extention_Master WHERE Extention_No = @e", new SqlParameter("@e", ext));
     }
 }
