@@ -40,4 +40,11 @@ public class LoginTests
         site.PostBack(new() { ["txtUserName"] = "agent1", ["txtPassword"] = "agent1", ["ddlExtention"] = "101", ["ddlProcess"] = "1", ["ddlCampaign"] = "1", ["imgBtnLogin.x"] = "5", ["imgBtnLogin.y"] = "5" });
         Assert.Contains("Your software has already expired", site.Html);
     }
+
+    // The code links and redirects to login.aspx: on Linux the host finds Login.aspx for it, as Windows does.
+    [Fact]
+    public void PageNamedInAnotherCaseIsFound()
+    {
+        Assert.Contains("AdminUserName", new Site().Get("login.aspx"));
+    }
 }
