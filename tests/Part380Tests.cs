@@ -5,8 +5,7 @@ using Xunit;
 // updating the row.
 public class Part380Tests
 {
-    static string Post(string xml) => new HttpClient().PostAsync(Site.Url + "/Evladex/WELTETROSelveto.aspx",
-        new StringContent(xml, System.Text.Encoding.UTF8, "text/xml")).Result.Content.ReadAsStringAsync().Result;
+    static string Post(string xml) => new Site().Post("Evladex/WELTETROSelveto.aspx", new StringContent(xml, System.Text.Encoding.UTF8, "text/xml"));
 
     static string Lead(long id, string name) => $"<NewDataSet><Lead><Unique_Id>{id}</Unique_Id><Name>{name}</Name><Mobile_No>9800077777</Mobile_No></Lead></NewDataSet>";
 

@@ -32,6 +32,9 @@ public class Site
     public string PostForm(string path, Dictionary<string, string> fields) =>
         Send(new HttpRequestMessage(HttpMethod.Post, Url + "/" + path.TrimStart('/')) { Content = new FormUrlEncodedContent(fields) });
 
+    public string Post(string path, HttpContent content) =>
+        Send(new HttpRequestMessage(HttpMethod.Post, Url + "/" + path.TrimStart('/')) { Content = content });
+
     public string PostJson(string path, string json) =>
         Send(new HttpRequestMessage(HttpMethod.Post, Url + "/" + path.TrimStart('/')) { Content = new StringContent(json, System.Text.Encoding.UTF8, "application/json") });
 
