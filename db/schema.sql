@@ -1614,3 +1614,7 @@ CREATE PROCEDURE dbo.SP_SC_DranoTra @Material varchar(30), @Qty varchar(20), @St
 AS
 SELECT '' AS SchemeApplicable, '' AS SchemeApplied, MRP AS RateAfterDiscount FROM Process_239_Master WHERE Material = @Material
 GO
+
+-- IxneBex/PremiumCalculator.aspx: the insurance products' premium by sum insured, family size and age group.
+CREATE TABLE Star_Product_Master (Product_Name varchar(100) NULL, Sum_Insured varchar(50) NULL, Family_Size varchar(50) NULL, Age_Group varchar(50) NULL, Premium varchar(50) NULL)
+GO
