@@ -1618,3 +1618,7 @@ GO
 -- IxneBex/PremiumCalculator.aspx: the insurance products' premium by sum insured, family size and age group.
 CREATE TABLE Star_Product_Master (Product_Name varchar(100) NULL, Sum_Insured varchar(50) NULL, Family_Size varchar(50) NULL, Age_Group varchar(50) NULL, Premium varchar(50) NULL)
 GO
+
+-- QA/QA_Agent_Master.aspx: the agents whose calls each quality reviewer (a User_Master user id) reviews.
+CREATE TABLE QA_Agent_Master (Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, Qa_Agent varchar(20) NULL, Agent_Name varchar(50) NULL)
+GO
