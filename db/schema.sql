@@ -1622,3 +1622,16 @@ GO
 -- QA/QA_Agent_Master.aspx: the agents whose calls each quality reviewer (a User_Master user id) reviews.
 CREATE TABLE QA_Agent_Master (Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, Qa_Agent varchar(20) NULL, Agent_Name varchar(50) NULL)
 GO
+
+-- CallBackManagement.aspx: the agent's pending callbacks of process @Pid (undialed mapping rows with a callback
+-- time), narrowed by the session's callback condition (raw SQL on Campaign_Mapping, as the sign-in builds it).
+CREATE PROCEDURE dbo.sp_CallbackManagement @Pid int, @AgentName varchar(50), @Condition nvarchar(max)
+AS
+BEGIN
+    DECLARE @Sql nvarchar(max)
+    SET @Sql = N'SELECT row_number() over (Order By Call_Again_Time) SrNo, SrNo SrNo1, Master_Id, Phone_No [PhoneNo], Campaign_Mapping.Agent_Id AgentName, Campaign_Master.Campaign_Name [CampaignName], Campaign_Mapping.Call_Again_PhoneNo [CallBackPhoneNo], Convert(Varchar, Call_Again_Time) [ScheduledCallBackTime], Call_Again_Type'
+        + N' FROM Process_' + CONVERT(varchar(10), @Pid) + N'_Master JOIN Campaign_' + CONVERT(varchar(10), @Pid) + N'_Mapping Campaign_Mapping ON Process_' + CONVERT(varchar(10), @Pid) + N'_Master.Master_Id = Campaign_Mapping.Customer_Id'
+        + N' JOIN Campaign_Master ON Campaign_Mapping.Campaign_Id = Campaign_Master.Campaign_Id WHERE Dialed = 0 AND Call_Again_Time IS NOT NULL ' + @Condition + N' ORDER BY Call_Again_Time'
+    EXEC sp_executesql @Sql
+END
+GO
