@@ -21,7 +21,7 @@ public class EMRCallWaiting : System.Web.UI.Page, System.Web.SessionState.IRequi
     protected System.Web.UI.HtmlControls.HtmlForm form1;
 
     FunciotnClass FunctionClassObj = new FunciotnClass();
-    string Requesturl = @"http://203.0.113.10:1306/api/Sanpd?calledno=##Phone_No##&extnNo=##ExtNo##&agentName=##Agent_Name##&TaskId=##TaskID##";
+    string Requesturl = System.Configuration.ConfigurationManager.AppSettings["EMRCallWaitingUrl"] + @"/api/Sanpd?calledno=##Phone_No##&extnNo=##ExtNo##&agentName=##Agent_Name##&TaskId=##TaskID##";
     protected void Page_Load(object sender, EventArgs e)
     {
         if (!IsPostBack)
