@@ -13,18 +13,15 @@ using System.Security.Cryptography;
 using System.Resources;
 using Ionic.Zlib;
 using ICSharpCode.SharpZipLib.Zip;
-using ExcelLibrary.SpreadSheet;
-using ExcelLibrary.BinaryFileFormat;
 using System.Data.SqlClient;
 using System.Web.Routing;
-using System.Web.Optimization;
 using RestSharp;
 using System.DirectoryServices;
 using Newtonsoft.Json;
 
 public partial class quaravex : System.Web.UI.Page
 {
-    string URl = "https://crm-gateway.example/api/get_hubspot_contact";
+    string URl = System.Configuration.ConfigurationManager.AppSettings["QuaravexGatewayUrl"] + "/api/get_hubspot_contact";
     FunciotnClass FunctionClassObj = new FunciotnClass();
     string PID = "1";
 
@@ -138,7 +135,7 @@ public partial class quaravex : System.Web.UI.Page
     private string GetPhoneNo()
     {
         string Phone = "";
-        var httpRequest3 = (HttpWebRequest)System.Net.WebRequest.Create("https://crm-gateway.example/api/decode_hubspot_number");
+        var httpRequest3 = (HttpWebRequest)System.Net.WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["QuaravexGatewayUrl"] + "/api/decode_hubspot_number");
         httpRequest3.Method = "POST";
         using (StreamWriter objStream = new StreamWriter(httpRequest3.GetRequestStream()))
         {
