@@ -18,7 +18,8 @@ public class GridViewHelper
         this.grid = grid;
         grid.DataBinding += (s, e) => { last.Clear(); headers.Clear(); };
         grid.RowDataBound += RowDataBound;
-        grid.PreRender += (s, e) => InsertHeaders();
+        // Inserted once the view state is saved: rows put in before would shift the saved state of the rows after them.
+        grid.PreRender += (s, e) => grid.Page.SaveStateComplete += (s2, e2) => InsertHeaders();
     }
 
     // Each change of the column's value starts a group: a header row spanning the grid, shown before the group's first row.
