@@ -10,6 +10,7 @@ public class Part487Tests
     [Fact]
     public void ListsTheCampaignsAgentAndLogsHimOut()
     {
+        Part011Tests.Process1Tables(); // with the admin's rights on process 1
         Site.Query(@"UPDATE Admin_Extention_Master SET Agent_Name = 'agent1', CRM_State = 'Idle', State_Time = GETDATE() WHERE Extention_No = '101'
             IF NOT EXISTS (SELECT 1 FROM Extention_ACD WHERE Extention_No = '101' AND Campaign_Id = 1) INSERT INTO Extention_ACD (Extention_No, Campaign_Id) VALUES ('101', 1)");
         var site = Part043Tests.SignedInAdmin();
