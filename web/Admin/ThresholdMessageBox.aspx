@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" CodeFile="ThresholdMessageBox.aspx.cs" Inherits="Admin_ThresholdMessageBox" %>
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="Admin_ThresholdMessageBox" %>
 
 <!DOCTYPE html>
 
