@@ -1746,3 +1746,7 @@ GO
 -- zallaLix/Zallalix.aspx: each look-up of a caller in the employee API, with its answer.
 CREATE TABLE dbo.ZallaLix_API_LOG ([Date] [datetime] NULL, [PhoneNo] [varchar](20) NULL, [Response] [varchar](max) NULL)
 GO
+
+-- SQLServer.aspx (the external lead interface): each lead it was handed, and how it went.
+CREATE TABLE dbo.Lanromex_API_LOG_Auto ([Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [Status] [varchar](100) NULL, [Date] [datetime] NULL, [Reason] [varchar](500) NULL, [PhoneNo] [varchar](20) NULL, [Source] [varchar](100) NULL)
+GO

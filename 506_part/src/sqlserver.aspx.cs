@@ -394,7 +394,7 @@ public partial class SQLServer : System.Web.UI.Page
                                              + " IF NOT EXISTS(SELECT Customer_Id FROM Campaign_" + ProcessId + "_Mapping WHERE Customer_Id = @Master_Id AND Campaign_Id = " + CampaignId + " AND File_Id = " + FunciotnClassObj.StringToInt(SANFileId) + ")  "
                                              + "INSERT INTO Campaign_" + ProcessId + "_Mapping "
                                              + "(Campaign_Id,Customer_Id,Dialed,No_Of_Attempts,Do_Not_Call,Stop_Calling,File_Id,Call_Again_PhoneNo,Call_Again_Time,Call_Again_Type)  "
-                                             + "Values(" + CampaignId + ",@Master_Id,0,0,0,0," + FunciotnClassObj.StringToInt(SANFileId) + (FunciotnClassObj.StringToInt(Request.QueryString["SetCallBack"].Replace("'","")) == 1 ? ",'" + PhoneNo +"',getdate(),'"+CallAgainType+"'" : ",NULL,NULL,NULL") +") "
+                                             + "Values(" + CampaignId + ",@Master_Id,0,0,0,0," + FunciotnClassObj.StringToInt(SANFileId) + (FunciotnClassObj.StringToInt((Request.QueryString["SetCallBack"] ?? "").Replace("'","")) == 1 ? ",'" + PhoneNo +"',getdate(),'"+CallAgainType+"'" : ",NULL,NULL,NULL") +") "
                                              //Update
                                              +  "ELSE "
                                              + "UPDATE Campaign_" + ProcessId + "_Mapping SET Dialed = 0,Call_Again_Time = NULL,Last_Call_Time = NULL,Disposition = NULL,No_Of_Attempts = 0,Do_Not_Call = NULL, Call_Connected = NULL, Unique_Id = NULL WHERE Campaign_Id = " + CampaignId + " AND Customer_Id = @Master_Id AND File_Id = " + FunciotnClassObj.StringToInt(SANFileId) + ";";
