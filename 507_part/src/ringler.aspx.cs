@@ -14,7 +14,7 @@ public partial class ringler : System.Web.UI.Page
         {
             try
             {
-                resp = FunctionClassObj.ExecuteURLInBackground("https://api.ringlerr.com/v2/flash.php?key=YOUR_RINGLERR_API_KEY&to=" + HttpUtility.UrlEncode(Request.QueryString["PhoneNo"]) + "&from=JalraBex&msg=JalraBex Team is calling to confirm your buying requirement and introduce verified sellers");
+                resp = FunctionClassObj.ExecuteURLInBackground((System.Configuration.ConfigurationManager.AppSettings["RinglerUrl"] ?? "https://api.ringlerr.com") + "/v2/flash.php?key=YOUR_RINGLERR_API_KEY&to=" + HttpUtility.UrlEncode(Request.QueryString["PhoneNo"]) + "&from=JalraBex&msg=JalraBex Team is calling to confirm your buying requirement and introduce verified sellers");
             }
             catch(Exception ex)
             {
