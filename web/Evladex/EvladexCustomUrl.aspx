@@ -1,0 +1,8 @@
+<%@ Page Language="C#" Inherits="Evladex_EvladexCustomUrl" %>
+<html>
+<body>
+<form id="form1" runat="server">
+<asp:ScriptManager ID="ScriptManager1" runat="server" />
+</form>
+</body>
+</html>
