@@ -1750,3 +1750,7 @@ GO
 -- SQLServer.aspx (the external lead interface): each lead it was handed, and how it went.
 CREATE TABLE dbo.Lanromex_API_LOG_Auto ([Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [Status] [varchar](100) NULL, [Date] [datetime] NULL, [Reason] [varchar](500) NULL, [PhoneNo] [varchar](20) NULL, [Source] [varchar](100) NULL)
 GO
+
+-- Winshildwaapi.aspx: each WhatsApp message it asked the campaign service to send, with the answer.
+CREATE TABLE dbo.WINWhatsAppAPI_LOG ([Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [LOG_DATE] [datetime] NULL, [Request] [varchar](max) NULL, [Response] [varchar](max) NULL)
+GO

@@ -21,9 +21,9 @@ public partial class Winshildwaapi : System.Web.UI.Page
             {
                 ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
 
-                var client = new RestClient("https://customer.campaign-service.example/api/campaign");
+                var client = new RestClient(System.Configuration.ConfigurationManager.AppSettings["WinshildWhatsAppUrl"] ?? "https://customer.campaign-service.example/api/campaign");
                 client.Timeout = -1;
-                var request = new RestRequest(Method.POST);
+                var request = new RestRequest(RestSharp.Method.POST);
                 request.AddHeader("Api-Token", "YOUR_API_TOKEN");
                 request.AddHeader("Api-Secret", "YOUR_API_SECRET");
                 request.AddHeader("Content-Type", "application/json");
