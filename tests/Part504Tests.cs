@@ -6,10 +6,9 @@ public class Part504Tests
 {
     const string P = "ctl00$ContentPlaceHolder1$";
 
-    [Fact]
-    public void ShowsAMailAndSetsItsFollowUp()
+    // A new process with a mail account (its mail tables), chosen on the ticket screen by its Inbox button.
+    public static int MailProcess(Site site)
     {
-        var site = Part043Tests.SignedInAdmin();
         var name = "T" + Guid.NewGuid().ToString("N")[..10];
         int pid = Part074Tests.CreateProcess(site, name);
         // An account with incoming mail makes the process's mail tables (as in Part207Tests).
@@ -20,12 +19,19 @@ public class Part504Tests
             [P + "imgBtnSave.x"] = "2", [P + "imgBtnSave.y"] = "2" });
         // Fields a row on the agent's screens, as the process master sets them.
         Site.Query($"UPDATE Process SET no_of_master_column = 3 WHERE Pid = {pid}");
-        // The follow-up fields that this page reads and writes on the mail table.
-        Site.Query($"ALTER TABLE Email_{pid}_Master ADD Follow_Up_Date datetime, Assign_To_Br varchar(50)");
-        var id = Convert.ToInt32(Site.Scalar($"INSERT INTO Email_{pid}_Master (Conversation_Date, Conversation_Sub_Type, Ticket_Id, [From], [Subject], rFlag) VALUES (GETDATE(), 'In', 504, 'asha@example.com', 'Refund <now>', 0); SELECT SCOPE_IDENTITY()"));
-        // The ticket screen's Inbox button chooses the process.
+        // The follow-up and junk fields that the mail pages read and write on the mail table.
+        Site.Query($"ALTER TABLE Email_{pid}_Master ADD Follow_Up_Date datetime, Assign_To_Br varchar(50), IsJunk bit");
         site.Get("Admin/TicketStatus.aspx");
         site.PostBack(new() { ["ddlProcess"] = pid.ToString(), ["btnInbox"] = "Inbox" });
+        return pid;
+    }
+
+    [Fact]
+    public void ShowsAMailAndSetsItsFollowUp()
+    {
+        var site = Part043Tests.SignedInAdmin();
+        int pid = MailProcess(site);
+        var id = Convert.ToInt32(Site.Scalar($"INSERT INTO Email_{pid}_Master (Conversation_Date, Conversation_Sub_Type, Ticket_Id, [From], [Subject], rFlag) VALUES (GETDATE(), 'In', 504, 'asha@example.com', 'Refund <now>', 0); SELECT SCOPE_IDENTITY()"));
 
         site.Get("EmailModule/FullEmail.aspx?ID=" + id);
         Assert.Contains("Refund &lt;now&gt;", site.Html);

@@ -123,7 +123,7 @@ public partial class EmailModule_Default : System.Web.UI.Page
             str = str + " AND (IsJunk IS NULL OR isJunk=0)";
 
         DataTable dt = FunciotnClassObj.GetData(str);
-        if (ddlList.SelectedIndex > 0)
+        if (FunciotnClassObj.StringToInt(ddlList.SelectedValue) > 0)
         {
             gvOutboxEmail.AllowPaging = true;
             // The page size is the number shown in the selected item.
@@ -278,7 +278,7 @@ public partial class EmailModule_Default : System.Web.UI.Page
         Reset();
     }
 
-    protected void imgBtnList_Click(object sender, ImageClickEventArgs e)
+    protected void imgBtnList_Click(object sender, EventArgs e)
     {
         loadInboxEmails();
     }
@@ -292,7 +292,7 @@ public partial class EmailModule_Default : System.Web.UI.Page
         str = str + " AND Conversation_Sub_Type='Out'";
 
         DataTable dt = FunciotnClassObj.GetData(str);
-        if (ddlListOut.SelectedIndex > 0)
+        if (FunciotnClassObj.StringToInt(ddlListOut.SelectedValue) > 0)
         {
             gvOutboxSentEmail.AllowPaging = true;
             gvOutboxSentEmail.PageSize = FunciotnClassObj.StringToInt(ddlListOut.SelectedValue);
@@ -360,7 +360,7 @@ public partial class EmailModule_Default : System.Web.UI.Page
         // The tab is selected again after the reload so the view stays on the outgoing list.
         TabContainer1.ActiveTabIndex = 1;
     }
-    protected void ddlListOut_Click(object sender, ImageClickEventArgs e)
+    protected void ddlListOut_Click(object sender, EventArgs e)
     {
         loadoutboxEmails();
         TabContainer1.ActiveTabIndex = 1;

@@ -1,5 +1,5 @@
-<%@ Page Language="C#" AutoEventWireup="true" CodeFile="Default.aspx.cs" Inherits="EmailModule_Default"
-    StylesheetTheme="Default" Title="Inbox" ValidateRequest="false" %>
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="EmailModule_Default"
+    Title="Inbox" ValidateRequest="false" %>
 
 <%@ Register Assembly="AjaxControlToolkit" Namespace="AjaxControlToolkit" TagPrefix="cc1" %>
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
@@ -8,7 +8,7 @@
     <title>E-Mail</title>
     <link href="../css/style.css" type="text/css" rel="stylesheet" />
 </head>
-<body onload="Body_OnLoad('<%=LoginName1.UserName %>');">
+<body onload="Body_OnLoad('<%=User.Identity.Name %>');">
     <form id="form1" runat="server">
     <asp:ScriptManager ID="ScriptManager1" runat="server">
     </asp:ScriptManager>
@@ -208,7 +208,7 @@
                             <asp:BoundField DataField="Date" HeaderText="Date" SortExpression="Date">
                                 <ItemStyle Width="30px" />
                             </asp:BoundField>
-                            <asp:BoundField DataField="PhoneNo" HeaderText="Phone" SortExpression="PhoneNo">
+                            <asp:BoundField DataField="Phone_No" HeaderText="Phone" SortExpression="Phone_No">
                                 <ItemStyle Width="100px" />
                             </asp:BoundField>
                             <asp:BoundField DataField="Inbox_Name" HeaderText="Inbox" SortExpression="Inbox_Name">
