@@ -207,6 +207,7 @@ static class Rw
         t = Top(t);
         t = Funcs(t);
         t = UnionOrder(t);
+        t = UnionLiterals(t);
         if (t.Count > 1 && t[0].Is("DELETE") && !t[1].Is("FROM")) t.Insert(1, new Tok(K.Word, "FROM"));
         int into = t[0].IsAny("SELECT", "WITH") ? Find(t, 1, x => x.Is("INTO")) : -1;
         if (into > 0 && !t[into - 1].Is("INSERT") && into + 1 < t.Count && t[into + 1].T.StartsWith('#')) t.Insert(into + 1, new Tok(K.Word, "TEMP"));
@@ -223,6 +224,28 @@ static class Rw
         }
         if (t.Count > 3 && t[0].Is("UPDATE") && t[1].IsIdent && t[2].Is("SET")) t = UpdateFrom(t);
         return Join(t);
+    }
+
+    // SELECT DISTINCT a, 'False' x .. UNION SELECT ..: SQL Server turns a literal into the other select's column type, where
+    // PostgreSQL types a DISTINCT select's literal as text first. A UNION drops repeats itself, so its selects go without
+    // DISTINCT; a '' item goes as NULL, which takes any column's type ('' into an int column is no number to PostgreSQL).
+    static List<Tok> UnionLiterals(List<Tok> t)
+    {
+        if (!t[0].Is("SELECT")) return t;
+        int d = 0; bool union = false;
+        for (int i = 0; i < t.Count; i++)
+        {
+            if (t[i].IsOp("(")) d++; else if (t[i].IsOp(")")) d--;
+            else if (d == 0 && t[i].Is("UNION")) { if (i + 1 < t.Count && t[i + 1].Is("ALL")) return t; union = true; }
+            else if (d == 0 && t[i].IsAny("LIMIT", "OFFSET", "FETCH", "INTO")) return t;
+        }
+        for (int i = 0; union && i + 1 < t.Count; i++)
+        {
+            if (t[i].IsOp("(")) d++; else if (t[i].IsOp(")")) d--;
+            else if (d == 0 && t[i].Is("SELECT") && t[i + 1].Is("DISTINCT")) t.RemoveAt(i + 1);
+            else if (d == 0 && t[i].K == K.Str && t[i].T == "" && (t[i - 1].IsOp(",") || t[i - 1].Is("SELECT")) && (t[i + 1].IsOp(",") || t[i + 1].IsIdent)) t[i] = Raw("NULL");
+        }
+        return t;
     }
 
     // SELECT t.a x ... UNION SELECT ... ORDER BY a: SQL Server takes a column that the first select list gives under another
