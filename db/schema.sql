@@ -1830,3 +1830,7 @@ ALTER TABLE Dashboard_Master ADD Time_Stamp timestamp NULL
 GO
 ALTER TABLE Process_Rule_Master ADD Time_Stamp timestamp NULL
 GO
+
+-- cp/TrunkMaster.aspx (516_part) keeps the dialer's own trunk list beside Trunk_Master (its "side table").
+CREATE TABLE Trunk (Trunk_No varchar(30) NULL, Trunk_G varchar(30) NULL, CallerId varchar(16) NULL, Pri_No int NULL)
+GO
