@@ -1834,3 +1834,7 @@ GO
 -- cp/TrunkMaster.aspx (516_part) keeps the dialer's own trunk list beside Trunk_Master (its "side table").
 CREATE TABLE Trunk (Trunk_No varchar(30) NULL, Trunk_G varchar(30) NULL, CallerId varchar(16) NULL, Pri_No int NULL)
 GO
+
+-- ISMS/ISMS.aspx (517_part): the sales feedback web-link log, marked when its SMS is queued or already answered.
+CREATE TABLE Sales_WebLink_Log (Log_Id int IDENTITY(1,1) PRIMARY KEY, MasterId int NULL, TriggerON datetime NULL, WebStatus varchar(50) NULL)
+GO

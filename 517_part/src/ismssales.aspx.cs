@@ -93,7 +93,7 @@ public partial class ISMS_ISMS : MyDataPage
 
             if (!Url.ToLower().StartsWith("http") && !Url.ToLower().StartsWith("ftp"))
                 Url = "https://" + Url;
-            WebRequest request = WebRequest.Create("http://tinyurl.com/api-create.php?url=" + Url);
+            WebRequest request = WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["TinyUrlApi"] + Url);
             WebResponse response = request.GetResponse();
             string addy;
             using (StreamReader reader = new System.IO.StreamReader(response.GetResponseStream()))
