@@ -10,7 +10,7 @@ public partial class testmail : System.Web.UI.Page
     private FunciotnClass functionClassObj = new  FunciotnClass();
     protected void Page_Load(object sender, EventArgs e)
     {
-        Response.Write(functionClassObj.SendMail("alerts@mailhost.example", "alerts@mailhost.example", "test mail", "test mail", "10.20.10.18", true, "alerts@mailhost.example", "<SMTP_PASSWORD>", "465", true));
+        Response.Write(functionClassObj.SendMail("alerts@mailhost.example", "alerts@mailhost.example", "test mail", "test mail", System.Configuration.ConfigurationManager.AppSettings["TestMailServer"], true, "alerts@mailhost.example", "<SMTP_PASSWORD>", "465", true));
     }
 
     /// <summary>
