@@ -30,7 +30,7 @@ public partial class AfterSaveBelriRix : System.Web.UI.Page
     {
         // Placeholders are filled in this order: time, agent, call type, duration, phone. The
         // phone number comes from the master row and the rest from the log row.
-        string SendURL = "https://www.crmpartner.example/calling_data?datetime={0}&agent_name={1}&call_type={2}&duration={3}&number={4}";
+        string SendURL = System.Configuration.ConfigurationManager.AppSettings["BelriRixCallingDataUrl"];
         // Runs only on the first load, so a postback never sends the call data again.
         if (!IsPostBack)
         {
