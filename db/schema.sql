@@ -1838,3 +1838,16 @@ GO
 -- ISMS/ISMS.aspx (517_part): the sales feedback web-link log, marked when its SMS is queued or already answered.
 CREATE TABLE Sales_WebLink_Log (Log_Id int IDENTITY(1,1) PRIMARY KEY, MasterId int NULL, TriggerON datetime NULL, WebStatus varchar(50) NULL)
 GO
+
+-- Admin/AgentStatusProcessWise.aspx (525_part): the signed-in agents of campaigns @CampaignId grouped by process, as
+-- sp_GetAgentStatusCampaignWise lists them.
+CREATE PROCEDURE dbo.sp_GetAgentStatusProcessWise
+    @CampaignId varchar(max),
+    @UserId varchar(20),
+    @OrderBy varchar(200) = '',
+    @IpExt varchar(20) = ''
+AS
+BEGIN
+    EXEC sp_GetAgentStatusCampaignWise @CampaignId, @UserId, @OrderBy, @IpExt
+END
+GO

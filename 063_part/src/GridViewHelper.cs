@@ -18,7 +18,8 @@ public class GridViewHelper
         this.grid = grid;
         grid.DataBinding += (s, e) => { last.Clear(); headers.Clear(); };
         grid.RowDataBound += RowDataBound;
-        grid.PreRender += (s, e) => InsertHeaders();
+        // The header rows go in once the page's view state is saved, so that the rows' view state keeps its order on post-back.
+        grid.PreRender += (s, e) => grid.Page.SaveStateComplete += (s2, e2) => InsertHeaders();
     }
 
     // Each change of the column's value starts a group: a header row spanning the grid, shown before the group's first row.
