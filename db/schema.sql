@@ -1851,3 +1851,19 @@ BEGIN
     EXEC sp_GetAgentStatusCampaignWise @CampaignId, @UserId, @OrderBy, @IpExt
 END
 GO
+
+-- TMS/UserNewTicket.aspx (518_part), as the queue master (439_part) fills them: a queue's default account and
+-- auto-reply templates, its e-mail accounts, and its ticket categories with the address each category's mail goes to.
+ALTER TABLE TMS_Queue_Master ADD Default_Account_Id int NULL
+GO
+ALTER TABLE TMS_Queue_Master ADD Auto_Reply_Email int NULL
+GO
+ALTER TABLE TMS_Queue_Master ADD Auto_Reply_SMS int NULL
+GO
+CREATE TABLE TMS_Queue_EmailAccount (Queue_Id int NOT NULL, Account_Id int NOT NULL)
+GO
+CREATE TABLE TMS_Email_Category (Queue_Id int NULL, TMS_Category_Id int NULL, Email varchar(100) NULL)
+GO
+-- Whether an agent is mailed when a ticket is assigned to the agent (the login master, 569_part, sets it).
+ALTER TABLE TMS_Login_Master ADD Email_on_Assignment bit NULL
+GO
