@@ -1820,6 +1820,7 @@ BEGIN
     EXEC sp_executesql N'SELECT tweet_Id, Create_Time, Created_By, tweet_text, favorite_count, retweet_count, Tweet_Category FROM Twitter_Tweets WHERE main_Tweet_id = @Twitt_Id ORDER BY Create_Time',
         N'@Twitt_Id varchar(30)', @Twitt_Id
 END
+GO
 -- 467_part (Evladex/elleza.aspx): the tokens made for the card partner's link, per agent and customer.
 CREATE TABLE FENSANOR_TOKEN_LOG (Id int IDENTITY(1,1) PRIMARY KEY, Agent_Name varchar(50), MasterID int, PID int, hs_token varchar(200), token_time datetime, CID int, SrNO int, EXtNo varchar(20), ProcessType varchar(10))
 GO
