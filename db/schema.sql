@@ -1945,3 +1945,32 @@ GO
 -- Winshildwaapi.aspx: each WhatsApp message it asked the campaign service to send, with the answer.
 CREATE TABLE dbo.WINWhatsAppAPI_LOG ([Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [LOG_DATE] [datetime] NULL, [Request] [varchar](max) NULL, [Response] [varchar](max) NULL)
 GO
+
+-- cp/TrunkMaster.aspx (516_part) keeps the dialer's own trunk list beside Trunk_Master (its "side table").
+CREATE TABLE Trunk (Trunk_No varchar(30) NULL, Trunk_G varchar(30) NULL, CallerId varchar(16) NULL, Pri_No int NULL)
+GO
+
+-- ISMS/ISMS.aspx (517_part): the sales feedback web-link log, marked when its SMS is queued or already answered.
+CREATE TABLE Sales_WebLink_Log (Log_Id int IDENTITY(1,1) PRIMARY KEY, MasterId int NULL, TriggerON datetime NULL, WebStatus varchar(50) NULL)
+GO
+
+-- Admin/AgentStatusProcessWise.aspx (525_part): the signed-in agents of campaigns @CampaignId grouped by process, as
+-- sp_GetAgentStatusCampaignWise lists them.
+CREATE PROCEDURE dbo.sp_GetAgentStatusProcessWise
+    @CampaignId varchar(max),
+    @UserId varchar(20),
+    @OrderBy varchar(200) = '',
+    @IpExt varchar(20) = ''
+AS
+BEGIN
+    EXEC sp_GetAgentStatusCampaignWise @CampaignId, @UserId, @OrderBy, @IpExt
+END
+GO
+
+-- TMS/UserNewTicket.aspx (518_part) reads a queue's default account, auto-reply templates, e-mail accounts and ticket
+-- categories as the queue master (439_part) fills them (above).
+ALTER TABLE TMS_Queue_Master ADD Auto_Reply_SMS int NULL
+GO
+-- Whether an agent is mailed when a ticket is assigned to the agent (the login master, 569_part, sets it).
+ALTER TABLE TMS_Login_Master ADD Email_on_Assignment bit NULL
+GO
