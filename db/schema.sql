@@ -1969,8 +1969,6 @@ GO
 
 -- TMS/UserNewTicket.aspx (518_part) reads a queue's default account, auto-reply templates, e-mail accounts and ticket
 -- categories as the queue master (439_part) fills them (above).
-ALTER TABLE TMS_Queue_Master ADD Auto_Reply_SMS int NULL
-GO
 -- Whether an agent is mailed when a ticket is assigned to the agent (the login master, 569_part, sets it).
 ALTER TABLE TMS_Login_Master ADD Email_on_Assignment bit NULL
 GO
