@@ -30,7 +30,7 @@ public partial class StreamLine : MyDataPage
     {
         try
         {
-            string URL = "https://pingpost.contactability.com/api/v1/calls/ping?";
+            string URL = System.Configuration.ConfigurationManager.AppSettings["StreamLinePingUrl"];
             long masterId;
             if (!long.TryParse(Request.QueryString["MasterId"].ToString(), out masterId))
             {

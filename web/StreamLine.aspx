@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" CodeFile="StreamLine.aspx.cs" Inherits="StreamLine" %>
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="StreamLine" %>
 
 <!DOCTYPE html>
 <html xmlns="http://www.w3.org/1999/xhtml">
