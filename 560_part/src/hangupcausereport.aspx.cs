@@ -472,7 +472,7 @@ public partial class HangupCauseReport : System.Web.UI.Page
                     PdfWriter writer = PdfWriter.GetInstance(document, new FileStream(Server.MapPath("temp") + "\\" + fileName, FileMode.Create));
 
                     document.Open();
-                    Table tab = new Table(gridViewToExport.Rows[0].Cells.Count, gridViewToExport.Rows.Count);
+                    iTextSharp.text.Table tab = new iTextSharp.text.Table(gridViewToExport.Rows[0].Cells.Count, gridViewToExport.Rows.Count);
                     tab.Padding = 1;
                     tab.Spacing = 1;
                     Cell cell;
