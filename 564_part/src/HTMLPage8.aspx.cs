@@ -5,6 +5,7 @@ using System.Configuration;
 using System.Data;
 using System.Web;
 using Newtonsoft.Json;
+using SANExternalCode;
 
 
 /// <summary>
@@ -37,7 +38,7 @@ public partial class videocallingcustomer : System.Web.UI.Page {
     /// Auto-generated field.
     /// To modify move field declaration from designer file to code-behind file.
     /// </remarks>
-    protected global::System.Web.UI.HtmlControls.HtmlIframe sanvCalling;
+    protected global::System.Web.UI.HtmlControls.HtmlGenericControl sanvCalling;
     
     /// <summary>
     /// timer_1 control.
