@@ -9,7 +9,7 @@ using Newtonsoft.Json;
 public partial class MINOTIA : Page
 {
     FunciotnClass FunctionClassObj = new FunciotnClass();
-    string Url = "https://testapi.extraaedge.com/api/webhook/inbound";
+    string Url = System.Configuration.ConfigurationManager.AppSettings["MinotiaWebhookUrl"];
     string Token = "123-456-789";
     string RequestFrom = "";
     string PID = "34";
