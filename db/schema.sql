@@ -1885,3 +1885,10 @@ GO
 -- 460_part (CKBirlaleadsquared.aspx) logs each LeadSquared request and reply here; no code creates it.
 CREATE TABLE dbo.Ck_Cydatix_LeadSquadLog ([Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [MasterId] [int] NULL, [LogDate] [datetime] NULL, [Request] [nvarchar](max) NULL, [Response] [nvarchar](max) NULL)
 GO
+-- 569_part (TMSLoginMaster.aspx): the sign-in's own columns and the ticket actions granted to each sign-in; no code creates them.
+ALTER TABLE dbo.TMS_Login_Master ADD [Employee_Code] [varchar](30) NULL, [Email_Refresh_Interval] [int] NULL, [Email_on_Assignment] [bit] NULL, [Email_on_Update_Status] [bit] NULL, [Auto_Receive_Email] [varchar](100) NULL, [time_stamp] [timestamp] NULL
+GO
+CREATE TABLE dbo.TMS_Action_Master ([Action_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [Action_Name] [varchar](50) NULL)
+GO
+CREATE TABLE dbo.TMS_Action_Rights ([Agent_Id] [int] NULL, [Action_Id] [int] NULL, [Action_View] [bit] NULL)
+GO

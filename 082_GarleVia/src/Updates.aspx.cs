@@ -471,7 +471,7 @@ public partial class Updates : System.Web.UI.Page
                 FunctionClassObj.AddColumn("Company_Setup", "SAN_API_EMAIL_ID", "VARCHAR(200)");
 
                 FunctionClassObj.AddColumn("TMS_Login_Master", "IsUser", "BIT");
-                FunctionClassObj.AddColumn("TMS_Login_Master", "Defaul_Queue", "INT");
+                FunctionClassObj.AddColumn("TMS_Login_Master", "Default_Queue", "INT");
                 FunctionClassObj.AddColumn("TMS_Ticket_Master", "Ticket_Created_By", "INT");
 
                 FunctionClassObj.AddColumn("Process", "Mask_Email_ID", "BIT", "0");

@@ -1,0 +1,86 @@
+<%@ Page Language="C#" MasterPageFile="~/Administrator/MasterPage.master" Inherits="TMSLoginMaster" %>
+<%@ Register Assembly="AjaxControlToolkit" Namespace="AjaxControlToolkit" TagPrefix="cc1" %>
+<asp:Content ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
+  <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate>
+    <asp:ImageButton ID="imgBtnAdd" runat="server" OnClick="imgBtnAdd_Click" CausesValidation="false" />
+    <asp:ImageButton ID="imgBtnSave" runat="server" OnClick="imgBtnSave_Click" ValidationGroup="v" />
+    <asp:ImageButton ID="imgBtnCancel" runat="server" OnClick="imgBtnCancel_Click" CausesValidation="false" />
+    <asp:ImageButton ID="imgBtnDelete" runat="server" OnClick="imgBtnDelete_Click" CausesValidation="false" />
+    <asp:ImageButton ID="imgBtnFirst" runat="server" OnClick="imgBtnFirst_Click" CausesValidation="false" />
+    <asp:ImageButton ID="imgBtnPrevious" runat="server" OnClick="imgBtnPrevious_Click" CausesValidation="false" />
+    <asp:ImageButton ID="imgBtnNext" runat="server" OnClick="imgBtnNext_Click" CausesValidation="false" />
+    <asp:ImageButton ID="imgBtnLast" runat="server" OnClick="imgBtnLast_Click" CausesValidation="false" />
+    <asp:Panel ID="Panel2" runat="server">
+      <asp:UpdatePanel ID="UpdatePanel2" runat="server"><ContentTemplate>
+        <asp:DropDownList ID="ddSearch" runat="server">
+          <asp:ListItem>--Select--</asp:ListItem>
+          <asp:ListItem Value="sLogin_Name">Login Name</asp:ListItem>
+          <asp:ListItem Value="sEmployee_Code">Employee Code</asp:ListItem>
+        </asp:DropDownList>
+        <asp:DropDownList ID="Search_Opr1" runat="server">
+          <asp:ListItem>Like</asp:ListItem><asp:ListItem>Start With</asp:ListItem><asp:ListItem>End With</asp:ListItem><asp:ListItem>=</asp:ListItem>
+        </asp:DropDownList>
+        <asp:TextBox ID="txtSearch" runat="server" />
+        <asp:RadioButtonList ID="RadioButtonList1" runat="server">
+          <asp:ListItem Selected="True">AND</asp:ListItem><asp:ListItem>OR</asp:ListItem>
+        </asp:RadioButtonList>
+        <asp:DropDownList ID="ddSearch1" runat="server" AutoPostBack="true" OnSelectedIndexChanged="ddSearch1_SelectedIndexChanged">
+          <asp:ListItem>--Select--</asp:ListItem>
+          <asp:ListItem Value="sLogin_Name">Login Name</asp:ListItem>
+          <asp:ListItem Value="sEmployee_Code">Employee Code</asp:ListItem>
+        </asp:DropDownList>
+        <asp:DropDownList ID="Search_Opr2" runat="server">
+          <asp:ListItem>Like</asp:ListItem><asp:ListItem>Start With</asp:ListItem><asp:ListItem>End With</asp:ListItem><asp:ListItem>=</asp:ListItem>
+        </asp:DropDownList>
+        <asp:TextBox ID="txtSearch1" runat="server" />
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="txtSearch1" Enabled="false" ValidationGroup="search" />
+        <asp:Button ID="BtnSearch" runat="server" Text="Search" ValidationGroup="search" OnClick="BtnSearch_Click" />
+      </ContentTemplate></asp:UpdatePanel>
+    </asp:Panel>
+    <cc1:TabContainer ID="TabContainer1" runat="server" AutoPostBack="true" OnActiveTabChanged="TabContainer1_ActiveTabChanged">
+      <cc1:TabPanel ID="TabPanel1" runat="server" HeaderText="Details"><ContentTemplate>
+        <asp:Label ID="lblUniqueId" runat="server" Visible="false" />
+        <asp:TextBox ID="Login_Name" runat="server" />
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="Login_Name" ErrorMessage="Value Required!" ValidationGroup="v" />
+        <asp:Button ID="btnResetPswd" runat="server" Text="Reset Password" OnClick="btnResetPswd_Click" CausesValidation="false" />
+        <asp:TextBox ID="Employee_Code" runat="server" />
+        <asp:DropDownList ID="Manager_Id" runat="server" /><asp:DropDownList ID="TMS_Group_Id" runat="server" /><asp:DropDownList ID="Account_Id" runat="server" /><asp:DropDownList ID="Queue_Name" runat="server" />
+        <asp:TextBox ID="Email_Refresh_Interval" runat="server" /><asp:TextBox ID="Refresh_Interval" runat="server" /><asp:TextBox ID="Records_Per_Page" runat="server" /><asp:TextBox ID="Auto_Receive_Email" runat="server" />
+        <asp:CheckBox ID="isActive" runat="server" /><asp:CheckBox ID="Email_on_Assignment" runat="server" /><asp:CheckBox ID="Email_on_Update_Status" runat="server" />
+        <asp:CheckBox ID="Can_Assign_Ticket" runat="server" /><asp:CheckBox ID="Can_View_All_Ticket" runat="server" /><asp:CheckBox ID="ISAgent" runat="server" /><asp:CheckBox ID="ISUser" runat="server" />
+        <asp:Label ID="lblCurrentPosition" runat="server" Text="1" Visible="false" />
+        <asp:Label ID="lblRowId" runat="server" Text="0" Visible="false" />
+        <asp:Label ID="lblMode" runat="server" Text="Edit" Visible="false" />
+        <asp:Label ID="lblAddRight" runat="server" Visible="false" />
+        <asp:Label ID="lblEditRight" runat="server" Visible="false" />
+        <asp:Label ID="lblDelRight" runat="server" Visible="false" />
+      </ContentTemplate></cc1:TabPanel>
+      <cc1:TabPanel ID="TabPanel3" runat="server" HeaderText="Queue Rights"><ContentTemplate>
+        <asp:GridView ID="gvQueueRights" runat="server" AutoGenerateColumns="false"><Columns>
+          <asp:BoundField DataField="Queue_Name" />
+          <asp:TemplateField><ItemTemplate><asp:TextBox ID="Queue_Id" runat="server" Text='<%# Eval("Queue_Id") %>' Visible="false" /></ItemTemplate></asp:TemplateField>
+          <asp:TemplateField><HeaderTemplate><asp:CheckBox ID="chkViewUserAll" runat="server" AutoPostBack="true" OnCheckedChanged="chkViewUserAll_CheckedChanged" /></HeaderTemplate><ItemTemplate><asp:CheckBox ID="Queue_View" runat="server" Checked='<%# Convert.ToBoolean(Eval("Queue_View")) %>' /></ItemTemplate></asp:TemplateField>
+          <asp:TemplateField><HeaderTemplate><asp:CheckBox ID="chkAddUserAll" runat="server" AutoPostBack="true" OnCheckedChanged="chkAddUserAll_CheckedChanged" /></HeaderTemplate><ItemTemplate><asp:CheckBox ID="Queue_Add" runat="server" Checked='<%# Convert.ToBoolean(Eval("Queue_Add")) %>' /></ItemTemplate></asp:TemplateField>
+          <asp:TemplateField><HeaderTemplate><asp:CheckBox ID="chkEditUserAll" runat="server" AutoPostBack="true" OnCheckedChanged="chkEditUserAll_CheckedChanged" /></HeaderTemplate><ItemTemplate><asp:CheckBox ID="Queue_Edit" runat="server" Checked='<%# Convert.ToBoolean(Eval("Queue_Edit")) %>' /></ItemTemplate></asp:TemplateField>
+          <asp:TemplateField><HeaderTemplate><asp:CheckBox ID="chkMoveUserAll" runat="server" AutoPostBack="true" OnCheckedChanged="chkMoveUserAll_CheckedChanged" /></HeaderTemplate><ItemTemplate><asp:CheckBox ID="Queue_Move" runat="server" Checked='<%# Convert.ToBoolean(Eval("Queue_Move")) %>' /></ItemTemplate></asp:TemplateField>
+        </Columns></asp:GridView>
+      </ContentTemplate></cc1:TabPanel>
+      <cc1:TabPanel ID="TabPanel4" runat="server" HeaderText="Action Rights"><ContentTemplate>
+        <asp:GridView ID="gvActionRights" runat="server" AutoGenerateColumns="false"><Columns>
+          <asp:BoundField DataField="Action_Name" />
+          <asp:TemplateField><ItemTemplate><asp:TextBox ID="Action_Id" runat="server" Text='<%# Eval("Action_Id") %>' Visible="false" /></ItemTemplate></asp:TemplateField>
+          <asp:TemplateField><HeaderTemplate><asp:CheckBox ID="chkViewUserAll_Action" runat="server" AutoPostBack="true" OnCheckedChanged="chkViewUserAll_Action_CheckedChanged" /></HeaderTemplate><ItemTemplate><asp:CheckBox ID="Action_View" runat="server" Checked='<%# Convert.ToBoolean(Eval("Action_View")) %>' /></ItemTemplate></asp:TemplateField>
+        </Columns></asp:GridView>
+      </ContentTemplate></cc1:TabPanel>
+      <cc1:TabPanel ID="TabPanel2" runat="server" HeaderText="Search"><ContentTemplate>
+        <asp:ImageButton ID="printButton" runat="server" OnClick="printButton_Click" CausesValidation="false" />
+        <asp:ImageButton ID="printExcel" runat="server" OnClick="printExcel_Click" CausesValidation="false" />
+        <asp:ImageButton ID="printWord" runat="server" OnClick="printWord_Click" CausesValidation="false" />
+        <asp:DataGrid ID="dgvSearchGrid" runat="server" OnItemCommand="dgvSearchGrid_ItemCommand">
+          <Columns><asp:ButtonColumn CommandName="Edit" Text="Select" /></Columns>
+        </asp:DataGrid>
+      </ContentTemplate></cc1:TabPanel>
+    </cc1:TabContainer>
+  </ContentTemplate></asp:UpdatePanel>
+  <asp:UpdateProgress ID="UpdateProgress1" runat="server" AssociatedUpdatePanelID="UpdatePanel1"><ProgressTemplate>...</ProgressTemplate></asp:UpdateProgress>
+</asp:Content>
