@@ -302,7 +302,7 @@ public class FileMaster : MyDataPage, IRequiresSessionState
     }
 
     public string CheckEligibility(string mobileNo,string PromotionId) {
-        string URL = "http://crmwebservices.example/api/voucher/IvrCheckEligibility";
+        string URL = System.Configuration.ConfigurationManager.AppSettings["VoucherApiUrl"] + "IvrCheckEligibility";
         string responseFromServer = "";
 
         try{
