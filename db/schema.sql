@@ -189,7 +189,6 @@ GO
 CREATE TABLE dbo.CallStatus (
     [Pid] [int] NULL,
     [Call_Status] [varchar](60) NULL,
-    [Disposition] [varchar](60) NULL,
     [SetCallBackNotRequired] [bit] NULL DEFAULT 0,
     [No_Did_SMS] [bit] NULL DEFAULT 0
 )
@@ -1891,4 +1890,17 @@ GO
 CREATE TABLE dbo.TMS_Action_Master ([Action_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [Action_Name] [varchar](50) NULL)
 GO
 CREATE TABLE dbo.TMS_Action_Rights ([Agent_Id] [int] NULL, [Action_Id] [int] NULL, [Action_View] [bit] NULL)
+GO
+-- ContactMaster.aspx (570_part) and the call-transfer/details pages: the call log of customer @Mid of process @Pid in
+-- campaign @Cid, newest first; no code creates it.
+CREATE PROCEDURE dbo.GetLogTrail
+    @Pid int,
+    @Cid int,
+    @Mid int
+AS
+BEGIN
+    DECLARE @Sql nvarchar(max)
+    SET @Sql = N'SELECT L.* FROM Process_' + CONVERT(varchar(10), @Pid) + N'_Log L WHERE L.Master_Id = @Mid AND L.Campaign_Id = @Cid ORDER BY L.Log_Id DESC'
+    EXEC sp_executesql @Sql, N'@Cid int, @Mid int', @Cid, @Mid
+END
 GO
