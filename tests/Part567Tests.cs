@@ -18,12 +18,22 @@ public class Part567Tests
     {
         var a = "A" + Guid.NewGuid().ToString("N")[..8];
         var b = "B" + Guid.NewGuid().ToString("N")[..8];
-        var site = Part043Tests.SignedInAdmin();
-        site.Get("AttendanceTypeMaster.aspx");
-        Add(site, a);
-        Add(site, b);
-        var rows = Site.Query("SELECT Attendance_Type, IsPresent, Attendance_Color, Type_Description FROM Attendance_Type_Master WHERE Attendance_Type IN (@a, @b) ORDER BY Attendance_Type", new SqlParameter("@a", a), new SqlParameter("@b", b)).Rows;
-        Assert.Equal("False|FFFFFF|d567", rows[0][1] + "|" + rows[0][2] + "|" + rows[0][3]);
-        Assert.True(Convert.ToBoolean(rows[1][1]));
+        var present = Site.Query("SELECT Attendance_Type_Id FROM Attendance_Type_Master WHERE IsPresent = 1").Rows.Cast<System.Data.DataRow>().Select(r => r[0]).ToList();
+        try
+        {
+            var site = Part043Tests.SignedInAdmin();
+            site.Get("AttendanceTypeMaster.aspx");
+            Add(site, a);
+            Add(site, b);
+            var rows = Site.Query("SELECT Attendance_Type, IsPresent, Attendance_Color, Type_Description FROM Attendance_Type_Master WHERE Attendance_Type IN (@a, @b) ORDER BY Attendance_Type", new SqlParameter("@a", a), new SqlParameter("@b", b)).Rows;
+            Assert.Equal("False|FFFFFF|d567", rows[0][1] + "|" + rows[0][2] + "|" + rows[0][3]);
+            Assert.True(Convert.ToBoolean(rows[1][1]));
+        }
+        finally
+        {
+            // The attendance screens' tests use the types there were: put them back.
+            Site.Query("DELETE FROM Attendance_Type_Master WHERE Attendance_Type IN (@a, @b)", new SqlParameter("@a", a), new SqlParameter("@b", b));
+            foreach (var id in present) Site.Query("UPDATE Attendance_Type_Master SET IsPresent = 1 WHERE Attendance_Type_Id = @i", new SqlParameter("@i", id));
+        }
     }
 }
