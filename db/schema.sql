@@ -189,7 +189,6 @@ GO
 CREATE TABLE dbo.CallStatus (
     [Pid] [int] NULL,
     [Call_Status] [varchar](60) NULL,
-    [Disposition] [varchar](60) NULL,
     [SetCallBackNotRequired] [bit] NULL DEFAULT 0,
     [No_Did_SMS] [bit] NULL DEFAULT 0
 )
@@ -1967,8 +1966,23 @@ BEGIN
 END
 GO
 
--- TMS/UserNewTicket.aspx (518_part) reads a queue's default account, auto-reply templates, e-mail accounts and ticket
--- categories as the queue master (439_part) fills them (above).
--- Whether an agent is mailed when a ticket is assigned to the agent (the login master, 569_part, sets it).
-ALTER TABLE TMS_Login_Master ADD Email_on_Assignment bit NULL
+-- 569_part (TMSLoginMaster.aspx): the sign-in's own columns and the ticket actions granted to each sign-in; no code creates them.
+ALTER TABLE dbo.TMS_Login_Master ADD [Employee_Code] [varchar](30) NULL, [Email_Refresh_Interval] [int] NULL, [Email_on_Assignment] [bit] NULL, [Email_on_Update_Status] [bit] NULL, [Auto_Receive_Email] [varchar](100) NULL, [time_stamp] [timestamp] NULL
+GO
+CREATE TABLE dbo.TMS_Action_Master ([Action_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [Action_Name] [varchar](50) NULL)
+GO
+CREATE TABLE dbo.TMS_Action_Rights ([Agent_Id] [int] NULL, [Action_Id] [int] NULL, [Action_View] [bit] NULL)
+GO
+-- ContactMaster.aspx (570_part) and the call-transfer/details pages: the call log of customer @Mid of process @Pid in
+-- campaign @Cid, newest first; no code creates it.
+CREATE PROCEDURE dbo.GetLogTrail
+    @Pid int,
+    @Cid int,
+    @Mid int
+AS
+BEGIN
+    DECLARE @Sql nvarchar(max)
+    SET @Sql = N'SELECT L.* FROM Process_' + CONVERT(varchar(10), @Pid) + N'_Log L WHERE L.Master_Id = @Mid AND L.Campaign_Id = @Cid ORDER BY L.Log_Id DESC'
+    EXEC sp_executesql @Sql, N'@Cid int, @Mid int', @Cid, @Mid
+END
 GO
