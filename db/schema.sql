@@ -1830,3 +1830,15 @@ ALTER TABLE Dashboard_Master ADD Time_Stamp timestamp NULL
 GO
 ALTER TABLE Process_Rule_Master ADD Time_Stamp timestamp NULL
 GO
+
+-- 541_part (smsqueue.aspx): the SMS queued for sending.
+CREATE TABLE ALVOTOR_SMS_OUTBOX (Id int IDENTITY(1,1) PRIMARY KEY, Mobile_No varchar(20), SMS nvarchar(max), SMS_STATUS varchar(20), SMS_Time datetime)
+GO
+
+-- 530_part (Admin/SubDispositionMaster.aspx): each sub-disposition's process and disposition and its row version
+-- (Reset_AllPrimaryKey adds its key Sub_Disposition_Id).
+ALTER TABLE Sub_Disposition_Master ADD Pid int NULL, Disposition varchar(100) NULL, time_stamp timestamp NULL
+GO
+-- 531_part (TMS/TMSActionMaster.aspx): the ticket actions.
+CREATE TABLE TMS_Action_Master (Action_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, Action_Name varchar(100) NULL, time_stamp timestamp NULL)
+GO

@@ -13,7 +13,7 @@ public partial class silverskillapi : System.Web.UI.Page
         {
             try
             {
-                HttpWebRequest request = (HttpWebRequest)WebRequest.Create("http://172.16.0.6:9000/api/MeltetroCapital/MeltetroFetchURL?MobileNo=" + Uri.EscapeDataString(Request.QueryString["PhoneNo"]));
+                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["MeltetroFetchUrl"] + "?MobileNo=" + Uri.EscapeDataString(Request.QueryString["PhoneNo"]));
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                 StreamReader objReader = new StreamReader(response.GetResponseStream());
                 string result = objReader.ReadToEnd();
