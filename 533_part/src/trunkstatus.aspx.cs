@@ -40,7 +40,7 @@ public class TrunkStatus : System.Web.UI.Page
             }
             lblQuery.Text = "SELECT Trunk_No TrunkNo, Trunk_Status.Phone_No ExtNo,Agent_Name,Campaign_name CampaignName, Trunk_Status.ACD_Code ACDCode, Trunk_Status.Status,case when Caller_Id = Address_Book_Detail.Phone_No then Contact_Pers else Caller_Id end CallerId,Trunk_Status.DID_No,Trunk_G,Start_Time StartTime,DATEDIFF(MINUTE,Start_time,Getdate())Duration FROM Trunk_Status " +
             " JOIN Campaign_Master ON Trunk_Status.Campaign_Id = Campaign_Master.Campaign_Id" + (Session["CampaignId"] != null ? " AND Trunk_Status.Campaign_Id IN (" + QuoteList(test) + ") " : "") +
-            " LEFT JOIN Address_Book_Detail ON Address_Book_Detail.Phone_No = Trunk_Status.caller_id left join Address_Book_Master ON Address_Book_Detail.AD_ID = Address_Book_Master.AD_ID";
+            " LEFT JOIN Address_Book_Detail ON Address_Book_Detail.Phone_No = Trunk_Status.caller_id left join Address_Book_Master ON Address_Book_Detail.AD_ID = Address_Book_Master.AD_ID WHERE 1=1";
             // A range is used only when both ends are given; with only PRINoTo, line numbers are
             // not filtered.
             if (Request.QueryString["PRINo"] != null && !(String.IsNullOrEmpty(Request.QueryString["PRINo"].ToString()))
