@@ -1842,3 +1842,6 @@ GO
 -- 531_part (TMS/TMSActionMaster.aspx): the ticket actions.
 CREATE TABLE TMS_Action_Master (Action_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, Action_Name varchar(100) NULL, time_stamp timestamp NULL)
 GO
+-- 537_part (Evladex/SelvetoSearch.aspx): each lead posted to the partner's search API, with its reply.
+CREATE TABLE Selveto_Search (Id int IDENTITY(1,1) PRIMARY KEY, master_Id bigint NULL, Post_Data nvarchar(max) NULL, Response nvarchar(max) NULL, Log_Date datetime NULL)
+GO

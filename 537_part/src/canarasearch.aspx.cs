@@ -46,7 +46,7 @@ public partial class Evladex_SelvetoSearch : System.Web.UI.Page
         public Data Data { get; set; }
         public bool Status { get; set; }
     }
-    string URL = "http://api.lead-gateway.example/selveto_search/";
+    string URL = System.Configuration.ConfigurationManager.AppSettings["SelvetoSearchUrl"];
     string resp = "";
     string sjson = "";
 
