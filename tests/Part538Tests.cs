@@ -1,0 +1,31 @@
+using Xunit;
+
+// Admin/LeadAssigmentReport.aspx: picks the leads to reassign (dates, process, campaigns) and opens LeadAssigment.aspx
+// with that choice.
+public class Part538Tests
+{
+    const string C = "ctl00$ContentPlaceHolder1$";
+
+    [Fact]
+    public void OpensTheAssignmentWithTheChosenLeads()
+    {
+        var site = Part043Tests.SignedInAdmin();
+        site.Get("Admin/LeadAssigmentReport.aspx");
+        Assert.Contains("<option value=\"1\">", site.Html);
+        site.PostBack(new() { [C + "Process_Name"] = "1" }, C + "Process_Name");
+        site.PostBack(new() { [C + "Process_Name"] = "1", [C + "From_Date"] = "01/01/2026", [C + "To_Date"] = "31/12/2026", [C + "ddltohh"] = "23", [C + "ddlTomm"] = "59",
+            [C + "Campaign_Name"] = "1", [C + "btnSubmit"] = "Submit" });
+        Assert.Contains("window.open('LeadAssigment.aspx?ProcessId=1')", site.Html);
+        site.Get("Admin/LeadAssigment.aspx?ProcessId=1");
+        Assert.Contains("Last_Call_Time &lt;= &#39;12/31/2026 23:59&#39; AND Campaign_1_Mapping.Campaign_Id IN (1)", site.Html);
+    }
+
+    [Fact]
+    public void DatesAreRequired()
+    {
+        var site = Part043Tests.SignedInAdmin();
+        site.Get("Admin/LeadAssigmentReport.aspx");
+        site.PostBack(new() { [C + "Process_Name"] = "1", [C + "From_Date"] = "soon", [C + "btnSubmit"] = "Submit" });
+        Assert.Contains("From date and to date are required.", site.Html);
+    }
+}
