@@ -8,6 +8,7 @@ public class Part537Tests
 {
     static int Lead(string uniqueId, string product, string source)
     {
+        Part542Tests.DateOfBirth();
         Part083Tests.Fields("Process_1_Master", "NAME,EMAIL,City,Unique_id,Source,Campaign,MOBILE,DOB,GENDER,LeadSource,SubSource,ProductName,SAN_InsertDate");
         Part083Tests.Fields("Process_1_Log", "CallStatus,SAN_Sub_Disposition,Remarks");
         var master = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Master (Phone_No, NAME, Unique_id, ProductName, Source) VALUES ('9853700537', 'Asha', @u, @p, @s); SELECT SCOPE_IDENTITY()",

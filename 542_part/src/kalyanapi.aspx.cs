@@ -62,7 +62,7 @@ public partial class Quadalin_kalyanapi : System.Web.UI.Page
         if (dt1.Rows.Count > 7)
         {
             #region RestClinent
-            var client = new RestSharp.RestClient("https://dashboard.partner.example/api/thirdparty/agent/create?access_token=YOUR_ACCESS_TOKEN");
+            var client = new RestSharp.RestClient(System.Configuration.ConfigurationManager.AppSettings["KalyanAgentCreateUrl"] + "?access_token=YOUR_ACCESS_TOKEN");
             client.Timeout = -1;
             var request = new RestSharp.RestRequest(RestSharp.Method.POST);
             request.AddHeader("X-CSRFToken", "YOUR_CSRF_TOKEN");
@@ -129,7 +129,7 @@ public partial class Quadalin_kalyanapi : System.Web.UI.Page
     public void CallAPINew()
     {
         #region RestClinent
-        var client = new RestSharp.RestClient("https://dashboard.partner.example/api/thirdparty/agent/create?access_token=YOUR_ACCESS_TOKEN");
+        var client = new RestSharp.RestClient(System.Configuration.ConfigurationManager.AppSettings["KalyanAgentCreateUrl"] + "?access_token=YOUR_ACCESS_TOKEN");
         client.Timeout = -1;
         var request = new RestSharp.RestRequest(RestSharp.Method.POST);
         request.AddHeader("X-CSRFToken", "YOUR_CSRF_TOKEN");
