@@ -783,6 +783,7 @@ public partial class ImportMaster : MyDataPage
             string randomNo1 = "TempC" + DateTime.Now.ToString("ddMMyymmssffff");
             try
             {
+                FunctionClassObj.AddColumn(TableName, "SAN_Row_Unique_Id", "uniqueidentifier"); // the row key the import inserts; no process table has it yet
                 FunctionClassObj.ExecuteCommand("SELECT * INTO " + randomNo + " FROM " + TableName + " WHERE 1 = 2");
                 FunctionClassObj.DropColumn(randomNo, "SAN_Row_Unique_Id");
                 FunctionClassObj.AddColumn(randomNo, "SAN_Row_Unique_Id", "Varchar(60)");

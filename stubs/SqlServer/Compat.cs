@@ -68,6 +68,12 @@ DO $$ BEGIN
   IF NOT EXISTS (SELECT 1 FROM pg_cast WHERE castsource = 'citext'::regtype AND casttarget = 'boolean'::regtype) THEN
     CREATE CAST (citext AS boolean) WITH FUNCTION tsql_tobool(citext) AS ASSIGNMENT; END IF;
 END $$;
+-- The same from a text column (SELECT 'False' Dialed INTO a work table, then INSERT ... SELECT into a bit column).
+CREATE OR REPLACE FUNCTION tsql_texttobool(text) RETURNS boolean LANGUAGE sql IMMUTABLE STRICT AS 'SELECT tsql_tobool($1::citext)';
+DO $$ BEGIN
+  IF NOT EXISTS (SELECT 1 FROM pg_cast WHERE castsource = 'text'::regtype AND casttarget = 'boolean'::regtype) THEN
+    CREATE CAST (text AS boolean) WITH FUNCTION tsql_texttobool(text) AS ASSIGNMENT; END IF;
+END $$;
 -- text + int adds numbers, as SQL Server converts the text to int ('' + '12' + '' + 0 is 12), not the datetime overload.
 CREATE OR REPLACE FUNCTION tsql_addint(text, integer) RETURNS integer LANGUAGE sql IMMUTABLE STRICT AS 'SELECT tsql_int($1::citext) + $2';
 DO $$ BEGIN
