@@ -12,7 +12,7 @@ public class Part140Tests
         var mail = key + "@project.example";
         if (Site.Scalar("SELECT Email_Template_Id FROM Email_Template WHERE Email_Template_Id = 140") == null)
             Site.Query("SET IDENTITY_INSERT Email_Template ON; INSERT INTO Email_Template (Email_Template_Id, Email_Subject, Email_Content) VALUES (140, 'Callback', 'Call ##Phone_No## back on ##CallBackDate##'); SET IDENTITY_INSERT Email_Template OFF");
-        Site.Query("INSERT INTO Sub_Disposition_Master (Sub_Disposition, Email_Template) VALUES (@d, 140)", new SqlParameter("@d", "SD" + key));
+        Site.Query("INSERT INTO Sub_Disposition_Master (Sub_Disposition, Email_Template, Pid) VALUES (@d, 140, 1)", new SqlParameter("@d", "SD" + key));
         Site.Query("INSERT INTO Project_Master (Project_Name, Email_Id) VALUES (@p, @m)", new SqlParameter("@p", "P" + key), new SqlParameter("@m", mail));
         var master = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Master (Phone_No) VALUES ('9800044444'); SELECT SCOPE_IDENTITY()"));
         Site.Query("INSERT INTO Process_1_Log (Master_Id, Phone_No, Start_Time) VALUES (@m, '9800044444', GETDATE())", new SqlParameter("@m", master));
