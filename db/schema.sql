@@ -1969,8 +1969,6 @@ GO
 -- 569_part (TMSLoginMaster.aspx): the sign-in's own columns and the ticket actions granted to each sign-in; no code creates them.
 ALTER TABLE dbo.TMS_Login_Master ADD [Employee_Code] [varchar](30) NULL, [Email_Refresh_Interval] [int] NULL, [Email_on_Assignment] [bit] NULL, [Email_on_Update_Status] [bit] NULL, [Auto_Receive_Email] [varchar](100) NULL, [time_stamp] [timestamp] NULL
 GO
-CREATE TABLE dbo.TMS_Action_Master ([Action_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [Action_Name] [varchar](50) NULL)
-GO
 CREATE TABLE dbo.TMS_Action_Rights ([Agent_Id] [int] NULL, [Action_Id] [int] NULL, [Action_View] [bit] NULL)
 GO
 -- ContactMaster.aspx (570_part) and the call-transfer/details pages: the call log of customer @Mid of process @Pid in
@@ -1985,4 +1983,19 @@ BEGIN
     SET @Sql = N'SELECT L.* FROM Process_' + CONVERT(varchar(10), @Pid) + N'_Log L WHERE L.Master_Id = @Mid AND L.Campaign_Id = @Cid ORDER BY L.Log_Id DESC'
     EXEC sp_executesql @Sql, N'@Cid int, @Mid int', @Cid, @Mid
 END
+GO
+
+-- 541_part (smsqueue.aspx): the SMS queued for sending.
+CREATE TABLE ALVOTOR_SMS_OUTBOX (Id int IDENTITY(1,1) PRIMARY KEY, Mobile_No varchar(20), SMS nvarchar(max), SMS_STATUS varchar(20), SMS_Time datetime)
+GO
+
+-- 530_part (Admin/SubDispositionMaster.aspx): each sub-disposition's process and disposition and its row version
+-- (Reset_AllPrimaryKey adds its key Sub_Disposition_Id).
+ALTER TABLE Sub_Disposition_Master ADD Pid int NULL, Disposition varchar(100) NULL, time_stamp timestamp NULL
+GO
+-- 531_part (TMS/TMSActionMaster.aspx): the ticket actions.
+CREATE TABLE TMS_Action_Master (Action_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, Action_Name varchar(100) NULL, time_stamp timestamp NULL)
+GO
+-- 537_part (Evladex/SelvetoSearch.aspx): each lead posted to the partner's search API, with its reply.
+CREATE TABLE Selveto_Search (Id int IDENTITY(1,1) PRIMARY KEY, master_Id bigint NULL, Post_Data nvarchar(max) NULL, Response nvarchar(max) NULL, Log_Date datetime NULL)
 GO
