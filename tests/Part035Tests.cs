@@ -11,16 +11,20 @@ public class Part035Tests
         using var gateway = new HttpListener();
         gateway.Prefixes.Add("http://127.0.0.1:8099/sms/2/text/advanced/");
         gateway.Start();
-        var served = Task.Run(() =>
+        var bodies = new List<string>();
+        Task.Run(() =>
         {
-            var ctx = gateway.GetContext();
-            var body = new StreamReader(ctx.Request.InputStream).ReadToEnd();
-            ctx.Response.StatusCode = status;
-            using (var w = new StreamWriter(ctx.Response.OutputStream)) w.Write(answer);
-            return body;
+            while (true) // each request, a reload's too
+            {
+                HttpListenerContext ctx;
+                try { ctx = gateway.GetContext(); } catch { return; }
+                lock (bodies) bodies.Add(new StreamReader(ctx.Request.InputStream).ReadToEnd());
+                ctx.Response.StatusCode = status;
+                using (var w = new StreamWriter(ctx.Response.OutputStream)) w.Write(answer);
+            }
         });
         var reply = new Site().Get("Evladex/DORDEVO/dordevosmsapi.aspx?PhoneNo=" + phone + "&msg=" + Uri.EscapeDataString("Hi O'Neil"));
-        received = served.Result;
+        lock (bodies) received = bodies.LastOrDefault();
         return reply;
     }
 

@@ -59,13 +59,13 @@ public class Site
         return Send(new HttpRequestMessage(HttpMethod.Post, Address) { Content = body });
     }
 
-    // A 502, or a 500 "Thread was being aborted", is Mono's host failing on a thread abort left over from an earlier
+    // A 502, or a 500 "Thread was being aborted" (or a page's catch printing it first), is Mono's host failing on a thread abort left over from an earlier
     // Response.End/Redirect on that worker thread, not the page's answer: like a browser user, reload once.
     string Send(HttpRequestMessage request)
     {
         var response = http.Send(request);
         var html = response.Content.ReadAsStringAsync().Result;
-        if (response.StatusCode == HttpStatusCode.BadGateway || (int)response.StatusCode == 500 && html.Contains("Thread was being aborted"))
+        if (response.StatusCode == HttpStatusCode.BadGateway || (int)response.StatusCode == 500 && html.Contains("Thread was being aborted") || html.StartsWith("Thread was being aborted"))
         {
             response = http.Send(Copy(request));
             html = response.Content.ReadAsStringAsync().Result;
