@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" CodeFile="deliverystatus.aspx.cs" Inherits="DeliveryStatus" %>
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="DeliveryStatus" %>
 
 <!DOCTYPE html />
 
@@ -52,7 +52,7 @@
                                                     </tr>
                                                     <tr>
                                                         <td align="center">
-                                                            <img runat="server" src="assets/images/search_response_header.jpg" alt="" height="35px" />
+                                                            <img runat="server" src="assets/images/search_response_header.jpg" alt="" height="35" />
                                                         </td>
                                                     </tr>
                                                     <tr>
