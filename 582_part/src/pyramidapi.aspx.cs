@@ -16,9 +16,9 @@ public partial class pyramidapi : System.Web.UI.Page
             {
                long logId = long.Parse(Request.QueryString["LogID"]);
                var dt= FunctionClassobj.GetData("SELECT * FROM Process_" + PID + "_Master PM JOIN Process_" + PID + "_Log PL ON PM.Master_Id=PL.Master_Id WHERE Log_Id=" + logId + "");
-                    var client = new RestClient("http://leads.example/api/tleaddet.php");
+                    var client = new RestClient(System.Configuration.ConfigurationManager.AppSettings["PyramidLeadUrl"] ?? "http://leads.example/api/tleaddet.php");
                     client.Timeout = -1;
-                    var request = new RestRequest(Method.POST);
+                    var request = new RestRequest(RestSharp.Method.POST);
                     request.AlwaysMultipartFormData = true;
                     request.AddParameter("full_name", dt.Rows[0]["Customer_Name"].ToString());
                     request.AddParameter("phone_number", dt.Rows[0]["Phone_No"].ToString());
