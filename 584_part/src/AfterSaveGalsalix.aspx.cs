@@ -10,7 +10,7 @@ using Newtonsoft.Json;
 
 public partial class AfterSaveGalsalix : MyDataPage
 {
-    private string Url = "https://telephony.leadsquared.com/1/api/Telephony/AgentPopup/YOUR_API_KEY";
+    private string Url = System.Configuration.ConfigurationManager.AppSettings["LeadSquaredTelephonyUrl"] + "AgentPopup/YOUR_API_KEY";
     private string PID = "1";
     protected void Page_Load(object sender, EventArgs e)
     {
