@@ -24,9 +24,11 @@ public partial class TalriTo_GetUpdateLead : System.Web.UI.Page
     {
         try
         {
-            var request = (HttpWebRequest)WebRequest.Create("https://auth.partner-api.example/apis/auth/partner/token/?grant_type=client_credentials&client_id=YOUR_CLIENT_ID&client_secret=YOUR_CLIENT_SECRET");
+            var request = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["TalriToAuthUrl"] + "/apis/auth/partner/token/?grant_type=client_credentials&client_id=YOUR_CLIENT_ID&client_secret=YOUR_CLIENT_SECRET");
             request.ContentType = "application/json";
             request.Method = "POST";     
+            // Mono sends a POST with no body without Content-Length (.NET sends 0); servers answer 411.
+            request.ContentLength = 0;
             var response = (HttpWebResponse)request.GetResponse();            
             using (var reader = new StreamReader(response.GetResponseStream()))
             {
@@ -100,7 +102,7 @@ public partial class TalriTo_GetUpdateLead : System.Web.UI.Page
             try
             {
                 // POST  
-                var request = (HttpWebRequest)WebRequest.Create("https://leads.partner-api.example/apis/outsourced/dispose-lead/vendor/");
+                var request = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["TalriToApiUrl"] + "/apis/outsourced/dispose-lead/vendor/");
                 request.ContentType = "application/json";
                 request.Method = "POST";
                 request.Headers.Add("Authorization", "Bearer " + token);
