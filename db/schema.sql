@@ -1887,3 +1887,13 @@ GO
 -- 460_part (CKBirlaleadsquared.aspx) logs each LeadSquared request and reply here; no code creates it.
 CREATE TABLE dbo.Ck_Cydatix_LeadSquadLog ([Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [MasterId] [int] NULL, [LogDate] [datetime] NULL, [Request] [nvarchar](max) NULL, [Response] [nvarchar](max) NULL)
 GO
+GO
+-- 324_part TMS/ViewTicket.aspx (also 531_part TMSActionMaster, 569_part TMSLoginMaster): the ticket actions and each
+-- TMS agent's right to them; no code creates them.
+CREATE TABLE dbo.TMS_Action_Master ([Action_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [Action_Name] [varchar](100) NULL, [time_stamp] [timestamp] NOT NULL)
+GO
+CREATE TABLE dbo.TMS_Action_Rights ([Agent_Id] [int] NULL, [Action_Id] [int] NULL, [Action_View] [bit] NULL)
+GO
+-- The address that is told when a ticket is taken (read when an agent locks a ticket on TMS/ViewTicket.aspx).
+ALTER TABLE dbo.TMS_Login_Master ADD [Auto_Receive_Email] [varchar](200) NULL
+GO
