@@ -51,7 +51,7 @@ public partial class CallTransfer : MyDataPage
 
     #endregion
 
-    public DataTable dtProcess, dtProcessMaster, dtProgressivedialing;
+    public DataTable dtProcess = new DataTable(), dtProcessMaster, dtProgressivedialing;
     public TextBox TextBox1;
     public ListBox ListBox1;
     public DropDownList DropDownList1;

@@ -12,7 +12,7 @@ using Newtonsoft.Json;
 
 public partial class CallTransfer : MyDataPage
 {
-    public class getCls
+    public partial class getCls
     {
         public string[] data { get; set; }
         public string message { get; set; }

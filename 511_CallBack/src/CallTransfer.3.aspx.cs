@@ -11,7 +11,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Text.RegularExpressions;
 using System.Web.UI.WebControls.Expressions;
 using Newtonsoft.Json;
-using Draterel_Cetus.Schedular;
 using System.Collections.Generic;
 
 public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequiresSessionState

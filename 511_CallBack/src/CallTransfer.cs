@@ -8,9 +8,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
-using LandlinewebDialer;
-using Customizationbypuneet;
-using CTIConnection;
 using System.Net;
 using Newtonsoft.Json;
 using System.IO;
@@ -18,9 +15,8 @@ using System.IO;
 public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequiresSessionState
 {
     #region global_variables
-    public class getCls
+    public partial class getCls
     {
-        public string[] data { get; set; }
         public string status { get; set; }
     }
     #endregion
