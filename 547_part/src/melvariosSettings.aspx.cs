@@ -6,8 +6,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using MF;
-using Canon.lib;
 using System.Data.SqlClient;
 
 public partial class melvariosSettings : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
