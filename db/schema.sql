@@ -1885,3 +1885,14 @@ GO
 -- 460_part (CKBirlaleadsquared.aspx) logs each LeadSquared request and reply here; no code creates it.
 CREATE TABLE dbo.Ck_Cydatix_LeadSquadLog ([Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [MasterId] [int] NULL, [LogDate] [datetime] NULL, [Request] [nvarchar](max) NULL, [Response] [nvarchar](max) NULL)
 GO
+-- 548_part Admin/LiveMonitoring: the agents of campaigns @CampaignId, as sp_GetAgentStatusCampaignWise gives them.
+CREATE PROCEDURE dbo.sp_GetAgentStatusCampaignWise_1
+    @CampaignId varchar(max),
+    @UserId varchar(20),
+    @OrderBy varchar(200) = '',
+    @IpExt varchar(20) = ''
+AS
+BEGIN
+    EXEC sp_GetAgentStatusCampaignWise @CampaignId, @UserId, @OrderBy, @IpExt
+END
+GO
