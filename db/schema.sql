@@ -1896,3 +1896,7 @@ BEGIN
     EXEC sp_GetAgentStatusCampaignWise @CampaignId, @UserId, @OrderBy, @IpExt
 END
 GO
+-- 492_part chatrequest / 549_part ChatRequestStatus: the customers' chat requests and who accepted each.
+CREATE TABLE dbo.Chat_Request ([Request_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [Request_Name] [varchar](100) NULL, [Request_Email_Id] [varchar](100) NULL,
+    [Request_Message] [nvarchar](max) NULL, [Request_Time] [datetime] NULL, [Requested_Accpted] [bit] NULL DEFAULT 0, [Requested_Accpted_By] [varchar](50) NULL, [Requested_Accpted_Time] [datetime] NULL)
+GO
