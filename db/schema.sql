@@ -1900,3 +1900,8 @@ GO
 CREATE TABLE dbo.Chat_Request ([Request_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [Request_Name] [varchar](100) NULL, [Request_Email_Id] [varchar](100) NULL,
     [Request_Message] [nvarchar](max) NULL, [Request_Time] [datetime] NULL, [Requested_Accpted] [bit] NULL DEFAULT 0, [Requested_Accpted_By] [varchar](50) NULL, [Requested_Accpted_Time] [datetime] NULL)
 GO
+-- 550_part ReportScheduler: the reports to mail on a schedule (query, recipients, time, mail account).
+CREATE TABLE dbo.Report_Schedular_Master ([Report_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [Pid] [int] NULL, [Report_Name] [varchar](200) NULL,
+    [Mail_To] [varchar](max) NULL, [Mail_CC] [varchar](max) NULL, [Report_Query] [nvarchar](max) NULL, [IsActive] [bit] NULL, [Mail_Subject] [nvarchar](500) NULL,
+    [Mail_Body] [nvarchar](max) NULL, [Schedule_Time] [varchar](10) NULL, [Email_Acc] [int] NULL, [Time_Stamp] [timestamp] NULL)
+GO
