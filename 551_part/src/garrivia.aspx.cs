@@ -15,8 +15,8 @@ public partial class GarriVia : System.Web.UI.Page
     RootObject _objapp = JsonConvert.DeserializeObject<RootObject>("");
 
     FunciotnClass FunctionClassObj = new FunciotnClass();
-    public static string  SecondURL = "http://communication.voucher-partner.example/api/voucher/";
-    public static string URL = "http://crmwebservices.voucher-provider.example/api/voucher/";
+    public static string  SecondURL = System.Configuration.ConfigurationManager.AppSettings["VoucherApiSecondUrl"];
+    public static string URL = System.Configuration.ConfigurationManager.AppSettings["VoucherApiUrl"];
     public static string Wresponse = "";
     public static string Username = "YOUR_USERID";
     public static string Password = "YOUR_PASSWORD";
