@@ -7,8 +7,8 @@ public class Part548Tests
     [Fact]
     public void ChoosingAProcessListsItsCampaigns()
     {
-        if (Site.Query("SELECT 1 FROM Process_Rights WHERE User_Id = 1 AND Process_Id = 1").Rows.Count == 0)
-            Site.Query("INSERT INTO Process_Rights(Process_Id,User_Id,View_Process) VALUES(1,1,'True')");
+        Site.Query("IF NOT EXISTS (SELECT 1 FROM Process_Rights WHERE User_Id = 1 AND Process_Id = 1) INSERT INTO Process_Rights(Process_Id,User_Id) VALUES(1,1);"
+            + "UPDATE Process_Rights SET View_Process = 'True' WHERE User_Id = 1 AND Process_Id = 1");
         var site = Part043Tests.SignedInAdmin();
         site.Get("Admin/LiveMonitoring.aspx");
         site.PostBack(new() { ["Process_Name"] = "" }, "Process_Name"); // the page opens with process 1 chosen
