@@ -1886,10 +1886,6 @@ GO
 -- 460_part (CKBirlaleadsquared.aspx) logs each LeadSquared request and reply here; no code creates it.
 CREATE TABLE dbo.Ck_Cydatix_LeadSquadLog ([Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [MasterId] [int] NULL, [LogDate] [datetime] NULL, [Request] [nvarchar](max) NULL, [Response] [nvarchar](max) NULL)
 GO
--- Chat/Default.aspx: a customer's chat request, accepted by an agent on the chat request status page.
-CREATE TABLE dbo.Chat_Request ([Request_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [Request_Name] [varchar](100) NULL, [Request_Email_Id] [varchar](100) NULL,
-    [Request_Message] [nvarchar](max) NULL, [Request_Time] [datetime] NULL, [Requested_Accpted] [bit] NULL, [Requested_Accpted_By] [varchar](50) NULL, [Requested_Accpted_Time] [datetime] NULL)
-GO
 -- Evladex/dordevoVYMOapi.aspx: the leads that the lead app posts, one row a lead.
 CREATE TABLE dbo.dordevo_VYMO_api_data ([ID] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [logdate] [datetime] NULL, [IPAD_Lead_ID] [varchar](500) NULL, [AgentName] [varchar](500) NULL, [AgentID] [varchar](500) NULL, [CallCenter_Allocation] [varchar](500) NULL, [INTERACTION_ID] [varchar](500) NULL, [Date_and_Time] [varchar](500) NULL, [SIS_ID] [varchar](500) NULL, [OPPORTUNITY_ID] [varchar](500) NULL, [COMPANY_NAME] [varchar](500) NULL, [Financial_Waiver] [varchar](500) NULL, [Resident_Indian] [varchar](500) NULL, [Rider1] [varchar](500) NULL, [Rider2] [varchar](500) NULL, [Rider3] [varchar](500) NULL, [Rider4] [varchar](500) NULL, [Rider5] [varchar](500) NULL, [Source_Inculcation] [varchar](500) NULL, [utm_term] [varchar](500) NULL, [utm_content] [varchar](500) NULL, [utm_adgroup] [varchar](500) NULL, [CAMCode] [varchar](500) NULL, [sub_campaign] [varchar](500) NULL, [MCID] [varchar](500) NULL, [GAID] [varchar](500) NULL, [Business_type_id] [varchar](500) NULL, [Channel] [varchar](500) NULL, [Flow] [varchar](500) NULL, [Lead_Type] [varchar](500) NULL, [Smoker_Flag] [varchar](500) NULL, [Date_of_Birth] [varchar](500) NULL, [Age] [varchar](500) NULL, [Gender] [varchar](500) NULL, [Income] [varchar](500) NULL, [Beaur_API_Flag] [varchar](500) NULL, [Annual_Income] [varchar](500) NULL, [NRI_Customer_Flag] [varchar](500) NULL, [PAN_Number] [varchar](500) NULL, [Preferred_Language] [varchar](500) NULL, [SELLANEX_Employee] [varchar](500) NULL, [CURNT_STATE] [varchar](500) NULL, [CURNT_CITY] [varchar](500) NULL, [CURNT_DISTRICT_LANDMARK] [varchar](500) NULL, [CURNT_ADDRESS3] [varchar](500) NULL, [CURNT_ADDRESS2] [varchar](500) NULL, [CURNT_ADDRESS] [varchar](500) NULL, [Country] [varchar](500) NULL, [Existing_Policy_holder] [varchar](500) NULL, [Married_Status] [varchar](500) NULL, [GC_PASA_FLAG] [varchar](500) NULL, [CURNT_ZIP_CODE] [varchar](500) NULL, [PLAN_CODE] [varchar](500) NULL, [PRODUCT_NAME] [varchar](500) NULL, [SUM_ASSURED] [varchar](500) NULL, [POLICY_TERM] [varchar](500) NULL, [PREMIUM_PAYMENT_TERM] [varchar](500) NULL, [PREMIUM_MODE] [varchar](500) NULL, [PREMIUM_BASE] [varchar](500) NULL, [Premium] [varchar](500) NULL, [utm_campaign] [varchar](500) NULL, [GST] [varchar](500) NULL, [utm_medium] [varchar](500) NULL, [utm_source] [varchar](500) NULL, [POLICY_NO] [varchar](500) NULL, [PAYMENT_ID] [varchar](500) NULL, [PAYMENT_TIMESTAMP] [varchar](500) NULL, [PAYMENT_STATUS] [varchar](500) NULL, [PAGE_NAME] [varchar](500) NULL, [EVENT_NAME] [varchar](500) NULL, [additional_field4] [varchar](500) NULL, [additional_field3] [varchar](500) NULL, [additional_field2] [varchar](500) NULL, [additional_field1] [varchar](500) NULL, [Remarks] [varchar](500) NULL, [cid] [varchar](500) NULL, [First_Name] [varchar](500) NULL, [OTP_Verified] [varchar](500) NULL, [Middle_Name] [varchar](500) NULL, [Last_Name] [varchar](500) NULL, [Mobile_Number] [varchar](500) NULL, [Email] [varchar](500) NULL, [Address_Location] [varchar](500) NULL)
 GO
@@ -1956,6 +1952,9 @@ GO
 -- Admin/AgentStatusProcessWise.aspx (525_part): the signed-in agents of campaigns @CampaignId grouped by process, as
 -- sp_GetAgentStatusCampaignWise lists them.
 CREATE PROCEDURE dbo.sp_GetAgentStatusProcessWise
+GO
+-- 548_part Admin/LiveMonitoring: the agents of campaigns @CampaignId, as sp_GetAgentStatusCampaignWise gives them.
+CREATE PROCEDURE dbo.sp_GetAgentStatusCampaignWise_1
     @CampaignId varchar(max),
     @UserId varchar(20),
     @OrderBy varchar(200) = '',
@@ -1998,4 +1997,13 @@ CREATE TABLE TMS_Action_Master (Action_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY
 GO
 -- 537_part (Evladex/SelvetoSearch.aspx): each lead posted to the partner's search API, with its reply.
 CREATE TABLE Selveto_Search (Id int IDENTITY(1,1) PRIMARY KEY, master_Id bigint NULL, Post_Data nvarchar(max) NULL, Response nvarchar(max) NULL, Log_Date datetime NULL)
+GO
+-- 492_part chatrequest / 549_part ChatRequestStatus: the customers' chat requests and who accepted each.
+CREATE TABLE dbo.Chat_Request ([Request_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [Request_Name] [varchar](100) NULL, [Request_Email_Id] [varchar](100) NULL,
+    [Request_Message] [nvarchar](max) NULL, [Request_Time] [datetime] NULL, [Requested_Accpted] [bit] NULL DEFAULT 0, [Requested_Accpted_By] [varchar](50) NULL, [Requested_Accpted_Time] [datetime] NULL)
+GO
+-- 550_part ReportScheduler: the reports to mail on a schedule (query, recipients, time, mail account).
+CREATE TABLE dbo.Report_Schedular_Master ([Report_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [Pid] [int] NULL, [Report_Name] [varchar](200) NULL,
+    [Mail_To] [varchar](max) NULL, [Mail_CC] [varchar](max) NULL, [Report_Query] [nvarchar](max) NULL, [IsActive] [bit] NULL, [Mail_Subject] [nvarchar](500) NULL,
+    [Mail_Body] [nvarchar](max) NULL, [Schedule_Time] [varchar](10) NULL, [Email_Acc] [int] NULL, [Time_Stamp] [timestamp] NULL)
 GO
