@@ -1952,6 +1952,14 @@ GO
 -- Admin/AgentStatusProcessWise.aspx (525_part): the signed-in agents of campaigns @CampaignId grouped by process, as
 -- sp_GetAgentStatusCampaignWise lists them.
 CREATE PROCEDURE dbo.sp_GetAgentStatusProcessWise
+    @CampaignId varchar(max),
+    @UserId varchar(20),
+    @OrderBy varchar(200) = '',
+    @IpExt varchar(20) = ''
+AS
+BEGIN
+    EXEC sp_GetAgentStatusCampaignWise @CampaignId, @UserId, @OrderBy, @IpExt
+END
 GO
 -- 548_part Admin/LiveMonitoring: the agents of campaigns @CampaignId, as sp_GetAgentStatusCampaignWise gives them.
 CREATE PROCEDURE dbo.sp_GetAgentStatusCampaignWise_1

@@ -8,8 +8,10 @@ public class Part517Tests
     static int Record(string phone, string updateFrom)
     {
         Site.Query("IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_210_Master')"
-            + " CREATE TABLE Process_210_Master (Master_Id int IDENTITY(1,1) PRIMARY KEY, Phone_No varchar(16), m_fname varchar(30), m_lname varchar(30), Update_From varchar(30));"
+            + " CREATE TABLE Process_210_Master (Master_Id int IDENTITY(1,1) PRIMARY KEY);"
             + " IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = 'SMS_Log' AND COLUMN_NAME = 'MID') ALTER TABLE SMS_Log ADD MID int");
+        foreach (var c in new[] { "Phone_No varchar(16)", "m_fname varchar(30)", "m_lname varchar(30)", "Update_From varchar(30)" }) // another test may have made the table
+            Site.Query($"IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = 'Process_210_Master' AND COLUMN_NAME = '{c.Split(' ')[0]}') ALTER TABLE Process_210_Master ADD {c}");
         return Convert.ToInt32(Site.Scalar("INSERT INTO Process_210_Master (Phone_No, m_fname, m_lname, Update_From) VALUES (@p, 'Asha', 'Rao', @u); SELECT SCOPE_IDENTITY()",
             new SqlParameter("@p", phone), new SqlParameter("@u", updateFrom)));
     }

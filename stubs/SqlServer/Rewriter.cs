@@ -202,6 +202,7 @@ static class Rw
                 t.Insert(i, Raw("(" + q + ") AS openquery" + i));
             }
         t = Cleanup(t);
+        t = SelectAlias(t);
         t = ForXml(t);
         t = XmlSplit(t);
         t = Top(t);
@@ -224,6 +225,31 @@ static class Rw
         }
         if (t.Count > 3 && t[0].Is("UPDATE") && t[1].IsIdent && t[2].Is("SET")) t = UpdateFrom(t);
         return Join(t);
+    }
+
+    // SELECT [a] = expr, ..: T-SQL's other way to name a select item, which PostgreSQL would read as a comparison.
+    static List<Tok> SelectAlias(List<Tok> t)
+    {
+        for (int s = 0; s < t.Count; s++)
+        {
+            if (!t[s].Is("SELECT")) continue;
+            for (int i = s + 1, start = i, d = 0; i <= t.Count && d >= 0; i++)
+            {
+                if (i < t.Count && t[i].IsOp("(")) { d++; continue; }
+                if (i < t.Count && t[i].IsOp(")") && --d >= 0) continue;
+                if (i < t.Count && d == 0 && !t[i].IsOp(",") && !t[i].IsAny("FROM", "INTO", "WHERE", "UNION", "GROUP", "ORDER", "HAVING")) continue;
+                if (i - start > 2 && t[start].IsIdent && t[start + 1].IsOp("=") && !t[start + 2].IsOp("="))
+                {
+                    var alias = t[start];
+                    t.RemoveRange(start, 2);
+                    t.Insert(i - 2, new Tok(K.Word, "AS"));
+                    t.Insert(i - 1, alias);
+                }
+                if (i == t.Count || !t[i].IsOp(",")) break;
+                start = i + 1;
+            }
+        }
+        return t;
     }
 
     // SELECT DISTINCT a, 'False' x .. UNION SELECT ..: SQL Server turns a literal into the other select's column type, where
