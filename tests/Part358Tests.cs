@@ -9,13 +9,13 @@ public class Part358Tests
     [Fact]
     public void PostsTheNewestCallWithTheToken()
     {
-        Part083Tests.Fields("Process_1_Master", "Merchant_ID");
-        Part083Tests.Fields("Process_1_Log", "CallStatus,Remarks");
-        var master = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Master (Phone_No, Merchant_ID) VALUES ('9803580358', 'M358'); SELECT SCOPE_IDENTITY()"));
-        Site.Query("INSERT INTO Process_1_Log (Master_Id, Start_Time, Agent_Name, CallType, CallStatus, Duration) VALUES (@m, '2026-01-01 09:00:00', 'old one', 'dialed', 'Busy', 5);"
-            + " INSERT INTO Process_1_Log (Master_Id, Start_Time, Agent_Name, CallType, CallStatus, Duration, Remarks) VALUES (@m, '2026-01-02 10:00:00', 'Ravi Kumar', 'Received', 'Sale', 61, 'paid')", new SqlParameter("@m", master));
+        int pid = Part074Tests.CreateProcess(Part043Tests.SignedInAdmin(), "T" + Guid.NewGuid().ToString("N")[..10]); // a process of its own: process 1's tables take other tests' columns
+        Site.Query($"ALTER TABLE Process_{pid}_Master ADD Merchant_ID varchar(50)");
+        var master = Convert.ToInt32(Site.Scalar($"INSERT INTO Process_{pid}_Master (Phone_No, Merchant_ID) VALUES ('9803580358', 'M358'); SELECT SCOPE_IDENTITY()"));
+        Site.Query($"INSERT INTO Process_{pid}_Log (Master_Id, Start_Time, Agent_Name, CallType, CallStatus, Duration) VALUES (@m, '2026-01-01 09:00:00', 'old one', 'dialed', 'Busy', 5);"
+            + $" INSERT INTO Process_{pid}_Log (Master_Id, Start_Time, Agent_Name, CallType, CallStatus, Duration, Remarks) VALUES (@m, '2026-01-02 10:00:00', 'Ravi Kumar', 'Received', 'Sale', 61, 'paid')", new SqlParameter("@m", master));
         using var crm = new Outside("{\"access_token\":\"tok358\",\"status\":\"Success\",\"message\":\"{\\\"Id\\\":\\\"a358\\\",\\\"Name\\\":\\\"CL-358\\\",\\\"Username\\\":\\\"RaviKumar\\\"}\"}");
-        var page = new Site().Get($"SeltaVikGroup/SeltaVikGroup.aspx?Pid=1&Master_Id={master}&RecFileName=r358.wav");
+        var page = new Site().Get($"SeltaVikGroup/SeltaVikGroup.aspx?Pid={pid}&Master_Id={master}&RecFileName=r358.wav");
         Assert.Contains("Status :Success", page);
         Assert.Contains("ID :a358", page);
         Assert.Equal(2, crm.Requests.Count);
