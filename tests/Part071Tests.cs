@@ -13,6 +13,8 @@ public class Part071Tests
     public void PostedLeadIsQueuedForDialling()
     {
         Site.Query("IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_9_Master') BEGIN"
+            + " IF OBJECT_ID('File_9_Master') IS NOT NULL DROP TABLE File_9_Master;" // left by another test's process 9
+            + " IF OBJECT_ID('Campaign_9_Mapping') IS NOT NULL DROP TABLE Campaign_9_Mapping;"
             + " CREATE TABLE Process_9_Master (Master_Id int IDENTITY(1,1), Phone_No varchar(16) NOT NULL PRIMARY KEY, SAN_InsertDate datetime, SAN_FileName varchar(70), SAN_DNC bit,"
             + " CAMPAIGN_CODE varchar(50), UID varchar(50), LEAD_SOURCE varchar(50), LEAD_GEN_DATE varchar(30), CUSTOMER_NAME varchar(100), AGE varchar(10), EMAIL varchar(100), GENDER varchar(10),"
             + " CITY varchar(50), WALLET_POTENTIAL varchar(50), PRODUCT_TYPE varchar(50), LCN varchar(50), ADDITIONAL_INFO varchar(200));"

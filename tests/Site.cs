@@ -65,7 +65,7 @@ public class Site
     {
         var response = http.Send(request);
         var html = response.Content.ReadAsStringAsync().Result;
-        if (response.StatusCode == HttpStatusCode.BadGateway || (int)response.StatusCode == 500 && html.Contains("Thread was being aborted") || html.StartsWith("Thread was being aborted"))
+        if (response.StatusCode == HttpStatusCode.BadGateway || (int)response.StatusCode == 500 && (html.Contains("Thread was being aborted") || html.Contains("Unable to reset abort")) || html.StartsWith("Thread was being aborted"))
         {
             response = http.Send(Copy(request));
             html = response.Content.ReadAsStringAsync().Result;
