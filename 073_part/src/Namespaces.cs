@@ -1,5 +1,13 @@
-// Namespaces that pages import (ReadFromSql: SATFunction; MasterPage: dial2win_cs) and that hold nothing the
-// first commit calls: declared so that their using directives resolve (biharlokshikayat: WebApplication1).
+// Own namespaces that pages import and that hold nothing the first commit calls: declared so that their using
+// directives resolve (ReadFromSql: SATFunction; MasterPage: dial2win_cs; biharlokshikayat: WebApplication1;
+// BELSANIA_OPSModule: MsgReplace; tmslogin: DataAccessLayer; Footer: ZenveNex.Data; PelnoTecWeb; CRMStatus:
+// GridViewHelperNameSpace, GridViewHelper itself standing in the global namespace; api_page.7: DatabaseLayer).
 namespace SATFunction { }
 namespace dial2win_cs { }
 namespace WebApplication1 { }
+namespace MsgReplace { }
+namespace DataAccessLayer { }
+namespace ZenveNex.Data { }
+namespace PelnoTecWeb { }
+namespace GridViewHelperNameSpace { }
+namespace DatabaseLayer { }
