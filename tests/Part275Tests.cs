@@ -23,6 +23,8 @@ public class Part275Tests
     [Fact]
     public void ListOpensEmptyWithoutASignedInAgent()
     {
+        // Part458 adds its own customer_id to process 4's master, which the page's join then finds ambiguous.
+        Site.Query("IF EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = 'Process_4_Master' AND COLUMN_NAME = 'customer_id') ALTER TABLE Process_4_Master DROP COLUMN customer_id");
         Table("Process_4_Master", "Master_Id", "company_code varchar(20),Customer_name varchar(50),DOB datetime,AppStat varchar(50),substat varchar(50),SAN_InsertDate datetime,Phone_No varchar(16),Flag_status int");
         Table("Campaign_4_Mapping", "SrNo", "Campaign_Id int,Customer_Id int,Agent_Id varchar(100),DNC_Reason varchar(150)");
         Table("Process_4_Log", "Log_Id", "Master_Id int,CallStatus varchar(50),SAN_Sub_Disposition varchar(100)");
