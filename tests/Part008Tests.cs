@@ -4,6 +4,7 @@ using Xunit;
 
 // Admin/fenestrationAPI.aspx: posts a lead of a process to the partner's lead API (FenestrationLeadUrl, here a
 // listener of this test on 127.0.0.1:8099) and logs what it sent and got in WINSHILD_Log.
+[Collection("Outside")]
 public class Part008Tests
 {
     const string Fields = "Phone_No,State,City,Location,Medium,Source,Name,Alternate_contact_no,Email_id,Meeting_Location,Installtion_Zip_Code," +
@@ -15,8 +16,7 @@ public class Part008Tests
 
     static int Lead(string phone)
     {
-        Site.Query("IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_908_Master') CREATE TABLE Process_908_Master (Master_ID int IDENTITY(1,1) PRIMARY KEY, "
-            + string.Join(", ", Fields.Split(',').Select(f => f + " varchar(100)")) + ")");
+        Site.Table("Process_908_Master", "Master_ID int IDENTITY(1,1) PRIMARY KEY", Fields);
         return Convert.ToInt32(Site.Scalar("INSERT INTO Process_908_Master (Phone_No, City) VALUES (@p, 'Pune'); SELECT SCOPE_IDENTITY()", new SqlParameter("@p", phone)));
     }
 
@@ -24,21 +24,10 @@ public class Part008Tests
     public void PostsTheLeadToThePartnerAndLogsIt()
     {
         int id = Lead("9812340008");
-        using var partner = new HttpListener();
-        partner.Prefixes.Add("http://127.0.0.1:8099/api/leads/");
-        partner.Start();
-        string posted = null;
-        var answer = Task.Run(() =>
-        {
-            var ctx = partner.GetContext();
-            posted = new StreamReader(ctx.Request.InputStream).ReadToEnd();
-            var reply = System.Text.Encoding.UTF8.GetBytes("{\"status\":\"lead accepted\"}");
-            ctx.Response.OutputStream.Write(reply);
-            ctx.Response.Close();
-        });
+        using var partner = new Outside("{\"status\":\"lead accepted\"}", "http://127.0.0.1:8099/api/leads/");
         var html = new Site().Get("Admin/fenestrationAPI.aspx?Pid=908&MasterId=" + id + "&AgentName=agent1");
-        answer.Wait(10000);
         Assert.Contains("lead accepted", html);
+        var posted = partner.Requests.Single().Body;
         Assert.Contains("\"consumer_key\"", posted);
         Assert.Contains("\"Phone_No\":\"9812340008\"", posted);
         Assert.Contains("\"AgentID\":\"agent1\"", posted);

@@ -8,10 +8,9 @@ public class Part016Tests
     [Fact]
     public void PushOfAKnownButtonQueuesItsNumber()
     {
-        if (Site.Query("SELECT TABLE_NAME FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_125_Master'").Rows.Count == 0)
-            Site.Query(@"CREATE TABLE Process_125_Master (Master_Id int IDENTITY(1,1) NOT NULL, Phone_No varchar(16), SAN_InsertDate datetime, SAN_FileName varchar(100), IMEI varchar(30), Longitude varchar(30), latitude varchar(30), Running_Hours varchar(30), Push_Date varchar(30), GSM_no varchar(16), Dealer_Phone varchar(16))
-                CREATE TABLE File_125_Master (File_Id int IDENTITY(1,1) NOT NULL, File_Name varchar(100), Inserted_On datetime, Updated_On datetime, IsActive bit, Mark_For_Deletion bit)
-                CREATE TABLE Campaign_125_Mapping (SrNo int IDENTITY(1,1) NOT NULL, Campaign_Id int, Customer_Id int, Dialed bit, No_Of_Attempts int, Do_Not_Call bit, Stop_Calling bit, File_Id int, Call_Again_PhoneNo varchar(16), Call_Again_Time datetime, Call_Again_Type varchar(50), Call_Connected bit, Unique_Id varchar(30))");
+        Site.Table("Process_125_Master", "Master_Id int IDENTITY(1,1) NOT NULL, Phone_No varchar(16), SAN_InsertDate datetime, SAN_FileName varchar(100), IMEI varchar(30), Longitude varchar(30), latitude varchar(30), Running_Hours varchar(30), Push_Date varchar(30), GSM_no varchar(16), Dealer_Phone varchar(16)");
+        Site.Table("File_125_Master", "File_Id int IDENTITY(1,1) NOT NULL, File_Name varchar(100), Inserted_On datetime, Updated_On datetime, IsActive bit, Mark_For_Deletion bit");
+        Site.Table("Campaign_125_Mapping", "SrNo int IDENTITY(1,1) NOT NULL, Campaign_Id int, Customer_Id int, Dialed bit, No_Of_Attempts int, Do_Not_Call bit, Stop_Calling bit, File_Id int, Call_Again_PhoneNo varchar(16), Call_Again_Time datetime, Call_Again_Type varchar(50), Call_Connected bit, Unique_Id varchar(30)");
         if (Site.Scalar("SELECT GSM_NO FROM CareButtonMapping WHERE IMEI_NO = 'IMEI16'") == null)
             Site.Query("INSERT INTO CareButtonMapping (IMEI_NO, GSM_NO, Tractorsr_no, DealerNo) VALUES ('IMEI16', '9800016016', 'TR16', '9800044444')");
         Assert.Equal("invalid IMEI NO !!!", Push("imei=NOPE&dt=2026-12-13&lat=28.6&lng=77.2&hr=120"));

@@ -17,7 +17,7 @@ public class Part030Tests
             INSERT INTO Admin_Agent_Master (Agent_Name, Agent_Pwd, Pid, Disable, Team_Leader_Id, Emp_Code) SELECT 'qaagent30', 'x', 1, 0, User_Id, 'E30' FROM User_Master WHERE User_Name = 'qatl30'
             END");
         Part011Tests.Process1Tables();
-        Site.Query("IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_1_SubLog') CREATE TABLE Process_1_SubLog (Crm_Unique_Id varchar(50), Durn float)");
+        Site.Table("Process_1_SubLog", "Crm_Unique_Id varchar(50), Durn float");
         Site.Query("EXEC QA_column_add '1'");
         var tl = Site.Scalar("SELECT User_Id FROM User_Master WHERE User_Name = 'qatl30'");
         Site.Query("DELETE FROM Process_1_Log WHERE Team_Leader_Id = @Tl", new SqlParameter("@Tl", tl));

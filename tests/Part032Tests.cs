@@ -8,8 +8,8 @@ public class Part032Tests
     public void SavedListingIsUploadedToThePortal()
     {
         int pid = Part074Tests.CreateProcess(Part043Tests.SignedInAdmin(), "P32" + Guid.NewGuid().ToString("N")[..8]);
-        Part083Tests.Fields($"Process_{pid}_Master", "User_Type,Property_Info,Property_Type,CategoryId,SubcategoryId,Sector,Name,E_Mail_Address,Mobile_Number," +
-            "City,Pincode,Present_Address,Property_Address,Property_Description,Project_Name,Unit,Regular_Price,Demand");
+        Site.Query($"ALTER TABLE Process_{pid}_Master ADD " + string.Join(", ", ("User_Type,Property_Info,Property_Type,CategoryId,SubcategoryId,Sector,Name,E_Mail_Address,Mobile_Number," +
+            "City,Pincode,Present_Address,Property_Address,Property_Description,Project_Name,Unit,Regular_Price,Demand").Split(',').Select(c => c + " varchar(100)")));
         var id = Site.Scalar($"INSERT INTO Process_{pid}_Master (Phone_No, User_Type, Name, Mobile_Number, Demand) VALUES ('9811111111', 'Owner', 'Asha', '9811111111', '5000000'); SELECT SCOPE_IDENTITY()");
         using var portal = new Outside("{\"status\":\"ok\"}");
         var site = new Site();

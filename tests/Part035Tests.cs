@@ -4,27 +4,14 @@ using Xunit;
 
 // 035_part: Evladex/DORDEVO/dordevosmsapi.aspx sends PhoneNo and msg to the SMS gateway (setting DORDEVOSMSAPI,
 // a listener here on 127.0.0.1:8099) and logs request and answer in DORDEVO_SMS_API_LOG.
+[Collection("Outside")]
 public class Part035Tests
 {
     static string Send(string phone, int status, string answer, out string received)
     {
-        using var gateway = new HttpListener();
-        gateway.Prefixes.Add("http://127.0.0.1:8099/sms/2/text/advanced/");
-        gateway.Start();
-        var bodies = new List<string>();
-        Task.Run(() =>
-        {
-            while (true) // each request, a reload's too
-            {
-                HttpListenerContext ctx;
-                try { ctx = gateway.GetContext(); } catch { return; }
-                lock (bodies) bodies.Add(new StreamReader(ctx.Request.InputStream).ReadToEnd());
-                ctx.Response.StatusCode = status;
-                using (var w = new StreamWriter(ctx.Response.OutputStream)) w.Write(answer);
-            }
-        });
+        using var gateway = new Outside(answer, "http://127.0.0.1:8099/sms/2/text/advanced/", status);
         var reply = new Site().Get("Evladex/DORDEVO/dordevosmsapi.aspx?PhoneNo=" + phone + "&msg=" + Uri.EscapeDataString("Hi O'Neil"));
-        lock (bodies) received = bodies.LastOrDefault();
+        lock (gateway.Requests) received = gateway.Requests.LastOrDefault().Body; // each request, a reload's too
         return reply;
     }
 

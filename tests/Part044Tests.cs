@@ -13,12 +13,8 @@ public class Part044Tests
     {
         // Process 1 as its admin sets it up: report rights for the admin, one master and one log field.
         Part011Tests.Process1Tables();
-        if (Site.Query("SELECT 1 FROM Process_Rights WHERE User_Id = 1 AND Process_Id = 1 AND View_Report = 1").Rows.Count == 0)
-            Exec("INSERT INTO Process_Rights (Process_Id, User_Id, View_Process, View_Report, Import_Data, Export_Data) VALUES (1, 1, 1, 1, 0, 1)");
-        if (Site.Query("SELECT 1 FROM Process_Master WHERE Pid = 1 AND Field_Name = 'Customer_Name'").Rows.Count == 0)
-            Exec("INSERT INTO Process_Master (Pid, Field_Name, Field_Description, Field_Type, Control_Type, Field_Length, Order_No) VALUES (1, 'Customer_Name', 'Customer Name', 'Varchar', 'Text Box', 50, 1)");
-        if (Site.Query("SELECT 1 FROM Process_Log WHERE Pid = 1 AND Field_Name = 'Remarks'").Rows.Count == 0)
-            Exec("INSERT INTO Process_Log (Pid, Field_Name, Field_Description, Field_Type, Control_Type, Field_Length, Order_No) VALUES (1, 'Remarks', 'Remarks', 'Varchar', 'Text Box', 100, 1)");
+        Exec("INSERT INTO Process_Master (Pid, Field_Name, Field_Description, Field_Type, Control_Type, Field_Length, Order_No) VALUES (1, 'Customer_Name', 'Customer Name', 'Varchar', 'Text Box', 50, 1)");
+        Exec("INSERT INTO Process_Log (Pid, Field_Name, Field_Description, Field_Type, Control_Type, Field_Length, Order_No) VALUES (1, 'Remarks', 'Remarks', 'Varchar', 'Text Box', 100, 1)");
         Exec("UPDATE Process SET No_of_Master_Column = 2, No_of_Log_Column = 2 WHERE Pid = 1");
         var before = Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM User_Log WHERE Log_Desc = 'Process:Process1;Call Log;Submitted'"));
 

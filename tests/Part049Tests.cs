@@ -10,9 +10,7 @@ public class Part049Tests
     public void AddsTheNumberForAFreeAgentAndLogsThePush()
     {
         // The customer's process 1 carries the app's id in a WelriVan_Id field; agent1 is signed in on 101.
-        Part011Tests.Process1Tables();
-        if (Site.Query("SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = 'Process_1_Master' AND COLUMN_NAME = 'WelriVan_Id'").Rows.Count == 0)
-            Site.Query("ALTER TABLE Process_1_Master ADD WelriVan_Id varchar(50)");
+        Part011Tests.Process1Tables("WelriVan_Id varchar(50)");
         if (Site.Query("SELECT 1 FROM Admin_Agent_Campaign WHERE Agent_Name = 'agent1'").Rows.Count == 0)
             Site.Query("INSERT INTO Admin_Agent_Campaign (Agent_Name, Campaign_Id) VALUES ('agent1', 1)");
         Site.Query("UPDATE Admin_Extention_Master SET Agent_Name = 'agent1', CRM_State = 'Idle' WHERE Extention_No = '101'");

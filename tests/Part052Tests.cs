@@ -2,6 +2,7 @@ using System.Net;
 using Xunit;
 
 // Magic_Bricks/ExecuteURL.aspx: passes a lead (and the brokers it is interested in) to the portal's URLs (MagicBricksURL).
+[Collection("Outside")]
 public class Part052Tests
 {
     [Fact]
@@ -12,15 +13,12 @@ public class Part052Tests
         Site.Query($"CREATE TABLE {t}_Broker (Master_Id int IDENTITY(1,1) PRIMARY KEY, User_Ref_Number varchar(20))");
         Site.Query($"INSERT INTO {t}_Lead (Customer_Name,Email_Id,Phone_No,Last_Projects,Property_Type,Locality,City) VALUES ('Asha','a@mail.example','9000','P1,P2','Flat','Baner','Pune')");
         Site.Query($"INSERT INTO {t}_Broker (User_Ref_Number) VALUES ('R77')");
-        var seen = new List<string>();
-        using var portal = new HttpListener();
-        portal.Prefixes.Add("http://127.0.0.1:8097/bricks/");
-        portal.Start();
-        var serve = Task.Run(() => { for (int i = 0; i < 3; i++) { var c = portal.GetContext(); lock (seen) seen.Add(WebUtility.UrlDecode(c.Request.Url.PathAndQuery)); c.Response.Close(); } });
+        using var portal = new Outside("", "http://127.0.0.1:8097/bricks/");
 
         new Site().Get($"Magic_Bricks/ExecuteURL.aspx?MasterId=1&DeveloperTable=x&MasterTable={t}_Lead&SiteVisitProjects=P2&BrokerIntrested=1&BrokerTable={t}_Broker");
 
-        Assert.True(serve.Wait(5000));
+        Assert.True(SpinWait.SpinUntil(() => portal.Requests.Count == 3, 5000));
+        var seen = portal.Requests.Select(r => WebUtility.UrlDecode(r.Path)).ToList();
         Assert.Contains(seen, u => u.StartsWith("/bricks/callCentreConnect.html?name=Asha") && u.Contains("projectId= P1") && u.Contains("Site Visit required no"));
         Assert.Contains(seen, u => u.Contains("projectId= P2") && u.Contains("Site Visit required yes"));
         Assert.Contains(seen, u => u.StartsWith("/bricks/callCentreConnectBroker.html?name=Asha") && u.Contains("referenceId= R77"));

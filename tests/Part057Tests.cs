@@ -7,8 +7,8 @@ public class Part057Tests
     [Fact]
     public void ValidCallMailsTheDealerWithTheTemplateFilledIn()
     {
-        Site.Query("IF NOT EXISTS (SELECT * FROM sysobjects WHERE name = 'Process_113_Master') CREATE TABLE Process_113_Master (Master_Id int IDENTITY(1,1) PRIMARY KEY, Customer_Name varchar(50), Phone_No varchar(20), ABM_Email varchar(50), Dealer_Email varchar(50))");
-        Site.Query("IF NOT EXISTS (SELECT * FROM sysobjects WHERE name = 'Process_113_Log') CREATE TABLE Process_113_Log (Log_Id int IDENTITY(1,1) PRIMARY KEY, Master_Id int, Start_Time datetime, CallStatus varchar(50), Agent_Name varchar(50))");
+        Site.Table("Process_113_Master", "Master_Id int IDENTITY(1,1) PRIMARY KEY, Customer_Name varchar(50), Phone_No varchar(20), ABM_Email varchar(50), Dealer_Email varchar(50)");
+        Site.Table("Process_113_Log", "Log_Id int IDENTITY(1,1) PRIMARY KEY, Master_Id int, Start_Time datetime, CallStatus varchar(50), Agent_Name varchar(50)");
         if (Site.Scalar("SELECT Email_Template_Id FROM Email_Template WHERE Email_Template_Id = 4") == null)
             Site.Query("SET IDENTITY_INSERT Email_Template ON; INSERT INTO Email_Template (Email_Template_Id, Email_Subject, Email_Content) VALUES (4, 'Lead ##Customer_Name##', 'Call ##Phone_No##'); SET IDENTITY_INSERT Email_Template OFF");
         else // the page reads template 4, whichever test made it

@@ -8,13 +8,11 @@ public class Part070Tests
     [Fact]
     public void LowRatingMailsTheDealer()
     {
-        Site.Query("IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_970_Master') BEGIN"
-            + " CREATE TABLE Process_970_Master (Master_Id int IDENTITY(1,1) PRIMARY KEY, Machine_Model varchar(50), Dealer_Code varchar(20), overall_experience varchar(5), Machine_Category varchar(10));"
-            + " CREATE TABLE Process_970_Log (Log_Id int IDENTITY(1,1) PRIMARY KEY, Master_Id int, CallStatus varchar(50)) END;"
-            + " IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_4_Master')"
-            + " CREATE TABLE Process_4_Master (Master_Id int IDENTITY(1,1) PRIMARY KEY, Dealer_Code varchar(20), Email_id varchar(100), Email_ID_BHL varchar(100), Email_ID_HL varchar(100), Email_Id_MA varchar(100));"
-            + " DELETE FROM Process_4_Master WHERE Dealer_Code = 'D970';"
-            + " INSERT INTO Process_4_Master (Dealer_Code, Email_id, Email_ID_BHL, Email_ID_HL, Email_Id_MA) VALUES ('D970', 'dealer970@example.com', 'bhl970@example.com', '', '');"
+        // Process 970's record and the dealers' process 4 (the page's code names it) with the fields it reads.
+        Site.Table("Process_970_Master", "Master_Id int IDENTITY(1,1) PRIMARY KEY, Machine_Model varchar(50), Dealer_Code varchar(20), overall_experience varchar(5), Machine_Category varchar(10)");
+        Site.Table("Process_970_Log", "Log_Id int IDENTITY(1,1) PRIMARY KEY, Master_Id int, CallStatus varchar(50)");
+        Site.Table("Process_4_Master", "Master_Id int IDENTITY(1,1) PRIMARY KEY, Dealer_Code varchar(20), Email_id varchar(100), Email_ID_BHL varchar(100), Email_ID_HL varchar(100), Email_Id_MA varchar(100)");
+        Site.Query("INSERT INTO Process_4_Master (Dealer_Code, Email_id, Email_ID_BHL, Email_ID_HL, Email_Id_MA) VALUES ('D970', 'dealer970@example.com', 'bhl970@example.com', '', '');"
             + " DELETE FROM Drabetix_Email_Template_Master WHERE Main_Type = 'Lead' AND Email_To_Type = 'Customer';"
             + " INSERT INTO Email_Template (Email_Subject, Email_Content) VALUES ('Rating ##overall_experience## for ##Machine_Model## (##CallStatus##)', 'Dear dealer');"
             + " INSERT INTO Drabetix_Email_Template_Master (EMail_Template_Id, Main_Type, Email_To_Type) VALUES (SCOPE_IDENTITY(), 'Lead', 'Customer');"

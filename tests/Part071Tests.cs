@@ -12,15 +12,12 @@ public class Part071Tests
     [Fact]
     public void PostedLeadIsQueuedForDialling()
     {
-        Site.Query("IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_9_Master') BEGIN"
-            + " IF OBJECT_ID('File_9_Master') IS NOT NULL DROP TABLE File_9_Master;" // left by another test's process 9
-            + " IF OBJECT_ID('Campaign_9_Mapping') IS NOT NULL DROP TABLE Campaign_9_Mapping;"
-            + " CREATE TABLE Process_9_Master (Master_Id int IDENTITY(1,1), Phone_No varchar(16) NOT NULL PRIMARY KEY, SAN_InsertDate datetime, SAN_FileName varchar(70), SAN_DNC bit,"
+        Site.Table("Process_9_Master", "Master_Id int IDENTITY(1,1), Phone_No varchar(16) NOT NULL PRIMARY KEY, SAN_InsertDate datetime, SAN_FileName varchar(70), SAN_DNC bit,"
             + " CAMPAIGN_CODE varchar(50), UID varchar(50), LEAD_SOURCE varchar(50), LEAD_GEN_DATE varchar(30), CUSTOMER_NAME varchar(100), AGE varchar(10), EMAIL varchar(100), GENDER varchar(10),"
-            + " CITY varchar(50), WALLET_POTENTIAL varchar(50), PRODUCT_TYPE varchar(50), LCN varchar(50), ADDITIONAL_INFO varchar(200));"
-            + " CREATE TABLE File_9_Master (File_Id int IDENTITY(1,1) PRIMARY KEY, File_Name varchar(100), Inserted_On datetime, Updated_On datetime, IsActive bit, Mark_For_Deletion bit);"
-            + " CREATE TABLE Campaign_9_Mapping (SrNo int IDENTITY(1,1) PRIMARY KEY, Campaign_Id int, Customer_Id int, Dialed bit, Call_Again_Time datetime, No_Of_Attempts int, Do_Not_Call bit,"
-            + " Call_Connected bit, Unique_Id varchar(30), Call_Again_PhoneNo varchar(16), Stop_Calling bit, File_Id int, Call_Again_Type varchar(30)) END");
+            + " CITY varchar(50), WALLET_POTENTIAL varchar(50), PRODUCT_TYPE varchar(50), LCN varchar(50), ADDITIONAL_INFO varchar(200)");
+        Site.Table("File_9_Master", "File_Id int IDENTITY(1,1) PRIMARY KEY, File_Name varchar(100), Inserted_On datetime, Updated_On datetime, IsActive bit, Mark_For_Deletion bit");
+        Site.Table("Campaign_9_Mapping", "SrNo int IDENTITY(1,1) PRIMARY KEY, Campaign_Id int, Customer_Id int, Dialed bit, Call_Again_Time datetime, No_Of_Attempts int, Do_Not_Call bit,"
+            + " Call_Connected bit, Unique_Id varchar(30), Call_Again_PhoneNo varchar(16), Stop_Calling bit, File_Id int, Call_Again_Type varchar(30)");
         var phone = "97" + DateTime.Now.ToString("HHmmssff");
         string Lead(string name) => "[{\"CAMPAIGN_CODE\":\"C1\",\"UID\":\"U" + phone + "\",\"LEAD_SOURCE\":\"Web\",\"LEAD_GEN_DATE\":\"12-13-2026\",\"LEAD_GEN_TIME\":\"10:30\","
             + "\"CUSTOMER_NAME\":\"" + name + "\",\"AGE\":\"30\",\"MOBILE\":\"" + phone + "\",\"EMAIL\":\"a@b.c\",\"GENDER\":\"M\",\"CITY\":\"Pune\",\"WALLET_POTENTIAL\":\"\",\"PRODUCT_TYPE\":\"Card\",\"LCN\":\"\",\"ADDITIONAL_INFO\":\"\"}]";

@@ -28,9 +28,8 @@ public class Part080Tests
     [Fact]
     public void RegistersTheComplaintOfARegisteredCall()
     {
-        Part083Tests.Fields("Process_1_Master", "State,District,Subdivision,Complainant_name,Guardians_name,Village,Post_Office,Block,S_Department_ddl," +
-            "Profit_or_relief_ddl,Designation_of_officer_ddl,Office,Complainant_details,Address,Gender,EMail,Adhar,Pin_Code,Complaint_Summary");
-        Part083Tests.Fields("Process_1_Log", "CallStatus,Complaint_Id");
+        Part011Tests.Process1Tables("State,District,Subdivision,Complainant_name,Guardians_name,Village,Post_Office,Block,S_Department_ddl," +
+            "Profit_or_relief_ddl,Designation_of_officer_ddl,Office,Complainant_details,Address,Gender,EMail,Adhar,Pin_Code,Complaint_Summary", "Complaint_Id");
         var master = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Master (Phone_No, Complainant_name, Complaint_Summary, Complainant_details) VALUES ('9808000080', 'Ramesh', 'No water', 'GROUP'); SELECT SCOPE_IDENTITY()"));
         var log = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Log (Master_Id, Start_Time, CallStatus) VALUES (@m, GETDATE(), 'Registered'); SELECT SCOPE_IDENTITY()", new System.Data.SqlClient.SqlParameter("@m", master)));
         using (var portal = new Outside("{\"COMPLAINT_ID\":\"C080\"}"))

@@ -6,21 +6,11 @@ using Xunit;
 [Collection("Outside")]
 public class Part083Tests
 {
-    // Adds the fields a customer's process carries to process 1's tables (as its admin would), where missing.
-    internal static void Fields(string table, string fields)
-    {
-        Part011Tests.Process1Tables();
-        foreach (var f in fields.Split(','))
-            if (Site.Query("SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = @t AND COLUMN_NAME = @c", new SqlParameter("@t", table), new SqlParameter("@c", f)).Rows.Count == 0)
-                Site.Query("ALTER TABLE " + table + " ADD " + f + " varchar(100)");
-    }
-
     [Fact]
     public void PostsTheDispositionAndLogsTheReply()
     {
-        Fields("Process_1_Master", "leadId,Phon_No,Customer_Name,Email_ID,Address_1,state,city,Policy_Name,Plan_Type,language,circle,pincode,members," +
+        Part011Tests.Process1Tables("leadId,Phon_No,Email_ID,Address_1,state,city,Policy_Name,Plan_Type,language,circle,pincode,members," +
             "noOfChildren,age,Sum_Insured,Net_Premium,isWorkable,nonworkableReason,competitionFlag,competitorCompany,parentLeadId,isDuplicate");
-        Fields("Process_1_Log", "CallStatus,SAN_Sub_Disposition,Remarks,Callback_Set_Time,Agent_Name");
         var master = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Master (Phone_No, leadId, Phon_No, Customer_Name) VALUES ('9808300083', 'L083', '9808300083', 'Meera'); SELECT SCOPE_IDENTITY()"));
         var log = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Log (Master_Id, Start_Time, CallStatus, Agent_Name) VALUES (@m, GETDATE(), 'Interested', 'agent1'); SELECT SCOPE_IDENTITY()", new SqlParameter("@m", master)));
 

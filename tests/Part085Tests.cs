@@ -9,12 +9,7 @@ public class Part085Tests
     public void ShowsTheConversationOfTheSessionsProcess()
     {
         Part011Tests.Process1Tables();
-        if (Site.Query("SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = 'File_1_Master' AND COLUMN_NAME = 'Mark_For_Deletion'").Rows.Count == 0)
-            Site.Query("ALTER TABLE File_1_Master ADD Mark_For_Deletion bit DEFAULT 0");
-        if (Site.Query("SELECT 1 FROM Process_Rights WHERE User_Id = 1 AND Process_Id = 1 AND View_Report = 1").Rows.Count == 0)
-            Site.Query("INSERT INTO Process_Rights (Process_Id, User_Id, View_Process, View_Report, Import_Data, Export_Data) VALUES (1, 1, 1, 1, 0, 1)");
-        Site.Query("IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Email_1_Master')"
-            + " CREATE TABLE Email_1_Master (Conversation_Id int IDENTITY(1,1) NOT NULL, Conversation_Date datetime NULL, [Subject] nvarchar(max) NULL, [Conversation] nvarchar(max) NULL)");
+        Site.Table("Email_1_Master", "Conversation_Id int IDENTITY(1,1) NOT NULL, Conversation_Date datetime NULL, [Subject] nvarchar(max) NULL, [Conversation] nvarchar(max) NULL");
         var id = Site.Scalar("INSERT INTO Email_1_Master (Conversation_Date, Subject, Conversation) VALUES (GETDATE(), 'Part085', '<p>Refund sent 085</p>'); SELECT SCOPE_IDENTITY()");
 
         // The session's process is the one searched on the report screen.

@@ -21,9 +21,6 @@ public class Part090Tests
             INSERT INTO Admin_Agent_Master (Agent_Name, Agent_Pwd, Pid, Disable, Emp_Code) VALUES ('agent90', 'x', 1, 0, 'E90')
             END");
         Part011Tests.Process1Tables();
-        // Process 1's call log as the QA pages need it.
-        foreach (var c in new[] { "Agent_Name varchar(50)", "CallStatus varchar(60)", "SAN_Sub_Disposition varchar(60)", "Team_Leader_Id int" })
-            Site.Query("IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = 'Process_1_Log' AND COLUMN_NAME = '" + c.Split(' ')[0] + "') ALTER TABLE Process_1_Log ADD " + c);
         Site.Query("EXEC QA_column_add '1'");
         Site.Query("DELETE FROM Process_1_Log WHERE Agent_Name = 'agent90'");
         var logId = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Log (Master_Id, Agent_Name, Start_Time, CallStatus) VALUES (1, 'agent90', GETDATE(), 'Interested'); SELECT SCOPE_IDENTITY()"));

@@ -15,43 +15,29 @@ public class Part092Tests
         return http.PostAsync(Site.Url + "/rendaro.aspx", new StringContent(json)).Result.Content.ReadAsStringAsync().Result;
     }
 
-    // Process 2, which jobs' code names by number: its row is kept so that process creation never takes pid 2.
-    internal static void Process2Tables()
+    // Process 2, which jobs' code names by number: its row is kept so that process creation never takes pid 2; its tables
+    // are made anew, with the fields of the test's own page (master, log: column lists as Site.Table takes them).
+    internal static void Process2Tables(string master = "", string log = "")
     {
         KeepPid(2);
-        Table("Process_2_Master", "Master_Id int IDENTITY(1,1) NOT NULL, Phone_No varchar(16), SAN_InsertDate datetime, SAN_FileName varchar(100), SAN_DNC int, Name varchar(50), Email varchar(50), Primary_Phone varchar(16), Alternatenumber varchar(16), Priority varchar(5), Stage varchar(50), Groups varchar(50), Region varchar(50), Referred_Phone_No varchar(16), Referred_Name varchar(50)");
-        Table("Process_2_Log", "Log_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, Master_Id int, SrNo int, Phone_No varchar(16), Campaign_Id int, Start_Time datetime, End_Time datetime, CallStatus varchar(50), Remarks varchar(100)");
-        Table("File_2_Master", "File_Id int IDENTITY(1,1) NOT NULL, File_Name varchar(100), Inserted_On datetime, Updated_On datetime, IsActive bit, Mark_For_Deletion bit");
-        Table("Campaign_2_Mapping", "SrNo int IDENTITY(1,1) NOT NULL, Campaign_Id int, Customer_Id int, Dialed bit, No_Of_Attempts int, Do_Not_Call bit, Stop_Calling bit, File_Id int, Call_Again_PhoneNo varchar(16), Call_Again_Time datetime, Call_Again_Type varchar(30), Call_Connected bit, Unique_Id varchar(50)");
+        Site.Table("Process_2_Master", "Master_Id int IDENTITY(1,1) NOT NULL, Phone_No varchar(16), SAN_InsertDate datetime, SAN_FileName varchar(100), SAN_DNC int, Name varchar(50), Email varchar(50), Primary_Phone varchar(16), Alternatenumber varchar(16), Priority varchar(5), Stage varchar(50), Groups varchar(50), Region varchar(50), Referred_Phone_No varchar(16), Referred_Name varchar(50)", master);
+        Site.Table("Process_2_Log", "Log_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, Master_Id int, SrNo int, Phone_No varchar(16), Campaign_Id int, Start_Time datetime, End_Time datetime, CallStatus varchar(50), Remarks varchar(100)", log);
+        Site.Table("File_2_Master", "File_Id int IDENTITY(1,1) NOT NULL, File_Name varchar(100), Inserted_On datetime, Updated_On datetime, IsActive bit, Mark_For_Deletion bit");
+        Site.Table("Campaign_2_Mapping", "SrNo int IDENTITY(1,1) NOT NULL, Campaign_Id int, Customer_Id int, Dialed bit, No_Of_Attempts int, Do_Not_Call bit, Stop_Calling bit, File_Id int, Call_Again_PhoneNo varchar(16), Call_Again_Time datetime, Call_Again_Type varchar(30), Call_Connected bit, Unique_Id varchar(50)");
     }
 
     // A process row with this pid (for a fixed-pid job's tables), where missing.
     internal static void KeepPid(int pid)
     {
         if (Site.Scalar("SELECT Pid FROM Process WHERE Pid = @p", new SqlParameter("@p", pid)) == null)
-            Tolerate(() => Site.Query("SET IDENTITY_INSERT Process ON; INSERT INTO Process (Pid, Process_Name) VALUES (@p, @n); SET IDENTITY_INSERT Process OFF",
-                new SqlParameter("@p", pid), new SqlParameter("@n", "Process" + pid)));
-    }
-
-    // Makes the table where missing and adds the columns it lacks, whichever test (or process creation) made it first.
-    internal static void Table(string table, string columns)
-    {
-        Tolerate(() => Site.Query($"IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = '{table}') CREATE TABLE {table} ({columns})"));
-        foreach (var c in Regex.Split(columns, @",(?![^(]*\))").Select(c => c.Trim()))
-            if (Site.Query("SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = @t AND COLUMN_NAME = @c", new SqlParameter("@t", table), new SqlParameter("@c", c.Split(' ')[0])).Rows.Count == 0)
-                Tolerate(() => Site.Query($"ALTER TABLE {table} ADD {c}"));
-    }
-
-    static void Tolerate(Action a)
-    {
-        try { a(); } catch (SqlException e) when (e.Message.Contains("already exists") || e.Message.Contains("duplicate key")) { }
+            Site.Query("SET IDENTITY_INSERT Process ON; INSERT INTO Process (Pid, Process_Name) VALUES (@p, @n); SET IDENTITY_INSERT Process OFF",
+                new SqlParameter("@p", pid), new SqlParameter("@n", "Process" + pid));
     }
 
     [Fact]
     public void LeadIsStoredAndQueued()
     {
         Process2Tables();
-        Site.Query("DELETE FROM Process_2_Master WHERE Phone_No = '9876500092'");
 
         Assert.Contains("\"response_code\":\"112\"", Post(Lead.Replace("PRIO", "25")));
         Assert.Contains("\"response_code\":\"200\"", Post(Lead.Replace("PRIO", "3")));

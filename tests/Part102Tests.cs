@@ -6,13 +6,10 @@ using Xunit;
 [Collection("Outside")]
 public class Part102Tests
 {
-    // Process 1's call log with the columns that the after-call pages read.
-    public static int CallLog(string phone, string status)
+    // A call of process 1's first customer, on process 1's tables made anew with the given fields.
+    public static int CallLog(string phone, string status, string master = "")
     {
-        Part011Tests.Process1Tables();
-        foreach (var c in new[] { "CallStatus varchar(50)", "SAN_SUB_Disposition varchar(50)", "Remarks varchar(200)", "Crm_unique_ID varchar(50)" })
-            if (Site.Scalar("SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = 'Process_1_Log' AND COLUMN_NAME = @c", new SqlParameter("@c", c.Split(' ')[0])) == null)
-                Site.Query("ALTER TABLE Process_1_Log ADD " + c);
+        Part011Tests.Process1Tables(master);
         return Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Log (Master_Id, Phone_No, Start_Time, CallStatus, SAN_SUB_Disposition, Remarks, Crm_unique_ID) VALUES (1, @p, GETDATE(), @s, 'Hot', 'call back', @u); SELECT SCOPE_IDENTITY()",
             new SqlParameter("@p", phone), new SqlParameter("@s", status), new SqlParameter("@u", Guid.NewGuid().ToString("N"))));
     }

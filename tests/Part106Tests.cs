@@ -8,9 +8,7 @@ public class Part106Tests
     [Fact]
     public void WaitingLeadIsListedAndCalledOnceTheExtensionIsIdle()
     {
-        Part011Tests.Process1Tables();
-        if (Site.Scalar("SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = 'Process_1_Master' AND COLUMN_NAME = 'Flag_status'") == null)
-            Site.Query("ALTER TABLE Process_1_Master ADD Flag_status bit");
+        Part011Tests.Process1Tables("Flag_status bit");
         var id = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Master (Phone_No, Customer_Name, Flag_status) VALUES ('9800066666', 'Ravi', 0); SELECT SCOPE_IDENTITY()"));
         Site.Query("UPDATE Admin_Extention_Master SET CRM_State = 'Talking' WHERE Extention_No = '101'");
         var site = new Site();

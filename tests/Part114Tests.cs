@@ -7,10 +7,9 @@ public class Part114Tests
     [Fact]
     public void ChosenDealerIsRequested()
     {
-        if (Site.Query("SELECT TABLE_NAME FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_164_Master'").Rows.Count == 0)
-            Site.Query(@"CREATE TABLE Process_164_Master (Master_Id int IDENTITY(1,1) NOT NULL, Panda_Code_Sales varchar(30), Dealer_Name varchar(100), Address_1 varchar(100),
-                Address_2 varchar(100), City varchar(50), State varchar(50), Pincode varchar(10), Dealer_Principals_Name varchar(100), Dealer_Principal_Mob_No varchar(16))
-                INSERT INTO Process_164_Master (Panda_Code_Sales, Dealer_Name, City, State) VALUES ('P1', 'Star Motors', 'Pune', 'MH')");
+        Site.Table("Process_164_Master", @"Master_Id int IDENTITY(1,1) NOT NULL, Panda_Code_Sales varchar(30), Dealer_Name varchar(100), Address_1 varchar(100),
+                Address_2 varchar(100), City varchar(50), State varchar(50), Pincode varchar(10), Dealer_Principals_Name varchar(100), Dealer_Principal_Mob_No varchar(16)");
+        Site.Query(@"INSERT INTO Process_164_Master (Panda_Code_Sales, Dealer_Name, City, State) VALUES ('P1', 'Star Motors', 'Pune', 'MH')");
         var dealer = Convert.ToInt32(Site.Scalar("SELECT Master_Id FROM Process_164_Master WHERE Dealer_Name = 'Star Motors'"));
         var customer = new Random().Next(1000, 99999);
         var site = new Site();

@@ -5,9 +5,8 @@ public class Part132Tests
 {
     static void Tables()
     {
-        if (Site.Query("SELECT TABLE_NAME FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_132_Master'").Rows.Count == 1) return;
-        Site.Query(@"CREATE TABLE Process_132_Master (Master_Id int IDENTITY(1,1) NOT NULL, Phone_No varchar(16), SAN_InsertDate datetime, SAN_FileName varchar(100), SAN_DNC bit, LeadId varchar(30), LOB varchar(30))
-            CREATE TABLE Campaign_132_Mapping (SrNo int IDENTITY(1,1) NOT NULL, Campaign_Id int, Customer_Id int, Dialed bit, No_Of_Attempts int, Do_Not_Call bit, Stop_Calling bit, File_Id int, Call_Again_PhoneNo varchar(16), Call_Again_Time datetime, Call_Again_Type varchar(50), Call_Connected bit, Unique_Id varchar(30), Disposition varchar(50))");
+        Site.Table("Process_132_Master", "Master_Id int IDENTITY(1,1) NOT NULL, Phone_No varchar(16), SAN_InsertDate datetime, SAN_FileName varchar(100), SAN_DNC bit, LeadId varchar(30), LOB varchar(30)");
+        Site.Table("Campaign_132_Mapping", @"SrNo int IDENTITY(1,1) NOT NULL, Campaign_Id int, Customer_Id int, Dialed bit, No_Of_Attempts int, Do_Not_Call bit, Stop_Calling bit, File_Id int, Call_Again_PhoneNo varchar(16), Call_Again_Time datetime, Call_Again_Type varchar(50), Call_Connected bit, Unique_Id varchar(30), Disposition varchar(50)");
     }
 
     [Fact]

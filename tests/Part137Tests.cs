@@ -9,10 +9,8 @@ public class Part137Tests
     [Fact]
     public void CallAgainResetsTheDialedRecordsOfTheRangeAndCountsTheChurn()
     {
-        Part011Tests.Process1Tables();
-        if (Site.Query("SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = 'Process_1_Master' AND COLUMN_NAME = 'Churn_Date'").Rows.Count == 0)
-            Site.Query(@"ALTER TABLE Process_1_Master ADD Churn_Date datetime
-                INSERT INTO Process_Master (Pid, Field_Name, Field_Description, Field_Type, Control_Type) VALUES (1, 'Churn_Date', 'Churn Date', 'Date', 'Text Box')");
+        Part011Tests.Process1Tables("Churn_Date datetime");
+        Site.Query(@"INSERT INTO Process_Master (Pid, Field_Name, Field_Description, Field_Type, Control_Type) VALUES (1, 'Churn_Date', 'Churn Date', 'Date', 'Text Box')");
         var file = Convert.ToInt32(Site.Scalar("INSERT INTO File_1_Master (File_Name, Mark_For_Deletion) VALUES (@f, 0); SELECT SCOPE_IDENTITY()", new SqlParameter("@f", "churn" + Guid.NewGuid().ToString("N")[..8])));
         foreach (var day in new[] { "2026-01-15", "2026-03-15" })
         {

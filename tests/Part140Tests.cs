@@ -16,8 +16,6 @@ public class Part140Tests
         Site.Query("INSERT INTO Project_Master (Project_Name, Email_Id) VALUES (@p, @m)", new SqlParameter("@p", "P" + key), new SqlParameter("@m", mail));
         var master = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Master (Phone_No) VALUES ('9800044444'); SELECT SCOPE_IDENTITY()"));
         Site.Query("INSERT INTO Process_1_Log (Master_Id, Phone_No, Start_Time) VALUES (@m, '9800044444', GETDATE())", new SqlParameter("@m", master));
-        if (Site.Query("SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = 'Process_1_Log' AND COLUMN_NAME = 'Agent_Name'").Rows.Count == 0)
-            Site.Query("ALTER TABLE Process_1_Log ADD Agent_Name varchar(50)");
 
         var html = new Site().Get($"AfterSaveURlRalridor.aspx?Pid=1&MasterId={master}&ProjectName=P{key}&Disposition=Callback&SubDisposition=SD{key}&CallBackDate=01/02/2027");
 

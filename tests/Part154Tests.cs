@@ -7,7 +7,7 @@ public class Part154Tests
     [Fact]
     public void StoresAreFoundByEntityAndPinCode()
     {
-        Site.Query("IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_282_Master') CREATE TABLE Process_282_Master (Master_Id int IDENTITY(1,1), Entity varchar(50), State varchar(50), District varchar(50), PinCode varchar(10), Name varchar(100), Office_Type varchar(50), Address varchar(200), Contact_Person varchar(50), Contact_No varchar(20), FO_Name varchar(50), FO_Phone varchar(20), Email varchar(100))");
+        Site.Table("Process_282_Master", "Master_Id int IDENTITY(1,1), Entity varchar(50), State varchar(50), District varchar(50), PinCode varchar(10), Name varchar(100), Office_Type varchar(50), Address varchar(200), Contact_Person varchar(50), Contact_No varchar(20), FO_Name varchar(50), FO_Phone varchar(20), Email varchar(100)");
         string entity = "E" + Guid.NewGuid().ToString("N")[..8];
         foreach (var (pin, name) in new[] { ("560001", "North Store"), ("110001", "Delhi Store") })
             Site.Query("INSERT INTO Process_282_Master (Entity, State, District, PinCode, Name) VALUES (@e, 'KA', 'Bengaluru', @p, @n)", new SqlParameter("@e", entity), new SqlParameter("@p", pin), new SqlParameter("@n", name));

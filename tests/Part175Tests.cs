@@ -7,8 +7,8 @@ public class Part175Tests
     [Fact]
     public void SearchShowsTheMatchingRecords()
     {
-        // The page reads the fixed table Process_21_Master; made here with the columns it searches when absent.
-        Site.Query("IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_21_Master') CREATE TABLE Process_21_Master (Master_Id INT IDENTITY(1,1), First_Name VARCHAR(50), Last_Name VARCHAR(50), Rank_M VARCHAR(50), Unit_M VARCHAR(50))");
+        // The page reads the fixed table Process_21_Master; made here with the columns it searches.
+        Site.Table("Process_21_Master", "Master_Id INT IDENTITY(1,1), First_Name VARCHAR(50), Last_Name VARCHAR(50), Rank_M VARCHAR(50), Unit_M VARCHAR(50)");
         var last = "L" + Guid.NewGuid().ToString("N")[..8];
         Site.Query("INSERT INTO Process_21_Master (First_Name, Last_Name, Rank_M, Unit_M) VALUES ('Arjun', @l, 'Major', 'Unit7')", new SqlParameter("@l", last));
         var site = new Site();

@@ -7,12 +7,7 @@ public class Part182Tests
 {
     static void LeadColumns()
     {
-        Part011Tests.Process1Tables();
-        foreach (var (table, column) in new[] { ("Process_1_Master", "Lead_Id"), ("Process_1_Master", "Name"), ("Process_1_Master", "City"), ("Process_1_Master", "Modal_Name"),
-            ("Process_1_Master", "Manufacture"), ("Process_1_Master", "Source"), ("Process_1_Master", "OwnerId"), ("Process_1_Log", "Followup_Date"),
-            ("Process_1_Log", "CallStatus"), ("Process_1_Log", "SAN_Sub_Disposition"), ("Process_1_Log", "Notes") })
-            if (Site.Query("SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = '" + table + "' AND COLUMN_NAME = '" + column + "'").Rows.Count == 0)
-                Site.Query("ALTER TABLE " + table + " ADD " + column + (column == "Followup_Date" ? " datetime" : " varchar(100)"));
+        Part011Tests.Process1Tables("Lead_Id,Name,City,Modal_Name,Manufacture,Source,OwnerId", "Followup_Date datetime,Notes");
     }
 
     [Fact]

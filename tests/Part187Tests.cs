@@ -5,27 +5,14 @@ using Xunit;
 // saves his decision on the checked ones into the call log and the OPS_Agent audit.
 public class Part187Tests
 {
-    static void Column(string table, string column, string type)
-    {
-        if (Site.Query("SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = @t AND COLUMN_NAME = @c", new SqlParameter("@t", table), new SqlParameter("@c", column)).Rows.Count == 0)
-            Site.Query("ALTER TABLE " + table + " ADD [" + column + "] " + type);
-    }
-
     // Process 1's call with the OPS fields, the admin in stage OPSAgent1, payment modes and process 4's master (as Part070 makes it), whose process names the page lists.
     static string Call()
     {
-        Part011Tests.Process1Tables();
-        foreach (var c in new[] { "Registration_No", "Payment_Mode", "ProcessName" }) Column("Process_1_Master", c, "varchar(100)");
-        foreach (var c in new[] { "Agent_Name", "CallStatus", "Agent1_Status", "Agent1_Remark", "Reject_Assign_To", "CallType", "ActionBy", "Check_Dep_Date", "Bank_Voucher_Number",
-            "Bank_Clearance_Date", "Bank_Status", "Document_Handover_To", "Document_Handover_Date", "Document_Handedover_Company", "64VB", "Policy_dispatch_Address",
-            "Policy_Dispatch_Pin_Code", "Policy_Dispatch_Date", "Courier_Company_FEName", "Courier_Flag", "Docket_No", "Handover_Date", "Handover_Person", "relation", "Contact_No" })
-            Column("Process_1_Log", c, "varchar(100)");
-        Column("Process_1_Log", "LastModify", "datetime");
-        if (Site.Query("SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_4_Master'").Rows.Count == 0)
-            Site.Query("CREATE TABLE Process_4_Master (Master_Id int IDENTITY(1,1) PRIMARY KEY, Dealer_Code varchar(20), Email_id varchar(100), Email_ID_BHL varchar(100), Email_ID_HL varchar(100), Email_Id_MA varchar(100))");
-        Column("Process_4_Master", "ProcessName", "varchar(100)");
-        Site.Query(@"IF NOT EXISTS (SELECT 1 FROM Process_Log WHERE pid = 1 AND Field_Name = 'Payment_Mode')
-                INSERT INTO Process_Log (pid, Field_Description, Field_Name, Combo_Value) VALUES (1, 'Payment_Mode', 'Payment_Mode', '''Cash'',''Cheque''')
+        Part011Tests.Process1Tables("Registration_No,Payment_Mode,ProcessName", "Agent1_Status,Agent1_Remark,Reject_Assign_To,ActionBy,Check_Dep_Date,Bank_Voucher_Number," +
+            "Bank_Clearance_Date,Bank_Status,Document_Handover_To,Document_Handover_Date,Document_Handedover_Company,[64VB],Policy_dispatch_Address,Policy_Dispatch_Pin_Code," +
+            "Policy_Dispatch_Date,Courier_Company_FEName,Courier_Flag,Docket_No,Handover_Date,Handover_Person,relation,Contact_No,LastModify datetime");
+        Site.Table("Process_4_Master", "Master_Id int IDENTITY(1,1) PRIMARY KEY, Dealer_Code varchar(20), ProcessName varchar(100)");
+        Site.Query(@"INSERT INTO Process_Log (pid, Field_Description, Field_Name, Combo_Value) VALUES (1, 'Payment_Mode', 'Payment_Mode', '''Cash'',''Cheque''')
             IF NOT EXISTS (SELECT 1 FROM User_Mastre_Group_Rights WHERE Group_Name = 'OPSAgent1')
                 INSERT INTO User_Mastre_Group_Rights (Group_Name) VALUES ('OPSAgent1')
             IF NOT EXISTS (SELECT 1 FROM OPSgrouprights WHERE User_Id = 1)

@@ -8,9 +8,8 @@ public class Part191Tests
     [Fact]
     public void TheNewestLogOfTheCallIsPosted()
     {
-        // Process 1's tables as the other tests that read them make them (the code names pid 1), with the fields it reads.
-        Part083Tests.Fields("Process_1_Master", "Email_id,Ticket_id,Ticket_Status,QueueName,Content,Subject,Category,CustomerName");
-        Part083Tests.Fields("Process_1_Log", "Agentid,Agent_PhoneNo");
+        // Process 1's tables (the code names pid 1), with the fields it reads.
+        Part011Tests.Process1Tables("Email_id,Ticket_id,Ticket_Status,QueueName,Content,Subject,Category,CustomerName", "Agentid,Agent_PhoneNo");
         var phone = "98" + DateTime.Now.Ticks % 100000000;
         int master = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Master (Phone_No, Email_id, Ticket_id, CustomerName) VALUES (@p, 'asha@example.com', 'TK191', 'Asha'); SELECT SCOPE_IDENTITY()", new SqlParameter("@p", phone)));
         Site.Query("INSERT INTO Process_1_Log (Master_Id, Agentid) VALUES (@m, 'old'); INSERT INTO Process_1_Log (Master_Id, Agentid, Agent_PhoneNo) VALUES (@m, 'agent1', '101')", new SqlParameter("@m", master));

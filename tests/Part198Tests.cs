@@ -9,8 +9,7 @@ public class Part198Tests
     public void TickedOrderIsDispatchedAndLeavesTheList()
     {
         var admin = Part043Tests.SignedInAdmin();
-        Part092Tests.Process2Tables();
-        Part083Tests.Fields("Process_2_Master", "Name,Package,Post,District,state,pincode,OrderId,Order_on_Dashboard");
+        Part092Tests.Process2Tables("Name,Package,Post,District,state,pincode,OrderId,Order_on_Dashboard");
         var phone = "97" + DateTime.Now.Ticks % 100000000;
         int mid = Convert.ToInt32(Site.Scalar("INSERT INTO Process_2_Master (Phone_No, Name, OrderId) VALUES (@p, 'Ravi', 'OD198'); SELECT SCOPE_IDENTITY()", new SqlParameter("@p", phone)));
         Site.Query("INSERT INTO Process_2_Log (Master_Id, SrNo, Phone_No, Campaign_Id, Start_Time, CallStatus) VALUES (@m, 3, @p, 1, GETDATE(), 'Book Order'), (@m, 3, @p, 1, GETDATE(), 'Confirm order')",

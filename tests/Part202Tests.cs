@@ -11,6 +11,7 @@ public class Part202Tests
         Assert.Matches("id=\"lblRegistrationNo\">[0-9A-F]{16}<", site.Html);
         site.PostBack(new() { ["Admin_Password"] = "admin", ["btnConfirmOk"] = "OK" });
         Assert.EndsWith("/unauthorize.aspx", site.Address.AbsolutePath);
+        Assert.Contains("You are not authorized to open this page.", site.Html);
     }
 
     [Fact]

@@ -7,9 +7,7 @@ public class Part219Tests
     [Fact]
     public void APublishersLeadLandsOnceADayInItsCampaign()
     {
-        Part011Tests.Process1Tables();
-        if (Site.Query("SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = 'Process_1_Master' AND COLUMN_NAME = 'Publisher'").Rows.Count == 0)
-            Site.Query("ALTER TABLE Process_1_Master ADD Publisher varchar(50)");
+        Part011Tests.Process1Tables("Publisher varchar(50)");
         var phone = "96" + DateTime.Now.ToString("HHmmssfff")[..8];
         var site = new Site();
         Assert.Equal("publisher required.", site.Get("Evladex/ZendeLixApi.aspx?PhoneNo=" + phone));

@@ -9,8 +9,7 @@ public class Part224Tests
     [Fact]
     public void ASaleIsSentToThePortal()
     {
-        Part083Tests.Fields("Process_1_Master", "Tenure,date_of_birth1,net_premium,coverage1,sum_assured1,TEAM,Lead_ID,Email,City1,LOB,Company_Name,Product_Name,Premium,proposal_no,Policy_No,Date_Of_Closure,bookedby_id,Remark");
-        Part083Tests.Fields("Process_1_Log", "CallStatus");
+        Part011Tests.Process1Tables("Tenure,date_of_birth1,net_premium,coverage1,sum_assured1,TEAM,Lead_ID,Email,City1,LOB,Company_Name,Product_Name,Premium,proposal_no,Policy_No,Date_Of_Closure,bookedby_id,Remark");
         var master = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Master (Phone_No, Lead_ID, Customer_Name, coverage1, TEAM, date_of_birth1, Date_Of_Closure) VALUES ('9808322400', 'L224', 'Ravi', '2 Adults & 1 Child', 'T7', '1990-04-05', '2026-01-02'); SELECT SCOPE_IDENTITY()"));
         Site.Query("INSERT INTO Process_1_Log (Master_Id, Start_Time, CallStatus) VALUES (@m, GETDATE(), 'Sale Closed')", new SqlParameter("@m", master));
 

@@ -10,8 +10,7 @@ public class Part225Tests
     public void TheDispositionIsPosted()
     {
         int pid = Part074Tests.CreateProcess(Part043Tests.SignedInAdmin(), "T" + Guid.NewGuid().ToString("N")[..10]);
-        Part083Tests.Fields($"Process_{pid}_Master", "RGIC_Lead_Id,auto_e_no,Policy_Number");
-        Part083Tests.Fields($"Process_{pid}_Log", "CallStatus,SAN_Sub_Disposition");
+        Site.Query($"ALTER TABLE Process_{pid}_Master ADD RGIC_Lead_Id varchar(100), auto_e_no varchar(100), Policy_Number varchar(100)");
         var master = Convert.ToInt32(Site.Scalar($"INSERT INTO Process_{pid}_Master (Phone_No, RGIC_Lead_Id, auto_e_no) VALUES ('9808322500', 'R225', 'AE9'); SELECT SCOPE_IDENTITY()"));
         var log = Convert.ToInt32(Site.Scalar($"INSERT INTO Process_{pid}_Log (Master_Id, Start_Time, CallStatus, SAN_Sub_Disposition, Remarks) VALUES (@m, GETDATE(), 'Interested', 'Hot', 'call me'); SELECT SCOPE_IDENTITY()", new SqlParameter("@m", master)));
         Site.Query("INSERT INTO CallStatus (Pid, Call_Status) VALUES (@p, 'Interested')", new SqlParameter("@p", pid));

@@ -6,16 +6,16 @@ using Xunit;
 [Collection("Outside")]
 public class Part229Tests
 {
-    // Process 20 (named by number in 229's and 245's code): its row and the tables both parts' jobs use.
+    // Process 20 (named by number in 229's and 245's code): its row, and the tables both parts' jobs use made anew.
     internal static void Process20Tables()
     {
         Part092Tests.KeepPid(20);
-        Part092Tests.Table("Process_20_Master", "Master_Id int IDENTITY(1,1) PRIMARY KEY, Phone_No varchar(20), Outcome varchar(50), LeadId varchar(50), Outcome_From_VYMO varchar(50), Failure_Reason varchar(50), ADM_Name varchar(50), ADM_Phone varchar(20), ADM_Code varchar(20)");
-        Part092Tests.Table("Process_20_Log", @"Log_Id int IDENTITY(1,1) PRIMARY KEY, SrNo int, Phone_No varchar(16), Start_Time datetime, Meeting_Date_Time datetime,
+        Site.Table("Process_20_Master", "Master_Id int IDENTITY(1,1) PRIMARY KEY, Phone_No varchar(20), Outcome varchar(50), LeadId varchar(50), Outcome_From_VYMO varchar(50), Failure_Reason varchar(50), ADM_Name varchar(50), ADM_Phone varchar(20), ADM_Code varchar(20)");
+        Site.Table("Process_20_Log", @"Log_Id int IDENTITY(1,1) PRIMARY KEY, SrNo int, Phone_No varchar(16), Start_Time datetime, Meeting_Date_Time datetime,
             Customer_Name varchar(50), Alternate_No varchar(16), Agent_Type_log varchar(50), Agent_Potential_log varchar(50), Email varchar(80), PAN_Number varchar(20),
             Address_1 varchar(100), Address_2 varchar(100), City_Log varchar(50), State_Log varchar(50), Pincode_log varchar(10), Branch_code varchar(20), channel varchar(20),
             meeting_type varchar(20), IVR_Response varchar(10), IVR_Disposition varchar(30)");
-        Part092Tests.Table("Campaign_20_Mapping", "SrNo int IDENTITY(1,1) PRIMARY KEY, Customer_Id int, Dialed bit, Call_Again_Time datetime, Call_Again_Type varchar(30)");
+        Site.Table("Campaign_20_Mapping", "SrNo int IDENTITY(1,1) PRIMARY KEY, Customer_Id int, Dialed bit, Call_Again_Time datetime, Call_Again_Type varchar(30)");
     }
 
     static (int Log, int SrNo) Call(string phone)

@@ -7,10 +7,8 @@ public class Part231Tests
     [Fact]
     public void TheCustomersCallsAreListed()
     {
-        Part083Tests.Fields("Process_1_Master", "Policy_Number,Product_Name");
-        Part083Tests.Fields("Process_1_Log", "CallStatus,Remarks_1");
-        if (Site.Scalar("SELECT 1 FROM Process_1_Master WHERE Master_Id = 118") == null)
-            Site.Query("SET IDENTITY_INSERT Process_1_Master ON; INSERT INTO Process_1_Master (Master_Id, Phone_No, Policy_Number, Product_Name) VALUES (118, '9808323100', 'POL118', 'Term Plan'); SET IDENTITY_INSERT Process_1_Master OFF");
+        Part011Tests.Process1Tables("Policy_Number,Product_Name", "Remarks_1");
+        Site.Query("SET IDENTITY_INSERT Process_1_Master ON; INSERT INTO Process_1_Master (Master_Id, Phone_No, Policy_Number, Product_Name) VALUES (118, '9808323100', 'POL118', 'Term Plan'); SET IDENTITY_INSERT Process_1_Master OFF");
         var srNo = Convert.ToInt32(Site.Scalar("INSERT INTO Campaign_1_Mapping (Campaign_Id, Customer_Id) VALUES (1, 118); SELECT SCOPE_IDENTITY()"));
         var remark = "welcome " + Guid.NewGuid().ToString("N")[..8];
         Site.Query("INSERT INTO Process_1_Log (Master_Id, SrNo, Phone_No, Agent_Name, Start_Time, CallStatus, Remarks_1) VALUES (118, @s, '9808323100', 'agent1', GETDATE(), 'Welcome Done', @r)",

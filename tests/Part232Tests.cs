@@ -9,13 +9,12 @@ public class Part232Tests
     [Fact]
     public void TheGrievanceIsSentToThePortal()
     {
-        if (Site.Scalar("SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_3_Master'") == null)
-            Site.Query("CREATE TABLE Process_3_Master (Master_Id int IDENTITY(1,1) PRIMARY KEY, Phone_No varchar(16)) CREATE TABLE Process_3_Log (Log_Id int IDENTITY(1,1) PRIMARY KEY, Master_Id int, Start_Time datetime)");
-        Part083Tests.Fields("Process_3_Log", "PanchayatName_Log,DistName_Log,BlockName_Log,Bank_Name_log,Bank_Branch_log,GrievancesType_Log,CallerCategory_Log,RegistrationNO_Log," +
-            "FarmerName_Log,FarmerFatherName_Log,SchemeCategory_Log,GrievancesCategory_Log,GrievancesDetails_Log");
-        Part092Tests.Process2Tables();
-        Part083Tests.Fields("Process_2_Master", "PanchayatName,DistName,BlockName,DistCode,BlockCode,PanchayatCode");
-        Part083Tests.Fields("Ticket_Master", "Log_Id,Ticket_Unique_Id");
+        Site.Table("Process_3_Master", "Master_Id int IDENTITY(1,1) PRIMARY KEY, Phone_No varchar(16)");
+        Site.Table("Process_3_Log", "Log_Id int IDENTITY(1,1) PRIMARY KEY, Master_Id int, Start_Time datetime", "PanchayatName_Log,DistName_Log,BlockName_Log,Bank_Name_log,Bank_Branch_log," +
+            "GrievancesType_Log,CallerCategory_Log,RegistrationNO_Log,FarmerName_Log,FarmerFatherName_Log,SchemeCategory_Log,GrievancesCategory_Log,GrievancesDetails_Log");
+        Part092Tests.Process2Tables("PanchayatName,DistName,BlockName,DistCode,BlockCode,PanchayatCode");
+        // The customer's ticket table carries the call's log id and the ticket's number.
+        Site.Query("IF COL_LENGTH('Ticket_Master', 'Ticket_Unique_Id') IS NULL ALTER TABLE Ticket_Master ADD Log_Id varchar(100), Ticket_Unique_Id varchar(100)");
         var block = "B" + Guid.NewGuid().ToString("N")[..8];
         Site.Query("INSERT INTO Process_2_Master (PanchayatName, DistName, BlockName, DistCode, BlockCode, PanchayatCode) VALUES ('Rampur', 'Patna', @b, 'D1', 'B2', 'P3')", new SqlParameter("@b", block));
         var master = Convert.ToInt32(Site.Scalar("INSERT INTO Process_3_Master (Phone_No) VALUES ('9808323200'); SELECT SCOPE_IDENTITY()"));

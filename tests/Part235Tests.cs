@@ -7,12 +7,11 @@ public class Part235Tests
     // The page names process 7's tables: made by hand here, with the fields the search reads.
     static int Customer(string partner)
     {
-        Site.Query("IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_7_Master') BEGIN"
-            + " CREATE TABLE Process_7_Master (Master_Id int IDENTITY(1,1) PRIMARY KEY, Phone_No varchar(16), Partner_Code varchar(20), Partner_Name varchar(50), RN_Customer_Name varchar(50), Registration_No varchar(20), Policy_Expiry_Date datetime);"
-            + " CREATE TABLE Process_7_Log (Log_Id int IDENTITY(1,1) PRIMARY KEY, Master_Id int, SrNo int, Phone_No varchar(16), Extention_No varchar(10), Agent_Name varchar(50), Team_Leader_Id int, Start_Time datetime, End_Time datetime, CallType varchar(50), CallStatus varchar(50), SAN_Sub_Disposition varchar(100), Campaign_Id int, Remarks varchar(200));"
-            + " CREATE TABLE Campaign_7_Mapping (SrNo int IDENTITY(1,1) PRIMARY KEY, Campaign_Id int, Customer_Id int, Disposition varchar(50), Last_Log_Id int, Last_Call_Time datetime);"
-            + " INSERT INTO Process_Master (Pid, Field_Name, Field_Description, Show_In_APP, Show_In_TMS) VALUES (7, 'Partner_Name', 'Partner', 1, 1);"
-            + " INSERT INTO CallStatus (Pid, Call_Status, Agent_Selectable, Sub_Dispositions) VALUES (7, 'Renewed', 1, 'Online,Branch') END");
+        Site.Table("Process_7_Master", "Master_Id int IDENTITY(1,1) PRIMARY KEY, Phone_No varchar(16), Partner_Code varchar(20), Partner_Name varchar(50), RN_Customer_Name varchar(50), Registration_No varchar(20), Policy_Expiry_Date datetime");
+        Site.Table("Process_7_Log", "Log_Id int IDENTITY(1,1) PRIMARY KEY, Master_Id int, SrNo int, Phone_No varchar(16), Extention_No varchar(10), Agent_Name varchar(50), Team_Leader_Id int, Start_Time datetime, End_Time datetime, CallType varchar(50), CallStatus varchar(50), SAN_Sub_Disposition varchar(100), Campaign_Id int, Remarks varchar(200)");
+        Site.Table("Campaign_7_Mapping", "SrNo int IDENTITY(1,1) PRIMARY KEY, Campaign_Id int, Customer_Id int, Disposition varchar(50), Last_Log_Id int, Last_Call_Time datetime");
+        Site.Query("DELETE FROM Process_Master WHERE Pid = 7; INSERT INTO Process_Master (Pid, Field_Name, Field_Description, Show_In_APP, Show_In_TMS) VALUES (7, 'Partner_Name', 'Partner', 1, 1);"
+            + " IF NOT EXISTS (SELECT 1 FROM CallStatus WHERE Pid = 7 AND Call_Status = 'Renewed') INSERT INTO CallStatus (Pid, Call_Status, Agent_Selectable, Sub_Dispositions) VALUES (7, 'Renewed', 1, 'Online,Branch')");
         int id = Convert.ToInt32(Site.Scalar("INSERT INTO Process_7_Master (Phone_No, Partner_Code, Partner_Name, Policy_Expiry_Date) VALUES ('9800000235', @p, 'Lorsa Motors', GETDATE()); SELECT SCOPE_IDENTITY()", new SqlParameter("@p", partner)));
         Site.Query("INSERT INTO Campaign_7_Mapping (Campaign_Id, Customer_Id) VALUES (1, @id)", new SqlParameter("@id", id));
         return id;

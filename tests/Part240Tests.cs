@@ -10,11 +10,9 @@ public class Part240Tests
     [Fact]
     public void TheCallIsPostedToTheWebhookAndLogged()
     {
-        Part083Tests.Fields("Process_1_Master", "Contact_Name,Email_id,Lead_Owner_Agent,Online_Marketing_Source,Other_Marketing_Source,Centre_Location,City_Location," +
-            "Product_Interested_in,Number_of_Seats,Scheduled_Visit_Date,Visit_Done,Customer_of_Ask_Price,IO_Quoted_Price,Competitor_we_Lost_the_Client_to,Reason_we_lost_to_Competitor");
-        Part083Tests.Fields("Process_1_Log", "DID_No,LastIvrDigits");
-        Site.Query("IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_1_SubLog') CREATE TABLE Process_1_SubLog (Crm_Unique_Id varchar(50), Durn float)");
-        Part083Tests.Fields("Process_1_SubLog", "rec_file");
+        Part011Tests.Process1Tables("Contact_Name,Email_id,Lead_Owner_Agent,Online_Marketing_Source,Other_Marketing_Source,Centre_Location,City_Location," +
+            "Product_Interested_in,Number_of_Seats,Scheduled_Visit_Date,Visit_Done,Customer_of_Ask_Price,IO_Quoted_Price,Competitor_we_Lost_the_Client_to,Reason_we_lost_to_Competitor", "DID_No,LastIvrDigits");
+        Site.Table("Process_1_SubLog", "Crm_Unique_Id varchar(50), Durn float, rec_file");
         var uid = Guid.NewGuid().ToString("N")[..12];
         var master = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Master (Phone_No, Contact_Name, City_Location) VALUES ('9800000240', 'Meera', 'Pune'); SELECT SCOPE_IDENTITY()"));
         var log = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Log (Master_Id, Phone_No, Start_Time, CallStatus, Crm_unique_Id, DID_No, LastIvrDigits) VALUES (@m, '9800000240', GETDATE(), 'Visit Booked', @u, '2240', '31'); SELECT SCOPE_IDENTITY()", new SqlParameter("@m", master), new SqlParameter("@u", uid)));

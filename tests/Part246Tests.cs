@@ -6,12 +6,13 @@ using Xunit;
 public class Part246Tests
 {
     // Process 190's master and log, with the fields its customer's pages read (ratings, dealer), and SMS_Log's MID.
-    internal static void Process190Tables() =>
-        Site.Query("IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_190_Master') BEGIN"
-            + " CREATE TABLE Process_190_Master (Master_Id int IDENTITY(1,1) PRIMARY KEY, Phone_No varchar(20), SMS_Response varchar(100), Dealer_Code varchar(20), ServiceExperience varchar(5), PerformanceSA2 varchar(5),"
-            + " Promise_Delievery_Time varchar(5), Cleanliness varchar(5), Service_Process varchar(5), Dealer_Facility varchar(5), Quality_Of_Service varchar(5), JDP_Time_Promise varchar(5), FRFT varchar(5));"
-            + " CREATE TABLE Process_190_Log (Log_Id int IDENTITY(1,1) PRIMARY KEY, Master_Id int, Start_Time datetime, End_Time datetime, CallType varchar(20), CallStatus varchar(50), Agent_Name varchar(50)) END;"
-            + " IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = 'SMS_Log' AND COLUMN_NAME = 'MID') ALTER TABLE SMS_Log ADD MID int");
+    internal static void Process190Tables()
+    {
+        Site.Table("Process_190_Master", "Master_Id int IDENTITY(1,1) PRIMARY KEY, Phone_No varchar(20), SMS_Response varchar(100), Dealer_Code varchar(20), ServiceExperience varchar(5), PerformanceSA2 varchar(5),"
+            + " Promise_Delievery_Time varchar(5), Cleanliness varchar(5), Service_Process varchar(5), Dealer_Facility varchar(5), Quality_Of_Service varchar(5), JDP_Time_Promise varchar(5), FRFT varchar(5)");
+        Site.Table("Process_190_Log", "Log_Id int IDENTITY(1,1) PRIMARY KEY, Master_Id int, Start_Time datetime, End_Time datetime, CallType varchar(20), CallStatus varchar(50), Agent_Name varchar(50)");
+        Site.Query("IF COL_LENGTH('SMS_Log', 'MID') IS NULL ALTER TABLE SMS_Log ADD MID int");
+    }
 
     [Fact]
     public void AReportIsStoredAndSetOnTheRecord()

@@ -9,10 +9,8 @@ public class Part250Tests
     public void ALowRatingMailsTheDealersHeads()
     {
         Part246Tests.Process190Tables();
-        Site.Query("IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'PROCESS_263_MASTER')"
-            + " CREATE TABLE PROCESS_263_MASTER (Master_Id int IDENTITY(1,1) PRIMARY KEY, DEALERS_CODE varchar(20), Service_GM varchar(100), Service_Head_Email varchar(100), Service_Regional_Service_Manager_Email varchar(100), Dealer_Principal__Service_E_mail varchar(100), Divisional_Operations_Manager varchar(100));"
-            + " DELETE FROM PROCESS_263_MASTER WHERE DEALERS_CODE = 'D250';"
-            + " INSERT INTO PROCESS_263_MASTER (DEALERS_CODE, Service_GM, Service_Head_Email, Service_Regional_Service_Manager_Email, Dealer_Principal__Service_E_mail, Divisional_Operations_Manager) VALUES ('D250', 'gm250@example.com', 'head250@example.com', 'rsm250@example.com', 'dp250@example.com', '');"
+        Site.Table("PROCESS_263_MASTER", "Master_Id int IDENTITY(1,1) PRIMARY KEY, DEALERS_CODE varchar(20), Service_GM varchar(100), Service_Head_Email varchar(100), Service_Regional_Service_Manager_Email varchar(100), Dealer_Principal__Service_E_mail varchar(100), Divisional_Operations_Manager varchar(100)");
+        Site.Query("INSERT INTO PROCESS_263_MASTER (DEALERS_CODE, Service_GM, Service_Head_Email, Service_Regional_Service_Manager_Email, Dealer_Principal__Service_E_mail, Divisional_Operations_Manager) VALUES ('D250', 'gm250@example.com', 'head250@example.com', 'rsm250@example.com', 'dp250@example.com', '');"
             + " IF NOT EXISTS (SELECT 1 FROM Email_Template WHERE Email_Template_Id = 16) BEGIN SET IDENTITY_INSERT Email_Template ON; INSERT INTO Email_Template (Email_Template_Id) VALUES (16); SET IDENTITY_INSERT Email_Template OFF END;"
             + " UPDATE Email_Template SET Email_Subject = 'Hot alert ##Master_Id## ##Dealer_Code## (##CallStatus##)', Email_Content = 'Rating ##ServiceExperience##' WHERE Email_Template_Id = 16;"
             + " DELETE FROM Email_Accounts WHERE Process_Id = 190;"

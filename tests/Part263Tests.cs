@@ -9,10 +9,7 @@ public class Part263Tests
     [Fact]
     public void TheCustomerIsAddedAsALeadAndLogged()
     {
-        Part011Tests.Process1Tables();
-        foreach (var c in new[] { "NAME", "title", "middle_initial", "House_no_flat_Building_name", "Steet_Name_Locality", "Landmark", "City_Name", "Pincode", "ALTERNATE_NUMBER", "Email", "Ownership" })
-            if (Site.Query("SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = 'Process_1_Master' AND COLUMN_NAME = @c", new SqlParameter("@c", c)).Rows.Count == 0)
-                Site.Query($"ALTER TABLE Process_1_Master ADD {c} varchar(100)");
+        Part011Tests.Process1Tables("NAME,title,middle_initial,House_no_flat_Building_name,Steet_Name_Locality,Landmark,City_Name,Pincode,ALTERNATE_NUMBER,Email,Ownership");
         int logId = Convert.ToInt32(Site.Scalar(@"INSERT INTO Process_1_Master (Phone_No, NAME, City_Name, Email) VALUES ('9800026326', 'Ravi', 'Pune', 'r@x.in');
             INSERT INTO Process_1_Log (Master_Id, Phone_No, Start_Time, Remarks) VALUES (SCOPE_IDENTITY(), '9800026326', GETDATE(), 'call back'); SELECT SCOPE_IDENTITY()"));
         using var api = new Outside("SUCCESS: add_lead LEAD HAS BEEN ADDED");

@@ -8,10 +8,9 @@ public class Part268Tests
 {
     static long SavedCall(bool connected)
     {
-        Site.Query(@"IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_19_Master') BEGIN
-            CREATE TABLE Process_19_Master (Master_Id int IDENTITY(1,1) PRIMARY KEY, Phone_No varchar(16), CUSTOMER_NAME varchar(50), City varchar(50), CampaignName24 varchar(50), leadId24 varchar(50));
-            CREATE TABLE Process_19_Log (Log_Id int IDENTITY(1,1) PRIMARY KEY, Master_Id int, Start_Time datetime, Unique_Id varchar(30), Crm_Unique_Id varchar(50), CallStatus varchar(50),
-                SAN_Sub_Disposition varchar(100), Call_Connected bit, Agent_Name varchar(50)) END");
+        Site.Table("Process_19_Master", "Master_Id int IDENTITY(1,1) PRIMARY KEY, Phone_No varchar(16), CUSTOMER_NAME varchar(50), City varchar(50), CampaignName24 varchar(50), leadId24 varchar(50)");
+        Site.Table("Process_19_Log", @"Log_Id int IDENTITY(1,1) PRIMARY KEY, Master_Id int, Start_Time datetime, Unique_Id varchar(30), Crm_Unique_Id varchar(50), CallStatus varchar(50),
+            SAN_Sub_Disposition varchar(100), Call_Connected bit, Agent_Name varchar(50)");
         var unique = "U" + Random.Shared.Next(100000, 999999);
         return Convert.ToInt64(Site.Scalar(@"INSERT INTO Process_19_Master (Phone_No, CUSTOMER_NAME, City, CampaignName24, leadId24) VALUES ('9800026826', 'Asha', 'Pune', 'Loans', 'L26');
             INSERT INTO Process_19_Log (Master_Id, Start_Time, Unique_Id, Crm_Unique_Id, CallStatus, SAN_Sub_Disposition, Call_Connected, Agent_Name)

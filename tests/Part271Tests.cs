@@ -16,7 +16,7 @@ public class Part271Tests
         int campaign = Convert.ToInt32(Site.Scalar("INSERT INTO Campaign_Master (Campaign_Name, Process_Id, Status) VALUES (@n, @p, 1); SELECT SCOPE_IDENTITY()",
             new SqlParameter("@n", "C" + pid), new SqlParameter("@p", pid)));
         // The page keeps its call list in Campaign_<campaign id>_Mapping (as all its queries name it), not the process's.
-        Part092Tests.Table($"Campaign_{campaign}_Mapping", @"SrNo int IDENTITY(1,1) NOT NULL PRIMARY KEY, Campaign_Id int, Customer_Id int, Dialed bit, Agent_Id varchar(100),
+        Site.Table($"Campaign_{campaign}_Mapping", @"SrNo int IDENTITY(1,1) NOT NULL PRIMARY KEY, Campaign_Id int, Customer_Id int, Dialed bit, Agent_Id varchar(100),
             Call_Again_Time datetime, Last_Call_Time datetime, Disposition varchar(50), No_Of_Attempts int, Call_Again_PhoneNo varchar(16), File_Id int, Last_Log_Id int");
         int input = Convert.ToInt32(Site.Scalar(@"INSERT INTO Input_Master (Input_Name, Process_Id, Display_Disposition, Display_Campaign, Display_Call_Back, Dispaly_Call_Back_No, Display_Branch,
             Display_Log, Editable_Disposition, Editable_Campaign, Editable_Call_Back, Editable_Call_Back_No, Editable_Branch, Display_Attachements) VALUES (@n, @p, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 0);

@@ -9,7 +9,7 @@ public class Part274Tests
     [Fact]
     public void PushesTheLeadAndLogsTheReply()
     {
-        Part083Tests.Fields("Process_1_Master", "source,NAME_OF_STUDENT,EMAIL_ID,state,city,Campus,Course,Specialisation");
+        Part011Tests.Process1Tables("source,NAME_OF_STUDENT,EMAIL_ID,state,city,Campus,Course,Specialisation");
         var master = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Master (Phone_No, NAME_OF_STUDENT, EMAIL_ID, Course) VALUES ('9808300274', 'Ravi', 'r@x.in', 'MBA'); SELECT SCOPE_IDENTITY()"));
         var log = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Log (Master_Id, Start_Time) VALUES (@m, GETDATE()); SELECT SCOPE_IDENTITY()", new SqlParameter("@m", master)));
         string reply;

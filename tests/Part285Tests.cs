@@ -8,11 +8,9 @@ public class Part285Tests
     [Fact]
     public void SavesTheDetailsAndTransfersTheCall()
     {
-        Site.Query("IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_10_Master')"
-            + " CREATE TABLE Process_10_Master (Master_Id int IDENTITY(1,1) PRIMARY KEY, Bank_Name varchar(100), City varchar(50), State varchar(50), Branch varchar(50));"
-            + " IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_10229_Master')"
-            + " CREATE TABLE Process_10229_Master (Master_Id int IDENTITY(1,1) PRIMARY KEY, Phone_No varchar(20));"
-            + " DELETE FROM Process_10_Master WHERE Bank_Name = 'Bank285'; INSERT INTO Process_10_Master (Bank_Name, State) VALUES ('Bank285', 'State285');"
+        Site.Table("Process_10_Master", "Master_Id int IDENTITY(1,1) PRIMARY KEY, Bank_Name varchar(100), City varchar(50), State varchar(50), Branch varchar(50)");
+        Site.Table("Process_10229_Master", "Master_Id int IDENTITY(1,1) PRIMARY KEY, Phone_No varchar(20)");
+        Site.Query("INSERT INTO Process_10_Master (Bank_Name, State) VALUES ('Bank285', 'State285');"
             + " DELETE FROM Address_Book_Detail WHERE Phone_no = '5285'; DELETE FROM Address_Book_Master WHERE Contact_Pers = 'IVR285';"
             + " INSERT INTO Address_Book_Master (Contact_Pers) VALUES ('IVR285'); INSERT INTO Address_Book_Detail (Ad_Id, Phone_no) VALUES (SCOPE_IDENTITY(), '5285');"
             + " DELETE FROM Admin_Extention_Master WHERE Extention_No = '2851'; INSERT INTO Admin_Extention_Master (Extention_No, Agent_Name, crm_unique_id_ext) VALUES ('2851', 'agent285', 'U285')");

@@ -10,8 +10,8 @@ public class Part301Tests
     public void TheContactIsAddedAtTheMailingService()
     {
         // Process ids start past 1000 here, so the customer's process 12 tables are made as the hook reads them.
-        if (Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_12_Log'")) == 0)
-            Site.Query("CREATE TABLE Process_12_Master (Master_Id int); CREATE TABLE Process_12_Log (Master_Id int, Start_Time datetime)");
+        Site.Table("Process_12_Master", "Master_Id int");
+        Site.Table("Process_12_Log", "Master_Id int, Start_Time datetime");
         using var mailing = new Outside("{\"result\":\"added\"}");
 
         var html = new Site().Get("Evladex/EvladexAftersave.aspx?MasterId=1");

@@ -7,9 +7,8 @@ public class Part311Tests
 {
     static int Call(params string[] recordings)
     {
-        Part083Tests.Fields("Process_1_Log", "GLUSR_USR_ID,BUYER_NUMBER,CallStatus,Agent_Name");
-        Site.Query("IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_1_SubLog') CREATE TABLE Process_1_SubLog (Crm_Unique_Id varchar(50), Durn float)");
-        Part083Tests.Fields("Process_1_SubLog", "rec_file,PBX_IP");
+        Part011Tests.Process1Tables("", "GLUSR_USR_ID,BUYER_NUMBER");
+        Site.Table("Process_1_SubLog", "Crm_Unique_Id varchar(50), Durn float, rec_file, PBX_IP");
         var crm = Guid.NewGuid().ToString("N");
         int master = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Master (Phone_No) VALUES ('9831100311'); SELECT SCOPE_IDENTITY()"));
         int log = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Log (Master_Id, Start_Time, Agent_Name, GLUSR_USR_ID, CallStatus, Crm_unique_Id) VALUES (@m, GETDATE(), 'agent1', 'U311', 'Connected', @c); SELECT SCOPE_IDENTITY()",

@@ -8,9 +8,8 @@ public class Part312Tests
     [Fact]
     public void AfterSavePostsTheCompletedCall()
     {
-        Part083Tests.Fields("Process_1_Log", "did_no,Agent_Name");
-        Site.Query("IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_1_SubLog') CREATE TABLE Process_1_SubLog (Crm_Unique_Id varchar(50), Durn float)");
-        Part083Tests.Fields("Process_1_SubLog", "rec_file");
+        Part011Tests.Process1Tables("", "did_no");
+        Site.Table("Process_1_SubLog", "Crm_Unique_Id varchar(50), Durn float, rec_file");
         var crm = Guid.NewGuid().ToString("N");
         int master = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Master (Phone_No) VALUES ('9831200312'); SELECT SCOPE_IDENTITY()"));
         Site.Query("INSERT INTO Process_1_Log (Master_Id, Start_Time, End_Time, CallType, Call_Connected, Crm_unique_Id, did_no, Agent_Name) VALUES (@m, '2026-01-05 10:00:00', '2026-01-05 10:02:05', 'Manual', 1, @c, '1800312', 'agent1');" +

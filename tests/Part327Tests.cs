@@ -27,9 +27,13 @@ public class Part327Tests
                     s.Write(System.Text.Encoding.ASCII.GetBytes($"HTTP/1.1 200 OK\r\nContent-Type: application/json\r\nContent-Length: {json.Length}\r\nConnection: close\r\n\r\n{json}"));
                 }
         });
-        var html = new Site().Get("TalriTo/LeadHistory.aspx?PhoneNo=" + phone);
-        serve.Wait(5000);
-        partner.Stop();
+        string html;
+        try
+        {
+            html = new Site().Get("TalriTo/LeadHistory.aspx?PhoneNo=" + phone);
+            serve.Wait(5000);
+        }
+        finally { partner.Stop(); } // 8091 is Outside's for the tests after this one
         Assert.Contains("Term Shield", html);
         Assert.StartsWith($"GET /apis/outsourced/get-lead-purchase-history/agency/{phone}/term", seen[1]);
         Assert.Contains("Authorization: Bearer tok-abcd1234", seen[1]);

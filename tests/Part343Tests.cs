@@ -8,9 +8,8 @@ public class Part343Tests
     [Fact]
     public void PostsTheCustomerOfTheLog()
     {
-        Site.Query("IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_5_Master') CREATE TABLE Process_5_Master (Master_Id int IDENTITY(1,1) NOT NULL, Phone_No varchar(16))");
-        Site.Query("IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_5_Log') CREATE TABLE Process_5_Log (Log_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, Master_Id int)");
-        Part083Tests.Fields("Process_5_Master", "Customer_Name,City_Name,State_Name");
+        Site.Table("Process_5_Master", "Master_Id int IDENTITY(1,1) NOT NULL, Phone_No varchar(16), Customer_Name, City_Name, State_Name");
+        Site.Table("Process_5_Log", "Log_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, Master_Id int");
         int master = Convert.ToInt32(Site.Scalar("INSERT INTO Process_5_Master (Phone_No, Customer_Name, City_Name, State_Name) VALUES ('9834300343', 'Asha', 'Pune', 'MH'); SELECT SCOPE_IDENTITY()"));
         int log = Convert.ToInt32(Site.Scalar("INSERT INTO Process_5_Log (Master_Id) VALUES (@m); SELECT SCOPE_IDENTITY()", new SqlParameter("@m", master)));
         using var api = new Outside("{\"Status\":\"OK\"}");

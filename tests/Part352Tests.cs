@@ -9,7 +9,7 @@ public class Part352Tests
     [Fact]
     public void SendsTheCallToTheCrmWithTheToken()
     {
-        Part083Tests.Fields("Process_1_Log", "CallStatus");
+        Part011Tests.Process1Tables();
         var master = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Master (Phone_No) VALUES ('9803520352'); SELECT SCOPE_IDENTITY()"));
         var log = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Log (Master_Id, Start_Time, End_Time, Duration, Crm_unique_Id) VALUES (@m, '2026-01-02 10:00:00', '2026-01-02 10:01:30', 90, 'rec352'); SELECT SCOPE_IDENTITY()", new SqlParameter("@m", master)));
         using var crm = new Outside("{\"access_token\":\"tok352\"}");

@@ -8,8 +8,7 @@ public class Part354Tests
 {
     static int Call(string gaId)
     {
-        Part083Tests.Fields("Process_1_Master", "GA_ID,Source,SubSource,ProductName");
-        Part083Tests.Fields("Process_1_Log", "CallStatus,SAN_Sub_Disposition,Remarks");
+        Part011Tests.Process1Tables("GA_ID,Source,SubSource,ProductName");
         var master = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Master (Phone_No, GA_ID, Source, SubSource, ProductName) VALUES ('9803540354', @g, 'Web', 'Ads', 'Loan'); SELECT SCOPE_IDENTITY()", new SqlParameter("@g", gaId)));
         Site.Query("INSERT INTO Process_1_Log (Master_Id, Start_Time, CallStatus, SAN_Sub_Disposition, Remarks) VALUES (@m, '2026-01-02 14:05:00', 'Interested', 'Hot', 'call back')", new SqlParameter("@m", master));
         return master;

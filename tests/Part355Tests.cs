@@ -9,8 +9,7 @@ public class Part355Tests
     [Fact]
     public void PostsTheStatusOfTheLead()
     {
-        Part083Tests.Fields("Process_1_Master", "LeadId");
-        Part083Tests.Fields("Process_1_Log", "CallStatus,Remarks");
+        Part011Tests.Process1Tables("LeadId");
         var master = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Master (Phone_No, LeadId) VALUES ('9803550355', 'L355'); SELECT SCOPE_IDENTITY()"));
         var log = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Log (Master_Id, Start_Time, CallStatus, Remarks) VALUES (@m, GETDATE(), 'Interested', 'wants a call'); SELECT SCOPE_IDENTITY()", new SqlParameter("@m", master)));
         using var lms = new Outside("{\"status\":\"updated\"}");

@@ -9,10 +9,8 @@ public class Part360Tests
     public void SearchShowsTheChatsOfTheNumberWithTheirMessagesInOrder()
     {
         Part011Tests.Process1Tables();
-        Part083Tests.Fields("Process_1_Log", "CallStatus,Remarks");
-        Site.Query(@"IF NOT EXISTS (SELECT 1 FROM OMNI_Setup WHERE PID = 1) INSERT INTO OMNI_Setup (PID, IsActive) VALUES (1, 1)
-            IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_1_Omni')
-            CREATE TABLE Process_1_Omni (id int IDENTITY(1,1) NOT NULL, masterid int, logid int, ChatType varchar(50), msg nvarchar(550), SendBy varchar(80), session_id varchar(50), Log_Date datetime default GETDATE(), Agent_Name varchar(50), Ip varchar(20))");
+        Site.Query("IF NOT EXISTS (SELECT 1 FROM OMNI_Setup WHERE PID = 1) INSERT INTO OMNI_Setup (PID, IsActive) VALUES (1, 1)");
+        Site.Table("Process_1_Omni", @"id int IDENTITY(1,1) NOT NULL, masterid int, logid int, ChatType varchar(50), msg nvarchar(550), SendBy varchar(80), session_id varchar(50), Log_Date datetime default GETDATE(), Agent_Name varchar(50), Ip varchar(20)");
         var phone = "98" + Random.Shared.Next(10000000, 99999999);
         var master = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Master (Phone_No, SAN_Caller_Name) VALUES (@p, 'Chat Caller'); SELECT SCOPE_IDENTITY()", new SqlParameter("@p", phone)));
         var log = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Log (Master_Id, Phone_No, Start_Time, CallType, CallStatus, Agent_Name) VALUES (@m, @p, GETDATE(), 'whatsapp', 'Resolved', 'agent1'); SELECT SCOPE_IDENTITY()",

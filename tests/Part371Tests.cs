@@ -17,4 +17,13 @@ public class Part371Tests
         Assert.Contains("\"EQUOTENUMBER\":\"\"", query);
         Assert.DoesNotContain("CAMPAIGN_LINK", query);
     }
+
+    [Fact]
+    public void CallsAfterAnswersLeftOpenStillReachTheService()
+    {
+        // The page leaves each answer open; the site's connection limit (web.config connectionManagement) lets later calls through.
+        using var netcore = new Outside("{\"status\":\"success\"}");
+        for (int i = 0; i < 3; i++) new Site().Get("Evladex/netcoreapi.aspx?ReqType=Equote");
+        Assert.Equal(3, netcore.Requests.Count);
+    }
 }

@@ -6,23 +6,12 @@ using Xunit;
 [Collection("Outside")]
 public class Part378Tests
 {
-    // A customer's table as the page reads it: made if missing, with the columns it lacks added.
-    internal static void Table(string name, string key, params string[] columns)
-    {
-        if (Site.Scalar("SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = @t", new SqlParameter("@t", name)) == null)
-            Site.Query($"CREATE TABLE {name} ({key})");
-        foreach (var c in columns)
-            if (Site.Scalar("SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = @t AND COLUMN_NAME = @c", new SqlParameter("@t", name), new SqlParameter("@c", c.Split(' ')[0])) == null)
-                Site.Query($"ALTER TABLE {name} ADD {c}");
-    }
-
     [Fact]
     public void CallEndIsSentToTheLenderAndLogged()
     {
-        Table("Process_24_Master", "Master_Id int IDENTITY(1,1) PRIMARY KEY", "customer_id1 varchar(20)", "loan_id varchar(20)");
-        Table("Process_24_Log", "Log_Id int IDENTITY(1,1) PRIMARY KEY", "Master_Id int", "Start_Time datetime", "Crm_unique_ID varchar(50)", "Agent_Name varchar(50)");
-        Table("Campaign_24_Mapping", "Customer_Id int", "Last_Call_Time datetime");
-        Table("CDR", "", "cCrm_unique_ID varchar(50)", "Rec_file varchar(100)");
+        Site.Table("Process_24_Master", "Master_Id int IDENTITY(1,1) PRIMARY KEY, customer_id1 varchar(20), loan_id varchar(20)");
+        Site.Table("Process_24_Log", "Log_Id int IDENTITY(1,1) PRIMARY KEY, Master_Id int, Start_Time datetime, Crm_unique_ID varchar(50), Agent_Name varchar(50)");
+        Site.Table("Campaign_24_Mapping", "Customer_Id int, Last_Call_Time datetime");
         var id = Convert.ToInt32(Site.Scalar("INSERT INTO Process_24_Master (customer_id1, loan_id) VALUES ('C77', 'L88'); SELECT SCOPE_IDENTITY()"));
         var uid = Guid.NewGuid().ToString("N");
         Site.Query("INSERT INTO Process_24_Log (Master_Id, Start_Time, Crm_unique_ID, Agent_Name) VALUES (@id, GETDATE(), @u, 'agent1')", new SqlParameter("@id", id), new SqlParameter("@u", uid));

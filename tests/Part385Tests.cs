@@ -9,9 +9,9 @@ public class Part385Tests
 {
     static int Customer()
     {
-        Part378Tests.Table("Process_3_Master", "Master_Id int IDENTITY(1,1) PRIMARY KEY", "Phone_No varchar(16)", "TTS_REC_URL varchar(300)", "TTS_SEC_REC_URL varchar(300)", "LEAP_AUTH_ID varchar(50)", "Rec_file varchar(100)", "sec_Rec_file varchar(100)");
-        Part378Tests.Table("Process_3_Log", "Log_Id int IDENTITY(1,1) PRIMARY KEY", "Master_Id int", "Phone_No varchar(16)", "Start_Time datetime", "End_Time datetime", "HangupCause_Code varchar(10)", "CallStatus varchar(50)");
-        Part378Tests.Table("Campaign_3_Mapping", "Customer_Id int", "Dialed int", "Disposition varchar(50)");
+        Site.Table("Process_3_Master", "Master_Id int IDENTITY(1,1) PRIMARY KEY, Phone_No varchar(16), TTS_REC_URL varchar(300), TTS_SEC_REC_URL varchar(300), LEAP_AUTH_ID varchar(50), Rec_file varchar(100), sec_Rec_file varchar(100)");
+        Site.Table("Process_3_Log", "Log_Id int IDENTITY(1,1) PRIMARY KEY, Master_Id int, Phone_No varchar(16), Start_Time datetime, End_Time datetime, HangupCause_Code varchar(10), CallStatus varchar(50)");
+        Site.Table("Campaign_3_Mapping", "Customer_Id int, Dialed int, Disposition varchar(50)");
         var id = Convert.ToInt32(Site.Scalar("INSERT INTO Process_3_Master (Phone_No, TTS_REC_URL, LEAP_AUTH_ID) VALUES (@p, 'http://rec.example/get.php?sessionID=S1&rec_file_name=a.wav', 'AUTH1'); SELECT SCOPE_IDENTITY()",
             new SqlParameter("@p", "98" + Random.Shared.Next(10000000, 99999999)))); // a process's phone numbers are its key
         Site.Query("INSERT INTO Campaign_3_Mapping (Customer_Id, Dialed) VALUES (@id, 1)", new SqlParameter("@id", id));

@@ -12,8 +12,8 @@ public class Part398Tests
     {
         Part092Tests.KeepPid(239);
         Part092Tests.KeepPid(242);
-        Part092Tests.Table("Process_239_Master", "Master_Id int IDENTITY(1,1) NOT NULL, Brand varchar(50), Category varchar(50), Subsegment varchar(50), Specification varchar(50), SIZE varchar(20), Material varchar(30), Material_Description varchar(100), MRP decimal(18,2)");
-        Part092Tests.Table("Process_242_Master", "Master_Id int IDENTITY(1,1) NOT NULL, Phone_No varchar(16), State varchar(50)");
+        Site.Table("Process_239_Master", "Master_Id int IDENTITY(1,1) NOT NULL, Brand varchar(50), Category varchar(50), Subsegment varchar(50), Specification varchar(50), SIZE varchar(20), Material varchar(30), Material_Description varchar(100), MRP decimal(18,2)");
+        Site.Table("Process_242_Master", "Master_Id int IDENTITY(1,1) NOT NULL, Phone_No varchar(16), State varchar(50)");
         var tag = Guid.NewGuid().ToString("N")[..6];
         Site.Query("INSERT INTO Process_239_Master (Brand, Category, Subsegment, Specification, SIZE, Material, Material_Description, MRP) VALUES (@b, 'Pipes', 'PVC', '4 inch', '3m', @m, 'PVC pipe 3m', 250)",
             new SqlParameter("@b", "B" + tag), new SqlParameter("@m", "M" + tag));

@@ -9,10 +9,7 @@ public class Part404Tests
     [Fact]
     public void SendsTheLeadWithItsLastCallStatusAndLogsTheReply()
     {
-        Part092Tests.Process2Tables();
-        foreach (var (table, field) in new[] { ("Process_2_Master", "LeadId"), ("Process_2_Master", "LeadStatus"), ("Process_2_Log", "HangupCause_Code"), ("Process_2_Log", "SAN_Sub_Disposition"), ("Process_2_Log", "SUB_Sub_Disposition") })
-            if (Site.Query("SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = @t AND COLUMN_NAME = @c", new SqlParameter("@t", table), new SqlParameter("@c", field)).Rows.Count == 0)
-                Site.Query("ALTER TABLE " + table + " ADD " + field + " varchar(100)");
+        Part092Tests.Process2Tables("LeadId,LeadStatus", "HangupCause_Code,SAN_Sub_Disposition,SUB_Sub_Disposition");
         var lead = "L" + Guid.NewGuid().ToString("N")[..8];
         var mid = Convert.ToInt32(Site.Scalar("INSERT INTO Process_2_Master (Phone_No, LeadId, LeadStatus) VALUES ('9876500404', @l, 'Hot'); SELECT SCOPE_IDENTITY()", new SqlParameter("@l", lead)));
         Site.Query("INSERT INTO Process_2_Log (Master_Id, Start_Time, CallStatus, SAN_Sub_Disposition) VALUES (@m, GETDATE(), 'Interested', 'Demo')", new SqlParameter("@m", mid));

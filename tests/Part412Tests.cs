@@ -9,8 +9,8 @@ public class Part412Tests
     [Fact]
     public void HandsTheLeadOverAndLogsIt()
     {
-        Site.Query("IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_22_Master') CREATE TABLE Process_22_Master (Master_Id int IDENTITY(1,1) NOT NULL, Phone_No varchar(16), Name_Of_Caller varchar(50), Vehicle_Registration_Number_MCL varchar(20))");
-        Site.Query("IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_22_Log') CREATE TABLE Process_22_Log (Log_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, Master_Id int, CallStatus varchar(50), Start_Time datetime)");
+        Site.Table("Process_22_Master", "Master_Id int IDENTITY(1,1) NOT NULL, Phone_No varchar(16), Name_Of_Caller varchar(50), Vehicle_Registration_Number_MCL varchar(20)");
+        Site.Table("Process_22_Log", "Log_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, Master_Id int, CallStatus varchar(50), Start_Time datetime");
         int master = Convert.ToInt32(Site.Scalar("INSERT INTO Process_22_Master (Phone_No, Name_Of_Caller, Vehicle_Registration_Number_MCL) VALUES ('9800041200', 'Ravi', 'MH12AB1234'); SELECT SCOPE_IDENTITY()"));
         Site.Query("INSERT INTO Process_22_Log (Master_Id, CallStatus, Start_Time) VALUES (@m, 'Windshield Experts', GETDATE())", new SqlParameter("@m", master));
         using var api = new Outside("OK");

@@ -9,7 +9,7 @@ public class Part416Tests
     [Fact]
     public void SavesTheCallersEmployeeDetails()
     {
-        Part083Tests.Fields("Process_1_Master", "Dept,Desig,Employee_Code,Employee_Name,Fathers_Name");
+        Part011Tests.Process1Tables("Dept,Desig,Employee_Code,Employee_Name,Fathers_Name");
         var phone = "98" + Random.Shared.Next(10000000, 99999999);
         var stored = new string(phone.Select(c => (char)('9' - (c - '0'))).ToArray());
         using var api = new Outside("<Response><Result><Employee><Empcode>E416</Empcode><Empname>Ravi</Empname><Dept>HR</Dept><Desig>Clerk</Desig><Fathername>Mohan</Fathername></Employee></Result></Response>");

@@ -19,8 +19,8 @@ public class Part445Tests
     [Fact]
     public void TheCustomerOfAPolicyNumberComesAsAToken()
     {
-        Site.Query("IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_53_Master') CREATE TABLE Process_53_Master (Master_Id int IDENTITY(1,1) PRIMARY KEY, Phone_No varchar(20))");
-        Site.Query("IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Campaign_53_Mapping') CREATE TABLE Campaign_53_Mapping (SrNo int IDENTITY(1,1) PRIMARY KEY, Campaign_Id int, Customer_Id int)");
+        Site.Table("Process_53_Master", "Master_Id int IDENTITY(1,1) PRIMARY KEY, Phone_No varchar(20)");
+        Site.Table("Campaign_53_Mapping", "SrNo int IDENTITY(1,1) PRIMARY KEY, Campaign_Id int, Customer_Id int");
         var phone = "97" + new Random().Next(10000000, 99999999);
         int master = Convert.ToInt32(Site.Scalar("INSERT INTO Process_53_Master (Phone_No) VALUES (@p); SELECT SCOPE_IDENTITY()", new SqlParameter("@p", phone)));
         Site.Query("INSERT INTO Campaign_53_Mapping (Campaign_Id, Customer_Id) VALUES (1, @m)", new SqlParameter("@m", master));

@@ -5,23 +5,13 @@ using Xunit;
 // the agent ticks one, keys in the amount to convert, picks tenure and booking status, and saves it as booked.
 public class Part446Tests
 {
-    static void Columns(string table, string columns)
-    {
-        // Process_4_Master as Part070Tests and Part187Tests make it, who take it as it is where it stands.
-        Site.Query($"IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = '{table}') CREATE TABLE {table} (Master_Id int IDENTITY(1,1) PRIMARY KEY"
-            + (table == "Process_4_Master" ? ", Dealer_Code varchar(20), Email_id varchar(100), Email_ID_BHL varchar(100), Email_ID_HL varchar(100), Email_Id_MA varchar(100))" : ")"));
-        foreach (var c in columns.Split(';'))
-            if (Site.Query("SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = @t AND COLUMN_NAME = @c", new SqlParameter("@t", table), new SqlParameter("@c", c.Split(' ')[0])).Rows.Count == 0)
-                Site.Query($"ALTER TABLE {table} ADD {c}");
-    }
-
     [Fact]
     public void ATickedTransactionIsBookedWithItsTenure()
     {
-        Columns("Process_4_Master", "Phone_No varchar(16);last_4_digits_of_card_number varchar(4);mobile_calling varchar(16)");
-        Columns("process_6_master", "CheckFlag bit;uni_ref_No varchar(30);Transaction_Date datetime;Merchant_Description varchar(100);Transaction_Amount decimal(12,2);interest_rate decimal(10,3);"
-            + "Booking_status varchar(10);Booking_date datetime;Tenure_Period int;Booked_Amount decimal(12,2);Emi_Amount decimal(12,2);BStatus varchar(10);Compound_Interest decimal(12,2);"
-            + "last_4_digits_of_card_number varchar(4);mobile_calling varchar(16);TotalEmiAmount decimal(12,2);TotalAmountBook decimal(12,2);TotalInterestcomponent decimal(12,2);MasterTableID int");
+        Site.Table("Process_4_Master", "Master_Id int IDENTITY(1,1) PRIMARY KEY, Phone_No varchar(16), last_4_digits_of_card_number varchar(4), mobile_calling varchar(16)");
+        Site.Table("process_6_master", "Master_Id int IDENTITY(1,1) PRIMARY KEY, CheckFlag bit, uni_ref_No varchar(30), Transaction_Date datetime, Merchant_Description varchar(100), Transaction_Amount decimal(12,2), interest_rate decimal(10,3),"
+            + " Booking_status varchar(10), Booking_date datetime, Tenure_Period int, Booked_Amount decimal(12,2), Emi_Amount decimal(12,2), BStatus varchar(10), Compound_Interest decimal(12,2),"
+            + " last_4_digits_of_card_number varchar(4), mobile_calling varchar(16), TotalEmiAmount decimal(12,2), TotalAmountBook decimal(12,2), TotalInterestcomponent decimal(12,2), MasterTableID int");
         var mobile = "95" + new Random().Next(10000000, 99999999);
         var reference = "R" + Guid.NewGuid().ToString("N")[..12];
         int master = Convert.ToInt32(Site.Scalar("INSERT INTO Process_4_Master (Phone_No, last_4_digits_of_card_number, mobile_calling) VALUES (@m, '4460', @m); SELECT SCOPE_IDENTITY()", new SqlParameter("@m", mobile)));

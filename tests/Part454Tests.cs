@@ -10,13 +10,9 @@ public class Part454Tests
     public void ShowsTheRowsOfTheSessionsReportQuery()
     {
         // The call log report of process 1 (cp/AdminReport.aspx, as Part044 sets it up) leaves its query in the session.
-        Part011Tests.Process1Tables();
-        if (Site.Query("SELECT 1 FROM Process_Master WHERE Pid = 1 AND Field_Name = 'Customer_Name'").Rows.Count == 0)
-            Site.Query("INSERT INTO Process_Master (Pid, Field_Name, Field_Description, Field_Type, Control_Type, Field_Length, Order_No) VALUES (1, 'Customer_Name', 'Customer Name', 'Varchar', 'Text Box', 50, 1)");
-        if (Site.Query("SELECT 1 FROM Process_Log WHERE Pid = 1 AND Field_Name = 'Remarks'").Rows.Count == 0)
-            Site.Query("INSERT INTO Process_Log (Pid, Field_Name, Field_Description, Field_Type, Control_Type, Field_Length, Order_No) VALUES (1, 'Remarks', 'Remarks', 'Varchar', 'Text Box', 100, 1)");
-        if (Site.Query("SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = 'Process_1_Log' AND COLUMN_NAME = 'HangupCause_Code'").Rows.Count == 0)
-            Site.Query("ALTER TABLE Process_1_Log ADD HangupCause_Code int");
+        Part011Tests.Process1Tables("", "HangupCause_Code int");
+        Site.Query("INSERT INTO Process_Master (Pid, Field_Name, Field_Description, Field_Type, Control_Type, Field_Length, Order_No) VALUES (1, 'Customer_Name', 'Customer Name', 'Varchar', 'Text Box', 50, 1)");
+        Site.Query("INSERT INTO Process_Log (Pid, Field_Name, Field_Description, Field_Type, Control_Type, Field_Length, Order_No) VALUES (1, 'Remarks', 'Remarks', 'Varchar', 'Text Box', 100, 1)");
         Site.Query("UPDATE Process SET No_of_Master_Column = 2, No_of_Log_Column = 2 WHERE Pid = 1");
         var site = Part043Tests.SignedInAdmin();
         site.Get("Admin/PreviewAMSReport.aspx?reportTypeQ=Agent");

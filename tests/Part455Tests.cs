@@ -6,23 +6,11 @@ using Xunit;
 [Collection("Outside")]
 public class Part455Tests
 {
-    static void Column(string table, string column, string type)
-    {
-        if (Site.Query("SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = @t AND COLUMN_NAME = @c", new SqlParameter("@t", table), new SqlParameter("@c", column)).Rows.Count == 0)
-            Site.Query("ALTER TABLE " + table + " ADD [" + column + "] " + type);
-    }
-
     [Fact]
     public void PostsTheCallOutcomeAndLogsTheReply()
     {
-        if (Site.Scalar("SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_3_Master'") == null)
-            Site.Query("CREATE TABLE Process_3_Master (Master_Id int IDENTITY(1,1) PRIMARY KEY, Phone_No varchar(16)) CREATE TABLE Process_3_Log (Log_Id int IDENTITY(1,1) PRIMARY KEY, Master_Id int, Start_Time datetime)");
-        foreach (var c in "LEAP_AUTH_ID,GLUSR_USR_ID,REC_File,TTS_ID,OFFER_ID,TTS_LANG,LEAD_IDEN,LEAD_IDEN_1,LEAD_IDEN_2,LEAD_IDEN_3".Split(','))
-            Column("Process_3_Master", c, "varchar(100)");
-        Column("Process_3_Log", "Call_Connected", "int");
-        Column("Process_3_Log", "LastIVRDigits", "varchar(20)");
-        Column("Process_3_Log", "HangupCause_Code", "int");
-        Column("Process_3_Log", "CRM_UNIQUE_ID", "varchar(50)");
+        Site.Table("Process_3_Master", "Master_Id int IDENTITY(1,1) PRIMARY KEY, Phone_No varchar(16)", "LEAP_AUTH_ID,GLUSR_USR_ID,REC_File,TTS_ID,OFFER_ID,TTS_LANG,LEAD_IDEN,LEAD_IDEN_1,LEAD_IDEN_2,LEAD_IDEN_3");
+        Site.Table("Process_3_Log", "Log_Id int IDENTITY(1,1) PRIMARY KEY, Master_Id int, Start_Time datetime, Call_Connected int, LastIVRDigits varchar(20), HangupCause_Code int, CRM_UNIQUE_ID varchar(50)");
         var uid = Guid.NewGuid().ToString("N");
         var m = Convert.ToInt32(Site.Scalar("INSERT INTO Process_3_Master (Phone_No, LEAP_AUTH_ID, TTS_ID) VALUES ('9800000455', 'L455', 'T455'); SELECT SCOPE_IDENTITY()"));
         Site.Query("INSERT INTO Process_3_Log (Master_Id, Start_Time, Call_Connected, LastIVRDigits, HangupCause_Code, CRM_UNIQUE_ID) VALUES (@m, GETDATE(), 1, '21', 16, @u)", new SqlParameter("@m", m), new SqlParameter("@u", uid));

@@ -9,8 +9,7 @@ public class Part460Tests
     [Fact]
     public void ANumberWithNoLeadGetsTheLeadCreatedWithItsCall()
     {
-        Part083Tests.Fields("Process_1_Master", "Patient_Name");
-        Part083Tests.Fields("Process_1_Log", "did_no");
+        Part011Tests.Process1Tables("Patient_Name", "did_no");
         var phone = "97" + Random.Shared.Next(10000000, 99999999);
         var m = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Master (Phone_No, Patient_Name) VALUES (@p, 'Meera'); SELECT SCOPE_IDENTITY()", new SqlParameter("@p", phone)));
         Site.Query("INSERT INTO Process_1_Log (Master_Id, Phone_No, Agent_Name, Start_Time, End_Time, CallType, Call_Connected, CallStatus, Remarks) VALUES (@m, @p, 'agent1', GETDATE(), DATEADD(SECOND, 125, GETDATE()), 'Received', 1, 'Interested', 'call back')",

@@ -8,8 +8,8 @@ public class Part477Tests
     [Fact]
     public void TodaysDeveloperRequestIsSentAndLogged()
     {
-        Site.Query("IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_158_Master') CREATE TABLE Process_158_Master (Master_Id int IDENTITY(1,1) PRIMARY KEY, Customer_Name varchar(50), Email_Id varchar(50), Phone_No varchar(20), Property_Type varchar(50), Locality varchar(50), City varchar(50));"
-            + " IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_159_Master') CREATE TABLE Process_159_Master (Master_Id int IDENTITY(1,1) PRIMARY KEY, User_Ref_Number int)");
+        Site.Table("Process_158_Master", "Master_Id int IDENTITY(1,1) PRIMARY KEY, Customer_Name varchar(50), Email_Id varchar(50), Phone_No varchar(20), Property_Type varchar(50), Locality varchar(50), City varchar(50)");
+        Site.Table("Process_159_Master", "Master_Id int IDENTITY(1,1) PRIMARY KEY, User_Ref_Number int");
         var id = Convert.ToInt32(Site.Scalar("INSERT INTO Process_158_Master (Customer_Name, Phone_No, Property_Type, Locality, City) VALUES ('Meera', '9800000477', 'Flat', 'North', 'Pune'); SELECT SCOPE_IDENTITY()"));
         Site.Query("DELETE Developer_Request WHERE Customer_Id = @m; INSERT INTO Developer_Request (Customer_Id, Project_Id, Request_Date) VALUES (@m, 77, GETDATE())", new SqlParameter("@m", id)); // another test's requests may name this id
         using var portal = new Outside("{}");

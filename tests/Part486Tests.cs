@@ -9,10 +9,7 @@ public class Part486Tests
     [Fact]
     public void StoresTheGatewaysContactOnTheLead()
     {
-        Part011Tests.Process1Tables();
-        foreach (var c in new[] { "vid", "profile_url", "firstname", "lastname" })
-            if (Site.Query("SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = 'Process_1_Master' AND COLUMN_NAME = @c", new SqlParameter("@c", c)).Rows.Count == 0)
-                Site.Query("ALTER TABLE Process_1_Master ADD " + c + " varchar(200)");
+        Part011Tests.Process1Tables("vid varchar(200), profile_url varchar(200), firstname varchar(200), lastname varchar(200)");
         var phone = "96" + DateTime.Now.ToString("HHmmssfff").Substring(0, 8);
         var id = Convert.ToString(Site.Scalar("INSERT INTO Process_1_Master (Phone_No) VALUES (@p); SELECT SCOPE_IDENTITY()", new SqlParameter("@p", phone)));
         using var crm = new Outside("{\"status\":\"true\",\"data\":{\"vid\":\"501\",\"profile-url\":\"http://crm/501\",\"properties\":{\"firstname\":{\"value\":\"Ann\"},\"lastname\":{\"value\":\"O'Lee\"}}}}");

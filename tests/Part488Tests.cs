@@ -25,5 +25,6 @@ public class Part488Tests
         site.Get("AutoDeleteQuery.aspx");
         site.PostBack(new() { [P + "Admin_Password"] = "wrong", [P + "btnConfirmOk"] = "OK" });
         Assert.Equal("/Admin/unauthorize.aspx", site.Address.AbsolutePath);
+        Assert.Contains("You are not authorized to open this page.", site.Html);
     }
 }

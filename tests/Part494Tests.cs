@@ -14,11 +14,7 @@ public class Part494Tests
             (215, "HOSPITAL_NAME,Hospital_Address,City,State,With_Effect_From"),
             (219, "Type,Name,State,City,Address,Regional_helpline_No,Toll_Free,Windshield_Repair_Facility,Free_Door_Step_Service,Free_Battery_Check_Up_10_off_on_replacement,Free_Wiper_Blade_Check_Up_10_off_on_replacement,Vacuum_Cleaning_Service_Rs_50_off"),
             (220, "Type,Garage_Name,State,City,Address,Contact_Person,Contact_no,Free_Pick_of_Car,Free_Wash,Discount_on_labor_Spares,Free_General_checkup,Discount_on_Wheel_Alignment_Balancing,Manufacturer,Free_Ac_Checkup") })
-        {   // another test may have made the fixed pid's table with other columns
-            Site.Query($"IF OBJECT_ID('Process_{pid}_Master') IS NULL CREATE TABLE Process_{pid}_Master (Master_Id INT IDENTITY(1,1) PRIMARY KEY)");
-            foreach (var c in cols.Split(','))
-                Site.Query($"IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = 'Process_{pid}_Master' AND COLUMN_NAME = '{c}') ALTER TABLE Process_{pid}_Master ADD [{c}] VARCHAR(100) NULL");
-        }
+            Site.Table($"Process_{pid}_Master", "Master_Id INT IDENTITY(1,1) PRIMARY KEY", cols);
     }
 
     [Fact]

@@ -5,13 +5,15 @@ using Xunit;
 [Collection("Outside")]
 public class Part517Tests
 {
+    // Process 210's master (the page names it) made anew, and SMS_Log's MID.
+    static void Tables()
+    {
+        Site.Table("Process_210_Master", "Master_Id int IDENTITY(1,1) PRIMARY KEY, Phone_No varchar(16), m_fname varchar(30), m_lname varchar(30), Update_From varchar(30)");
+        Site.Query("IF COL_LENGTH('SMS_Log', 'MID') IS NULL ALTER TABLE SMS_Log ADD MID int");
+    }
+
     static int Record(string phone, string updateFrom)
     {
-        Site.Query("IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_210_Master')"
-            + " CREATE TABLE Process_210_Master (Master_Id int IDENTITY(1,1) PRIMARY KEY);"
-            + " IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = 'SMS_Log' AND COLUMN_NAME = 'MID') ALTER TABLE SMS_Log ADD MID int");
-        foreach (var c in new[] { "Phone_No varchar(16)", "m_fname varchar(30)", "m_lname varchar(30)", "Update_From varchar(30)" }) // another test may have made the table
-            Site.Query($"IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = 'Process_210_Master' AND COLUMN_NAME = '{c.Split(' ')[0]}') ALTER TABLE Process_210_Master ADD {c}");
         return Convert.ToInt32(Site.Scalar("INSERT INTO Process_210_Master (Phone_No, m_fname, m_lname, Update_From) VALUES (@p, 'Asha', 'Rao', @u); SELECT SCOPE_IDENTITY()",
             new SqlParameter("@p", phone), new SqlParameter("@u", updateFrom)));
     }
@@ -19,6 +21,7 @@ public class Part517Tests
     [Fact]
     public void FeedbackSmsIsQueuedWithTheShortLink()
     {
+        Tables();
         var phone = "98" + DateTime.Now.Ticks % 100000000;
         int id = Record(phone, "");
         Site.Query("INSERT INTO Sales_WebLink_Log (MasterId) VALUES (@m)", new SqlParameter("@m", id));
@@ -34,6 +37,7 @@ public class Part517Tests
     [Fact]
     public void AnsweredPhoneGetsNoSecondSms()
     {
+        Tables();
         var phone = "97" + DateTime.Now.Ticks % 100000000;
         Record(phone, "Web");
         int id = Record(phone, "");

@@ -8,9 +8,8 @@ public class Part537Tests
 {
     static int Lead(string uniqueId, string product, string source)
     {
-        Part542Tests.DateOfBirth();
-        Part083Tests.Fields("Process_1_Master", "NAME,EMAIL,City,Unique_id,Source,Campaign,MOBILE,DOB,GENDER,LeadSource,SubSource,ProductName,SAN_InsertDate");
-        Part083Tests.Fields("Process_1_Log", "CallStatus,SAN_Sub_Disposition,Remarks");
+        // Process 1's date of birth is a date (the page formats it).
+        Part011Tests.Process1Tables("DOB datetime,NAME,EMAIL,City,Unique_id,Source,Campaign,MOBILE,GENDER,LeadSource,SubSource,ProductName");
         var master = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Master (Phone_No, NAME, Unique_id, ProductName, Source) VALUES ('9853700537', 'Asha', @u, @p, @s); SELECT SCOPE_IDENTITY()",
             new SqlParameter("@u", uniqueId), new SqlParameter("@p", product), new SqlParameter("@s", source)));
         Site.Query("INSERT INTO Process_1_Log (Master_Id, Start_Time, CallStatus, Remarks) VALUES (@m, GETDATE(), 'Interested', 'r537')", new SqlParameter("@m", master));

@@ -6,23 +6,17 @@ using Xunit;
 [Collection("Outside")]
 public class Part542Tests
 {
-    // Process 1's date of birth is a date (the page formats it).
-    internal static void DateOfBirth()
-    {
-        Part011Tests.Process1Tables();
-        Site.Query("IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = 'Process_1_Master' AND COLUMN_NAME = 'DOB') ALTER TABLE Process_1_Master ADD DOB datetime");
-    }
 
     static readonly string[] Documents = { "PhotoFile", "ApplicationForm", "ReferenceLetter", "PoliceClearenceCertificate", "IdProof", "PanCard", "AdharCard", "RbankStatement" };
 
     static int Log(int documents)
     {
-        DateOfBirth();
-        Part083Tests.Fields("Process_1_Master", "First_Name,Last_Name,Father_Name,Current_Doorno,Current_Street,Current_Town,Current_District,Current_State,Current_Pincode," +
+        // Process 1's date of birth is a date (the page formats it).
+        Part011Tests.Process1Tables("DOB datetime,First_Name,Last_Name,Father_Name,Current_Doorno,Current_Street,Current_Town,Current_District,Current_State,Current_Pincode," +
             "Permanent_Doorno,Permanent_Street,Permanent_Town,Permanent_District,Permanent_State,Permanent_Pincode,Emergency_Relation,Emergency_Relation_Name,Emergency_Mobile," +
             "Emergency_Relation_Name1,Emergency_Relation1,Emergency_Mobile1,Marital_Status,blood_group,Mother_Tongue,Known_Languages,Aadhaar_No,Pan_No,Bank_Account_No," +
             "bank_account_name,Bank_Name,IFSC_Code,Email_ID,Gender,Work_Company,Work_Role,Work_Type");
-        Site.Query("IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_1_Attachement') CREATE TABLE Process_1_Attachement (Attachement_Id int IDENTITY(1,1) NOT NULL, Master_Id int, Attachement_Description varchar(200), Attachement_Path varchar(200))");
+        Site.Table("Process_1_Attachement", "Attachement_Id int IDENTITY(1,1) NOT NULL, Master_Id int, Attachement_Description varchar(200), Attachement_Path varchar(200)");
         int master = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Master (Phone_No, First_Name, DOB) VALUES ('9854200542', 'Kiran', '1990-04-05'); SELECT SCOPE_IDENTITY()"));
         foreach (var d in Documents.Take(documents))
             Site.Query("INSERT INTO Process_1_Attachement (Master_Id, Attachement_Description, Attachement_Path) VALUES (@m, @d, '~/Login.aspx')", new SqlParameter("@m", master), new SqlParameter("@d", d));

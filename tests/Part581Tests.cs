@@ -9,11 +9,7 @@ public class Part581Tests
     [Fact]
     public void FindsThePolicyByItsNumber()
     {
-        if (Site.Query("SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_5_Master'").Rows.Count == 0)
-            Site.Query("CREATE TABLE Process_5_Master (Master_Id int IDENTITY(1,1) NOT NULL, Phone_No varchar(16))");
-        foreach (var f in Columns.Split(','))
-            if (Site.Query("SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = 'Process_5_Master' AND COLUMN_NAME = @c", new SqlParameter("@c", f)).Rows.Count == 0)
-                Site.Query("ALTER TABLE Process_5_Master ADD " + f + " varchar(100)");
+        Site.Table("Process_5_Master", "Master_Id int IDENTITY(1,1) NOT NULL, Phone_No varchar(16)", Columns);
         var policy = "POL" + Random.Shared.Next(1000000, 9999999);
         Site.Query("INSERT INTO Process_5_Master (Phone_No, Policy_No, Proposer_Name, Delivery_Status) VALUES (@p, @n, 'Kiran', 'Delivered')",
             new SqlParameter("@p", "96" + Random.Shared.Next(10000000, 99999999)), new SqlParameter("@n", policy));

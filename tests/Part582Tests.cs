@@ -9,8 +9,7 @@ public class Part582Tests
     [Fact]
     public void PostsTheLeadToThePortal()
     {
-        Part083Tests.Fields("Process_1_Master", "Customer_Name,EMailid,Customer_City,TC_Name,Source_Of_Candidate");
-        Part083Tests.Fields("Process_1_Log", "CallStatus,Remarks,Callback_Set_Time");
+        Part011Tests.Process1Tables("EMailid,Customer_City,TC_Name,Source_Of_Candidate");
         var phone = "97" + Random.Shared.Next(10000000, 99999999);
         var master = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Master (Phone_No, Customer_Name, EMailid, Customer_City, TC_Name, Source_Of_Candidate) VALUES (@p, 'Asha', 'a@x.in', 'Pune', 'tc1', 'Web'); SELECT SCOPE_IDENTITY()", new SqlParameter("@p", phone)));
         var log = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Log (Master_Id, Start_Time, CallStatus, Remarks) VALUES (@m, GETDATE(), 'Interested', 'call later'); SELECT SCOPE_IDENTITY()", new SqlParameter("@m", master)));

@@ -107,6 +107,24 @@ public class Site
         return table;
     }
 
+    // A table of the test's own under the name that a customer's page reads (Process_4_Master, Campaign_9_Mapping ...):
+    // made anew, whatever an earlier test left under that name. Column definitions as CREATE TABLE takes them, in one
+    // or more lists (a column named twice is made once); a bare name is a varchar(100). The identity goes on from the
+    // old table's, so that ids kept in other tables (logs of earlier calls) name no new row.
+    public static void Table(string name, params string[] columns)
+    {
+        var list = columns.SelectMany(c => Regex.Split(c, @",(?![^(]*\))")).Select(c => c.Trim()).Where(c => c != "")
+            .DistinctBy(c => c.Split(' ')[0].ToLowerInvariant()).Select(c => c.Contains(' ') ? c : c + " varchar(100)").ToList();
+        int i = list.FindIndex(c => c.Contains("IDENTITY(1,1)", StringComparison.OrdinalIgnoreCase));
+        if (i >= 0)
+        {
+            var key = list[i].Split(' ')[0];
+            var last = Scalar($"IF COL_LENGTH('{name}', '{key}') IS NOT NULL SELECT MAX({key}) FROM {name}");
+            list[i] = Regex.Replace(list[i], @"IDENTITY\(1,1\)", $"IDENTITY({(last is null or DBNull ? 1 : Convert.ToInt64(last) + 1)},1)", RegexOptions.IgnoreCase);
+        }
+        Query($"IF OBJECT_ID('{name}') IS NOT NULL DROP TABLE {name}; CREATE TABLE {name} ({string.Join(", ", list)})");
+    }
+
     public static object Scalar(string sql, params SqlParameter[] parameters)
     {
         var table = Query(sql, parameters);

@@ -40,9 +40,9 @@ public class fileUpload : System.Web.Services.WebService
                     string fileType = file.ContentType;
 
 
-                    string baseFolder = Path.GetFullPath(HttpContext.Current.Server.MapPath("WAAttachment")).TrimEnd('\\') + "\\";
+                    string baseFolder = Path.GetFullPath(HttpContext.Current.Server.MapPath("WAAttachment")).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
                     string targetFolder = Path.GetFullPath(HttpContext.Current.Server.MapPath(FileLocation));
-                    if (!(targetFolder.TrimEnd('\\') + "\\").StartsWith(baseFolder, StringComparison.OrdinalIgnoreCase))
+                    if (!(targetFolder.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar).StartsWith(baseFolder, StringComparison.OrdinalIgnoreCase))
                     {
                         throw new InvalidOperationException("Invalid session id.");
                     }

@@ -1043,7 +1043,6 @@ public partial class AfterSaveURlDrabetixSendEmail : System.Web.UI.Page
                 mail.IsBodyHtml = true;
 
                 SmtpClient smtp = new SmtpClient();
-                smtp.UseDefaultCredentials = true;
                 smtp.Host = emailServer;
                 smtp.Credentials = new NetworkCredential(userName, password);
                 if (enableSsl)

@@ -209,7 +209,7 @@ CREATE OR REPLACE FUNCTION tsql_todate(d timestamp, style int) RETURNS timestamp
 CREATE OR REPLACE VIEW tsql_objects AS
   SELECT coalesce(n.spelling, c.relname)::citext AS name, c.oid::int AS object_id,
          (CASE c.relkind WHEN 'v' THEN 'V' ELSE 'U' END)::citext AS type, 0 AS parent_object_id, localtimestamp AS create_date
-  FROM pg_class c LEFT JOIN tsql_names n ON n.tbl = c.relname AND n.col = ''
+  FROM pg_class c LEFT JOIN tsql_names n ON n.tbl = c.relname COLLATE "default" AND n.col = ''
   WHERE c.relnamespace = 'public'::regnamespace AND c.relkind IN ('r', 'v', 'p') AND c.relname NOT LIKE 'tsql\_%' AND c.relname NOT IN ('sysobjects', 'syscolumns')
   UNION ALL
   SELECT p.name, 1000000000 + p.id, p.kind::citext, coalesce(to_regclass(lower(p.parent))::oid::int, 0), p.created FROM tsql_procs p;

@@ -454,7 +454,10 @@ class Session : IDisposable
     void FixIdentity(string table)
     {
         var col = IdentityColumn(table);
-        if (col != null) Raw($"SELECT setval(pg_get_serial_sequence('{Rw.Ident(table).Replace("'", "''")}', '{col}'), coalesce((SELECT max({col}) FROM {Rw.Ident(table)}), 0) + 1, false)");
+        // As SQL Server: an explicit value above the identity moves it on; the identity never goes back.
+        if (col == null) return;
+        var seq = Scalar("SELECT pg_get_serial_sequence(@t, @c)", ("t", Rw.Ident(table)), ("c", col)) as string;
+        if (seq != null) Raw($"SELECT setval('{seq.Replace("'", "''")}', greatest(coalesce((SELECT max({col}) FROM {Rw.Ident(table)}), 0) + 1, (SELECT CASE WHEN is_called THEN last_value + 1 ELSE last_value END FROM {seq})), false)");
     }
 
     // ---------- variables ----------
