@@ -1,5 +1,4 @@
 using System.Data.SqlClient;
-using System.Net;
 using Xunit;
 
 // Admin/fenestrationAPI.aspx: posts a lead of a process to the partner's lead API (FenestrationLeadUrl, here a

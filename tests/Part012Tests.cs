@@ -5,7 +5,7 @@ using Xunit;
 public class Part012Tests
 {
     static string Call(string body) =>
-        new HttpClient().PostAsync(Site.Url + "/JalraBex/blinedtransferapi.aspx?RequestFor=REDIRECT", new StringContent(body, Encoding.UTF8)).Result.Content.ReadAsStringAsync().Result;
+        new Site().Post("JalraBex/blinedtransferapi.aspx?RequestFor=REDIRECT", new StringContent(body, Encoding.UTF8));
 
     [Fact]
     public void AgentOnCallIsTransferredAndTheRequestLogged()

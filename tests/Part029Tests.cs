@@ -5,13 +5,7 @@ using Xunit;
 // dortenoapi.aspx: the SMS log between two dates, as JSON, for a caller with the API key.
 public class Part029Tests
 {
-    static string Post(string key, string body)
-    {
-        using var http = new HttpClient();
-        var request = new HttpRequestMessage(HttpMethod.Post, Site.Url + "/dortenoapi.aspx") { Content = new StringContent(body, Encoding.UTF8, "text/plain") };
-        request.Headers.TryAddWithoutValidation("Authorization", key);
-        return http.Send(request).Content.ReadAsStringAsync().Result;
-    }
+    static string Post(string key, string body) => new Site().Post("dortenoapi.aspx", new StringContent(body, Encoding.UTF8, "text/plain"), key);
 
     [Fact]
     public void ReturnsTheSmsLogOfTheDates()

@@ -1,5 +1,4 @@
 using System.Data.SqlClient;
-using System.Net;
 using Xunit;
 
 // 035_part: Evladex/DORDEVO/dordevosmsapi.aspx sends PhoneNo and msg to the SMS gateway (setting DORDEVOSMSAPI,

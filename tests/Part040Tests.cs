@@ -32,7 +32,7 @@ public class Part040Tests
     {
         var vid = NewCall();
         var body = "{\"callid\":\"" + vid + "\",\"start_time\":\"2026-01-02 10:00:00\",\"answer_time\":\"2026-01-02 10:00:10\",\"end_time\":\"2026-01-02 10:02:40\",\"rec_file\":\"\",\"rec_path\":\"\",\"disconnect_by\":\"client\"}";
-        var reply = new HttpClient().PostAsync(Site.Url + "/videocallingwebhook.aspx?RequestType=CallEnd&VID=" + vid, new StringContent(body, Encoding.UTF8, "text/plain")).Result.Content.ReadAsStringAsync().Result;
+        var reply = new Site().Post("videocallingwebhook.aspx?RequestType=CallEnd&VID=" + vid, new StringContent(body, Encoding.UTF8, "text/plain"));
         Assert.Equal("{\"encrypted_data\":\"200\",\"data\":\"success\"}", reply);
         var cdr = Site.Query("SELECT called_no, durn, agent_name, Reason, cMaster_Id FROM CDR WHERE unique_id = @v", new SqlParameter("@v", vid)).Rows[0];
         Assert.Equal("9876543210", cdr[0]);

@@ -7,7 +7,7 @@ using Xunit;
 public class Part071Tests
 {
     static string Post(string json) =>
-        new HttpClient().PostAsync(Site.Url + "/Radiate/OBTEROInsertRecord.aspx", new StringContent(json, Encoding.UTF8, "text/plain")).Result.Content.ReadAsStringAsync().Result;
+        new Site().Post("Radiate/OBTEROInsertRecord.aspx", new StringContent(json, Encoding.UTF8, "text/plain"));
 
     [Fact]
     public void PostedLeadIsQueuedForDialling()

@@ -1,5 +1,4 @@
 using System.Data.SqlClient;
-using System.Text.RegularExpressions;
 using Xunit;
 
 // rendaro.aspx (092_part/src/shuttlapi.aspx.cs): a lead pushed as JSON lands in process 2 and is queued in its
@@ -9,11 +8,7 @@ public class Part092Tests
 {
     const string Lead = "{\"Phone_No\":\"9876500092\",\"Name\":\"Ravi\",\"Email\":\"ravi@example.com\",\"Primary_Phone\":\"9876500092\",\"Secondary_Phone\":\"\",\"Priority\":\"PRIO\",\"Stage\":\"New\",\"Groups\":\"North\",\"Region\":\"Delhi\",\"Alternatenumber\":\"\",\"Referred_Phone_No\":\"\",\"Referred_Name\":\"\"}";
 
-    static string Post(string json)
-    {
-        using var http = new HttpClient();
-        return http.PostAsync(Site.Url + "/rendaro.aspx", new StringContent(json)).Result.Content.ReadAsStringAsync().Result;
-    }
+    static string Post(string json) => new Site().Post("rendaro.aspx", new StringContent(json));
 
     // Process 2, which jobs' code names by number: its row is kept so that process creation never takes pid 2; its tables
     // are made anew, with the fields of the test's own page (master, log: column lists as Site.Table takes them).

@@ -4,13 +4,7 @@ using Xunit;
 // DorteNo/apfapi.aspx: gives a partner, who names the key, a process and a period, the calls of that process in JSON.
 public class Part109Tests
 {
-    static string Post(string key, string json)
-    {
-        using var http = new HttpClient();
-        var request = new HttpRequestMessage(HttpMethod.Post, Site.Url + "/DorteNo/apfapi.aspx") { Content = new StringContent(json) };
-        request.Headers.TryAddWithoutValidation("Authorization", key);
-        return http.Send(request).Content.ReadAsStringAsync().Result;
-    }
+    static string Post(string key, string json) => new Site().Post("DorteNo/apfapi.aspx", new StringContent(json), key);
 
     [Fact]
     public void CallsOfTheProcessInThePeriodAreReturned()

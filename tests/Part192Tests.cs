@@ -15,13 +15,7 @@ public class Part192Tests
         return Convert.ToBase64String(aes.CreateEncryptor().TransformFinalBlock(b, 0, b.Length));
     }
 
-    static string Post(string auth, string body)
-    {
-        using var http = new HttpClient();
-        var req = new HttpRequestMessage(HttpMethod.Post, Site.Url + "/Evladex/dordevoapi.aspx") { Content = new StringContent(body) };
-        req.Headers.TryAddWithoutValidation("Authorization", auth);
-        return http.Send(req).Content.ReadAsStringAsync().Result;
-    }
+    static string Post(string auth, string body) => new Site().Post("Evladex/dordevoapi.aspx", new StringContent(body), auth);
 
     [Fact]
     public void LeadsAreStoredDecryptedAndBadOnesLogged()

@@ -4,13 +4,7 @@ using Xunit;
 // 195_part: Evladex/reverseapiotpsale.aspx, the OTP-sale report API: checks the caller and the dates, logs failures.
 public class Part195Tests
 {
-    static string Post(string auth, string body)
-    {
-        using var http = new HttpClient();
-        var req = new HttpRequestMessage(HttpMethod.Post, Site.Url + "/Evladex/reverseapiotpsale.aspx") { Content = new StringContent(body) };
-        req.Headers.TryAddWithoutValidation("Authorization", auth);
-        return http.Send(req).Content.ReadAsStringAsync().Result;
-    }
+    static string Post(string auth, string body) => new Site().Post("Evladex/reverseapiotpsale.aspx", new StringContent(body), auth);
 
     [Fact]
     public void DatesAreCheckedAndFailuresLogged()

@@ -5,13 +5,7 @@ using Xunit;
 // 245_part: Evladex/UpdateFromValtaNo.aspx, the lead partner's outcome push for process 20's records, by phone number.
 public class Part245Tests
 {
-    static string Post(string auth, string body)
-    {
-        using var http = new HttpClient();
-        var request = new HttpRequestMessage(HttpMethod.Post, Site.Url + "/Evladex/UpdateFromValtaNo.aspx") { Content = new StringContent(body) };
-        request.Headers.TryAddWithoutValidation("Authorization", auth);
-        return http.Send(request).Content.ReadAsStringAsync().Result;
-    }
+    static string Post(string auth, string body) => new Site().Post("Evladex/UpdateFromValtaNo.aspx", new StringContent(body), auth);
 
     [Fact]
     public void OutcomeIsStoredAndANegativeOneIsCalledAgain()

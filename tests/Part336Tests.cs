@@ -4,13 +4,7 @@ using Xunit;
 // 336_part: Evladex/dordevoapijson.aspx, which stores policies posted as JSON and logs the ones it can't store.
 public class Part336Tests
 {
-    static string Post(string auth, string body)
-    {
-        using var http = new HttpClient();
-        var req = new HttpRequestMessage(HttpMethod.Post, Site.Url + "/Evladex/dordevoapijson.aspx") { Content = new StringContent(body) };
-        req.Headers.TryAddWithoutValidation("Authorization", auth);
-        return http.Send(req).Content.ReadAsStringAsync().Result;
-    }
+    static string Post(string auth, string body) => new Site().Post("Evladex/dordevoapijson.aspx", new StringContent(body), auth);
 
     [Fact]
     public void PoliciesAreStoredAndIncompleteOnesLogged()

@@ -1,5 +1,4 @@
 using System.Data.SqlClient;
-using System.Net.Http.Headers;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -9,10 +8,7 @@ public class Part445Tests
 {
     static JObject Call(string json, string user = "YOUR_API_USER")
     {
-        using var http = new HttpClient();
-        var request = new HttpRequestMessage(HttpMethod.Post, Site.Url + "/Evladex/vcallapi.aspx") { Content = new StringContent(json) };
-        request.Headers.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes(user + ":YOUR_API_PASSWORD")));
-        var body = http.Send(request).Content.ReadAsStringAsync().Result;
+        var body = new Site().Post("Evladex/vcallapi.aspx", new StringContent(json), "Basic " + Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes(user + ":YOUR_API_PASSWORD")));
         return JObject.Parse(body.Substring(0, body.LastIndexOf('}') + 1));
     }
 

@@ -7,12 +7,7 @@ public class Part499Tests
 {
     const string Fields = "IPAD_Lead_ID AgentName AgentID CallCenter_Allocation INTERACTION_ID Date_and_Time SIS_ID OPPORTUNITY_ID COMPANY_NAME Financial_Waiver Resident_Indian Rider1 Rider2 Rider3 Rider4 Rider5 Source_Inculcation utm_term utm_content utm_adgroup CAMCode sub_campaign MCID GAID Business_type_id Flow Lead_Type Smoker_Flag Date_of_Birth Age Gender Income Beaur_API_Flag Annual_Income NRI_Customer_Flag PAN_Number Preferred_Language SELLANEX_Employee CURNT_STATE CURNT_CITY CURNT_DISTRICT_LANDMARK CURNT_ADDRESS3 CURNT_ADDRESS2 CURNT_ADDRESS Country Existing_Policy_holder Married_Status GC_PASA_FLAG CURNT_ZIP_CODE PLAN_CODE PRODUCT_NAME SUM_ASSURED POLICY_TERM PREMIUM_PAYMENT_TERM PREMIUM_MODE PREMIUM_BASE Premium utm_campaign GST utm_medium utm_source POLICY_NO PAYMENT_ID PAYMENT_TIMESTAMP PAYMENT_STATUS PAGE_NAME EVENT_NAME additional_field4 additional_field3 additional_field2 additional_field1 Remarks cid First_Name OTP_Verified Middle_Name Last_Name Mobile_Number Email Address_Location";
 
-    static string Post(string auth, string json)
-    {
-        var request = new HttpRequestMessage(HttpMethod.Post, Site.Url + "/Evladex/dordevoVYMOapi.aspx") { Content = new StringContent(json, System.Text.Encoding.UTF8, "application/json") };
-        request.Headers.TryAddWithoutValidation("Authorization", auth);
-        return new HttpClient().Send(request).Content.ReadAsStringAsync().Result;
-    }
+    static string Post(string auth, string json) => new Site().Post("Evladex/dordevoVYMOapi.aspx", new StringContent(json, System.Text.Encoding.UTF8, "application/json"), auth);
 
     [Fact]
     public void StoresEachPostedLead()

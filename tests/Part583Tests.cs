@@ -19,13 +19,7 @@ public class Part583Tests
         Site.Table("Process_35_Log", "Log_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, Master_Id int, Start_Time datetime, CallStatus varchar(50), SAN_Sub_Disposition varchar(100)");
     }
 
-    static string Push(string auth, string json)
-    {
-        using var http = new HttpClient();
-        var request = new HttpRequestMessage(HttpMethod.Post, Site.Url + "/TalriTo/LeadPush.aspx") { Content = new StringContent(json) };
-        request.Headers.TryAddWithoutValidation("Authorization", auth);
-        return http.Send(request).Content.ReadAsStringAsync().Result;
-    }
+    static string Push(string auth, string json) => new Site().Post("TalriTo/LeadPush.aspx", new StringContent(json), auth);
 
     static string Lead(string phone) => "{\"mobile\":\"" + phone + "\",\"name\":\"D'Souza\",\"email\":\"d@x.in\",\"alt_mobile_1\":\"\",\"alt_email_1\":\"\",\"never_call\":false," +
         "\"mobile_is_bogus\":false,\"product\":\"term\",\"marketing_params\":{\"network\":\"direct\",\"category\":\"c\",\"source\":\"web\"},\"user_agent\":{\"city\":\"Pune\"},\"process\":\"sales\"}";

@@ -32,8 +32,13 @@ public class Site
     public string PostForm(string path, Dictionary<string, string> fields) =>
         Send(new HttpRequestMessage(HttpMethod.Post, Url + "/" + path.TrimStart('/')) { Content = new FormUrlEncodedContent(fields) });
 
-    public string Post(string path, HttpContent content) =>
-        Send(new HttpRequestMessage(HttpMethod.Post, Url + "/" + path.TrimStart('/')) { Content = content });
+    // A post as an API client sends it: the body as given, with the Authorization header where one is given.
+    public string Post(string path, HttpContent content, string authorization = null)
+    {
+        var request = new HttpRequestMessage(HttpMethod.Post, Url + "/" + path.TrimStart('/')) { Content = content };
+        if (authorization != null) request.Headers.TryAddWithoutValidation("Authorization", authorization);
+        return Send(request);
+    }
 
     public string PostJson(string path, string json) =>
         Send(new HttpRequestMessage(HttpMethod.Post, Url + "/" + path.TrimStart('/')) { Content = new StringContent(json, System.Text.Encoding.UTF8, "application/json") });
@@ -60,12 +65,13 @@ public class Site
     }
 
     // A 502, or a 500 "Thread was being aborted" (or a page's catch printing it first), is Mono's host failing on a thread abort left over from an earlier
-    // Response.End/Redirect on that worker thread, not the page's answer: like a browser user, reload once.
+    // Response.End/Redirect on that worker thread, not the page's answer: like a browser user, reload (a few times, as the
+    // next thread may carry one too).
     string Send(HttpRequestMessage request)
     {
         var response = http.Send(request);
         var html = response.Content.ReadAsStringAsync().Result;
-        if (response.StatusCode == HttpStatusCode.BadGateway || (int)response.StatusCode == 500 && (html.Contains("Thread was being aborted") || html.Contains("Unable to reset abort")) || html.StartsWith("Thread was being aborted"))
+        for (int reload = 0; reload < 3 && (response.StatusCode == HttpStatusCode.BadGateway || (int)response.StatusCode == 500 && (html.Contains("Thread was being aborted") || html.Contains("Unable to reset abort")) || html.StartsWith("Thread was being aborted")); reload++)
         {
             response = http.Send(Copy(request));
             html = response.Content.ReadAsStringAsync().Result;
@@ -78,6 +84,7 @@ public class Site
     static HttpRequestMessage Copy(HttpRequestMessage request)
     {
         var copy = new HttpRequestMessage(request.Method, request.RequestUri);
+        foreach (var h in request.Headers) copy.Headers.TryAddWithoutValidation(h.Key, h.Value);
         if (request.Content != null)
         {
             copy.Content = new ByteArrayContent(request.Content.ReadAsByteArrayAsync().Result);
