@@ -2015,3 +2015,516 @@ CREATE TABLE dbo.Report_Schedular_Master ([Report_Id] [int] IDENTITY(1,1) NOT NU
     [Mail_To] [varchar](max) NULL, [Mail_CC] [varchar](max) NULL, [Report_Query] [nvarchar](max) NULL, [IsActive] [bit] NULL, [Mail_Subject] [nvarchar](500) NULL,
     [Mail_Body] [nvarchar](max) NULL, [Schedule_Time] [varchar](10) NULL, [Email_Acc] [int] NULL, [Time_Stamp] [timestamp] NULL)
 GO
+
+-- Procedures that built pages run (issue 22, part B)
+
+-- TORRELIAAgentCallingEvladex.aspx (201_part): the calling sheet of customer @Phone, in the process of the extension on a
+-- call with that number (else of agent @AgentName). 'Master_Data': the customer's phone numbers, one row a phone form
+-- field (Phone_No and the process's fields of type Phone No) with its number as Code; 'Insert_Log': logs disposition
+-- @Disposition / @SubDisposition and @Remarks by @AgentName for number @Code of the customer and gives the new log id;
+-- 'View_Log': the customer's calls to number @Code, newest first. Dynamic SQL, since the tables are the process's own.
+CREATE PROCEDURE dbo.SAN_Form_Fields
+    @Phone varchar(20),
+    @Type varchar(20),
+    @Code varchar(20),
+    @Disposition varchar(100),
+    @Remarks varchar(500),
+    @AgentName varchar(50),
+    @SubDisposition varchar(100)
+AS
+BEGIN
+    DECLARE @Pid int, @P nvarchar(10), @Mid nvarchar(200), @Remark nvarchar(100), @Sql nvarchar(max)
+    SET @Pid = ISNULL((SELECT TOP 1 Pid FROM Admin_Extention_Master WHERE Caller_Id = @Phone OR Called_No = @Phone ORDER BY State_Time DESC),
+        ISNULL((SELECT TOP 1 Pid FROM Admin_Extention_Master WHERE Agent_Name = @AgentName AND @AgentName <> ''),
+        (SELECT TOP 1 Pid FROM Admin_Agent_Master WHERE Agent_Name = @AgentName)))
+    IF @Pid IS NULL OR NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_' + CONVERT(varchar(10), @Pid) + '_Log')
+        RETURN
+    SET @P = CONVERT(nvarchar(10), @Pid)
+    SET @Mid = N'(SELECT TOP 1 Master_Id FROM Process_' + @P + N'_Master WHERE Phone_No = @Phone ORDER BY Master_Id DESC)'
+    SET @Remark = CASE WHEN EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = 'Process_' + @P + '_Log' AND COLUMN_NAME = 'Remarks') THEN N', Remarks' ELSE N'' END
+    IF @Type = 'Master_Data'
+    BEGIN
+        SET @Sql = (SELECT N' UNION ALL SELECT N''' + REPLACE(F.Field_Description, '''', '''''') + N''', CONVERT(varchar(20), [' + F.Field_Name + N']) FROM Process_' + @P
+            + N'_Master WHERE Master_Id = ' + @Mid + N' AND ISNULL(CONVERT(varchar(20), [' + F.Field_Name + N']), '''') <> '''''
+            FROM Process_Master F WHERE F.Pid = @Pid AND F.Field_Type = 'Phone No' AND F.Field_Name <> 'Phone_No'
+            AND EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS C WHERE C.TABLE_NAME = 'Process_' + @P + '_Master' AND C.COLUMN_NAME = F.Field_Name) FOR XML PATH(''))
+        SET @Sql = N'SELECT ''Phone No'' Field_Name, Phone_No Code FROM Process_' + @P + N'_Master WHERE Master_Id = ' + @Mid + ISNULL(@Sql, N'')
+    END
+    ELSE IF @Type = 'Insert_Log'
+        SET @Sql = N'INSERT INTO Process_' + @P + N'_Log (Master_Id, Phone_No, Agent_Name, Start_Time, End_Time, CallStatus, SAN_Sub_Disposition' + @Remark + N')'
+            + N' SELECT Master_Id, @Code, @AgentName, GETDATE(), GETDATE(), @Disposition, @SubDisposition' + CASE WHEN @Remark = N'' THEN N'' ELSE N', @Remarks' END
+            + N' FROM Process_' + @P + N'_Master WHERE Master_Id = ' + @Mid + N'; SELECT SCOPE_IDENTITY() Log_Id'
+    ELSE IF @Type = 'View_Log'
+        SET @Sql = N'SELECT Log_Id, Start_Time, Agent_Name, CallStatus, SAN_Sub_Disposition' + @Remark + N' FROM Process_' + @P + N'_Log'
+            + N' WHERE Master_Id = ' + @Mid + N' AND Phone_No = @Code ORDER BY Log_Id DESC'
+    ELSE
+        RETURN
+    EXEC sp_executesql @Sql, N'@Phone varchar(20), @Code varchar(20), @Disposition varchar(100), @Remarks varchar(500), @AgentName varchar(50), @SubDisposition varchar(100)',
+        @Phone, @Code, @Disposition, @Remarks, @AgentName, @SubDisposition
+END
+GO
+
+-- TORRELIAAgentCallingEvladex.aspx: 'Dispostion List', the dispositions that agents may pick (CallStatus), or
+-- 'SubDispostion List', the sub-dispositions of disposition @Disposition; value and text alike.
+CREATE PROCEDURE dbo.getDispostionlist
+    @Disposition varchar(100),
+    @Type varchar(30)
+AS
+BEGIN
+    IF @Type = 'SubDispostion List'
+        SELECT DISTINCT Sub_Disposition, Sub_Disposition Sub_Disposition_Name FROM Sub_Disposition_Master WHERE Disposition = @Disposition ORDER BY Sub_Disposition
+    ELSE
+        SELECT DISTINCT Call_Status, Call_Status Call_Status_Name FROM CallStatus WHERE ISNULL(Agent_Selectable, 1) = 1 ORDER BY Call_Status
+END
+GO
+
+-- CallWaiting.aspx (399_part), polled for the agent's extension @ExtNo: the call ringing on it (its caller id) or the
+-- number handed to it to dial (API_NO), with the call's state, mapping row, client, ACD code, DID and unique id.
+CREATE PROCEDURE dbo.sp_callWaiting
+    @ExtNo varchar(20)
+AS
+BEGIN
+    SELECT Caller_Id, API_NO, State, SrNo, ISNULL(Client_Id, '') Client_Id, ACD_Code_Ext, DID_No, Unique_Id
+    FROM Admin_Extention_Master WHERE (Caller_Id IS NOT NULL OR API_NO IS NOT NULL) AND Extention_No = @ExtNo
+END
+GO
+
+-- CallWaiting.aspx: the record of the caller @PhoneNo in process @Pid (the latest), shown as its fields' names and values
+-- when the call rings. Dynamic SQL, since the master is the process's own table.
+CREATE PROCEDURE dbo.getCustomerDetailsOnRing
+    @Pid int,
+    @PhoneNo varchar(20)
+AS
+BEGIN
+    DECLARE @Sql nvarchar(max)
+    SET @Sql = N'SELECT TOP 1 * FROM Process_' + CONVERT(varchar(10), @Pid) + N'_Master WHERE Phone_No = @PhoneNo ORDER BY Master_Id DESC'
+    EXEC sp_executesql @Sql, N'@PhoneNo varchar(20)', @PhoneNo
+END
+GO
+
+-- Qa/Default2.aspx (417_part): the QA reports over the audits (QA_AgentDetails) of team lead @TLId, agent @AgentId,
+-- auditor @QAId and process @Process_Id ('', '0' or '--select--': any), audited from @FromDate to @ToDate (yyyy-mm-dd,
+-- or '': open), or in month @Month (yyyy-mm or a date in it) for the week-wise reports; a QA agent (user @UserId in
+-- the group 'Quality Agent') sees only his own audits, a team lead ('Quality TL') only his team's. Score is the audit's
+-- score (External_Performance), averaged; a fatal call is one with Fatal_Error_Call set; a sale is an audit of a call
+-- whose disposition is the process's lead disposition (QA_Page_Master1.Lead_Disposition); weeks are days 1-7, 8-14 ...
+-- of the month. Dynamic SQL, since a sale is read from the audited call in the process's own log.
+CREATE PROCEDURE dbo.QA_Report
+    @Report varchar(30),
+    @TLId varchar(50),
+    @AgentId varchar(50),
+    @QAId varchar(50),
+    @FromDate varchar(30),
+    @ToDate varchar(30),
+    @Process_Id varchar(10),
+    @UserId varchar(20),
+    @Month varchar(30) = ''
+AS
+BEGIN
+    DECLARE @UserName varchar(50), @UserType varchar(50), @Logs nvarchar(max), @From nvarchar(max), @Score nvarchar(200), @Sale nvarchar(200),
+        @Week nvarchar(200), @Weeks nvarchar(max), @Sql nvarchar(max)
+    SELECT @UserName = U.User_Name, @UserType = G.Group_Name FROM User_Master U LEFT JOIN User_Mastre_Group_Rights G ON G.Group_Id = U.User_Group_Id
+        WHERE CONVERT(varchar(20), U.User_Id) = @UserId
+    SET @UserType = ISNULL(@UserType, '')
+    IF ISNULL(@Month, '') <> ''
+    BEGIN
+        SET @FromDate = CONVERT(varchar(10), CONVERT(datetime, CASE WHEN LEN(@Month) = 7 THEN @Month + '-01' ELSE @Month END), 120)
+        SET @FromDate = LEFT(@FromDate, 8) + '01'
+        SET @ToDate = CONVERT(varchar(10), DATEADD(dd, -1, DATEADD(mm, 1, CONVERT(datetime, @FromDate))), 120)
+    END
+    SET @Logs = (SELECT N' UNION ALL SELECT ' + Q.Pid + N', Log_Id, CallStatus FROM Process_' + Q.Pid + N'_Log'
+        FROM (SELECT DISTINCT CONVERT(varchar(10), Process_id) Pid FROM QA_Page_Master1 WHERE Process_id IN (SELECT P_id FROM QA_AgentDetails)) Q
+        WHERE EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES T WHERE T.TABLE_NAME = 'Process_' + Q.Pid + '_Log') FOR XML PATH(''))
+    SET @From = N' FROM QA_AgentDetails A LEFT JOIN Process P ON P.Pid = A.P_id LEFT JOIN QA_Page_Master1 M ON M.Process_id = A.P_id'
+        + N' LEFT JOIN (SELECT 0 Pid, 0 Log_Id, '''' CallStatus' + ISNULL(@Logs, N'') + N') C ON C.Pid = A.P_id AND CONVERT(varchar(50), C.Log_Id) = A.Log_ID'
+        + N' WHERE (@Process_Id IN ('''', ''0'', ''--select--'') OR CONVERT(varchar(10), A.P_id) = @Process_Id)'
+        + N' AND (@TLId IN ('''', ''--select--'') OR A.TLname = @TLId)'
+        + N' AND (@AgentId IN ('''', ''--select--'') OR A.Agent_Name = @AgentId)'
+        + N' AND (@QAId IN ('''', ''--select--'') OR A.Auditor_Name = @QAId)'
+        + N' AND (@FromDate = '''' OR A.Date_of_Audit >= CONVERT(datetime, NULLIF(@FromDate, '''')))'
+        + N' AND (@ToDate = '''' OR A.Date_of_Audit < DATEADD(dd, 1, CONVERT(datetime, NULLIF(@ToDate, ''''))))'
+        + N' AND (@UserType <> ''Quality Agent'' OR A.Auditor_Name = @UserName)'
+        + N' AND (@UserType <> ''Quality TL'' OR A.TLname = @UserName)'
+    SET @Score = N'CONVERT(decimal(10,2), AVG(CONVERT(decimal(10,2), A.External_Performance)))'
+    SET @Sale = N'CASE WHEN C.CallStatus = M.Lead_Disposition THEN 1 ELSE 0 END'
+    SET @Week = N'(DATEPART(dd, A.Date_of_Audit) - 1) / 7 + 1'
+    SET @Weeks = N'CONVERT(decimal(10,2), AVG(CASE WHEN ' + @Week + N' = 1 THEN CONVERT(decimal(10,2), A.External_Performance) END)) Week1,'
+        + N' CONVERT(decimal(10,2), AVG(CASE WHEN ' + @Week + N' = 2 THEN CONVERT(decimal(10,2), A.External_Performance) END)) Week2,'
+        + N' CONVERT(decimal(10,2), AVG(CASE WHEN ' + @Week + N' = 3 THEN CONVERT(decimal(10,2), A.External_Performance) END)) Week3,'
+        + N' CONVERT(decimal(10,2), AVG(CASE WHEN ' + @Week + N' = 4 THEN CONVERT(decimal(10,2), A.External_Performance) END)) Week4,'
+        + N' CONVERT(decimal(10,2), AVG(CASE WHEN ' + @Week + N' = 5 THEN CONVERT(decimal(10,2), A.External_Performance) END)) Week5,'
+        + N' ' + @Score + N' Month_Score'
+    IF @Report = 'AgentWise'
+        SET @Sql = N'SELECT A.Agent_Name, COUNT(*) Audits, ' + @Score + N' Score, SUM(CASE WHEN A.Fatal_Error_Call > 0 THEN 1 ELSE 0 END) Fatal_Calls'
+            + @From + N' GROUP BY A.Agent_Name ORDER BY A.Agent_Name'
+    ELSE IF @Report = 'AgentWiseWeekWise'
+        SET @Sql = N'SELECT A.Agent_Name, ' + @Weeks + @From + N' GROUP BY A.Agent_Name ORDER BY A.Agent_Name'
+    ELSE IF @Report = 'DefectAnalysis'
+        SET @Sql = N'SELECT REPLACE(REPLACE(D.Parameter_Name, ''['', ''''), '']'', '''') Parameter_Name, REPLACE(REPLACE(D.Question, ''['', ''''), '']'', '''') Question,'
+            + N' COUNT(*) Audits, SUM(CASE WHEN D.rating = ''No'' THEN 1 ELSE 0 END) Defects,'
+            + N' CONVERT(decimal(10,2), 100.0 * SUM(CASE WHEN D.rating = ''No'' THEN 1 ELSE 0 END) / COUNT(*)) Defect_Percent'
+            + REPLACE(@From, N' WHERE ', N' JOIN QA_MonitoringFormDetails D ON D.Q_id = A.Q_id WHERE ')
+            + N' GROUP BY D.Parameter_Name, D.Question ORDER BY Defects DESC, Parameter_Name, Question'
+    ELSE IF @Report = 'FTRStatus'
+        SET @Sql = N'SELECT ISNULL(A.FTR, '''') FTR, COUNT(*) Audits, CONVERT(decimal(10,2), 100.0 * COUNT(*) / SUM(COUNT(*)) OVER ()) Audit_Percent'
+            + @From + N' GROUP BY ISNULL(A.FTR, '''') ORDER BY FTR'
+    ELSE IF @Report = 'TeamWiseScore'
+        SET @Sql = N'SELECT A.TLname, REPLACE(REPLACE(D.Parameter_Name, ''['', ''''), '']'', '''') Parameter_Name,'
+            + N' CONVERT(decimal(10,2), 100 * SUM(CONVERT(decimal(18,2), D.Agents_Grade)) / NULLIF(SUM(CONVERT(decimal(18,2), D.Applicable_Weightage)), 0)) Score'
+            + REPLACE(@From, N' WHERE ', N' JOIN QA_MonitoringFormDetails D ON D.Q_id = A.Q_id WHERE ')
+            + N' GROUP BY A.TLname, D.Parameter_Name ORDER BY A.TLname, Parameter_Name'
+    ELSE IF @Report = 'SaleWise'
+        SET @Sql = N'SELECT A.Agent_Name, SUM(' + @Sale + N') Sale_Audits,'
+            + N' CONVERT(decimal(10,2), AVG(CASE WHEN ' + @Sale + N' = 1 THEN CONVERT(decimal(10,2), A.External_Performance) END)) Sale_Score,'
+            + N' SUM(1 - ' + @Sale + N') NonSale_Audits,'
+            + N' CONVERT(decimal(10,2), AVG(CASE WHEN ' + @Sale + N' = 0 THEN CONVERT(decimal(10,2), A.External_Performance) END)) NonSale_Score'
+            + @From + N' GROUP BY A.Agent_Name ORDER BY A.Agent_Name'
+    ELSE IF @Report = 'SaleWiseWeekWise'
+        SET @Sql = N'SELECT ' + @Week + N' Week, SUM(' + @Sale + N') Sale_Audits,'
+            + N' CONVERT(decimal(10,2), AVG(CASE WHEN ' + @Sale + N' = 1 THEN CONVERT(decimal(10,2), A.External_Performance) END)) Sale_Score,'
+            + N' SUM(1 - ' + @Sale + N') NonSale_Audits,'
+            + N' CONVERT(decimal(10,2), AVG(CASE WHEN ' + @Sale + N' = 0 THEN CONVERT(decimal(10,2), A.External_Performance) END)) NonSale_Score'
+            + @From + N' GROUP BY ' + @Week + N' ORDER BY Week'
+    ELSE IF @Report = 'Performers'
+        SET @Sql = N'SELECT RANK() OVER (ORDER BY AVG(CONVERT(decimal(10,2), A.External_Performance)) DESC) Rank_No, A.Agent_Name, COUNT(*) Audits, ' + @Score + N' Score,'
+            + N' SUM(CASE WHEN A.Fatal_Error_Call > 0 THEN 1 ELSE 0 END) Fatal_Calls' + @From + N' GROUP BY A.Agent_Name ORDER BY Rank_No, A.Agent_Name'
+    ELSE IF @Report = 'PerformersWeekWise'
+        SET @Sql = N'SELECT RANK() OVER (ORDER BY AVG(CONVERT(decimal(10,2), A.External_Performance)) DESC) Rank_No, A.Agent_Name, ' + @Weeks
+            + @From + N' GROUP BY A.Agent_Name ORDER BY Rank_No, A.Agent_Name'
+    ELSE IF @Report = 'DQR'
+        SET @Sql = N'SELECT A.Q_id, P.Process_Name, A.Date_of_Call, A.Date_of_Audit, A.Agent_Name, A.TLname, A.Auditor_Name, A.Customer_Name, A.Mobile,'
+            + N' A.Log_ID, A.Disposition, A.FTR, A.External_Performance Score, A.Internal_Performance, A.Fatal_Error_Call, A.call_summary,'
+            + N' A.areas_of_strength, A.areas_of_development' + @From + N' ORDER BY A.Date_of_Audit, A.Q_id'
+    ELSE IF @Report = 'QAWise'
+        SET @Sql = N'SELECT A.Auditor_Name, COUNT(*) Audits, COUNT(DISTINCT A.Agent_Name) Agents, ' + @Score + N' Score,'
+            + N' SUM(CASE WHEN A.Fatal_Error_Call > 0 THEN 1 ELSE 0 END) Fatal_Calls' + @From + N' GROUP BY A.Auditor_Name ORDER BY A.Auditor_Name'
+    ELSE IF @Report = 'TLWise'
+        SET @Sql = N'SELECT A.TLname, COUNT(DISTINCT A.Agent_Name) Agents, COUNT(*) Audits, ' + @Score + N' Score,'
+            + N' SUM(CASE WHEN A.Fatal_Error_Call > 0 THEN 1 ELSE 0 END) Fatal_Calls' + @From + N' GROUP BY A.TLname ORDER BY A.TLname'
+    ELSE IF @Report = 'AgentWiseDetail'
+        SET @Sql = N'SELECT A.Agent_Name, MAX(A.TLname) TLname, COUNT(*) Audits, ' + @Score + N' Score,'
+            + N' CONVERT(decimal(10,2), AVG(CONVERT(decimal(10,2), A.Internal_Performance))) Internal_Score,'
+            + N' SUM(CASE WHEN A.Fatal_Error_Call > 0 THEN 1 ELSE 0 END) Fatal_Calls, SUM(CASE WHEN A.FTR = ''Yes'' THEN 1 ELSE 0 END) FTR_Calls'
+            + @From + N' GROUP BY A.Agent_Name ORDER BY A.Agent_Name'
+    EXEC sp_executesql @Sql, N'@TLId varchar(50), @AgentId varchar(50), @QAId varchar(50), @FromDate varchar(30), @ToDate varchar(30), @Process_Id varchar(10), @UserName varchar(50), @UserType varchar(50)',
+        @TLId, @AgentId, @QAId, @FromDate, @ToDate, @Process_Id, @UserName, @UserType
+END
+GO
+
+-- Agent Wise Graph: each agent's audits, score and fatal calls.
+CREATE PROCEDURE dbo.QA_AGENT_WISE_report
+    @TLId varchar(50), @AgentId varchar(50), @QAId varchar(50), @FromDate varchar(30), @ToDate varchar(30), @ReportType varchar(30), @Process_Id varchar(10), @UserId varchar(20)
+AS
+    EXEC QA_Report 'AgentWise', @TLId, @AgentId, @QAId, @FromDate, @ToDate, @Process_Id, @UserId
+GO
+
+-- Defect Analysis: each question's answers and those marked No (defects).
+CREATE PROCEDURE dbo.QA_Defect_Analysis_report
+    @TLId varchar(50), @AgentId varchar(50), @QAId varchar(50), @FromDate varchar(30), @ToDate varchar(30), @ReportType varchar(30), @Process_Id varchar(10), @UserId varchar(20)
+AS
+    EXEC QA_Report 'DefectAnalysis', @TLId, @AgentId, @QAId, @FromDate, @ToDate, @Process_Id, @UserId
+GO
+
+-- FTR Status: the audits by first-time-right answer, with their share.
+CREATE PROCEDURE dbo.QA_FTR_Status_Report
+    @TLId varchar(50), @AgentId varchar(50), @QAId varchar(50), @FromDate varchar(30), @ToDate varchar(30), @ReportType varchar(30), @Process_Id varchar(10), @UserId varchar(20)
+AS
+    EXEC QA_Report 'FTRStatus', @TLId, @AgentId, @QAId, @FromDate, @ToDate, @Process_Id, @UserId
+GO
+
+-- Team Wise Score: each team lead's team score by audit parameter (grades over applicable weightage).
+CREATE PROCEDURE dbo.QA_Team_Wise_Score_Report
+    @TLId varchar(50), @AgentId varchar(50), @QAId varchar(50), @FromDate varchar(30), @ToDate varchar(30), @ReportType varchar(30), @Process_Id varchar(10), @UserId varchar(20)
+AS
+    EXEC QA_Report 'TeamWiseScore', @TLId, @AgentId, @QAId, @FromDate, @ToDate, @Process_Id, @UserId
+GO
+
+-- Sale Wise: each agent's audits and score on sale calls and on other calls.
+CREATE PROCEDURE dbo.QA_Sale_Wise_Report
+    @TLId varchar(50), @AgentId varchar(50), @QAId varchar(50), @FromDate varchar(30), @ToDate varchar(30), @ReportType varchar(30), @Process_Id varchar(10), @UserId varchar(20)
+AS
+    EXEC QA_Report 'SaleWise', @TLId, @AgentId, @QAId, @FromDate, @ToDate, @Process_Id, @UserId
+GO
+
+-- Performers: the agents ranked by score.
+CREATE PROCEDURE dbo.QA_Performers_Report
+    @TLId varchar(50), @AgentId varchar(50), @QAId varchar(50), @FromDate varchar(30), @ToDate varchar(30), @ReportType varchar(30), @Process_Id varchar(10), @UserId varchar(20)
+AS
+    EXEC QA_Report 'Performers', @TLId, @AgentId, @QAId, @FromDate, @ToDate, @Process_Id, @UserId
+GO
+
+-- DQR: the audits themselves, one row each (also exported to a spreadsheet).
+CREATE PROCEDURE dbo.QA_DQR_Report
+    @TLId varchar(50), @AgentId varchar(50), @QAId varchar(50), @FromDate varchar(30), @ToDate varchar(30), @ReportType varchar(30), @Process_Id varchar(10), @UserId varchar(20)
+AS
+    EXEC QA_Report 'DQR', @TLId, @AgentId, @QAId, @FromDate, @ToDate, @Process_Id, @UserId
+GO
+
+-- QA Wise: each auditor's audits, agents audited, score and fatal calls.
+CREATE PROCEDURE dbo.QA_AuditWISE_report
+    @TLId varchar(50), @AgentId varchar(50), @QAId varchar(50), @FromDate varchar(30), @ToDate varchar(30), @ReportType varchar(30), @Process_Id varchar(10), @UserId varchar(20)
+AS
+    EXEC QA_Report 'QAWise', @TLId, @AgentId, @QAId, @FromDate, @ToDate, @Process_Id, @UserId
+GO
+
+-- TL Wise: each team lead's agents, audits, score and fatal calls.
+CREATE PROCEDURE dbo.QA_TL_WISE_REPORT
+    @TLId varchar(50), @AgentId varchar(50), @QAId varchar(50), @FromDate varchar(30), @ToDate varchar(30), @ReportType varchar(30), @Process_Id varchar(10), @UserId varchar(20)
+AS
+    EXEC QA_Report 'TLWise', @TLId, @AgentId, @QAId, @FromDate, @ToDate, @Process_Id, @UserId
+GO
+
+-- Agent Wise Summary: each agent's team lead, audits, score, internal score, fatal and first-time-right calls.
+CREATE PROCEDURE dbo.QA_Telecaller_WISE_report
+    @TLId varchar(50), @AgentId varchar(50), @QAId varchar(50), @FromDate varchar(30), @ToDate varchar(30), @ReportType varchar(30), @Process_Id varchar(10), @UserId varchar(20)
+AS
+    EXEC QA_Report 'AgentWiseDetail', @TLId, @AgentId, @QAId, @FromDate, @ToDate, @Process_Id, @UserId
+GO
+
+-- Agent Wise Graph by week: each agent's score in each week of month @Month and in the month.
+CREATE PROCEDURE dbo.QA_AGENT_WISE_Report_WeekWise
+    @TLId varchar(50), @AgentId varchar(50), @QAId varchar(50), @Month varchar(30), @ReportType varchar(30), @Process_Id varchar(10), @UserId varchar(20)
+AS
+    EXEC QA_Report 'AgentWiseWeekWise', @TLId, @AgentId, @QAId, '', '', @Process_Id, @UserId, @Month
+GO
+
+-- Sale Wise by week: the audits and score on sale and other calls in each week of month @Month.
+CREATE PROCEDURE dbo.QA_Sale_Wise_Report_WeekWise
+    @TLId varchar(50), @AgentId varchar(50), @QAId varchar(50), @Month varchar(30), @ReportType varchar(30), @Process_Id varchar(10), @UserId varchar(20)
+AS
+    EXEC QA_Report 'SaleWiseWeekWise', @TLId, @AgentId, @QAId, '', '', @Process_Id, @UserId, @Month
+GO
+
+-- Performers by week: the agents ranked by their score in month @Month, with each week's score.
+CREATE PROCEDURE dbo.QA_Performers_Report_WeekWise
+    @TLId varchar(50), @AgentId varchar(50), @QAId varchar(50), @Month varchar(30), @ReportType varchar(30), @Process_Id varchar(10), @UserId varchar(20)
+AS
+    EXEC QA_Report 'PerformersWeekWise', @TLId, @AgentId, @QAId, '', '', @Process_Id, @UserId, @Month
+GO
+
+-- Deep/Bulk_SMS_Email.aspx (421_part) hands the campaign file's numbers over as this table type: a mobile number and an
+-- e-mail id a row.
+CREATE TYPE dbo.IxviNexBulkSMSEMAIL AS TABLE (Phone_No varchar(20) NULL, Email_Id varchar(200) NULL)
+GO
+
+-- Deep/Bulk_SMS_Email.aspx: queues for each row of @IxviNexBulkSMSEMAIL an SMS (@Action 1), an e-mail (2) or both (3) for
+-- process @pid: the SMS in SMS_Log with the process's latest SMS template (Template_Master), the e-mail in Email_Log with
+-- the latest e-mail template (Email_Template), from the process's default e-mail account; then how many of each it queued.
+CREATE PROCEDURE dbo.usp_IxviNexBulkSMSEMAIL
+    @IxviNexBulkSMSEMAIL dbo.IxviNexBulkSMSEMAIL READONLY,
+    @pid int,
+    @Action varchar(10)
+AS
+BEGIN
+    DECLARE @Sms nvarchar(max), @Subject nvarchar(max), @Mail nvarchar(max), @Account int, @From varchar(100), @SmsCount int, @MailCount int
+    SET @SmsCount = 0
+    SET @MailCount = 0
+    SET @Sms = (SELECT TOP 1 Template_Text FROM Template_Master WHERE Process_Id = @pid ORDER BY Template_Id DESC)
+    SET @Subject = (SELECT TOP 1 Email_Subject FROM Email_Template ORDER BY Email_Template_Id DESC)
+    SET @Mail = (SELECT TOP 1 Email_Content FROM Email_Template ORDER BY Email_Template_Id DESC)
+    SET @Account = (SELECT TOP 1 Account_Id FROM Email_Accounts WHERE Process_Id = @pid ORDER BY IsDefault DESC, Account_Id)
+    SET @From = (SELECT Email_Id FROM Email_Accounts WHERE Account_Id = @Account)
+    IF @Action IN ('1', '3') AND @Sms IS NOT NULL
+    BEGIN
+        INSERT INTO SMS_Log (Log_Date, Phone_No, SMS_Message, Delivery_Status, Pid, SAN_SMS_STATUS)
+        SELECT GETDATE(), T.Phone_No, @Sms, 'MSG Queued', @pid, 0 FROM @IxviNexBulkSMSEMAIL T WHERE ISNULL(T.Phone_No, '') <> ''
+        SET @SmsCount = @@ROWCOUNT
+    END
+    IF @Action IN ('2', '3') AND @Mail IS NOT NULL AND @Account IS NOT NULL
+    BEGIN
+        INSERT INTO Email_Log (Log_Date, From_Email, To_EMail, Subject, EMail_Message, Status, Account_Id, SAN_Email_STATUS, Pid)
+        SELECT GETDATE(), @From, T.Email_Id, @Subject, @Mail, 'MSG Queued', @Account, 0, @pid FROM @IxviNexBulkSMSEMAIL T WHERE ISNULL(T.Email_Id, '') <> ''
+        SET @MailCount = @@ROWCOUNT
+    END
+    SELECT @SmsCount SMS_Queued, @MailCount Email_Queued
+END
+GO
+
+-- JalraBex/getIMStatus.aspx (456_part): the leads of campaign @CID of process @PID by status: their disposition, or
+-- Dialed / Pending while they have none. Dynamic SQL, since the mapping is the process's own table.
+CREATE PROCEDURE dbo.GETJALRABEXSTATUS
+    @PID int,
+    @CID int
+AS
+BEGIN
+    DECLARE @Sql nvarchar(max)
+    SET @Sql = N'SELECT S.Status, COUNT(*) Leads FROM (SELECT ISNULL(NULLIF(Disposition, ''''), CASE WHEN ISNULL(Dialed, 0) = 1 THEN ''Dialed'' ELSE ''Pending'' END) Status'
+        + N' FROM Campaign_' + CONVERT(varchar(10), @PID) + N'_Mapping WHERE Campaign_Id = @CID) S GROUP BY S.Status ORDER BY S.Status'
+    EXEC sp_executesql @Sql, N'@CID int', @CID
+END
+GO
+
+-- EvvatraLead.aspx (497_part): the leads of campaign @CampaignId of process @Pid as one row of counts, each column a status
+-- that the page lists the leads of (SAN_get_all_leads_details): Total, Pending (not dialed yet), then one column per
+-- disposition that the campaign's leads carry. Dynamic SQL, since the mapping is the process's own table.
+CREATE PROCEDURE dbo.SAN_LEADS_REPORT
+    @Pid int,
+    @CampaignId int
+AS
+BEGIN
+    DECLARE @Map nvarchar(100), @Sql nvarchar(max)
+    SET @Map = N'Campaign_' + CONVERT(varchar(10), @Pid) + N'_Mapping'
+    SET @Sql = N'DECLARE @Cols nvarchar(max)'
+        + N' SET @Cols = (SELECT N'', SUM(CASE WHEN Disposition = N'''''' + REPLACE(D.Disposition, '''''''', '''''''''''') + N'''''' THEN 1 ELSE 0 END) ['' + REPLACE(D.Disposition, '']'', '''') + '']'''
+        + N' FROM (SELECT DISTINCT Disposition FROM ' + @Map + N' WHERE Campaign_Id = @CampaignId AND ISNULL(Disposition, '''') <> '''') D FOR XML PATH(''''))'
+        + N' SET @Cols = N''SELECT COUNT(*) Total, SUM(CASE WHEN ISNULL(Dialed, 0) = 0 THEN 1 ELSE 0 END) Pending'' + ISNULL(@Cols, N'''')'
+        + N' + N'' FROM ' + @Map + N' WHERE Campaign_Id = '' + CONVERT(varchar(10), @CampaignId)'
+        + N' EXEC sp_executesql @Cols'
+    EXEC sp_executesql @Sql, N'@CampaignId int', @CampaignId
+END
+GO
+
+-- EvvatraLead.aspx: the leads of campaign @CampaignId of process @Pid in status @Status (Total: all; Pending: not dialed
+-- yet; else that disposition), with their customer record; dynamic SQL over the process's own tables.
+CREATE PROCEDURE dbo.SAN_get_all_leads_details
+    @Pid int,
+    @CampaignId int,
+    @Status varchar(100)
+AS
+BEGIN
+    DECLARE @Sql nvarchar(max)
+    SET @Sql = N'SELECT C.SrNo, C.Disposition, C.Last_Call_Time, C.Call_Again_Time, C.No_Of_Attempts, M.*'
+        + N' FROM Campaign_' + CONVERT(varchar(10), @Pid) + N'_Mapping C JOIN Process_' + CONVERT(varchar(10), @Pid) + N'_Master M ON M.Master_Id = C.Customer_Id'
+        + N' WHERE C.Campaign_Id = @CampaignId AND (@Status = ''Total'' OR (@Status = ''Pending'' AND ISNULL(C.Dialed, 0) = 0) OR C.Disposition = @Status)'
+        + N' ORDER BY C.SrNo'
+    EXEC sp_executesql @Sql, N'@CampaignId int, @Status varchar(100)', @CampaignId, @Status
+END
+GO
+
+-- QA/QualityMonitoringForm.aspx (502_part): the audits of call log @Log_id, newest first (the grid's Logs button opens one by Q_id).
+CREATE PROCEDURE dbo.QA_LogDetails
+    @Log_id varchar(20)
+AS
+BEGIN
+    SELECT A.Q_id, P.Process_Name, A.Agent_Name, A.Auditor_Name, A.TLname, A.Date_of_Audit, A.Disposition, A.FTR, A.External_Performance Score
+    FROM QA_AgentDetails A LEFT JOIN Process P ON P.Pid = A.P_id
+    WHERE A.Log_ID = @Log_id ORDER BY A.Q_id DESC
+END
+GO
+
+-- QA/QualityMonitoringForm.aspx and Dashboard.aspx: audit @Q_id in five results: the audit; its score by parameter
+-- (weightage, applicable weightage, the agent's grade); its answers; the QA assignments of its call (by the manager,
+-- QA_Assign_Log, and by the team lead, QA_Assign_Log_ByTL); the team lead's remarks.
+CREATE PROCEDURE dbo.QA_LogDetailsWithQ_ID
+    @Q_id varchar(20)
+AS
+BEGIN
+    SELECT A.Q_id, P.Process_Name, A.Log_ID, A.Agent_Name, A.Auditor_Name, A.TLname, A.Date_of_Call, A.Date_of_Audit, A.Customer_Name, A.Mobile,
+        A.Disposition, A.FTR, A.External_Performance Score, A.Internal_Performance, A.Fatal_Error_Call, A.call_summary, A.areas_of_strength, A.areas_of_development
+    FROM QA_AgentDetails A LEFT JOIN Process P ON P.Pid = A.P_id WHERE CONVERT(varchar(20), A.Q_id) = @Q_id
+    SELECT REPLACE(REPLACE(D.Parameter_Name, '[', ''), ']', '') Parameter_Name, SUM(CONVERT(decimal(18,2), D.Weightage)) Weightage,
+        SUM(CONVERT(decimal(18,2), D.Applicable_Weightage)) Applicable_Weightage, SUM(CONVERT(decimal(18,2), D.Agents_Grade)) Agents_Grade
+    FROM QA_MonitoringFormDetails D WHERE CONVERT(varchar(20), D.Q_id) = @Q_id GROUP BY D.Parameter_Name ORDER BY MIN(D.Order_No), Parameter_Name
+    SELECT REPLACE(REPLACE(D.Parameter_Name, '[', ''), ']', '') Parameter_Name, REPLACE(REPLACE(D.Question, '[', ''), ']', '') Question,
+        REPLACE(REPLACE(D.Status, '[', ''), ']', '') Status, D.Weightage, D.Applicable_Weightage, D.Agents_Grade, D.rating, D.QA_comment
+    FROM QA_MonitoringFormDetails D WHERE CONVERT(varchar(20), D.Q_id) = @Q_id ORDER BY D.Parameter_Name, D.Order_No
+    SELECT G.Assigned_By, G.Assign_To, G.Assign_date FROM (
+        SELECT L.Manager Assigned_By, L.Assign_To, L.Assign_date, L.Process_ID, L.Log_Id FROM QA_Assign_Log L
+        UNION ALL SELECT T.TL, T.Assign_To, T.Assign_date, T.Process_ID, T.Log_Id FROM QA_Assign_Log_ByTL T) G
+    JOIN QA_AgentDetails A ON A.P_id = G.Process_ID AND A.Log_ID = CONVERT(varchar(50), G.Log_Id)
+    WHERE CONVERT(varchar(20), A.Q_id) = @Q_id ORDER BY G.Assign_date
+    SELECT A.TL_Remarks FROM QA_AgentDetails A WHERE CONVERT(varchar(20), A.Q_id) = @Q_id AND A.TL_Remarks IS NOT NULL
+END
+GO
+
+-- ImportMaster.aspx (544_part), after an import into file @File_Id of process @Pid (in campaign @Campaign_Id, NULL: any):
+-- the file's leads that no agent is mapped to go to the agent of the process's first rule (Process_Rule_Master, by
+-- Order_No) whose field holds the rule's value. Dynamic SQL, since the tables are the process's own.
+CREATE PROCEDURE dbo.AfterImportCampaignUpdate
+    @Pid int,
+    @File_Id int,
+    @Campaign_Id int = NULL
+AS
+BEGIN
+    DECLARE @P nvarchar(10), @Sql nvarchar(max)
+    SET @P = CONVERT(nvarchar(10), @Pid)
+    SET @Sql = (SELECT N' UPDATE C SET Agent_Id = N''' + REPLACE(R.Agent_Name, '''', '''''') + N''' FROM Campaign_' + @P + N'_Mapping C JOIN Process_' + @P
+        + N'_Master M ON M.Master_Id = C.Customer_Id WHERE C.File_Id = @File_Id AND (@Campaign_Id IS NULL OR C.Campaign_Id = @Campaign_Id)'
+        + N' AND ISNULL(C.Agent_Id, '''') = '''' AND CONVERT(varchar(200), M.[' + R.Field_Name + N']) = N''' + REPLACE(R.Field_Value, '''', '''''') + N''';'
+        FROM Process_Rule_Master R WHERE R.Process_Id = @Pid AND ISNULL(R.Agent_Name, '') <> ''
+        AND EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS C WHERE C.TABLE_NAME = 'Process_' + @P + '_Master' AND C.COLUMN_NAME = R.Field_Name)
+        ORDER BY R.Order_No FOR XML PATH(''))
+    IF @Sql IS NOT NULL
+        EXEC sp_executesql @Sql, N'@File_Id int, @Campaign_Id int', @File_Id, @Campaign_Id
+END
+GO
+
+-- videocallingcustomer.aspx (564_part): the agent who takes a customer's video call in campaign @CID: the signed-in
+-- agent of an extension logged in to the campaign (Extention_ACD) who has been idle longest.
+CREATE PROCEDURE dbo.getAgentForVideoCalling
+    @CID int
+AS
+BEGIN
+    SELECT TOP 1 E.Extention_No, E.Agent_Name FROM Admin_Extention_Master E JOIN Extention_ACD A ON A.Extention_No = E.Extention_No
+    WHERE A.Campaign_Id = @CID AND ISNULL(E.Agent_Name, '') <> '' AND E.CRM_State = 'Idle' AND ISNULL(A.Pause_Extention, 0) = 0
+    ORDER BY E.State_Time
+END
+GO
+
+-- ContactMaster.aspx (570_part) and CallTransfer.aspx: the sub-records (Process_<Pid>_Master_Sub) of customer @Master_Id
+-- of process @Pid, Sub_Master_Id first. Dynamic SQL, since the table is the process's own.
+CREATE PROCEDURE dbo.GetMasterSub
+    @Pid int,
+    @Master_Id int
+AS
+BEGIN
+    DECLARE @Sql nvarchar(max)
+    IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_' + CONVERT(varchar(10), @Pid) + '_Master_Sub')
+        RETURN
+    SET @Sql = N'SELECT * FROM Process_' + CONVERT(varchar(10), @Pid) + N'_Master_Sub WHERE Master_Id = @Master_Id ORDER BY Sub_Master_Id'
+    EXEC sp_executesql @Sql, N'@Master_Id int', @Master_Id
+END
+GO
+
+-- ObtanixDashboard.aspx (576_part): the doctors of department @Department, as process 1's calls name them (its log
+-- fields Department and Doctor). Dynamic SQL, since those fields are the process's own.
+CREATE PROCEDURE dbo.GetDoctor
+    @Department varchar(100)
+AS
+BEGIN
+    DECLARE @Sql nvarchar(max)
+    IF (SELECT COUNT(*) FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = 'Process_1_Log' AND COLUMN_NAME IN ('Department', 'Doctor')) < 2
+        RETURN
+    SET @Sql = N'SELECT DISTINCT Doctor FROM Process_1_Log WHERE Department = @Department AND ISNULL(Doctor, '''') <> '''' ORDER BY Doctor'
+    EXEC sp_executesql @Sql, N'@Department varchar(100)', @Department
+END
+GO
+
+-- CallTransfer.aspx (511_CallBack) and CRMAppApi.aspx's GetNextCall (180_part): the next lead for agent @AgentName in
+-- campaign @CampaignId of process @Pid: not dialed, no callback set, not DNC, in an active file, mapped to no agent or to
+-- this one, and meeting @Condition (" AND ..." on the mapping's columns); as Master_Id, Phone_No, SrNo. Dynamic SQL,
+-- since the tables are the process's own.
+CREATE PROCEDURE dbo.getProgressiveData
+    @Pid int,
+    @CampaignId int,
+    @AgentName varchar(50),
+    @Condition nvarchar(max) = ''
+AS
+BEGIN
+    DECLARE @P nvarchar(10), @Sql nvarchar(max)
+    SET @P = CONVERT(nvarchar(10), @Pid)
+    SET @Sql = N'SELECT TOP 1 M.Master_Id, M.Phone_No, C.SrNo FROM Campaign_' + @P + N'_Mapping C JOIN Process_' + @P + N'_Master M ON M.Master_Id = C.Customer_Id'
+        + N' JOIN File_' + @P + N'_Master F ON F.File_Id = C.File_Id'
+        + N' WHERE C.Campaign_Id = @CampaignId AND ISNULL(C.Dialed, 0) = 0 AND C.Call_Again_Time IS NULL AND ISNULL(C.Do_Not_Call, 0) = 0'
+        + N' AND ISNULL(M.SAN_DNC, 0) = 0 AND F.isActive = 1 AND (ISNULL(C.Agent_Id, '''') = '''' OR C.Agent_Id = @AgentName)' + ISNULL(@Condition, N'')
+        + N' ORDER BY C.SrNo'
+    EXEC sp_executesql @Sql, N'@CampaignId int, @AgentName varchar(50)', @CampaignId, @AgentName
+END
+GO
+
+-- Calltransfer.aspx (329_part) and CallTransfer.aspx, when the process dials in its own order: the next lead of campaign
+-- @CampaignId of process @Pid, whichever agent it is mapped to; as getProgressiveData gives it.
+CREATE PROCEDURE dbo.NextPhoneNo
+    @Pid int,
+    @CampaignId int
+AS
+BEGIN
+    DECLARE @P nvarchar(10), @Sql nvarchar(max)
+    SET @P = CONVERT(nvarchar(10), @Pid)
+    SET @Sql = N'SELECT TOP 1 M.Master_Id, M.Phone_No, C.SrNo FROM Campaign_' + @P + N'_Mapping C JOIN Process_' + @P + N'_Master M ON M.Master_Id = C.Customer_Id'
+        + N' JOIN File_' + @P + N'_Master F ON F.File_Id = C.File_Id'
+        + N' WHERE C.Campaign_Id = @CampaignId AND ISNULL(C.Dialed, 0) = 0 AND C.Call_Again_Time IS NULL AND ISNULL(C.Do_Not_Call, 0) = 0'
+        + N' AND ISNULL(M.SAN_DNC, 0) = 0 AND F.isActive = 1 ORDER BY C.SrNo'
+    EXEC sp_executesql @Sql, N'@CampaignId int', @CampaignId
+END
+GO

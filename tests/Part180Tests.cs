@@ -3,7 +3,7 @@ using System.Security.Cryptography;
 using System.Text;
 using Xunit;
 
-// CRMAppApi.aspx: the agents' mobile app API (page methods): log out, the agent limit at log-in, saving a call.
+// CRMAppApi.aspx: the agents' mobile app API (page methods): log out, the agent limit at log-in, saving a call, the next call.
 public class Part180Tests
 {
     static string Call(string method, string json) => new Site().PostJson("CRMAppApi.aspx/" + method, json);
@@ -73,6 +73,35 @@ public class Part180SaveCallTests
         finally
         {
             Site.Query("UPDATE Admin_Extention_Master SET Agent_Name = NULL WHERE Extention_No = '10180'");
+        }
+    }
+}
+
+public class Part180NextCallTests
+{
+    // GetNextCall hands the app agent the first lead of its campaign that is not dialed and mapped to no other agent
+    // (getProgressiveData), with the customer's record.
+    [Fact]
+    public void NextCallIsTheFirstFreeLeadOfTheCampaign()
+    {
+        int pid = Part074Tests.CreateProcess(Part043Tests.SignedInAdmin(), "N" + Guid.NewGuid().ToString("N")[..10]);
+        Site.Query($"ALTER TABLE Process_{pid}_Master ADD Email_Id varchar(80), Store_Name varchar(50);" +
+            $"INSERT INTO File_{pid}_Master (File_Name, isActive, Mark_For_Deletion) VALUES ('n180.csv', 1, 0)");
+        int file = Convert.ToInt32(Site.Scalar($"SELECT MAX(File_Id) FROM File_{pid}_Master"));
+        foreach (var (phone, name, dialed, agent) in new[] { ("9818000001", "Dialed", 1, ""), ("9818000002", "Others", 0, "other180"), ("9818000003", "Free", 0, ""), ("9818000004", "Later", 0, "") })
+            Site.Query($"INSERT INTO Process_{pid}_Master (Phone_No, Customer_Name) VALUES (@ph, @n); INSERT INTO Campaign_{pid}_Mapping (Campaign_Id, Customer_Id, File_Id, Dialed, Agent_Id) VALUES (1, SCOPE_IDENTITY(), @f, @d, NULLIF(@a, ''))",
+                new SqlParameter("@ph", phone), new SqlParameter("@n", name), new SqlParameter("@f", file), new SqlParameter("@d", dialed), new SqlParameter("@a", agent));
+        Part180Tests.LoggedInAppAgent();
+        Site.Query("UPDATE Admin_Agent_Master SET Pid = @p WHERE Agent_Name = 'app180'", new SqlParameter("@p", pid));
+        try
+        {
+            var reply = new Site().PostJson("CRMAppApi.aspx/GetNextCall", "{\"userName\":\"app180\"}");
+            Assert.Contains("\"Phone_No\":\"9818000003\"", reply);
+            Assert.Contains("\"CustomerName\":\"Free\"", reply);
+        }
+        finally
+        {
+            Site.Query("UPDATE Admin_Extention_Master SET Agent_Name = NULL WHERE Extention_No = '10180'; UPDATE Admin_Agent_Master SET Pid = 1 WHERE Agent_Name = 'app180'");
         }
     }
 }

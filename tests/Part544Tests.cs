@@ -2,18 +2,23 @@ using System.Data.SqlClient;
 using Xunit;
 
 // ImportMaster.aspx: imports leads into a process and campaign, here from an SQL query (Excel/CSV need the Windows
-// OLE DB/ODBC drivers), mapping the query's columns to the process's fields.
+// OLE DB/ODBC drivers), mapping the query's columns to the process's fields; after the import the process's rules
+// (AfterImportCampaignUpdate) map the file's leads to agents.
 public class Part544Tests
 {
-    [Fact]
-    public void ImportsTheQuerysLeadsIntoTheCampaign()
+    // A new process and campaign, and a source table with the given leads (phone, name).
+    static (int pid, int cid, string source) ProcessWithLeads(string values)
     {
         int pid = Part074Tests.CreateProcess(Part043Tests.SignedInAdmin(), "T544" + Guid.NewGuid().ToString("N")[..8]);
         int cid = Convert.ToInt32(Site.Scalar("INSERT INTO Campaign_Master (Campaign_Name, Process_Id, Status) VALUES (@n, @p, 1); SELECT SCOPE_IDENTITY()",
             new SqlParameter("@n", "C544_" + pid), new SqlParameter("@p", pid)));
         var source = "Leads544_" + pid;
-        Site.Query($"CREATE TABLE {source} (Phone_No varchar(16), Customer_Name varchar(50)); INSERT INTO {source} VALUES ('9854400001', 'Anil'), ('9854400002', 'Bina'), ('9854400001', 'Anil again')");
+        Site.Query($"CREATE TABLE {source} (Phone_No varchar(16), Customer_Name varchar(50)); INSERT INTO {source} VALUES {values}");
+        return (pid, cid, source);
+    }
 
+    static Site Import(int pid, int cid, string source)
+    {
         var site = Part043Tests.SignedInAdmin(); // signed in after the campaign is made, so that it is among the admin's campaigns
         site.Get("ImportMaster.aspx");
         site.PostBack(new() { ["ddlProcessName"] = pid.ToString() }, "ddlProcessName");
@@ -21,11 +26,32 @@ public class Part544Tests
         site.PostBack(new() { ["ddlProcessName"] = pid.ToString(), ["ddlCampaign"] = cid.ToString(), ["ImportFromType"] = "SQL", ["txtFileName"] = "leads544",
             ["txtSQLQuery"] = "SELECT Phone_No, Customer_Name FROM " + source, ["btnUploadOk"] = "Ok" });
         site.PostBack(new() { ["ddlProcessName"] = pid.ToString(), ["ddlCampaign"] = cid.ToString(), ["ImportFromType"] = "SQL", ["imgBtnSave.x"] = "2", ["imgBtnSave.y"] = "2" });
+        return site;
+    }
+
+    [Fact]
+    public void ImportsTheQuerysLeadsIntoTheCampaign()
+    {
+        var (pid, cid, source) = ProcessWithLeads("('9854400001', 'Anil'), ('9854400002', 'Bina'), ('9854400001', 'Anil again')");
+        var site = Import(pid, cid, source);
         Assert.Contains("1 duplicate records found", site.Html);
 
         var leads = Site.Query($"SELECT M.Phone_No, M.Customer_Name FROM Process_{pid}_Master M JOIN Campaign_{pid}_Mapping C ON C.Customer_Id = M.Master_Id WHERE C.Campaign_Id = @c ORDER BY M.Phone_No",
             new SqlParameter("@c", cid)).Rows;
         // The number given twice is taken once; its later row is held back as a duplicate.
         Assert.Equal(new[] { "Anil", "Bina" }, leads.Cast<System.Data.DataRow>().Select(r => Convert.ToString(r["Customer_Name"])));
+    }
+
+    // A lead goes to the agent of the first rule (by order) whose field holds its value; a lead no rule fits keeps no agent.
+    [Fact]
+    public void ImportedLeadsGoToTheAgentsOfTheProcesssRules()
+    {
+        var (pid, cid, source) = ProcessWithLeads("('9854400011', 'Anil'), ('9854400012', 'Bina'), ('9854400013', 'Chitra')");
+        Site.Query("INSERT INTO Process_Rule_Master (Process_Id, Order_No, Field_Name, Field_Value, Agent_Name) VALUES (@p, 2, 'Phone_No', '9854400012', 'late544'), " +
+            "(@p, 1, 'Customer_Name', 'Bina', 'first544'), (@p, 3, 'Customer_Name', 'Chitra', 'third544')", new SqlParameter("@p", pid));
+        Import(pid, cid, source);
+        var agents = Site.Query($"SELECT M.Customer_Name, C.Agent_Id FROM Process_{pid}_Master M JOIN Campaign_{pid}_Mapping C ON C.Customer_Id = M.Master_Id WHERE C.Campaign_Id = @c ORDER BY M.Phone_No",
+            new SqlParameter("@c", cid)).Rows.Cast<System.Data.DataRow>().Select(r => $"{r[0]}:{r[1]}");
+        Assert.Equal(new[] { "Anil:", "Bina:first544", "Chitra:third544" }, agents);
     }
 }

@@ -2,7 +2,7 @@ using System.Data.SqlClient;
 using Xunit;
 
 // 570_part: ContactMaster.aspx, the admin's entry screen for a process's customer: the master fields, the call
-// status and the log fields saved for the chosen campaign.
+// status and the log fields saved for the chosen campaign; the customer's sub-records (GetMasterSub).
 public class Part570Tests
 {
     [Fact]
@@ -23,5 +23,24 @@ public class Part570Tests
         var map = Site.Query($"SELECT Disposition, Dialed FROM Campaign_{pid}_Mapping WHERE Customer_Id = {id}").Rows[0];
         Assert.Equal("Interested|True", map[0] + "|" + map[1]);
         Assert.Equal("Interested", Site.Scalar($"SELECT CallStatus FROM Process_{pid}_Log WHERE Master_Id = {id} AND Remarks = 'call 570' AND Campaign_Id = {campaign}"));
+    }
+
+    [Fact]
+    public void ListsTheCustomersSubRecords()
+    {
+        var site = Part043Tests.SignedInAdmin();
+        var pid = Part074Tests.CreateProcess(site, "S570 " + DateTime.Now.Ticks % 1000000);
+        var campaign = Site.Scalar("INSERT INTO Campaign_Master (Campaign_Name, Process_Id, Status) VALUES ('S570', @p, 'True'); SELECT SCOPE_IDENTITY()", new SqlParameter("@p", pid)).ToString();
+        Site.Query("UPDATE Process SET No_Of_Master_Column = 2, No_Of_Log_Column = 2 WHERE Pid = @p", new SqlParameter("@p", pid));
+        // The sub-record table and its one field, as the process master makes them.
+        Site.Query($"CREATE TABLE Process_{pid}_Master_Sub (Sub_Master_Id int IDENTITY(1,1), Master_ID int, Agent_Name varchar(50), Vehicle_No varchar(20));" +
+            "INSERT INTO Process_Master_Sub (Pid, Order_No, Field_Description, Field_Name, Field_Type, Field_Length, Control_Type, Allow_Null, By_Other_DB) VALUES (@p, 1, 'Vehicle No', 'Vehicle_No', 'Varchar', 20, 'Text Box', 1, 0)", new SqlParameter("@p", pid));
+        var id = Site.Scalar($"INSERT INTO Process_{pid}_Master (Customer_Name, Phone_No) VALUES ('Sub570', '9800057001'); SELECT SCOPE_IDENTITY()").ToString();
+        Site.Query($"INSERT INTO Campaign_{pid}_Mapping (Campaign_Id, Customer_Id, Dialed) VALUES (@c, @m, 0);" +
+            $"INSERT INTO Process_{pid}_Master_Sub (Master_ID, Agent_Name, Vehicle_No) VALUES (@m, 'agent1', 'KA01AB1234'), (@m + 1, 'agent1', 'KA99ZZ0000'), (@m, 'agent1', 'MH12CD5678')",
+            new SqlParameter("@c", campaign), new SqlParameter("@m", Convert.ToInt32(id)));
+        site.Get($"ContactMaster.aspx?processid={pid}&CampaignId={campaign}&MasterId={id}");
+        Assert.Matches("<td>KA01AB1234</td>.*<td>MH12CD5678</td>", System.Text.RegularExpressions.Regex.Replace(site.Html, @"\s+", " "));
+        Assert.DoesNotContain("KA99ZZ0000", site.Html);
     }
 }

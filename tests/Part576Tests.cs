@@ -1,7 +1,8 @@
 using System.Data.SqlClient;
 using Xunit;
 
-// 576_part: ObtanixDashboard.aspx's page method GetDashboard counts process 1's calls by disposition.
+// 576_part: ObtanixDashboard.aspx's page methods: GetDashboard counts process 1's calls by disposition, GetDoctor lists the
+// doctors of a department as process 1's calls name them.
 public class Part576Tests
 {
     [Fact]
@@ -13,5 +14,24 @@ public class Part576Tests
             Site.Query("INSERT INTO Process_1_Log (Master_Id, Start_Time, CallStatus) VALUES (0, GETDATE(), @s)", new SqlParameter("@s", status));
         var reply = new Site().PostJson("ObtanixDashboard.aspx/GetDashboard", "{\"Department\":\"\",\"Doctor\":\"\",\"FromDate\":\"\",\"ToDate\":\"\"}");
         Assert.Contains("{\\\"StatusType\\\":\\\"" + status + "\\\",\\\"Counts\\\":2}", reply);
+    }
+
+    [Fact]
+    public void ListsTheDoctorsOfTheDepartment()
+    {
+        Part011Tests.Process1Tables();
+        var dept = "Dept576_" + Random.Shared.Next(100000, 999999);
+        Site.Query("ALTER TABLE Process_1_Log ADD Department varchar(50), Doctor varchar(50)");
+        try
+        {
+            foreach (var (d, doctor) in new[] { (dept, "Dr Rao"), (dept, "Dr Iyer"), (dept, "Dr Rao"), ("Other576", "Dr Sen") })
+                Site.Query("INSERT INTO Process_1_Log (Master_Id, Start_Time, Department, Doctor) VALUES (0, GETDATE(), @d, @r)", new SqlParameter("@d", d), new SqlParameter("@r", doctor));
+            var reply = new Site().PostJson("ObtanixDashboard.aspx/GetDoctor", "{\"Department\":\"" + dept + "\"}");
+            Assert.Equal("{\"d\":\"[{\\\"Doctor\\\":\\\"Dr Iyer\\\"},{\\\"Doctor\\\":\\\"Dr Rao\\\"}]\"}", reply);
+        }
+        finally
+        {
+            Site.Query("ALTER TABLE Process_1_Log DROP COLUMN Department, Doctor");
+        }
     }
 }
