@@ -21,6 +21,6 @@ public class Part043Tests
         site.PostBack(new() { [P + "ddlProcess"] = "1" }, P + "ddlProcess");
         Assert.Contains("<option value=\"1\">Campaign1</option>", site.Html);
         site.PostBack(new() { [P + "ddlProcess"] = "1", [P + "ddlCAmpaign"] = "1", [P + "txtExtentionNo"] = "101", [P + "imgBtnSearch.x"] = "2", [P + "imgBtnSearch.y"] = "2" });
-        Assert.Contains("window.open('Report.aspx?IPReportName=Detail&ReportTo=Screen&StartTime=", site.Html);
+        Assert.Contains("window.open('Report.aspx?IPReportName=Date Wise&ReportTo=Screen&StartTime=", site.Html);
     }
 }

@@ -15,7 +15,7 @@ public class Part145Tests
         Assert.Contains("<option value=\"1\">Process1</option>", site.Html);
         Assert.Equal("TicketReport.aspx", Site.Scalar("SELECT Form_Url FROM Menu_Master WHERE Menu_Name = 'Ticket Reports'"));
         site.PostBack(new() { [P + "Process_Name"] = "1", [P + "Ticket_Id"] = "15", [P + "Email_From"] = "a@b.in", [P + "From_Date"] = "01/12/2026",
-            [P + "ddlFromhh"] = "12", [P + "rdoReportType"] = "Ticket Detail", [P + "btnSubmit"] = "Submit" });
-        Assert.Contains("window.open('../TicketReports/Report.aspx?Report=Ticket Detail&Process=1&TicketId=15&FromEmail=a@b.in&FromDate=12/01/2026 12:00','TicketReport'", System.Net.WebUtility.HtmlDecode(site.Html));
+            [P + "ddlFromhh"] = "17", [P + "ddlfrommm"] = "45", [P + "rdoReportType"] = "Ticket Detail", [P + "btnSubmit"] = "Submit" });
+        Assert.Contains("window.open('../TicketReports/Report.aspx?Report=Ticket Detail&Process=1&TicketId=15&FromEmail=a@b.in&FromDate=12/01/2026 17:45','TicketReport'", System.Net.WebUtility.HtmlDecode(site.Html));
     }
 }

@@ -17,7 +17,7 @@ public class Part159Tests
         Assert.Contains($">{name}</option>", site.Html);
         site.PostBack(new() { [P + "Process_Name"] = pid.ToString() }, P + "Process_Name");
         Assert.Contains($">{name}C</option>", site.Html);
-        site.PostBack(new() { [P + "Process_Name"] = pid.ToString(), [P + "ReportType"] = "File Summary", [P + "From_Date"] = "01/01/2026", [P + "imgBtnSearch.x"] = "2", [P + "imgBtnSearch.y"] = "2" });
-        Assert.Contains($"window.open('Report.aspx?ProcessId={pid}&FromDate=01/01/2026&ToDate=&FileReports=FileReport&ReportName=File Summary'", site.Html);
+        site.PostBack(new() { [P + "Process_Name"] = pid.ToString(), [P + "ReportType"] = "Date Wise", [P + "From_Date"] = "01/01/2026", [P + "imgBtnSearch.x"] = "2", [P + "imgBtnSearch.y"] = "2" });
+        Assert.Contains($"window.open('Report.aspx?ProcessId={pid}&FromDate=01/01/2026&ToDate=&FileReports=FileReport&ReportName=Date Wise'", site.Html);
     }
 }

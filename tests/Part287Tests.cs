@@ -22,4 +22,21 @@ public class Part287Tests
         var row = Site.Query($"SELECT Dialed, Data_Churn_Counter FROM Campaign_{pid}_Mapping WHERE Customer_Id = @m", new SqlParameter("@m", id)).Rows[0];
         Assert.Equal("False|1", row[0] + "|" + row[1]);
     }
+
+    [Fact]
+    public void TheFromTimeBoundsTheCalls()
+    {
+        var site = Part043Tests.SignedInAdmin();
+        var pid = Part074Tests.CreateProcess(site, "P287t " + DateTime.Now.Ticks % 100000);
+        var campaign = Site.Scalar("INSERT INTO Campaign_Master (Campaign_Name, Process_Id, Status) VALUES ('C287t', @p, 'True'); SELECT SCOPE_IDENTITY()", new SqlParameter("@p", pid)).ToString();
+        foreach (var (time, phone) in new[] { ("2026-03-05 17:00", "9800028701"), ("2026-03-05 18:00", "9800028702") })
+        {
+            var id = Site.Scalar($"INSERT INTO Process_{pid}_Master (Customer_Name, Phone_No) VALUES ('Cust287t', '{phone}'); SELECT SCOPE_IDENTITY()").ToString();
+            Site.Query($"INSERT INTO Campaign_{pid}_Mapping (Campaign_Id, Customer_Id, Dialed, Hangup_Cause, Last_Call_Time) VALUES (@c, @m, 1, 1, @t)", new SqlParameter("@c", campaign), new SqlParameter("@m", id), new SqlParameter("@t", time));
+        }
+        site.Get("CampaignReport.aspx");
+        site.PostBack(new() { ["Process_Name"] = pid.ToString() }, "Process_Name");
+        site.PostBack(new() { ["Process_Name"] = pid.ToString(), ["Campaign_Name"] = campaign, ["From_Date"] = "05/03/2026", ["ddlFromhh"] = "17", ["ddlfrommm"] = "30", ["chkSystemDispose"] = "on", ["btnSubmit"] = "Submit" });
+        Assert.Contains("<td>UNALLOCATED</td><td>1</td>", site.Html);
+    }
 }

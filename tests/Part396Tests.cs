@@ -12,7 +12,7 @@ public class Part396Tests
         var pid = Part074Tests.CreateProcess(site, name).ToString();
         var campaign = Site.Scalar("INSERT INTO Campaign_Master (Campaign_Name, Process_Id, Status) VALUES (@n, @p, 1); SELECT SCOPE_IDENTITY()",
             new SqlParameter("@n", "C" + name), new SqlParameter("@p", pid)).ToString();
-        Site.Query("INSERT INTO Omni_Setup (PID, CID, Agent_Url) VALUES (@p, @c, 'http://127.0.0.1:8091/omni/agent.js')", new SqlParameter("@p", pid), new SqlParameter("@c", campaign));
+        Site.Query("INSERT INTO Omni_Setup (PID, CID, Agent_Url, IsActive) VALUES (@p, @c, 'http://127.0.0.1:8091/omni/agent.js', 1)", new SqlParameter("@p", pid), new SqlParameter("@c", campaign));
 
         site.Get("Admin/fbposts.aspx");
         Assert.Contains($"<option value=\"{pid}\">{name}</option>", site.Html);

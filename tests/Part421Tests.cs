@@ -20,4 +20,13 @@ public class Part421Tests
         site.PostBack(new() { [P + "ddlprocess"] = "1" }, P + "ddlprocess");
         Assert.Contains("<option value=\"" + file + "\">" + name + "</option>", site.Html);
     }
+
+    [Fact]
+    public void SendingWithoutAProcessSaysSo()
+    {
+        var site = Part043Tests.SignedInAdmin();
+        site.Get("Deep/Bulk_SMS_Email.aspx");
+        site.PostBack(new() { [P + "ddlprocess"] = "--Select--", [P + "ddlTransactionType"] = "1", [P + "btnSend"] = "SEND" });
+        Assert.Contains("style=\"Color: #FF0000;\">Kindly Select Process!!</span>", site.Html);
+    }
 }

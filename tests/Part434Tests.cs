@@ -11,7 +11,7 @@ public class Part434Tests
     {
         var n = Random.Shared.Next(100000, 999999);
         var account = "tw" + n;
-        Site.Query("INSERT INTO Omni_Setup (PID, CID, Twitter_Id, API_keys, API_Secret, Access_Token, Access_Token_Secret) VALUES (@n, @n, @a, 'key', 'secret', 'token', 'tsecret')",
+        Site.Query("INSERT INTO Omni_Setup (PID, CID, Twitter_Id, API_keys, API_Secret, Access_Token, Access_Token_Secret, IsActive) VALUES (@n, @n, @a, 'key', 'secret', 'token', 'tsecret', 1)",
             new SqlParameter("@n", n), new SqlParameter("@a", account));
         Site.Query("INSERT INTO Twitter_Tweets (For_User_Id, Create_Time, tweet_Id, tweet_text, favorite_count) VALUES (@a, GETDATE(), @t, 'Order late?', 0)",
             new SqlParameter("@a", account), new SqlParameter("@t", "9" + n));

@@ -16,11 +16,11 @@ public class Part538Tests
         site.Get("Admin/LeadAssigmentReport.aspx");
         Assert.Contains("<option value=\"1\">", site.Html);
         site.PostBack(new() { [C + "Process_Name"] = "1" }, C + "Process_Name");
-        site.PostBack(new() { [C + "Process_Name"] = "1", [C + "From_Date"] = "01/01/2026", [C + "To_Date"] = "31/12/2026", [C + "ddltohh"] = "23", [C + "ddlTomm"] = "59",
+        site.PostBack(new() { [C + "Process_Name"] = "1", [C + "From_Date"] = "01/01/2026", [C + "To_Date"] = "31/12/2026", [C + "ddltohh"] = "17", [C + "ddlTomm"] = "30",
             [C + "Campaign_Name"] = "1", [C + "btnSubmit"] = "Submit" });
         Assert.Contains("window.open('LeadAssigment.aspx?ProcessId=1')", site.Html);
         site.Get("Admin/LeadAssigment.aspx?ProcessId=1");
-        Assert.Contains("Last_Call_Time &lt;= &#39;12/31/2026 23:59&#39; AND Campaign_1_Mapping.Campaign_Id IN (1)", site.Html);
+        Assert.Contains("Last_Call_Time &lt;= &#39;12/31/2026 17:30&#39; AND Campaign_1_Mapping.Campaign_Id IN (1)", site.Html);
     }
 
     [Fact]

@@ -25,9 +25,6 @@ public class Part586Tests
 
     static (int, int) Process()
     {
-        // With stored setups (other tests leave some) the Add post-back stays in edit mode here, which isn't run down
-        // (README): the Add is tried on an empty table.
-        Site.Query("DELETE OMNI_Setup");
         int pid = Part074Tests.CreateProcess(Part043Tests.SignedInAdmin(), "T" + Guid.NewGuid().ToString("N")[..10]);
         return (pid, Convert.ToInt32(Site.Scalar("INSERT INTO Campaign_Master (Campaign_Name, Process_Id, Status) VALUES (@n, @p, 1); SELECT SCOPE_IDENTITY()", new SqlParameter("@n", "C" + pid), new SqlParameter("@p", pid))));
     }

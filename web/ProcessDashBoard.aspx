@@ -50,7 +50,7 @@
           <asp:TemplateField><ItemTemplate> <asp:DropDownList ID="Control_Type" runat="server"><asp:ListItem>TextBox</asp:ListItem><asp:ListItem>DropDownList</asp:ListItem><asp:ListItem>CheckBox</asp:ListItem></asp:DropDownList></ItemTemplate></asp:TemplateField>
           <asp:TemplateField><ItemTemplate> <asp:TextBox ID="Combo_Value" runat="server" Text='<%# Eval("Combo_Value") %>' /></ItemTemplate></asp:TemplateField>
           <asp:TemplateField><ItemTemplate> <asp:TextBox ID="Default_Value" runat="server" Text='<%# Eval("Default_Value") %>' /></ItemTemplate></asp:TemplateField>
-          <asp:TemplateField><ItemTemplate> <asp:DropDownList ID="Default_Operator" runat="server"><asp:ListItem>=</asp:ListItem><asp:ListItem>Like</asp:ListItem><asp:ListItem>&gt;=</asp:ListItem><asp:ListItem>&lt;=</asp:ListItem></asp:DropDownList></ItemTemplate></asp:TemplateField>
+          <asp:TemplateField><ItemTemplate> <asp:DropDownList ID="Default_Operator" runat="server"><asp:ListItem>=</asp:ListItem><asp:ListItem>Like</asp:ListItem><asp:ListItem Text="&gt;=" /><asp:ListItem Text="&lt;=" /></asp:DropDownList></ItemTemplate></asp:TemplateField>
           <asp:TemplateField><ItemTemplate> <asp:CheckBox ID="Allow_Null" runat="server" Checked='<%# Convert.ToString(Eval("Allow_Null")) == "True" %>' /></ItemTemplate></asp:TemplateField>
           <asp:TemplateField><ItemTemplate> <asp:CheckBox ID="By_Other_DB" runat="server" Checked='<%# Convert.ToString(Eval("By_Other_DB")) == "True" %>' /></ItemTemplate></asp:TemplateField>
           <asp:TemplateField><ItemTemplate> <asp:TextBox ID="Formula" runat="server" Text='<%# Eval("Formula") %>' /></ItemTemplate></asp:TemplateField>

@@ -184,6 +184,14 @@ public partial class Admin_Report : MyDataPage
                 }
                 return;
             }
+            else
+            {
+                CrystalReport_Load(sender, e);
+            }
+        }
+        else
+        {
+            CrystalReport_Load(sender, e);
         }
 
         // Shared styling is applied to Chart1. It also runs when ReportType is missing or

@@ -7,7 +7,6 @@ using CrystalDecisions.Shared;
 
 public partial class Admin_Report : MyDataPage
 {
-    public string search = string.Empty;
     DateWise dsDateWise = new DateWise();
     CDRReport dsCDRReport = new CDRReport();
     XLiteLog dsXLiteReport = new XLiteLog();
@@ -16,7 +15,7 @@ public partial class Admin_Report : MyDataPage
     DataSet dsFileReports = new FileReports();
     Conference dsConference = new Conference();
     
-    protected void Page_Load(object sender, EventArgs e)
+    protected void CrystalReport_Load(object sender, EventArgs e)
     {
         try
         {

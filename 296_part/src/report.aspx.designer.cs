@@ -1,6 +1,5 @@
 public partial class Admin_Report
 {
-    protected global::System.Web.UI.HtmlControls.HtmlForm form1;
     protected global::System.Web.UI.WebControls.Label lblmsg;
     protected global::CrystalDecisions.Web.CrystalReportViewer CrystalReportViewer1;
 }

@@ -9,7 +9,7 @@
   <cc1:CalendarExtender ID="Calendarextender2" runat="server" TargetControlID="To_Date" />
   <asp:CompareValidator ID="CompareValidator1" runat="server" ControlToValidate="To_Date" ControlToCompare="From_Date" />
   <cc1:ValidatorCalloutExtender ID="ValidatorCalloutExtender1" runat="server" TargetControlID="CompareValidator1" />
-  <asp:RadioButtonList ID="ReportType" runat="server"><asp:ListItem>File Summary</asp:ListItem><asp:ListItem>Campaign Summary</asp:ListItem><asp:ListItem>Disposition Summary</asp:ListItem><asp:ListItem>File Details</asp:ListItem></asp:RadioButtonList>
+  <asp:RadioButtonList ID="ReportType" runat="server"><asp:ListItem>Date Wise</asp:ListItem><asp:ListItem>Campaign Wise</asp:ListItem><asp:ListItem>File Wise</asp:ListItem><asp:ListItem>File Details</asp:ListItem></asp:RadioButtonList>
   <asp:DropDownList ID="Process_Name" runat="server" AutoPostBack="true" OnSelectedIndexChanged="Process_Name_SelectedIndexChanged" />
   <asp:ListBox ID="sCampaign_Name" runat="server" SelectionMode="Multiple" AutoPostBack="true" OnSelectedIndexChanged="Campaign_Name_SelectedIndexChanged" />
   <asp:ListBox ID="File_Name" runat="server" SelectionMode="Multiple" />

@@ -16,7 +16,7 @@
   <asp:ListBox ID="ddlProcess" runat="server" SelectionMode="Multiple" AutoPostBack="true" OnSelectedIndexChanged="ddlProcess_SelectedIndexChanged" />
   <asp:ListBox ID="ddlCAmpaign" runat="server" SelectionMode="Multiple" />
   <asp:ListBox ID="ddlAgentName" runat="server" SelectionMode="Multiple" />
-  <asp:RadioButtonList ID="rbReportType" runat="server"><asp:ListItem Selected="True">Detail</asp:ListItem><asp:ListItem>Summary</asp:ListItem></asp:RadioButtonList>
+  <asp:RadioButtonList ID="rbReportType" runat="server"><asp:ListItem Selected="True">Date Wise</asp:ListItem><asp:ListItem>Extension Wise</asp:ListItem><asp:ListItem>Extension Wise Summary</asp:ListItem></asp:RadioButtonList>
   <asp:RadioButtonList ID="ReportTo" runat="server"><asp:ListItem Selected="True">Screen</asp:ListItem><asp:ListItem>Excel</asp:ListItem></asp:RadioButtonList>
   <asp:ImageButton ID="imgBtnSearch" runat="server" OnClick="imgBtnSearch_Click" />
 </asp:Content>

@@ -1,9 +1,12 @@
 <%@ Page Language="C#" Inherits="Admin_Report" %>
 <%@ Register Assembly="System.Web.DataVisualization" Namespace="System.Web.UI.DataVisualization.Charting" TagPrefix="asp" %>
+<%@ Register Assembly="CrystalDecisions.Web" Namespace="CrystalDecisions.Web" TagPrefix="CR" %>
 <html>
 <body>
 <form id="form1" runat="server">
   <asp:ScriptManager ID="ScriptManager1" runat="server" />
+  <asp:Label ID="lblmsg" runat="server" />
+  <CR:CrystalReportViewer ID="CrystalReportViewer1" runat="server" />
   <asp:UpdatePanel ID="UpdatePanel1" runat="server">
     <ContentTemplate>
       <asp:DropDownList ID="ddlChartType" runat="server" AutoPostBack="true" />

@@ -55,10 +55,10 @@
 
             </div>
              <div id="ShowError" runat="server" visible="false">
-                    <asp:Label ID="ErrorMessage" Style="Color: #FF0000;" runat="server" Visible="false" />
+                    <asp:Label ID="ErrorMessage" Style="Color: #FF0000;" runat="server" />
                 </div>
                  <div id="ShowMessage" runat="server" visible="false">
-                    <asp:Label ID="lblMessage" Style="Color: #FF0000;" runat="server" Visible="false" />
+                    <asp:Label ID="lblMessage" Style="Color: #FF0000;" runat="server" />
                 </div>
         </ContentTemplate>
     </asp:UpdatePanel>

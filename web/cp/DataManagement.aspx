@@ -20,7 +20,7 @@
     <asp:ListBox ID="Hangup_Cause" runat="server" SelectionMode="Multiple" />
     <asp:DropDownList ID="Disposition" runat="server" />
     <asp:DropDownList ID="Except_Disposition" runat="server" />
-    <asp:DropDownList ID="Attempts_Operator" runat="server"><asp:ListItem>=</asp:ListItem><asp:ListItem>&gt;</asp:ListItem><asp:ListItem>&lt;</asp:ListItem><asp:ListItem>&gt;=</asp:ListItem><asp:ListItem>&lt;=</asp:ListItem></asp:DropDownList>
+    <asp:DropDownList ID="Attempts_Operator" runat="server"><asp:ListItem>=</asp:ListItem><asp:ListItem Text="&gt;" /><asp:ListItem Text="&lt;" /><asp:ListItem Text="&gt;=" /><asp:ListItem Text="&lt;=" /></asp:DropDownList>
     <asp:TextBox ID="No_of_Attempts" runat="server" />
     <asp:RadioButtonList ID="rdoType" runat="server"><asp:ListItem Selected="True">All</asp:ListItem><asp:ListItem Value="NULL">Not Allocated</asp:ListItem><asp:ListItem Value="NOT NULL">Allocated</asp:ListItem></asp:RadioButtonList>
     <asp:RadioButtonList ID="rdoCallType" runat="server"><asp:ListItem Selected="True">All</asp:ListItem><asp:ListItem Value="True">Dialed</asp:ListItem><asp:ListItem Value="False">Not Dialed</asp:ListItem><asp:ListItem>Call Back</asp:ListItem></asp:RadioButtonList>

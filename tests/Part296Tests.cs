@@ -1,0 +1,78 @@
+using System.Data.SqlClient;
+using System.Text.RegularExpressions;
+using Xunit;
+
+// 296_part: the report branches of Admin/Report.aspx built from its report.aspx.cs beside the AMS charts of 086: the IP
+// phone, conference and file reports that Admin/IPPhoneLogReport.aspx, Admin/ConferenceLogReport.aspx and
+// Admin/FileReports.aspx open. The report engine is a stand-in that shows no rows: a report that ran ends with the
+// viewer sized, an Excel export names the report file chosen, a failed query prints its error.
+public class Part296Tests
+{
+    const string P = Part043Tests.P;
+    const string Viewer = "<div id=\"CrystalReportViewer1\" style=\"width:1000px;\">";
+
+    // The report window that the search page's script opens.
+    static string OpenReport(Site site) => site.Get("Admin/" + Regex.Match(site.Html, @"window\.open\('([^']*)'").Groups[1].Value);
+
+    static void IPSearch(Site site, string fromDate, string reportType, string reportTo) =>
+        site.PostBack(new() { [P + "ddlProcess"] = "1", [P + "txtExtentionNo"] = "2960", [P + "ddlExtFrom"] = ">=", [P + "txtToExtentionNo"] = "2969", [P + "ddlExtTo"] = "<=",
+            [P + "FromDate"] = fromDate, [P + "FromHour"] = "17", [P + "FromMinut"] = "30", [P + "rbReportType"] = reportType, [P + "ReportTo"] = reportTo,
+            [P + "imgBtnSearch.x"] = "2", [P + "imgBtnSearch.y"] = "2" });
+
+    [Fact]
+    public void IPPhoneReportRunsTheChosenType()
+    {
+        Site.Query("DELETE FROM IPPhone_Log WHERE Ext_No LIKE '296%'; INSERT INTO IPPhone_Log (Log_Date, Ext_No, Agent_Name, Campaign_Id, Process_Id, XLite_Status, Computer_Name) "
+            + "VALUES ('2026-03-05 17:45', '2961', 'ag296a', 1, 1, 'Login', 'pc1'), ('2026-03-05 18:10', '2962', 'ag296b', 1, 1, 'Logout', 'pc2')");
+        var site = Part043Tests.SignedInAdmin();
+        site.Get("Admin/IPPhoneLogReport.aspx");
+        IPSearch(site, "05/03/2026", "Date Wise", "Screen");
+        Assert.Contains(Viewer, OpenReport(site));
+        site.Get("Admin/IPPhoneLogReport.aspx");
+        IPSearch(site, "05/03/2026", "Extension Wise Summary", "Excel");
+        Assert.Contains("IPPhoneReports/ExtensionWiseSummary.rpt' cannot be exported", OpenReport(site));
+        site.Get("Admin/IPPhoneLogReport.aspx");
+        IPSearch(site, "35/03/2026", "Extension Wise", "Screen");
+        var html = OpenReport(site);
+        Assert.Contains("out of range", html);
+        Assert.DoesNotContain(Viewer, html);
+    }
+
+    [Fact]
+    public void ConferenceReportRunsTheChosenType()
+    {
+        Site.Query("DELETE FROM Conference_Call WHERE Room_No = 'R296'; INSERT INTO Conference_Call (Room_No, Position, Caller_Id, Joinee, Channel, Start_Time, Duration) "
+            + "VALUES ('R296', 1, '9800029601', 'J1', 'SIP/296a', '2026-03-06 10:00', 40), ('R296', 2, '9800029602', 'J2', 'SIP/296b', '2026-03-06 10:05', 70)");
+        var site = Part043Tests.SignedInAdmin();
+        foreach (var (type, toDate, ran) in new[] { ("CallerIdWiseSummery", "06/03/2026", true), ("Log", "36/03/2026", false) })
+        {
+            site.Get("Admin/ConferenceLogReport.aspx");
+            site.PostBack(new() { ["Room_No"] = "R296", ["StartDate_From"] = "06/03/2026", ["StartDate_To"] = toDate, ["StartDate_ToHH"] = "18", ["StartDate_ToMM"] = "30",
+                ["rbReportType"] = type, ["imgBtnSearch.x"] = "2", ["imgBtnSearch.y"] = "2" });
+            Assert.Contains($"window.open('Report.aspx?ConferenceReportName={type}&", site.Html);
+            var html = OpenReport(site);
+            Assert.Equal(ran, html.Contains(Viewer));
+            Assert.Equal(!ran, html.Contains("out of range"));
+        }
+    }
+
+    [Fact]
+    public void FileReportRunsForTheProcessFiles()
+    {
+        var site = Part043Tests.SignedInAdmin();
+        string name = "T" + Guid.NewGuid().ToString("N")[..10];
+        int pid = Part074Tests.CreateProcess(site, name);
+        var campaign = Site.Scalar("INSERT INTO Campaign_Master (Campaign_Name, Process_Id, Status) VALUES (@n, @p, 1); SELECT SCOPE_IDENTITY()", new SqlParameter("@n", name + "C"), new SqlParameter("@p", pid));
+        foreach (var file in new[] { "a296.csv", "b296.csv" })
+        {
+            var id = Site.Scalar($"INSERT INTO File_{pid}_Master (File_Name, Inserted_On, isActive, Mark_For_Deletion) VALUES (@f, '2026-03-07', 1, 0); SELECT SCOPE_IDENTITY()", new SqlParameter("@f", file));
+            Site.Query($"INSERT INTO Campaign_{pid}_Mapping (Campaign_Id, Customer_Id, File_Id, Dialed) VALUES (@c, 1, @i, 1)", new SqlParameter("@c", campaign), new SqlParameter("@i", id));
+        }
+        site = Part043Tests.SignedInAdmin();
+        site.Get("Admin/FileReports.aspx");
+        site.PostBack(new() { [P + "Process_Name"] = pid.ToString() }, P + "Process_Name");
+        site.PostBack(new() { [P + "Process_Name"] = pid.ToString(), [P + "ReportType"] = "File Wise", [P + "From_Date"] = "01/03/2026", [P + "imgBtnSearch.x"] = "2", [P + "imgBtnSearch.y"] = "2" });
+        Assert.Contains($"window.open('Report.aspx?ProcessId={pid}&FromDate=01/03/2026&ToDate=&FileReports=FileReport&ReportName=File Wise'", site.Html);
+        Assert.Contains(Viewer, OpenReport(site));
+    }
+}
