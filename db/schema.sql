@@ -2528,3 +2528,161 @@ BEGIN
     EXEC sp_executesql @Sql, N'@CampaignId int', @CampaignId
 END
 GO
+
+-- Admin/Report.aspx's CDR reports (296_part's branches, opened by Admin/ACDReports.aspx): the calls in CDR (with the
+-- extension and DID they came through, whose groups the condition may name) that meet @sSQlCondition / @SqlCondition
+-- (" AND ..."); times in seconds, as getACDReport gives them. 'Group Abandon/Answered (Hourly)': getACDReport's totals
+-- for each slot of @sDuration minutes (60 when none).
+CREATE PROCEDURE dbo.getACDReportHourly
+    @SqlCondition nvarchar(max),
+    @sDuration varchar(10) = '60'
+AS
+BEGIN
+    DECLARE @Slot nvarchar(200), @Sql nvarchar(max)
+    IF ISNULL(@sDuration, '') = '' OR @sDuration LIKE '%[^0-9]%' OR REPLACE(@sDuration, '0', '') = ''
+        SET @sDuration = '60'
+    SET @Slot = N'DATEADD(mi, DATEDIFF(mi, 0, CDR.Start_Time) / ' + @sDuration + N' * ' + @sDuration + N', 0)'
+    SET @Sql = N'SELECT ' + @Slot + N' Time_Slot, SUM(CASE WHEN CDR.out_in = ''In'' AND CDR.Acd_Time IS NOT NULL THEN 1 ELSE 0 END) Call_Offred,'
+        + N' SUM(CASE WHEN CDR.out_in = ''Out'' THEN 1 ELSE 0 END) Outgoing,'
+        + N' SUM(CASE WHEN CDR.Acd_Time IS NOT NULL AND CDR.Agent_Time IS NOT NULL THEN 1 ELSE 0 END) Call_Ansd,'
+        + N' SUM(CASE WHEN CDR.Acd_Time IS NOT NULL AND CDR.Agent_Time IS NULL THEN 1 ELSE 0 END) Call_Abnd,'
+        + N' ISNULL(SUM(DATEDIFF(ss, CDR.Acd_Time, CDR.Agent_Time)), 0) Ring_Time,'
+        + N' ISNULL(AVG(DATEDIFF(ss, CDR.Acd_Time, CDR.Agent_Time)), 0) Wait_Before_Ans,'
+        + N' ISNULL(AVG(CASE WHEN CDR.Agent_Time IS NOT NULL THEN DATEDIFF(ss, CDR.Agent_Time, CDR.End_Time) END), 0) Avg_Talk_Time,'
+        + N' COUNT(DISTINCT CDR.Agent_Name) Avg_No_Of_Agent'
+        + N' FROM CDR LEFT OUTER JOIN Admin_Extention_Master ON CDR.Phone_No = Admin_Extention_Master.Extention_No LEFT OUTER JOIN DID_Master ON CDR.DID_No = DID_Master.DID_No'
+        + N' WHERE CDR.out_in <> ''ACD'' ' + ISNULL(@SqlCondition, N'') + N' GROUP BY ' + @Slot + N' ORDER BY Time_Slot'
+    EXEC sp_executesql @Sql
+END
+GO
+
+-- 'Date Wise CDR' and 'Extension Wise CDR' (and the DID e-mail of it): the calls themselves, by start time.
+CREATE PROCEDURE dbo.getDateWiseCDR
+    @sSQlCondition nvarchar(max)
+AS
+BEGIN
+    DECLARE @Sql nvarchar(max)
+    SET @Sql = N'SELECT CDR.Start_Time, CDR.Phone_No, CDR.Agent_Name, CDR.Called_No, CDR.DID_No, CDR.Trunk_No, CDR.out_in, CDR.Acd_Code, CDR.Acd_Time,'
+        + N' CDR.Agent_Time, CDR.End_Time, CDR.Durn, CDR.Reason, CDR.Rec_File'
+        + N' FROM CDR LEFT OUTER JOIN Admin_Extention_Master ON CDR.Phone_No = Admin_Extention_Master.Extention_No LEFT OUTER JOIN DID_Master ON CDR.DID_No = DID_Master.DID_No'
+        + N' WHERE CDR.out_in <> ''ACD'' ' + ISNULL(@sSQlCondition, N'') + N' ORDER BY CDR.Start_Time'
+    EXEC sp_executesql @Sql
+END
+GO
+
+-- 'Agent CDR Summary': each agent's calls in and out, those answered, and their talk time (CDR's durn) in all and on average.
+CREATE PROCEDURE dbo.getAgentCDRSummary
+    @sSQlCondition nvarchar(max)
+AS
+BEGIN
+    DECLARE @Sql nvarchar(max)
+    SET @Sql = N'SELECT CDR.Agent_Name, COUNT(*) Calls, SUM(CASE WHEN CDR.out_in = ''In'' THEN 1 ELSE 0 END) Incoming, SUM(CASE WHEN CDR.out_in = ''Out'' THEN 1 ELSE 0 END) Outgoing,'
+        + N' SUM(CASE WHEN CDR.Agent_Time IS NOT NULL THEN 1 ELSE 0 END) Answered, ISNULL(SUM(CDR.Durn), 0) Total_Durn, ISNULL(AVG(CDR.Durn), 0) Avg_Durn'
+        + N' FROM CDR LEFT OUTER JOIN Admin_Extention_Master ON CDR.Phone_No = Admin_Extention_Master.Extention_No LEFT OUTER JOIN DID_Master ON CDR.DID_No = DID_Master.DID_No'
+        + N' WHERE CDR.out_in <> ''ACD'' ' + ISNULL(@sSQlCondition, N'') + N' GROUP BY CDR.Agent_Name ORDER BY CDR.Agent_Name'
+    EXEC sp_executesql @Sql
+END
+GO
+
+-- 'Extension CDR Summary': the same for each extension (CDR's Phone_No).
+CREATE PROCEDURE dbo.getExtensionCDRSummary
+    @sSQlCondition nvarchar(max)
+AS
+BEGIN
+    DECLARE @Sql nvarchar(max)
+    SET @Sql = N'SELECT CDR.Phone_No Extention_No, COUNT(*) Calls, SUM(CASE WHEN CDR.out_in = ''In'' THEN 1 ELSE 0 END) Incoming, SUM(CASE WHEN CDR.out_in = ''Out'' THEN 1 ELSE 0 END) Outgoing,'
+        + N' SUM(CASE WHEN CDR.Agent_Time IS NOT NULL THEN 1 ELSE 0 END) Answered, ISNULL(SUM(CDR.Durn), 0) Total_Durn, ISNULL(AVG(CDR.Durn), 0) Avg_Durn'
+        + N' FROM CDR LEFT OUTER JOIN Admin_Extention_Master ON CDR.Phone_No = Admin_Extention_Master.Extention_No LEFT OUTER JOIN DID_Master ON CDR.DID_No = DID_Master.DID_No'
+        + N' WHERE CDR.out_in <> ''ACD'' ' + ISNULL(@sSQlCondition, N'') + N' GROUP BY CDR.Phone_No ORDER BY CDR.Phone_No'
+    EXEC sp_executesql @Sql
+END
+GO
+
+-- 'Called End Summary': the calls by where they ended, as ACDReports.aspx names the places: at the IVR (never queued),
+-- in the queue (no agent answered) or with an agent.
+CREATE PROCEDURE dbo.getCalledEndSummary
+    @sSQlCondition nvarchar(max)
+AS
+BEGIN
+    DECLARE @Sql nvarchar(max)
+    SET @Sql = N'SELECT E.Call_End_At, COUNT(*) Calls FROM (SELECT CASE WHEN CDR.Acd_Time IS NULL THEN ''IVR'' WHEN CDR.Agent_Time IS NULL THEN ''Queue'' ELSE ''Agent'' END Call_End_At'
+        + N' FROM CDR LEFT OUTER JOIN Admin_Extention_Master ON CDR.Phone_No = Admin_Extention_Master.Extention_No LEFT OUTER JOIN DID_Master ON CDR.DID_No = DID_Master.DID_No'
+        + N' WHERE CDR.out_in <> ''ACD'' ' + ISNULL(@sSQlCondition, N'') + N') E GROUP BY E.Call_End_At ORDER BY E.Call_End_At'
+    EXEC sp_executesql @Sql
+END
+GO
+
+-- 'Datewise Performance Report': getACDReport's totals for each day.
+CREATE PROCEDURE dbo.getDatewisePerformanceReport
+    @sSQlCondition nvarchar(max)
+AS
+BEGIN
+    DECLARE @Sql nvarchar(max)
+    SET @Sql = N'SELECT CONVERT(date, CDR.Start_Time) Call_Date, SUM(CASE WHEN CDR.out_in = ''In'' AND CDR.Acd_Time IS NOT NULL THEN 1 ELSE 0 END) Call_Offred,'
+        + N' SUM(CASE WHEN CDR.out_in = ''Out'' THEN 1 ELSE 0 END) Outgoing,'
+        + N' SUM(CASE WHEN CDR.Acd_Time IS NOT NULL AND CDR.Agent_Time IS NOT NULL THEN 1 ELSE 0 END) Call_Ansd,'
+        + N' SUM(CASE WHEN CDR.Acd_Time IS NOT NULL AND CDR.Agent_Time IS NULL THEN 1 ELSE 0 END) Call_Abnd,'
+        + N' ISNULL(AVG(DATEDIFF(ss, CDR.Acd_Time, CDR.Agent_Time)), 0) Wait_Before_Ans,'
+        + N' ISNULL(AVG(CASE WHEN CDR.Agent_Time IS NOT NULL THEN DATEDIFF(ss, CDR.Agent_Time, CDR.End_Time) END), 0) Avg_Talk_Time,'
+        + N' COUNT(DISTINCT CDR.Agent_Name) Agents'
+        + N' FROM CDR LEFT OUTER JOIN Admin_Extention_Master ON CDR.Phone_No = Admin_Extention_Master.Extention_No LEFT OUTER JOIN DID_Master ON CDR.DID_No = DID_Master.DID_No'
+        + N' WHERE CDR.out_in <> ''ACD'' ' + ISNULL(@sSQlCondition, N'') + N' GROUP BY CONVERT(date, CDR.Start_Time) ORDER BY Call_Date'
+    EXEC sp_executesql @Sql
+END
+GO
+
+-- 'Datewise Performance Report Type 2': for each day, the calls (CDR meeting @SqlCondition1) offered, answered and
+-- abandoned with the average talk time, beside the agents' sign-in (AMS_Log's Login entries meeting @SqlCondition2:
+-- their agents and seconds signed in).
+CREATE PROCEDURE dbo.getACDPerformanceReportDateWise
+    @SqlCondition1 nvarchar(max),
+    @SqlCondition2 nvarchar(max)
+AS
+BEGIN
+    DECLARE @Sql nvarchar(max)
+    SET @Sql = N'SELECT ISNULL(C.Call_Date, A.Call_Date) Call_Date, ISNULL(C.Call_Offred, 0) Call_Offred, ISNULL(C.Call_Ansd, 0) Call_Ansd, ISNULL(C.Call_Abnd, 0) Call_Abnd,'
+        + N' ISNULL(C.Avg_Talk_Time, 0) Avg_Talk_Time, ISNULL(A.Agents, 0) Agents, ISNULL(A.Login_Time, 0) Login_Time FROM'
+        + N' (SELECT CONVERT(date, CDR.Start_Time) Call_Date, SUM(CASE WHEN CDR.out_in = ''In'' AND CDR.Acd_Time IS NOT NULL THEN 1 ELSE 0 END) Call_Offred,'
+        + N' SUM(CASE WHEN CDR.Acd_Time IS NOT NULL AND CDR.Agent_Time IS NOT NULL THEN 1 ELSE 0 END) Call_Ansd,'
+        + N' SUM(CASE WHEN CDR.Acd_Time IS NOT NULL AND CDR.Agent_Time IS NULL THEN 1 ELSE 0 END) Call_Abnd,'
+        + N' AVG(CASE WHEN CDR.Agent_Time IS NOT NULL THEN DATEDIFF(ss, CDR.Agent_Time, CDR.End_Time) END) Avg_Talk_Time'
+        + N' FROM CDR LEFT OUTER JOIN Admin_Extention_Master ON CDR.Phone_No = Admin_Extention_Master.Extention_No LEFT OUTER JOIN DID_Master ON CDR.DID_No = DID_Master.DID_No'
+        + N' WHERE CDR.out_in <> ''ACD'' ' + ISNULL(@SqlCondition1, N'') + N' GROUP BY CONVERT(date, CDR.Start_Time)) C'
+        + N' FULL OUTER JOIN (SELECT CONVERT(date, AMS_Log.Log_Date) Call_Date, COUNT(DISTINCT AMS_Log.Agent_Name) Agents,'
+        + N' SUM(DATEDIFF(ss, AMS_Log.Log_Date, ISNULL(AMS_Log.End_Time, AMS_Log.Log_Date))) Login_Time'
+        + N' FROM AMS_Log LEFT JOIN Campaign_Master ON Campaign_Master.Campaign_Id = AMS_Log.Campaign_Id WHERE AMS_Log.State = ''Login'' ' + ISNULL(@SqlCondition2, N'')
+        + N' GROUP BY CONVERT(date, AMS_Log.Log_Date)) A ON A.Call_Date = C.Call_Date ORDER BY Call_Date'
+    EXEC sp_executesql @Sql
+END
+GO
+
+-- Admin/Report.aspx's AMS 'Campaign Summary' (opened by Admin/AMSLogReport.aspx): the agents' state entries (AMS_Log,
+-- with their break and campaign, meeting @SqlCondition, " AND ...") for each campaign and state: how many, by how many
+-- agents, and their seconds.
+CREATE PROCEDURE dbo.getAMSCampaignSummary
+    @SqlCondition nvarchar(max)
+AS
+BEGIN
+    DECLARE @Sql nvarchar(max)
+    SET @Sql = N'SELECT Campaign_Master.Campaign_Name, AMS_Log.State, COUNT(*) Entries, COUNT(DISTINCT AMS_Log.Agent_Name) Agents,'
+        + N' ISNULL(SUM(DATEDIFF(ss, AMS_Log.Log_Date, AMS_Log.End_Time)), 0) Duration'
+        + N' FROM AMS_Log LEFT JOIN Agent_Break_Master ON AMS_Log.Break_Id = Agent_Break_Master.Break_Id LEFT JOIN Campaign_Master ON AMS_Log.Campaign_Id = Campaign_Master.Campaign_Id'
+        + N' WHERE 1 = 1 ' + ISNULL(@SqlCondition, N'') + N' GROUP BY Campaign_Master.Campaign_Name, AMS_Log.State ORDER BY Campaign_Master.Campaign_Name, AMS_Log.State'
+    EXEC sp_executesql @Sql
+END
+GO
+
+-- 'Campaign Date Wise Summary': the same for each day.
+CREATE PROCEDURE dbo.getAMSCampaignSummaryDateWise
+    @SqlCondition nvarchar(max)
+AS
+BEGIN
+    DECLARE @Sql nvarchar(max)
+    SET @Sql = N'SELECT CONVERT(date, AMS_Log.Log_Date) Log_Date, Campaign_Master.Campaign_Name, AMS_Log.State, COUNT(*) Entries, COUNT(DISTINCT AMS_Log.Agent_Name) Agents,'
+        + N' ISNULL(SUM(DATEDIFF(ss, AMS_Log.Log_Date, AMS_Log.End_Time)), 0) Duration'
+        + N' FROM AMS_Log LEFT JOIN Agent_Break_Master ON AMS_Log.Break_Id = Agent_Break_Master.Break_Id LEFT JOIN Campaign_Master ON AMS_Log.Campaign_Id = Campaign_Master.Campaign_Id'
+        + N' WHERE 1 = 1 ' + ISNULL(@SqlCondition, N'') + N' GROUP BY CONVERT(date, AMS_Log.Log_Date), Campaign_Master.Campaign_Name, AMS_Log.State'
+        + N' ORDER BY Log_Date, Campaign_Master.Campaign_Name, AMS_Log.State'
+    EXEC sp_executesql @Sql
+END
+GO
