@@ -13,9 +13,11 @@ public class Part271Tests
         var site = Part043Tests.SignedInAdmin();
         int pid = Part074Tests.CreateProcess(site, "T" + Guid.NewGuid().ToString("N")[..10]);
         Site.Query("UPDATE Process SET No_Of_Master_Column = 2, No_Of_Log_Column = 2 WHERE Pid = @p", new SqlParameter("@p", pid));
-        int campaign = Convert.ToInt32(Site.Scalar("INSERT INTO Campaign_Master (Campaign_Name, Process_Id, Status) VALUES (@n, @p, 1); SELECT SCOPE_IDENTITY()",
-            new SqlParameter("@n", "C" + pid), new SqlParameter("@p", pid)));
-        // The page keeps its call list in Campaign_<campaign id>_Mapping (as all its queries name it), not the process's.
+        // The page keeps its call list in Campaign_<campaign id>_Mapping (as all its queries name it), not the process's: the
+        // campaign gets an id of its own, clear of the processes whose tables other tests make by hand (Campaign_7_Mapping ...).
+        int campaign = Convert.ToInt32(Site.Scalar("SELECT CASE WHEN MAX(Campaign_Id) < 271000 THEN 271000 ELSE MAX(Campaign_Id) + 1 END FROM Campaign_Master"));
+        Site.Query("SET IDENTITY_INSERT Campaign_Master ON; INSERT INTO Campaign_Master (Campaign_Id, Campaign_Name, Process_Id, Status) VALUES (@c, @n, @p, 1); SET IDENTITY_INSERT Campaign_Master OFF",
+            new SqlParameter("@c", campaign), new SqlParameter("@n", "C" + pid), new SqlParameter("@p", pid));
         Part092Tests.Table($"Campaign_{campaign}_Mapping", @"SrNo int IDENTITY(1,1) NOT NULL PRIMARY KEY, Campaign_Id int, Customer_Id int, Dialed bit, Agent_Id varchar(100),
             Call_Again_Time datetime, Last_Call_Time datetime, Disposition varchar(50), No_Of_Attempts int, Call_Again_PhoneNo varchar(16), File_Id int, Last_Log_Id int");
         int input = Convert.ToInt32(Site.Scalar(@"INSERT INTO Input_Master (Input_Name, Process_Id, Display_Disposition, Display_Campaign, Display_Call_Back, Dispaly_Call_Back_No, Display_Branch,

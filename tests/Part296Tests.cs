@@ -76,11 +76,12 @@ public class Part296Tests
         Assert.Contains(Viewer, OpenReport(site));
     }
 
+    // Registers the report types that the search pages list (taken away again by the test: Part278 reads the list empty).
     static void Registered(string type, params string[] names)
     {
         foreach (var name in names)
             if (Site.Scalar("SELECT 1 FROM Registered_Report_Master WHERE Report_Type = @t AND Report_Name = @n", new SqlParameter("@t", type), new SqlParameter("@n", name)) == null)
-                Site.Query("INSERT INTO Registered_Report_Master (Report_Type, Report_Name, Order_No, Report_Status) VALUES (@t, @n, 50, 1)", new SqlParameter("@t", type), new SqlParameter("@n", name));
+                Site.Query("INSERT INTO Registered_Report_Master (Report_Type, Report_Name, Order_No, Report_Status) VALUES (@t, @n, 296, 1)", new SqlParameter("@t", type), new SqlParameter("@n", name));
     }
 
     // The CDR reports of Admin/ACDReports.aspx and the AMS campaign summaries of Admin/AMSLogReport.aspx run their
@@ -95,19 +96,23 @@ public class Part296Tests
         Site.Query("INSERT INTO CDR (Start_Time, Acd_Time, Agent_Time, End_Time, Phone_No, Called_No, Durn, out_in, Agent_Name) VALUES ('2026-03-04 10:05', '2026-03-04 10:05:10', '2026-03-04 10:05:30', '2026-03-04 10:08:30', '2961', '9829600001', 3, 'In', 'ag296a');" +
             "INSERT INTO AMS_Log (Log_Date, End_Time, Extention_No, Agent_Name, State, Pid, Campaign_Id) VALUES ('2026-03-04 09:00', '2026-03-04 13:00', '2961', 'ag296a', 'Login', 1, 1)");
         var site = Part043Tests.SignedInAdmin();
-        foreach (var name in cdr)
+        try
         {
-            site.Get("Admin/ACDReports.aspx");
-            site.PostBack(new() { [P + "rbReportType"] = name, [P + "FromDate"] = "04/03/2026", [P + "ToDate"] = "04/03/2026", [P + "imgBtnSearch.x"] = "2", [P + "imgBtnSearch.y"] = "2" });
-            Assert.Contains(Viewer, OpenReport(site));
+            foreach (var name in cdr)
+            {
+                site.Get("Admin/ACDReports.aspx");
+                site.PostBack(new() { [P + "rbReportType"] = name, [P + "FromDate"] = "04/03/2026", [P + "ToDate"] = "04/03/2026", [P + "imgBtnSearch.x"] = "2", [P + "imgBtnSearch.y"] = "2" });
+                Assert.Contains(Viewer, OpenReport(site));
+            }
+            // The hourly group report, in slots of the minutes chosen (getACDReportHourly), for the last search.
+            Assert.Contains(Viewer, site.Get("Admin/Report.aspx?ReportName=Group Abandon(Hourly)&ReportTo=Screen&StartTime=04/03/2026 00:00&EndTime=04/03/2026 23:59&Duration=30"));
+            foreach (var name in ams)
+            {
+                site.Get("Admin/AMSLogReport.aspx");
+                site.PostBack(new() { [P + "ddlProcess"] = "1", [P + "rbReportType"] = name, [P + "FromDate"] = "04/03/2026", [P + "imgBtnSearch.x"] = "2", [P + "imgBtnSearch.y"] = "2" });
+                Assert.Contains(Viewer, OpenReport(site));
+            }
         }
-        // The hourly group report, in slots of the minutes chosen (getACDReportHourly), for the last search.
-        Assert.Contains(Viewer, site.Get("Admin/Report.aspx?ReportName=Group Abandon(Hourly)&ReportTo=Screen&StartTime=04/03/2026 00:00&EndTime=04/03/2026 23:59&Duration=30"));
-        foreach (var name in ams)
-        {
-            site.Get("Admin/AMSLogReport.aspx");
-            site.PostBack(new() { [P + "ddlProcess"] = "1", [P + "rbReportType"] = name, [P + "FromDate"] = "04/03/2026", [P + "imgBtnSearch.x"] = "2", [P + "imgBtnSearch.y"] = "2" });
-            Assert.Contains(Viewer, OpenReport(site));
-        }
+        finally { Site.Query("DELETE FROM Registered_Report_Master WHERE Order_No = 296"); }
     }
 }
