@@ -1,6 +1,6 @@
 using Xunit;
 
-// Update_Registration.aspx: the registration page (master password gate, software key check).
+// Update_Registration.aspx: the registration page; its Save lies behind the master password popup.
 public class Part202Tests
 {
     [Fact]
@@ -13,15 +13,28 @@ public class Part202Tests
         Assert.EndsWith("/unauthorize.aspx", site.Address.AbsolutePath);
     }
 
+    // The master-password popup covers the page: Save, posted without OK, is not raised and the popup stays.
+    // (A key of other than 11 characters would skip the page's key check, so Save would register this AMC date.)
     [Fact]
-    public void KeyNotIssuedForThisMachineIsRefused()
+    public void SaveIsNotReachedPastThePasswordPopup()
     {
-        var before = Convert.ToString(Site.Scalar("SELECT Software_Key FROM Company_Setup"));
-        var site = new Site();
-        site.Get("Update_Registration.aspx");
-        site.PostBack(new() { ["Client_Name"] = "Acme", ["Max_Agent"] = "10", ["SW_Modules"] = "2", ["isDemo"] = "2", ["AMC_Upto"] = "12/31/2030",
-            ["Software_Key"] = "ABCDEFGHIJK", ["imgBtnSave.x"] = "2", ["imgBtnSave.y"] = "2" });
-        Assert.Contains("Invalid Software Key.", site.Html);
-        Assert.Equal(before, Convert.ToString(Site.Scalar("SELECT Software_Key FROM Company_Setup")));
+        var before = Site.Query("SELECT Software_Key, AMC_Upto, isDemo FROM Company_Setup").Rows[0].ItemArray;
+        try
+        {
+            var site = new Site();
+            site.Get("Update_Registration.aspx");
+            for (int i = 0; i < 2; i++)
+            {
+                site.PostBack(new() { ["Client_Name"] = "Acme", ["Max_Agent"] = "10", ["SW_Modules"] = "2", ["isDemo"] = "2", ["AMC_Upto"] = "31/12/2030",
+                    ["Software_Key"] = "K202", ["imgBtnSave.x"] = "2", ["imgBtnSave.y"] = "2" });
+                Assert.Contains("id=\"Admin_Password\"", site.Html);
+                Assert.DoesNotContain("registered successfully", site.Html);
+            }
+            Assert.Equal(before, Site.Query("SELECT Software_Key, AMC_Upto, isDemo FROM Company_Setup").Rows[0].ItemArray);
+        }
+        finally
+        {
+            Site.Query("UPDATE Company_Setup SET Software_Key = @k, AMC_Upto = @a, isDemo = @d", new("@k", before[0]), new("@a", before[1]), new("@d", before[2]));
+        }
     }
 }

@@ -19,7 +19,7 @@ public class Part544Tests
         site.PostBack(new() { ["ddlProcessName"] = pid.ToString() }, "ddlProcessName");
         site.PostBack(new() { ["ddlProcessName"] = pid.ToString(), ["ddlCampaign"] = cid.ToString(), ["ImportFromType"] = "SQL" }, "ImportFromType");
         site.PostBack(new() { ["ddlProcessName"] = pid.ToString(), ["ddlCampaign"] = cid.ToString(), ["ImportFromType"] = "SQL", ["txtFileName"] = "leads544",
-            ["txtSQLQuery"] = "SELECT Phone_No, Customer_Name FROM " + source, ["btnUploadOk"] = "Ok" });
+            ["txtSQLQuery"] = "SELECT Phone_No, Customer_Name FROM " + source, ["btnQueryOk"] = "Ok" });
         site.PostBack(new() { ["ddlProcessName"] = pid.ToString(), ["ddlCampaign"] = cid.ToString(), ["ImportFromType"] = "SQL", ["imgBtnSave.x"] = "2", ["imgBtnSave.y"] = "2" });
         Assert.Contains("1 duplicate records found", site.Html);
 

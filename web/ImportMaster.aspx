@@ -58,6 +58,7 @@
   <asp:Panel ID="Panel2" runat="server">
     <asp:TextBox ID="txtFileName" runat="server" />
     <asp:TextBox ID="txtSQLQuery" runat="server" TextMode="MultiLine" />
+    <asp:Button ID="btnQueryOk" runat="server" Text="Ok" OnClick="btnUploadOk_Click" />
   </asp:Panel>
   <cc1:ModalPopupExtender ID="ModalPopupExtender2" runat="server" TargetControlID="btnQueryPopup" PopupControlID="Panel2" />
 </form>

@@ -859,27 +859,12 @@ public class FunciotnClass
         }
     }
 
-    // Demo unless Company_Setup holds a software key issued for this machine (the key rule of
-    // Update_Registration) and the version mode is "2" (full) or "3" (rental). mode: "1" demo, "2" full, "3" rental.
+    // The maker's software key rule can't be had here: like the online registration check, this refuses
+    // every stored key, so the copy stays a demo copy. mode: "1" demo, "2" full, "3" rental.
     public bool isDemoCopyOfSoftware(out string mode)
     {
         mode = "1";
-        DataRow row = LicenceRow();
-        if (row == null)
-            return true;
-        string key = EncryptString(row["Software_Key"].ToString());
-        string amcDmy = ConvertMdy(EncryptString(row["AMC_Upto"].ToString()));
-        if (key == "" || amcDmy == "")
-            return true;
-        string expected = GetHash(FingerPrint() + CharSlNo(StringToInt(EncryptString(row["Max_Agent"].ToString())), 4)
-            + CharSlNo(StringToInt(EncryptString(row["SW_Modules"].ToString())), 4) + amcDmy.Replace("/", ""));
-        if (key != expected)
-            return true;
-        string storedMode = EncryptString(row["isDemo"].ToString());
-        if (storedMode != "2" && storedMode != "3")
-            return true;
-        mode = storedMode;
-        return false;
+        return true;
     }
 
     // Days left to Company_Setup.AMC_Upto (negative once past); -1 when no AMC date is registered.

@@ -75,10 +75,15 @@ namespace AjaxControlToolkit
     /// <summary>
     /// Shows the popup panel (PopupControlID) only while shown: Show() or a click of the target
     /// button shows it; Hide() or a click of the OK/Cancel button hides it. Set before PreRender.
+    /// While it is shown its background covers the page, so only the popup panel can be used: on
+    /// the post-back that follows, a post-back event of a control outside the panel is not raised
+    /// and the popup stays shown; an event of a control inside the panel (or of a timer) is raised,
+    /// and one from inside the panel closes the popup unless the page shows it again.
     /// </summary>
-    public class ModalPopupExtender : ExtenderControlBase
+    public class ModalPopupExtender : ExtenderControlBase, IPostBackEventHandler
     {
-        bool shown;
+        bool? shown;
+        bool covered, reached;
         public string PopupControlID { get; set; }
         public string BackgroundCssClass { get; set; }
         public string OkControlID { get; set; }
@@ -96,9 +101,17 @@ namespace AjaxControlToolkit
             {
                 Control popup = FindNear(PopupControlID);
                 if (popup == null || !Enabled) return;
-                popup.Visible = shown;
-                if (shown && popup is WebControl w) w.Style.Remove("display");
+                bool show = shown ?? (covered && !reached);
+                popup.Visible = show;
+                if (show && popup is WebControl w) w.Style.Remove("display");
+                ViewState["Covered"] = show;
             };
+        }
+
+        protected override void LoadViewState(object savedState)
+        {
+            base.LoadViewState(savedState);
+            covered = (bool?)ViewState["Covered"] ?? false;
         }
 
         protected override void OnLoad(EventArgs e)
@@ -110,6 +123,39 @@ namespace AjaxControlToolkit
             else if (t is IButtonControl target) target.Click += (s, a) => Show();
             foreach (string id in new[] { OkControlID, CancelControlID })
                 if (FindNear(id) is IButtonControl b) b.Click += (s, a) => Hide();
+            // The page was covered when posted: this extender raises the post-back event in its place.
+            if (covered && Enabled && Page.IsPostBack) Page.RegisterRequiresRaiseEvent(this);
+        }
+
+        /// <summary>Raises the posted control's event only when the control is inside the popup panel.</summary>
+        void IPostBackEventHandler.RaisePostBackEvent(string eventArgument)
+        {
+            NameValueCollection form = Page.Request.Form;
+            string argument = null;
+            Control source = null;
+            foreach (string key in form.AllKeys)
+            {
+                if (key == null) continue;
+                source = Page.FindControl(key.EndsWith(".x") ? key.Substring(0, key.Length - 2) : key);
+                if (source is IPostBackEventHandler) break;
+                source = null;
+            }
+            if (source == null && !string.IsNullOrEmpty(form["__EVENTTARGET"]))
+            {
+                source = Page.FindControl(form["__EVENTTARGET"]);
+                argument = form["__EVENTARGUMENT"];
+            }
+            // A timer ticks by script, not by a click, so the background does not stop it.
+            if (source is Timer timer)
+            {
+                ((IPostBackEventHandler)timer).RaisePostBackEvent(argument);
+                return;
+            }
+            Control popup = FindNear(PopupControlID), c = source;
+            while (c != null && c != popup) c = c.Parent;
+            if (c == null) return;
+            reached = true;
+            if (source is IPostBackEventHandler handler) handler.RaisePostBackEvent(argument);
         }
     }
 

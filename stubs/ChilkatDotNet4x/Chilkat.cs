@@ -1,4 +1,4 @@
-// Stand-in for the Chilkat .NET component (ChilkatDotNet4x): its SMTP mail and HTTP request classes as this site calls them, sending over System.Net.Mail and HttpWebRequest; UnlockComponent refuses (no unlock code is made for it).
+// Stand-in for the Chilkat .NET component (ChilkatDotNet4x): its SMTP mail and HTTP request classes as this site calls them, sending over System.Net.Mail and HttpWebRequest; UnlockComponent refuses (no unlock code is made for it), and after that refusal each call fails with the reason in LastErrorText, as the library's do.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,6 +9,13 @@ using System.Web;
 
 namespace Chilkat
 {
+    /// <summary>The refused unlock: no unlock code is made for this stand-in.</summary>
+    static class Unlock
+    {
+        internal const string Refused = "UnlockComponent: the unlock code is not valid; the component stays locked.";
+        internal const string Locked = "The component is not unlocked: UnlockComponent was refused, so this call fails.";
+    }
+
     /// <summary>An e-mail to be sent by <see cref="MailMan"/>.</summary>
     public class Email
     {
@@ -58,11 +65,22 @@ namespace Chilkat
         /// <summary>Seconds.</summary>
         public int ConnectTimeout { get; set; } = 30;
         public string LastErrorText { get; private set; } = "";
+        bool locked;
 
-        public bool UnlockComponent(string unlockCode) => false;
+        public bool UnlockComponent(string unlockCode)
+        {
+            locked = true;
+            LastErrorText = Unlock.Refused;
+            return false;
+        }
 
         public bool SendEmail(Email email)
         {
+            if (locked)
+            {
+                LastErrorText = Unlock.Locked;
+                return false;
+            }
             try
             {
                 using (var m = new MailMessage())
@@ -120,14 +138,26 @@ namespace Chilkat
     {
         public bool LastMethodSuccess { get; private set; }
         public string LastErrorText { get; private set; } = "";
+        bool locked;
 
-        public bool UnlockComponent(string unlockCode) => false;
+        public bool UnlockComponent(string unlockCode)
+        {
+            locked = true;
+            LastMethodSuccess = false;
+            LastErrorText = Unlock.Refused;
+            return false;
+        }
 
         /// <summary>Sends <paramref name="req"/> to domain:port (TLS when <paramref name="ssl"/>), its parameters as a
         /// multipart or url-encoded form body for POST/PUT, else in the query string. Null on failure.</summary>
         public HttpResponse SynchronousRequest(string domain, int port, bool ssl, HttpRequest req)
         {
             LastMethodSuccess = false;
+            if (locked)
+            {
+                LastErrorText = Unlock.Locked;
+                return null;
+            }
             try
             {
                 bool hasBody = req.HttpVerb == "POST" || req.HttpVerb == "PUT";
