@@ -1,10 +1,54 @@
 using System.Data.SqlClient;
 using Xunit;
 
-// ImportMaster.aspx: imports leads into a process and campaign, here from an SQL query (Excel/CSV need the Windows
-// OLE DB/ODBC drivers), mapping the query's columns to the process's fields.
+// ImportMaster.aspx: imports leads into a process and campaign from an uploaded Excel or CSV file (read through the OLE DB
+// and ODBC stand-ins in stubs/OleDb) or from an SQL query, mapping the source's columns to the process's fields.
 public class Part544Tests
 {
+    // A small file of the given kind (.xls, .xlsx or .csv): the first line is the header row; numbers in the other lines
+    // become number cells.
+    public static byte[] File(string ext, params string[] lines)
+    {
+        if (ext == ".csv") return System.Text.Encoding.UTF8.GetBytes(string.Join("\r\n", lines));
+        NPOI.SS.UserModel.IWorkbook book = ext == ".xlsx" ? new NPOI.XSSF.UserModel.XSSFWorkbook() : new NPOI.HSSF.UserModel.HSSFWorkbook();
+        var sheet = book.CreateSheet("Sheet1");
+        for (int r = 0; r < lines.Length; r++)
+        {
+            var cells = lines[r].Split(',');
+            var row = sheet.CreateRow(r);
+            for (int c = 0; c < cells.Length; c++)
+                if (r > 0 && double.TryParse(cells[c], out var number)) row.CreateCell(c).SetCellValue(number);
+                else row.CreateCell(c).SetCellValue(cells[c]);
+        }
+        using var stream = new MemoryStream();
+        book.Write(stream);
+        return stream.ToArray();
+    }
+
+    [Theory]
+    [InlineData(".xls")]
+    [InlineData(".xlsx")]
+    [InlineData(".csv")]
+    public void ImportsTheFilesLeadsIntoTheCampaign(string ext)
+    {
+        int pid = Part074Tests.CreateProcess(Part043Tests.SignedInAdmin(), "F544" + Guid.NewGuid().ToString("N")[..8]);
+        int cid = Convert.ToInt32(Site.Scalar("INSERT INTO Campaign_Master (Campaign_Name, Process_Id, Status) VALUES (@n, @p, 1); SELECT SCOPE_IDENTITY()",
+            new SqlParameter("@n", "F544_" + pid), new SqlParameter("@p", pid)));
+        var site = Part043Tests.SignedInAdmin();
+        site.Get("ImportMaster.aspx");
+        site.PostBack(new() { ["ddlProcessName"] = pid.ToString() }, "ddlProcessName");
+        var type = ext == ".csv" ? ".csv" : ".xls";
+        site.PostBack(new() { ["ddlProcessName"] = pid.ToString(), ["ddlCampaign"] = cid.ToString(), ["ImportFromType"] = type }, "ImportFromType");
+        site.PostBackFile(new() { ["ddlProcessName"] = pid.ToString(), ["ddlCampaign"] = cid.ToString(), ["ImportFromType"] = type, ["btnUploadOk"] = "Ok" },
+            "FileToUpload", "leads544" + ext, File(ext, "Phone_No,Customer_Name", "9854410001,Chandra", "9854410002,Devi", "9854410001,Chandra again"));
+        site.PostBack(new() { ["ddlProcessName"] = pid.ToString(), ["ddlCampaign"] = cid.ToString(), ["ImportFromType"] = type, ["imgBtnSave.x"] = "2", ["imgBtnSave.y"] = "2" });
+        Assert.Contains("1 duplicate records found", site.Html);
+        var leads = Site.Query($"SELECT M.Customer_Name FROM Process_{pid}_Master M JOIN Campaign_{pid}_Mapping C ON C.Customer_Id = M.Master_Id WHERE C.Campaign_Id = @c ORDER BY M.Phone_No",
+            new SqlParameter("@c", cid)).Rows;
+        Assert.Equal(new[] { "Chandra", "Devi" }, leads.Cast<System.Data.DataRow>().Select(r => Convert.ToString(r["Customer_Name"])));
+        Assert.Equal(1, Convert.ToInt32(Site.Scalar($"SELECT COUNT(*) FROM File_{pid}_Master WHERE File_Name = @f", new SqlParameter("@f", "leads544" + ext))));
+    }
+
     [Fact]
     public void ImportsTheQuerysLeadsIntoTheCampaign()
     {

@@ -28,11 +28,11 @@
   <asp:GridView ID="gvDatabaseTable" runat="server" AutoGenerateColumns="false" OnRowDataBound="gvDatabaseTable_RowDataBound">
     <Columns>
       <asp:TemplateField HeaderText="No Mapping"><ItemTemplate> <asp:CheckBox ID="NoMapping" runat="server" /></ItemTemplate></asp:TemplateField>
-      <asp:TemplateField HeaderText="Table Field"><ItemTemplate> <asp:Label ID="tableFieldName" runat="server" Text='<%# Eval("tableFieldName") %>' /></ItemTemplate></asp:TemplateField>
+      <asp:TemplateField HeaderText="Table Field"><ItemTemplate> <asp:TextBox ID="tableFieldName" runat="server" Text='<%# Eval("tableFieldName") %>' ReadOnly="true" /></ItemTemplate></asp:TemplateField>
       <asp:TemplateField HeaderText="File Field"><ItemTemplate> <asp:DropDownList ID="fileFieldName" runat="server" AutoPostBack="true" OnSelectedIndexChanged="ddlFieldsName_SelectedIndexChanged" /></ItemTemplate></asp:TemplateField>
       <asp:TemplateField HeaderText="Constant"><ItemTemplate> <asp:DropDownList ID="constantValue" runat="server" /></ItemTemplate></asp:TemplateField>
-      <asp:TemplateField HeaderText="Type"><ItemTemplate> <asp:Label ID="Field_Type" runat="server" Text='<%# Eval("Field_Type") %>' /></ItemTemplate></asp:TemplateField>
-      <asp:TemplateField HeaderText="Length"><ItemTemplate> <asp:Label ID="Field_Length" runat="server" Text='<%# Eval("Field_Length") %>' /></ItemTemplate></asp:TemplateField>
+      <asp:TemplateField HeaderText="Type"><ItemTemplate> <asp:TextBox ID="Field_Type" runat="server" Text='<%# Eval("Field_Type") %>' ReadOnly="true" /></ItemTemplate></asp:TemplateField>
+      <asp:TemplateField HeaderText="Length"><ItemTemplate> <asp:TextBox ID="Field_Length" runat="server" Text='<%# Eval("Field_Length") %>' ReadOnly="true" /></ItemTemplate></asp:TemplateField>
       <asp:TemplateField HeaderText="Filter"><ItemTemplate> <asp:CheckBox ID="dataFilter" runat="server" AutoPostBack="true" OnCheckedChanged="dataFilter_CheckedChanged" /></ItemTemplate></asp:TemplateField>
     </Columns>
   </asp:GridView>

@@ -122,7 +122,7 @@ public partial class ImportSubMaster : MyDataPage
             string debug = Path.GetFileName(FileToUpload.PostedFile.FileName);
             String strfilename;
             strfilename = System.DateTime.Now.ToString("yyMMddmmssffff") + Path.GetExtension(FileToUpload.PostedFile.FileName);
-            String strMapPath = Server.MapPath("~\\temp");            
+            String strMapPath = Server.MapPath("~/temp");            
             FileToUpload.SaveAs(strMapPath + "\\" + strfilename);
 
             String connectionString;

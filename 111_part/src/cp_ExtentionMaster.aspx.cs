@@ -429,7 +429,7 @@ public partial class cp_ExtentionMastert : MyDataPage
                 if (fileExtension == ".xls" || fileExtension == ".xlsx" || fileExtension == ".csv")
                 {
                     String SaveLocation = DateTime.Now.ToString("yyMMddmmssffff") + fileExtension;
-                    String SavePath = Server.MapPath("~\\temp");
+                    String SavePath = Server.MapPath("~/temp");
                     FileToUpload.SaveAs(SavePath + "\\" + SaveLocation);
                     try
                     {

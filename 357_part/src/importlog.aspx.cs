@@ -145,7 +145,7 @@ public partial class ImportLog : MyDataPage
                     lblFileName.Text = Path.GetFileName(FileToUpload.PostedFile.FileName).Replace("'", "");
                     lblInsertDate.Text = DateTime.Now.ToString("MM/dd/yyyy hh:mm:ss");
                     string tempFileName = DateTime.Now.ToString("yyMMddmmssffff") + extension;
-                    string tempFolder = Server.MapPath("~\\temp");
+                    string tempFolder = Server.MapPath("~/temp");
                     FileToUpload.SaveAs(tempFolder + "\\" + tempFileName);
                     try
                     {

@@ -210,7 +210,7 @@ public partial class ImportMaster : MyDataPage
                     lblInsertDate.Text = DateTime.Now.ToString("MM/dd/yyyy hh:mm:ss");
 
                     string newFileName = DateTime.Now.ToString("yyMMddmmssffff") + fileExt;
-                    string OutputPath = this.Server.MapPath("~\\temp");
+                    string OutputPath = this.Server.MapPath("~/temp");
                     FileToUpload.SaveAs(OutputPath + "\\" + newFileName);
 
                     try

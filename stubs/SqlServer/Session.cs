@@ -235,6 +235,14 @@ class Session : IDisposable
             rowCount = rd.FieldCount > 0 ? n : Math.Max(0, rd.RecordsAffected);
             Sink.Done(rowCount, cmd != 0, cmd);
         });
+        // SELECT .. INTO t: t's columns keep the spellings that the query (or the tables a * reads) gave them.
+        int into = t[0].Is("SELECT") ? Rw.Find(t, 1, x => x.Is("INTO")) : -1;
+        if (into > 0 && into + 1 < t.Count && !t[into + 1].T.StartsWith('#'))
+            foreach (string col in (Scalar("SELECT string_agg(attname, ',') FROM pg_attribute WHERE attrelid = to_regclass(@t) AND attnum > 0 AND NOT attisdropped", ("t", Rw.Ident(t[into + 1].T))) as string ?? "").Split(','))
+            {
+                string spelling = sp.names.TryGetValue(col, out string s) ? s : sp.names.Keys.Select(n => TableCols.TryGetValue(n + "." + col, out s) ? s : null).FirstOrDefault(x => x != null);
+                if (spelling != null) Record(t[into + 1].T, spelling, null);
+            }
     }
 
     // INSERT INTO t (cols) VALUES (..., '', ...): SQL Server takes '' as 0 for a bit or number column.
