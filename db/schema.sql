@@ -2015,3 +2015,9 @@ CREATE TABLE dbo.Report_Schedular_Master ([Report_Id] [int] IDENTITY(1,1) NOT NU
     [Mail_To] [varchar](max) NULL, [Mail_CC] [varchar](max) NULL, [Report_Query] [nvarchar](max) NULL, [IsActive] [bit] NULL, [Mail_Subject] [nvarchar](500) NULL,
     [Mail_Body] [nvarchar](max) NULL, [Schedule_Time] [varchar](10) NULL, [Email_Acc] [int] NULL, [Time_Stamp] [timestamp] NULL)
 GO
+
+-- Issue 25
+-- 238_part (cppotpvarification.aspx): the flexi EMI offers whose OTP the IVR reads and confirms.
+CREATE TABLE dbo.Flexi_IVR_OTP_Confirmation ([ID] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [OTP] [varchar](10) NULL, [EMI_Tenure] [varchar](50) NULL, [EMI] [varchar](50) NULL,
+    [Amount] [varchar](50) NULL, [CardLastFourDigit] [varchar](4) NULL, [ExtNo] [varchar](20) NULL, [PhoneNo] [varchar](20) NULL, [API_Status] [varchar](50) NULL, [Update_Time] [datetime] NULL)
+GO

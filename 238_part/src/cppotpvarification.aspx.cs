@@ -5,7 +5,7 @@ using System.Data.SqlClient;
 using System.Web;
 using System.Web.UI;
 
-public class Evladex_ZENBEZA_cppotpvarification : System.Web.UI.Page
+public class cppotpvarification : System.Web.UI.Page
 {
     FunciotnClass FunctionClassObj = new FunciotnClass();
     protected void Page_Load(object sender, EventArgs e)

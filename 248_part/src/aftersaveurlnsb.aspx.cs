@@ -12,7 +12,7 @@ using System.IO;
 
 
 
-public partial class AfterSaveUrlTalviRa : System.Web.UI.Page
+public partial class aftersaveurlnsb : System.Web.UI.Page
 {
     FunciotnClass FunciotnClassObj = new FunciotnClass();
     DataTable dtTemp = new DataTable();
@@ -48,7 +48,7 @@ public partial class AfterSaveUrlTalviRa : System.Web.UI.Page
                 dtTemp = FunciotnClassObj.GetData("SELECT TOP 1 Process_17_Master.Phone_No Phone_No,agent_name,CUSTOMER_NO,Start_Time,CallStatus,HLD,Negative,no_Of_Attempt_master, Remarks,Appid FROM Process_17_Master  JOIN Process_17_Log ON Process_17_Log.Master_id=Process_17_Master.master_ID where callstatus is not null or callstatus !='Missed' order by start_time desc");
                 if (dtTemp.Rows.Count > 0)
                 {
-                    string sUrl = "http://datasync.example/DialerSync.aspx?CallerNo=" + dtTemp.Rows[0]["Phone_No"].ToString() + "&LoginName=" + dtTemp.Rows[0]["Agent_name"].ToString() + "&MOBILENO=" + dtTemp.Rows[0]["CUSTOMER_NO"].ToString() + "&calldate=" + dtTemp.Rows[0]["Start_Time"].ToString() + "&callStatus=" + dtTemp.Rows[0]["CallStatus"].ToString() + "&HoldRemark=" + dtTemp.Rows[0]["HLD"].ToString() + "&NegativeRemark=" + dtTemp.Rows[0]["Negative"].ToString() + "&Attempt=" + dtTemp.Rows[0]["no_Of_Attempt_master"].ToString() + "&Remark=" + dtTemp.Rows[0]["Remarks"].ToString() + "&Appid=" + dtTemp.Rows[0]["Appid"].ToString() + "";
+                    string sUrl = System.Configuration.ConfigurationManager.AppSettings["NsbDialerSyncUrl"] + "?CallerNo=" + dtTemp.Rows[0]["Phone_No"].ToString() + "&LoginName=" + dtTemp.Rows[0]["Agent_name"].ToString() + "&MOBILENO=" + dtTemp.Rows[0]["CUSTOMER_NO"].ToString() + "&calldate=" + dtTemp.Rows[0]["Start_Time"].ToString() + "&callStatus=" + dtTemp.Rows[0]["CallStatus"].ToString() + "&HoldRemark=" + dtTemp.Rows[0]["HLD"].ToString() + "&NegativeRemark=" + dtTemp.Rows[0]["Negative"].ToString() + "&Attempt=" + dtTemp.Rows[0]["no_Of_Attempt_master"].ToString() + "&Remark=" + dtTemp.Rows[0]["Remarks"].ToString() + "&Appid=" + dtTemp.Rows[0]["Appid"].ToString() + "";
                     string id = "0";
                     id = FunciotnClassObj.ExecuteScalarString("INSERT INTO InsertURL (Url,CustMbNo,InwardStatus) Values('" + sUrl.Trim().Replace("'", "''") + "','" + dtTemp.Rows[0]["CUSTOMER_NO"].ToString().Replace("'", "''") + "','" + dtTemp.Rows[0]["CallStatus"].ToString().Replace("'", "''") + "');SELECT SCOPE_IDENTITY()");
                     Response.Write(sUrl);

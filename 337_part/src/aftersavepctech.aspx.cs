@@ -3,7 +3,7 @@ using System.Data;
 using System.Text.RegularExpressions;
 using System.Web.UI;
 
-public partial class AfterSaveBelriRix : System.Web.UI.Page
+public partial class aftersavepctech : System.Web.UI.Page
 {
     private FunciotnClass FunciotnClassOBj = new FunciotnClass();
     DataTable dt = new DataTable();
