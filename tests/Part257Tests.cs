@@ -1,6 +1,6 @@
 using Xunit;
 
-// 257_part: Chat/Chat.aspx, the agent's side of a web chat: its page methods show the customer's new messages once.
+// 257_part: AgentChat.aspx (as ChatRequestStatus.aspx opens it; class renamed AgentChat), the agent's side of a web chat: its page methods show the customer's new messages once.
 public class Part257Tests
 {
     [Fact]
@@ -9,12 +9,12 @@ public class Part257Tests
         int id = new System.Random().Next(100000, 999999);
         Site.Query($"INSERT INTO Chat_Room (Request_Id, Request_Name, Agent_Name, [Message], Message_Time, Message_Mode, rFlag) VALUES ({id}, 'Ravi', '', 'hello <b>', GETDATE(), 'Customer', 0)");
         var site = new Site();
-        site.Get("Chat/Chat.aspx?Request_Id=" + id);
+        site.Get("AgentChat.aspx?Request_Id=" + id);
         Assert.Contains($"value=\"{id}\"", site.Html);
-        string first = site.PostJson("Chat/Chat.aspx/GetMsg", "{\"Id\":\"" + id + "\"}");
+        string first = site.PostJson("AgentChat.aspx/GetMsg", "{\"Id\":\"" + id + "\"}");
         Assert.Contains("Ravi", first);
         Assert.Contains("hello", first);
         Assert.Equal(true, Site.Scalar($"SELECT rFlag FROM Chat_Room WHERE Request_Id = {id}"));
-        Assert.Equal("{\"d\":\"\"}", site.PostJson("Chat/Chat.aspx/GetMsg", "{\"Id\":\"" + id + "\"}"));
+        Assert.Equal("{\"d\":\"\"}", site.PostJson("AgentChat.aspx/GetMsg", "{\"Id\":\"" + id + "\"}"));
     }
 }

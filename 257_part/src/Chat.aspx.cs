@@ -9,7 +9,7 @@ using System.Data.SqlClient;
 using System.Data;
 using System.Web.Services;
 
-public class Chat_Chat : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
+public class AgentChat : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {
     protected HtmlGenericControl msgbox;
     protected TextBox TxtMsg;

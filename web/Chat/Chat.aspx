@@ -1,6 +1,5 @@
 <%@ Page Language="C#" Inherits="Chat_Chat" %>
 <html><body><form id="form1" runat="server">
   <asp:ScriptManager runat="server" EnablePageMethods="true" />
-  <div id="msgbox" runat="server"></div>
-  <asp:TextBox ID="TxtMsg" runat="server" /><asp:HiddenField ID="lblId" runat="server" />
+  <asp:HiddenField ID="lblId" runat="server" />
 </form></body></html>

@@ -1,0 +1,4 @@
+public partial class Chat_Chat
+{
+    protected global::System.Web.UI.WebControls.HiddenField lblId;
+}
