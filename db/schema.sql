@@ -2021,3 +2021,8 @@ GO
 CREATE TABLE dbo.Flexi_IVR_OTP_Confirmation ([ID] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [OTP] [varchar](10) NULL, [EMI_Tenure] [varchar](50) NULL, [EMI] [varchar](50) NULL,
     [Amount] [varchar](50) NULL, [CardLastFourDigit] [varchar](4) NULL, [ExtNo] [varchar](20) NULL, [PhoneNo] [varchar](20) NULL, [API_Status] [varchar](50) NULL, [Update_Time] [datetime] NULL)
 GO
+-- 222_part (EMI_CalculatorNew.aspx) and 269_part (emi_calculator.aspx): the interest rates offered in their lists.
+CREATE TABLE dbo.IRRNEW ([rate] [decimal](6,2) NOT NULL)
+GO
+CREATE TABLE dbo.IRR ([rate] [decimal](6,2) NOT NULL)
+GO

@@ -12,7 +12,7 @@ using Point2Sale;
 using System.Data.SqlClient;
 
 
-	public partial class _Default : MyDataPage
+	public partial class EMI_CalculatorNew : MyDataPage
 	{
 		protected void Page_Load(object sender, EventArgs e)
 		{

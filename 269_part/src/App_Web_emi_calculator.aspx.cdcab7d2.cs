@@ -1,7 +1,7 @@
 using System; using System.Collections; using System.Configuration; using System.Data; using System.Linq; using System.Web; using System.Web.Security; using System.Web.UI; using System.Web.UI.HtmlControls; using System.Web.UI.WebControls; using System.Web.UI.WebControls.WebParts; using System.Xml.Linq; using System.IO;
 using System.Web.Profile;
 
-public class _Default : MyDataPage
+public class emi_calculator : MyDataPage
 {
     protected global::System.Web.UI.HtmlControls.HtmlGenericControl Errorlbl;
 

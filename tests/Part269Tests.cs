@@ -1,0 +1,28 @@
+using System.Data.SqlClient;
+using Xunit;
+
+// 269_part: emi_calculator.aspx (its App_Web_emi_calculator.aspx.cdcab7d2.cs, built as its own page at its file's
+// name; class renamed emi_calculator): the EMI calculator offers IRR's rates and asks for
+// the amount, the rate and the tenure before it runs sp_EMI_Calculator.
+public class Part269Tests
+{
+    [Fact]
+    public void OffersTheRatesAndChecksTheInput()
+    {
+        var rate = Random.Shared.Next(100, 9999) / 100m;
+        Site.Query("INSERT INTO IRR (rate) VALUES (@r)", new SqlParameter("@r", rate));
+        try
+        {
+            var site = new Site();
+            Assert.Contains($"<option value=\"{rate:0.00}\">{rate:0.00}</option>", site.Get("emi_calculator.aspx"));
+            var form = site.Html;
+            foreach (var (amount, chosen, message) in new[] { ("", "--Select--", "Kindly Fill The Amount"), ("50000", "--Select--", "Kindly Select the Interest"), ("50000", rate.ToString("0.00"), "Kindly Select the Tenure Month") })
+            {
+                site.Html = form;
+                site.PostBack(new() { ["txtamount"] = amount, ["DDinterest"] = chosen, ["DDTenure"] = "" }, "Find_EmiSearch");
+                Assert.Contains($"<span id=\"Errorlbl\">{message}</span>", site.Html);
+            }
+        }
+        finally { Site.Query("DELETE FROM IRR WHERE rate = @r", new SqlParameter("@r", rate)); }
+    }
+}
