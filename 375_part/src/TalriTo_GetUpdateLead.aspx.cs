@@ -10,7 +10,7 @@ using System.IO;
 using Newtonsoft.Json;
 
 
-public partial class TalriTo_GetUpdateLead : System.Web.UI.Page
+public partial class TalriTo_TalriTo_GetUpdateLead : System.Web.UI.Page
 {
     FunciotnClass FunctionClassObj = new FunciotnClass();
     public class Data
@@ -65,10 +65,12 @@ public partial class TalriTo_GetUpdateLead : System.Web.UI.Page
         {
 
 
-            string url = "https://partner-api.example/apis/auth/talrito/token/?grant_type=client_credentials&client_id=YOUR_CLIENT_ID&client_secret=YOUR_CLIENT_SECRET";
+            string url = System.Configuration.ConfigurationManager.AppSettings["TalriToAuthUrl"] + "/apis/auth/talrito/token/?grant_type=client_credentials&client_id=YOUR_CLIENT_ID&client_secret=YOUR_CLIENT_SECRET";
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
             request.ContentType = "application/json";
             request.Method = "POST";
+            // Mono sends a POST with no body without Content-Length (.NET sends 0); servers answer 411.
+            request.ContentLength = 0;
 
 
             HttpWebResponse response = (HttpWebResponse)request.GetResponse();
@@ -97,7 +99,7 @@ public partial class TalriTo_GetUpdateLead : System.Web.UI.Page
         {
             RootObject data = new RootObject();
 
-            string url = "http://leads.partner-api.example/apis/outsourced/get-lead-data/teldatec/" + PhoneNo+"/"+ FunctionClassObj.ExecuteScalarString("SELECT Product FROM Process_1_master where Master_id='" + Request.QueryString["MasterId"].Replace("'", "''") + "'");
+            string url = System.Configuration.ConfigurationManager.AppSettings["TalriToApiUrl"] + "/apis/outsourced/get-lead-data/teldatec/" + PhoneNo+"/"+ FunctionClassObj.ExecuteScalarString("SELECT Product FROM Process_1_master where Master_id='" + Request.QueryString["MasterId"].Replace("'", "''") + "'");
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
             request.ContentType = "application/json";
             request.Method = "Get";
@@ -135,7 +137,7 @@ public partial class TalriTo_GetUpdateLead : System.Web.UI.Page
         finally
         {
             TalritoLog(PhoneNo, "get-lead-data", JSON, "get-lead-data", token);
-            Response.Write(HttpUtility.HtmlEncode(JSON+ "   http://leads.partner-api.example/apis/outsourced/get-lead-data/teldatec/" + PhoneNo + "/" + FunctionClassObj.ExecuteScalarString("SELECT Product FROM Process_1_master where Master_id='" + Request.QueryString["MasterId"].Replace("'", "''") + "'")));
+            Response.Write(HttpUtility.HtmlEncode(JSON+ "   " + System.Configuration.ConfigurationManager.AppSettings["TalriToApiUrl"] + "/apis/outsourced/get-lead-data/teldatec/" + PhoneNo + "/" + FunctionClassObj.ExecuteScalarString("SELECT Product FROM Process_1_master where Master_id='" + Request.QueryString["MasterId"].Replace("'", "''") + "'")));
         }
 
     }
