@@ -7,7 +7,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 
-public partial class EscortLog : MyDataPage
+public partial class FollowUp_EscortLog : MyDataPage
 {
     protected void Page_Load(object sender, EventArgs e) 
     { 

@@ -1,4 +1,4 @@
-public partial class EscortLog
+public partial class FollowUp_EscortLog
 {
     protected global::System.Web.UI.ScriptManager ScriptManager1;
 
