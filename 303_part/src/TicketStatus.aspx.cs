@@ -7,7 +7,7 @@ using System.Data.SqlClient;
 using System.Data;
 using System.Data.OleDb;
 
-public partial class TicketStatus : System.Web.UI.Page
+public partial class Admin_TicketStatus : System.Web.UI.Page
 {
     FunciotnClass FunctionClassObj = new FunciotnClass();
     public string OrderBy

@@ -1,4 +1,4 @@
-public partial class TicketStatus {
+public partial class Admin_TicketStatus {
     
     /// <summary>
     /// ScriptManager1 control.

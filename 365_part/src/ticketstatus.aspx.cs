@@ -44,7 +44,7 @@ public partial class TicketStatus : System.Web.UI.Page
         {
             if (Request.QueryString["ProcessId"] != null)
             {
-                sqlQuery.Value = "SELECT Ticket_Id,Process_Name,[From],Subject,Convert(Varchar,Start_Date,103) + ' ' + Convert(Varchar,Start_Date,108) Received_On,Assigned_To,Assigned_On FROM TMS_Ticket_Master Ticket_Master JOIN Process ON process.Pid = Ticket_Master.Process_Id WHERE isChecked = 0 OR isChecked IS NULL";
+                sqlQuery.Value = "SELECT Ticket_Id,Process_Name,[From],Subject,Convert(Varchar,Start_Date,103) + ' ' + Convert(Varchar,Start_Date,108) Received_On,Assigned_To,Assigned_On FROM TMS_Ticket_Master Ticket_Master JOIN Process ON process.Pid = Ticket_Master.Process_Id WHERE (isChecked = 0 OR isChecked IS NULL)";
 
                 string processId = Request.QueryString["ProcessId"].ToString();
                 string[] array = processId.Split('-');

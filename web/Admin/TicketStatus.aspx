@@ -1,4 +1,4 @@
-<%@ Page Language="C#" Inherits="TicketStatus" %>
+<%@ Page Language="C#" Inherits="Admin_TicketStatus" %>
 <%@ Register Assembly="AjaxControlToolkit" Namespace="AjaxControlToolkit" TagPrefix="cc1" %>
 <html>
 <head runat="server"><title></title></head>
