@@ -2026,3 +2026,6 @@ CREATE TABLE dbo.IRRNEW ([rate] [decimal](6,2) NOT NULL)
 GO
 CREATE TABLE dbo.IRR ([rate] [decimal](6,2) NOT NULL)
 GO
+-- 548_part Admin/LiveMonitoring.aspx (SendNotification, from 038_part): each notification sent to an agent, and by whom.
+CREATE TABLE dbo.Notification_Log ([Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [LogDate] [datetime] NULL, [Agent] [varchar](50) NULL, [notification] [nvarchar](max) NULL, [UserId] [int] NULL)
+GO

@@ -95,10 +95,6 @@ public partial class Admin_LiveMonitoring : MyDataPage
         return string.Join(",", validIds);
     }
 
-    private static string SqlText(string value)
-    {
-        return value == null ? null : value.Replace("'", "''");
-    }
 
     #region SignalrWebmethods
     [WebMethod(EnableSession = true)]
@@ -253,14 +249,6 @@ public partial class Admin_LiveMonitoring : MyDataPage
         if (AgentName != null)
         {
             
-            FunctionClassObj.ExecuteCommand("INSERT INTO Notification_Log(LogDate,Agent,notification,UserId) VALUES(GETDATE(),'" + SqlText(AgentName) + "','" + notification.Replace("'", "''") + "','" + FunctionClassObj.StringToInt(HttpContext.Current.Session["UserID"].ToString()) + "')");
-
-            if (FunctionClassObj.ExecuteScalar("SELECT 1 from admin_extention_master where Agent_Name='" + SqlText(AgentName) + "' and emr_check=1") > 0)
-            {
-                return SendNotificationFromFirebaseCloud(AgentName, notification);
-
-            }
-
 
             int cmd = 0;
 
@@ -399,74 +387,4 @@ public partial class Admin_LiveMonitoring : MyDataPage
     #endregion
 
 
-    public static string SendNotificationFromFirebaseCloud(string AgentName, string msg)
-    {
-        FunciotnClass FunctionClassObj = new FunciotnClass();
-
-        string result = "-1";
-        try
-        {
-            var datatbl = FunctionClassObj.GetData("SELECT Auth_Key,Sender_Id from company_setup");
-
-            string DeviceId = FunctionClassObj.ExecuteScalarString("SELECT Device_Id FROM Admin_Agent_Master WHERE Agent_Name='" + SqlText(AgentName) + "'");
-            if (DeviceId != "")
-            {
-
-                ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
-                var httpWebRequest = (HttpWebRequest)WebRequest.Create("https://fcm.googleapis.com/fcm/send");
-                httpWebRequest.ContentType = "application/json";
-                httpWebRequest.Headers.Add(HttpRequestHeader.Authorization, "key=" + datatbl.Rows[0]["Auth_Key"].ToString() + "");
-                httpWebRequest.Headers.Add(string.Format("Sender: id={0}", datatbl.Rows[0]["Sender_Id"].ToString()));
-                httpWebRequest.Method = "POST";
-
-                var payloadss = new
-                {
-                    to = DeviceId,
-                    priority = "high",
-                    content_available = true,
-                    notification = new
-                    {
-                        id = "0",
-                        pushedDato = "0",
-                        NotiLog = "",
-                        LogInLogOutStatus = "",
-                        title = "ELVARO CCS",
-                        body = msg,
-                        sound="notification"
-                    }
-                 };
-
-                var serializer = JsonConvert.SerializeObject(payloadss);
-                using (var streamWriter = new StreamWriter(httpWebRequest.GetRequestStream()))
-                {
-                    streamWriter.Write(serializer);
-                }
-
-                var httpResponse = httpWebRequest.GetResponse();
-                using (var streamReader = new StreamReader(httpResponse.GetResponseStream()))
-                {
-                    result = streamReader.ReadToEnd();
-                }
-
-                dynamic stuff = JsonConvert.DeserializeObject(result);
-                if (stuff.success.ToString() == "1")
-                {
-                    result = "Notification sent successfully !!";
-                }
-                else
-                {
-                    result = "Notification sent failed !!";
-                }
-            }
-            else
-            {
-                result = "Device Id not found";
-            }
-        }
-        catch (Exception e)
-        {
-            result = "error :" + e.Message;
-        }
-        return result;
-    }
 }

@@ -51,11 +51,6 @@ public partial class Admin_LiveMonitoring : MyDataPage, System.Web.SessionState.
         }
     }
 
-    private static string SafeId(string value)
-    {
-        long id;
-        return long.TryParse(value, out id) ? value.Trim() : "";
-    }
 
     private static string JoinIds(string[] ids)
     {
@@ -249,24 +244,6 @@ public partial class Admin_LiveMonitoring : MyDataPage, System.Web.SessionState.
     }
 
     [WebMethod(EnableSession = true)]
-    public static string GetDispositionStatusPest(string[] ProcessName, string[] CampaignIds)
-    {
-        DataTable dtagentsts = new DataTable();
-        FunciotnClass web = new FunciotnClass();
-        if (ProcessName != null)
-        {
-            for (int i = 0; i < ProcessName.Length; i++)
-            {
-                String query = "select SUM(CASE WHEN CallStatus='Connected' THEN 1 ELSE 0 END)  Connected,SUM(CASE WHEN CallStatus='Not Connected' THEN 1 ELSE 0 END)  NotConnected,Agent_Name from process_" + SafeId(ProcessName[i]) + "_log WHERE CONVERT(DATE,Start_Time)=CONVERT(DATE,GETDATE()) AND CallStatus IN('Connected','Not Connected') GROUP BY Agent_Name";
-                dtagentsts.Merge(web.GetData(query));
-            }
-            return JsonConvert.SerializeObject(dtagentsts); ;
-        }
-        else
-            return "";
-
-    }
-    [WebMethod(EnableSession = true)]
     public static string GetCDRData(string[] CampaignIds)
     {
         DataTable dtCampaign = new DataTable();
@@ -425,42 +402,4 @@ public partial class Admin_LiveMonitoring : MyDataPage, System.Web.SessionState.
         }
     }
 
-    [WebMethod(EnableSession = true)]
-    public static String GetCpuAndRam()
-    {
-        PerformanceCounter cpuCounter;
-        cpuCounter = new PerformanceCounter();
-        cpuCounter.CategoryName = "Processor";
-        cpuCounter.CounterName = "% Processor Time";
-        cpuCounter.InstanceName = "_Total";
-        int cpu = Convert.ToInt32(cpuCounter.NextValue());
-        Thread.Sleep(100);
-        if (cpu == 0 || cpu == 100)
-        {
-            cpu = Convert.ToInt32(cpuCounter.NextValue());
-            Thread.Sleep(100);
-        }
-        if (cpu == 0 || cpu == 100)
-        {
-            cpu = Convert.ToInt32(cpuCounter.NextValue());
-            Thread.Sleep(100);
-        }
-        ComputerInfo ci = new ComputerInfo();
-        CInfo mv = new CInfo();
-        mv.ramAv = Convert.ToInt32(ci.AvailablePhysicalMemory / 1048576);
-        mv.TotalRam = Convert.ToInt32(ci.TotalPhysicalMemory / 1048576);
-        mv.RamUsed = mv.TotalRam - mv.ramAv;
-        mv.RamUsedper = ((mv.TotalRam - mv.ramAv) * 100) / mv.TotalRam;
-        mv.cpu = cpu;
-
-        return JsonConvert.SerializeObject(mv);
-    }
-    public class CInfo
-    {
-        public int ramAv { get; set; }
-        public int cpu { get; set; }
-        public int TotalRam { get; set; }
-        public int RamUsed { get; set; }
-        public int RamUsedper { get; set; }
-    }
 }

@@ -412,6 +412,11 @@ public partial class Admin_LiveMonitoring : MyDataPage, System.Web.SessionState.
 
         if (AgentName != null)
         {
+            _obj1.ExecuteCommand("INSERT INTO Notification_Log(LogDate,Agent,notification,UserId) VALUES(GETDATE(),'" + SqlText(AgentName) + "','" + notification.Replace("'", "''") + "','" + _obj1.StringToInt(HttpContext.Current.Session["UserID"].ToString()) + "')");
+            if (_obj1.ExecuteScalar("SELECT 1 from admin_extention_master where Agent_Name='" + SqlText(AgentName) + "' and emr_check=1") > 0)
+            {
+                return SendNotificationFromFirebaseCloud(AgentName, notification);
+            }
             var roweffected = 0;
             if (AgentName == "All")
             {
