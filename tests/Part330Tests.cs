@@ -1,8 +1,9 @@
 using System.Data.SqlClient;
 using Xunit;
 
-// 330_part: call_details_addinfo_api.aspx (its call_details_addinfo_api.aspx.cs, built as its own page beside 378's
-// API.aspx): the latest dialed lead of process 1 with the given phone number, as JSON.
+// 330_part: call_details_addinfo_api1.aspx (its call_details_addinfo_api.aspx.cs, built as its own page beside 378's
+// API.aspx; 115_part's version of that file, which runs the query string as SQL, is call_details_addinfo_api.aspx,
+// so this one takes the next name): the latest dialed lead of process 1 with the given phone number, as JSON.
 public class Part330Tests
 {
     [Fact]
@@ -16,8 +17,8 @@ public class Part330Tests
             Site.Query("INSERT INTO Campaign_1_Mapping (Campaign_Id, Customer_Id, Dialed, Last_Call_Time) VALUES (1, @id, @d, GETDATE())", new SqlParameter("@id", id), new SqlParameter("@d", flag));
         }
         var site = new Site();
-        Assert.Matches($"^{{\"Message\":\"101\" ,\"Error\":\"\",\"Data\":\\[{{\"Master_Id\":\\d+,\"Phone_No\":\"{dialed}\",", site.Get("call_details_addinfo_api.aspx?querystring=" + dialed));
-        Assert.StartsWith("{\"Message\":\"101\" ,\"Error\":\"\",\"Data\":[]}", site.Get("call_details_addinfo_api.aspx?querystring=" + undialed));
-        Assert.StartsWith("{\"Message\":\"202\" ,\"Error\":\"QueryString is required\"", site.Get("call_details_addinfo_api.aspx"));
+        Assert.Matches($"^{{\"Message\":\"101\" ,\"Error\":\"\",\"Data\":\\[{{\"Master_Id\":\\d+,\"Phone_No\":\"{dialed}\",", site.Get("call_details_addinfo_api1.aspx?querystring=" + dialed));
+        Assert.StartsWith("{\"Message\":\"101\" ,\"Error\":\"\",\"Data\":[]}", site.Get("call_details_addinfo_api1.aspx?querystring=" + undialed));
+        Assert.StartsWith("{\"Message\":\"202\" ,\"Error\":\"QueryString is required\"", site.Get("call_details_addinfo_api1.aspx"));
     }
 }

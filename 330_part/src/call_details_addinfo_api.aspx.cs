@@ -5,9 +5,9 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Data;
 
-public partial class call_details_addinfo_api : System.Web.UI.Page
+public partial class call_details_addinfo_api1 : System.Web.UI.Page
 {
-    public call_details_addinfo_api()
+    public call_details_addinfo_api1()
     {
 
     }

@@ -1,1 +1,0 @@
-<%@ Page Language="C#" Inherits="call_details_addinfo_api" %>
