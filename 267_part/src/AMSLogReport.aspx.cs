@@ -8,7 +8,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 
-public partial class Admin_AMSLogReport : MyDataPage
+public partial class Admin_AMSLogGraph : MyDataPage
 {
     protected void Page_Load(object sender, EventArgs e)
     {
@@ -262,26 +262,26 @@ public partial class Admin_AMSLogReport : MyDataPage
 
         if (rbReportType.SelectedValue == "Agent Summary")
         {
-            ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "", "window.open('AmsGraphReport.aspx?ReportType=AgentSummary&StartTime=" + FromDate.Text.Trim() + " " + FromHour.SelectedValue + ":" + FromMinut.SelectedValue + "&EndTime=" + ToDate.Text.Trim() + " " + ToHour.SelectedValue + ":" + ToMinute.SelectedValue + "','Report','channelmode=yes,resizable=yes,titlebar=no,scrollbars=yes')", true);
+            ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "", "window.open('Report.aspx?ReportType=AgentSummary&StartTime=" + FromDate.Text.Trim() + " " + FromHour.SelectedValue + ":" + FromMinut.SelectedValue + "&EndTime=" + ToDate.Text.Trim() + " " + ToHour.SelectedValue + ":" + ToMinute.SelectedValue + "','Report','channelmode=yes,resizable=yes,titlebar=no,scrollbars=yes')", true);
             return;
         }
 
         if (rbReportType.SelectedValue == "Agent Date Wise Summary")
         {
-            ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "", "window.open('AmsGraphReport.aspx?ReportType=AgentDateWiseSummary&StartTime=" + FromDate.Text.Trim() + " " + FromHour.SelectedValue 
+            ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "", "window.open('Report.aspx?ReportType=AgentDateWiseSummary&StartTime=" + FromDate.Text.Trim() + " " + FromHour.SelectedValue 
                 + ":" + FromMinut.SelectedValue + "&EndTime=" + ToDate.Text.Trim() + " " + ToHour.SelectedValue + ":" + ToMinute.SelectedValue + "','Report','channelmode=yes,resizable=yes,titlebar=no,scrollbars=yes')", true);
             return;
         }
         if (rbReportType.SelectedValue == "Agent TimeWise Summary")
         {
-            ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "", "window.open('AmsGraphReport.aspx?ReportType=AgentTimeWiseSummary&Duration=" + Duration.SelectedValue + "&StartTime=" + FromDate.Text.Trim() + " " + FromHour.SelectedValue + 
+            ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "", "window.open('Report.aspx?ReportType=AgentTimeWiseSummary&Duration=" + Duration.SelectedValue + "&StartTime=" + FromDate.Text.Trim() + " " + FromHour.SelectedValue + 
                 ":" + FromMinut.SelectedValue + "&EndTime=" + ToDate.Text.Trim() + " " + ToHour.SelectedValue + ":" + ToMinute.SelectedValue + "','Report','channelmode=yes,resizable=yes,titlebar=no,scrollbars=yes')", true);
             return;
         }
 
         if (rbReportType.SelectedValue == "Date Wise Summary")
         {
-            ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "", "window.open('AmsGraphReport.aspx?ReportType=DateWiseSummary&Duration=" + Duration.SelectedValue + "&StartTime=" + FromDate.Text.Trim() + " " + FromHour.SelectedValue + 
+            ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "", "window.open('Report.aspx?ReportType=DateWiseSummary&Duration=" + Duration.SelectedValue + "&StartTime=" + FromDate.Text.Trim() + " " + FromHour.SelectedValue + 
                 ":" + FromMinut.SelectedValue + "&EndTime=" + ToDate.Text.Trim() + " " + ToHour.SelectedValue + ":" + ToMinute.SelectedValue + "','Report','channelmode=yes,resizable=yes,titlebar=no,scrollbars=yes')", true);
         }
     }
