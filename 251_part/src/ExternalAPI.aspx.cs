@@ -10,7 +10,7 @@ using System.Data.SqlClient;
 using System.IO;
 using System.Collections.Generic;
 
-public partial class ExternalAPI : System.Web.UI.Page
+public partial class ExternalAPI1 : System.Web.UI.Page
 {
     #region "Deceleration"
 

@@ -9,7 +9,7 @@ using System.Security.Cryptography.X509Certificates;
 using Newtonsoft.Json;
 using System.Web.Services;
 
-public partial class ExternalAPI : System.Web.UI.Page
+public partial class externalapi2 : System.Web.UI.Page
 {
     FunciotnClass FunctionClassObj = new FunciotnClass();
     MyDataPage myobj = new MyDataPage();
