@@ -22,7 +22,7 @@ using System.Web.Services;
 using System.Web.Services.Protocols;
 
 
-public partial class cp_PreviewReport : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
+public partial class cp_previewpbxreport_new : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {
 
     public FunciotnClass FunciotnClassObj = new FunciotnClass();
