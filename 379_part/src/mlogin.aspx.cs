@@ -11,7 +11,7 @@ using System.Collections.Specialized;
 
 
 
-public partial class Login : MyDataPage, System.Web.SessionState.IRequiresSessionState
+public partial class mlogin : MyDataPage, System.Web.SessionState.IRequiresSessionState
 {
     private string sqlQueryBindCampaign = "SELECT Campaign_Id,Campaign_Name FROM Campaign_Master WHERE Status ='True' AND ((StartDate <= CONVERT(varchar(10),GETDATE(),101) AND EndDate >= CONVERT(varchar(10),GETDATE(),101)) OR  Campaign_Master.Type = 'Inbound')";
     private string sTLName = "";
