@@ -2029,3 +2029,6 @@ GO
 -- 548_part Admin/LiveMonitoring.aspx (SendNotification, from 038_part): each notification sent to an agent, and by whom.
 CREATE TABLE dbo.Notification_Log ([Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [LogDate] [datetime] NULL, [Agent] [varchar](50) NULL, [notification] [nvarchar](max) NULL, [UserId] [int] NULL)
 GO
+-- 211_part (CallTransfer's GetTMSHostUrl page method): the TMS site's address that the call page opens tickets on.
+ALTER TABLE Company_Setup ADD TmsHostUrl varchar(200) NULL
+GO
