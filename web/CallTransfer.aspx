@@ -111,7 +111,7 @@
 <asp:TextBox ID="SAN_Prefix" runat="server" />
 <asp:TextBox ID="txtCallBackDate" runat="server" />
 <asp:TextBox ID="txtELVAROOther_Phone_No" runat="server" />
-<asp:TextBox ID="txtExtensionNo" runat="server" />
+<asp:TextBox ID="txtExtensionNo" runat="server" /><asp:Label ID="did_no_out" runat="server" />
 <asp:TextBox ID="txtSANOther_Phone_No" runat="server" />
 <asp:TextBox ID="txtTransferNo" runat="server" />
 <asp:ImageButton ID="Dial1" runat="server" OnClick="Dial1_Click" />

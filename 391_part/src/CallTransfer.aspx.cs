@@ -6,7 +6,6 @@ using System.Web.UI.WebControls;
 
 public partial class CallTransfer : MyDataPage
 {
-    garterix garterixObj = new garterix();
     DataTable dtProcessMaster_Act = new DataTable();
 
     public DataTable dtSubDDLDetails = new DataTable();
@@ -20,28 +19,12 @@ public partial class CallTransfer : MyDataPage
         return Convert.ToString(value).Replace("'", "''");
     }
 
-    private static bool IsSafeName(string value)
-    {
-        if (string.IsNullOrEmpty(value))
-        {
-            return false;
-        }
-        foreach (char c in value)
-        {
-            if (!char.IsLetterOrDigit(c) && c != '_')
-            {
-                return false;
-            }
-        }
-        return true;
-    }
 
     public void ApplyBreakManualDialOn(string callfrom)
     {
         if (ddlBreak1.SelectedIndex > 0)
         {
             UpdateCRMState("Break", ddlBreak1.SelectedItem.Text, FunctionClassObj.StringToInt(ddlBreak1.SelectedValue));
-            CallEvvaTraFunctions("", "Break");
         }
 
         if (ManualDialOn.Checked)
@@ -95,70 +78,8 @@ public partial class CallTransfer : MyDataPage
         public string message { get; set; }
     }
 
-    [System.Web.Services.WebMethod(EnableSession = true), System.Web.Script.Services.ScriptMethod]
-    public static string OmniLog(string LogId, string PId)
-    {
-        try
-        {
-            DataTable dtnew = new DataTable();
-            FunciotnClass FunctionClassObj = new FunciotnClass();
-            if (LogId != "" && IsSafeName(PId))
-            {
-                dtnew = FunctionClassObj.GetData("select * from process_" + PId + "_Omni where logid='" + SqlText(LogId) + "'");
-            }
-
-            if (dtnew.Rows.Count > 0)
-            {
-                string output = Newtonsoft.Json.JsonConvert.SerializeObject(dtnew);
-                return output;
-            }
-            else
-            {
-                return "101";//no data found.
-            }
-        }
-        catch (Exception)
-        {
-            return "401";//server error
-        }
-    }
     #endregion
 
-    public void CallEvvaTraFunctions(string PhoneNo, string state)
-    {
-        int ret = FunctionClassObj.ExecuteScalar("SELECT ISNULL(Use_Evvatra,0) FROM Process WHERE PID=" + lblprocessid.Text);
-        if (ret == 1)
-        {
-            if (state == "Dial")
-            {
-                string retd = garterixObj.DialNo(txtExtensionNo.Text, PhoneNo, did_no_out.Text, lblprocessid.Text);
-                if (!retd.Contains("success"))
-                {
-                    ErrorMessage.Text = retd;
-                    if (retd.Contains("DND"))
-                    {
-                        FunctionClassObj.ExecuteCommand("UPDATE ADMIN_EXTENTION_MASTER SET ext_hangup_cause='-1' WHERE Extention_No='" + SqlText(txtExtensionNo.Text) + "'");
-                    }
-                }
-            }
-            else if (state == "Hangup")
-            {
-                garterixObj.HangupCall(txtExtensionNo.Text, lblprocessid.Text);
-            }
-            else if (state == "Mute")
-            {
-                garterixObj.MuteUnmuteCall(txtExtensionNo.Text, "mute", lblprocessid.Text);
-            }
-            else if (state == "UnMute")
-            {
-                garterixObj.MuteUnmuteCall(txtExtensionNo.Text, "unmute", lblprocessid.Text);
-            }
-            else if (state == "Break")
-            {
-                garterixObj.CallGarteRixAPI(txtExtensionNo.Text, lblCampaignName.Text, "break", lblprocessid.Text);
-            }
-        }
-    }
 
 
 

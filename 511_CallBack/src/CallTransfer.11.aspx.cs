@@ -33,6 +33,7 @@ public partial class CallTransfer : MyDataPage
         if (ddlBreak1.SelectedIndex > 0)
         {
             UpdateCRMState("Break", ddlBreak1.SelectedItem.Text, FunctionClassObj.StringToInt(ddlBreak1.SelectedValue));
+            CallEvvaTraFunctions("", "Break");
         }
 
         if (ManualDialOn.Checked == true)
