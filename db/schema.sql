@@ -2032,3 +2032,8 @@ GO
 -- 211_part (CallTransfer's GetTMSHostUrl page method): the TMS site's address that the call page opens tickets on.
 ALTER TABLE Company_Setup ADD TmsHostUrl varchar(200) NULL
 GO
+-- 338_part (CallTransfer's dealer and master-data searches): the states and car series their lists offer.
+CREATE TABLE dbo.ELVARO_State_Master ([ELVARO_State_Code] [varchar](10) NULL, [ELVARO_State_Name] [varchar](100) NULL)
+GO
+CREATE TABLE dbo.Drabetix_Model_Details ([Drabetix_Series] [varchar](100) NULL)
+GO

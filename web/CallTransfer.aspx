@@ -140,6 +140,16 @@
 <asp:UpdatePanel ID="UpdatePanelIframe" runat="server" UpdateMode="Conditional"><ContentTemplate>
 <asp:PlaceHolder ID="PlaceHolderIframe" runat="server" />
 </ContentTemplate></asp:UpdatePanel>
+<asp:HiddenField ID="UsingSignalr" runat="server" /><asp:HiddenField ID="AutoSaveTimeInterval" runat="server" />
+<asp:TextBox ID="txtComplaintHistoryDepartment" runat="server" /><asp:TextBox ID="txtComplaintHistoryVIN" runat="server" /><asp:TextBox ID="txtComplaintHistoryVehicleNumber" runat="server" />
+<asp:Button ID="btnSearchComplaintHistory" runat="server" Text="Search" OnClick="btnSearchComplaintHistory_Click" /><asp:GridView ID="gvDataComplaintHistory" runat="server" />
+<asp:TextBox ID="txtMasterDataCustomer_Name" runat="server" /><asp:TextBox ID="txtMasterDataMobileNo" runat="server" /><asp:TextBox ID="txtMasterDataVin" runat="server" /><asp:TextBox ID="txtMasterDataDealerName" runat="server" />
+<asp:TextBox ID="txtMasterDataInvoiceDateSale" runat="server" /><asp:TextBox ID="txtMasterDataInvoiceDateSaleTo" runat="server" /><asp:DropDownList ID="ddlMasterDataCarModel" runat="server" /><asp:DropDownList ID="ddlMasterDataState" runat="server" />
+<asp:Button ID="btnSearchMasterData" runat="server" Text="Search" OnClick="btnSearchMasterData_Click" /><asp:GridView ID="gvDataMasterData" runat="server" />
+<asp:TextBox ID="txtServiceHistoryMobileNo" runat="server" /><asp:TextBox ID="txtServiceHistoryVin" runat="server" /><asp:TextBox ID="txtServiceRegistrationNo" runat="server" /><asp:TextBox ID="txtServiceHistoryRoDate" runat="server" /><asp:TextBox ID="txtServiceHistoryRoDateTo" runat="server" />
+<asp:Button ID="btnSearchServiceHistory" runat="server" Text="Search" OnClick="btnSearchServiceHistory_Click" /><asp:GridView ID="gvDataServiceHistory" runat="server" />
+<asp:DropDownList ID="ddlDealerSearchStateMaster" runat="server" AutoPostBack="true" OnSelectedIndexChanged="ddlDealerSearchStateMaster_SelectedIndexChanged" />
+<asp:GridView ID="gvDataDealerSearchResult" runat="server"><Columns><asp:TemplateField><ItemTemplate><asp:CheckBox ID="CheckBoxMasterId" runat="server" AutoPostBack="true" OnCheckedChanged="CheckBoxMasterId_CheckedChanged" ToolTip='<%# Eval("Master_Id") %>' /></ItemTemplate></asp:TemplateField></Columns></asp:GridView>
 <asp:UpdatePanel ID="Search" runat="server" UpdateMode="Conditional"><ContentTemplate>
 <asp:Button ID="btnPopupTarget" runat="server" />
 <asp:Panel ID="panelCallTransfer" runat="server">

@@ -46,7 +46,6 @@ public partial class CallTransfer :MyDataPage,IRequiresSessionState
     public DataTable dtProcessMasterUnique = new DataTable();
     public DataTable dtAlternateFields = new DataTable();
 
-    public bool bIsAutoSave = false;
     private int Log_Id = 3;
 
     public System.Web.UI.WebControls.TextBox TextBox1 = new System.Web.UI.WebControls.TextBox();
@@ -91,39 +90,4 @@ public partial class CallTransfer :MyDataPage,IRequiresSessionState
         }
     }
 
-    protected void Page_Init(object sender, EventArgs e)
-    {
-        // Live push is on only when the setting is exactly lowercase "true"; a missing key or any
-        // other spelling leaves the hidden flag "false" for the client script.
-        if (ConfigurationManager.AppSettings["UsingSignalr"] != null && ConfigurationManager.AppSettings["UsingSignalr"].ToString() == "true")
-        {
-            UsingSignalr.Value = "true";
-            // Order matters: the SignalR jQuery plugin must load before the generated hubs proxy,
-            // and both before the page's own connection script that uses them.
-            this.Page.ClientScript.RegisterClientScriptInclude("siglnar", "../Scripts/jquery.signalR-2.2.2.min.js");
-            this.Page.ClientScript.RegisterClientScriptInclude("siglnarHub", "../signalr/hubs");
-            this.Page.ClientScript.RegisterClientScriptInclude("siglnarHubCon", "../Scripts/CalltransferSignalr.js");
-        }
-        else
-        {
-            UsingSignalr.Value = "false";
-        }
-
-        // Session "pid" is passed through StringToInt before it enters the query text, so only a
-        // number reaches the SQL.
-        dtProcess = FunctionClassObj.GetData("SELECT Auto_Save,Auto_Save_Time_Interval,Default_Disposition FROM Process WHERE Process.Pid = '" + FunctionClassObj.StringToInt(Convert.ToString(Session["pid"])) + "'");
-
-        if (dtProcess.Rows.Count > 0)
-        {
-            // Only the first matching Process row is read; a null Auto_Save makes
-            // Convert.ToBoolean return false.
-            bIsAutoSave = Convert.ToBoolean(dtProcess.Rows[0]["Auto_Save"]);
-
-            // The stored interval is converted to milliseconds for the browser timer, e.g. 30
-            // becomes "30000".
-            AutoSaveTimeInterval.Value = Convert.ToString(FunctionClassObj.StringToInt(dtProcess.Rows[0]["Auto_Save_Time_Interval"].ToString()) * 1000);
-        }
-        else
-            AutoSaveTimeInterval.Value = "0";
-    }
 }

@@ -13,10 +13,6 @@ using System.Runtime.CompilerServices;using Microsoft.Reporting.WebForms;
 
 public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequiresSessionState
 {
-    public string DealerSearchProcessId = "206";
-    public string MasterDataProcessId = "185";
-    public string ServiceHistoryProcessId = "192";
-    public string ComplaintHistoryProcessId = "193";
     public string SaleMasterDataProcessId = "182";
     public string ComplaintMasterIdProcessId = "184";
     public string DrabetixConnectPID = "237";

@@ -186,9 +186,6 @@ public partial class CallTransfer : MyDataPage
         }
         if (!Page.IsPostBack)
         {
-            FunctionClassObj.BindDropDown(ref this.ddlDealerSearchStateMaster, "SELECT DISTINCT ELVARO_State_Code,ELVARO_State_Name FROM ELVARO_State_Master ORDER BY 1");
-            FunctionClassObj.BindDropDown(ref this.ddlMasterDataState, "SELECT DISTINCT ELVARO_State_Name,ELVARO_State_Name FROM ELVARO_State_Master ORDER BY 1");
-            FunctionClassObj.BindDropDown(ref this.ddlMasterDataCarModel, "SELECT DISTINCT Drabetix_Series,Drabetix_Series FROM Drabetix_Model_Details ORDER BY 1");
             FunctionClassObj.BindDropDown(ref this.ddlBreak1, "SELECT Agent_Break_Master.Break_Id,Break_Name FROM Agent_Break_Master JOIN Process_Break ON Process_Break.Break_Id=Agent_Break_Master.Break_Id WHERE Agent_Break_Master.Break_Id > 0 AND PID=" + Session["Pid"].ToString() + " ORDER BY Break_Name ");
             ManualDialOn.Visible = Convert.ToBoolean(FunctionClassObj.ExecuteScalar("SELECT ISNULL(Manual_Mode_On,0) FROM Campaign_Master WHERE Campaign_Id = " + Session["CampaignId"].ToString()));
             if (Session["CRM_UNIQUE_ID"] == null)
