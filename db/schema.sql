@@ -2015,3 +2015,25 @@ CREATE TABLE dbo.Report_Schedular_Master ([Report_Id] [int] IDENTITY(1,1) NOT NU
     [Mail_To] [varchar](max) NULL, [Mail_CC] [varchar](max) NULL, [Report_Query] [nvarchar](max) NULL, [IsActive] [bit] NULL, [Mail_Subject] [nvarchar](500) NULL,
     [Mail_Body] [nvarchar](max) NULL, [Schedule_Time] [varchar](10) NULL, [Email_Acc] [int] NULL, [Time_Stamp] [timestamp] NULL)
 GO
+
+-- Issue 25
+-- 238_part (cppotpvarification.aspx): the flexi EMI offers whose OTP the IVR reads and confirms.
+CREATE TABLE dbo.Flexi_IVR_OTP_Confirmation ([ID] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [OTP] [varchar](10) NULL, [EMI_Tenure] [varchar](50) NULL, [EMI] [varchar](50) NULL,
+    [Amount] [varchar](50) NULL, [CardLastFourDigit] [varchar](4) NULL, [ExtNo] [varchar](20) NULL, [PhoneNo] [varchar](20) NULL, [API_Status] [varchar](50) NULL, [Update_Time] [datetime] NULL)
+GO
+-- 222_part (EMI_CalculatorNew.aspx) and 269_part (emi_calculator.aspx): the interest rates offered in their lists.
+CREATE TABLE dbo.IRRNEW ([rate] [decimal](6,2) NOT NULL)
+GO
+CREATE TABLE dbo.IRR ([rate] [decimal](6,2) NOT NULL)
+GO
+-- 548_part Admin/LiveMonitoring.aspx (SendNotification, from 038_part): each notification sent to an agent, and by whom.
+CREATE TABLE dbo.Notification_Log ([Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [LogDate] [datetime] NULL, [Agent] [varchar](50) NULL, [notification] [nvarchar](max) NULL, [UserId] [int] NULL)
+GO
+-- 211_part (CallTransfer's GetTMSHostUrl page method): the TMS site's address that the call page opens tickets on.
+ALTER TABLE Company_Setup ADD TmsHostUrl varchar(200) NULL
+GO
+-- 338_part (CallTransfer's dealer and master-data searches): the states and car series their lists offer.
+CREATE TABLE dbo.ELVARO_State_Master ([ELVARO_State_Code] [varchar](10) NULL, [ELVARO_State_Name] [varchar](100) NULL)
+GO
+CREATE TABLE dbo.Drabetix_Model_Details ([Drabetix_Series] [varchar](100) NULL)
+GO
