@@ -2708,3 +2708,85 @@ BEGIN
     EXEC sp_executesql @Sql
 END
 GO
+
+-- The two EMI calculators' monthly breakup of amount @P at monthly rate @R over @N months of @Emi: each month's opening
+-- balance, EMI, interest, principal and closing balance (the balance after k months: P(1+r)^k - EMI((1+r)^k - 1)/r).
+CREATE PROCEDURE dbo.sp_EMI_Breakup
+    @P float,
+    @R float,
+    @N int,
+    @Emi float
+AS
+BEGIN
+    WITH M (Month_No) AS (SELECT 1 UNION ALL SELECT Month_No + 1 FROM M WHERE Month_No < @N)
+    SELECT B.Month_No, ROUND(B.Opening, 2) Opening_Balance, ROUND(@Emi, 2) EMI, ROUND(B.Opening * @R, 2) Interest, ROUND(@Emi - B.Opening * @R, 2) Principal,
+        ROUND(B.Opening - (@Emi - B.Opening * @R), 2) Closing_Balance
+    FROM (SELECT Month_No, CASE WHEN @R = 0 THEN @P - @Emi * (Month_No - 1)
+        ELSE @P * POWER(1 + @R, Month_No - 1) - @Emi * (POWER(1 + @R, Month_No - 1) - 1) / @R END Opening FROM M) B
+    ORDER BY B.Month_No
+END
+GO
+
+-- emi_calculator.aspx (269_part): the EMI of @amount at yearly rate @rate over @tenure months, as EncashFlexi.aspx
+-- works it out (monthly rate r = rate / 1200; EMI = amount r (1+r)^n / ((1+r)^n - 1)). First result, read by position:
+-- amount, rate, tenure, simple interest (amount x rate x months / 1200), EMI, IRR a month and a year, date, then the
+-- service tax, processing fee, its tax and the total fee, which no rate of the code gives (NULL); second result: each
+-- month's opening balance, EMI, interest, principal and closing balance.
+CREATE PROCEDURE dbo.sp_EMI_Calculator
+    @amount varchar(20),
+    @rate varchar(20),
+    @tenure varchar(10)
+AS
+BEGIN
+    DECLARE @P float, @R float, @N int, @Emi float
+    SET @P = CONVERT(float, @amount)
+    SET @R = CONVERT(float, @rate) / 1200
+    SET @N = CONVERT(int, @tenure)
+    SET @Emi = CASE WHEN @R = 0 THEN @P / @N ELSE @P * @R * POWER(1 + @R, @N) / (POWER(1 + @R, @N) - 1) END
+    SELECT ROUND(@P, 2) Amount, CONVERT(float, @rate) Rate, @N Tenure, ROUND(@P * @R * @N, 2) Simple_Interest, ROUND(@Emi, 2) EMI,
+        ROUND(@R * 100, 4) IRR, CONVERT(float, @rate) IRR_Year, CONVERT(varchar(10), GETDATE(), 103) [Date],
+        CONVERT(float, NULL) S_Tax, CONVERT(float, NULL) Processing_Fee, CONVERT(float, NULL) TAX, CONVERT(float, NULL) Total_Processing_Fees
+    EXEC sp_EMI_Breakup @P, @R, @N, @Emi
+END
+GO
+
+-- EMI_CalculatorNew.aspx (222_part): the same EMI; first result the monthly breakup, second its figures by name: the
+-- extra paid over the amount, the simple interest, EMI, IRR, date, and the flexi and encash fees (NULL, as above).
+CREATE PROCEDURE dbo.sp_EMI_Calculator_new1
+    @amount varchar(20),
+    @rate varchar(20),
+    @tenure varchar(10)
+AS
+BEGIN
+    DECLARE @P float, @R float, @N int, @Emi float
+    SET @P = CONVERT(float, @amount)
+    SET @R = CONVERT(float, @rate) / 1200
+    SET @N = CONVERT(int, @tenure)
+    SET @Emi = CASE WHEN @R = 0 THEN @P / @N ELSE @P * @R * POWER(1 + @R, @N) / (POWER(1 + @R, @N) - 1) END
+    EXEC sp_EMI_Breakup @P, @R, @N, @Emi
+    SELECT ROUND(@Emi * @N - @P, 2) [Extra Pay], ROUND(@P * @R * @N, 2) simple_inerest, ROUND(@Emi, 2) EMI, ROUND(@R * 100, 4) IRR,
+        CONVERT(float, @rate) IRR_Year, CONVERT(varchar(10), GETDATE(), 103) [Date], CONVERT(float, NULL) S_Tax,
+        CONVERT(float, NULL) [Flexi Processing_Fee], CONVERT(float, NULL) [Flexi TAX], CONVERT(float, NULL) [Flexi Total Processing Fees], ROUND(@Emi * @N, 2) [Flexi Total Amount],
+        CONVERT(float, NULL) [EnCash Processing_Fee], CONVERT(float, NULL) [EnCash TAX], CONVERT(float, NULL) [EnCash Total Processing Fees], ROUND(@Emi * @N, 2) [EnCash Total Amount]
+END
+GO
+
+-- CallTransfer.aspx (211_part's piece, the unified CRM): for the call @CRM_Unique_ID, each process that the extension on
+-- that call is signed in to (its campaigns, Extention_ACD) and whether that process's page saved the call (a row of its
+-- call log with that unique id). Dynamic SQL, since the logs are the processes' own.
+CREATE PROCEDURE dbo.UnifiedCRM_PageSave_Status_Proc
+    @CRM_Unique_ID varchar(50)
+AS
+BEGIN
+    DECLARE @Sql nvarchar(max)
+    SET @Sql = (SELECT N' UNION ALL SELECT ' + P.Pid + N', N''' + REPLACE(P.Process_Name, '''', '''''') + N''', CASE WHEN EXISTS (SELECT 1 FROM Process_' + P.Pid
+        + N'_Log WHERE Crm_unique_Id = @CRM_Unique_ID) THEN 1 ELSE 0 END'
+        FROM (SELECT DISTINCT CONVERT(varchar(10), Process.Pid) Pid, Process.Process_Name FROM Admin_Extention_Master E JOIN Extention_ACD A ON A.Extention_No = E.Extention_No
+            JOIN Campaign_Master C ON C.Campaign_Id = A.Campaign_Id JOIN Process ON Process.Pid = C.Process_Id WHERE E.Crm_unique_Id_Ext = @CRM_Unique_ID) P
+        WHERE EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES T WHERE T.TABLE_NAME = 'Process_' + P.Pid + '_Log') FOR XML PATH(''))
+    IF @Sql IS NULL
+        RETURN
+    SET @Sql = N'SELECT S.Process_name, S.Page_Save FROM (SELECT 0 Pid, '''' Process_name, 0 Page_Save WHERE 1 = 0' + @Sql + N') S ORDER BY S.Pid'
+    EXEC sp_executesql @Sql, N'@CRM_Unique_ID varchar(50)', @CRM_Unique_ID
+END
+GO

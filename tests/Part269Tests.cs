@@ -3,7 +3,7 @@ using Xunit;
 
 // 269_part: emi_calculator.aspx (its App_Web_emi_calculator.aspx.cdcab7d2.cs, built as its own page at its file's
 // name; class renamed emi_calculator): the EMI calculator offers IRR's rates and asks for
-// the amount, the rate and the tenure before it runs sp_EMI_Calculator.
+// the amount, the rate and the tenure before it runs sp_EMI_Calculator (the EMI and its monthly breakup).
 public class Part269Tests
 {
     [Fact]
@@ -24,5 +24,17 @@ public class Part269Tests
             }
         }
         finally { Site.Query("DELETE FROM IRR WHERE rate = @r", new SqlParameter("@r", rate)); }
+    }
+
+    // 50000 at 12% a year over 6 months runs the calculation: the page shows its (empty) alert; its results panel stays
+    // hidden, as the page hides it on each request and the click does not show it again.
+    [Fact]
+    public void WorksOutTheEmi()
+    {
+        Site.Query("IF NOT EXISTS (SELECT 1 FROM IRR WHERE rate = 12) INSERT INTO IRR (rate) VALUES (12)");
+        var site = new Site();
+        site.Get("emi_calculator.aspx");
+        site.PostBack(new() { ["txtamount"] = "50000", ["DDinterest"] = "12.00", ["DDTenure"] = "6" }, "Find_EmiSearch");
+        Assert.Contains("<div id=\"alertError\"><span id=\"Errorlbl\"></span></div>", site.Html);
     }
 }
