@@ -165,6 +165,8 @@ class Session : IDisposable
             if (Query("DELETE FROM tsql_procs WHERE name = @n", name) == 0 && !t[2].Is("IF")) throw new TsqlError(3701, $"Cannot drop the procedure '{name}', because it does not exist.");
             Sink.Done(0, false, 0); return;
         }
+        // CREATE TYPE x AS TABLE (..): a table type, of which nothing is kept (a table-valued parameter brings its own columns).
+        if (f.Is("CREATE") && s1.Is("TYPE")) { Sink.Done(0, false, 0); return; }
         if (f.Is("CREATE") && s1.Is("TABLE")) { CreateTable(t, sc); return; }
         if (f.Is("ALTER") && s1.Is("TABLE")) { AlterTable(t, sc); return; }
         if (f.IsAny("CREATE") && t.Any(x => x.Is("INDEX")) && !s1.Is("VIEW")) { CreateIndex(t); return; }
@@ -235,6 +237,14 @@ class Session : IDisposable
             rowCount = rd.FieldCount > 0 ? n : Math.Max(0, rd.RecordsAffected);
             Sink.Done(rowCount, cmd != 0, cmd);
         });
+        // SELECT .. INTO t: t's columns keep the spellings that the query (or the tables a * reads) gave them.
+        int into = t[0].Is("SELECT") ? Rw.Find(t, 1, x => x.Is("INTO")) : -1;
+        if (into > 0 && into + 1 < t.Count && !t[into + 1].T.StartsWith('#'))
+            foreach (string col in (Scalar("SELECT string_agg(attname, ',') FROM pg_attribute WHERE attrelid = to_regclass(@t) AND attnum > 0 AND NOT attisdropped", ("t", Rw.Ident(t[into + 1].T))) as string ?? "").Split(','))
+            {
+                string spelling = sp.names.TryGetValue(col, out string s) ? s : sp.names.Keys.Select(n => TableCols.TryGetValue(n + "." + col, out s) ? s : null).FirstOrDefault(x => x != null);
+                if (spelling != null) Record(t[into + 1].T, spelling, null);
+            }
     }
 
     // INSERT INTO t (cols) VALUES (..., '', ...): SQL Server takes '' as 0 for a bit or number column.
