@@ -12,11 +12,11 @@ public class Part346Tests
     [Fact]
     public void PbxCallLogJoinsTheSearchWithThePbxsCdr()
     {
+        // Process 1 with one master and one log field, as Part044 sets it up.
         Part011Tests.Process1Tables("", "HangupCause_Code int");
-        if (Site.Query("SELECT 1 FROM Process_Rights WHERE User_Id = 1 AND Process_Id = 1 AND View_Report = 1").Rows.Count == 0)
-            Site.Query("INSERT INTO Process_Rights (Process_Id, User_Id, View_Process, View_Report, Import_Data, Export_Data) VALUES (1, 1, 1, 1, 0, 1)");
-        if (Site.Query("SELECT 1 FROM Process_Master WHERE Pid = 1 AND Field_Name = 'Customer_Name'").Rows.Count == 0)
-            Site.Query("INSERT INTO Process_Master (Pid, Field_Name, Field_Description, Field_Type, Control_Type, Field_Length, Order_No) VALUES (1, 'Customer_Name', 'Customer Name', 'Varchar', 'Text Box', 50, 1)");
+        Site.Query("INSERT INTO Process_Master (Pid, Field_Name, Field_Description, Field_Type, Control_Type, Field_Length, Order_No) VALUES (1, 'Customer_Name', 'Customer Name', 'Varchar', 'Text Box', 50, 1)");
+        Site.Query("INSERT INTO Process_Log (Pid, Field_Name, Field_Description, Field_Type, Control_Type, Field_Length, Order_No) VALUES (1, 'Remarks', 'Remarks', 'Varchar', 'Text Box', 100, 1)");
+        Site.Query("UPDATE Process SET No_of_Master_Column = 2, No_of_Log_Column = 2 WHERE Pid = 1");
         var ip = Site.Scalar("SELECT Ip_Address FROM Company_Setup");
         Site.Query("UPDATE Company_Setup SET Ip_Address = '127.0.0.1'");
         try
