@@ -89,7 +89,7 @@ public class Part296Tests
     [Fact]
     public void CdrAndAmsCampaignReportsRunTheirProcedures()
     {
-        var cdr = new[] { "Date Wise CDR", "Extension Wise CDR", "Agent CDR Summary", "Extension CDR Summary", "Called End Summary", "Datewise Performance Report", "Datewise Performance Report Type 2" };
+        var cdr = new[] { "Date Wise CDR", "Extension Wise CDR", "Agent CDR Summary", "Extension CDR Summary", "Called End Summary", "Datewise Performance Report", "Datewise Performance Report Type 2", "Group Abandon" };
         var ams = new[] { "Campaign Summary", "Campaign Date Wise Summary" };
         Registered("ACD/CDR", cdr);
         Registered("AMS", ams);
@@ -104,8 +104,12 @@ public class Part296Tests
                 site.PostBack(new() { [P + "rbReportType"] = name, [P + "FromDate"] = "04/03/2026", [P + "ToDate"] = "04/03/2026", [P + "imgBtnSearch.x"] = "2", [P + "imgBtnSearch.y"] = "2" });
                 Assert.Contains(Viewer, OpenReport(site));
             }
-            // The hourly group report, in slots of the minutes chosen (getACDReportHourly), for the last search.
-            Assert.Contains(Viewer, site.Get("Admin/Report.aspx?ReportName=Group Abandon(Hourly)&ReportTo=Screen&StartTime=04/03/2026 00:00&EndTime=04/03/2026 23:59&Duration=30"));
+            // Time Wise: the hourly group report, in slots of the minutes chosen (getACDReportHourly).
+            site.Get("Admin/ACDReports.aspx");
+            site.PostBack(new() { [P + "rbReportType"] = "Group Abandon", [P + "rbTimeWise"] = "(Hourly)" }, P + "rbTimeWise");
+            site.PostBack(new() { [P + "rbReportType"] = "Group Abandon", [P + "rbTimeWise"] = "(Hourly)", [P + "Duration"] = "30", [P + "FromDate"] = "04/03/2026", [P + "ToDate"] = "04/03/2026", [P + "imgBtnSearch.x"] = "2", [P + "imgBtnSearch.y"] = "2" });
+            Assert.Contains("ReportName=Group Abandon(Hourly)&", site.Html);
+            Assert.Contains(Viewer, OpenReport(site));
             foreach (var name in ams)
             {
                 site.Get("Admin/AMSLogReport.aspx");

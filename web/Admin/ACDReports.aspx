@@ -6,7 +6,7 @@
   <asp:ListBox ID="ddlAgentName" runat="server" SelectionMode="Multiple" />
   <asp:DropDownList ID="Group_Id" runat="server" />
   <asp:RadioButtonList ID="rbReportType" runat="server" AutoPostBack="true" OnSelectedIndexChanged="rbReportType_SelectedIndexChanged" />
-  <asp:RadioButtonList ID="rbTimeWise" runat="server" AutoPostBack="true" OnSelectedIndexChanged="rbTimeWise_SelectedIndexChanged"><asp:ListItem Value="" Selected="True">All</asp:ListItem><asp:ListItem Value=" Time Wise">Time Wise</asp:ListItem></asp:RadioButtonList>
+  <asp:RadioButtonList ID="rbTimeWise" runat="server" AutoPostBack="true" OnSelectedIndexChanged="rbTimeWise_SelectedIndexChanged"><asp:ListItem Value="" Selected="True">All</asp:ListItem><asp:ListItem Value="(Hourly)">Time Wise</asp:ListItem></asp:RadioButtonList>
   <asp:DropDownList ID="Duration" runat="server" Enabled="false"><asp:ListItem>15</asp:ListItem><asp:ListItem>30</asp:ListItem><asp:ListItem>60</asp:ListItem></asp:DropDownList>
   <asp:DropDownList ID="ReportTo" runat="server"><asp:ListItem>Screen</asp:ListItem><asp:ListItem>Excel</asp:ListItem></asp:DropDownList>
   <asp:DropDownList ID="ddlfromCompare" runat="server"><asp:ListItem Text="&gt;=" Selected="True" /><asp:ListItem Text="&lt;=" /><asp:ListItem Text="&gt;" /><asp:ListItem Text="&lt;" /><asp:ListItem>Like</asp:ListItem></asp:DropDownList>
