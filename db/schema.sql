@@ -2015,3 +2015,14 @@ CREATE TABLE dbo.Report_Schedular_Master ([Report_Id] [int] IDENTITY(1,1) NOT NU
     [Mail_To] [varchar](max) NULL, [Mail_CC] [varchar](max) NULL, [Report_Query] [nvarchar](max) NULL, [IsActive] [bit] NULL, [Mail_Subject] [nvarchar](500) NULL,
     [Mail_Body] [nvarchar](max) NULL, [Schedule_Time] [varchar](10) NULL, [Email_Acc] [int] NULL, [Time_Stamp] [timestamp] NULL)
 GO
+
+-- Issue 26
+-- 401_part (sbicotpvarification.aspx): the EMI offers whose OTP the IVR reads and confirms.
+CREATE TABLE dbo.Encash_IVR_OTP_Confirmation ([ID] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [OTP] [varchar](10) NULL, [EMI_Tenure] [varchar](50) NULL, [EMI] [varchar](50) NULL,
+    [Amount] [varchar](50) NULL, [CardLastFourDigit] [varchar](4) NULL, [IVR_Lang] [varchar](50) NULL, [ExtNo] [varchar](20) NULL, [PhoneNo] [varchar](20) NULL, [API_Status] [varchar](50) NULL, [Update_Time] [datetime] NULL)
+GO
+-- 451_part (Evladex_ZENBEZA_cppotpvarification.aspx): the plans the agent sends to the IVR for confirmation (written by 272_part's call page).
+CREATE TABLE dbo.ZENBEZA_IVR_Obritia ([ID] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [LOG_Date] [datetime] NULL, [CRMUID] [varchar](50) NULL, [PID] [int] NULL, [MasterId] [int] NULL, [PlanValue] [varchar](50) NULL,
+    [ProductName] [varchar](100) NULL, [EMI_Tenure] [varchar](50) NULL, [Amount] [varchar](50) NULL, [ExtNo] [varchar](20) NULL, [PhoneNo] [varchar](20) NULL, [IVRLanguage] [varchar](50) NULL,
+    [AgentName] [varchar](50) NULL, [IP_addr] [varchar](50) NULL, [CID] [varchar](50) NULL, [API_Status] [varchar](50) NULL, [Update_Time] [datetime] NULL)
+GO

@@ -8,7 +8,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using Newtonsoft.Json;
 
-public partial class Evladex_ZENBEZA_cppotpvarification : System.Web.UI.Page
+public partial class sbicotpvarification : System.Web.UI.Page
 {
     FunciotnClass FunctionClassObj = new FunciotnClass();
     protected void Page_Load(object sender, EventArgs e)

@@ -3,7 +3,7 @@ using System.Data;
 using System.Linq;
 using System.Web;
 
-public partial class Evladex_ZENBEZA_cppotpvarification : System.Web.UI.Page
+public partial class Evladex_ZENBEZA_cppotpvarification1 : System.Web.UI.Page
 {
     private FunciotnClass FunctionClassObj = new FunciotnClass();
 

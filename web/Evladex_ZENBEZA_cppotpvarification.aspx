@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="Evladex_ZENBEZA_cppotpvarification1" %>
