@@ -2026,3 +2026,6 @@ CREATE TABLE dbo.ZENBEZA_IVR_Obritia ([ID] [int] IDENTITY(1,1) NOT NULL PRIMARY 
     [ProductName] [varchar](100) NULL, [EMI_Tenure] [varchar](50) NULL, [Amount] [varchar](50) NULL, [ExtNo] [varchar](20) NULL, [PhoneNo] [varchar](20) NULL, [IVRLanguage] [varchar](50) NULL,
     [AgentName] [varchar](50) NULL, [IP_addr] [varchar](50) NULL, [CID] [varchar](50) NULL, [API_Status] [varchar](50) NULL, [Update_Time] [datetime] NULL)
 GO
+-- 463_part (Calltransfer.aspx/RedialImNo): each look-up of the real number behind a masked one, with its request and answer.
+CREATE TABLE dbo.IM_GetActulaNo_Api_Log ([Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [PhoneNo] [varchar](50) NULL, [LogDate] [datetime] NULL, [Request] [nvarchar](max) NULL, [Resp] [nvarchar](max) NULL)
+GO

@@ -14,11 +14,6 @@ using Newtonsoft.Json;
 
 public partial class Calltransfer : MyDataPage
 {
-    System.Data.DataTable dtProcessMaster_Act = new System.Data.DataTable();
-    public DataTable dtSubDDLDetails = new System.Data.DataTable();
-    public DataTable dtMailDetail = new System.Data.DataTable();
-    string orderBy = " ORDER BY No_Of_Attempts,SrNo ";
-
     /// <summary>
     /// Returns the real number for a masked one, or "" if the call fails or CODE is not "200".
     /// Every attempt is logged, including failures, where the exception message is stored as the
@@ -34,7 +29,7 @@ public partial class Calltransfer : MyDataPage
             // request in the app domain.
             System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12;
 
-            var httpWebRequest = (HttpWebRequest)WebRequest.Create("https://callback-api.example/webservice/getActualNumber.php");
+            var httpWebRequest = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["JalrabexActualNumberUrl"]);
             httpWebRequest.Method = "POST";
             httpWebRequest.ContentType = "application/json";
            
@@ -102,7 +97,7 @@ public partial class Calltransfer : MyDataPage
             // or below .15.
             if (fn.ExecuteScalar("select 1 from cdr where cCrm_unique_ID='" + SqlText(CRMUID) + "' and durn<=.15 and Reason='agent' order by auto_e_no desc") == 1)
             {
-                fn.ExecuteCommand("UpdateCRMState 'Manual','" + SqlText(sExtentionNo) + "','" + SqlText(PhoneNo) + "','','" + SqlText(AgentName) + "'," + SqlNumber(Pid) + "," + SqlNumber(CampaignId) + ",'',0,'Out'");
+                fn.ExecuteCommand("UpdateCRMState 'Manual','" + SqlText(sExtentionNo) + "','" + SqlText(PhoneNo) + "','','" + SqlText(AgentName) + "'," + SqlNumberOrNull(Pid) + "," + SqlNumberOrNull(CampaignId) + ",'',0,'Out'");
                 return "success";
             }
             else
@@ -123,7 +118,7 @@ public partial class Calltransfer : MyDataPage
         return value == null ? "" : value.Replace("'", "''");
     }
 
-    private static string SqlNumber(string value)
+    private static string SqlNumberOrNull(string value)
     {
         long number;
         // Anything that is not a plain integer becomes the SQL literal NULL, so "12a" or "" pass
