@@ -2029,3 +2029,11 @@ GO
 -- 463_part (Calltransfer.aspx/RedialImNo): each look-up of the real number behind a masked one, with its request and answer.
 CREATE TABLE dbo.IM_GetActulaNo_Api_Log ([Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [PhoneNo] [varchar](50) NULL, [LogDate] [datetime] NULL, [Request] [nvarchar](max) NULL, [Resp] [nvarchar](max) NULL)
 GO
+-- 472_part (ivr_blast_insertrecordttsres.aspx): the answer to each lead of the IVR blast, the call priority of each lead type,
+-- and the time each recording download was queued in InsertURL.
+CREATE TABLE dbo.JALRABEX_TTS_LOG ([Log_Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [Log_Date] [datetime] NULL, [LEAP_AUTH_ID] [varchar](100) NULL, [Response] [varchar](max) NULL, [Response_For] [varchar](50) NULL)
+GO
+CREATE TABLE dbo.jalrabex_ivr_calling ([Id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [Lead_Type] [varchar](50) NULL, [Priority] [int] NULL)
+GO
+ALTER TABLE dbo.InsertURL ADD [URL_Date] [datetime] NULL
+GO

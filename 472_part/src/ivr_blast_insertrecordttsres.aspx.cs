@@ -14,7 +14,7 @@ using Newtonsoft.Json.Linq;
 using System.Collections.Generic;
 using System.IO;
 
-public partial class Radiate_InsertRecord : MyDataPage
+public partial class ivr_blast_insertrecordttsres : MyDataPage
 {
     string Pid = "3";
     string Cid = "7";
@@ -166,7 +166,7 @@ public partial class Radiate_InsertRecord : MyDataPage
 
                                 int Priority = FunctionClassObj.ExecuteScalar("SELECT Priority from jalrabex_ivr_calling where Lead_Type='" + FunctionClassObj.StringToInt(objPostedRec[i].LEAD_TYPE) + "'");
 
-                                FunctionClassObj.ExecuteScalar(INSERT + " INSERT INTO InsertURL(Priority,URL,URL_Date)VALUES(" + Priority + ",'http://203.0.113.9:83/JalraBex/downloadrecording.aspx?MasterId='+CONVERT(VARCHAR,@Master_Id),GETDATE()) SELECT @Master_Id");
+                                FunctionClassObj.ExecuteScalar(INSERT + " INSERT INTO InsertURL(Priority,URL,URL_Date)VALUES(" + Priority + ",'" + System.Configuration.ConfigurationManager.AppSettings["JalraBexDownloadRecordingUrl"] + "'+CONVERT(VARCHAR,@Master_Id),GETDATE()) SELECT @Master_Id");
                             }
 
                             clsResponse objSuccessResponse = new clsResponse()

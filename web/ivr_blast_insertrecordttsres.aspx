@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="ivr_blast_insertrecordttsres" %>
