@@ -12,7 +12,7 @@ using System.Web.Profile;
 using System.Net;
 using System.IO;
 using Newtonsoft.Json;
-public partial class ACS_acsdialno : System.Web.UI.Page
+public partial class acsdialno : System.Web.UI.Page
 {
     protected new DefaultProfile Profile
     {
@@ -83,7 +83,7 @@ public partial class ACS_acsdialno : System.Web.UI.Page
 
             string strcampaignid = FunctionClassObj.GetData("SELECT Campaign_Id FROM Admin_Agent_Campaign WHERE Agent_Name='" + SqlText(dtAgent.Rows[0]["Agent_NAme"].ToString()) + "'").AsEnumerable().Select(row => row["Campaign_Id"].ToString()).Aggregate((s1, s2) => s1 + "," + s2);
 
-            var request = (HttpWebRequest)WebRequest.Create("https://fcm.googleapis.com/fcm/send");
+            var request = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["FCM_Url"]);
 
             request.ContentType = "application/json";
             request.Headers.Add(HttpRequestHeader.Authorization, "key=" + dtCompany.Rows[0]["Auth_Key"].ToString());

@@ -3,7 +3,7 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
-public partial class Dial : System.Web.UI.Page
+public partial class own_aspacedial : System.Web.UI.Page
 {
     FunciotnClass FunciotnClassObj = new FunciotnClass();
 
