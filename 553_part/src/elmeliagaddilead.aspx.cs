@@ -8,7 +8,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Data.SqlClient;
 
-public class SQLServer : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
+public class elmeliagaddilead : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {
     FunciotnClass FunciotnClassObj = new FunciotnClass();
 
