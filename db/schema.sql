@@ -2037,3 +2037,8 @@ CREATE TABLE dbo.jalrabex_ivr_calling ([Id] [int] IDENTITY(1,1) NOT NULL PRIMARY
 GO
 ALTER TABLE dbo.InsertURL ADD [URL_Date] [datetime] NULL
 GO
+-- 559_part (Admin/DratelioClinic_new.aspx) and 323_part (Admin/ViewPrint.aspx): the package orders of process 2's customers and each change of their status.
+CREATE TABLE dbo.package_order ([order_id] [varchar](50) NOT NULL, [master_id] [int] NULL, [package_name] [varchar](100) NULL, [amount] [decimal](18, 2) NULL, [status] [varchar](50) NULL, [order_dt] [datetime] NULL)
+GO
+CREATE TABLE dbo.package_log ([id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [master_id] [int] NULL, [order_id] [varchar](50) NULL, [status] [varchar](50) NULL, [modify_status_date] [datetime] NULL)
+GO

@@ -9,7 +9,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 
-public partial class Admin_DratelioClinic : MyDataPage
+public partial class Admin_DratelioClinic_new : MyDataPage
 {
     protected void Page_Load(object sender, EventArgs e)
     {
@@ -68,7 +68,7 @@ public partial class Admin_DratelioClinic : MyDataPage
             Session["str_masterid"] = str_m;
             Session["str_orderid"] = str_ord;
 
-            Response.Redirect("ViewPrint_new.aspx");
+            Response.Redirect("ViewPrint.aspx");
         }
         else
         {
