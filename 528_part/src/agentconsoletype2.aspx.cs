@@ -9,7 +9,7 @@ using System.Web.UI.WebControls.WebParts;
 /// Agent console page. The button text "Ready"/"Break" is the only record of the agent's toggle
 /// state across postbacks, so the handlers branch on that text.
 /// </summary>
-public class AgentConsole : MyDataPage, System.Web.SessionState.IRequiresSessionState
+public class agentconsoletype2 : MyDataPage, System.Web.SessionState.IRequiresSessionState
 {
     protected System.Web.UI.HtmlControls.HtmlHead Head;
     protected System.Web.UI.ScriptManager ScriptManager1;
