@@ -2042,3 +2042,26 @@ CREATE TABLE dbo.package_order ([order_id] [varchar](50) NOT NULL, [master_id] [
 GO
 CREATE TABLE dbo.package_log ([id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [master_id] [int] NULL, [order_id] [varchar](50) NULL, [status] [varchar](50) NULL, [modify_status_date] [datetime] NULL)
 GO
+-- 521_part (dordevovymoapi.aspx): the lead app's fields by their codes, beside those of 499_part's page, and the API's name on each error.
+ALTER TABLE dbo.dordevo_VYMO_api_data ADD [module] [varchar](500) NULL, [phone] [varchar](500) NULL, [firstname_cptgpaxhts] [varchar](500) NULL, [leadmiddlename_qzomnf5wqh] [varchar](500) NULL,
+    [leadlastname_4mlgd6i9zs] [varchar](500) NULL, [dob] [varchar](500) NULL, [age_cj2wmr6iz8] [varchar](500) NULL, [smoker_flag_dsslinveen] [varchar](500) NULL,
+    [pannumber_86v4i4zr5j] [varchar](500) NULL, [beaur_api_flag_e6rq9x53y] [varchar](500) NULL, [income_1sbnvdx74p] [varchar](500) NULL,
+    [nri_customer_flag_vh4iz4qua9] [varchar](500) NULL, [source_inculcation_smfvtxt9] [varchar](500) NULL, [curntaddress1_9n108hs34] [varchar](500) NULL,
+    [curntaddress2_j2j0s1uf13] [varchar](500) NULL, [curntaddress3_ba5qih0ls] [varchar](500) NULL, [curntdistrictla_ng5qlhm36l] [varchar](500) NULL,
+    [country_8fvejzsjz6] [varchar](500) NULL, [curntcity_2j2fgt4h1c] [varchar](500) NULL, [curntstate_6sn18kb1mj] [varchar](500) NULL,
+    [curntzipcode_4pnmr16ad] [varchar](500) NULL, [location] [varchar](500) NULL, [preferred_language_0ksy88i9ev] [varchar](500) NULL,
+    [sellanex_employee_orv05kmw3j] [varchar](500) NULL, [existing_policy_holder_upf56j7r1] [varchar](500) NULL, [plan_code_j7w9egr8pr] [varchar](500) NULL,
+    [product_name_hqxz1bh02c] [varchar](500) NULL, [emp_id] [varchar](500) NULL, [name] [varchar](500) NULL, [sum_assured_2hw2s5ni1] [varchar](500) NULL,
+    [policy_term_zn3b9vcbb] [varchar](500) NULL, [premium_payment_term_whw6bmi49l] [varchar](500) NULL, [premium_mode_s6aw4b4m1q] [varchar](500) NULL,
+    [premium_base_i8nkq7pxs9] [varchar](500) NULL, [rider_1_dmrepwew] [varchar](500) NULL, [rider2_sn8igc2ku8] [varchar](500) NULL, [rider3_chgj0jwr4e] [varchar](500) NULL,
+    [rider_4_8px0vuymu] [varchar](500) NULL, [rider5_m3wq7y3k7g] [varchar](500) NULL, [policy_no_q4gg2wmxao] [varchar](500) NULL, [payment_id_mthc68ctut] [varchar](500) NULL,
+    [payment_timestamp_xktlkh3tq] [varchar](500) NULL, [payment_status_fq7xr898w] [varchar](500) NULL, [page_name_kj7pagfiae] [varchar](500) NULL,
+    [servicetaxnotma_08dp6eiexc] [varchar](500) NULL, [event_name_29un7g9ho8] [varchar](500) NULL, [leadremarks_p1c9eo1c6f] [varchar](500) NULL,
+    [agent_name_l0b2moqijj] [varchar](500) NULL, [agent_id_ze58tlach] [varchar](500) NULL, [interaction_id_268tqf3hl8] [varchar](500) NULL,
+    [dateandtime_omwzmv5bo] [varchar](500) NULL, [sis_id_9kkhtl4y4] [varchar](500) NULL, [opportunity_id_0uj8j8j5oc] [varchar](500) NULL,
+    [ipad_lead_id_zxhtfy9d4] [varchar](500) NULL, [company_name_uv70emt0t] [varchar](500) NULL, [financial_waiver_tv9ed5o9u] [varchar](500) NULL,
+    [resident_indian__3gnfnw215c] [varchar](500) NULL, [additional_field1_dtjvfx2s8] [varchar](500) NULL, [additional_field2_0olqycz5ky3] [varchar](500) NULL,
+    [additional_field3_timh1eujqk] [varchar](500) NULL, [additional_field4_kizk5s5x6y] [varchar](500) NULL, [Vymo_Lead_ID] [varchar](500) NULL
+GO
+ALTER TABLE dbo.DORDEVO_API_ERROR_LOG ADD [API_name] [varchar](50) NULL
+GO

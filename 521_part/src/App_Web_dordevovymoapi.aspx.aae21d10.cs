@@ -20,7 +20,7 @@ using System.Web.Profile;
 using System.Web.Caching;
 using System.Web.SessionState;
 
-public class Evladex_dordevoVYMOapi : System.Web.UI.Page {
+public class dordevovymoapi : System.Web.UI.Page {
     CryptLib SANAESEncryptionClassObj = new CryptLib();
     String iv = "<ENCRYPTION_IV>";
     String key = "<ENCRYPTION_KEY>";
