@@ -9,7 +9,7 @@ using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
 using System.Globalization;
 
-public partial class PreviewDialing : MyDataPage
+public partial class previewdialing1 : MyDataPage
 {
     public TextBox TextBox1;
     public ListBox ListBox1;
@@ -24,6 +24,7 @@ public partial class PreviewDialing : MyDataPage
         if (Session["Agent_Name"] == null)
         {
             Response.Redirect("login.aspx?Status=Logout", false);
+            return;
         }
         if (!IsPostBack)
         {
