@@ -2065,3 +2065,8 @@ ALTER TABLE dbo.dordevo_VYMO_api_data ADD [module] [varchar](500) NULL, [phone] 
 GO
 ALTER TABLE dbo.DORDEVO_API_ERROR_LOG ADD [API_name] [varchar](50) NULL
 GO
+-- 422_part (CallTransfer.aspx, btnSendOtp_Click) and 572_part: the EMI offers whose OTP the agent sends by SMS for the IVR to confirm.
+CREATE TABLE dbo.BTonEMI_IVR_OTP_Confirmation ([ID] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [LOG_Date] [datetime] NULL, [CRMUID] [varchar](50) NULL, [MasterId] [int] NULL, [OTP] [varchar](10) NULL,
+    [EMI_Tenure] [varchar](50) NULL, [Amount] [varchar](50) NULL, [ExtNo] [varchar](20) NULL, [PhoneNo] [varchar](20) NULL, [AgentName] [varchar](50) NULL, [EMI] [varchar](50) NULL,
+    [CardLastFourDigit] [varchar](4) NULL, [IVR_Lang] [varchar](50) NULL, [API_Status] [varchar](50) NULL, [Update_Time] [datetime] NULL)
+GO

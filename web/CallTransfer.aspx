@@ -29,7 +29,9 @@
 <asp:DropDownList ID="ddlExternalLink" runat="server" AutoPostBack="true" OnSelectedIndexChanged="ddlExternalLink_SelectedIndexChanged" />
 <asp:DropDownList ID="ddlNewCampaign" runat="server" />
 <asp:DropDownList ID="ddlSubDisposition" runat="server" AutoPostBack="true" OnSelectedIndexChanged="ddlSubDisposition_SelectedIndexChanged" />
-<asp:GridView ID="gvLogTable" runat="server" OnRowCreated="gvLogTable_RowCreated" />
+<asp:GridView ID="gvLogTable" runat="server" OnRowCreated="gvLogTable_RowCreated" OnRowDataBound="gvLogTable_RowDataBound"><Columns>
+<asp:TemplateField><ItemTemplate><asp:HyperLink ID="SANAgentLoc" runat="server" Visible="false" /></ItemTemplate></asp:TemplateField>
+</Columns></asp:GridView>
 <asp:GridView ID="gvSearchResult" runat="server" AutoGenerateSelectButton="true" OnSelectedIndexChanging="gvSearchResult_SelectedIndexChanging" />
 <asp:GridView ID="gvmasterSub" runat="server" OnRowCreated="gvmasterSub_RowCreated" />
 <asp:HiddenField ID="HidCallback" runat="server" />
@@ -126,6 +128,10 @@
 <asp:Button ID="btnAutoSave" runat="server" OnClick="btnAutoSave_Click" />
 <asp:Button ID="Open" runat="server" OnClick="Open_Click" />
 <asp:Button ID="btnFENSANORFlexi" runat="server" OnClick="btnFENSANORFlexi_Click" />
+<asp:Button ID="btnSendOtp" runat="server" OnClick="btnSendOtp_Click" />
+<asp:Button ID="btncallARIAPi1" runat="server" />
+<asp:Label ID="did_no_out" runat="server" />
+<asp:DropDownList ID="DropDown_Campaign" runat="server" AutoPostBack="true" OnSelectedIndexChanged="DropDown_Campaign_SelectedIndexChanged" />
 <asp:LinkButton ID="LinkButton1" runat="server" OnClick="LinkButton1_Click" />
 <asp:LinkButton ID="LinkButton3" runat="server" OnClick="LinkButton3_Click" />
 <asp:LinkButton ID="LinkButtonComplaints" runat="server" OnClick="LinkButtonComplaints_Click" />

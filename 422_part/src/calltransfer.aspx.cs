@@ -11,21 +11,6 @@ using System.Web.UI.WebControls;
 
 public partial class CallTransfer : MyDataPage
 {
-    #region VariableDeclaration
-
-    garterix garterixObj = new garterix();
-    public DataTable dtSubDDLDetails = new DataTable();
-    public DataTable dtMailDetail = new DataTable();
-    System.Data.DataTable dtProcessMaster_Act = new System.Data.DataTable();
-    string orderBy = " ORDER BY No_Of_Attempts,SrNo ";
-    string sHangupCauseCode = "";
-    public class getCls
-    {
-        public string[] data { get; set; }
-        public string message { get; set; }
-    }
-    #endregion
-
     void SendCPPOPT()
     {
        
@@ -97,7 +82,7 @@ public partial class CallTransfer : MyDataPage
 
             id = "3617";
 
-            apiStr = "https://www.uengage.in/ueapi/sendTemplate?longSms=1&usr=sms.account@mail.example&pwd=YOUR_PASSWORD&mobileNo={0}&senderId=SENDER&urf=&templateId={1}&param=" + otpNo + "::" + emi + "::" + cardDigit;
+            apiStr = System.Configuration.ConfigurationManager.AppSettings["ZenbezaSmsUrl"] + "?longSms=1&usr=sms.account@mail.example&pwd=YOUR_PASSWORD&mobileNo={0}&senderId=SENDER&urf=&templateId={1}&param=" + otpNo + "::" + emi + "::" + cardDigit;
             message = SendSMS1(apiStr, FunctionClassObj.StringToPhoneNo(Phone_No.Text.Trim()), id);
             FunctionClassObj.generateSMSLog(FunctionClassObj.StringToPhoneNo(Phone_No.Text.Trim()), id.Replace("'", "''"), message.Replace("'", "''"), lblagentName.Text.Replace("'", "''"), lblprocessid.Text, FunctionClassObj.StringToInt(lblCampaignId.Text));
             logVal = FunctionClassObj.ExecuteScalarString("INSERT INTO BTonEMI_IVR_OTP_Confirmation(LOG_Date,CRMUID,MasterId,OTP,EMI_Tenure,Amount,ExtNo,PhoneNo,AgentName,EMI,CardLastFourDigit,IVR_Lang) VALUES(GETDATE(),'" + lblCRM_Unique_ID.Text.Replace("'", "''") + "','" + FunctionClassObj.StringToInt(Master_Id.Text) + "','" + otpNo + "','" + tenure.Replace("'", "''") + "','" + BookeAmt.Replace("'", "''") + "','" + txtExtensionNo.Text.Replace("'", "''") + "','" + Phone_No.Text.Trim().Replace("'", "''") + "','" + lblagentName.Text.Replace("'", "''") + "','" + emi.Replace("'", "''") + "','" + cardDigit.Replace("'", "''") + "','" + lang.Replace("'", "''") + "');SELECT SCOPE_IDENTITY()");
@@ -106,11 +91,11 @@ public partial class CallTransfer : MyDataPage
             {
                 if (btncallARIAPi1.ToolTip == "")
                 {
-                    DisplayMessage(message, "success");
+                    DisplayMessage(message);
                 }
                 else
                 {
-                    DisplayMessage("SMS has been sent again successfully.", "success");
+                    DisplayMessage("SMS has been sent again successfully.");
                 }
                 btnSendOtp.Enabled = false;
                 btnSendOtp.CssClass = "btn btn-disabled btn-xs";

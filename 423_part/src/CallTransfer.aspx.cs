@@ -12,45 +12,10 @@ using System.Web.UI.WebControls;
 public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequiresSessionState
 {
     garterix garterixObj = new garterix();
-    DataTable dtProcessMaster_Act = new DataTable();
-
-    public DataTable dtSubDDLDetails = new DataTable();
-    public DataTable dtMailDetail = new DataTable();
-    private string orderBy = " ORDER BY No_Of_Attempts,SrNo ";
-
-    private string sHangupCauseCode = "";
 
     private static string SqlQuote(string value)
     {
         return (value ?? "").Replace("'", "''");
-    }
-
-    public void ApplyBreakManualDialOn(string callfrom)
-    {
-        if (ddlBreak1.SelectedIndex > 0)
-        {
-            UpdateCRMState("Break", ddlBreak1.SelectedItem.Text, FunctionClassObj.StringToInt(ddlBreak1.SelectedValue));
-            CallEvvaTraFunctions("", "Break");
-        }
-        if (ManualDialOn.Checked)
-        {
-            FunctionClassObj.ExecuteCommand("INSERT INTO AMS_Log(Log_Date,Extention_No,Agent_Name,State,Duration,Caller_Id,Called_No,Pid,Campaign_Id,End_Time,Break_Id)  Values(GETDATE(),'" + SqlQuote(Convert.ToString(Session["Extention_No"])) + "','" + SqlQuote(Convert.ToString(Session["Agent_Name"])) + "','Manual Dial On','00:00:00',NULL,NULL,'" + SqlQuote(Convert.ToString(Session["Pid"])) + "','" + SqlQuote(Convert.ToString(Session["CampaignId"])) + "',GETDATE(),NULL)");
-            FunctionClassObj.ExecuteCommand("UPDATE Admin_Extention_Master SET Manual_On = 1 WHERE Extention_No = '" + SqlQuote(Session["Extention_No"].ToString()) + "'");
-        }
-        if (callfrom == "SaveNext" && ddlBreak1.SelectedIndex > 0)
-        {
-            SessionNull();
-            Response.Redirect("CallWaiting.aspx", false);
-        }
-        if (!(ddlBreak1.SelectedIndex > 0 && ManualDialOn.Checked))
-        {
-            CallEvvaTraFunctions("Ready", "Ready");
-        }
-    }
-
-    public void SessionNull()
-    {
-        Session["Pick_Time"] = Session["Start_Time"] = Session["FromCAllWaiting"] = Session["CRM_UNIQUE_ID"] = Session["Phone_No"] = Session["SrNo"] = Session["CallBackPhoneNo"] = Session["CallBackTime"] = Session["CallAgainType"] = Session["LogId"] = Session["dialerincoming"] = Session["Master_Id"] = null;
     }
 
     protected void gvLogTable_RowDataBound(object sender, GridViewRowEventArgs e)
@@ -123,15 +88,6 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
             return "401";
         }
     }
-
-    #region SAN
-    public class getCls
-    {
-        public string[] data { get; set; }
-        public string message { get; set; }
-    }
-
-    #endregion
 
     #region Evvatra Functions
 

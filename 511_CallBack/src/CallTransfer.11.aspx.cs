@@ -33,6 +33,7 @@ public partial class CallTransfer : MyDataPage
         if (ddlBreak1.SelectedIndex > 0)
         {
             UpdateCRMState("Break", ddlBreak1.SelectedItem.Text, FunctionClassObj.StringToInt(ddlBreak1.SelectedValue));
+            CallEvvaTraFunctions("", "Break");
         }
 
         if (ManualDialOn.Checked == true)
@@ -46,6 +47,10 @@ public partial class CallTransfer : MyDataPage
         {
             SessionNull();
             Response.Redirect("CallWaiting.aspx", false);
+        }
+        if (!(ddlBreak1.SelectedIndex > 0 && ManualDialOn.Checked))
+        {
+            CallEvvaTraFunctions("Ready", "Ready");
         }
     }
 
