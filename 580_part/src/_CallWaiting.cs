@@ -11,7 +11,7 @@ using AjaxControlToolkit;
 /// <summary>
 /// CallWaiting
 /// </summary>
-public class _CallWaiting : MyDataPage, System.Web.SessionState.IRequiresSessionState
+public class CallWaiting1 : MyDataPage, System.Web.SessionState.IRequiresSessionState
 {
     #region"Web Form Designer Generated Code"
 
@@ -1476,7 +1476,7 @@ public class _CallWaiting : MyDataPage, System.Web.SessionState.IRequiresSession
         FunctionClassObj.ExecuteCommand("UPDATE Admin_Extention_Master SET SrNo = 0,pbx_command = 'REDIRECT901',DID_No=NULL,LastIVRDigit=NULL WHERE Extention_No = '" + Session["Extention_No"] + "'");
     }
 
-    public _CallWaiting()
+    public CallWaiting1()
     {
     }
 }
