@@ -2036,6 +2036,8 @@ GO
 CREATE TABLE dbo.ELVARO_State_Master ([ELVARO_State_Code] [varchar](10) NULL, [ELVARO_State_Name] [varchar](100) NULL)
 GO
 CREATE TABLE dbo.Drabetix_Model_Details ([Drabetix_Series] [varchar](100) NULL)
+GO
+
 -- Issue 26
 -- 401_part (sbicotpvarification.aspx): the EMI offers whose OTP the IVR reads and confirms.
 CREATE TABLE dbo.Encash_IVR_OTP_Confirmation ([ID] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [OTP] [varchar](10) NULL, [EMI_Tenure] [varchar](50) NULL, [EMI] [varchar](50) NULL,

@@ -130,7 +130,6 @@
 <asp:Button ID="btnFENSANORFlexi" runat="server" OnClick="btnFENSANORFlexi_Click" />
 <asp:Button ID="btnSendOtp" runat="server" OnClick="btnSendOtp_Click" />
 <asp:Button ID="btncallARIAPi1" runat="server" />
-<asp:Label ID="did_no_out" runat="server" />
 <asp:DropDownList ID="DropDown_Campaign" runat="server" AutoPostBack="true" OnSelectedIndexChanged="DropDown_Campaign_SelectedIndexChanged" />
 <asp:LinkButton ID="LinkButton1" runat="server" OnClick="LinkButton1_Click" />
 <asp:LinkButton ID="LinkButton3" runat="server" OnClick="LinkButton3_Click" />

@@ -86,6 +86,10 @@ public partial class CallTransfer
             {
                 garterixObj.CallGarteRixAPI(txtExtensionNo.Text, lblCampaignName.Text, "break", lblprocessid.Text);
             }
+            else if (state == "Ready")
+            {
+                garterixObj.CallGarteRixAPI(txtExtensionNo.Text, lblCampaignName.Text, "ready", lblprocessid.Text);
+            }
         }
     }
 }

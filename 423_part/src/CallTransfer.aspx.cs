@@ -11,8 +11,6 @@ using System.Web.UI.WebControls;
 
 public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequiresSessionState
 {
-    garterix garterixObj = new garterix();
-
     private static string SqlQuote(string value)
     {
         return (value ?? "").Replace("'", "''");
@@ -59,80 +57,6 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
             }
         }
     }
-
-    [WebMethod(EnableSession = true)]
-    [ScriptMethod]
-    public static string OmniLog(string LogId, string PId)
-    {
-        try
-        {
-            DataTable dt = new DataTable();
-            FunciotnClass FuncObj = new FunciotnClass();
-            string json = string.Empty;
-            if (LogId != "" && !string.IsNullOrEmpty(PId) && PId.All(char.IsDigit))
-            {
-                dt = FuncObj.GetData("select * from process_" + PId + "_Omni where logid='" + SqlQuote(LogId) + "'");
-            }
-            if (dt.Rows.Count > 0)
-            {
-                json = JsonConvert.SerializeObject(dt);
-                return json;
-            }
-            else
-            {
-                return "101";
-            }
-        }
-        catch (Exception ex)
-        {
-            return "401";
-        }
-    }
-
-    #region Evvatra Functions
-
-    public void CallEvvaTraFunctions(string PhoneNo, string state)
-    {
-        if (FunctionClassObj.ExecuteScalar("SELECT ISNULL(Use_Evvatra,0) FROM Process WHERE PID=" + lblprocessid.Text) == 1)
-        {
-            if (state == "Dial")
-            {
-                string status = garterixObj.DialNo(txtExtensionNo.Text, PhoneNo, did_no_out.Text, lblprocessid.Text);
-
-                if (status.Contains("success"))
-                {
-                }
-                else
-                {
-                    DisplayMessage(status.ToString());
-                    if (status.Contains("DND"))
-                        FunctionClassObj.ExecuteCommand("UPDATE ADMIN_EXTENTION_MASTER SET ext_hangup_cause='-1' WHERE Extention_No='" + SqlQuote(txtExtensionNo.Text) + "'");
-                }
-            }
-            else if (state == "Hangup")
-            {
-                garterixObj.HangupCall(txtExtensionNo.Text, lblprocessid.Text);
-            }
-            else if (state == "Mute")
-            {
-                garterixObj.MuteUnmuteCall(txtExtensionNo.Text, "mute", lblprocessid.Text);
-            }
-            else if (state == "UnMute")
-            {
-                garterixObj.MuteUnmuteCall(txtExtensionNo.Text, "unmute", lblprocessid.Text);
-            }
-            else if (state == "Break")
-            {
-                garterixObj.CallGarteRixAPI(txtExtensionNo.Text, lblCampaignName.Text, "break", lblprocessid.Text);
-            }
-            else if (state == "Ready")
-            {
-                garterixObj.CallGarteRixAPI(txtExtensionNo.Text, lblCampaignName.Text, "ready", lblprocessid.Text);
-            }
-        }
-    }
-
-    #endregion
 
     protected void DropDown_Campaign_SelectedIndexChanged(object sender, EventArgs e)
     {

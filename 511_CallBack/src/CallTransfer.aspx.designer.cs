@@ -98,7 +98,6 @@ public partial class CallTransfer
     protected global::System.Web.UI.WebControls.TextBox txtTransferNo;
     protected global::System.Web.UI.WebControls.Button btnSendOtp;
     protected global::System.Web.UI.WebControls.Button btncallARIAPi1;
-    protected global::System.Web.UI.WebControls.Label did_no_out;
     protected global::System.Web.UI.WebControls.DropDownList DropDown_Campaign;
 
     public Button Button1;
