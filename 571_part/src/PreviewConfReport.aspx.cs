@@ -13,7 +13,7 @@ using System.Text;
 using System.Configuration;
 using System.Linq.Expressions;
 
-public partial class cp_PreviewReport : System.Web.UI.Page
+public partial class cp_PreviewConfReport : System.Web.UI.Page
 {
     public FunciotnClass FunciotnClassObj = new FunciotnClass();
     MyDataPage mydatapageobj = new MyDataPage();
