@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.Linq;
 
-public class cp_PreviewReport : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState {
+public class PreviewRecReport : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState {
 public FunciotnClass FunciotnClassObj = new FunciotnClass();
  MyDataPage mydatapageobj = new MyDataPage();
 protected void Page_Load(object sender, System.EventArgs e)
