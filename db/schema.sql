@@ -2015,3 +2015,423 @@ CREATE TABLE dbo.Report_Schedular_Master ([Report_Id] [int] IDENTITY(1,1) NOT NU
     [Mail_To] [varchar](max) NULL, [Mail_CC] [varchar](max) NULL, [Report_Query] [nvarchar](max) NULL, [IsActive] [bit] NULL, [Mail_Subject] [nvarchar](500) NULL,
     [Mail_Body] [nvarchar](max) NULL, [Schedule_Time] [varchar](10) NULL, [Email_Acc] [int] NULL, [Time_Stamp] [timestamp] NULL)
 GO
+
+-- Procedures that built pages run (issue 22, part A)
+
+-- Admin/QuickLinks.aspx: the database's use, in three result sets taken by position: its totals (name, tables, rows,
+-- procedures), the rows of each table, and each table's indexes. The rows are counted table by table.
+CREATE PROCEDURE dbo.getDatabaseUtilization
+AS
+BEGIN
+    DECLARE @i int, @n int, @Name varchar(200), @Sql nvarchar(max)
+    IF OBJECT_ID('tempdb..#TableRows') IS NOT NULL
+        DROP TABLE #TableRows
+    CREATE TABLE #TableRows (Id int IDENTITY(1,1), Table_Name varchar(200), Row_Count int)
+    INSERT INTO #TableRows (Table_Name) SELECT name FROM sys.tables ORDER BY name
+    SELECT @n = COUNT(*) FROM #TableRows
+    SET @i = 1
+    WHILE @i <= @n
+    BEGIN
+        SELECT @Name = Table_Name FROM #TableRows WHERE Id = @i
+        SET @Sql = N'UPDATE #TableRows SET Row_Count = (SELECT COUNT(*) FROM [' + @Name + N']) WHERE Id = @i'
+        EXEC sp_executesql @Sql, N'@i int', @i
+        SET @i = @i + 1
+    END
+    SELECT DB_NAME() Database_Name, COUNT(*) Tables, SUM(Row_Count) Total_Rows, (SELECT COUNT(*) FROM sys.procedures) Total_Procedures FROM #TableRows
+    SELECT Table_Name, Row_Count FROM #TableRows ORDER BY Row_Count DESC, Table_Name
+    SELECT T.name Table_Name, I.name Index_Name, CASE WHEN I.is_primary_key = 1 THEN 'Primary Key' WHEN I.is_unique = 1 THEN 'Unique' ELSE 'Index' END Index_Type
+    FROM sys.indexes I JOIN sys.tables T ON T.object_id = I.object_id ORDER BY T.name, I.name
+    DROP TABLE #TableRows
+END
+GO
+
+-- Admin/QuickLinks.aspx: today's calls on each trunk (CDR): all, incoming, outgoing, answered by an agent, and their duration.
+CREATE PROCEDURE dbo.sp_Trunk_Todays_Calling_Status
+AS
+BEGIN
+    SELECT Trunk_No, COUNT(*) Total_Calls, SUM(CASE WHEN out_in = 'In' THEN 1 ELSE 0 END) Incoming,
+        SUM(CASE WHEN out_in = 'Out' THEN 1 ELSE 0 END) Outgoing, SUM(CASE WHEN agent_time IS NOT NULL THEN 1 ELSE 0 END) Answered,
+        ISNULL(SUM(durn), 0) Duration
+    FROM CDR WHERE start_time >= CONVERT(date, GETDATE()) AND ISNULL(Trunk_No, '') <> ''
+    GROUP BY Trunk_No ORDER BY Trunk_No
+END
+GO
+
+-- The live monitors (SOLNORIADashboard, Admin/LiveMonitoring): each ACD group of campaigns @CampaignId (comma list) with
+-- its signed-in agents by state, the campaign's queue (calls, minutes waited) and its leads not yet dialled (Fresh) and
+-- due callbacks (CallBack) in its active files, as Admin/LiveMonitoring's own GetAcdStatus counts them.
+CREATE PROCEDURE dbo.sp_acdstatus
+    @CampaignId varchar(max)
+AS
+BEGIN
+    DECLARE @Pid int, @P varchar(10), @Sql nvarchar(max)
+    IF OBJECT_ID('tempdb..#Leads') IS NOT NULL
+        DROP TABLE #Leads
+    CREATE TABLE #Leads (Campaign_Id int, Fresh int, CallBack int)
+    SELECT @Pid = MIN(Process_Id) FROM Campaign_Master WHERE ',' + @CampaignId + ',' LIKE '%,' + CONVERT(varchar(10), Campaign_Id) + ',%'
+    WHILE @Pid IS NOT NULL
+    BEGIN
+        SET @P = CONVERT(varchar(10), @Pid)
+        IF EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Campaign_' + @P + '_Mapping')
+        BEGIN
+            SET @Sql = N'INSERT INTO #Leads (Campaign_Id, Fresh, CallBack) SELECT C.Campaign_Id,'
+                + N' SUM(CASE WHEN C.Dialed = 0 AND C.Call_Again_Time IS NULL AND C.Disposition IS NULL AND C.Hangup_Cause IS NULL THEN 1 ELSE 0 END),'
+                + N' SUM(CASE WHEN C.Call_Again_Time IS NOT NULL AND C.No_Of_Attempts > 0 THEN 1 ELSE 0 END)'
+                + N' FROM Campaign_' + @P + N'_Mapping C JOIN File_' + @P + N'_Master F ON F.File_Id = C.File_Id'
+                + N' WHERE C.File_Id <> 1 AND F.Mark_For_Deletion = 0 AND F.IsActive = 1 GROUP BY C.Campaign_Id'
+            EXEC sp_executesql @Sql
+        END
+        SELECT @Pid = MIN(Process_Id) FROM Campaign_Master WHERE Process_Id > @Pid AND ',' + @CampaignId + ',' LIKE '%,' + CONVERT(varchar(10), Campaign_Id) + ',%'
+    END
+    SELECT A.ACD_Code ACDCode, P.Process_Name, C.Campaign_Name ACDName, COUNT(E.Agent_Name) Agents,
+        SUM(CASE WHEN E.State = 'Idle' AND E.CRM_State = 'IDLE' THEN 1 ELSE 0 END) Idle,
+        SUM(CASE WHEN E.CRM_State = 'Break' THEN 1 ELSE 0 END) [Break],
+        SUM(CASE WHEN E.State = 'RINGING' OR E.State = 'RING' THEN 1 ELSE 0 END) ringing,
+        SUM(CASE WHEN E.State = 'INCOMING' OR E.State = 'OUTGOING' THEN 1 ELSE 0 END) OnCall,
+        SUM(CASE WHEN E.State = 'ON HOLD' THEN 1 ELSE 0 END) HOLD,
+        SUM(CASE WHEN E.State <> 'Idle' AND E.CRM_State <> 'Break' AND E.State <> 'RINGING' AND E.State <> 'RING' AND E.State <> 'INCOMING' AND E.State <> 'OUTGOING' THEN 1 ELSE 0 END) busy,
+        SUM(CASE WHEN E.CRM_State = 'Wrapup' THEN 1 ELSE 0 END) Wrapup,
+        ISNULL(C.queue_call, 0) queue, CONVERT(decimal(5,2), ISNULL(DATEDIFF(ss, C.queue_wait, GETDATE()) / 60.00, 0)) Queue_Time,
+        ISNULL(L.CallBack, 0) CallBack, ISNULL(L.Fresh, 0) Fresh, C.Campaign_Id
+    FROM Admin_Extention_Master E JOIN Extention_ACD A ON A.Extention_No = E.Extention_No JOIN Campaign_Master C ON C.Campaign_Id = A.Campaign_Id
+    JOIN Process P ON P.Pid = C.Process_Id LEFT JOIN #Leads L ON L.Campaign_Id = C.Campaign_Id
+    WHERE E.Agent_Name IS NOT NULL AND ',' + @CampaignId + ',' LIKE '%,' + CONVERT(varchar(10), C.Campaign_Id) + ',%'
+    GROUP BY A.ACD_Code, P.Process_Name, C.Campaign_Name, C.Campaign_Id, C.queue_call, C.queue_wait, L.CallBack, L.Fresh
+    ORDER BY A.ACD_Code
+    DROP TABLE #Leads
+END
+GO
+
+-- The live monitors: today's calls of process @Pid by disposition, in campaigns @CampaignId (comma list; '' is all).
+CREATE PROCEDURE dbo.sp_GetDispositionStatus
+    @Pid int,
+    @CampaignId varchar(max) = ''
+AS
+BEGIN
+    DECLARE @Sql nvarchar(max)
+    IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_' + CONVERT(varchar(10), @Pid) + '_Log')
+        RETURN
+    SET @Sql = N'SELECT P.Process_Name, L.CallStatus Disposition, COUNT(*) Calls FROM Process_' + CONVERT(varchar(10), @Pid) + N'_Log L JOIN Process P ON P.Pid = @Pid'
+        + N' WHERE L.Start_Time >= CONVERT(date, GETDATE()) AND (@CampaignId = '''' OR '','' + @CampaignId + '','' LIKE ''%,'' + CONVERT(varchar(10), L.Campaign_Id) + '',%'')'
+        + N' GROUP BY P.Process_Name, L.CallStatus ORDER BY L.CallStatus'
+    EXEC sp_executesql @Sql, N'@Pid int, @CampaignId varchar(max)', @Pid, @CampaignId
+END
+GO
+
+-- The live monitors: today's calling of process @Pid in each of campaigns @CampaignId (comma list): calls, connected and
+-- not, customers called, and talk time (seconds, all and average a connected call).
+CREATE PROCEDURE dbo.sp_GetCallingData
+    @Pid int,
+    @CampaignId varchar(max)
+AS
+BEGIN
+    DECLARE @Sql nvarchar(max)
+    IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_' + CONVERT(varchar(10), @Pid) + '_Log')
+        RETURN
+    SET @Sql = N'SELECT P.Process_Name, C.Campaign_Id, C.Campaign_Name, COUNT(*) Total_Calls,'
+        + N' SUM(CASE WHEN L.Call_Connected = 1 THEN 1 ELSE 0 END) Connected, SUM(CASE WHEN ISNULL(L.Call_Connected, 0) = 0 THEN 1 ELSE 0 END) Not_Connected,'
+        + N' COUNT(DISTINCT L.Master_Id) Customers, ISNULL(SUM(CASE WHEN L.Call_Connected = 1 THEN L.Duration END), 0) Talk_Time,'
+        + N' ISNULL(AVG(CASE WHEN L.Call_Connected = 1 THEN L.Duration END), 0) Avg_Talk_Time'
+        + N' FROM Process_' + CONVERT(varchar(10), @Pid) + N'_Log L JOIN Campaign_Master C ON C.Campaign_Id = L.Campaign_Id JOIN Process P ON P.Pid = @Pid'
+        + N' WHERE L.Start_Time >= CONVERT(date, GETDATE()) AND '','' + @CampaignId + '','' LIKE ''%,'' + CONVERT(varchar(10), L.Campaign_Id) + '',%'''
+        + N' GROUP BY P.Process_Name, C.Campaign_Id, C.Campaign_Name ORDER BY C.Campaign_Name'
+    EXEC sp_executesql @Sql, N'@Pid int, @CampaignId varchar(max)', @Pid, @CampaignId
+END
+GO
+
+-- The live monitors: today's calls (CDR) of the ACD codes of campaigns @CampaignId (comma list; NULL is every campaign) by
+-- ACD code: offered, answered and abandoned incoming calls, dialled and connected outgoing ones.
+CREATE PROCEDURE dbo.sp_GetCDRData
+    @CampaignId varchar(max) = NULL
+AS
+BEGIN
+    SELECT ACD_Code, SUM(CASE WHEN out_in = 'In' AND acd_time IS NOT NULL THEN 1 ELSE 0 END) Call_Offred,
+        SUM(CASE WHEN out_in = 'In' AND acd_time IS NOT NULL AND agent_time IS NOT NULL THEN 1 ELSE 0 END) Call_Ansd,
+        SUM(CASE WHEN out_in = 'In' AND acd_time IS NOT NULL AND agent_time IS NULL THEN 1 ELSE 0 END) Call_Abnd,
+        SUM(CASE WHEN out_in = 'Out' THEN 1 ELSE 0 END) CallDialed, SUM(CASE WHEN out_in = 'Out' AND call_type <> -1 THEN 1 ELSE 0 END) OutCall
+    FROM CDR WHERE start_time >= CONVERT(date, GETDATE()) AND ISNULL(ACD_Code, '') <> ''
+        AND (@CampaignId IS NULL OR ACD_Code IN (SELECT ACD_Code FROM Campaign_Master WHERE ',' + @CampaignId + ',' LIKE '%,' + CONVERT(varchar(10), Campaign_Id) + ',%'))
+    GROUP BY ACD_Code ORDER BY ACD_Code
+END
+GO
+
+-- Admin/LiveMonitoring.aspx: today's calls of every ACD code, as sp_GetCDRData gives them.
+CREATE PROCEDURE dbo.sp_GetCDRData_2
+AS
+BEGIN
+    EXEC sp_GetCDRData NULL
+END
+GO
+
+-- The live monitors: today's average speed of answer (seconds ringing before a call) and average handling time
+-- (talk and wrap-up seconds a call) from the agents' state log, for the calls that meet @Condition (" AND ..." on AMS_LOG).
+CREATE PROCEDURE dbo.sp_GetASA_AHT
+    @Condition nvarchar(max)
+AS
+BEGIN
+    DECLARE @Sql nvarchar(max)
+    SET @Sql = N'SELECT ISNULL(AVG(CASE WHEN State = ''Ringing'' THEN DATEDIFF(ss, Log_Date, End_Time) END), 0) ASA,'
+        + N' ISNULL(SUM(CASE WHEN State IN (''Incoming'', ''Outgoing'', ''Manual'', ''Wrapup'') THEN DATEDIFF(ss, Log_Date, End_Time) ELSE 0 END)'
+        + N' / NULLIF(SUM(CASE WHEN State IN (''Incoming'', ''Outgoing'', ''Manual'') THEN 1 ELSE 0 END), 0), 0) AHT,'
+        + N' SUM(CASE WHEN State IN (''Incoming'', ''Outgoing'', ''Manual'') THEN 1 ELSE 0 END) Calls'
+        + N' FROM AMS_LOG WHERE Log_Date >= CONVERT(date, GETDATE()) ' + @Condition
+    EXEC sp_executesql @Sql
+END
+GO
+
+-- AgentConsole.aspx (Agent APR today): the agent's day from the state log: first sign-in, calls, and the time
+-- (hh:mm:ss) on calls, on break, idle and in wrap-up.
+CREATE PROCEDURE dbo.GetAgentAPROnApp
+    @Agent_Name varchar(50)
+AS
+BEGIN
+    SELECT Agent_Name, CONVERT(varchar(8), MIN(CASE WHEN State = 'Login' THEN Log_Date END), 108) Login_Time,
+        SUM(CASE WHEN State IN ('Incoming', 'Outgoing', 'Manual') THEN 1 ELSE 0 END) Calls,
+        CONVERT(char(8), DATEADD(ss, ISNULL(SUM(CASE WHEN State IN ('Incoming', 'Outgoing', 'Manual') THEN DATEDIFF(ss, Log_Date, End_Time) END), 0), '00:00:00'), 108) Talk_Time,
+        CONVERT(char(8), DATEADD(ss, ISNULL(SUM(CASE WHEN State = 'Break' THEN DATEDIFF(ss, Log_Date, End_Time) END), 0), '00:00:00'), 108) Break_Time,
+        CONVERT(char(8), DATEADD(ss, ISNULL(SUM(CASE WHEN State = 'Idle' THEN DATEDIFF(ss, Log_Date, End_Time) END), 0), '00:00:00'), 108) Idle_Time,
+        CONVERT(char(8), DATEADD(ss, ISNULL(SUM(CASE WHEN State = 'Wrapup' THEN DATEDIFF(ss, Log_Date, End_Time) END), 0), '00:00:00'), 108) Wrapup_Time
+    FROM AMS_Log WHERE Agent_Name = @Agent_Name AND Log_Date >= CONVERT(date, GETDATE())
+    GROUP BY Agent_Name
+END
+GO
+
+-- AgentConsole.aspx (agent status): the agent states logged that meet @Condition (" and ..." on AMS_Log), each with how
+-- often and how long (hh:mm:ss) in all.
+CREATE PROCEDURE dbo.GetAgentStateTotalTime
+    @Condition nvarchar(max)
+AS
+BEGIN
+    DECLARE @Sql nvarchar(max)
+    SET @Sql = N'SELECT State, COUNT(*) [Count], CONVERT(char(8), DATEADD(ss, ISNULL(SUM(DATEDIFF(ss, Log_Date, End_Time)), 0), ''00:00:00''), 108) Total_Time'
+        + N' FROM AMS_Log WHERE State NOT IN (''Login'', ''Logout'') ' + @Condition + N' GROUP BY State ORDER BY State'
+    EXEC sp_executesql @Sql
+END
+GO
+
+-- AgentConsole.aspx (callback search): the agent's pending callbacks of process @Pid that meet @Condition, as
+-- CallBackManagement lists them.
+CREATE PROCEDURE dbo.sp_getAgentSearchCallback
+    @Pid int,
+    @AgentName varchar(50),
+    @Condition nvarchar(max)
+AS
+BEGIN
+    EXEC sp_CallbackManagement @Pid, @AgentName, @Condition
+END
+GO
+
+-- The AMS charts (Admin/Report.aspx, Admin/ACDGraphReport.aspx): the agents' state log that meets @Condition (" AND ..." on
+-- AMS_Log) summed by @GroupBy (shown as @Keys, ordered by @OrderBy; by agent unless given): calls answered, abandoned
+-- and made, rings, breaks and e-mails, and the seconds spent in each state. The columns are AMS_State_Master's values.
+CREATE PROCEDURE dbo.getAMSAgentSummary
+    @Condition nvarchar(max),
+    @Keys nvarchar(500) = N'Agent_Name',
+    @GroupBy nvarchar(500) = N'Agent_Name',
+    @OrderBy nvarchar(500) = N'Agent_Name'
+AS
+BEGIN
+    DECLARE @Dur nvarchar(100), @Sql nvarchar(max)
+    SET @Dur = N'ISNULL(DATEDIFF(ss, Log_Date, End_Time), 0)'
+    SET @Sql = N'SELECT ' + @Keys + N','
+        + N' SUM(CASE WHEN State = ''Incoming'' THEN 1 ELSE 0 END) Call_Ansd, SUM(CASE WHEN State = ''Missed'' THEN 1 ELSE 0 END) Call_Abnd,'
+        + N' SUM(CASE WHEN State IN (''Outgoing'', ''Manual'') THEN 1 ELSE 0 END) Outgoing_Call, SUM(CASE WHEN State = ''Ringing'' THEN 1 ELSE 0 END) Total_Ring,'
+        + N' SUM(CASE WHEN State = ''Break'' THEN 1 ELSE 0 END) Total_Break, SUM(CASE WHEN State = ''EMail'' THEN 1 ELSE 0 END) Total_Email,'
+        + N' SUM(CASE WHEN State = ''Incoming'' THEN ' + @Dur + N' ELSE 0 END) Incoming_Talk_Time,'
+        + N' SUM(CASE WHEN State IN (''Outgoing'', ''Manual'') THEN ' + @Dur + N' ELSE 0 END) Outgoing_Talk_Time,'
+        + N' SUM(CASE WHEN State = ''EMail'' THEN ' + @Dur + N' ELSE 0 END) Email_Time, SUM(CASE WHEN State = ''Ringing'' THEN ' + @Dur + N' ELSE 0 END) Total_Ring_Time,'
+        + N' SUM(CASE WHEN State = ''Missed'' THEN ' + @Dur + N' ELSE 0 END) Abandon_Time, SUM(CASE WHEN State = ''Idle'' THEN ' + @Dur + N' ELSE 0 END) Idle_Time,'
+        + N' SUM(CASE WHEN State = ''Break'' THEN ' + @Dur + N' ELSE 0 END) Break_Time, SUM(CASE WHEN State = ''Wrapup'' THEN ' + @Dur + N' ELSE 0 END) Busy'
+        + N' FROM AMS_Log WHERE 1 = 1 ' + @Condition + N' GROUP BY ' + @GroupBy + N' ORDER BY ' + @OrderBy
+    EXEC sp_executesql @Sql
+END
+GO
+
+-- The AMS date-wise chart: the state log that meets @Condition summed by day (dd/mm/yyyy).
+CREATE PROCEDURE dbo.getAMSDateWiseSummary
+    @Condition nvarchar(max)
+AS
+BEGIN
+    EXEC getAMSAgentSummary @Condition, N'CONVERT(varchar(10), Log_Date, 103) Log_Date', N'CONVERT(varchar(10), Log_Date, 103)', N'MIN(Log_Date)'
+END
+GO
+
+-- The AMS agent date-wise charts: the state log that meets @Condition summed by agent and day (dd/mm/yyyy).
+CREATE PROCEDURE dbo.getAMSAgentSummaryDateWise
+    @Condition nvarchar(max)
+AS
+BEGIN
+    EXEC getAMSAgentSummary @Condition, N'Agent_Name, CONVERT(varchar(10), Log_Date, 103) Log_Date', N'Agent_Name, CONVERT(varchar(10), Log_Date, 103)', N'Agent_Name, MIN(Log_Date)'
+END
+GO
+
+-- The AMS agent time-wise charts: the state log that meets @Condition summed by agent and hour of the day (Hours, 0-23).
+CREATE PROCEDURE dbo.getAMSAgentSummaryTimeWise
+    @Condition nvarchar(max)
+AS
+BEGIN
+    EXEC getAMSAgentSummary @Condition, N'Agent_Name, DATEPART(hh, Log_Date) Hours', N'Agent_Name, DATEPART(hh, Log_Date)', N'Agent_Name, DATEPART(hh, Log_Date)'
+END
+GO
+
+-- Admin/ACDGraphReport.aspx: the calls (CDR) that meet @Condition (" AND ..." on CDR, as Admin/ACDGraph.aspx builds it,
+-- its quotes doubled) summed by @GroupBy (shown as @Keys; by day, dd/mm/yyyy, unless given): offered, outgoing, answered
+-- and abandoned calls, ring seconds in all, average seconds before ring, before answer and talking, and agents.
+CREATE PROCEDURE dbo.GetAcdReportDateWise
+    @Condition nvarchar(max),
+    @Keys nvarchar(500) = N'CONVERT(varchar(10), start_time, 103) StartTime',
+    @GroupBy nvarchar(500) = N'CONVERT(varchar(10), start_time, 103)',
+    @OrderBy nvarchar(500) = N'MIN(start_time)'
+AS
+BEGIN
+    DECLARE @Sql nvarchar(max)
+    SET @Sql = N'SELECT ' + @Keys + N','
+        + N' SUM(CASE WHEN out_in = ''In'' AND acd_time IS NOT NULL THEN 1 ELSE 0 END) Call_Offred, SUM(CASE WHEN out_in = ''Out'' THEN 1 ELSE 0 END) Outgoing,'
+        + N' SUM(CASE WHEN acd_time IS NOT NULL AND agent_time IS NOT NULL THEN 1 ELSE 0 END) Call_Ansd,'
+        + N' SUM(CASE WHEN acd_time IS NOT NULL AND agent_time IS NULL THEN 1 ELSE 0 END) Call_Abnd,'
+        + N' ISNULL(SUM(DATEDIFF(ss, acd_time, agent_time)), 0) Ring_Time, ISNULL(AVG(DATEDIFF(ss, start_time, acd_time)), 0) Wait_Before_Ring,'
+        + N' ISNULL(AVG(DATEDIFF(ss, acd_time, agent_time)), 0) Wait_Before_Ans,'
+        + N' ISNULL(AVG(CASE WHEN agent_time IS NOT NULL THEN DATEDIFF(ss, agent_time, end_time) END), 0) Avg_Talk_Time, COUNT(DISTINCT agent_name) Avg_No_Of_Agent'
+        + N' FROM CDR WHERE 1 = 1 ' + REPLACE(@Condition, '''''', '''') + N' GROUP BY ' + @GroupBy + N' ORDER BY ' + @OrderBy
+    EXEC sp_executesql @Sql
+END
+GO
+
+-- Admin/ACDGraphReport.aspx: the calls that meet @Condition summed by extension (Phone_No), as GetAcdReportDateWise sums them.
+CREATE PROCEDURE dbo.getACDReportExtentionWise
+    @Condition nvarchar(max)
+AS
+BEGIN
+    EXEC GetAcdReportDateWise @Condition, N'Phone_No', N'Phone_No', N'Phone_No'
+END
+GO
+
+-- Admin/ACDGraphReport.aspx: the calls that meet @Condition summed by ACD group (ACD_Code), as GetAcdReportDateWise sums them.
+CREATE PROCEDURE dbo.getACDReportGroupWise
+    @Condition nvarchar(max)
+AS
+BEGIN
+    EXEC GetAcdReportDateWise @Condition, N'ACD_Code', N'ACD_Code', N'ACD_Code'
+END
+GO
+
+-- PreviewDialing.aspx: the agent's preview lists of process @Pid in campaign @Cid. getNeedToCall: the campaign's leads
+-- not yet dialled and with no callback, the agent's or no one's; getFollowUp: the agent's callbacks in it, earliest
+-- first; LatestView: the agent's last ten calls in it; SearchData: the campaign's leads (with their last call's log
+-- fields and branch) that meet @Condition; SearchMasterDataOnly: the process's customers that meet @Condition, with
+-- their latest row in the campaign. @Condition is " AND ..." on those tables, an ORDER BY perhaps at its end.
+CREATE PROCEDURE dbo.sp_PreviewDialing
+    @Pid int,
+    @Cid int,
+    @AgentName varchar(50),
+    @Type varchar(30),
+    @Condition nvarchar(max) = ''
+AS
+BEGIN
+    DECLARE @Master varchar(60), @Mapping varchar(60), @Log varchar(60), @Sql nvarchar(max)
+    SET @Master = 'Process_' + CONVERT(varchar(10), @Pid) + '_Master'
+    SET @Mapping = 'Campaign_' + CONVERT(varchar(10), @Pid) + '_Mapping'
+    SET @Log = 'Process_' + CONVERT(varchar(10), @Pid) + '_Log'
+    IF @Type = 'getNeedToCall'
+        SET @Sql = N'SELECT C.SrNo, M.* FROM ' + @Master + N' M JOIN ' + @Mapping + N' C ON C.Customer_Id = M.Master_Id'
+            + N' WHERE C.Campaign_Id = @Cid AND ISNULL(C.Dialed, 0) = 0 AND C.Call_Again_Time IS NULL AND (ISNULL(C.Agent_Id, '''') = '''' OR C.Agent_Id = @AgentName) ORDER BY C.SrNo'
+    ELSE IF @Type = 'getFollowUp'
+        SET @Sql = N'SELECT C.SrNo, C.Call_Again_Time, M.* FROM ' + @Master + N' M JOIN ' + @Mapping + N' C ON C.Customer_Id = M.Master_Id'
+            + N' WHERE C.Campaign_Id = @Cid AND ISNULL(C.Dialed, 0) = 0 AND C.Call_Again_Time IS NOT NULL AND C.Agent_Id = @AgentName ORDER BY C.Call_Again_Time'
+    ELSE IF @Type = 'LatestView'
+        SET @Sql = N'SELECT TOP 10 L.SrNo, L.Phone_No, L.Master_Id, L.Start_Time, L.CallStatus Disposition FROM ' + @Log + N' L'
+            + N' WHERE L.Campaign_Id = @Cid AND L.Agent_Name = @AgentName ORDER BY L.Start_Time DESC'
+    ELSE IF @Type = 'SearchData'
+        SET @Sql = N'SELECT ' + @Mapping + N'.SrNo, ' + @Master + N'.Phone_No PhoneNo, ' + @Master + N'.*, ' + @Mapping + N'.Disposition FROM ' + @Master
+            + N' JOIN ' + @Mapping + N' ON ' + @Mapping + N'.Customer_Id = ' + @Master + N'.Master_Id LEFT JOIN ' + @Log + N' ON ' + @Log + N'.Log_Id = ' + @Mapping + N'.Last_Log_Id'
+            + N' LEFT JOIN Branch_Master ON Branch_Master.Branch_Id = ' + @Master + N'.Branch_Id WHERE ' + @Mapping + N'.Campaign_Id = @Cid ' + @Condition
+    ELSE IF @Type = 'SearchMasterDataOnly'
+        SET @Sql = N'SELECT (SELECT MAX(C.SrNo) FROM ' + @Mapping + N' C WHERE C.Customer_Id = ' + @Master + N'.Master_Id AND C.Campaign_Id = @Cid) SrNo, '
+            + @Master + N'.Phone_No PhoneNo, ' + @Master + N'.* FROM ' + @Master + N' LEFT JOIN Branch_Master ON Branch_Master.Branch_Id = ' + @Master + N'.Branch_Id WHERE 1 = 1 ' + @Condition
+    IF @Sql IS NOT NULL
+        EXEC sp_executesql @Sql, N'@Cid int, @AgentName varchar(50)', @Cid, @AgentName
+END
+GO
+
+-- Evladex/allcrm.aspx: the call screens opened for a call (by CRM unique id) and whether the screen was saved (Page_Save);
+-- no code creates it.
+CREATE TABLE dbo.UnifiedCRM_PageSave_Status ([Process_Name] [varchar](50) NULL, [CRM_Unique_Id] [varchar](50) NULL, [Agent_Name] [varchar](50) NULL,
+    [Ext_No] [varchar](20) NULL, [Page_Save] [bit] NULL)
+GO
+
+-- Evladex/allcrm.aspx, opened from another server's call screen (its process @PID there): the customer with unique
+-- reference number @UniqRefNo (Uniq_Ref_No, as that screen sends it) in this server's process for @RequestServer (the
+-- one the page's GetProcesId picks): the customer's latest campaign row (Campaign_Id, SrNo) and Master_Id; nothing
+-- when there is none.
+CREATE PROCEDURE dbo.getMasterDetailsOtherDB
+    @CustomerName varchar(200),
+    @UniqRefNo varchar(100),
+    @AgentName varchar(50),
+    @ExtNo varchar(20),
+    @LoginServer varchar(50),
+    @RequestServer varchar(50),
+    @CRMUID varchar(50),
+    @PID int
+AS
+BEGIN
+    DECLARE @P varchar(10), @Sql nvarchar(max)
+    SET @P = CASE @RequestServer WHEN 'BT' THEN '10083' WHEN 'Encash' THEN '10229' WHEN 'EncashInline' THEN '10229' WHEN 'Flexi' THEN '70' ELSE '1' END
+    IF NOT EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = 'Process_' + @P + '_Master' AND COLUMN_NAME = 'Uniq_Ref_No')
+        RETURN
+    SET @Sql = N'SELECT TOP 1 C.Campaign_Id, C.SrNo, M.Master_Id FROM Process_' + @P + N'_Master M JOIN Campaign_' + @P + N'_Mapping C'
+        + N' ON C.Customer_Id = M.Master_Id WHERE M.Uniq_Ref_No = @UniqRefNo ORDER BY C.SrNo DESC'
+    EXEC sp_executesql @Sql, N'@UniqRefNo varchar(100)', @UniqRefNo
+END
+GO
+
+-- Evladex/sbicollection.aspx: the collection file (ISON) of the calls from @FromDate to @ToDate (MM/dd/yyyy) of the
+-- processes that have a field described 'Account Number': a header (indicator, today's date, number of records), then
+-- each call with the process fields described as the file's fields (master first, else log; '' where there is none),
+-- its disposition (action code), callback date (next action date), agent (collector) and date and time (ddmmyyyy, hhmmss).
+CREATE PROCEDURE dbo.getISONDATA
+    @FromDate varchar(30),
+    @ToDate varchar(30)
+AS
+BEGIN
+    DECLARE @Pid int, @P varchar(10), @i int, @Desc varchar(50), @Field nvarchar(200), @Fields nvarchar(max), @Sql nvarchar(max)
+    IF OBJECT_ID('tempdb..#IsonFields') IS NOT NULL
+        DROP TABLE #IsonFields
+    IF OBJECT_ID('tempdb..#Ison') IS NOT NULL
+        DROP TABLE #Ison
+    CREATE TABLE #IsonFields (Id int IDENTITY(1,1), Description varchar(50))
+    INSERT INTO #IsonFields (Description) VALUES ('Aplication Number'), ('org'), ('Account Number'), ('Action Amount'), ('Description'),
+        ('Permenant Message'), ('MEMO MSG'), ('Next Action Code'), ('MEMO LINE'), ('ISON Indicator')
+    CREATE TABLE #Ison (Start_Time datetime, CallStatus varchar(200), Agent_Name varchar(50), Callback_Set_Time datetime, F1 varchar(500), F2 varchar(500),
+        F3 varchar(500), F4 varchar(500), F5 varchar(500), F6 varchar(500), F7 varchar(500), F8 varchar(500), F9 varchar(500), F10 varchar(500))
+    SELECT @Pid = MIN(pid) FROM Process_Master WHERE Field_Description = 'Account Number'
+    WHILE @Pid IS NOT NULL
+    BEGIN
+        SET @P = CONVERT(varchar(10), @Pid)
+        SET @Fields = N''
+        SET @i = 1
+        WHILE @i <= 10
+        BEGIN
+            SELECT @Desc = Description FROM #IsonFields WHERE Id = @i
+            SET @Field = NULL
+            SELECT @Field = N'L.[' + Field_Name + N']' FROM Process_Log WHERE pid = @Pid AND Field_Description = @Desc
+            SELECT @Field = N'M.[' + Field_Name + N']' FROM Process_Master WHERE pid = @Pid AND Field_Description = @Desc
+            SET @Fields = @Fields + N', ' + ISNULL(@Field, N'''''')
+            SET @i = @i + 1
+        END
+        SET @Sql = N'INSERT INTO #Ison SELECT L.Start_Time, L.CallStatus, L.Agent_Name, L.Callback_Set_Time' + @Fields
+            + N' FROM Process_' + @P + N'_Log L JOIN Process_' + @P + N'_Master M ON M.Master_Id = L.Master_Id'
+            + N' WHERE L.Start_Time >= CONVERT(datetime, @FromDate) AND L.Start_Time < DATEADD(dd, 1, CONVERT(datetime, @ToDate))'
+        EXEC sp_executesql @Sql, N'@FromDate varchar(30), @ToDate varchar(30)', @FromDate, @ToDate
+        SELECT @Pid = MIN(pid) FROM Process_Master WHERE Field_Description = 'Account Number' AND pid > @Pid
+    END
+    SELECT 'H' [Header-Indictor], REPLACE(CONVERT(varchar(10), GETDATE(), 103), '/', '') [Header-Date], (SELECT COUNT(*) FROM #Ison) [Total No Of Records],
+        F1 [Aplication Number], F2 [org], F3 [Account Number], REPLACE(CONVERT(varchar(10), Start_Time, 103), '/', '') [Action Date], CallStatus [Action Code],
+        F4 [Action Amount], REPLACE(CONVERT(varchar(10), Start_Time, 103), '/', '') [Review-Date], REPLACE(CONVERT(varchar(8), Start_Time, 108), ':', '') [Review-Time],
+        F5 [Description], F6 [Permenant Message], F7 [MEMO MSG], ISNULL(REPLACE(CONVERT(varchar(10), Callback_Set_Time, 103), '/', ''), '') [Next Action Date],
+        F8 [Next Action Code], Agent_Name [Collector ID], REPLACE(CONVERT(varchar(10), Start_Time, 103), '/', '') [Date],
+        REPLACE(CONVERT(varchar(8), Start_Time, 108), ':', '') [Time], F9 [MEMO LINE], F10 [ISON Indicator]
+    FROM #Ison ORDER BY Start_Time
+    DROP TABLE #IsonFields
+    DROP TABLE #Ison
+END
+GO

@@ -1,7 +1,9 @@
+using System.Data.SqlClient;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 // 548_part: Admin/LiveMonitoring.aspx (Admin_LiveMonitoring), the live monitor: choosing a process lists its
-// campaigns; the page methods answer the script with the campaigns and the signed-in agents.
+// campaigns; the page methods answer the script with the campaigns and the signed-in agents, and today's calls.
 public class Part548Tests
 {
     [Fact]
@@ -26,5 +28,34 @@ public class Part548Tests
         Assert.Contains("Campaign1", site.Html);
         site.PostJson("Admin/LiveMonitoring.aspx/GetAgents", "{\"CampaignIds\":[\"1\"]}");
         Assert.StartsWith("{\"d\":\"[", site.Html);
+    }
+
+    // GetCDRData answers today's calls of every ACD code (sp_GetCDRData_2); it first looks up the ACD code of the page's
+    // own campaign 2 and fails without one, so campaign 2 has the test's code meanwhile.
+    [Fact]
+    public void CdrDataCountsTodaysCallsOfEachAcdCode()
+    {
+        var acd = Random.Shared.Next(100000, 999999).ToString();
+        var had = Site.Query("SELECT ACD_Code FROM Campaign_Master WHERE Campaign_Id = 2");
+        if (had.Rows.Count == 0)
+            Site.Query("SET IDENTITY_INSERT Campaign_Master ON; INSERT INTO Campaign_Master (Campaign_Id, Campaign_Name, Process_Id, Status) VALUES (2, 'C548', 1, 1); SET IDENTITY_INSERT Campaign_Master OFF");
+        Site.Query(@"UPDATE Campaign_Master SET ACD_Code = @a WHERE Campaign_Id = 2;
+            INSERT INTO CDR (start_time, acd_time, agent_time, out_in, acd_code, call_type) VALUES (GETDATE(), GETDATE(), GETDATE(), 'In', @a, 1);
+            INSERT INTO CDR (start_time, acd_time, out_in, acd_code, call_type) VALUES (GETDATE(), GETDATE(), 'In', @b, 0);
+            INSERT INTO CDR (start_time, out_in, acd_code, call_type) VALUES (GETDATE(), 'Out', @b, 1);
+            INSERT INTO CDR (start_time, out_in, acd_code, call_type) VALUES (DATEADD(dd, -1, GETDATE()), 'Out', @b, 1)", new SqlParameter("@a", acd), new SqlParameter("@b", acd + "9"));
+        try
+        {
+            var rows = JArray.Parse((string)JObject.Parse(new Site().PostJson("Admin/LiveMonitoring.aspx/GetCDRData", "{\"CampaignIds\":[\"2\"]}"))["d"]);
+            string Figures(string code) => string.Join(",", new[] { "Call_Offred", "Call_Ansd", "Call_Abnd", "CallDialed", "OutCall" }.Select(c => rows.Single(r => (string)r["ACD_Code"] == code)[c]));
+            Assert.Equal("1,1,0,0,0", Figures(acd));
+            Assert.Equal("1,0,1,1,1", Figures(acd + "9"));
+        }
+        finally
+        {
+            Site.Query("DELETE FROM CDR WHERE acd_code IN (@a, @b)", new SqlParameter("@a", acd), new SqlParameter("@b", acd + "9"));
+            if (had.Rows.Count == 0) Site.Query("DELETE FROM Campaign_Master WHERE Campaign_Id = 2");
+            else Site.Query("UPDATE Campaign_Master SET ACD_Code = @o WHERE Campaign_Id = 2", new SqlParameter("@o", had.Rows[0][0]));
+        }
     }
 }

@@ -354,6 +354,7 @@ public partial class Admin_AMSLogReport : MyDataPage, IRequiresSessionState
         if (rbReportType.SelectedValue == "Agent Break Wise") reportName = "AgentBreakWise";
 
         Session["searchQuery"] = query2;
+        Session["AMSsearchQuery"] = query2;
         Session["searchQuery2"] = query3;
 
         lblMessage.Text = query2 + query3;
