@@ -2040,7 +2040,7 @@ BEGIN
     SELECT DB_NAME() Database_Name, COUNT(*) Tables, SUM(Row_Count) Total_Rows, (SELECT COUNT(*) FROM sys.procedures) Total_Procedures FROM #TableRows
     SELECT Table_Name, Row_Count FROM #TableRows ORDER BY Row_Count DESC, Table_Name
     SELECT T.name Table_Name, I.name Index_Name, CASE WHEN I.is_primary_key = 1 THEN 'Primary Key' WHEN I.is_unique = 1 THEN 'Unique' ELSE 'Index' END Index_Type
-    FROM sys.indexes I JOIN sys.tables T ON T.object_id = I.object_id ORDER BY T.name, I.name
+    FROM sys.indexes I JOIN sys.tables T ON T.object_id = I.object_id WHERE I.name IS NOT NULL ORDER BY T.name, I.name
     DROP TABLE #TableRows
 END
 GO
