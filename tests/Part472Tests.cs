@@ -9,12 +9,12 @@ public class Part472Tests
     [Fact]
     public void LeadsAreTakenAndTheirDownloadQueued()
     {
-        Part378Tests.Table("Process_3_Master", "Master_Id int IDENTITY(1,1) PRIMARY KEY", "Phone_No varchar(16)", "SAN_InsertDate datetime", "SAN_FileName varchar(100)", "SAN_DNC bit",
-            "LEAP_AUTH_ID varchar(50)", "GLUSR_USR_ID varchar(50)", "LEAD_TYPE varchar(20)", "Rec_file varchar(100)", "san_unique_id varchar(50)", "TTS_REC_URL varchar(300)", "TTS_ID varchar(50)",
-            "OFFER_ID varchar(50)", "TTS_LANG varchar(20)", "TTS_SEC_REC_URL varchar(300)");
-        Part378Tests.Table("File_3_Master", "File_Id int IDENTITY(1,1) PRIMARY KEY", "File_Name varchar(200)", "Inserted_On datetime", "IsActive bit", "Mark_For_Deletion bit");
-        Part378Tests.Table("Campaign_3_Mapping", "Customer_Id int", "Campaign_Id int", "Dialed int", "No_Of_Attempts int", "Do_Not_Call bit", "Stop_Calling bit", "File_Id int",
-            "Call_Again_PhoneNo varchar(16)", "Call_Again_Time datetime", "Call_Again_Type varchar(30)", "Call_Connected bit", "Unique_Id varchar(30)");
+        Site.Table("Process_3_Master", "Master_Id int IDENTITY(1,1) PRIMARY KEY, Phone_No varchar(16), SAN_InsertDate datetime, SAN_FileName varchar(100), SAN_DNC bit,"
+            + " LEAP_AUTH_ID varchar(50), GLUSR_USR_ID varchar(50), LEAD_TYPE varchar(20), Rec_file varchar(100), san_unique_id varchar(50), TTS_REC_URL varchar(300), TTS_ID varchar(50),"
+            + " OFFER_ID varchar(50), TTS_LANG varchar(20), TTS_SEC_REC_URL varchar(300)");
+        Site.Table("File_3_Master", "File_Id int IDENTITY(1,1) PRIMARY KEY, File_Name varchar(200), Inserted_On datetime, IsActive bit, Mark_For_Deletion bit");
+        Site.Table("Campaign_3_Mapping", "Customer_Id int, Campaign_Id int, Dialed int, No_Of_Attempts int, Do_Not_Call bit, Stop_Calling bit, File_Id int,"
+            + " Call_Again_PhoneNo varchar(16), Call_Again_Time datetime, Call_Again_Type varchar(30), Call_Connected bit, Unique_Id varchar(30)");
         if (Site.Scalar("SELECT 1 FROM jalrabex_ivr_calling WHERE Lead_Type = '472'") == null)
             Site.Query("INSERT INTO jalrabex_ivr_calling (Lead_Type, Priority) VALUES ('472', 4)");
         string id = "T" + Guid.NewGuid().ToString("N")[..10], bad = id + "b", phone = "98" + Random.Shared.Next(10000000, 99999999);

@@ -6,12 +6,7 @@ using Xunit;
 // each request is logged in DORDEVO_API_LOG and the known codes of the lead stored in dordevo_VYMO_api_data.
 public class Part521Tests
 {
-    static string Post(string auth, string json)
-    {
-        var request = new HttpRequestMessage(HttpMethod.Post, Site.Url + "/dordevovymoapi.aspx") { Content = new StringContent(json, System.Text.Encoding.UTF8, "application/json") };
-        request.Headers.TryAddWithoutValidation("Authorization", auth);
-        return new HttpClient().Send(request).Content.ReadAsStringAsync().Result;
-    }
+    static string Post(string auth, string json) => new Site().Post("dordevovymoapi.aspx", new StringContent(json, System.Text.Encoding.UTF8, "application/json"), auth);
 
     // The app's encryption: AES-256-CBC with the key and IV texts' bytes, zero-filled to 32 and 16 bytes.
     static string Encrypt(string text)

@@ -12,8 +12,8 @@ public class Part553Tests
         var site = Part043Tests.SignedInAdmin();
         string name = "T" + Guid.NewGuid().ToString("N")[..10], phone = "97" + Random.Shared.Next(10000000, 99999999);
         int pid = Part074Tests.CreateProcess(site, name), cust = Random.Shared.Next(100000, 999999);
-        Part378Tests.Table($"Process_{pid}_Master", "Master_Id int IDENTITY(1,1)", "apikey varchar(50)", "custId varchar(20)", "name varchar(50)", "email varchar(100)", "status varchar(20)");
-        Part378Tests.Table("Process_221_Master", "Master_Id int IDENTITY(1,1) PRIMARY KEY", "CustomerId int");
+        Site.Query($"ALTER TABLE Process_{pid}_Master ADD apikey varchar(50), custId varchar(20), name varchar(50), email varchar(100), status varchar(20)");
+        Site.Table("Process_221_Master", "Master_Id int IDENTITY(1,1) PRIMARY KEY, CustomerId int");
         Site.Query("INSERT INTO Process_221_Master (CustomerId) VALUES (@c)", new SqlParameter("@c", cust));
         int cid = Convert.ToInt32(Site.Scalar("INSERT INTO Campaign_Master (Campaign_Name, Process_Id) VALUES (@n, @p); SELECT SCOPE_IDENTITY()", new SqlParameter("@n", name + "C"), new SqlParameter("@p", pid)));
         string query = $"elmeliagaddilead.aspx?Process={name}&Campaign={name}C&PhoneNo={phone}&apikey=YOUR_API_KEY&custId={cust}&name=Ravi Kumar&status=open";

@@ -10,8 +10,7 @@ public class Part559Tests
     public void TickedOrdersAreRejectedOrPrinted()
     {
         var admin = Part043Tests.SignedInAdmin();
-        Part092Tests.Process2Tables();
-        Part083Tests.Fields("Process_2_Master", "thane,Address,Name,CO_SO_Ms,House_No_Ward_No_Gali_No_Mohalla,Landmark_Near,Village,Post,District,state,pincode,Master_Remarks");
+        Part092Tests.Process2Tables("thane,Address,Name,CO_SO_Ms,House_No_Ward_No_Gali_No_Mohalla,Landmark_Near,Village,Post,District,state,pincode,Master_Remarks");
         string tag = "P" + Random.Shared.Next(100000, 999999);
         var ids = new[] { "A", "B", "C" }.Select(s =>
         {
