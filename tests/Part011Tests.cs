@@ -6,10 +6,10 @@ public class Part011Tests
 {
     // Process 1's own tables, made anew (whatever an earlier test left in them) with the columns the process master gives
     // every process and the fields Customer_Name, Remarks, SANAssigned_Date, plus the fields of the test's own pages
-    // (master, log: column lists as Site.Table takes them); one customer (Master_Id 1) of file a.csv (File_Id 1) who was
-    // called once; the admin's rights on process 1, and no field rows of process 1 (Process_Master, Process_Log) but
-    // those the test adds.
-    public static void Process1Tables(string master = "", string log = "")
+    // (master, log: column lists as Site.Table takes them); one customer of file a.csv who was called once, whose
+    // Master_Id it returns; the admin's rights on process 1, and no field rows of process 1 (Process_Master, Process_Log)
+    // but those the test adds.
+    public static int Process1Tables(string master = "", string log = "")
     {
         Site.Table("Process_1_Master", @"Master_Id int IDENTITY(1,1) NOT NULL, Phone_No varchar(16), SAN_EMAIL_ID varchar(80), SAN_Caller_Name varchar(30),
                 Branch_Id int NOT NULL DEFAULT 0, SAN_InsertDate datetime, SAN_FileName varchar(70), IsDNC bit, SANClose_Date datetime, SAN_DNC bit, SAN_Unique_Id varchar(50),
@@ -23,12 +23,14 @@ public class Part011Tests
         Site.Table("Process_1_Log", @"Log_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, Master_Id int, SrNo int, Phone_No varchar(16), Extention_No varchar(10), Agent_Name varchar(50),
                 Team_Leader_Id int, Start_Time datetime, Pick_Time datetime, End_Time datetime, Duration decimal(10,2), CallType char(50), CallStatus varchar(50),
                 SAN_Sub_Disposition varchar(100), Campaign_Id int, Unique_Id varchar(30), Call_Connected bit, Call_Count int, Callback_Set_Time datetime, Crm_unique_Id varchar(50), Remarks varchar(50)", log);
-        Site.Query(@"DELETE FROM Process_Master WHERE Pid = 1; DELETE FROM Process_Log WHERE Pid = 1; DELETE FROM Process_Rights WHERE Process_Id = 1 AND User_Id = 1
-            INSERT INTO Process_Rights (Process_Id, User_Id, View_Process, View_Report, Import_Data, Export_Data) VALUES (1, 1, 1, 1, 1, 1)
-            SET IDENTITY_INSERT Process_1_Master ON; INSERT INTO Process_1_Master (Master_Id, Phone_No, Customer_Name) VALUES (1, '9800011111', 'Asha'); SET IDENTITY_INSERT Process_1_Master OFF;
-            SET IDENTITY_INSERT File_1_Master ON; INSERT INTO File_1_Master (File_Id, File_Name, isActive, Mark_For_Deletion) VALUES (1, 'a.csv', 1, 0); SET IDENTITY_INSERT File_1_Master OFF;
-            INSERT INTO Campaign_1_Mapping (Campaign_Id, Customer_Id, File_Id, Dialed) VALUES (1, 1, 1, 0)
-            INSERT INTO Process_1_Log (Master_Id, Phone_No, Start_Time) VALUES (1, '9800011111', GETDATE())");
+        return Convert.ToInt32(Site.Scalar(@"DELETE FROM Process_Master WHERE Pid = 1; DELETE FROM Process_Log WHERE Pid = 1; DELETE FROM Process_Rights WHERE Process_Id = 1 AND User_Id = 1;
+            INSERT INTO Process_Rights (Process_Id, User_Id, View_Process, View_Report, Import_Data, Export_Data) VALUES (1, 1, 1, 1, 1, 1);
+            INSERT INTO Process_1_Master (Phone_No, Customer_Name) VALUES ('9800011111', 'Asha');
+            DECLARE @m int = SCOPE_IDENTITY();
+            INSERT INTO File_1_Master (File_Name, isActive, Mark_For_Deletion) VALUES ('a.csv', 1, 0);
+            INSERT INTO Campaign_1_Mapping (Campaign_Id, Customer_Id, File_Id, Dialed) VALUES (1, @m, SCOPE_IDENTITY(), 0);
+            INSERT INTO Process_1_Log (Master_Id, Phone_No, Start_Time) VALUES (@m, '9800011111', GETDATE());
+            SELECT @m"));
     }
 
     public static Site Admin()

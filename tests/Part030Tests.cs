@@ -16,12 +16,12 @@ public class Part030Tests
             INSERT INTO QA_Page_Master1 (Process_id) VALUES (1)
             INSERT INTO Admin_Agent_Master (Agent_Name, Agent_Pwd, Pid, Disable, Team_Leader_Id, Emp_Code) SELECT 'qaagent30', 'x', 1, 0, User_Id, 'E30' FROM User_Master WHERE User_Name = 'qatl30'
             END");
-        Part011Tests.Process1Tables();
+        int customer = Part011Tests.Process1Tables();
         Site.Table("Process_1_SubLog", "Crm_Unique_Id varchar(50), Durn float");
         Site.Query("EXEC QA_column_add '1'");
         var tl = Site.Scalar("SELECT User_Id FROM User_Master WHERE User_Name = 'qatl30'");
         Site.Query("DELETE FROM Process_1_Log WHERE Team_Leader_Id = @Tl", new SqlParameter("@Tl", tl));
-        var logId = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Log (Master_Id, Agent_Name, Start_Time, CallStatus, Team_Leader_Id) VALUES (1, 'qaagent30', GETDATE(), 'Interested', @Tl); SELECT SCOPE_IDENTITY()", new SqlParameter("@Tl", tl)));
+        var logId = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Log (Master_Id, Agent_Name, Start_Time, CallStatus, Team_Leader_Id) VALUES (@m, 'qaagent30', GETDATE(), 'Interested', @Tl); SELECT SCOPE_IDENTITY()", new SqlParameter("@m", customer), new SqlParameter("@Tl", tl)));
         Site.Query("UPDATE Process_1_Log SET Crm_Unique_Id = CONVERT(varchar(20), Log_Id) WHERE Log_Id = @Id", new SqlParameter("@Id", logId));
 
         var site = new Site();

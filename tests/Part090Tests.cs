@@ -20,10 +20,10 @@ public class Part090Tests
             INSERT INTO CallStatus (Pid, Call_Status) VALUES (1, 'Interested')
             INSERT INTO Admin_Agent_Master (Agent_Name, Agent_Pwd, Pid, Disable, Emp_Code) VALUES ('agent90', 'x', 1, 0, 'E90')
             END");
-        Part011Tests.Process1Tables();
+        int customer = Part011Tests.Process1Tables();
         Site.Query("EXEC QA_column_add '1'");
         Site.Query("DELETE FROM Process_1_Log WHERE Agent_Name = 'agent90'");
-        var logId = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Log (Master_Id, Agent_Name, Start_Time, CallStatus) VALUES (1, 'agent90', GETDATE(), 'Interested'); SELECT SCOPE_IDENTITY()"));
+        var logId = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Log (Master_Id, Agent_Name, Start_Time, CallStatus) VALUES (@m, 'agent90', GETDATE(), 'Interested'); SELECT SCOPE_IDENTITY()", new SqlParameter("@m", customer)));
 
         var site = new Site();
         site.Get("Login.aspx");

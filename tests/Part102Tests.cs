@@ -9,9 +9,9 @@ public class Part102Tests
     // A call of process 1's first customer, on process 1's tables made anew with the given fields.
     public static int CallLog(string phone, string status, string master = "")
     {
-        Part011Tests.Process1Tables(master);
-        return Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Log (Master_Id, Phone_No, Start_Time, CallStatus, SAN_SUB_Disposition, Remarks, Crm_unique_ID) VALUES (1, @p, GETDATE(), @s, 'Hot', 'call back', @u); SELECT SCOPE_IDENTITY()",
-            new SqlParameter("@p", phone), new SqlParameter("@s", status), new SqlParameter("@u", Guid.NewGuid().ToString("N"))));
+        int customer = Part011Tests.Process1Tables(master);
+        return Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Log (Master_Id, Phone_No, Start_Time, CallStatus, SAN_SUB_Disposition, Remarks, Crm_unique_ID) VALUES (@m, @p, GETDATE(), @s, 'Hot', 'call back', @u); SELECT SCOPE_IDENTITY()",
+            new SqlParameter("@m", customer), new SqlParameter("@p", phone), new SqlParameter("@s", status), new SqlParameter("@u", Guid.NewGuid().ToString("N"))));
     }
 
     [Fact]

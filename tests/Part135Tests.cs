@@ -12,7 +12,7 @@ public class Part135Tests
         Part011Tests.Process1Tables("Uniq_Ref_No varchar(50)");
         var reference = "R135" + Random.Shared.Next(100000, 999999);
         var master = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Master (Phone_No, Customer_Name, Uniq_Ref_No) VALUES ('9813500001', 'Ravi', @r); SELECT SCOPE_IDENTITY()", new SqlParameter("@r", reference)));
-        var srNo = Convert.ToInt32(Site.Scalar("INSERT INTO Campaign_1_Mapping (Campaign_Id, Customer_Id, File_Id, Dialed) VALUES (1, @m, 1, 0); SELECT SCOPE_IDENTITY()", new SqlParameter("@m", master)));
+        var srNo = Convert.ToInt32(Site.Scalar("INSERT INTO Campaign_1_Mapping (Campaign_Id, Customer_Id, File_Id, Dialed) SELECT 1, @m, File_Id, 0 FROM File_1_Master WHERE File_Name = 'a.csv'; SELECT SCOPE_IDENTITY()", new SqlParameter("@m", master)));
         try
         {
             var site = new Site();

@@ -29,7 +29,7 @@ public class Part140Tests
     [Fact]
     public void ASubDispositionWithoutTemplateOpensNoTicket()
     {
-        Part011Tests.Process1Tables();
-        Assert.Contains("Error : Email Not Configured to dispostion.", new Site().Get("AfterSaveURlRalridor.aspx?Pid=1&MasterId=1&ProjectName=X&Disposition=D&SubDisposition=None&CallBackDate="));
+        int customer = Part011Tests.Process1Tables();
+        Assert.Contains("Error : Email Not Configured to dispostion.", new Site().Get($"AfterSaveURlRalridor.aspx?Pid=1&MasterId={customer}&ProjectName=X&Disposition=D&SubDisposition=None&CallBackDate="));
     }
 }

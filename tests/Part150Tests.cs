@@ -10,7 +10,7 @@ public class Part150Tests
     public void ACallIsListedWithItsRecording()
     {
         int logId = Part102Tests.CallLog("9800011111", "Interested", "tuser_reg_id varchar(50)");
-        Site.Query("UPDATE Process_1_Log SET campaign_id = 1 WHERE Log_Id = @id; UPDATE Process_1_Master SET tuser_reg_id = 'R77' WHERE Master_Id = 1", new SqlParameter("@id", logId));
+        Site.Query("UPDATE Process_1_Log SET campaign_id = 1 WHERE Log_Id = @id; UPDATE Process_1_Master SET tuser_reg_id = 'R77' WHERE Master_Id = (SELECT Master_Id FROM Process_1_Log WHERE Log_Id = @id)", new SqlParameter("@id", logId));
         var crm = Site.Scalar("SELECT Crm_unique_ID FROM Process_1_Log WHERE Log_Id = @id", new SqlParameter("@id", logId));
         Site.Query("INSERT INTO CDR (Start_Time, Phone_No, durn, cCrm_unique_ID, rec_file) VALUES (GETDATE(), '9800011111', 42, @u, 'r1.wav')", new SqlParameter("@u", crm));
         string day = DateTime.Now.ToString("yyyy-MM-dd");

@@ -8,10 +8,10 @@ public class Part342Tests
     [Fact]
     public void PostsTheCallAndLogsTheAnswer()
     {
-        Part011Tests.Process1Tables("", "did_no");
+        int customer = Part011Tests.Process1Tables("", "did_no");
         Site.Table("Process_1_SubLog", "Crm_Unique_Id varchar(50), Durn float, rec_file, call_type");
         var crm = Guid.NewGuid().ToString("N");
-        int log = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Log (Master_Id, Phone_No, Extention_No, Start_Time, End_Time, Call_Connected, Crm_unique_Id) VALUES (1, '9834200342', '101', '2026-01-05 10:00:00', '2026-01-05 10:01:00', 1, @c); SELECT SCOPE_IDENTITY()", new SqlParameter("@c", crm)));
+        int log = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Log (Master_Id, Phone_No, Extention_No, Start_Time, End_Time, Call_Connected, Crm_unique_Id) VALUES (@m, '9834200342', '101', '2026-01-05 10:00:00', '2026-01-05 10:01:00', 1, @c); SELECT SCOPE_IDENTITY()", new SqlParameter("@m", customer), new SqlParameter("@c", crm)));
         Site.Query("INSERT INTO Process_1_SubLog (Crm_Unique_Id, Durn, rec_file, call_type) VALUES (@c, 60, 'r342.wav', 'In')", new SqlParameter("@c", crm));
         using var crmApi = new Outside("{\"Status\":\"Logged\"}");
         Assert.StartsWith("{\"Status\":\"Logged\"}", new Site().Get($"Radiate/leadsquadradiate.aspx?LogId={log}"));

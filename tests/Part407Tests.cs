@@ -14,10 +14,10 @@ public class Part407Tests
             INSERT INTO Process_Rights_Group_Rights (Group_Id, Process_Id, View_Process, View_Report) VALUES (407, 1, 1, 1), (408, 1, 1, 1)
             INSERT INTO QA_Page_Master1 (Process_id) VALUES (1)
             END");
-        Part011Tests.Process1Tables();
+        int customer = Part011Tests.Process1Tables();
         Site.Query("EXEC QA_column_add '1'");
         Site.Query("DELETE FROM Process_1_Log WHERE QA_Assign_Agent = 'qaag407'");
-        var logId = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Log (Master_Id, Agent_Name, Start_Time, CallStatus, QA_Assign_Agent, QA_Disposition) VALUES (1, 'agent1', GETDATE(), 'Interested', 'qaag407', 'QUALITY HOLD'); SELECT SCOPE_IDENTITY()"));
+        var logId = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Log (Master_Id, Agent_Name, Start_Time, CallStatus, QA_Assign_Agent, QA_Disposition) VALUES (@m, 'agent1', GETDATE(), 'Interested', 'qaag407', 'QUALITY HOLD'); SELECT SCOPE_IDENTITY()", new SqlParameter("@m", customer)));
 
         var site = new Site();
         site.Get("Login.aspx");

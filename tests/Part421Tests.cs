@@ -11,10 +11,10 @@ public class Part421Tests
     [Fact]
     public void ChoosingTheProcessListsItsFiles()
     {
-        Part011Tests.Process1Tables();
+        int customer = Part011Tests.Process1Tables();
         var name = "bulk" + Guid.NewGuid().ToString("N")[..8] + ".csv";
         var file = Convert.ToInt32(Site.Scalar("INSERT INTO File_1_Master (File_Name, Mark_For_Deletion) VALUES (@n, 0); SELECT SCOPE_IDENTITY()", new SqlParameter("@n", name)));
-        Site.Query("INSERT INTO Campaign_1_Mapping (Campaign_Id, Customer_Id, File_Id) VALUES (1, 1, @f)", new SqlParameter("@f", file));
+        Site.Query("INSERT INTO Campaign_1_Mapping (Campaign_Id, Customer_Id, File_Id) VALUES (1, @m, @f)", new SqlParameter("@m", customer), new SqlParameter("@f", file));
         var site = Part043Tests.SignedInAdmin();
         site.Get("Deep/Bulk_SMS_Email.aspx");
         site.PostBack(new() { [P + "ddlprocess"] = "1" }, P + "ddlprocess");

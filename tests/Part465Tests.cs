@@ -18,9 +18,9 @@ public class Part465Tests
 
     static int MarkedFile()
     {
-        Part011Tests.Process1Tables();
+        int customer = Part011Tests.Process1Tables();
         var f = Convert.ToInt32(Site.Scalar("INSERT INTO File_1_Master (File_Name, isActive, Mark_For_Deletion) VALUES ('old465.csv', 1, 1); SELECT SCOPE_IDENTITY()"));
-        Site.Query("INSERT INTO Campaign_1_Mapping (Campaign_Id, Customer_Id, File_Id, Dialed) VALUES (1, 1, @f, 1)", new SqlParameter("@f", f));
+        Site.Query("INSERT INTO Campaign_1_Mapping (Campaign_Id, Customer_Id, File_Id, Dialed) VALUES (1, @m, @f, 1)", new SqlParameter("@m", customer), new SqlParameter("@f", f));
         return f;
     }
 

@@ -9,9 +9,9 @@ public class Part489Tests
     [Fact]
     public void FindsTheCallByItsUniqueId()
     {
-        Part011Tests.Process1Tables();
+        int customer = Part011Tests.Process1Tables();
         var uid = "U" + DateTime.Now.Ticks % 1000000000;
-        Site.Query("INSERT INTO Process_1_Log (Master_Id, Phone_No, Start_Time, Campaign_Id, Unique_Id, Crm_unique_Id) VALUES (1, '9800044444', GETDATE(), 1, @u, 'rec-489.wav')", new SqlParameter("@u", uid));
+        Site.Query("INSERT INTO Process_1_Log (Master_Id, Phone_No, Start_Time, Campaign_Id, Unique_Id, Crm_unique_Id) VALUES (@m, '9800044444', GETDATE(), 1, @u, 'rec-489.wav')", new SqlParameter("@m", customer), new SqlParameter("@u", uid));
         var site = Part043Tests.SignedInAdmin();
         site.Get("Admin/Search_Recording.aspx");
         site.PostBack(new() { [P + "ddlprocess"] = "1" }, P + "ddlprocess");
