@@ -9,9 +9,7 @@ public class Part538Tests
     [Fact]
     public void OpensTheAssignmentWithTheChosenLeads()
     {
-        // The admin's view right on process 1, whatever row an earlier test left.
-        Site.Query("IF NOT EXISTS (SELECT 1 FROM Process_Rights WHERE User_Id = 1 AND Process_Id = 1) INSERT INTO Process_Rights(Process_Id,User_Id) VALUES(1,1);"
-            + "UPDATE Process_Rights SET View_Process = 'True' WHERE User_Id = 1 AND Process_Id = 1");
+        Part011Tests.Process1Tables(); // with the admin's rights on process 1
         var site = Part043Tests.SignedInAdmin();
         site.Get("Admin/LeadAssigmentReport.aspx");
         Assert.Contains("<option value=\"1\">", site.Html);
