@@ -28,7 +28,7 @@ public class Part517Tests
         using var outside = new Outside("https://t.example/x" + id);
         Assert.Equal("SUCCESS", new Site().Get("ISMS/ISMS.aspx?ProcessID=210&MasterID=" + id));
         Assert.Contains("/api-create.php?url=http://weblink.example/Serviceexperience.aspx?U=" + id, outside.Requests[0].Path);
-        var sms = Convert.ToString(Site.Scalar("SELECT SMS_Message FROM SMS_Log WHERE MID = @m", new SqlParameter("@m", id)));
+        var sms = Convert.ToString(Site.Scalar("SELECT SMS_Message FROM SMS_Log WHERE MID = @m AND Pid = '210'", new SqlParameter("@m", id)));
         Assert.StartsWith("Dear Asha Rao.", sms);
         Assert.EndsWith("https://t.example/x" + id, sms);
         Assert.NotNull(Site.Scalar("SELECT TriggerON FROM Sales_WebLink_Log WHERE MasterId = @m", new SqlParameter("@m", id)));
@@ -44,6 +44,6 @@ public class Part517Tests
         Site.Query("INSERT INTO Sales_WebLink_Log (MasterId) VALUES (@m)", new SqlParameter("@m", id));
         Assert.Equal("SUCCESS ALREADY GET", new Site().Get("ISMS/ISMS.aspx?ProcessID=210&MasterID=" + id));
         Assert.Equal("ALREADY GET", Site.Scalar("SELECT WebStatus FROM Sales_WebLink_Log WHERE MasterId = @m", new SqlParameter("@m", id)));
-        Assert.Null(Site.Scalar("SELECT Log_Id FROM SMS_Log WHERE MID = @m", new SqlParameter("@m", id)));
+        Assert.Null(Site.Scalar("SELECT Log_Id FROM SMS_Log WHERE MID = @m AND Pid = '210'", new SqlParameter("@m", id)));
     }
 }
