@@ -2,8 +2,8 @@ using System.Data.SqlClient;
 using Xunit;
 
 // 421_part: Deep/Bulk_SMS_Email.aspx queues SMS/e-mail to a campaign file's numbers; choosing the process lists its
-// files that hold mapped numbers. (Sending hands the numbers to a procedure as a table-valued parameter, which the
-// SQL Server stand-in does not take.)
+// files that hold mapped numbers. (Sending hands the numbers to usp_IxviNexBulkSMSEMAIL as a table-valued parameter;
+// db/schema.sql has no such procedure yet.)
 public class Part421Tests
 {
     const string P = "ctl00$ContentPlaceHolder1$";

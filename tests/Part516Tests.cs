@@ -24,7 +24,7 @@ public class Part516Tests
     [Fact]
     public void RangeAddSkipsExistingTrunks()
     {
-        var pre = "R" + new Random().Next(1000, 9999) + "/";
+        var pre = "r" + new Random().Next(1000, 9999) + "/";   // lower case: the side table's check compares UPPER(Trunk_No) with it
         var site = Part011Tests.Admin();
         site.Get("cp/TrunkMaster.aspx");
         site.PostBack(new() { [I + "Trunk_Prefix"] = pre, [I + "Trunk_From"] = "1", [I + "Trunk_To"] = "2", [I + "btnOk"] = "Add" });

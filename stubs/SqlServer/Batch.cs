@@ -4,6 +4,7 @@ class Stmt : Node { public List<Tok> T; public Stmt(List<Tok> t) { T = t; } }
 class IfNode : Node { public List<Tok> Cond; public Node Then, Else; }
 class WhileNode : Node { public List<Tok> Cond; public Node Body; }
 class BlockNode : Node { public List<Node> Body = new(); }
+class TryNode : Node { public BlockNode Try = new(), Catch = new(); }
 
 static class Parser
 {
@@ -27,18 +28,19 @@ static class Parser
     {
         if (i >= t.Count) throw new TsqlError(102, "Incorrect syntax near the end of the batch.");
         var x = t[i];
+        if (x.Is("BEGIN") && i + 1 < t.Count && t[i + 1].Is("TRY"))
+        {
+            var n = new TryNode();
+            i += 2; Block(t, ref i, n.Try, "TRY");
+            if (!(i + 1 < t.Count && t[i].Is("BEGIN") && t[i + 1].Is("CATCH"))) throw new TsqlError(102, "Incorrect syntax: END TRY without BEGIN CATCH.");
+            i += 2; Block(t, ref i, n.Catch, "CATCH");
+            return n;
+        }
         if (x.Is("BEGIN") && !(i + 1 < t.Count && t[i + 1].IsAny("TRAN", "TRANSACTION", "DISTRIBUTED")))
         {
             i++;
-            if (i < t.Count && t[i].IsAny("TRY", "CATCH")) throw new TsqlError(156, "TRY/CATCH is not supported by this server.");
             var b = new BlockNode();
-            while (i < t.Count && !t[i].Is("END"))
-            {
-                if (t[i].IsOp(";")) { i++; continue; }
-                b.Body.Add(Parse(t, ref i));
-            }
-            if (i >= t.Count) throw new TsqlError(102, "Incorrect syntax: BEGIN without END.");
-            i++;
+            Block(t, ref i, b, null);
             return b;
         }
         if (x.IsAny("IF", "WHILE"))
@@ -57,6 +59,21 @@ static class Parser
             var all = t.GetRange(i, t.Count - i); i = t.Count; return new Stmt(all);
         }
         return new Stmt(Read(t, ref i, false));
+    }
+
+    // The statements up to END (END TRY, END CATCH).
+    static void Block(List<Tok> t, ref int i, BlockNode b, string end)
+    {
+        while (i < t.Count && !t[i].Is("END"))
+        {
+            if (t[i].IsOp(";")) { i++; continue; }
+            b.Body.Add(Parse(t, ref i));
+        }
+        if (i >= t.Count) throw new TsqlError(102, "Incorrect syntax: BEGIN without END.");
+        i++;
+        if (end == null) return;
+        if (i >= t.Count || !t[i].Is(end)) throw new TsqlError(102, $"Incorrect syntax: END {end} expected.");
+        i++;
     }
 
     // Reads one statement (or an IF/WHILE condition) up to the next statement start at depth 0.

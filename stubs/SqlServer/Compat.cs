@@ -20,6 +20,39 @@ DO $$ BEGIN
   IF NOT EXISTS (SELECT 1 FROM pg_cast WHERE castsource = 'citext'::regtype AND casttarget = 'integer'::regtype) THEN
     CREATE CAST (citext AS integer) WITH FUNCTION tsql_int(citext) AS ASSIGNMENT; END IF;
 END $$;
+-- Character columns (citext) compare as SQL Server's collation does: without regard to case, nor to trailing spaces, as it
+-- pads the shorter string. Its operators, index order and hash go through these.
+DO $$ DECLARE f text; BEGIN
+  FOREACH f IN ARRAY ARRAY['eq', 'ne', 'lt', 'le', 'gt', 'ge', 'cmp'] LOOP
+    EXECUTE format('CREATE OR REPLACE FUNCTION tsql_ci_%1$s(citext, citext) RETURNS %2$s LANGUAGE plpgsql IMMUTABLE STRICT AS ''BEGIN RETURN citext_%1$s(rtrim($1)::citext, rtrim($2)::citext); END''',
+      f, CASE f WHEN 'cmp' THEN 'integer' ELSE 'boolean' END);
+  END LOOP;
+END $$;
+CREATE OR REPLACE FUNCTION tsql_ci_hash(citext) RETURNS integer LANGUAGE plpgsql IMMUTABLE STRICT AS 'BEGIN RETURN citext_hash(rtrim($1)::citext); END';
+CREATE OR REPLACE FUNCTION tsql_ci_hash_extended(citext, bigint) RETURNS bigint LANGUAGE plpgsql IMMUTABLE STRICT AS 'BEGIN RETURN citext_hash_extended(rtrim($1)::citext, $2); END';
+UPDATE pg_operator SET oprcode = ('tsql_ci_' || substr(oprcode::text, 8) || '(citext, citext)')::regprocedure WHERE oprcode::text IN ('citext_eq', 'citext_ne', 'citext_lt', 'citext_le', 'citext_gt', 'citext_ge');
+UPDATE pg_amproc SET amproc = ('tsql_ci_' || substr(amproc::text, 8))::regproc WHERE amproc::text IN ('citext_cmp', 'citext_hash', 'citext_hash_extended');
+-- A character column met with text (a text column of a work table) compares as citext; UPPER and LOWER keep the type.
+CREATE OR REPLACE FUNCTION upper(citext) RETURNS citext LANGUAGE sql IMMUTABLE STRICT AS 'SELECT pg_catalog.upper($1)::citext';
+CREATE OR REPLACE FUNCTION lower(citext) RETURNS citext LANGUAGE sql IMMUTABLE STRICT AS 'SELECT pg_catalog.lower($1)::citext';
+CREATE OR REPLACE FUNCTION tsql_ci_eq(citext, text) RETURNS boolean LANGUAGE sql IMMUTABLE STRICT AS 'SELECT $1 = $2::citext';
+CREATE OR REPLACE FUNCTION tsql_ci_eq(text, citext) RETURNS boolean LANGUAGE sql IMMUTABLE STRICT AS 'SELECT $1::citext = $2';
+CREATE OR REPLACE FUNCTION tsql_ci_ne(citext, text) RETURNS boolean LANGUAGE sql IMMUTABLE STRICT AS 'SELECT $1 <> $2::citext';
+CREATE OR REPLACE FUNCTION tsql_ci_ne(text, citext) RETURNS boolean LANGUAGE sql IMMUTABLE STRICT AS 'SELECT $1::citext <> $2';
+DO $$ BEGIN
+  IF NOT EXISTS (SELECT 1 FROM pg_operator WHERE oprname = '=' AND oprleft = 'citext'::regtype AND oprright = 'text'::regtype) THEN
+    CREATE OPERATOR = (LEFTARG = citext, RIGHTARG = text, FUNCTION = tsql_ci_eq);
+    CREATE OPERATOR = (LEFTARG = text, RIGHTARG = citext, FUNCTION = tsql_ci_eq);
+    CREATE OPERATOR <> (LEFTARG = citext, RIGHTARG = text, FUNCTION = tsql_ci_ne);
+    CREATE OPERATOR <> (LEFTARG = text, RIGHTARG = citext, FUNCTION = tsql_ci_ne); END IF;
+END $$;
+-- A number converted to a whole number is truncated, as SQL Server does (CAST(-2.5 AS int) is -2), where PostgreSQL rounds.
+DO $$ DECLARE s text; d text; BEGIN
+  FOREACH s IN ARRAY ARRAY['numeric', 'float8', 'float4'] LOOP FOREACH d IN ARRAY ARRAY['int2', 'int4', 'int8'] LOOP
+    EXECUTE format('CREATE OR REPLACE FUNCTION tsql_%1$s_%2$s(%1$s) RETURNS %2$s LANGUAGE sql IMMUTABLE STRICT AS ''SELECT pg_catalog.%2$s(trunc($1))''', s, d);
+    EXECUTE format('UPDATE pg_cast SET castfunc = ''tsql_%1$s_%2$s(%1$s)''::regprocedure WHERE castsource = %1$L::regtype AND casttarget = %2$L::regtype', s, d);
+  END LOOP; END LOOP;
+END $$;
 -- CONVERT(SMALLINT, bit): PostgreSQL has no boolean -> smallint cast; SQL Server gives 0/1.
 CREATE OR REPLACE FUNCTION tsql_bool_int2(boolean) RETURNS smallint LANGUAGE sql IMMUTABLE STRICT AS 'SELECT $1::int::smallint';
 DO $$ BEGIN
@@ -29,6 +62,18 @@ END $$;
 
 CREATE OR REPLACE FUNCTION tsql_rowversion_bump() RETURNS trigger LANGUAGE plpgsql AS $f$
 BEGIN NEW := jsonb_populate_record(NEW, jsonb_build_object(TG_ARGV[0], nextval('tsql_rowversion'))); RETURN NEW; END $f$;
+
+-- A T-SQL trigger's statement-level trigger: the statement's rows go into temp tables (n_i for inserted, n_d for deleted) that a
+-- notice names to the stand-in, which then runs the trigger's body on them.
+CREATE SEQUENCE IF NOT EXISTS tsql_trigger_seq;
+CREATE OR REPLACE FUNCTION tsql_trigger() RETURNS trigger LANGUAGE plpgsql AS $f$
+DECLARE n text := 'tsql_tr' || nextval('tsql_trigger_seq');
+BEGIN
+  EXECUTE format('CREATE TEMP TABLE %s_i AS SELECT * FROM %s', n, CASE TG_OP WHEN 'DELETE' THEN 'tsql_old WITH NO DATA' ELSE 'tsql_new' END);
+  EXECUTE format('CREATE TEMP TABLE %s_d AS SELECT * FROM %s', n, CASE TG_OP WHEN 'INSERT' THEN 'tsql_new WITH NO DATA' ELSE 'tsql_old' END);
+  RAISE NOTICE 'tsql_trigger|%|%|%', TG_OP, n, TG_ARGV[0];
+  RETURN NULL;
+END $f$;
 
 CREATE OR REPLACE FUNCTION tsql_concat(text, text) RETURNS text LANGUAGE sql IMMUTABLE STRICT AS 'SELECT $1 || $2';
 DO $$ BEGIN

@@ -237,7 +237,7 @@ static class Rw
             {
                 if (i < t.Count && t[i].IsOp("(")) { d++; continue; }
                 if (i < t.Count && t[i].IsOp(")") && --d >= 0) continue;
-                if (i < t.Count && d == 0 && !t[i].IsOp(",") && !t[i].IsAny("FROM", "INTO", "WHERE", "UNION", "GROUP", "ORDER", "HAVING")) continue;
+                if (i < t.Count && (d > 0 || d == 0 && !t[i].IsOp(",") && !t[i].IsAny("FROM", "INTO", "WHERE", "UNION", "GROUP", "ORDER", "HAVING"))) continue;
                 if (i - start > 2 && t[start].IsIdent && t[start + 1].IsOp("=") && !t[start + 2].IsOp("="))
                 {
                     var alias = t[start];
@@ -511,12 +511,16 @@ static class Rw
                     o.Add(Raw(s)); i = close; continue;
                 }
             }
+            // 'abc ' = 'abc' (a variable's value met with a string): two strings compare as citext, without regard to case or trailing spaces.
+            if (IsString(x) && i + 2 < t.Count && (t[i + 1].IsOp("=") || t[i + 1].IsOp("<>") || t[i + 1].IsOp("!=")) && IsString(t[i + 2])) { o.Add(Raw("CAST(" + Emit(x) + " AS citext)")); continue; }
             // An empty literal compared with a column is typed citext, so a bit column meets '' as SQL Server's 0.
             if (x.K == K.Str && x.T == "" && i > 0 && (t[i - 1].IsOp("=") || t[i - 1].IsOp("<>") || t[i - 1].IsOp("!="))) { o.Add(Raw("''::citext")); continue; }
             o.Add(x);
         }
         return o;
     }
+
+    static bool IsString(Tok x) => x.K == K.Str || x.K == K.Raw && x.T.Length > 1 && x.T[0] == '\'' && x.T[^1] == '\'';
 
     static string Conv(List<Tok> type, List<Tok> expr, string style)
     {

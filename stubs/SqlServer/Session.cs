@@ -21,6 +21,7 @@ class Scope
 {
     public Dictionary<string, Var> Vars = new(StringComparer.OrdinalIgnoreCase);
     public int Return;
+    public TsqlError Error;   // in a CATCH block: the error caught
 }
 
 class ReturnSignal : Exception { }
@@ -44,6 +45,7 @@ class Session : IDisposable
     {
         Sink = sink;
         pg = new NpgsqlConnection(ConnString);
+        pg.Notice += (_, e) => { if (e.Notice.MessageText.StartsWith("tsql_trigger|")) fired.Add(e.Notice.MessageText); };
         pg.Open();
     }
 
@@ -65,7 +67,7 @@ class Session : IDisposable
     public void Reset()
     {
         if (TxDepth > 0) Rollback();
-        lastIdentity = null; rowCount = 0;
+        lastIdentity = null; rowCount = 0; fired.Clear();
     }
 
     // ---------- batches ----------
@@ -106,6 +108,14 @@ class Session : IDisposable
                 {
                     try { Run(w.Body, sc); }
                     catch (LoopSignal l) { if (l.Break) break; }
+                }
+                break;
+            case TryNode y:
+                try { Run(y.Try, sc); }
+                catch (TsqlError e)
+                {
+                    var outer = sc.Error; sc.Error = e;
+                    try { Run(y.Catch, sc); } finally { sc.Error = outer; }
                 }
                 break;
             case Stmt s: Exec(s.T, sc); break;
@@ -162,10 +172,12 @@ class Session : IDisposable
         if (f.Is("DROP") && s1.IsAny("PROC", "PROCEDURE", "TRIGGER", "FUNCTION"))
         {
             var name = t[t.Count - 1].T;
+            if (s1.Is("TRIGGER")) DropTriggers(name);
             if (Query("DELETE FROM tsql_procs WHERE name = @n", name) == 0 && !t[2].Is("IF")) throw new TsqlError(3701, $"Cannot drop the procedure '{name}', because it does not exist.");
             Sink.Done(0, false, 0); return;
         }
         if (f.Is("CREATE") && s1.Is("TABLE")) { CreateTable(t, sc); return; }
+        if (f.Is("CREATE") && s1.Is("TYPE") && t.Any(x => x.Is("TABLE"))) { CreateType(t); return; }
         if (f.Is("ALTER") && s1.Is("TABLE")) { AlterTable(t, sc); return; }
         if (f.IsAny("CREATE") && t.Any(x => x.Is("INDEX")) && !s1.Is("VIEW")) { CreateIndex(t); return; }
         if (f.Is("DROP") && s1.Is("INDEX")) { DropIndex(t); return; }
@@ -175,7 +187,8 @@ class Session : IDisposable
             Raw("REINDEX TABLE " + Rw.Ident(t[on + 1].T)); Sink.Done(0, false, 0); return;
         }
         if (f.IsAny("CREATE", "ALTER") && s1.Is("VIEW")) { CreateView(t, sc); return; }
-        if (f.Is("SELECT") && s1.K == K.Var && t.Count > 2 && t[2].IsOp("=")) { AssignSelect(t, sc); return; }
+        int top = s1.Is("TOP") && t.Count > 3 ? (t[2].IsOp("(") ? Rw.Match(t, 2) + 1 : 3) : 1;   // SELECT TOP 1 @v = ..
+        if (f.Is("SELECT") && t.Count > top + 1 && t[top].K == K.Var && t[top + 1].IsOp("=")) { AssignSelect(t, sc, top); return; }
         if (f.K == K.Word && !f.IsAny("SELECT", "INSERT", "UPDATE", "DELETE", "TRUNCATE", "DROP", "WITH", "CREATE", "ALTER", "MERGE")
             && !(s1.IsOp(".") || s1.IsOp("=") || s1.IsOp("(")))
         { ExecProc(t, sc); return; }
@@ -186,6 +199,9 @@ class Session : IDisposable
     {
         t = Subst(t, sc);
         var sp = Rw.Spellings(t);
+        // WITH cte AS (..) UPDATE/INSERT/DELETE: the statement after the CTEs says what is counted
+        int main = t[0].Is("WITH") ? Rw.Find(t, 1, x => x.IsAny("SELECT", "INSERT", "UPDATE", "DELETE")) : 0;
+        var verb = main >= 0 ? t[main] : t[0];
         if (t.Count > 3 && t[0].Is("DELETE") && t[1].IsIdent && t[2].Is("FROM")) t = DeleteFrom(t);
         if (t.Count > 3 && t[0].Is("WITH")) t = CteDelete(t);
         if (t.Count > 3 && t[0].Is("UPDATE") && t[1].IsIdent && t[2].Is("SET")) t = UpdateFrom(t);
@@ -218,7 +234,7 @@ class Session : IDisposable
         if (fmtOnly && t[0].Is("SELECT")) sql = "SELECT * FROM (" + sql + ") tsql_fmt LIMIT 0";
         if (returning != null) sql += " RETURNING " + returning;
         else if (idCol != null) sql += " RETURNING " + idCol;
-        ushort cmd = (ushort)(t[0].Is("SELECT") ? 0xC1 : insert ? 0xC3 : t[0].Is("DELETE") ? 0xC4 : t[0].Is("UPDATE") ? 0xC5 : 0);
+        ushort cmd = (ushort)(verb.Is("SELECT") ? 0xC1 : verb.Is("INSERT") ? 0xC3 : verb.Is("DELETE") ? 0xC4 : verb.Is("UPDATE") ? 0xC5 : 0);
         if (t[0].IsAny("CREATE", "DROP", "ALTER", "TRUNCATE")) identCache.Clear();
         Pg(sql, rd =>
         {
@@ -235,6 +251,69 @@ class Session : IDisposable
             rowCount = rd.FieldCount > 0 ? n : Math.Max(0, rd.RecordsAffected);
             Sink.Done(rowCount, cmd != 0, cmd);
         });
+        if (fired.Count > 0) Fire(t, true);
+        if (t[0].Is("DROP") && t[1].Is("TABLE")) Query("DELETE FROM tsql_procs WHERE kind = 'TR' AND to_regclass(lower(parent)) IS NULL");
+    }
+
+    // ---------- triggers ----------
+    // CREATE TRIGGER t ON table AFTER INSERT, UPDATE, DELETE: a statement-level PostgreSQL trigger per event (tsql_trigger) keeps
+    // the statement's rows in temp tables and names them in a notice; after the statement the body runs here, INSERTED and
+    // DELETED being those tables. A trigger's own changes to its table don't fire it again, as with RECURSIVE_TRIGGERS off.
+    readonly List<string> fired = new();
+    readonly HashSet<string> running = new(StringComparer.OrdinalIgnoreCase);
+
+    void Fire(List<Tok> stmt, bool run)
+    {
+        var now = fired.ToList(); fired.Clear();
+        foreach (var f in now)
+        {
+            var p = f.Split('|', 4);   // tsql_trigger|op|temp tables|name
+            try { if (run && running.Add(p[3])) try { RunTrigger(p[3], p[1], p[2], stmt); } finally { running.Remove(p[3]); } }
+            finally { Raw($"DROP TABLE IF EXISTS {p[2]}_i, {p[2]}_d"); }
+        }
+    }
+
+    void RunTrigger(string name, string op, string tmp, List<Tok> stmt)
+    {
+        var def = Scalar("SELECT definition FROM tsql_procs WHERE name = @n AND kind = 'TR'", ("n", name)) as string;
+        if (def == null) return;
+        var t = Rw.Cleanup(Rw.Lex(def));
+        int set = op == "UPDATE" ? Rw.Find(stmt, 0, x => x.Is("SET")) : -1, end = set < 0 ? -1 : Rw.Find(stmt, set, x => x.IsAny("FROM", "WHERE", "OUTPUT", "OPTION"));
+        var cols = set < 0 ? new() : Rw.Split(stmt, set + 1, end < 0 ? stmt.Count : end).Where(c => c.Count > 1 && c[1].IsOp("=")).Select(c => c[0].T).ToList();
+        var body = new List<Tok>();
+        for (int i = t.FindIndex(x => x.Is("AS")) + 1; i < t.Count; i++)
+        {
+            var x = t[i];
+            if (x.IsIdent && x.T.ToUpperInvariant() is "INSERTED" or "DELETED" && !t[i - 1].IsOp(".")) body.Add(new Tok(K.Word, tmp + (x.T.ToUpperInvariant() == "INSERTED" ? "_i" : "_d")));
+            else if (x.Is("UPDATE") && i + 3 < t.Count && t[i + 1].IsOp("(") && t[i + 2].IsIdent && t[i + 3].IsOp(")"))
+            {   // UPDATE(col): whether the statement set that column (an INSERT sets them all)
+                bool u = op == "INSERT" || cols.Contains(t[i + 2].T, StringComparer.OrdinalIgnoreCase);
+                body.Add(new Tok(K.Raw, u ? "1 = 1" : "1 = 0")); i += 3;
+            }
+            else body.Add(x);
+        }
+        procDepth++;
+        try { Run(Parser.ParseAll(body), new Scope()); }
+        catch (ReturnSignal) { }
+        finally { procDepth--; }
+    }
+
+    void CreateTriggers(List<Tok> t, string name, string table)
+    {
+        int on = t.FindIndex(x => x.Is("ON")), asIdx = t.FindIndex(x => x.Is("AS"));
+        if (on < 0 || asIdx < on || !t[on + 2].IsAny("AFTER", "FOR")) return;   // INSTEAD OF, server and database triggers: kept as text
+        foreach (var ev in t.GetRange(on + 3, asIdx - on - 3).Where(x => x.IsAny("INSERT", "UPDATE", "DELETE")).Select(x => x.T.ToUpperInvariant()))
+            Raw($"CREATE TRIGGER \"tsql_{name.ToLowerInvariant()}_{ev.ToLowerInvariant()}\" AFTER {ev} ON {Rw.Ident(table)} REFERENCING " +
+                (ev == "INSERT" ? "NEW TABLE AS tsql_new" : ev == "DELETE" ? "OLD TABLE AS tsql_old" : "NEW TABLE AS tsql_new OLD TABLE AS tsql_old") +
+                $" FOR EACH STATEMENT EXECUTE FUNCTION tsql_trigger({Rw.Literal(name)})");
+    }
+
+    void DropTriggers(string name)
+    {
+        var drops = new List<string>();
+        Pg("SELECT format('DROP TRIGGER %I ON %s', tgname, tgrelid::regclass) FROM pg_trigger WHERE tgname = ANY(@n) AND tgfoid = 'tsql_trigger'::regproc",
+            rd => { while (rd.Read()) drops.Add(rd.GetString(0)); }, ("n", new[] { "insert", "update", "delete" }.Select(e => $"tsql_{name.ToLowerInvariant()}_{e}").ToArray()));
+        foreach (var d in drops) Raw(d);
     }
 
     // INSERT INTO t (cols) VALUES (..., '', ...): SQL Server takes '' as 0 for a bit or number column.
@@ -465,6 +544,10 @@ class Session : IDisposable
         {
             var x = t[i];
             if (x.Is("SCOPE_IDENTITY") && i + 2 < t.Count && t[i + 2].IsOp(")")) { o.Add(new Tok(K.Raw, IdentLit())); i += 2; continue; }
+            if (x.IsAny("ERROR_NUMBER", "ERROR_MESSAGE") && i + 2 < t.Count && t[i + 1].IsOp("(") && t[i + 2].IsOp(")"))
+            {
+                o.Add(new Tok(K.Raw, sc.Error == null ? "NULL" : x.Is("ERROR_NUMBER") ? sc.Error.Number.ToString() : Rw.Literal(sc.Error.Message))); i += 2; continue;
+            }
             if (x.K != K.Var) { o.Add(x); continue; }
             string lit;
             if (x.T.StartsWith("@@"))
@@ -475,7 +558,8 @@ class Session : IDisposable
                     "@@SERVERNAME" => "'localhost'", "@@LANGUAGE" => "'us_english'", "@@DATEFIRST" => "7",
                     _ => throw new TsqlError(137, $"Unknown global variable \"{x.T}\".")
                 };
-            else if (sc.Vars.TryGetValue(x.T, out var v))
+            else if (sc.Vars.TryGetValue(x.T, out var v) && v.Type == "table") lit = (string)v.Value;
+            else if (v != null)
                 lit = v.Value == null && v.Type != null && v.Type != "citext" ? $"CAST(NULL AS {v.Type})" : Rw.Literal(v.Value);
             else throw new TsqlError(137, $"Must declare the scalar variable \"{x.T}\".");
             o.Add(new Tok(K.Raw, lit));
@@ -514,16 +598,16 @@ class Session : IDisposable
         v.Value = Eval(expr, sc, v.Type);
     }
 
-    void AssignSelect(List<Tok> t, Scope sc)
+    void AssignSelect(List<Tok> t, Scope sc, int top)
     {
-        int from = Rw.Find(t, 1, x => x.IsAny("FROM", "WHERE", "ORDER", "GROUP", "UNION"));
+        int from = Rw.Find(t, top, x => x.IsAny("FROM", "WHERE", "ORDER", "GROUP", "UNION"));
         if (from < 0) from = t.Count;
-        var targets = new List<Var>(); var q = new List<Tok> { t[0] };
-        foreach (var item in Rw.Split(t, 1, from))
+        var targets = new List<Var>(); var q = t.GetRange(0, top);
+        foreach (var item in Rw.Split(t, top, from))
         {
             if (!sc.Vars.TryGetValue(item[0].T, out var v)) throw new TsqlError(137, $"Must declare the scalar variable \"{item[0].T}\".");
             targets.Add(v);
-            if (q.Count > 1) q.Add(new Tok(K.Op, ","));
+            if (q.Count > top) q.Add(new Tok(K.Op, ","));
             q.Add(new Tok(K.Raw, "CAST(("));
             q.AddRange(item.Skip(2));
             q.Add(new Tok(K.Raw, ") AS " + (v.Type ?? "text") + ")"));
@@ -630,7 +714,8 @@ class Session : IDisposable
             var arg = args.FirstOrDefault(a => a.Name != null && a.Name.Equals(d[0].T, StringComparison.OrdinalIgnoreCase))
                    ?? (pos < args.Count && args[pos].Name == null ? args[pos] : null);
             pos++;
-            if (arg != null) { v.Value = arg.Value; arg.Bound = d[0].T; }
+            if (arg?.Value is Tvp tv) { v.Value = TableParam(d[0].T, v.Type, tv); v.Type = "table"; arg.Bound = d[0].T; }
+            else if (arg != null) { v.Value = arg.Value; arg.Bound = d[0].T; }
             else if (eq >= 0)
             {
                 var dt = d.GetRange(eq + 1, d.Count - eq - 1).Where(x => !x.IsAny("OUTPUT", "OUT", "READONLY")).ToList();
@@ -642,9 +727,29 @@ class Session : IDisposable
         procDepth++;
         try { Run(Parser.ParseAll(t.GetRange(asIdx + 1, t.Count - asIdx - 1)), sc); }
         catch (ReturnSignal) { }
-        finally { procDepth--; }
+        finally { procDepth--; foreach (var v in sc.Vars.Values.Where(v => v.Type == "table")) Raw("DROP TABLE IF EXISTS " + v.Value); }
         for (int k = 0; k < names.Count; k++) { outs[names[k]] = sc.Vars[names[k]].Value; }
         return (sc.Return, outs);
+    }
+
+    // A table-valued parameter is a temp table named after the parameter, of its table type's columns; @name in the body reads it.
+    string TableParam(string name, string type, Tvp tv)
+    {
+        string tmp = "tsql_tvp_" + name.TrimStart('@').ToLowerInvariant();
+        Raw($"DROP TABLE IF EXISTS {tmp}; CREATE TEMP TABLE {tmp} OF {type}");
+        for (int k = 0; k < tv.Rows.Count; k += 500)
+            Raw($"INSERT INTO {tmp} VALUES " + string.Join(", ", tv.Rows.Skip(k).Take(500).Select(r => "(" + string.Join(", ", r.Select(Rw.Literal)) + ")")));
+        return tmp;
+    }
+
+    // CREATE TYPE t AS TABLE (cols): a composite type, of which a table-valued parameter's temp table is made.
+    void CreateType(List<Tok> t)
+    {
+        int open = t.FindIndex(x => x.IsOp("(")), close = Rw.Match(t, open);
+        var cols = Rw.Split(t, open + 1, close).Where(d => d.Count > 1 && !d[0].IsAny(ConstraintStarts) && !d[0].Is("INDEX"))
+            .Select(d => Rw.Ident(d[0].T) + " " + Rw.MapType(d.GetRange(1, d.Count > 2 && d[2].IsOp("(") ? Rw.Match(d, 2) : 1)));
+        Raw($"CREATE TYPE {Rw.Ident(t[2].T)} AS ({string.Join(", ", cols)})");
+        Sink.Done(0, false, 0);
     }
 
     public bool InProc => procDepth > 0;
@@ -657,6 +762,7 @@ class Session : IDisposable
         for (int k = 0; k < rows.Count; k += 500)
             Raw(head + string.Join(", ", rows.Skip(k).Take(500).Select(r => "(" + string.Join(", ", r.Select(Rw.Literal)) + ")")));
         bulkTable = null;
+        Fire(null, false);   // a bulk copy fires no triggers, as SqlBulkCopy's default
     }
 
     // Columns of a table as sp_tablecollations_100 lists them (no collation names).
@@ -692,6 +798,7 @@ class Session : IDisposable
         if (create && Scalar("SELECT 1 FROM tsql_procs WHERE name = @n", ("n", name)) != null)
             throw new TsqlError(2714, $"There is already an object named '{name}' in the database.");
         Query("INSERT INTO tsql_procs(name, kind, parent, definition) VALUES (@n, @n1, @n2, @n3) ON CONFLICT (name) DO UPDATE SET definition = EXCLUDED.definition", name, kind, parent, def);
+        if (kind == "TR" && parent != null) { DropTriggers(name); CreateTriggers(t, name, parent); }
         Sink.Done(0, false, 0);
     }
 

@@ -352,6 +352,8 @@ class Enc
     }
 }
 
+record Tvp(List<object[]> Rows);
+
 // Reads RPC parameter values as the client sends them.
 class TdsReader
 {
@@ -386,7 +388,23 @@ class TdsReader
         return new TypeInfo(t, maxLen, scale);
     }
 
-    public object Value() => Value(Type());
+    public object Value() => d[Pos] == 0xF3 ? Tvp() : Value(Type());
+
+    // A table-valued parameter: its type's name (the procedure's parameter names the type), its columns' types (a column sent
+    // as default has no value in the rows), its rows.
+    Tvp Tvp()
+    {
+        Pos++;
+        Ucs(U8()); Ucs(U8()); Ucs(U8());
+        var cols = new List<(TypeInfo ti, bool dflt)>();
+        int n = U16();
+        for (int i = 0; n != 0xFFFF && i < n; i++) { I32(); int flags = U16(); var ti = Type(); Ucs(U8()); cols.Add((ti, (flags & 0x200) != 0)); }
+        while (d[Pos] != 0) { byte tok = U8(); int k = U16(); Pos += k * (tok == 0x10 ? 3 : 2); }   // TVP_ORDER_UNIQUE, TVP_COLUMN_ORDERING
+        Pos++;
+        var rows = new List<object[]>();
+        while (U8() == 0x01) rows.Add(cols.Select(c => c.dflt ? null : Value(c.ti)).ToArray());
+        return new Tvp(rows);
+    }
 
     public object Value(TypeInfo ti)
     {
