@@ -16,7 +16,7 @@ public class Part464Tests
         site.Get("Admin/ChurnDataMasterIdWise.aspx");
         site.PostBack(new() { [P + "ddlProcess"] = "1" }, P + "ddlProcess");
         site.PostBack(new() { [P + "ddlProcess"] = "1", [P + "MasterIds"] = "," + m + ",", [P + "btnCallAgain"] = "Call Again" });
-        Assert.Contains("1 Records set to call again.", site.Html);
+        Assert.Contains(">1 Records set to call again.", site.Html);
         Assert.Equal(1, Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM Campaign_1_Mapping WHERE SrNo = @s AND Dialed = 0 AND Call_Again_Time IS NOT NULL", new SqlParameter("@s", sr))));
     }
 
