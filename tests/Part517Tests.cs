@@ -40,6 +40,6 @@ public class Part517Tests
         Site.Query("INSERT INTO Sales_WebLink_Log (MasterId) VALUES (@m)", new SqlParameter("@m", id));
         Assert.Equal("SUCCESS ALREADY GET", new Site().Get("ISMS/ISMS.aspx?ProcessID=210&MasterID=" + id));
         Assert.Equal("ALREADY GET", Site.Scalar("SELECT WebStatus FROM Sales_WebLink_Log WHERE MasterId = @m", new SqlParameter("@m", id)));
-        Assert.Null(Site.Scalar("SELECT Log_Id FROM SMS_Log WHERE MID = @m", new SqlParameter("@m", id)));
+        Assert.Null(Site.Scalar("SELECT Log_Id FROM SMS_Log WHERE MID = @m AND Phone_No = @p", new SqlParameter("@m", id), new SqlParameter("@p", phone)));   // other tests' SMS carry their own MIDs
     }
 }

@@ -538,10 +538,14 @@ class Session : IDisposable
         return col;
     }
 
+    // After SET IDENTITY_INSERT t OFF: an explicit value above the identity's current one moves it on, as in SQL Server; it
+    // never goes back (rows deleted since leave their values behind).
     void FixIdentity(string table)
     {
         var col = IdentityColumn(table);
-        if (col != null) Raw($"SELECT setval(pg_get_serial_sequence('{Rw.Ident(table).Replace("'", "''")}', '{col}'), coalesce((SELECT max({col}) FROM {Rw.Ident(table)}), 0) + 1, false)");
+        if (col == null) return;
+        var seq = Scalar($"SELECT pg_get_serial_sequence('{Rw.Ident(table).Replace("'", "''")}', '{col}')") as string;
+        Raw($"SELECT setval('{seq}', greatest(coalesce((SELECT max({col}) FROM {Rw.Ident(table)}), 0) + 1, (SELECT last_value + is_called::int FROM {seq})), false)");
     }
 
     // ---------- variables ----------
