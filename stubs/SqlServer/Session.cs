@@ -176,8 +176,6 @@ class Session : IDisposable
             if (Query("DELETE FROM tsql_procs WHERE name = @n", name) == 0 && !t[2].Is("IF")) throw new TsqlError(3701, $"Cannot drop the procedure '{name}', because it does not exist.");
             Sink.Done(0, false, 0); return;
         }
-        // CREATE TYPE x AS TABLE (..): a table type, of which nothing is kept (a table-valued parameter brings its own columns).
-        if (f.Is("CREATE") && s1.Is("TYPE")) { Sink.Done(0, false, 0); return; }
         if (f.Is("CREATE") && s1.Is("TABLE")) { CreateTable(t, sc); return; }
         if (f.Is("CREATE") && s1.Is("TYPE") && t.Any(x => x.Is("TABLE"))) { CreateType(t); return; }
         if (f.Is("ALTER") && s1.Is("TABLE")) { AlterTable(t, sc); return; }
