@@ -16,7 +16,9 @@ public class Part455Tests
     public void PostsTheCallOutcomeAndLogsTheReply()
     {
         if (Site.Scalar("SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_3_Master'") == null)
-            Site.Query("CREATE TABLE Process_3_Master (Master_Id int IDENTITY(1,1) PRIMARY KEY, Phone_No varchar(16)) CREATE TABLE Process_3_Log (Log_Id int IDENTITY(1,1) PRIMARY KEY, Master_Id int, Start_Time datetime)");
+            Site.Query("CREATE TABLE Process_3_Master (Master_Id int IDENTITY(1,1) PRIMARY KEY, Phone_No varchar(16))");
+        if (Site.Scalar("SELECT 1 FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'Process_3_Log'") == null)   // Part472 makes the master alone
+            Site.Query("CREATE TABLE Process_3_Log (Log_Id int IDENTITY(1,1) PRIMARY KEY, Master_Id int, Start_Time datetime)");
         foreach (var c in "LEAP_AUTH_ID,GLUSR_USR_ID,REC_File,TTS_ID,OFFER_ID,TTS_LANG,LEAD_IDEN,LEAD_IDEN_1,LEAD_IDEN_2,LEAD_IDEN_3".Split(','))
             Column("Process_3_Master", c, "varchar(100)");
         Column("Process_3_Log", "Call_Connected", "int");
