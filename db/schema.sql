@@ -2015,3 +2015,9 @@ CREATE TABLE dbo.Report_Schedular_Master ([Report_Id] [int] IDENTITY(1,1) NOT NU
     [Mail_To] [varchar](max) NULL, [Mail_CC] [varchar](max) NULL, [Report_Query] [nvarchar](max) NULL, [IsActive] [bit] NULL, [Mail_Subject] [nvarchar](500) NULL,
     [Mail_Body] [nvarchar](max) NULL, [Schedule_Time] [varchar](10) NULL, [Email_Acc] [int] NULL, [Time_Stamp] [timestamp] NULL)
 GO
+
+-- Issue 24
+-- 176_part (FullEmail.aspx): the mails of the accounts, one conversation a row.
+CREATE TABLE Email_Conversation_Master (Conversation_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, Conversation_Date datetime NULL, Account_Id int NULL,
+    [From] varchar(320) NULL, [To] nvarchar(max) NULL, [Subject] nvarchar(max) NULL, [Conversation] nvarchar(max) NULL)
+GO

@@ -6,7 +6,7 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 
-public class Admin_FullEmail : System.Web.UI.Page
+public class FullEmail : System.Web.UI.Page
 {
     protected Label lblSrNo;
     protected Label lblFromEMail;
