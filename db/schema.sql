@@ -2021,3 +2021,6 @@ GO
 CREATE TABLE Email_Conversation_Master (Conversation_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, Conversation_Date datetime NULL, Account_Id int NULL,
     [From] varchar(320) NULL, [To] nvarchar(max) NULL, [Subject] nvarchar(max) NULL, [Conversation] nvarchar(max) NULL)
 GO
+-- 170_part (Drabetix/ViewDealerDocuments1.aspx): the documents that dealers attach to a complaint's record.
+CREATE TABLE ESCORT_COMPLAINT_LOG (Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, Master_Id int NULL, Dealer_Doc_File varchar(500) NULL)
+GO

@@ -2,7 +2,7 @@ using System;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 
-public class Drabetix_ViewDealerDocuments : System.Web.UI.Page
+public class Drabetix_ViewDealerDocuments1 : System.Web.UI.Page
 {
     protected GridView gvDocs;
     protected HtmlForm form1;
