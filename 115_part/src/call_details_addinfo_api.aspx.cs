@@ -7,7 +7,7 @@ using System.Data.SqlClient;
 using System.Web.UI.HtmlControls;
 using System.Text.RegularExpressions;
 
-public partial class API : System.Web.UI.Page
+public partial class call_details_addinfo_api : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="call_details_addinfo_api" %>
