@@ -9,7 +9,7 @@ using System.Net;
 using System.Threading;
 using System.IO;
 
-public partial class AfterSaveUrlTalviRa : System.Web.UI.Page
+public partial class aftersaveurlmarg : System.Web.UI.Page
 {
     FunciotnClass FunciotnClassObj = new FunciotnClass();
     DataTable dtTemp = new DataTable();
@@ -31,7 +31,7 @@ public partial class AfterSaveUrlTalviRa : System.Web.UI.Page
 
         string URL = sMyStr;
         string[] val = URL.Split('?');
-        string myURI = "http://203.0.113.50:89/Default.aspx?" + val[1].ToString() + "&AlbezoID=" + AlbezoId;
+        string myURI = System.Configuration.ConfigurationManager.AppSettings["MargAfterSaveUrl"] + "?" + val[1].ToString() + "&AlbezoID=" + AlbezoId;
         Response.Write(Server.HtmlEncode(myURI));
         string textresult = string.Empty;
         StreamReader Reader = null;
