@@ -1,7 +1,8 @@
 // Own namespaces that pages import and that hold nothing the first commit calls: declared so that their using
 // directives resolve (ReadFromSql: SATFunction; MasterPage: dial2win_cs; biharlokshikayat: WebApplication1;
 // BELSANIA_OPSModule: MsgReplace; tmslogin: DataAccessLayer; Footer: ZenveNex.Data; PelnoTecWeb; CRMStatus:
-// GridViewHelperNameSpace, GridViewHelper itself standing in the global namespace; api_page.7: DatabaseLayer).
+// GridViewHelperNameSpace, GridViewHelper itself standing in the global namespace; api_page.7: DatabaseLayer;
+// footer (189): ED_DataAccess.ED_SQL_Database).
 namespace SATFunction { }
 namespace dial2win_cs { }
 namespace WebApplication1 { }
@@ -11,3 +12,4 @@ namespace ZenveNex.Data { }
 namespace PelnoTecWeb { }
 namespace GridViewHelperNameSpace { }
 namespace DatabaseLayer { }
+namespace ED_DataAccess.ED_SQL_Database { }

@@ -5,7 +5,7 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using ED_DataAccess.ED_SQL_Database;
 
-public partial class Footer : MyDataPage
+public partial class footer1 : MyDataPage
 {
 	protected void Page_Load(object sender, EventArgs e)
 	{
