@@ -12,7 +12,9 @@
   <asp:Timer ID="Timer1" runat="server" Interval="60000" />
   <asp:Label ID="lblmsg" runat="server" />
   <asp:GridView ID="gvCallBack" runat="server" OnRowDeleting="gvCallBack_RowDeleting" OnRowDataBound="gvCallBack_RowDataBound">
-    <Columns><asp:TemplateField><ItemTemplate><asp:Button ID="DialPhone_No" runat="server" Text="Dial" CommandName='<%# Eval("PhoneNo") %>' CommandArgument='<%# Eval("SrNo1") %>' OnClick="DialPhone_No_Click" /></ItemTemplate></asp:TemplateField></Columns>
+    <Columns><asp:TemplateField><ItemTemplate><asp:Button ID="DialPhone_No" runat="server" Text="Dial" CommandName='<%# Eval("PhoneNo") %>' CommandArgument='<%# Eval("SrNo1") %>' OnClick="DialPhone_No_Click" /></ItemTemplate></asp:TemplateField>
+    <asp:TemplateField><ItemTemplate><asp:LinkButton ID="lnkPhoneNo" runat="server" Text='<%# Eval("PhoneNo") %>' CommandArgument='<%# Eval("PhoneNo") %>' OnClick="lnkPhoneNo_Click" /></ItemTemplate></asp:TemplateField></Columns>
   </asp:GridView>
+  <asp:GridView ID="GridView1" runat="server" />
 </ContentTemplate></asp:UpdatePanel>
 </form></body></html>

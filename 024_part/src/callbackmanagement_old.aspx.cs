@@ -8,7 +8,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
 
-public partial class CallBackManagement : MyDataPage
+public partial class callbackmanagement_old : MyDataPage
 {
     protected void Page_Load(object sender, EventArgs e)
     {

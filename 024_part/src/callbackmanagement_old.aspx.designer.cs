@@ -2,7 +2,7 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 
-public partial class CallBackManagement
+public partial class callbackmanagement_old
 {
     protected HtmlHead Head;
     protected ScriptManager ScriptManager1;
