@@ -8,7 +8,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.IO;
 
-public partial class FileMaster : MyDataPage
+public partial class leadmanagement : MyDataPage
 {
     protected void Page_Load(object sender, EventArgs e)
     {
