@@ -4,12 +4,12 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
-public partial class brisalioaftersave : System.Web.UI.Page
+public partial class brisalioaftersavecdr : System.Web.UI.Page
 {
     string PID = "2";
     FunciotnClass functionClassObj = new FunciotnClass();
 
-    string API = "http://10.50.0.48:7213/posttrade/ivrlog";
+    string API = System.Configuration.ConfigurationManager.AppSettings["BrisalioIvrLogUrl"];
 
 
     protected void Page_Load(object sender, EventArgs e)
@@ -53,7 +53,7 @@ public partial class brisalioaftersave : System.Web.UI.Page
                         streamWriter.Write(request);
                         streamWriter.Flush();
                         streamWriter.Close();
-                        String path1 = @"D:\brisaLioLog\";
+                        String path1 = System.Configuration.ConfigurationManager.AppSettings["BrisalioLogPath"];
                         String path = path1 + DateTime.Now.Date.ToString("yyyyMMdd") + ".txt";
                         System.IO.File.AppendAllText(path, "'" + Objpayload.CallStartDateTime + "','" + Objpayload.CallAnswerDateTime + "','" + Objpayload.CallEndDateTime + "','" + Objpayload.ClientCode + "','" + Objpayload.ClientNumber + "','" + Objpayload.SourceChannel + "','" + Objpayload.AgentNumber + "','" + Objpayload.CallStatus + "','" + Objpayload.CallReason + "','" + Objpayload.CallType + "','" + Objpayload.RecordingPath + "','" + Objpayload.UniqueID + "'" + System.Environment.NewLine);
                     }

@@ -380,6 +380,8 @@ static class Rw
             }
             if (x.IsIdent && x.T.Equals("INFORMATION_SCHEMA", StringComparison.OrdinalIgnoreCase)) { o.Add(new Tok(K.Word, "tsql_information_schema")); continue; }
             if (x.Is("FORMAT") && i + 1 < t.Count && t[i + 1].IsOp("(")) { o.Add(new Tok(K.Word, "tsql_format")); continue; }
+            // {d 'yyyy-mm-dd'}, {t ..}, {ts ..}: the ODBC escape of a date or time literal is the literal.
+            if (x.IsOp("{") && i + 3 < t.Count && t[i + 1].IsAny("d", "t", "ts") && t[i + 2].K == K.Str && t[i + 3].IsOp("}")) { o.Add(t[i + 2]); i += 3; continue; }
             o.Add(x);
         }
         return o;
