@@ -9,7 +9,7 @@ using System.IO;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
-public partial class TalriTo_GetUpdateLead : System.Web.UI.Page
+public partial class TalriTo_GetUpdateLead1 : System.Web.UI.Page
 {
     FunciotnClass FunctionClassObj = new FunciotnClass();
     string token = "";
@@ -45,7 +45,7 @@ public partial class TalriTo_GetUpdateLead : System.Web.UI.Page
     {
         try
         {
-            HttpWebRequest httpWebRequest1 = (HttpWebRequest)WebRequest.Create("https://auth.leadpartner.example/apis/auth/talrito/token/?grant_type=client_credentials&client_id=YOUR_CLIENT_ID&client_secret=YOUR_CLIENT_SECRET");
+            HttpWebRequest httpWebRequest1 = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["TalriToAuthUrl"] + "/apis/auth/talrito/token/?grant_type=client_credentials&client_id=YOUR_CLIENT_ID&client_secret=YOUR_CLIENT_SECRET");
 
             httpWebRequest1.ContentType = "application/json";
 
@@ -86,7 +86,7 @@ public partial class TalriTo_GetUpdateLead : System.Web.UI.Page
         {
             try
             {
-                HttpWebRequest httpWebRequest1 = (HttpWebRequest)WebRequest.Create("https://api.leadpartner.example/apis/outsourced/send-urls/teldatec/");
+                HttpWebRequest httpWebRequest1 = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["TalriToApiUrl"] + "/apis/outsourced/send-urls/teldatec/");
 
                 httpWebRequest1.ContentType = "application/json";
 
