@@ -11,7 +11,7 @@ using System.Net;
 using System.IO;
 using Newtonsoft.Json;
 
-public partial class SeltaVikGroup_SeltaVikGroup : System.Web.UI.Page
+public partial class SeltaVikGroup : System.Web.UI.Page
 {
     FunciotnClass FunciotnClassObj = new FunciotnClass();
     DataTable dtTemp = new DataTable();
@@ -62,7 +62,7 @@ public partial class SeltaVikGroup_SeltaVikGroup : System.Web.UI.Page
             {
                 len = FunciotnClassObj.ExecuteScalarString("SELECT No_Of_Attempts FROM Campaign_" + FunciotnClassObj.StringToInt(Request.QueryString["Pid"].ToString()) + "_Mapping WHERE Customer_Id=" + FunciotnClassObj.StringToInt(Request.QueryString["Master_Id"].ToString()));
 
-                string url = "http://203.0.113.10:8080";
+                string url = System.Configuration.ConfigurationManager.AppSettings["SeltaVikCbrUrl"];
                 url = url + "/CBRRequest/rest/ReceiveRequestFromClient?app_id=1&agent_name=" +
                     dtTemp.Rows[0]["Agent_Name"].ToString() + "&call_endtime=" + dtTemp.Rows[0]["End_Time"].ToString() + "&call_starttime=" +
                     dtTemp.Rows[0]["start_Time"].ToString() + "&date=" + dtTemp.Rows[0]["Date"].ToString() + "&mobile_no=" +
@@ -100,7 +100,7 @@ public partial class SeltaVikGroup_SeltaVikGroup : System.Web.UI.Page
                         dtTemp.Rows[0]["CAllStatus"].ToString() == "Switched Off" ||
                         dtTemp.Rows[0]["CAllStatus"].ToString() == "Ringing No Response" || dtTemp.Rows[0]["CAllStatus"].ToString() == "Call Disconnected")
                     {
-                        SMSResponse = FunciotnClassObj.SendSMS("http://203.0.113.20/EntpApp/webSmsApi/smsRequest.php?" +
+                        SMSResponse = FunciotnClassObj.SendSMS(System.Configuration.ConfigurationManager.AppSettings["SeltaVikSmsUrl"] + "?" +
                                     "mobile_no={0}&template_id=2", dtTemp.Rows[0]["Phone_no"].ToString(), "");
                         FunciotnClassObj.generateSMSLog(dtTemp.Rows[0]["Phone_no"].ToString(), "",
                         SMSResponse.Replace("'", ""), "1", Request.QueryString["Pid"].ToString());
@@ -114,7 +114,7 @@ public partial class SeltaVikGroup_SeltaVikGroup : System.Web.UI.Page
                         dtTemp.Rows[0]["CAllStatus"].ToString() == "Switched Off" ||
                         dtTemp.Rows[0]["CAllStatus"].ToString() == "Ringing No Response" || dtTemp.Rows[0]["CAllStatus"].ToString() == "Call Disconnected")
                     {
-                        SMSResponse = FunciotnClassObj.SendSMS("http://203.0.113.20/EntpApp/webSmsApi/smsRequest.php?" +
+                        SMSResponse = FunciotnClassObj.SendSMS(System.Configuration.ConfigurationManager.AppSettings["SeltaVikSmsUrl"] + "?" +
                         "mobile_no={0}&template_id=3", dtTemp.Rows[0]["Phone_no"].ToString(), "");
                         FunciotnClassObj.generateSMSLog(dtTemp.Rows[0]["Phone_no"].ToString(), "",
                         SMSResponse.Replace("'", ""), "1", Request.QueryString["Pid"].ToString());
@@ -128,7 +128,7 @@ public partial class SeltaVikGroup_SeltaVikGroup : System.Web.UI.Page
                         dtTemp.Rows[0]["CAllStatus"].ToString() == "Switched Off" ||
                         dtTemp.Rows[0]["CAllStatus"].ToString() == "Ringing No Response" || dtTemp.Rows[0]["CAllStatus"].ToString() == "Call Disconnected")
                     {
-                        SMSResponse = FunciotnClassObj.SendSMS("http://203.0.113.20/EntpApp/webSmsApi/smsRequest.php?" +
+                        SMSResponse = FunciotnClassObj.SendSMS(System.Configuration.ConfigurationManager.AppSettings["SeltaVikSmsUrl"] + "?" +
                         "mobile_no={0}&template_id=4", dtTemp.Rows[0]["Phone_no"].ToString(), "");
                         FunciotnClassObj.generateSMSLog(dtTemp.Rows[0]["Phone_no"].ToString(), "",
                         SMSResponse.Replace("'", ""), "1", Request.QueryString["Pid"].ToString());
