@@ -2024,3 +2024,8 @@ GO
 -- 170_part (Drabetix/ViewDealerDocuments1.aspx): the documents that dealers attach to a complaint's record.
 CREATE TABLE ESCORT_COMPLAINT_LOG (Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, Master_Id int NULL, Dealer_Doc_File varchar(500) NULL)
 GO
+-- 156_part (gsmsmsreport.aspx): the SMS that the GSM modem received and sent, by SIM port.
+CREATE TABLE GSM_Incomming (GSM_Incomming_ID int IDENTITY(1,1) NOT NULL PRIMARY KEY, SIM_NO int NULL, Sender_Mobile_No varchar(20) NULL, Receive_Time datetime NULL, SMS_Content nvarchar(max) NULL)
+GO
+CREATE TABLE GSM_outgoing (GSM_Outgoing_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, SIM_NO int NULL, Mobile_No varchar(20) NULL, Send_Time datetime NULL, SMS_Content nvarchar(max) NULL)
+GO

@@ -10,7 +10,7 @@ using System.Web.UI.HtmlControls;
 using System.Web.SessionState;
 using OutOfOffice;
 
-public partial class SMSReport : MyDataPage, IRequiresSessionState
+public partial class gsmsmsreport : MyDataPage, IRequiresSessionState
 {
     public string sqlString = "";
 

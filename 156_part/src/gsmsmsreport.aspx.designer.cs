@@ -1,4 +1,4 @@
-public partial class SMSReport
+public partial class gsmsmsreport
 {
     protected global::System.Web.UI.WebControls.TextBox FromDateSent;
     protected global::System.Web.UI.WebControls.DropDownList FromhhSent;
