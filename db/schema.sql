@@ -2029,3 +2029,6 @@ CREATE TABLE GSM_Incomming (GSM_Incomming_ID int IDENTITY(1,1) NOT NULL PRIMARY 
 GO
 CREATE TABLE GSM_outgoing (GSM_Outgoing_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, SIM_NO int NULL, Mobile_No varchar(20) NULL, Send_Time datetime NULL, SMS_Content nvarchar(max) NULL)
 GO
+-- 091_part (sqlserver2.aspx): each lead pushed to it, with the answer and the field it turned down.
+CREATE TABLE Rendaro_Api_Log (Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, Phone_No varchar(20) NULL, Request nvarchar(max) NULL, response nvarchar(max) NULL, rejectedColumn varchar(50) NULL)
+GO

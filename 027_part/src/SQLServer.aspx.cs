@@ -8,7 +8,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.IO;
 
-public partial class SQLServer : System.Web.UI.Page
+public partial class SQLServer1 : System.Web.UI.Page
 {
 
     FunciotnClass FunciotnClassObj = new FunciotnClass();

@@ -3,7 +3,7 @@ using System.Data;
 using System.Web;
 using System.Web.UI;
 
-public partial class SQLServer : System.Web.UI.Page
+public partial class sqlserver2 : System.Web.UI.Page
 {
     private FunciotnClass FunciotnClassObj = new FunciotnClass();
     private clsResponse ObjResponse = new clsResponse();

@@ -3,7 +3,7 @@ using System.Web;
 using System.Data;
 using System.Data.SqlClient;
 using System.Collections.Generic;
-public partial class SQLServer : System.Web.UI.Page
+public partial class windshield : System.Web.UI.Page
 {
     FunciotnClass FunciotnClassObj = new FunciotnClass();
 
