@@ -2032,3 +2032,17 @@ GO
 -- 091_part (sqlserver2.aspx): each lead pushed to it, with the answer and the field it turned down.
 CREATE TABLE Rendaro_Api_Log (Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, Phone_No varchar(20) NULL, Request nvarchar(max) NULL, response nvarchar(max) NULL, rejectedColumn varchar(50) NULL)
 GO
+-- 042_part (Registrationtimemaster.aspx), 126_part (Admin/PBXMaster1.aspx), 167_part (documentmaster.aspx): the
+-- registration times, and the row versions of the registration and document types, kept on the admin screens.
+CREATE TABLE VW_Registration_Time_Master (Registration_Time_ID int IDENTITY(1,1) NOT NULL PRIMARY KEY, Registration_Time varchar(100) NULL, time_stamp timestamp NULL)
+GO
+ALTER TABLE VW_Registration_Master ADD time_stamp timestamp NULL
+GO
+ALTER TABLE VW_Document_Master ADD time_stamp timestamp NULL
+GO
+-- A registration type's colour, which Admin/PBXMaster1.aspx adds to VW_Registration_Master and sets there: the pages
+-- that list documents read Color from the two tables joined, so it stands in that one only.
+ALTER TABLE VW_Document_Master DROP COLUMN Color
+GO
+ALTER TABLE VW_Registration_Master ADD Color varchar(10) NULL
+GO

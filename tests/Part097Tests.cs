@@ -8,10 +8,10 @@ public class Part097Tests
     {
         Site.Query(@"IF NOT EXISTS (SELECT 1 FROM VW_Document_Master WHERE Document_Type = 'Birth Record')
             BEGIN
-            INSERT INTO VW_Registration_Master (Registration_Type) VALUES ('Citizenship')
+            INSERT INTO VW_Registration_Master (Registration_Type, Color) VALUES ('Citizenship', 'FFFFFF')
             INSERT INTO VW_Register_Master (Register_Type) VALUES ('Civil')
             INSERT INTO VW_Individual_Master (Individual_Type) VALUES ('Father')
-            INSERT INTO VW_Document_Master (Document_Type, Color) VALUES ('Birth Record', 'FFFFFF')
+            INSERT INTO VW_Document_Master (Document_Type) VALUES ('Birth Record')
             END");
         Site.Query("DELETE FROM VW_Documentation WHERE Master_Id = 97");
         string Id(string table, string type) => Site.Scalar($"SELECT {table}_Id FROM VW_{table}_Master WHERE {table}_Type = '{type}'").ToString();

@@ -8,10 +8,10 @@ public class Part426Tests
     {
         Site.Query(@"IF NOT EXISTS (SELECT 1 FROM VW_Document_Master WHERE Document_Type = 'Marriage Record')
             BEGIN
-            INSERT INTO VW_Registration_Master (Registration_Type) VALUES ('Nationality')
+            INSERT INTO VW_Registration_Master (Registration_Type, Color) VALUES ('Nationality', 'EEEEEE')
             INSERT INTO VW_Register_Master (Register_Type) VALUES ('Parish')
             INSERT INTO VW_Individual_Master (Individual_Type) VALUES ('Mother')
-            INSERT INTO VW_Document_Master (Document_Type, Color) VALUES ('Marriage Record', 'EEEEEE')
+            INSERT INTO VW_Document_Master (Document_Type) VALUES ('Marriage Record')
             END");
         var master = new Random().Next(100000, 999999);
         string Id(string table, string type) => Site.Scalar($"SELECT MIN({table}_Id) FROM VW_{table}_Master WHERE {table}_Type = '{type}'").ToString();

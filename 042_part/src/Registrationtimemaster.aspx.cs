@@ -7,7 +7,7 @@ using System.Web.Security;
 using System.Web.UI.HtmlControls;
 using System.IO;
 
-public partial class Admin_PBXMaster : MyDataPage
+public partial class Registrationtimemaster : MyDataPage
 {
     public Administrator_MasterPage Master
     {

@@ -11,7 +11,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.IO;
 using AjaxControlToolkit;
 
-public partial class Admin_PBXMaster : MyDataPage
+public partial class Admin_PBXMaster1 : MyDataPage
 {
 	#region DECLARATION
 

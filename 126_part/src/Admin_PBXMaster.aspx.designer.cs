@@ -1,4 +1,4 @@
-public partial class Admin_PBXMaster
+public partial class Admin_PBXMaster1
 {
 	protected global::System.Web.UI.WebControls.ImageButton imgBtnAdd;
 	protected global::System.Web.UI.WebControls.ImageButton imgBtnSave;

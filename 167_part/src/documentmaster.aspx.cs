@@ -12,7 +12,7 @@ using System.IO;
 using System.Web.Mail;
 using AjaxControlToolkit;
 
-public partial class Admin_PBXMaster : MyDataPage
+public partial class documentmaster : MyDataPage
 {
     public Administrator_MasterPage Master
     {
