@@ -7,7 +7,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 
-public partial class TMSGroupMaster : MyDataPage
+public partial class tmsticketsubcategory : MyDataPage
 {
     #region "Property Procedures"
 
