@@ -2046,3 +2046,18 @@ ALTER TABLE VW_Document_Master DROP COLUMN Color
 GO
 ALTER TABLE VW_Registration_Master ADD Color varchar(10) NULL
 GO
+-- 007_part (EscortLog1.aspx): the dealer database's mechanics and volunteers, their regions, models and dealers by tehsil
+-- (here tables of this one, as for EscortLog.aspx).
+CREATE TABLE ADM_OtherUsers (OU_PKUserID int NULL, OU_FirstName varchar(100) NULL, OU_ContactNo varchar(16) NULL, OU_FKStateID int NULL, OU_FKDisstID int NULL,
+    OU_FKVillageID int NULL, OU_UserOccupationID int NULL)
+GO
+ALTER TABLE POLPOPUP ADD PH_Code int NULL
+GO
+ALTER TABLE Adm_MstRegions ADD DISTRICTID int NULL
+GO
+ALTER TABLE VIEW_ADM_VILLAGEMASTER ADD TEHSILID int NULL, DISTRICTID int NULL
+GO
+CREATE TABLE View_ModelMaster (MKTMODELID int NULL, MKTMODEL varchar(100) NULL, MakeID int NULL, Status varchar(1) NULL, Product varchar(30) NULL)
+GO
+CREATE TABLE Dealer_details (Dealer_code varchar(30) NULL, Delership_Name varchar(100) NULL, Type varchar(10) NULL, Tehsil_Id varchar(20) NULL)
+GO

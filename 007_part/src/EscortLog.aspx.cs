@@ -9,7 +9,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Data.SqlClient;
 
-public partial class EscortLog : MyDataPage
+public partial class EscortLog1 : MyDataPage
 {
     string DataBase = "ESCORTESMS.PELTETO.dbo";
     #region Prospects
