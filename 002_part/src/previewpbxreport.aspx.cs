@@ -19,7 +19,7 @@ using Newtonsoft.Json;
 using AjaxControlToolkit;
 using System.Linq;
 
-public partial class cp_PreviewReport : System.Web.UI.Page
+public partial class cp_PreviewPBXReport : System.Web.UI.Page
 {
     
     public FunciotnClass FunciotnClassObj = new FunciotnClass();
@@ -646,19 +646,19 @@ public partial class cp_PreviewReport : System.Web.UI.Page
         {
             if (dt.Rows[e.Row.RowIndex]["CallType"].ToString() == "INV" || dt.Rows[e.Row.RowIndex]["CallType"].ToString() == "OV")
             {
-                HtmlAudio audioplayer = (HtmlAudio)e.Row.FindControl("audiocontrol");
+                HtmlGenericControl audioplayer = (HtmlGenericControl)e.Row.FindControl("audiocontrol");
                 audioplayer.Style.Add("display", "none"); 
-                HtmlVideo videoplayer = (HtmlVideo)e.Row.FindControl("videocontrol");
+                HtmlGenericControl videoplayer = (HtmlGenericControl)e.Row.FindControl("videocontrol");
                 videoplayer.Style.Add("display", "block");
                 videoplayer.Attributes.Add("width", "320");
                 videoplayer.Attributes.Add("height", "240");
             }
             else
             {
-                HtmlVideo videoplayer = (HtmlVideo)e.Row.FindControl("videocontrol");
+                HtmlGenericControl videoplayer = (HtmlGenericControl)e.Row.FindControl("videocontrol");
                 videoplayer.Attributes.Add("display", "none");
 
-                HtmlAudio audioplayer = (HtmlAudio)e.Row.FindControl("audiocontrol");
+                HtmlGenericControl audioplayer = (HtmlGenericControl)e.Row.FindControl("audiocontrol");
                 audioplayer.Attributes.Add("display", "block");
 
                 videoplayer.Attributes.Add("width", "0");
