@@ -29,7 +29,7 @@
 <asp:DropDownList ID="ddlExternalLink" runat="server" AutoPostBack="true" OnSelectedIndexChanged="ddlExternalLink_SelectedIndexChanged" />
 <asp:DropDownList ID="ddlNewCampaign" runat="server" />
 <asp:DropDownList ID="ddlSubDisposition" runat="server" AutoPostBack="true" OnSelectedIndexChanged="ddlSubDisposition_SelectedIndexChanged" />
-<asp:GridView ID="gvLogTable" runat="server" OnRowCreated="gvLogTable_RowCreated" />
+<asp:GridView ID="gvLogTable" runat="server" OnRowCreated="gvLogTable_RowCreated" OnRowDataBound="gvLogTable_RowDataBound"><Columns><asp:TemplateField><ItemTemplate><asp:HyperLink ID="SANAgentLoc" runat="server" Visible="false" /></ItemTemplate></asp:TemplateField></Columns></asp:GridView>
 <asp:GridView ID="gvSearchResult" runat="server" AutoGenerateSelectButton="true" OnSelectedIndexChanging="gvSearchResult_SelectedIndexChanging" />
 <asp:GridView ID="gvmasterSub" runat="server" OnRowCreated="gvmasterSub_RowCreated" />
 <asp:HiddenField ID="HidCallback" runat="server" />
@@ -113,6 +113,9 @@
 <asp:TextBox ID="txtELVAROOther_Phone_No" runat="server" />
 <asp:TextBox ID="txtExtensionNo" runat="server" />
 <asp:TextBox ID="txtSANOther_Phone_No" runat="server" />
+<asp:ImageButton ID="ImgBtnATransfer" runat="server" OnClick="ImgBtnATransfer_Click1" />
+<asp:ImageButton ID="imgBtnVcall" runat="server" OnClick="imgBtnVcall_Click" />
+<asp:CheckBox ID="Use_Evvatra" runat="server" Visible="false" /><asp:Label ID="did_no_out" runat="server" Visible="false" />
 <asp:TextBox ID="txtTransferNo" runat="server" />
 <asp:ImageButton ID="Dial1" runat="server" OnClick="Dial1_Click" />
 <asp:ImageButton ID="ImgBtnCallHangup" runat="server" OnClick="ImgBtnCallHangup_Click" />

@@ -10,6 +10,9 @@ using Newtonsoft.Json;
 
 public partial class CallTransfer : MyDataPage
 {
+    // The proposal number's column in the process master (as AgentConsole reads it) and the Dolphin API's last answer.
+    string PurposalNoFiledName = "proposalNo", DolphinAPIResponse = "";
+
     /// <summary>
     /// Returns false only when the response text contains "SANfailed"; any other response,
     /// including an empty one, allows the transfer.

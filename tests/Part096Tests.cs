@@ -1,0 +1,41 @@
+using System.Data.SqlClient;
+using Xunit;
+
+// 096_part: the CallTransfer members that the built call page lacks (096_part/src/CallTransfer.2.aspx.cs). Its page methods
+// run without the agent's session: the omni-channel log of a call (OmniLog) and the WhatsApp send from the call log
+// (SendMessageToWa, to the campaign's OMNI agent URL). The buttons (video call, attended transfer) need an agent session,
+// which the licence check stops.
+[Collection("Outside")]
+public class Part096Tests
+{
+    [Fact]
+    public void OmniLogGivesTheCallsChatsAndSaysWhenThereAreNone()
+    {
+        int pid = Part074Tests.CreateProcess(Part043Tests.SignedInAdmin(), "P096" + Guid.NewGuid().ToString("N")[..6]);
+        Site.Query($"INSERT INTO Process_{pid}_Omni (LogId, ChatType, Msg, SendBy, Session_Id) VALUES (96001, 'whatsapp', 'Hello', 'Customer', 'S96'), (96001, 'whatsapp', 'How can I help?', 'Agent', 'S96')");
+        var site = new Site();
+        var reply = site.PostJson("CallTransfer.aspx/OmniLog", "{\"LogId\":\"96001\",\"PId\":\"" + pid + "\"}");
+        Assert.Contains("\\\"msg\\\":\\\"Hello\\\"", reply);
+        Assert.Contains("\\\"msg\\\":\\\"How can I help?\\\"", reply);
+        Assert.Equal("{\"d\":\"101\"}", site.PostJson("CallTransfer.aspx/OmniLog", "{\"LogId\":\"96002\",\"PId\":\"" + pid + "\"}"));
+    }
+
+    [Fact]
+    public void SendsTheWhatsAppMessageToTheCampaignsOmniAgentAndLogsIt()
+    {
+        int pid = Part074Tests.CreateProcess(Part043Tests.SignedInAdmin(), "P096" + Guid.NewGuid().ToString("N")[..6]);
+        var site = Part457Tests.Submitted();
+        var cid = Convert.ToInt32(Site.Scalar("SELECT MIN(Campaign_Id) FROM Campaign_Master WHERE Process_Id = 1"));
+        Site.Query("INSERT INTO OMNI_Setup (CID, WhatsAppNo, Agent_Url) VALUES (@c, '919800009600', 'http://127.0.0.1:8091/omni/agent.js')", new SqlParameter("@c", cid));
+        try
+        {
+            using var omni = new Outside("{\"status\":\"sent\"}");
+            var reply = site.PostJson("CallTransfer.aspx/SendMessageToWa", "{\"msg\":\"Your order ships today\",\"PhoneNo\":\"9800009601\",\"msgType\":\"Text\",\"CrmUID\":\"C96\",\"PID\":\"" + pid + "\",\"WAAPI\":\"\",\"isChat\":false}");
+            Assert.Equal("/omni/sendtowa.aspx", omni.Requests[0].Path);
+            Assert.Contains("\"whatsapp_no\":\"919800009600\",\"type\":\"text\",\"message\":\"Your order ships today\"", omni.Requests[0].Body);
+            Assert.StartsWith("{\"d\":\"{\\\"status\\\":\\\"sent\\\"}", reply);
+            Assert.Equal("Agent", Site.Scalar($"SELECT SendBy FROM Process_{pid}_Omni WHERE Session_Id = 'C96' AND Msg = 'Your order ships today'"));
+        }
+        finally { Site.Query("DELETE FROM OMNI_Setup WHERE CID = @c AND WhatsAppNo = '919800009600'", new SqlParameter("@c", cid)); }
+    }
+}
