@@ -24,8 +24,13 @@ public class Part096Tests
     public void SendsTheWhatsAppMessageToTheCampaignsOmniAgentAndLogsIt()
     {
         int pid = Part074Tests.CreateProcess(Part043Tests.SignedInAdmin(), "P096" + Guid.NewGuid().ToString("N")[..6]);
-        var site = Part457Tests.Submitted();
+        // The campaign in the session, chosen as the admin chooses it on the trunk monitor.
+        Part011Tests.Process1Tables();
         var cid = Convert.ToInt32(Site.Scalar("SELECT MIN(Campaign_Id) FROM Campaign_Master WHERE Process_Id = 1"));
+        var site = Part043Tests.SignedInAdmin();
+        site.Get("TrunkMonitoring.aspx");
+        site.PostBack(new() { [Part043Tests.P + "Process_Name"] = "1" }, Part043Tests.P + "Process_Name");
+        site.PostBack(new() { [Part043Tests.P + "Process_Name"] = "1", [Part043Tests.P + "Campaign_Name"] = cid.ToString(), [Part043Tests.P + "btnSubmit"] = "Submit" });
         Site.Query("INSERT INTO OMNI_Setup (CID, WhatsAppNo, Agent_Url) VALUES (@c, '919800009600', 'http://127.0.0.1:8091/omni/agent.js')", new SqlParameter("@c", cid));
         try
         {

@@ -7,13 +7,11 @@
 <asp:Button ID="imgBtnNextCall" runat="server" OnClick="imgBtnNextCall_Click" />
 <asp:CheckBox ID="Allow_Edit_Once_Only" runat="server" />
 <asp:CheckBox ID="Attachment_Mandatory" runat="server" />
-<asp:CheckBox ID="CallbackFromAnyCampaign" runat="server" />
 <asp:CheckBox ID="Hide_Phone_No" runat="server" />
 <asp:CheckBox ID="IsDoNotCall" runat="server" />
 <asp:CheckBox ID="ManualDialOn" runat="server" />
 <asp:CheckBox ID="Map_To_Agent" runat="server" />
 <asp:CheckBox ID="Mask_Email_Id" runat="server" />
-<asp:CheckBox ID="Save_next_On_auto_Save" runat="server" />
 <asp:CheckBox ID="Sub_Disposition_Required" runat="server" />
 <asp:DropDownList ID="Allow_Agent_Transfer" runat="server" />
 <asp:DropDownList ID="Call_Conf" runat="server" />
@@ -115,6 +113,7 @@
 <asp:TextBox ID="txtSANOther_Phone_No" runat="server" />
 <asp:ImageButton ID="ImgBtnATransfer" runat="server" OnClick="ImgBtnATransfer_Click1" />
 <asp:ImageButton ID="imgBtnVcall" runat="server" OnClick="imgBtnVcall_Click" />
+<asp:ImageButton ID="ImgBtnWhatsApp" runat="server" OnClick="ImgBtnWhatsApp_Click" />
 <asp:CheckBox ID="Use_Evvatra" runat="server" Visible="false" /><asp:Label ID="did_no_out" runat="server" Visible="false" />
 <asp:TextBox ID="txtTransferNo" runat="server" />
 <asp:ImageButton ID="Dial1" runat="server" OnClick="Dial1_Click" />
@@ -151,4 +150,5 @@
 </asp:Panel>
 <cc1:ModalPopupExtender ID="ModalPopupExtender1" runat="server" TargetControlID="btnPopupTarget" PopupControlID="panelCallTransfer" />
 </ContentTemplate></asp:UpdatePanel>
+<asp:HiddenField ID="AutoSaveTimeInterval" runat="server" /><asp:HiddenField ID="UsingSignalr" runat="server" /><asp:CheckBox ID="Save_next_On_auto_Save" runat="server" /><asp:CheckBox ID="CallbackFromAnyCampaign" runat="server" />
 </form></body></html>

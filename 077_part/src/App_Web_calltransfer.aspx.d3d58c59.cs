@@ -73,8 +73,6 @@ public partial class CallTransfer : MyDataPage
     protected Panel pnlLog;
     protected Button btnStop;
     protected Button btnAutoSave;
-    protected HiddenField AutoSaveTimeInterval;
-    protected HiddenField UsingSignalr;
     protected HiddenField isPostBack;
     protected HiddenField WAAPI;
     protected HiddenField WAPhone;
@@ -182,10 +180,6 @@ public partial class CallTransfer : MyDataPage
     public DataTable dtProgressivedialing;
     public DataTable dtProcessMasterUnique;
     public DataTable dtAlternateFields;
-    public DataTable dtProcessLogMaster;
-    public DataTable dtBranchMaster;
-    public DataTable dtAgents;
-    public DataTable dtExtentionMaster;
     public TextBox TextBox1;
     public ListBox ListBox1;
     public DropDownList DropDownList1;
@@ -201,55 +195,11 @@ public partial class CallTransfer : MyDataPage
     public LinkButton LinkButton1;
     private string sqlString;
     private bool Enable_Dial;
-    public bool bIsAutoSave;
     private DataTable dtex;
 
     /// <summary>
     /// Runs during Init, before Load and control events, so the auto-save settings below are in
     /// place on every request, first load or postback.
     /// </summary>
-    protected void Page_Init(object sender, EventArgs e) {
-            // Tells the page script that live updates arrive over SignalR.
-            UsingSignalr.Value = "true";
-            // The script includes below are registered in this order. The jQuery SignalR client
-            // must come first, then the generated hub proxy at "signalr/hubs", and last the page's
-            // own connection script that uses both.
-            Page.ClientScript.RegisterClientScriptInclude("siglnar", "Scripts/jquery.signalR-2.2.2.min.js");
-            Page.ClientScript.RegisterClientScriptInclude("siglnarHub", "signalr/hubs");
-            Page.ClientScript.RegisterClientScriptInclude("siglnarHubCon", "Scripts/CalltransferSignalr.js");
-            // Reads the current process's auto-save and callback settings. The session "pid" goes
-            // through StringToInt before it is put into the SQL text, so only a converted number
-            // reaches the query. ISNULL makes a missing Save_next_On_auto_Save read as 0, which
-            // StringToBoolean then takes as unchecked.
-            dtProcess = FunctionClassObj.GetData("SELECT Auto_Save,Auto_Save_Time_Interval,Default_Disposition,Callback_FromAnyCampaign,ISNULL(Save_next_On_auto_Save,0) Save_next_On_auto_Save FROM Process WITH(NOLOCK) WHERE Process.Pid = '" + FunctionClassObj.StringToInt(Convert.ToString(Session["pid"])) + "'");
-            // Only the first row is read. When no process row matches, the else branch leaves
-            // bIsAutoSave and both checkboxes as they were and sets only the interval.
-            if (dtProcess.Rows.Count > 0)
-            {
-                // Convert.ToBoolean throws if Auto_Save is DBNull, since this column has no ISNULL
-                // guard in the query.
-                bIsAutoSave = Convert.ToBoolean(dtProcess.Rows[0]["Auto_Save"]);
-                // The stored interval is treated as seconds and scaled to milliseconds for the
-                // client-side timer. For example, 30 becomes "30000". Whatever StringToInt returns
-                // for an empty or non-numeric value is scaled the same way.
-                AutoSaveTimeInterval.Value = Convert.ToString((FunctionClassObj.StringToInt(dtProcess.Rows[0]["Auto_Save_Time_Interval"].ToString()) * 1000));
-                // When this box is checked, the auto-save moves the agent on to the next record
-                // after saving.
-                Save_next_On_auto_Save.Checked = FunctionClassObj.StringToBoolean(dtProcess.Rows[0]["Save_next_On_auto_Save"].ToString());
-                // When this box is checked, callbacks may be taken from any campaign, not only the
-                // current one.
-                CallbackFromAnyCampaign.Checked = FunctionClassObj.StringToBoolean(dtProcess.Rows[0]["Callback_FromAnyCampaign"].ToString());
-        
-
-            }
-            else
-            {
-              
-
-                // "0" marks auto-save as having no interval when the process row is missing, so
-                // the page script has a defined value to read instead of an empty field.
-                AutoSaveTimeInterval.Value = "0";
-            }
-    }
 
 }

@@ -12,10 +12,6 @@ using System.Web.UI.HtmlControls;
 
 public partial class CallTransfer : MyDataPage
 {
-    private static string SqlQuote(string value)
-    {
-        return value == null ? "" : value.Replace("'", "''");
-    }
 
     public void SendByEmail(DataTable dataTableMaster, DataTable dataTableLog)
     {
@@ -366,93 +362,6 @@ public partial class CallTransfer : MyDataPage
                             CallTask(TextBox1Text);
                         }
                     }
-                }
-            }
-        }
-        catch (Exception ex)
-        {
-            DisplayMessage(ex.Message);
-        }
-    }
-    protected void ImageButtonDialSub_Click(object sender, ImageClickEventArgs e)
-    {
-        try
-        {
-            if (CheckCampaignCallignTime())
-            {
-                return;
-            }
-
-            ImageButton ib = (ImageButton)sender;
-            TextBox1 = ((System.Web.UI.WebControls.TextBox)(PlaceHolder_Master_Sub.FindControl(ib.ID.Substring(4))));
-
-            if ((TextBox1 != null))
-            {
-                TextBox1.Text = string.Join("", TextBox1.Text.Split((char[])null, StringSplitOptions.RemoveEmptyEntries));
-                if (FunctionClassObj.StringToDecimal(TextBox1.Text) != 0)
-                {
-                    string TextBox1Text = FunctionClassObj.StringToPhoneNo(TextBox1.Text.Trim());
-
-                    if (!FunctionClassObj.IsDNCNumber(FunctionClassObj.StringToPhoneNo(Phone_No.Text), FunctionClassObj.StringToInt(Session["pid"].ToString())))
-                    {
-                        if (lblCallMode.Text == "progressive" || lblCallMode.Text == "preview")
-                        {
-                            GetFileName();
-
-                            lblDialedPhone_No.Text = TextBox1Text;
-
-                            if (!FunctionClassObj.IsDNCNumber(lblDialedPhone_No.Text, FunctionClassObj.StringToInt(Session["pid"].ToString())))
-                            {
-                                UpdateCRMState("Manual", lblDialedPhone_No.Text, lblUniqueId.Text, FunctionClassObj.StringToInt(lblCampaignId.Text), "Out");
-
-                                CallEvvaTraFunctions(lblDialedPhone_No.Text, "Dial");
-                            }
-
-                            Session["Pick_Time"] = lblstartTime.Text = lblPickTime.Text = dtProcess.Rows[0]["StartTime"].ToString();
-                            Session["Start_Time"] = lblstartTime.Text;
-
-                            Call_Log_Attempt.Text = Convert.ToString(FunctionClassObj.StringToInt(Call_Log_Attempt.Text) + 1);
-                        }
-                        else if (lblCallMode.Text == "incomingcall" || lblCallBack.Text == "Dialer Incoming")
-                        {
-                            FunctionClassObj.ExecuteCommand("UPDATE Admin_Extention_Master SET SAN_Prefix='" + SAN_Prefix.Text.Trim().Replace("'", "") + "' WHERE Extention_No = '" + SqlQuote(txtExtensionNo.Text) + "'");
-                            UpdateCRMState("Manual", TextBox1Text, lblUniqueId.Text, FunctionClassObj.StringToInt(lblCampaignId.Text), "Out");
-                            Call_Log_Attempt.Text = Convert.ToString(FunctionClassObj.StringToInt(Call_Log_Attempt.Text) + 1);
-
-                            CallEvvaTraFunctions(TextBox1Text, "Dial");
-                        }
-                        else
-                        {
-                            GetFileName();
-                            lblDialedPhone_No.Text = TextBox1Text;
-
-                            if (!FunctionClassObj.IsDNCNumber(lblDialedPhone_No.Text, FunctionClassObj.StringToInt(Session["pid"].ToString())))
-                            {
-                                FunctionClassObj.ExecuteCommand("UPDATE Admin_Extention_Master SET SAN_Prefix='" + SAN_Prefix.Text.Trim().Replace("'", "") + "' WHERE Extention_No = '" + SqlQuote(txtExtensionNo.Text) + "'");
-                                UpdateCRMState("Manual", lblDialedPhone_No.Text, lblUniqueId.Text, FunctionClassObj.StringToInt(lblCampaignId.Text), "Out");
-
-                                CallEvvaTraFunctions(TextBox1Text, "Dial");
-                            }
-                            else
-                            {
-                                DisplayMessage("Number in DND");
-                            }
-
-                            Session["Pick_Time"] = lblstartTime.Text = lblPickTime.Text = dtProcess.Rows[0]["StartTime"].ToString();
-                            Session["Start_Time"] = lblstartTime.Text;
-
-                            Call_Log_Attempt.Text = Convert.ToString(FunctionClassObj.StringToInt(Call_Log_Attempt.Text) + 1);
-                        }
-
-                        if (FunctionClassObj.ExecuteScalar("SELECT ISNULL(App_Agent,0) FROM Admin_extention_Master WHERE Extention_No='" + SqlQuote(txtExtensionNo.Text) + "'") > 0 && lblCallMode.Text != "incomingcall")
-                        {
-                            CallTask(TextBox1Text);
-                        }
-                    }
-                }
-                else
-                {
-                    DisplayMessage("Provide Phone No");
                 }
             }
         }

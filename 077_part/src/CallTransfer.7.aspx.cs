@@ -212,11 +212,6 @@ public partial class CallTransfer : MyDataPage
         ScriptManager.RegisterClientScriptBlock(this.Page, GetType(), "Script", "window.open('SendSMS.aspx?sType=sms&ProcessId=" + lblprocessid.Text + "&PhoneNo=" + FunctionClassObj.EncryptString(Phone_No.Text) + "&MasterId=" + Master_Id.Text + "&hpo=" + FunctionClassObj.EncryptString(Hide_Phone_No.Checked.ToString()) + "','SendSMS','height=550,width=400,resizable=yes')", true);
         ScriptManager.RegisterClientScriptBlock(this.Page, GetType(), "sms", "ShowHide();", true);
     }
-    protected void ImgBtnWhatsApp_Click(object sender, ImageClickEventArgs e)
-    {
-        ScriptManager.RegisterClientScriptBlock(this.Page, GetType(), "Script", "window.open('SendSMS.aspx?sType=whatsapp&ProcessId=" + lblprocessid.Text + "&PhoneNo=" + FunctionClassObj.EncryptString(Phone_No.Text) + "&MasterId=" + Master_Id.Text + "&hpo=" + FunctionClassObj.EncryptString(Hide_Phone_No.Checked.ToString()) + "','SendSMS','height=550,width=450,resizable=yes')", true);
-        ScriptManager.RegisterClientScriptBlock(this.Page, GetType(), "whatsapp", "ShowHide();", true);
-    }
 
     protected void imgBtnSaveNext_Click(object sender, ImageClickEventArgs e)
     {

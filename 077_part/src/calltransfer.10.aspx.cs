@@ -631,12 +631,5 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
         }
     }
 
-    private string GetDialRequiredscript(string ControlId, string msg)
-    {
-        string fname = "Fn" + ControlId + "()";
-        string fscript = "function Fn" + ControlId + "(){ if($('#" + ControlId + "').val()=='') {$('#" + ControlId + "').addClass('text_required_validate'); ToastAlertMessage('error','" + msg + " Required!');  $('#" + ControlId + "').focus(); return false;}}";
-        ScriptManager.RegisterClientScriptBlock(this.Page, GetType(), ControlId, fscript, true);
-        return "return " + fname + ";";
-    }
 
 }

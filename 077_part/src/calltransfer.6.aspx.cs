@@ -16,15 +16,6 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
 {
     private DataTable dtProcessMaster_Act;
 
-    public bool CheckCampaignCallignTime()
-    {
-        if (FunctionClassObj.ExecuteScalar("SELECT CASE WHEN CONVERT(TIME(0),from_hrs)<=CONVERT(TIME(0),GETDATE()) AND CONVERT(TIME(0),to_hrs)>=CONVERT(TIME(0),GETDATE()) THEN 1 ELSE 0 END FROM Campaign_Master WHERE Campaign_Id IN(" + Session["lstCamapignId"].ToString() + ")") <= 0)
-        {
-            DisplayMessage("Campaign calling time out of range");
-            return true;
-        }
-        return false;
-    }
 
     public void NoDialing()
     {
