@@ -2,7 +2,7 @@
 // directives resolve (ReadFromSql: SATFunction; MasterPage: dial2win_cs; biharlokshikayat: WebApplication1;
 // BELSANIA_OPSModule: MsgReplace; tmslogin: DataAccessLayer; Footer: ZenveNex.Data; PelnoTecWeb; CRMStatus:
 // GridViewHelperNameSpace, GridViewHelper itself standing in the global namespace; api_page.7: DatabaseLayer;
-// footer (189): ED_DataAccess.ED_SQL_Database; gsmsmsreport: OutOfOffice).
+// emi_calculatornew: Point2Sale; footer (189): ED_DataAccess.ED_SQL_Database; gsmsmsreport: OutOfOffice).
 namespace SATFunction { }
 namespace dial2win_cs { }
 namespace WebApplication1 { }
@@ -12,5 +12,6 @@ namespace ZenveNex.Data { }
 namespace PelnoTecWeb { }
 namespace GridViewHelperNameSpace { }
 namespace DatabaseLayer { }
+namespace Point2Sale { }
 namespace ED_DataAccess.ED_SQL_Database { }
 namespace OutOfOffice { }

@@ -8,14 +8,11 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 
 // The part of 096_part/src/CallTransfer.aspx.cs that the built CallTransfer (511_CallBack) lacks: the call log's
-// channel icons, the omni-channel log and WhatsApp send page methods, the Evvatra dialer calls, the attended transfer
-// and the agent's video call.
+// channel icons, the WhatsApp send page method, the attended transfer and the agent's video call.
 public partial class CallTransfer
 {
-    private garterix garterixObj = new garterix();
     DataTable dtex;
     protected CheckBox Use_Evvatra;
-    protected Label did_no_out;
     protected ImageButton imgBtnVcall;
 
     protected void gvLogTable_RowDataBound(object sender, GridViewRowEventArgs e)
@@ -86,75 +83,7 @@ public partial class CallTransfer
         }
     }
 
-    [WebMethod(EnableSession = true)]
-    [System.Web.Script.Services.ScriptMethod()]
-    public static string OmniLog(string LogId, string PId)
-    {
-        try
-        {
-            DataTable dt = new DataTable();
-            FunciotnClass objFun = new FunciotnClass();
-            string sResult = string.Empty;
 
-            if (LogId != "")
-            {
-                dt = objFun.GetData("select * from process_" + objFun.StringToInt(PId) + "_Omni where logid='" + (LogId ?? "").Replace("'", "''") + "'");
-
-            }
-            if (dt.Rows.Count > 0)
-            {
-                return Newtonsoft.Json.JsonConvert.SerializeObject(dt);
-            }
-            else
-            {
-                return "101";
-            }
-
-        }
-        catch (Exception ex)
-        {
-            return "401";
-        }
-    }
-
-    public void CallEvvaTraFunctions(string PhoneNo, string state)
-    {
-        if (this.Use_Evvatra.Checked)
-        {
-            if (state == "Dial")
-            {
-                string dialResult = garterixObj.DialNo(this.txtExtensionNo.Text, PhoneNo, did_no_out.Text, lblprocessid.Text);
-                if (dialResult.Contains("success") == false)
-                {
-                    this.DisplayMessage(dialResult);
-                    if (dialResult.Contains("DND"))
-                    {
-                        FunctionClassObj.ExecuteCommand("UPDATE ADMIN_EXTENTION_MASTER SET ext_hangup_cause='-1' WHERE Extention_No='" + txtExtensionNo.Text.Replace("'", "''") + "'");
-                    }
-                }
-            }
-            else if (state == "Hangup")
-            {
-                garterixObj.HangupCall(this.txtExtensionNo.Text, lblprocessid.Text);
-            }
-            else if (state == "Mute")
-            {
-                garterixObj.MuteUnmuteCall(this.txtExtensionNo.Text, "mute", lblprocessid.Text);
-            }
-            else if (state == "UnMute")
-            {
-                garterixObj.MuteUnmuteCall(this.txtExtensionNo.Text, "unmute", lblprocessid.Text);
-            }
-            else if (state == "Break")
-            {
-                garterixObj.CallGarteRixAPI(this.txtExtensionNo.Text, this.lblCampaignName.Text, "break", lblprocessid.Text);
-            }
-            else if (state == "Ready")
-            {
-                garterixObj.CallGarteRixAPI(this.txtExtensionNo.Text, this.lblCampaignName.Text, "ready", lblprocessid.Text);
-            }
-        }
-    }
     protected void ImgBtnATransfer_Click1(object sender, ImageClickEventArgs e)
     {
         if (txtSANOther_Phone_No.Text != "")

@@ -16,6 +16,7 @@ using Newtonsoft.Json.Linq;
 
 public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequiresSessionState
 {
+    private garterix garterixObj = new garterix();
     DataTable dtProcessMaster_Act = new DataTable();
     public DataTable dtSubDDLDetails = new DataTable();
     public DataTable dtMailDetail = new DataTable();
@@ -114,6 +115,80 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
     {
         Session["Pick_Time"] = Session["Start_Time"] = Session["FromCAllWaiting"] = Session["CRM_UNIQUE_ID"] = Session["Phone_No"] = Session["SrNo"] = Session["CallBackPhoneNo"] = Session["CallBackTime"] = Session["CallAgainType"] = Session["LogId"] = Session["dialerincoming"] = Session["Master_Id"] = null;
     }
+
+
+    [WebMethod(EnableSession = true)]
+    [System.Web.Script.Services.ScriptMethod()]
+    public static string OmniLog(string LogId, string PId)
+    {
+        try
+        {
+            DataTable dt = new DataTable();
+            FunciotnClass objFun = new FunciotnClass();
+            string sResult = string.Empty;
+
+            if (LogId != "")
+            {
+                dt = objFun.GetData("select * from process_" + objFun.StringToInt(PId) + "_Omni where logid='" + (LogId ?? "").Replace("'", "''") + "'");
+
+            }
+            if (dt.Rows.Count > 0)
+            {
+                return Newtonsoft.Json.JsonConvert.SerializeObject(dt);
+            }
+            else
+            {
+                return "101";
+            }
+
+        }
+        catch (Exception ex)
+        {
+            return "401";
+        }
+    }
+
+    public void CallEvvaTraFunctions(string PhoneNo, string state)
+    {
+        if (this.Use_Evvatra.Checked)
+        {
+            if (state == "Dial")
+            {
+                string dialResult = garterixObj.DialNo(this.txtExtensionNo.Text, PhoneNo, did_no_out.Text, lblprocessid.Text);
+                if (dialResult.Contains("success") == false)
+                {
+                    this.DisplayMessage(dialResult);
+                    if (dialResult.Contains("DND"))
+                    {
+                        FunctionClassObj.ExecuteCommand("UPDATE ADMIN_EXTENTION_MASTER SET ext_hangup_cause='-1' WHERE Extention_No='" + txtExtensionNo.Text.Replace("'", "''") + "'");
+                    }
+                }
+            }
+            else if (state == "Hangup")
+            {
+                garterixObj.HangupCall(this.txtExtensionNo.Text, lblprocessid.Text);
+            }
+            else if (state == "Mute")
+            {
+                garterixObj.MuteUnmuteCall(this.txtExtensionNo.Text, "mute", lblprocessid.Text);
+            }
+            else if (state == "UnMute")
+            {
+                garterixObj.MuteUnmuteCall(this.txtExtensionNo.Text, "unmute", lblprocessid.Text);
+            }
+            else if (state == "Break")
+            {
+                garterixObj.CallGarteRixAPI(this.txtExtensionNo.Text, this.lblCampaignName.Text, "break", lblprocessid.Text);
+            }
+            else if (state == "Ready")
+            {
+                garterixObj.CallGarteRixAPI(this.txtExtensionNo.Text, this.lblCampaignName.Text, "ready", lblprocessid.Text);
+            }
+        }
+    }
+
+
+
 
     public class getCls
     {
