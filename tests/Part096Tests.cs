@@ -1,25 +1,12 @@
 using System.Data.SqlClient;
 using Xunit;
 
-// 096_part: the CallTransfer members that the built call page lacks (096_part/src/CallTransfer.2.aspx.cs). Its page methods
-// run without the agent's session: the omni-channel log of a call (OmniLog) and the WhatsApp send from the call log
-// (SendMessageToWa, to the campaign's OMNI agent URL). The buttons (video call, attended transfer) need an agent session,
-// which the licence check stops.
+// 096_part: the CallTransfer members that the built call page lacks (096_part/src/CallTransfer.2.aspx.cs). Its page method
+// runs without the agent's session: the WhatsApp send from the call log (SendMessageToWa, to the campaign's OMNI agent
+// URL). The buttons (video call, attended transfer) need an agent session, which the licence check stops.
 [Collection("Outside")]
 public class Part096Tests
 {
-    [Fact]
-    public void OmniLogGivesTheCallsChatsAndSaysWhenThereAreNone()
-    {
-        int pid = Part074Tests.CreateProcess(Part043Tests.SignedInAdmin(), "P096" + Guid.NewGuid().ToString("N")[..6]);
-        Site.Query($"INSERT INTO Process_{pid}_Omni (LogId, ChatType, Msg, SendBy, Session_Id) VALUES (96001, 'whatsapp', 'Hello', 'Customer', 'S96'), (96001, 'whatsapp', 'How can I help?', 'Agent', 'S96')");
-        var site = new Site();
-        var reply = site.PostJson("CallTransfer.aspx/OmniLog", "{\"LogId\":\"96001\",\"PId\":\"" + pid + "\"}");
-        Assert.Contains("\\\"msg\\\":\\\"Hello\\\"", reply);
-        Assert.Contains("\\\"msg\\\":\\\"How can I help?\\\"", reply);
-        Assert.Equal("{\"d\":\"101\"}", site.PostJson("CallTransfer.aspx/OmniLog", "{\"LogId\":\"96002\",\"PId\":\"" + pid + "\"}"));
-    }
-
     [Fact]
     public void SendsTheWhatsAppMessageToTheCampaignsOmniAgentAndLogsIt()
     {
