@@ -19,8 +19,8 @@ public class Part091Tests
         var site = new Site();
         Assert.Equal("{\"response\":\"Success\",\"response_code\":\"200\",\"rejectColumn\":\"\",\"Phone_No\":\"" + phone + "\"}",
             site.Get($"sqlserver2.aspx?PhoneNo={phone}&Name=Asha%20Rao&Email=asha@example.com&Priority=5&Region={region}&Groups=North"));
-        var row = Site.Query("SELECT M.Name, M.Email, M.Priority, M.Groups, M.Lead_source, C.Campaign_Id FROM Process_2_Master M JOIN Campaign_2_Mapping C ON C.Customer_Id = M.Master_Id WHERE M.Phone_No = @p", new SqlParameter("@p", phone)).Rows[0];
-        Assert.Equal($"Asha Rao|asha@example.com|5|North|API|{campaign}", string.Join("|", row.ItemArray));
+        var row = Site.Query("SELECT M.Name, M.Email, M.Priority, M.Groups, M.Lead_source FROM Process_2_Master M JOIN Campaign_2_Mapping C ON C.Customer_Id = M.Master_Id AND C.Campaign_Id = @c WHERE M.Phone_No = @p", new SqlParameter("@p", phone), new SqlParameter("@c", campaign)).Rows[0];
+        Assert.Equal("Asha Rao|asha@example.com|5|North|API", string.Join("|", row.ItemArray));
         Assert.Equal("{\"response\":\"Priority should be 1 to 20\",\"response_code\":\"112\",\"rejectColumn\":\"Priority\",\"Phone_No\":\"" + phone + "\"}",
             site.Get($"sqlserver2.aspx?PhoneNo={phone}&Name=Asha&Priority=25&Region={region}&Groups=North"));
         Assert.Equal("Success,Priority", string.Join(",", Site.Query("SELECT CASE WHEN rejectedColumn = '' THEN 'Success' ELSE rejectedColumn END FROM Rendaro_Api_Log WHERE Phone_No = @p ORDER BY Id", new SqlParameter("@p", phone)).Rows.Cast<System.Data.DataRow>().Select(r => r[0])));
