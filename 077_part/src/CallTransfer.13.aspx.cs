@@ -531,10 +531,6 @@ public partial class CallTransfer
             DisplayMessage(ex.Message);
         }
     }
-    private static string SqlQuote(string value)
-    {
-        return value == null ? "" : value.Replace("'", "''");
-    }
     protected void ImgBtnWhatsApp_Click(object sender, ImageClickEventArgs e)
     {
         ScriptManager.RegisterClientScriptBlock(this.Page, GetType(), "Script", "window.open('SendSMS.aspx?sType=whatsapp&ProcessId=" + lblprocessid.Text + "&PhoneNo=" + FunctionClassObj.EncryptString(Phone_No.Text) + "&MasterId=" + Master_Id.Text + "&hpo=" + FunctionClassObj.EncryptString(Hide_Phone_No.Checked.ToString()) + "','SendSMS','height=550,width=450,resizable=yes')", true);

@@ -446,4 +446,8 @@ public partial class CallTransfer : MyDataPage
         }
         return false;
     }
+    private static string SqlQuote(string value)
+    {
+        return value == null ? "" : value.Replace("'", "''");
+    }
 }

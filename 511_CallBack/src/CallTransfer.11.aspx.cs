@@ -48,6 +48,10 @@ public partial class CallTransfer : MyDataPage
             SessionNull();
             Response.Redirect("CallWaiting.aspx", false);
         }
+        if (!(ddlBreak1.SelectedIndex > 0 && ManualDialOn.Checked))
+        {
+            CallEvvaTraFunctions("Ready", "Ready");
+        }
     }
 
     private static string SqlText(object value)
