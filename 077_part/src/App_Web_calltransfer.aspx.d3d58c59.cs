@@ -182,10 +182,6 @@ public partial class CallTransfer : MyDataPage
     public DataTable dtProgressivedialing;
     public DataTable dtProcessMasterUnique;
     public DataTable dtAlternateFields;
-    public DataTable dtProcessLogMaster;
-    public DataTable dtBranchMaster;
-    public DataTable dtAgents;
-    public DataTable dtExtentionMaster;
     public TextBox TextBox1;
     public ListBox ListBox1;
     public DropDownList DropDownList1;
