@@ -2016,6 +2016,51 @@ CREATE TABLE dbo.Report_Schedular_Master ([Report_Id] [int] IDENTITY(1,1) NOT NU
     [Mail_Body] [nvarchar](max) NULL, [Schedule_Time] [varchar](10) NULL, [Email_Acc] [int] NULL, [Time_Stamp] [timestamp] NULL)
 GO
 
+-- Issue 24
+-- 176_part (FullEmail.aspx): the mails of the accounts, one conversation a row.
+CREATE TABLE Email_Conversation_Master (Conversation_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, Conversation_Date datetime NULL, Account_Id int NULL,
+    [From] varchar(320) NULL, [To] nvarchar(max) NULL, [Subject] nvarchar(max) NULL, [Conversation] nvarchar(max) NULL)
+GO
+-- 170_part (Drabetix/ViewDealerDocuments1.aspx): the documents that dealers attach to a complaint's record.
+CREATE TABLE ESCORT_COMPLAINT_LOG (Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, Master_Id int NULL, Dealer_Doc_File varchar(500) NULL)
+GO
+-- 156_part (gsmsmsreport.aspx): the SMS that the GSM modem received and sent, by SIM port.
+CREATE TABLE GSM_Incomming (GSM_Incomming_ID int IDENTITY(1,1) NOT NULL PRIMARY KEY, SIM_NO int NULL, Sender_Mobile_No varchar(20) NULL, Receive_Time datetime NULL, SMS_Content nvarchar(max) NULL)
+GO
+CREATE TABLE GSM_outgoing (GSM_Outgoing_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, SIM_NO int NULL, Mobile_No varchar(20) NULL, Send_Time datetime NULL, SMS_Content nvarchar(max) NULL)
+GO
+-- 091_part (sqlserver2.aspx): each lead pushed to it, with the answer and the field it turned down.
+CREATE TABLE Rendaro_Api_Log (Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, Phone_No varchar(20) NULL, Request nvarchar(max) NULL, response nvarchar(max) NULL, rejectedColumn varchar(50) NULL)
+GO
+-- 042_part (Registrationtimemaster.aspx), 126_part (Admin/PBXMaster1.aspx), 167_part (documentmaster.aspx): the
+-- registration times, and the row versions of the registration and document types, kept on the admin screens.
+CREATE TABLE VW_Registration_Time_Master (Registration_Time_ID int IDENTITY(1,1) NOT NULL PRIMARY KEY, Registration_Time varchar(100) NULL, time_stamp timestamp NULL)
+GO
+ALTER TABLE VW_Registration_Master ADD time_stamp timestamp NULL
+GO
+ALTER TABLE VW_Document_Master ADD time_stamp timestamp NULL
+GO
+-- A registration type's colour, which Admin/PBXMaster1.aspx adds to VW_Registration_Master and sets there: the pages
+-- that list documents read Color from the two tables joined, so it stands in that one only.
+ALTER TABLE VW_Document_Master DROP COLUMN Color
+GO
+ALTER TABLE VW_Registration_Master ADD Color varchar(10) NULL
+GO
+-- 007_part (EscortLog1.aspx): the dealer database's mechanics and volunteers, their regions, models and dealers by tehsil
+-- (here tables of this one, as for EscortLog.aspx).
+CREATE TABLE ADM_OtherUsers (OU_PKUserID int NULL, OU_FirstName varchar(100) NULL, OU_ContactNo varchar(16) NULL, OU_FKStateID int NULL, OU_FKDisstID int NULL,
+    OU_FKVillageID int NULL, OU_UserOccupationID int NULL)
+GO
+ALTER TABLE POLPOPUP ADD PH_Code int NULL
+GO
+ALTER TABLE Adm_MstRegions ADD DISTRICTID int NULL
+GO
+ALTER TABLE VIEW_ADM_VILLAGEMASTER ADD TEHSILID int NULL, DISTRICTID int NULL
+GO
+CREATE TABLE View_ModelMaster (MKTMODELID int NULL, MKTMODEL varchar(100) NULL, MakeID int NULL, Status varchar(1) NULL, Product varchar(30) NULL)
+GO
+CREATE TABLE Dealer_details (Dealer_code varchar(30) NULL, Delership_Name varchar(100) NULL, Type varchar(10) NULL, Tehsil_Id varchar(20) NULL)
+GO
 -- Issue 25
 -- 238_part (cppotpvarification.aspx): the flexi EMI offers whose OTP the IVR reads and confirms.
 CREATE TABLE dbo.Flexi_IVR_OTP_Confirmation ([ID] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [OTP] [varchar](10) NULL, [EMI_Tenure] [varchar](50) NULL, [EMI] [varchar](50) NULL,

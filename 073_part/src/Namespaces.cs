@@ -2,7 +2,8 @@
 // directives resolve (ReadFromSql: SATFunction; MasterPage: dial2win_cs; biharlokshikayat: WebApplication1;
 // BELSANIA_OPSModule: MsgReplace; tmslogin: DataAccessLayer; Footer: ZenveNex.Data; PelnoTecWeb; CRMStatus:
 // GridViewHelperNameSpace, GridViewHelper itself standing in the global namespace; api_page.7: DatabaseLayer;
-// emi_calculatornew: Point2Sale; CallTransfer (423_part): AMS_Agent).
+// emi_calculatornew: Point2Sale; CallTransfer (423_part): AMS_Agent; footer (189): ED_DataAccess.ED_SQL_Database;
+// gsmsmsreport: OutOfOffice).
 namespace SATFunction { }
 namespace dial2win_cs { }
 namespace WebApplication1 { }
@@ -14,3 +15,5 @@ namespace GridViewHelperNameSpace { }
 namespace DatabaseLayer { }
 namespace Point2Sale { }
 namespace AMS_Agent { }
+namespace ED_DataAccess.ED_SQL_Database { }
+namespace OutOfOffice { }
