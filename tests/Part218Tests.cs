@@ -25,7 +25,7 @@ public class Part218Tests
         var queue = Site.Scalar("INSERT INTO TMS_Queue_Master (Queue_Name, isActive) VALUES (@n, 1); SELECT SCOPE_IDENTITY()", new SqlParameter("@n", name));
         var open = Site.Scalar("INSERT INTO TMS_Status_Master (Status_Name, Status_Type, isActive) VALUES (@n, 'Initial Status', 1); SELECT SCOPE_IDENTITY()", new SqlParameter("@n", name + "o"));
         var done = Site.Scalar("INSERT INTO TMS_Status_Master (Status_Name, Status_Type, isActive) VALUES (@n, 'Final Status', 1); SELECT SCOPE_IDENTITY()", new SqlParameter("@n", name + "d"));
-        Site.Query("INSERT INTO TMS_Agent_Queue_Master (Agent_Id, Queue_Id, Queue_View) VALUES (@l, @q, 1);" +
+        Site.Query("INSERT INTO TMS_Agent_Queue_Master (Agent_Id, Queue_Id, Queue_View, Queue_Add, Queue_Edit, Queue_Move) VALUES (@l, @q, 1, 0, 0, 0);" +
             " INSERT INTO TMS_Ticket_Master (Ticket_Prefix, Subject, Start_Date, Status_Id, Queue_Id) VALUES ('T', 'one', GETDATE(), @o, @q), ('T', 'two', GETDATE(), @d, @q)",
             new SqlParameter("@l", login), new SqlParameter("@q", queue), new SqlParameter("@o", open), new SqlParameter("@d", done));
         var site = new Site();
