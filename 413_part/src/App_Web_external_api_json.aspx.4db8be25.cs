@@ -12,7 +12,7 @@ using System.IO;
 using System.Data.SqlClient;
 using System.Text.RegularExpressions;
 
-public partial class External_API_Json : System.Web.UI.Page
+public partial class external_api_json1 : System.Web.UI.Page
 {
     public void DATAUPLOAD_ProcessOnly()
     {

@@ -14,7 +14,7 @@ using System.Data.SqlTypes;
 using Newtonsoft.Json.Linq;
 
 
-public partial class External_API_Json : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
+public partial class external_api_json1 : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {
     public void REDIAL()
     {

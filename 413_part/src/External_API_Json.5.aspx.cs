@@ -8,7 +8,7 @@ using System.Text.RegularExpressions;
 
 using System.Web;
 
-public partial class External_API_Json : System.Web.UI.Page
+public partial class external_api_json1 : System.Web.UI.Page
 {
     public void DATAUPLOADOPENCRM()
     {
@@ -265,10 +265,5 @@ public partial class External_API_Json : System.Web.UI.Page
             SetResponse("" + ex.Message.ToString(), "400");
             return;
         }
-    }
-
-    private static string EscapeSqlText(string value)
-    {
-        return (value ?? "").Replace("'", "''");
     }
 }

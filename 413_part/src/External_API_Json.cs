@@ -8,7 +8,7 @@ using System.Web;
 using System.Web.SessionState;
 using System.Web.UI;
 
-public partial class External_API_Json : System.Web.UI.Page, IRequiresSessionState
+public partial class external_api_json1 : System.Web.UI.Page, IRequiresSessionState
 {
 
     public void GETCALLERID()
@@ -1069,5 +1069,64 @@ public partial class External_API_Json : System.Web.UI.Page, IRequiresSessionSta
         {
             return "";
         }
+    }
+
+    #region GET_Agent_Status_CampaignWise
+    public void Agent_Status_CampaignWise()
+    {
+        try
+        {
+            if (content != "")
+            {
+                CLS_get_Agent_Sts_CampWise demo = JsonConvert.DeserializeObject<CLS_get_Agent_Sts_CampWise>(content);
+                API_LOG(forrequest, content, "Request", MyIpaddress);
+                //Authantication code
+                Boolean BlnAuthantication = false;
+                BlnAuthantication = CheckAuthantication(demo.AuthKey);
+                if (!BlnAuthantication)
+                {
+                    SetResponse("Authantication Failed", "AT1001");
+                }
+                else if (string.IsNullOrEmpty(demo.Cid)) { SetResponse("Campaign ID Required.", "1004"); }
+                else
+                {
+                    DataTable dt = func.GetData("Exec sp_GetAgentStatusCampaignWise '"+EscapeSql(demo.Cid)+"','1','',''");
+ 
+
+                    if (dt.Rows.Count > 0 )
+                    {
+                        SetResponse(dt, "Success");
+                        API_LOG(forrequest, content, "Success", MyIpaddress);
+                    }
+                    else
+                    {
+                        SetResponse("No agent found", "1034");
+                        API_LOG(forrequest, content, "No Agent", MyIpaddress);
+                    }
+                   
+                }
+            }
+        }
+        catch (Exception ex)
+        {
+            API_LOG(forrequest, content, ex.Message.ToString(), MyIpaddress);
+            SetResponse(ex.Message.ToString(), "400");
+        }
+    }
+    #endregion
+
+    private static string EscapeSql(string value)
+    {
+        return value == null ? null : value.Replace("'", "''");
+    }
+
+    public static void SetResponse<T>(T respo)
+    {
+        T res = respo;
+        string JsonResult = JsonConvert.SerializeObject(res, Formatting.None);
+        HttpContext.Current.Response.Clear();
+        HttpContext.Current.Response.ContentType = "application/json";
+
+        HttpContext.Current.Response.Write(JsonResult);
     }
 }

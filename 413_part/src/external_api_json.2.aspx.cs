@@ -11,7 +11,7 @@ using System.Web.Script.Serialization;
 using System.Runtime.Serialization.Json;
 using System.Xml.Serialization;
 
-public partial class External_API_Json : System.Web.UI.Page
+public partial class external_api_json1 : System.Web.UI.Page
 {
     public void ADD_EXT()
     {

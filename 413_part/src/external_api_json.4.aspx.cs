@@ -9,7 +9,7 @@ using System.Data;
 using System.IO;
 using System.Text.RegularExpressions;
 
-public partial class External_API_Json : System.Web.UI.Page
+public partial class external_api_json1 : System.Web.UI.Page
 {
 
 

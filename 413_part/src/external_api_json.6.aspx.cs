@@ -14,7 +14,7 @@ using System.Text.RegularExpressions;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-public partial class External_API_Json : System.Web.UI.Page
+public partial class external_api_json1 : System.Web.UI.Page
 {
     
     /// <summary>

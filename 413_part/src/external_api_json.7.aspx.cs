@@ -16,14 +16,14 @@ using Newtonsoft.Json;
 
 
 
-public partial class External_API_Json : System.Web.UI.Page, IRequiresSessionState
+public partial class external_api_json1 : System.Web.UI.Page, IRequiresSessionState
 {
-    /// <summary>
-    /// Only AuthKey binds from the request body. With Newtonsoft's default settings, any other keys
-    /// in the JSON are dropped silently rather than rejected.
-    /// </summary>
     public class CLS_AGENT_MODIFY
     {
+        public string AgentName { get; set; }
+        public string AgentPassword { get; set; }
+        public string Pid { get; set; }
+        public string Cid { get; set; }
         public string AuthKey { get; set; }
     }
 
@@ -213,7 +213,7 @@ public partial class External_API_Json : System.Web.UI.Page, IRequiresSessionSta
         public string Break_name { get; set; }
     }
     /// <summary>
-    /// Like CLS_AGENT_MODIFY, binds only AuthKey. Other keys in the body are discarded during
+    /// Binds only AuthKey. Other keys in the body are discarded during
     /// deserialization.
     /// </summary>
     public class CLS_DATAUPLOAD

@@ -23,7 +23,7 @@ using System.Diagnostics;
 using System.Net.Mail;
 using System.Web.SessionState;
 
-public partial class External_API_Json : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
+public partial class external_api_json1 : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {
     protected void Page_Load(object sender, EventArgs e)
     {
@@ -173,6 +173,18 @@ public partial class External_API_Json : System.Web.UI.Page, System.Web.SessionS
                 else if(ForReq== "GETEXTENSIONLIST")
                 {
                     GETEXTENSIONLIST();
+                }
+                else if (ForReq == "ADD_EXT")
+                {
+                    ADD_EXT();
+                }
+                else if (ForReq == "MODIFY_EXT")
+                {
+                    MODIFY_EXT();
+                }
+                else if (ForReq == "DELETE_EXT")
+                {
+                    DELETE_EXT();
                 }
                 else if (ForReq == "DISPOSECALLONCRM")
             {

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="external_api_json1" %>
