@@ -1,13 +1,15 @@
 using Xunit;
 
-// 329_part: Calltransfer.aspx (Calltransfer), the agent's call page; with no process chosen it says so.
+// 329_part: Calltransfer1.aspx (Calltransfer1), another customer's call page (Calltransfer.aspx is CallTransfer.aspx, 511_CallBack,
+// where names are case-blind); with no process chosen it says so.
 public class Part329Tests
 {
     [Fact]
     public void WithoutAProcessTheCallPageSaysSo()
     {
         var site = Part043Tests.SignedInAdmin();
-        site.Get("Calltransfer.aspx");
+        site.Get("Calltransfer1.aspx");
         Assert.Contains("Process Not Found !!", site.Html);
+        Assert.Contains("id=\"lblSANOtherPhoneNo\"", site.Html);
     }
 }

@@ -5,7 +5,7 @@ using System.Web.Services;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
-public partial class Calltransfer : MyDataPage
+public partial class Calltransfer1 : MyDataPage
 {
     #region Event Handler
 

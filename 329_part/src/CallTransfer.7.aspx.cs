@@ -12,7 +12,7 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 
-public partial class Calltransfer : MyDataPage
+public partial class Calltransfer1 : MyDataPage
 {
     public void SendByEmail(DataTable dataTableMaster, DataTable dataTableLog)
     {

@@ -10,7 +10,7 @@ using System.Net.Mail;
 using System.Web.Services;
 using System.Net.Mime;
 
-public partial class Calltransfer : MyDataPage
+public partial class Calltransfer1 : MyDataPage
 {
     protected void Page_Load(object sender, EventArgs e)
     {

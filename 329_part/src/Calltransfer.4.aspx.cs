@@ -10,7 +10,7 @@ using System.Drawing;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 
-public partial class Calltransfer : MyDataPage
+public partial class Calltransfer1 : MyDataPage
 {
     public void Combobox_Values_SelectedIndexChanged(Object sender, EventArgs e)
     {

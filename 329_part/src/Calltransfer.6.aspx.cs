@@ -8,7 +8,7 @@ using System.Web.UI.WebControls;
 
 #endregion
 
-public partial class Calltransfer : MyDataPage
+public partial class Calltransfer1 : MyDataPage
 {
     public void SaveUpadteData(DataTable paraDt, PlaceHolder paraPlaceHolder, string tableType)
     {

@@ -15,7 +15,7 @@ using AjaxControlToolkit;
 using AjaxControlToolkit.HTMLEditor;
 using AjaxControlToolkit.Controls.RatingControl;
 
-public partial class Calltransfer : MyDataPage, System.Web.SessionState.IRequiresSessionState
+public partial class Calltransfer1 : MyDataPage, System.Web.SessionState.IRequiresSessionState
 {
     public void GetTableFields(string tableName, PlaceHolder paraPlaceHolder, DataTable paraDT, string tableType, int l, bool CallStatusType, int Font_Size, string Heading_Text_Align)
     {

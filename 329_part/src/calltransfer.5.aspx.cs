@@ -9,7 +9,7 @@ using System.Web.UI.HtmlControls;
 using System.Web.SessionState;
 using System.Data.SqlClient;
 
-public partial class Calltransfer : MyDataPage, IRequiresSessionState
+public partial class Calltransfer1 : MyDataPage, IRequiresSessionState
 {
     #region Public Functions
     public bool savemycall()

@@ -13,7 +13,7 @@ using System.Diagnostics;
 using System.Data.SqlClient;
 using System.IO.Compression;
 using System.Web.Services;
-public partial class Calltransfer : MyDataPage
+public partial class Calltransfer1 : MyDataPage
 {
 
 

@@ -1,4 +1,4 @@
-public partial class Calltransfer
+public partial class Calltransfer1
 {
     protected global::AjaxControlToolkit.ModalPopupExtender ModalPopupExtender1;
     protected global::System.Web.UI.HtmlControls.HtmlGenericControl SoftwareBackColor1;

@@ -12,7 +12,7 @@ using System.IO;
 using System.Net;
 using Newtonsoft.Json;
 
-public partial class Calltransfer : MyDataPage
+public partial class Calltransfer1 : MyDataPage
 {
     /// <summary>
     /// Returns the real number for a masked one, or "" if the call fails or CODE is not "200".

@@ -1,4 +1,4 @@
-<%@ Page Language="C#" Inherits="Calltransfer" %>
+<%@ Page Language="C#" Inherits="Calltransfer1" %>
 <%@ Register Assembly="AjaxControlToolkit" Namespace="AjaxControlToolkit" TagPrefix="cc1" %>
 <html><head runat="server"><title>Call</title></head><body><form id="form1" runat="server">
 <asp:ScriptManager ID="ScriptManager1" runat="server" />
