@@ -9,7 +9,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Text.RegularExpressions;
 
-public partial class Calltransfer : MyDataPage, IRequiresSessionState
+public partial class CallTransferLanromex : MyDataPage, IRequiresSessionState
 {
     protected void imgBtnSave_Click1(object sender, EventArgs e)
     {

@@ -9,7 +9,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Data;
 using System.Data.SqlClient;
 
-public partial class Calltransfer : MyDataPage, System.Web.SessionState.IRequiresSessionState
+public partial class CallTransferLanromex : MyDataPage, System.Web.SessionState.IRequiresSessionState
 {
     /// <summary>
     /// To get Fields for searching records

@@ -3,7 +3,7 @@ using System.Data;
 using System.Web.SessionState;
 using System.Web.UI.WebControls;
 
-public partial class Calltransfer : MyDataPage, IRequiresSessionState
+public partial class CallTransferLanromex : MyDataPage, IRequiresSessionState
 {
   public bool SaveCheck(DataTable paraDt, PlaceHolder paraPlaceHolder)
   {

@@ -6,7 +6,7 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Globalization;
 
-public partial class Calltransfer : MyDataPage
+public partial class CallTransferLanromex : MyDataPage
 {
     private DataTable dtProcessMaster_Act = new DataTable();
     public DataTable dtSubDDLDetails = new DataTable();

@@ -9,7 +9,7 @@ using System.Web.UI.HtmlControls;
 using System.Data;
 using System.Data.SqlClient;
 
-public partial class Calltransfer : MyDataPage
+public partial class CallTransferLanromex : MyDataPage
 {
     #region Button Events
     protected void Dial1_Click(object sender, EventArgs e)

@@ -10,7 +10,7 @@ using System.Drawing.Imaging;
 using System.Data.SqlClient;
 using System.Diagnostics;
 
-public partial class Calltransfer : MyDataPage, IRequiresSessionState {
+public partial class CallTransferLanromex : MyDataPage, IRequiresSessionState {
     public DataTable dtProcess;
     public DataTable dtProcessMaster;
     public DataTable dtProcessLog;

@@ -11,7 +11,7 @@ using System.Web.UI.HtmlControls;
 using System.Web.SessionState;
 using System.Net.Mail;
 
-public partial class Calltransfer : MyDataPage, IRequiresSessionState
+public partial class CallTransferLanromex : MyDataPage, IRequiresSessionState
 {
     protected void ExecuteURL()
     {

@@ -8,7 +8,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Web.SessionState;
 
-public partial class Calltransfer : MyDataPage, System.Web.SessionState.IRequiresSessionState
+public partial class CallTransferLanromex : MyDataPage, System.Web.SessionState.IRequiresSessionState
 {
     protected void Page_Load(object sender, EventArgs e)
     {

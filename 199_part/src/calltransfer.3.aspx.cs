@@ -10,7 +10,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Text;
 using System.Data.SqlClient;
 
-public partial class Calltransfer : MyDataPage, System.Web.SessionState.IRequiresSessionState
+public partial class CallTransferLanromex : MyDataPage, System.Web.SessionState.IRequiresSessionState
 {
     public void SaveUpadteData(DataTable paraDt, PlaceHolder paraPlaceHolder, string tableType)
     {

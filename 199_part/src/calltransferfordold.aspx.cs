@@ -5,7 +5,7 @@ using System.Linq;
 using System.Web;
 using System.Web.UI.WebControls;
 
-public partial class Calltransfer : MyDataPage
+public partial class CallTransferLanromex : MyDataPage
 {
     public void Combobox_Values_SelectedIndexChanged(Object sender, EventArgs e)
     {

@@ -13,7 +13,7 @@ using System.Data.SqlClient;
 using BelnoRel;
 using NotifyMessage;
 
-public partial class Calltransfer : MyDataPage
+public partial class CallTransferLanromex : MyDataPage
 {
 
     public void GetTableFields(string tableName, PlaceHolder paraPlaceHolder, DataTable paraDT, string tableType, int l, bool CallStatusType, int Font_Size, string Heading_Text_Align)

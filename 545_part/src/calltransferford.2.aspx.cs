@@ -11,7 +11,7 @@ using System.Net.Mail;
 using AjaxControlToolkit;
 using System.Web.UI.HtmlControls;
 
-public partial class CallTransfer : MyDataPage
+public partial class CallTransferLanromex : MyDataPage
 {
     
      public void DropDownList1_SelectedIndexChanged(object sender, EventArgs e)

@@ -6,7 +6,7 @@ using System.Web.UI.WebControls;
 using System.Data.SqlClient;
 using System.Data.OleDb;
 
-public partial class CallTransfer : MyDataPage
+public partial class CallTransferLanromex : MyDataPage
 {
     //Copies the combined First Name and Last Name into the customer name fields of the page
     public void UpdateName()
