@@ -11,14 +11,14 @@ public class Part092Tests
     static string Post(string json) => new Site().Post("rendaro.aspx", new StringContent(json));
 
     // Process 2, which jobs' code names by number: its row is kept so that process creation never takes pid 2; its tables
-    // are made anew, with the fields of the test's own page (master, log: column lists as Site.Table takes them).
-    internal static void Process2Tables(string master = "", string log = "")
+    // are made anew, with the fields of the test's own page (master, log, mapping: column lists as Site.Table takes them).
+    internal static void Process2Tables(string master = "", string log = "", string mapping = "")
     {
         KeepPid(2);
         Site.Table("Process_2_Master", "Master_Id int IDENTITY(1,1) NOT NULL, Phone_No varchar(16), SAN_InsertDate datetime, SAN_FileName varchar(100), SAN_DNC int, Name varchar(50), Email varchar(50), Primary_Phone varchar(16), Alternatenumber varchar(16), Priority varchar(5), Stage varchar(50), Groups varchar(50), Region varchar(50), Referred_Phone_No varchar(16), Referred_Name varchar(50)", master);
         Site.Table("Process_2_Log", "Log_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, Master_Id int, SrNo int, Phone_No varchar(16), Campaign_Id int, Start_Time datetime, End_Time datetime, CallStatus varchar(50), Remarks varchar(100)", log);
         Site.Table("File_2_Master", "File_Id int IDENTITY(1,1) NOT NULL, File_Name varchar(100), Inserted_On datetime, Updated_On datetime, IsActive bit, Mark_For_Deletion bit");
-        Site.Table("Campaign_2_Mapping", "SrNo int IDENTITY(1,1) NOT NULL, Campaign_Id int, Customer_Id int, Dialed bit, No_Of_Attempts int, Do_Not_Call bit, Stop_Calling bit, File_Id int, Call_Again_PhoneNo varchar(16), Call_Again_Time datetime, Call_Again_Type varchar(30), Call_Connected bit, Unique_Id varchar(50)");
+        Site.Table("Campaign_2_Mapping", "SrNo int IDENTITY(1,1) NOT NULL, Campaign_Id int, Customer_Id int, Dialed bit, No_Of_Attempts int, Do_Not_Call bit, Stop_Calling bit, File_Id int, Call_Again_PhoneNo varchar(16), Call_Again_Time datetime, Call_Again_Type varchar(30), Call_Connected bit, Unique_Id varchar(50)", mapping);
     }
 
     // A process row with this pid (for a fixed-pid job's tables), where missing.
