@@ -3,7 +3,7 @@
 // BELSANIA_OPSModule: MsgReplace; tmslogin: DataAccessLayer; Footer: ZenveNex.Data; PelnoTecWeb; CRMStatus:
 // GridViewHelperNameSpace, GridViewHelper itself standing in the global namespace; api_page.7: DatabaseLayer;
 // emi_calculatornew: Point2Sale; CallTransfer (423_part): AMS_Agent; footer (189): ED_DataAccess.ED_SQL_Database;
-// gsmsmsreport: OutOfOffice).
+// gsmsmsreport: OutOfOffice; API_PAGE1 (131_part): BaseClass, CrmService, Concomm).
 namespace SATFunction { }
 namespace dial2win_cs { }
 namespace WebApplication1 { }
@@ -17,3 +17,6 @@ namespace Point2Sale { }
 namespace AMS_Agent { }
 namespace ED_DataAccess.ED_SQL_Database { }
 namespace OutOfOffice { }
+namespace BaseClass { }
+namespace CrmService { }
+namespace Concomm { }

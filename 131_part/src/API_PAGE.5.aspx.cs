@@ -8,7 +8,7 @@ using Newtonsoft.Json;
 using System.Data.SqlClient;
 using System.Data;
 using System.Text.RegularExpressions;
-public partial class API_PAGE : System.Web.UI.Page
+public partial class API_PAGE1 : API_PAGE
 {
     public bool IsPhoneNo(string Value)
     {

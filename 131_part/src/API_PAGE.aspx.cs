@@ -12,7 +12,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.IO;
 
-public partial class API_PAGE : System.Web.UI.Page
+public partial class API_PAGE1 : API_PAGE
 {
 
     static RemoteCertificateValidationCallback oldcallback;

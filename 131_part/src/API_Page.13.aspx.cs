@@ -14,7 +14,7 @@ using System.Diagnostics;
 using System.Data.SqlClient;
 using System.Threading.Tasks;
 
-public partial class API_PAGE : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
+public partial class API_PAGE1 : API_PAGE, System.Web.SessionState.IRequiresSessionState
 {
     public class CLS_get_CONF
     {

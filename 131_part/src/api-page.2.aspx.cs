@@ -1,6 +1,6 @@
 using System.Data;
 
-public partial class API_PAGE : System.Web.UI.Page
+public partial class API_PAGE1 : API_PAGE
 {
     private static string SqlEscape(string value)
     {

@@ -5,7 +5,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Security.Cryptography;
 
-public partial class API_PAGE : System.Web.UI.Page
+public partial class API_PAGE1 : API_PAGE
 {
     private static string SqlEscape(object value)
     {

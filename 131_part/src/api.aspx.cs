@@ -7,7 +7,7 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
-public partial class API_PAGE : System.Web.UI.Page
+public partial class API_PAGE1 : API_PAGE
 {
     #region MANUAL DIAL FUNCTION
     public void MANUALDIAL()

@@ -17,7 +17,7 @@ using System.Net.Sockets;
 using System.Net.Mail;
 using System.Security.Cryptography;
 
-public partial class API_PAGE : System.Web.UI.Page
+public partial class API_PAGE1 : API_PAGE
 {
     private static string EscapeSqlLiteral(string value)
     {
@@ -310,7 +310,7 @@ public partial class API_PAGE : System.Web.UI.Page
             try
             {
                 ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
-                var httpWebRequest = (HttpWebRequest)WebRequest.Create("https://crm.partner.example/webservice/SanPDResponse.php");
+                var httpWebRequest = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["JalraBexPDResponseUrl"]);
 
                 httpWebRequest.ContentType = "application/json";
                 httpWebRequest.Method = "POST";
@@ -362,7 +362,7 @@ public partial class API_PAGE : System.Web.UI.Page
         try
         {
             ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
-            var httpWebRequest = (HttpWebRequest)WebRequest.Create("https://crm.partner.example/webservice/SanPDResponse.php");
+            var httpWebRequest = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["JalraBexPDResponseUrl"]);
 
             httpWebRequest.ContentType = "application/json";
             httpWebRequest.Method = "POST";

@@ -6,7 +6,7 @@ using System.Web;
 using System.Web.Services;
 
 
-public partial class API_PAGE : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
+public partial class API_PAGE1 : API_PAGE, System.Web.SessionState.IRequiresSessionState
 {
     /// <summary>
     /// Wraps a single value as {"response": strresponse, "data": respo} and writes it as the whole
@@ -133,11 +133,6 @@ public partial class API_PAGE : System.Web.UI.Page, System.Web.SessionState.IReq
     FunciotnClass FunctionClassObj = new FunciotnClass();
     MyDataPage myobj = new MyDataPage();
 
-    /// <summary>
-    /// Starts as an empty string rather than null, so serializing it before assignment gives "" and
-    /// not null.
-    /// </summary>
-    object content = "";
 
     string status = string.Empty;
     string ApiTimeInterval = string.Empty;

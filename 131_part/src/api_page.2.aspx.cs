@@ -13,7 +13,7 @@ using Microsoft.Win32;
 
 using System.Diagnostics;
 using System.Web.SessionState;
-public partial class API_PAGE : System.Web.UI.Page, IRequiresSessionState
+public partial class API_PAGE1 : API_PAGE, IRequiresSessionState
 {
     public void Get_CallBack_Progressive_Call_API()
     {
@@ -302,10 +302,5 @@ public partial class API_PAGE : System.Web.UI.Page, IRequiresSessionState
             FunctionClassObj.ExecuteCommand("UpdateCRMState 'Logout','" + SqlEscape(Extension_No) + "','','','" + Agents.Replace("'", "''") + "','" + SqlEscape(pid) + "','" + SqlEscape(campid[0]) + "','',0,''");
             SetResponse<string>("User Successfully Loggedout", "LO000", Values_Inputparam.refno);
         }
-    }
-
-    private static string SqlEscape(object value)
-    {
-        return Convert.ToString(value).Replace("'", "''");
     }
 }

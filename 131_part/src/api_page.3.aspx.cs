@@ -12,7 +12,7 @@ using System.Data;
 using System.Net;
 using Newtonsoft.Json;
 
-public partial class API_PAGE : System.Web.UI.Page
+public partial class API_PAGE1 : API_PAGE
 {
     private string CALL_CLOSE_DETAILS(string paramCRMField, string paramAccessToken, string Query, DataTable dt_RecordingFile, string P_Module)
     {

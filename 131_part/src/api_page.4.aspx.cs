@@ -12,7 +12,7 @@ using System.Web.Script.Serialization;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-public partial class API_PAGE : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
+public partial class API_PAGE1 : API_PAGE, System.Web.SessionState.IRequiresSessionState
 {
     private static string EscapeSqlValue(string value)
     {

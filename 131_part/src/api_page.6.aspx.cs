@@ -6,7 +6,7 @@ using System.Web.UI.WebControls;
 using Newtonsoft.Json;
 
 
-public partial class API_PAGE : System.Web.UI.Page
+public partial class API_PAGE1 : API_PAGE
 {
     #region ADDBREAK
     /// <summary>

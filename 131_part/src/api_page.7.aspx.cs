@@ -10,7 +10,7 @@ using System.Security.Principal;
 using System.Runtime.InteropServices.ComTypes;
 
 #region DataFormat
-public partial class API_PAGE : System.Web.UI.Page
+public partial class API_PAGE1 : API_PAGE
 {
     public void BREAK()
     {

@@ -7,7 +7,7 @@ using System.Data;
 using Newtonsoft.Json;
 using System.Data.SqlClient;
 
-public partial class API_PAGE : System.Web.UI.Page
+public partial class API_PAGE1 : API_PAGE
 {
     public void LOGIN_REMOTE_AGENT()
     {

@@ -10,7 +10,7 @@ using System.Web.SessionState;
 using System.Text.RegularExpressions;
 using System.Net.Mail;
 
-public partial class API_PAGE : System.Web.UI.Page, IRequiresSessionState
+public partial class API_PAGE1 : API_PAGE, IRequiresSessionState
 {
     public void DATAUPLOAD()
     {

@@ -16,7 +16,7 @@ using System.Data.SqlClient;
 using System.Net.NetworkInformation;
 using Newtonsoft.Json;
 
-public partial class API_PAGE : System.Web.UI.Page
+public partial class API_PAGE1 : API_PAGE
 {
     // Function To Call from PBX To Hangup the Call
     public void DISPOSE_CALL()

@@ -1,5 +1,6 @@
 // The members that INSERTRECORD (131_part/src/api_page.10.aspx.cs) reads and this API_PAGE lacks:
-// the request body as text, IsPhoneNo, and the five-column API_LOG.
+// the request body as text (which API_PAGE1, 131's version built on this class, sets from the body it has read),
+// IsPhoneNo, and the five-column API_LOG.
 using System.Configuration;
 using System.Data.SqlClient;
 using System.IO;
@@ -7,9 +8,10 @@ using System.IO;
 public partial class API_PAGE
 {
     string requestBody;
-    string content
+    protected string content
     {
         get { return requestBody ?? (requestBody = new StreamReader(Request.InputStream).ReadToEnd()); }
+        set { requestBody = value; }
     }
 
     public bool IsPhoneNo(string Value)
