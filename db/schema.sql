@@ -3310,3 +3310,26 @@ CREATE TABLE dbo.BTonEMI_IVR_OTP_Confirmation ([ID] [int] IDENTITY(1,1) NOT NULL
     [EMI_Tenure] [varchar](50) NULL, [Amount] [varchar](50) NULL, [ExtNo] [varchar](20) NULL, [PhoneNo] [varchar](20) NULL, [AgentName] [varchar](50) NULL, [EMI] [varchar](50) NULL,
     [CardLastFourDigit] [varchar](4) NULL, [IVR_Lang] [varchar](50) NULL, [API_Status] [varchar](50) NULL, [Update_Time] [datetime] NULL)
 GO
+
+-- Issue 24 (021, 131)
+-- QA_TL1.aspx (021_part): the audits (QA_AgentDetails) of process @Process by auditor @Auditor_Name ('': any), audited from
+-- @FromDate to @ToDate (MM/dd/yyyy, '': open), or with neither date in the last @TimePeriod hours (the page sends 8 when it
+-- has none), newest first; its grid's Logs button opens one by Q_id (QA_LogDetailsWithQ_ID), its Recording button RecordingUrl.
+CREATE PROCEDURE dbo.BH_QA_LogDetails
+    @Process varchar(10),
+    @FromDate varchar(30),
+    @ToDate varchar(30),
+    @Auditor_Name varchar(50),
+    @TimePeriod varchar(10)
+AS
+BEGIN
+    SELECT A.Q_id, P.Process_Name, A.Log_ID, A.Agent_Name, A.Auditor_Name, A.TLname, A.Date_of_Audit, A.Disposition, A.FTR,
+        A.External_Performance Score, A.RecordingUrl
+    FROM QA_AgentDetails A LEFT JOIN Process P ON P.Pid = A.P_id
+    WHERE CONVERT(varchar(10), A.P_id) = @Process AND (@Auditor_Name = '' OR A.Auditor_Name = @Auditor_Name)
+        AND (@FromDate = '' OR A.Date_of_Audit >= CONVERT(datetime, NULLIF(@FromDate, ''), 101))
+        AND (@ToDate = '' OR A.Date_of_Audit < DATEADD(dd, 1, CONVERT(datetime, NULLIF(@ToDate, ''), 101)))
+        AND (@FromDate <> '' OR @ToDate <> '' OR A.Date_of_Audit >= DATEADD(hh, -CONVERT(int, @TimePeriod), GETDATE()))
+    ORDER BY A.Q_id DESC
+END
+GO

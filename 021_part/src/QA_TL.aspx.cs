@@ -12,7 +12,7 @@ using System.Data.SqlClient;
 using System.Net.NetworkInformation;
 using System.Data.SqlTypes;
 using System.Web.Profile;
-public partial class QA_TL : System.Web.UI.Page
+public partial class QA_TL1 : System.Web.UI.Page
 {
     FunciotnClass FunctionClassObj = new FunciotnClass();
     MyDataPage MyDataPageObj = new MyDataPage();
