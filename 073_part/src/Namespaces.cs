@@ -3,7 +3,8 @@
 // BELSANIA_OPSModule: MsgReplace; tmslogin: DataAccessLayer; Footer: ZenveNex.Data; PelnoTecWeb; CRMStatus:
 // GridViewHelperNameSpace, GridViewHelper itself standing in the global namespace; api_page.7: DatabaseLayer;
 // emi_calculatornew: Point2Sale; CallTransfer (423_part): AMS_Agent; footer (189): ED_DataAccess.ED_SQL_Database;
-// gsmsmsreport: OutOfOffice; CallTransferLanromex (199_part): BelnoRel, NotifyMessage).
+// gsmsmsreport: OutOfOffice; CallTransferLanromex (199_part): BelnoRel, NotifyMessage;
+// API_PAGE1 (131_part): BaseClass, CrmService, Concomm).
 namespace SATFunction { }
 namespace dial2win_cs { }
 namespace WebApplication1 { }
@@ -19,3 +20,6 @@ namespace ED_DataAccess.ED_SQL_Database { }
 namespace OutOfOffice { }
 namespace BelnoRel { }
 namespace NotifyMessage { }
+namespace BaseClass { }
+namespace CrmService { }
+namespace Concomm { }
