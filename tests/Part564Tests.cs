@@ -35,6 +35,7 @@ public class Part564Tests
     [Fact]
     public void AConnectedCustomerGoesToTheIdleAgentOfTheCampaign()
     {
+        Part011Tests.Process1Tables(); // the page reads the customer's phone from Process_1_Master
         int cid = 564000 + Random.Shared.Next(99999);
         string phone = "98564" + Random.Shared.Next(10000, 99999);
         var exts = new[] { ("56401", "busy564", "Busy", -900), ("56402", "late564", "Idle", -60), ("56403", "long564", "Idle", -600) };
