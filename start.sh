@@ -42,7 +42,7 @@ nohup dotnet "$RUN/sqlserver/SqlServer.dll" --port "$SQL_PORT" > "$RUN/sqlserver
 wait_port "$SQL_PORT"
 
 # The site: fastcgi-mono-server4 behind nginx.
-pkill -f "fastcgi-mono-server4.exe /applications=/:$ROOT/web " 2>/dev/null || true
+pkill -f "fastcgi-mono-server4.exe /applications=/:$ROOT/web " 2>/dev/null && while pgrep -f "fastcgi-mono-server4.exe /applications=/:$ROOT/web " >/dev/null; do sleep 0.2; done || true
 [ -f "$RUN/nginx.pid" ] && kill "$(cat "$RUN/nginx.pid")" 2>/dev/null || true
 sleep 0.5
 nohup fastcgi-mono-server4 /applications=/:"$ROOT/web" /socket=tcp:127.0.0.1:$FCGI_PORT /logfile="$RUN/fastcgi.log" /printlog=True > "$RUN/fastcgi.out" 2>&1 &
