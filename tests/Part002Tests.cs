@@ -17,7 +17,7 @@ public class Part002Tests
         var p = new SqlParameter("@p", pid);
         Site.Query("INSERT INTO Process_Rights (Process_Id, User_Id, View_Process, View_Report, Import_Data, Export_Data) VALUES (@p, 1, 1, 1, 0, 1); UPDATE Process SET No_of_Master_Column = 2, No_of_Log_Column = 2 WHERE Pid = @p", p);
         var master = Site.Scalar($"INSERT INTO Process_{pid}_Master (Customer_Name, Phone_No) VALUES ('Cust002', '9800000201'); SELECT SCOPE_IDENTITY()");
-        Site.Query($"INSERT INTO Process_{pid}_Log (Master_Id, Remarks, Agent_Name, Start_Time, Phone_No, CRM_Unique_Id, Unique_Id, Call_Connected) VALUES (@m, 'First', 'agent1', DATEADD(hh, -1, GETDATE()), '9800000201', 'CRM0021', 'U0021', 1), (@m, 'Second', 'agent1', GETDATE(), '9800000201', 'CRM0022', 'U0022', 1);" +
+        Site.Query($"INSERT INTO Process_{pid}_Log (Master_Id, Remarks, Agent_Name, Start_Time, Phone_No, CRM_Unique_Id, Unique_Id, Call_Connected) VALUES (@m, 'First', 'agent1', DATEADD(ss, -10, GETDATE()), '9800000201', 'CRM0021', 'U0021', 1), (@m, 'Second', 'agent1', GETDATE(), '9800000201', 'CRM0022', 'U0022', 1);" +
             $" INSERT INTO Process_{pid}_SubLog (CRM_Unique_Id, Unique_Id, Call_Type, Durn, Rec_File) VALUES ('CRM0021', 'U0021', 'OUT', 1.3, 'rec0021.wav'), ('CRM0022', 'U0022', 'OUT', 0.45, '')", new SqlParameter("@m", master));
         site.Get("cp/AdminReport.aspx");
         site.PostBack(new() { [P + "Process_Name"] = pid.ToString() }, P + "Process_Name");

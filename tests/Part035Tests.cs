@@ -15,7 +15,8 @@ public class Part035Tests
     }
 
     static string Logged(string phone) =>
-        (string)Site.Scalar("SELECT Resp FROM DORDEVO_SMS_API_LOG WHERE PhoneNo = @p", new SqlParameter("@p", phone));
+        // the last request's, a reload's where Mono's leftover abort stopped the first
+        (string)Site.Scalar("SELECT TOP 1 Resp FROM DORDEVO_SMS_API_LOG WHERE PhoneNo = @p ORDER BY LogDate DESC", new SqlParameter("@p", phone));
 
     [Fact]
     public void SendsTheMessageAndLogsTheGatewaysAnswer()

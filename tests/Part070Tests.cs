@@ -3,6 +3,7 @@ using Xunit;
 
 // AfterSaveMELVALINSendEmail.aspx: after a low rating, the dealer of the record gets the template's mail
 // (with the machine category's address in copy), and the mail is logged.
+[Collection("Outside")]
 public class Part070Tests
 {
     [Fact]
@@ -22,7 +23,9 @@ public class Part070Tests
         var id = Convert.ToInt32(Site.Scalar("INSERT INTO Process_970_Master (Machine_Model, Dealer_Code, overall_experience, Machine_Category) VALUES (@n, 'D970', '4', 'BHL'); SELECT SCOPE_IDENTITY()", new SqlParameter("@n", name)));
         Site.Query("INSERT INTO Process_970_Log (Master_Id, CallStatus) VALUES (@m, 'Closed')", new SqlParameter("@m", id));
 
+        using var smtp = new Smtp();
         var html = new Site().Get("AfterSaveMELVALINSendEmail.aspx?Pid=970&Master_Id=" + id);
+        Assert.Contains(smtp.Mails, m => m.Contains("RCPT TO:<dealer970@example.com>"));
 
         Assert.Contains("EMail Send Status", html);
         var log = Site.Query("SELECT To_EMail FROM Email_Log WHERE Subject = @s ORDER BY To_EMail", new SqlParameter("@s", "Rating 4 for " + name + " (Closed)"));

@@ -181,7 +181,6 @@ public partial class AfterSaveMELVALINSendEmail : System.Web.UI.Page
 
                 // SMTP configuration
                 SmtpClient sc = new SmtpClient();
-                sc.UseDefaultCredentials = true;
                 sc.Host = emailServer;
                 sc.Credentials = new NetworkCredential(userName, password);
                 if (enableSsl)

@@ -266,7 +266,6 @@ public partial class Drabetix_nissanverifiedandlostemail : System.Web.UI.Page
                 }
 
                 System.Net.Mail.SmtpClient smtp = new System.Net.Mail.SmtpClient();
-                smtp.UseDefaultCredentials = true;
                 smtp.Host = emailServer;
                 smtp.Credentials = new System.Net.NetworkCredential(userName, password);
 
