@@ -116,4 +116,22 @@ public class Part020Tests
         }
         finally { Site.Query("DELETE FROM CDR WHERE acd_code = @a", new SqlParameter("@a", acd)); }
     }
+
+    // GetAHTASA (sp_GetASA_AHT, a batch that names the bracketed procedure first): today's whole seconds of ringing on
+    // average (ASA) and of talk and wrap-up a call (AHT) in the chosen campaigns.
+    [Fact]
+    public void AhtAsaAveragesTodaysStatesOfTheChosenCampaigns()
+    {
+        var (_, a, b, _) = Calls.Value;
+        Site.Query(@"DECLARE @d datetime = CONVERT(datetime, CONVERT(date, GETDATE()));
+            INSERT INTO AMS_Log (Log_Date, End_Time, Agent_Name, State, Campaign_Id) VALUES (@d, DATEADD(ss, 3, @d), 'aht020', 'Ringing', @a),
+                (@d, DATEADD(ss, 4, @d), 'aht020', 'Ringing', @b), (@d, DATEADD(ss, 10, @d), 'aht020', 'Incoming', @a), (@d, DATEADD(ss, 15, @d), 'aht020', 'Outgoing', @b),
+                (@d, DATEADD(ss, 2, @d), 'aht020', 'Wrapup', @a), (@d, DATEADD(ss, 50, @d), 'aht020', 'Incoming', @a + 1000000)", new SqlParameter("@a", a), new SqlParameter("@b", b));
+        try
+        {
+            var row = Rows(new Site().PostJson("SOLNORIADashboard.aspx/GetAHTASA", $"{{\"CampaignIds\":[\"{a}\",\"{b}\"]}}")).Single();
+            Assert.Equal(new[] { 3, 13, 2 }, new[] { "ASA", "AHT", "Calls" }.Select(c => (int)row[c]));
+        }
+        finally { Site.Query("DELETE FROM AMS_Log WHERE Agent_Name = 'aht020'"); }
+    }
 }

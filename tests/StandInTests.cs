@@ -128,4 +128,30 @@ public class StandInTests
         }
         finally { Site.Query($"DROP PROCEDURE {n}_p; DROP TYPE {n}_rows"); }
     }
+
+    // A batch that begins with a procedure's bracketed name calls it (EXEC implied) with the arguments after it; its name in any case.
+    [Fact]
+    public void ABatchThatBeginsWithAProcedureNameCallsIt()
+    {
+        Site.Query($"CREATE PROCEDURE {n}_p @a varchar(10), @b int AS SELECT @a + ':' + CAST(@b AS varchar)");
+        try { Assert.Equal("x:2", Site.Scalar($"[{n.ToUpperInvariant()}_P] 'x', 2")); }
+        finally { Site.Query($"DROP PROCEDURE {n}_p"); }
+    }
+
+    // AVG of whole numbers is a whole number, truncated toward zero, as SQL Server gives it; of decimals it keeps the fraction.
+    [Fact]
+    public void AnAverageOfWholeNumbersIsAWholeNumber()
+    {
+        var r = Site.Query("SELECT AVG(x), AVG(-x), AVG(CAST(x AS decimal(10,2))) FROM (VALUES (1), (2), (2)) v(x)").Rows[0];
+        Assert.Equal((1L, -1L), (Convert.ToInt64(r[0]), Convert.ToInt64(r[1])));
+        Assert.Equal(1.67m, Math.Round((decimal)r[2], 2));
+    }
+
+    // A select item's alias names its column as written, though the item spells that name otherwise.
+    [Fact]
+    public void AnAliasNamesItsColumnAsWritten()
+    {
+        var t = Site.Query("SELECT CONVERT(varchar, log_date, 103) Log_Date, CASE WHEN n = 'a' THEN 1 END [N], status AS STATUS FROM (SELECT GETDATE() log_date, 'a' n, 'x' status) q");
+        Assert.Equal(new[] { "Log_Date", "N", "STATUS" }, t.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
+    }
 }

@@ -486,6 +486,11 @@ static class Rw
                 {
                     o.Add(Raw("CAST(count(" + Join(Funcs(t.GetRange(i + 2, cc - i - 2))) + ") AS integer)")); i = cc; continue;
                 }
+                // AVG of whole numbers is a whole number (truncated), as SQL Server gives it: sum / count, in the argument's type.
+                if (w == "avg" && Rw.Match(t, i + 1) is int ac && !(ac + 1 < t.Count && t[ac + 1].Is("OVER")))
+                {
+                    var a = Join(Funcs(t.GetRange(i + 2, ac - i - 2))); o.Add(Raw("(sum(" + a + ") / NULLIF(count(" + a + "), 0))")); i = ac; continue;
+                }
                 if (w is "convert" or "try_convert" or "cast" or "try_cast" or "iif" or "char" or "nchar" || DateFns.Contains(w))
                 {
                     int close = Match(t, i + 1);
@@ -546,14 +551,17 @@ static class Rw
     // Names used in the query text (not as function names): lower -> spelling; and names used as functions.
     public static (Dictionary<string, string> names, HashSet<string> funcs) Spellings(List<Tok> t)
     {
-        var names = new Dictionary<string, string>(); var funcs = new HashSet<string>();
+        var names = new Dictionary<string, string>(); var funcs = new HashSet<string>(); var aliases = new HashSet<string>();
         for (int i = 0; i < t.Count; i++)
         {
             if (!t[i].IsIdent) continue;
             string l = t[i].T.ToLowerInvariant();
             if (t[i].K == K.Word && i + 1 < t.Count && t[i + 1].IsOp("(")) { funcs.Add(l); continue; }
             if (t[i].K == K.Word && Keywords.Contains(l)) continue;
-            names.TryAdd(l, t[i].T);
+            // a select item's alias (x AS Name, x [Name]) names its column as written, though x spells it otherwise; the first one stands
+            bool alias = i > 1 && (t[i - 1].IsAny("AS", "END") || t[i - 1].K is K.Str or K.Num || t[i - 1].IsIdent && !Keywords.Contains(t[i - 1].T.ToLowerInvariant()) || t[i - 1].IsOp(")"))
+                && (i + 1 == t.Count || t[i + 1].IsOp(",") || t[i + 1].IsAny("FROM", "INTO"));
+            if (alias && aliases.Add(l)) names[l] = t[i].T; else names.TryAdd(l, t[i].T);
         }
         return (names, funcs);
     }

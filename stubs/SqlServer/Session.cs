@@ -189,7 +189,7 @@ class Session : IDisposable
         if (f.IsAny("CREATE", "ALTER") && s1.Is("VIEW")) { CreateView(t, sc); return; }
         int top = s1.Is("TOP") && t.Count > 3 ? (t[2].IsOp("(") ? Rw.Match(t, 2) + 1 : 3) : 1;   // SELECT TOP 1 @v = ..
         if (f.Is("SELECT") && t.Count > top + 1 && t[top].K == K.Var && t[top + 1].IsOp("=")) { AssignSelect(t, sc, top); return; }
-        if (f.K == K.Word && !f.IsAny("SELECT", "INSERT", "UPDATE", "DELETE", "TRUNCATE", "DROP", "WITH", "CREATE", "ALTER", "MERGE")
+        if (f.IsIdent && !f.IsAny("SELECT", "INSERT", "UPDATE", "DELETE", "TRUNCATE", "DROP", "WITH", "CREATE", "ALTER", "MERGE")
             && !(s1.IsOp(".") || s1.IsOp("=") || s1.IsOp("(")))
         { ExecProc(t, sc); return; }
         Statement(t, sc);
