@@ -11,7 +11,8 @@ public class Part313Tests
     {
         var site = Part043Tests.SignedInAdmin();
         var json = site.PostJson("Admin/LiveMonitoring.aspx/GetCpuAndRam", "{}");
-        var m = System.Text.RegularExpressions.Regex.Match(json, "ramAv\\\\\":(\\d+),\\\\\"cpu\\\\\":(\\d+),\\\\\"TotalRam\\\\\":(\\d+),\\\\\"RamUsed\\\\\":(\\d+),\\\\\"RamUsedper\\\\\":(\\d+)");
+        // cpu: what Mono's "% Processor Time" counter gives, which can come back -1 between two close samples
+        var m = System.Text.RegularExpressions.Regex.Match(json, "ramAv\\\\\":(\\d+),\\\\\"cpu\\\\\":(-?\\d+),\\\\\"TotalRam\\\\\":(\\d+),\\\\\"RamUsed\\\\\":(\\d+),\\\\\"RamUsedper\\\\\":(\\d+)");
         Assert.True(m.Success, json);
         int available = int.Parse(m.Groups[1].Value), total = int.Parse(m.Groups[3].Value);
         Assert.True(total > 0 && available <= total);
