@@ -1,7 +1,7 @@
 #!/usr/bin/env python3
 """Runs the schema-update pages once, as the admin would: signs in on Login.aspx, then on each Updates page
 presses Update and confirms with the admin password. Used by start.sh on a fresh database."""
-import html, http.cookiejar, re, sys, urllib.parse, urllib.request
+import html, http.cookiejar, re, sys, time, urllib.error, urllib.parse, urllib.request
 
 site = sys.argv[1]
 password = sys.argv[2] if len(sys.argv) > 2 else 'admin'
@@ -18,7 +18,14 @@ def post_back(url, page, fields):
     form.update(fields)
     return fetch(url, form)
 
-url, page = fetch(site + '/Login.aspx')
+for attempt in range(60):  # nginx answers 502 until the site server takes its first request
+    try:
+        url, page = fetch(site + '/Login.aspx')
+        break
+    except urllib.error.HTTPError as e:
+        if e.code != 502 or attempt == 59:
+            raise
+        time.sleep(1)
 url, page = post_back(url, page, {'AdminUserName': 'admin', 'AdminPassword': password,
                                   'imgBtnLoginAdmin.x': '1', 'imgBtnLoginAdmin.y': '1'})
 # Reset_AllPrimaryKey (ResetAllPrimaryKey) opens on its confirm step; it adds the auto_e_no keys that Updates joins on.
