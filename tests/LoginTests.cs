@@ -11,6 +11,16 @@ public class LoginTests
         return site;
     }
 
+    // agent1's sign-in, the user name posted back first (its TextChanged binds the agent's process and campaigns), as in a browser.
+    internal static Site Agent()
+    {
+        var site = new Site();
+        site.Get("Login.aspx");
+        site.PostBack(new() { ["txtUserName"] = "agent1" }, "txtUserName");
+        site.PostBack(new() { ["txtUserName"] = "agent1", ["txtPassword"] = "agent1", ["ddlExtention"] = "101", ["ddlProcess"] = "1", ["ddlCampaign"] = "1", ["imgBtnLogin.x"] = "5", ["imgBtnLogin.y"] = "5" });
+        return site;
+    }
+
     [Fact]
     public void AdminSignsInAndLandsOnTheAdminHomeBehindTheLicenceCheck()
     {
@@ -33,11 +43,7 @@ public class LoginTests
     [Fact]
     public void AgentSignInStopsAtTheExpiredLicence()
     {
-        var site = new Site();
-        site.Get("Login.aspx");
-        // The user name posts back first (its TextChanged binds the agent's process and campaigns), as in a browser.
-        site.PostBack(new() { ["txtUserName"] = "agent1" }, "txtUserName");
-        site.PostBack(new() { ["txtUserName"] = "agent1", ["txtPassword"] = "agent1", ["ddlExtention"] = "101", ["ddlProcess"] = "1", ["ddlCampaign"] = "1", ["imgBtnLogin.x"] = "5", ["imgBtnLogin.y"] = "5" });
+        var site = Agent();
         Assert.Contains("Your software has already expired", site.Html);
     }
 
@@ -54,10 +60,7 @@ public class LoginTests
             var key = Convert.ToHexString(System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(number + "0010" + "0002" + "15032020")))[..30];
             Site.Query("UPDATE Company_Setup SET Software_Key = @k, Max_Agent = @m, SW_Modules = @s, AMC_Upto = @a, isDemo = @d",
                 new("@k", coded(key)), new("@m", coded("10")), new("@s", coded("2")), new("@a", coded("03/15/2020")), new("@d", coded("2")));
-            var site = new Site();
-            site.Get("Login.aspx");
-            site.PostBack(new() { ["txtUserName"] = "agent1" }, "txtUserName");
-            site.PostBack(new() { ["txtUserName"] = "agent1", ["txtPassword"] = "agent1", ["ddlExtention"] = "101", ["ddlProcess"] = "1", ["ddlCampaign"] = "1", ["imgBtnLogin.x"] = "5", ["imgBtnLogin.y"] = "5" });
+            var site = Agent();
             Assert.Contains("Your software has already expired", site.Html);
         }
         finally

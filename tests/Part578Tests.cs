@@ -8,10 +8,7 @@ public class Part578Tests
     [Fact]
     public void AgentStoppedAtTheLicenceFindsNoRecords()
     {
-        var site = new Site();
-        site.Get("Login.aspx");
-        site.PostBack(new() { ["txtUserName"] = "agent1" }, "txtUserName");
-        site.PostBack(new() { ["txtUserName"] = "agent1", ["txtPassword"] = "agent1", ["ddlExtention"] = "101", ["ddlProcess"] = "1", ["ddlCampaign"] = "1", ["imgBtnLogin.x"] = "5", ["imgBtnLogin.y"] = "5" });
+        var site = LoginTests.Agent();
         Assert.Contains("Your software has already expired", site.Html);
 
         site.Get("PreviewRecReport.aspx?recordPerPageQ=0&ReportName=Call Log With Recording");

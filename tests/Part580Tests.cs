@@ -8,10 +8,7 @@ public class Part580Tests
     [Fact]
     public void AgentStoppedAtTheLicenceIsSentBackToSignIn()
     {
-        var site = new Site();
-        site.Get("Login.aspx");
-        site.PostBack(new() { ["txtUserName"] = "agent1" }, "txtUserName");
-        site.PostBack(new() { ["txtUserName"] = "agent1", ["txtPassword"] = "agent1", ["ddlExtention"] = "101", ["ddlProcess"] = "1", ["ddlCampaign"] = "1", ["imgBtnLogin.x"] = "5", ["imgBtnLogin.y"] = "5" });
+        var site = LoginTests.Agent();
         Assert.Contains("Your software has already expired", site.Html);
 
         site.Get("CallWaiting1.aspx");
