@@ -2016,7 +2016,7 @@ CREATE TABLE dbo.Report_Schedular_Master ([Report_Id] [int] IDENTITY(1,1) NOT NU
     [Mail_Body] [nvarchar](max) NULL, [Schedule_Time] [varchar](10) NULL, [Email_Acc] [int] NULL, [Time_Stamp] [timestamp] NULL)
 GO
 
--- Issue 24
+-- Tables of left-out copies (parts 001-199) built as their own pages or pieces.
 -- 176_part (FullEmail.aspx): the mails of the accounts, one conversation a row.
 CREATE TABLE Email_Conversation_Master (Conversation_Id int IDENTITY(1,1) NOT NULL PRIMARY KEY, Conversation_Date datetime NULL, Account_Id int NULL,
     [From] varchar(320) NULL, [To] nvarchar(max) NULL, [Subject] nvarchar(max) NULL, [Conversation] nvarchar(max) NULL)
@@ -2061,7 +2061,7 @@ CREATE TABLE View_ModelMaster (MKTMODELID int NULL, MKTMODEL varchar(100) NULL, 
 GO
 CREATE TABLE Dealer_details (Dealer_code varchar(30) NULL, Delership_Name varchar(100) NULL, Type varchar(10) NULL, Tehsil_Id varchar(20) NULL)
 GO
--- Issue 25
+-- Tables of left-out copies (parts 200-399) built as their own pages or pieces.
 -- 238_part (cppotpvarification.aspx): the flexi EMI offers whose OTP the IVR reads and confirms.
 CREATE TABLE dbo.Flexi_IVR_OTP_Confirmation ([ID] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [OTP] [varchar](10) NULL, [EMI_Tenure] [varchar](50) NULL, [EMI] [varchar](50) NULL,
     [Amount] [varchar](50) NULL, [CardLastFourDigit] [varchar](4) NULL, [ExtNo] [varchar](20) NULL, [PhoneNo] [varchar](20) NULL, [API_Status] [varchar](50) NULL, [Update_Time] [datetime] NULL)
@@ -2083,7 +2083,7 @@ GO
 CREATE TABLE dbo.Drabetix_Model_Details ([Drabetix_Series] [varchar](100) NULL)
 GO
 
--- Procedures that built pages run (issue 22, part A)
+-- Procedures that built pages run: admin dashboards, reports and monitors
 
 -- Admin/QuickLinks.aspx: the database's use, in three result sets taken by position: its totals (name, tables, rows,
 -- procedures), the rows of each table, and each table's indexes. The rows are counted table by table.
@@ -2503,7 +2503,7 @@ BEGIN
 END
 GO
 
--- Procedures that built pages run (issue 22, part B)
+-- Procedures that built pages run: calling sheets, agent consoles and APIs
 
 -- TORRELIAAgentCallingEvladex.aspx (201_part): the calling sheet of customer @Phone, in the process of the extension on a
 -- call with that number (else of agent @AgentName). 'Master_Data': the customer's phone numbers, one row a phone form
@@ -3256,7 +3256,7 @@ BEGIN
 END
 GO
 
--- Issue 26
+-- Tables of left-out copies (parts 400-588) built as their own pages or pieces.
 -- 401_part (sbicotpvarification.aspx): the EMI offers whose OTP the IVR reads and confirms.
 CREATE TABLE dbo.Encash_IVR_OTP_Confirmation ([ID] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY, [OTP] [varchar](10) NULL, [EMI_Tenure] [varchar](50) NULL, [EMI] [varchar](50) NULL,
     [Amount] [varchar](50) NULL, [CardLastFourDigit] [varchar](4) NULL, [IVR_Lang] [varchar](50) NULL, [ExtNo] [varchar](20) NULL, [PhoneNo] [varchar](20) NULL, [API_Status] [varchar](50) NULL, [Update_Time] [datetime] NULL)
@@ -3311,7 +3311,7 @@ CREATE TABLE dbo.BTonEMI_IVR_OTP_Confirmation ([ID] [int] IDENTITY(1,1) NOT NULL
     [CardLastFourDigit] [varchar](4) NULL, [IVR_Lang] [varchar](50) NULL, [API_Status] [varchar](50) NULL, [Update_Time] [datetime] NULL)
 GO
 
--- Issue 24 (021, 131)
+-- Procedures of left-out copies built as their own pages (021, 131).
 -- QA_TL1.aspx (021_part): the audits (QA_AgentDetails) of process @Process by auditor @Auditor_Name ('': any), audited from
 -- @FromDate to @ToDate (MM/dd/yyyy, '': open), or with neither date in the last @TimePeriod hours (the page sends 8 when it
 -- has none), newest first; its grid's Logs button opens one by Q_id (QA_LogDetailsWithQ_ID), its Recording button RecordingUrl.

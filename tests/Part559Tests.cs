@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 // 559_part: Admin/DratelioClinic_new.aspx, process 2's package orders still confirmed (Package_Order, Package_Log):
-// ticked orders are dispatched or rejected, each change logged, or sent to the print view (Admin/ViewPrint.aspx).
+// ticked orders are dispatched or rejected, each change logged, or sent to the print view (Admin/ViewPrint_new.aspx, 323's page).
 public class Part559Tests
 {
     [Fact]
@@ -31,7 +31,7 @@ public class Part559Tests
         Assert.Equal("Reject order", Site.Scalar("SELECT TOP 1 status FROM package_log WHERE order_id = @a ORDER BY id DESC", new SqlParameter("@a", tag + "A")));
 
         admin.PostBack(new() { [Tick(ids[2])] = "on", ["btnprint"] = "Print" });
-        Assert.EndsWith("/Admin/ViewPrint.aspx", admin.Address.AbsolutePath);
+        Assert.EndsWith("/Admin/ViewPrint_new.aspx", admin.Address.AbsolutePath);
         Site.Query("DELETE FROM package_order WHERE order_id LIKE @t; DELETE FROM package_log WHERE order_id LIKE @t", new SqlParameter("@t", tag + "%"));
     }
 }

@@ -118,7 +118,6 @@
 <asp:ImageButton ID="ImgBtnATransfer" runat="server" OnClick="ImgBtnATransfer_Click1" />
 <asp:ImageButton ID="imgBtnVcall" runat="server" OnClick="imgBtnVcall_Click" />
 <asp:ImageButton ID="ImgBtnWhatsApp" runat="server" OnClick="ImgBtnWhatsApp_Click" />
-<asp:CheckBox ID="Use_Evvatra" runat="server" Visible="false" />
 <asp:TextBox ID="txtTransferNo" runat="server" />
 <asp:ImageButton ID="Dial1" runat="server" OnClick="Dial1_Click" />
 <asp:ImageButton ID="ImgBtnCallHangup" runat="server" OnClick="ImgBtnCallHangup_Click" />

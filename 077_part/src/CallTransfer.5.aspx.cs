@@ -12,6 +12,10 @@ using System.Web.UI.HtmlControls;
 
 public partial class CallTransfer : MyDataPage
 {
+    private static string SqlQuote(string value)
+    {
+        return value == null ? "" : value.Replace("'", "''");
+    }
 
     public void SendByEmail(DataTable dataTableMaster, DataTable dataTableLog)
     {
@@ -445,9 +449,5 @@ public partial class CallTransfer : MyDataPage
             }
         }
         return false;
-    }
-    private static string SqlQuote(string value)
-    {
-        return value == null ? "" : value.Replace("'", "''");
     }
 }

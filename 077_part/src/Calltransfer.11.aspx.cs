@@ -264,11 +264,6 @@ public partial class CallTransfer : MyDataPage
             ddlSelectDropDown.SelectedIndex = -1;
     }
 
-
-    #region Firebase Function
-
-    #endregion
-
     //Method to State Apply When call From CallWaiting Page
     public void ApplyBreakManualDialOn(string callfrom)
     {

@@ -13,7 +13,6 @@ using System.Web.UI.WebControls;
 public partial class CallTransfer
 {
     DataTable dtex;
-    protected CheckBox Use_Evvatra;
     protected ImageButton imgBtnVcall;
 
     protected void gvLogTable_gvsmsemailwa(object sender, GridViewRowEventArgs e)

@@ -116,6 +116,53 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
         Session["Pick_Time"] = Session["Start_Time"] = Session["FromCAllWaiting"] = Session["CRM_UNIQUE_ID"] = Session["Phone_No"] = Session["SrNo"] = Session["CallBackPhoneNo"] = Session["CallBackTime"] = Session["CallAgainType"] = Session["LogId"] = Session["dialerincoming"] = Session["Master_Id"] = null;
     }
 
+    protected void gvLogTable_RowDataBound(object sender, GridViewRowEventArgs e)
+    {
+        if (e.Row.RowType == DataControlRowType.DataRow)
+        {
+            var callType = dtProcessLogTemp.Rows[e.Row.RowIndex]["CallType"].ToString().Trim();
+            if (callType.ToUpper() == "FB CHAT")
+            {
+                e.Row.Cells[1].Text = "<a style='color:#3b579d;font-size: 18px;cursor:pointer;' onclick='showOmniDetail(`" + dtProcessLogTemp.Rows[e.Row.RowIndex]["Log_Id"] + "`)' ><i class='fa fa-facebook-square'></i></a>";
+            }
+            else if (callType.ToUpper() == "TWITTER")
+            {
+                e.Row.Cells[1].Text = "<a style='color:#5ca9dd;font-size: 18px;cursor:pointer;' onclick='showOmniDetail(`" + dtProcessLogTemp.Rows[e.Row.RowIndex]["Log_Id"] + "`)' ><i class='fa fa-twitter-square'></i></a>";
+            }
+            else if (callType.ToUpper() == "CHAT")
+            {
+                e.Row.Cells[1].Text = "<a style='color:#FF9800;font-size: 18px;cursor:pointer;' onclick='showOmniDetail(`" + dtProcessLogTemp.Rows[e.Row.RowIndex]["Log_Id"] + "`)' ><i class='fa fa-comments'></i></a>";
+            }
+            else if (callType.ToUpper() == "WHATSAPP")
+            {
+                e.Row.Cells[1].Text = "<a style='color:#449b44;font-size: 18px;cursor:pointer;' onclick='showOmniDetail(`" + dtProcessLogTemp.Rows[e.Row.RowIndex]["Log_Id"] + "`)' ><i class='fa fa-whatsapp'></i></a>";
+            }
+            else
+            {
+                e.Row.Cells[1].Text = "<span style='color:#04c28f;font-size: 18px;'><i class='fa fa-phone-square'></i></span>";
+            }
+
+            #region Agent Location
+            if (dtProcessLogTemp.Columns.Contains("SAN_Lat") && dtProcessLogTemp.Columns.Contains("SAN_Long"))
+            {
+                HyperLink SANAgentLoc = (HyperLink)e.Row.FindControl("SANAgentLoc");
+                SANAgentLoc.Text = "Loc<img src='../Images/location.png'/>";
+                if (dtProcessLogTemp.Rows[e.Row.RowIndex]["SAN_Lat"].ToString() != "")
+                {
+                    SANAgentLoc.Visible = true;
+                }
+
+                SANAgentLoc.NavigateUrl = "https://www.google.co.in/maps/place/" + dtProcessLogTemp.Rows[e.Row.RowIndex]["SAN_Lat"].ToString() + "," + dtProcessLogTemp.Rows[e.Row.RowIndex]["SAN_Long"].ToString();
+
+
+                if (SANAgentLoc.NavigateUrl == "")
+                {
+                    SANAgentLoc.Visible = false;
+                }
+            }
+            #endregion
+        }
+    }
 
     [WebMethod(EnableSession = true)]
     [System.Web.Script.Services.ScriptMethod()]
@@ -194,52 +241,5 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
     {
         public string[] data { get; set; }
         public string message { get; set; }
-    }
-    protected void gvLogTable_RowDataBound(object sender, GridViewRowEventArgs e)
-    {
-        if (e.Row.RowType == DataControlRowType.DataRow)
-        {
-            var callType = dtProcessLogTemp.Rows[e.Row.RowIndex]["CallType"].ToString().Trim();
-            if (callType.ToUpper() == "FB CHAT")
-            {
-                e.Row.Cells[1].Text = "<a style='color:#3b579d;font-size: 18px;cursor:pointer;' onclick='showOmniDetail(`" + dtProcessLogTemp.Rows[e.Row.RowIndex]["Log_Id"] + "`)' ><i class='fa fa-facebook-square'></i></a>";
-            }
-            else if (callType.ToUpper() == "TWITTER")
-            {
-                e.Row.Cells[1].Text = "<a style='color:#5ca9dd;font-size: 18px;cursor:pointer;' onclick='showOmniDetail(`" + dtProcessLogTemp.Rows[e.Row.RowIndex]["Log_Id"] + "`)' ><i class='fa fa-twitter-square'></i></a>";
-            }
-            else if (callType.ToUpper() == "CHAT")
-            {
-                e.Row.Cells[1].Text = "<a style='color:#FF9800;font-size: 18px;cursor:pointer;' onclick='showOmniDetail(`" + dtProcessLogTemp.Rows[e.Row.RowIndex]["Log_Id"] + "`)' ><i class='fa fa-comments'></i></a>";
-            }
-            else if (callType.ToUpper() == "WHATSAPP")
-            {
-                e.Row.Cells[1].Text = "<a style='color:#449b44;font-size: 18px;cursor:pointer;' onclick='showOmniDetail(`" + dtProcessLogTemp.Rows[e.Row.RowIndex]["Log_Id"] + "`)' ><i class='fa fa-whatsapp'></i></a>";
-            }
-            else
-            {
-                e.Row.Cells[1].Text = "<span style='color:#04c28f;font-size: 18px;'><i class='fa fa-phone-square'></i></span>";
-            }
-
-            #region Agent Location
-            if (dtProcessLogTemp.Columns.Contains("SAN_Lat") && dtProcessLogTemp.Columns.Contains("SAN_Long"))
-            {
-                HyperLink SANAgentLoc = (HyperLink)e.Row.FindControl("SANAgentLoc");
-                SANAgentLoc.Text = "Loc<img src='../Images/location.png'/>";
-                if (dtProcessLogTemp.Rows[e.Row.RowIndex]["SAN_Lat"].ToString() != "")
-                {
-                    SANAgentLoc.Visible = true;
-                }
-
-                SANAgentLoc.NavigateUrl = "https://www.google.co.in/maps/place/" + dtProcessLogTemp.Rows[e.Row.RowIndex]["SAN_Lat"].ToString() + "," + dtProcessLogTemp.Rows[e.Row.RowIndex]["SAN_Long"].ToString();
-
-
-                if (SANAgentLoc.NavigateUrl == "")
-                {
-                    SANAgentLoc.Visible = false;
-                }
-            }
-            #endregion
-        }
     }
 }

@@ -11,9 +11,46 @@ using System.Web.UI.WebControls;
 
 public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequiresSessionState
 {
+    garterix garterixObj = new garterix();
+    DataTable dtProcessMaster_Act = new DataTable();
+
+    public DataTable dtSubDDLDetails = new DataTable();
+    public DataTable dtMailDetail = new DataTable();
+    private string orderBy = " ORDER BY No_Of_Attempts,SrNo ";
+
+    private string sHangupCauseCode = "";
+
     private static string SqlQuote(string value)
     {
         return (value ?? "").Replace("'", "''");
+    }
+
+    public void ApplyBreakManualDialOn(string callfrom)
+    {
+        if (ddlBreak1.SelectedIndex > 0)
+        {
+            UpdateCRMState("Break", ddlBreak1.SelectedItem.Text, FunctionClassObj.StringToInt(ddlBreak1.SelectedValue));
+            CallEvvaTraFunctions("", "Break");
+        }
+        if (ManualDialOn.Checked)
+        {
+            FunctionClassObj.ExecuteCommand("INSERT INTO AMS_Log(Log_Date,Extention_No,Agent_Name,State,Duration,Caller_Id,Called_No,Pid,Campaign_Id,End_Time,Break_Id)  Values(GETDATE(),'" + SqlQuote(Convert.ToString(Session["Extention_No"])) + "','" + SqlQuote(Convert.ToString(Session["Agent_Name"])) + "','Manual Dial On','00:00:00',NULL,NULL,'" + SqlQuote(Convert.ToString(Session["Pid"])) + "','" + SqlQuote(Convert.ToString(Session["CampaignId"])) + "',GETDATE(),NULL)");
+            FunctionClassObj.ExecuteCommand("UPDATE Admin_Extention_Master SET Manual_On = 1 WHERE Extention_No = '" + SqlQuote(Session["Extention_No"].ToString()) + "'");
+        }
+        if (callfrom == "SaveNext" && ddlBreak1.SelectedIndex > 0)
+        {
+            SessionNull();
+            Response.Redirect("CallWaiting.aspx", false);
+        }
+        if (!(ddlBreak1.SelectedIndex > 0 && ManualDialOn.Checked))
+        {
+            CallEvvaTraFunctions("Ready", "Ready");
+        }
+    }
+
+    public void SessionNull()
+    {
+        Session["Pick_Time"] = Session["Start_Time"] = Session["FromCAllWaiting"] = Session["CRM_UNIQUE_ID"] = Session["Phone_No"] = Session["SrNo"] = Session["CallBackPhoneNo"] = Session["CallBackTime"] = Session["CallAgainType"] = Session["LogId"] = Session["dialerincoming"] = Session["Master_Id"] = null;
     }
 
     protected void gvLogTable_RowDataBound(object sender, GridViewRowEventArgs e)
@@ -57,6 +94,89 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
             }
         }
     }
+
+    [WebMethod(EnableSession = true)]
+    [ScriptMethod]
+    public static string OmniLog(string LogId, string PId)
+    {
+        try
+        {
+            DataTable dt = new DataTable();
+            FunciotnClass FuncObj = new FunciotnClass();
+            string json = string.Empty;
+            if (LogId != "" && !string.IsNullOrEmpty(PId) && PId.All(char.IsDigit))
+            {
+                dt = FuncObj.GetData("select * from process_" + PId + "_Omni where logid='" + SqlQuote(LogId) + "'");
+            }
+            if (dt.Rows.Count > 0)
+            {
+                json = JsonConvert.SerializeObject(dt);
+                return json;
+            }
+            else
+            {
+                return "101";
+            }
+        }
+        catch (Exception ex)
+        {
+            return "401";
+        }
+    }
+
+    #region SAN
+    public class getCls
+    {
+        public string[] data { get; set; }
+        public string message { get; set; }
+    }
+
+    #endregion
+
+    #region Evvatra Functions
+
+    public void CallEvvaTraFunctions(string PhoneNo, string state)
+    {
+        if (FunctionClassObj.ExecuteScalar("SELECT ISNULL(Use_Evvatra,0) FROM Process WHERE PID=" + lblprocessid.Text) == 1)
+        {
+            if (state == "Dial")
+            {
+                string status = garterixObj.DialNo(txtExtensionNo.Text, PhoneNo, did_no_out.Text, lblprocessid.Text);
+
+                if (status.Contains("success"))
+                {
+                }
+                else
+                {
+                    DisplayMessage(status.ToString());
+                    if (status.Contains("DND"))
+                        FunctionClassObj.ExecuteCommand("UPDATE ADMIN_EXTENTION_MASTER SET ext_hangup_cause='-1' WHERE Extention_No='" + SqlQuote(txtExtensionNo.Text) + "'");
+                }
+            }
+            else if (state == "Hangup")
+            {
+                garterixObj.HangupCall(txtExtensionNo.Text, lblprocessid.Text);
+            }
+            else if (state == "Mute")
+            {
+                garterixObj.MuteUnmuteCall(txtExtensionNo.Text, "mute", lblprocessid.Text);
+            }
+            else if (state == "UnMute")
+            {
+                garterixObj.MuteUnmuteCall(txtExtensionNo.Text, "unmute", lblprocessid.Text);
+            }
+            else if (state == "Break")
+            {
+                garterixObj.CallGarteRixAPI(txtExtensionNo.Text, lblCampaignName.Text, "break", lblprocessid.Text);
+            }
+            else if (state == "Ready")
+            {
+                garterixObj.CallGarteRixAPI(txtExtensionNo.Text, lblCampaignName.Text, "ready", lblprocessid.Text);
+            }
+        }
+    }
+
+    #endregion
 
     protected void DropDown_Campaign_SelectedIndexChanged(object sender, EventArgs e)
     {

@@ -68,7 +68,7 @@ public partial class Admin_DratelioClinic_new : MyDataPage
             Session["str_masterid"] = str_m;
             Session["str_orderid"] = str_ord;
 
-            Response.Redirect("ViewPrint.aspx");
+            Response.Redirect("ViewPrint_new.aspx");
         }
         else
         {
