@@ -1,7 +1,7 @@
 using System.Data.SqlClient;
 using Xunit;
 
-// Evladex/Taltatra_DolphinApi.aspx: signs in at the insurer (TaltatraDolphinTokenUrl), asks its proposal tracker
+// Evladex/Taltatra/dolphinapi.aspx: signs in at the insurer (TaltatraDolphinTokenUrl), asks its proposal tracker
 // (TaltatraDolphinApiUrl) about a phone number with an AES-encrypted payload, and logs both calls.
 [Collection("Outside")]
 public class Part388Tests
@@ -13,7 +13,7 @@ public class Part388Tests
         // The stand-in answers both calls alike: a token, and so no encrypted payload for the tracker's answer.
         using var insurer = new Outside("{\"response\":{\"payload\":{\"accessToken\":\"tok1\"}}}");
 
-        var reply = new Site().Get($"Evladex/Taltatra_DolphinApi.aspx?PhoneNo=9800012345&proposalNumber={proposal}");
+        var reply = new Site().Get($"Evladex/Taltatra/dolphinapi.aspx?PhoneNo=9800012345&proposalNumber={proposal}");
 
         Assert.Equal("{\"status\":\"SANfailed\",\"data\":{\"errorMsg\":\"Error in Dolphin API\"}}", reply);
         Assert.Equal(2, insurer.Requests.Count);
