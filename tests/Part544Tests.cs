@@ -78,7 +78,7 @@ public class Part544Tests
     {
         var (pid, cid, source) = ProcessWithLeads("('9854400001', 'Anil'), ('9854400002', 'Bina'), ('9854400001', 'Anil again')");
         var site = ImportQuery(pid, cid, source);
-        Assert.Contains("1 duplicate records found", site.Html);
+        Assert.Contains("1 duplicate records found in your excel file.<br/>2 Record(s) inserted", site.Html);
 
         var leads = Site.Query($"SELECT M.Phone_No, M.Customer_Name FROM Process_{pid}_Master M JOIN Campaign_{pid}_Mapping C ON C.Customer_Id = M.Master_Id WHERE C.Campaign_Id = @c ORDER BY M.Phone_No",
             new SqlParameter("@c", cid)).Rows;

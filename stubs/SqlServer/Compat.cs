@@ -288,6 +288,10 @@ CREATE OR REPLACE FUNCTION object_id(text, text) RETURNS integer LANGUAGE sql ST
 CREATE OR REPLACE FUNCTION col_length(text, text) RETURNS integer LANGUAGE sql STABLE AS
   'SELECT max_length FROM tsql_cols WHERE table_name = $1::citext AND name = $2::citext LIMIT 1';
 
+-- The PBX's database, the linked server sanippbx, whose OPENQUERY reads its own call records here, apart from the dialer's CDR.
+CREATE SCHEMA IF NOT EXISTS sanippbx;
+CREATE TABLE IF NOT EXISTS sanippbx.cdr (calldate timestamp, src citext, uniqueid citext, userfield citext, lastapp citext, disposition citext);
+
 CREATE SCHEMA IF NOT EXISTS sys;
 CREATE OR REPLACE VIEW sys.objects AS SELECT name, object_id, type, 1 AS schema_id, parent_object_id, create_date, create_date AS modify_date,
   (CASE type WHEN 'U' THEN 'USER_TABLE' WHEN 'V' THEN 'VIEW' WHEN 'P' THEN 'SQL_STORED_PROCEDURE' WHEN 'TR' THEN 'SQL_TRIGGER' ELSE 'SQL_SCALAR_FUNCTION' END)::citext AS type_desc

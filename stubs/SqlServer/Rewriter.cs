@@ -193,11 +193,12 @@ static class Rw
     // ---------- statement rewrite ----------
     public static string Rewrite(List<Tok> t)
     {
-        // OPENQUERY(linked, 'query'): the linked server's tables stand in this database; its query runs as a derived table.
+        // OPENQUERY(linked, 'query'): the linked server's query runs as a derived table, on its own schema's tables where it has
+        // one here (LinkedSchemas), else on this database's, which stand in for its tables.
         for (int i = 0; i + 5 < t.Count; i++)
             if (t[i].Is("OPENQUERY") && t[i + 1].IsOp("(") && t[i + 4].K == K.Str && t[i + 5].IsOp(")"))
             {
-                var q = t[i + 4].T;
+                var q = Join(LinkedQuery(Lex(t[i + 4].T), LinkedSchemas.Contains(t[i + 2].T) ? t[i + 2].T.ToLowerInvariant() : null));
                 t.RemoveRange(i, 6);
                 t.Insert(i, Raw("(" + q + ") AS openquery" + i));
             }
@@ -225,6 +226,28 @@ static class Rw
         }
         if (t.Count > 3 && t[0].Is("UPDATE") && t[1].IsIdent && t[2].Is("SET")) t = UpdateFrom(t);
         return Join(t);
+    }
+
+    // The linked servers whose tables are their own schema's here (made in Compat): the PBX's database.
+    static readonly HashSet<string> LinkedSchemas = new(StringComparer.OrdinalIgnoreCase) { "sanippbx" };
+
+    // A linked server's query, in MySQL: its CONVERT(x, type) is CAST(x AS type) (SIGNED a bigint); a table that it reads
+    // (FROM t, JOIN t) is the schema's, where there is one.
+    static List<Tok> LinkedQuery(List<Tok> t, string schema)
+    {
+        var o = new List<Tok>();
+        for (int i = 0; i < t.Count; i++)
+        {
+            if (t[i].Is("CONVERT") && i + 1 < t.Count && t[i + 1].IsOp("("))
+            {
+                int close = Match(t, i + 1); var a = Split(t, i + 2, close);
+                o.Add(Raw("CAST(" + Join(LinkedQuery(a[0], schema)) + " AS " + (a[1][0].IsAny("SIGNED", "UNSIGNED") ? "bigint" : MapType(a[1])) + ")")); i = close; continue;
+            }
+            if (schema != null && i > 0 && t[i - 1].IsAny("FROM", "JOIN") && t[i].IsIdent && !(i + 1 < t.Count && (t[i + 1].IsOp(".") || t[i + 1].IsOp("("))))
+            { o.Add(Raw(schema + "." + Emit(t[i]))); continue; }
+            o.Add(t[i]);
+        }
+        return o;
     }
 
     // SELECT [a] = expr, ..: T-SQL's other way to name a select item, which PostgreSQL would read as a comparison.
@@ -554,6 +577,8 @@ static class Rw
         var names = new Dictionary<string, string>(); var funcs = new HashSet<string>(); var aliases = new HashSet<string>();
         for (int i = 0; i < t.Count; i++)
         {
+            // OPENQUERY(linked, 'query'): the linked server's query names its columns too
+            if (t[i].K == K.Str && i > 3 && t[i - 4].Is("OPENQUERY")) foreach (var (l2, n2) in Spellings(Lex(t[i].T)).names) names.TryAdd(l2, n2);
             if (!t[i].IsIdent) continue;
             string l = t[i].T.ToLowerInvariant();
             if (t[i].K == K.Word && i + 1 < t.Count && t[i + 1].IsOp("(")) { funcs.Add(l); continue; }

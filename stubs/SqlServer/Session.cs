@@ -55,7 +55,7 @@ class Session : IDisposable
     {
         using var c = new NpgsqlConnection(ConnString); c.Open();
         if (reset)
-            using (var r = new NpgsqlCommand("DROP SCHEMA IF EXISTS sys CASCADE; DROP SCHEMA IF EXISTS tsql_information_schema CASCADE; DROP SCHEMA public CASCADE; CREATE SCHEMA public;", c))
+            using (var r = new NpgsqlCommand("DROP SCHEMA IF EXISTS sys CASCADE; DROP SCHEMA IF EXISTS sanippbx CASCADE; DROP SCHEMA IF EXISTS tsql_information_schema CASCADE; DROP SCHEMA public CASCADE; CREATE SCHEMA public;", c))
                 r.ExecuteNonQuery();
         using (var cmd = new NpgsqlCommand(Compat.Sql, c)) cmd.ExecuteNonQuery();
         using (var cmd = new NpgsqlCommand("ALTER DATABASE " + c.Database + " SET datestyle = 'ISO, MDY'", c)) cmd.ExecuteNonQuery();
@@ -234,7 +234,9 @@ class Session : IDisposable
         if (fmtOnly && t[0].Is("SELECT")) sql = "SELECT * FROM (" + sql + ") tsql_fmt LIMIT 0";
         if (returning != null) sql += " RETURNING " + returning;
         else if (idCol != null) sql += " RETURNING " + idCol;
-        ushort cmd = (ushort)(verb.Is("SELECT") ? 0xC1 : verb.Is("INSERT") ? 0xC3 : verb.Is("DELETE") ? 0xC4 : verb.Is("UPDATE") ? 0xC5 : 0);
+        // SELECT .. INTO t counts the rows it writes into t, as an INSERT does.
+        int into = t[0].Is("SELECT") ? Rw.Find(t, 1, x => x.Is("INTO")) : -1;
+        ushort cmd = (ushort)(into > 0 || verb.Is("INSERT") ? 0xC3 : verb.Is("SELECT") ? 0xC1 : verb.Is("DELETE") ? 0xC4 : verb.Is("UPDATE") ? 0xC5 : 0);
         if (t[0].IsAny("CREATE", "DROP", "ALTER", "TRUNCATE")) identCache.Clear();
         Pg(sql, rd =>
         {
@@ -248,11 +250,10 @@ class Session : IDisposable
             }
             long n = 0;
             while (rd.Read()) { n++; lastIdentity = rd.GetValue(0); }
-            rowCount = rd.FieldCount > 0 ? n : Math.Max(0, rd.RecordsAffected);
+            rowCount = rd.FieldCount > 0 ? n : into > 0 ? (long)rd.Statements[^1].Rows : Math.Max(0, rd.RecordsAffected);
             Sink.Done(rowCount, cmd != 0, cmd);
         });
         // SELECT .. INTO t: t's columns keep the spellings that the query (or the tables a * reads) gave them.
-        int into = t[0].Is("SELECT") ? Rw.Find(t, 1, x => x.Is("INTO")) : -1;
         if (into > 0 && into + 1 < t.Count && !t[into + 1].T.StartsWith('#'))
             foreach (string col in (Scalar("SELECT string_agg(attname, ',') FROM pg_attribute WHERE attrelid = to_regclass(@t) AND attnum > 0 AND NOT attisdropped", ("t", Rw.Ident(t[into + 1].T))) as string ?? "").Split(','))
             {
