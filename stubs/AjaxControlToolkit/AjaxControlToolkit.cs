@@ -122,7 +122,8 @@ namespace AjaxControlToolkit
             if (t is ImageButton image) image.Click += (s, a) => Show();
             else if (t is IButtonControl target) target.Click += (s, a) => Show();
             foreach (string id in new[] { OkControlID, CancelControlID })
-                if (FindNear(id) is IButtonControl b) b.Click += (s, a) => Hide();
+                if (FindNear(id) is ImageButton button) button.Click += (s, a) => Hide();
+                else if (FindNear(id) is IButtonControl b) b.Click += (s, a) => Hide();
             // The page was covered when posted: this extender raises the post-back event in its place.
             if (covered && Enabled && Page.IsPostBack) Page.RegisterRequiresRaiseEvent(this);
         }

@@ -29,9 +29,9 @@
 <asp:Button ID="btnExport" runat="server" Text="Export" OnClick="btnExport_Click" />
 <asp:Button ID="btnCancel" runat="server" Text="Cancel" OnClick="btnCancel_Click" />
 </asp:Panel>
-<asp:Panel ID="pnlPlay" runat="server"><asp:GridView ID="GridView1" runat="server" /></asp:Panel>
+<asp:Panel ID="pnlPlay" runat="server"><asp:ImageButton ID="ImageButton2" runat="server" /><asp:GridView ID="GridView1" runat="server" /></asp:Panel>
 <asp:HiddenField ID="hfPlay" runat="server" />
-<cc1:ModalPopupExtender ID="ModalPopupExtender2" runat="server" TargetControlID="hfPlay" PopupControlID="pnlPlay" />
+<cc1:ModalPopupExtender ID="ModalPopupExtender2" runat="server" TargetControlID="hfPlay" PopupControlID="pnlPlay" CancelControlID="ImageButton2" />
 </form>
 </body>
 </html>
