@@ -1641,6 +1641,11 @@ GO
 -- Admin/ACDGraph.aspx: the CDR states a user may pick for the ACD graph report (value = the report's field, display = its name).
 CREATE TABLE CDR_State_Master (Value_Name varchar(100) NULL, Display_Name varchar(100) NOT NULL PRIMARY KEY)
 GO
+-- The fields that the ACD graph's procedures (GetAcdReportDateWise, getACDReportExtentionWise, getACDReportGroupWise) return.
+INSERT INTO CDR_State_Master (Value_Name, Display_Name) VALUES ('Call_Offred', 'Call Offered(Count)'), ('Outgoing', 'Outgoing(Count)'),
+    ('Call_Ansd', 'Call Ansd(Count)'), ('Call_Abnd', 'Call Abnd(Count)'), ('Ring_Time', 'Ring(Total Time)'), ('Wait_Before_Ring', 'Wait Before Ring(Avg Time)'),
+    ('Wait_Before_Ans', 'Wait Before Ans(Avg Time)'), ('Avg_Talk_Time', 'Talk Time(Avg Time)'), ('Avg_No_Of_Agent', 'Agents(Count)')
+GO
 
 -- TeldaTor/DranotraViewOrder.aspx: a customer's telecalling orders and their items.
 CREATE TABLE SC_ORDER_Master (Order_ID int IDENTITY(1,1) NOT NULL PRIMARY KEY, Master_Id int NULL, Order_No varchar(50) NULL, Order_Date datetime NULL, Order_Type varchar(50) NULL, Order_Sr_No int NULL, Total_Amt decimal(18,2) NULL, IsCancel bit NULL, State varchar(100) NULL)
@@ -2338,6 +2343,57 @@ CREATE PROCEDURE dbo.getAMSAgentSummaryTimeWise
 AS
 BEGIN
     EXEC getAMSAgentSummary @Condition, N'Agent_Name, DATEPART(hh, Log_Date) Hours', N'Agent_Name, DATEPART(hh, Log_Date)', N'Agent_Name, DATEPART(hh, Log_Date)'
+END
+GO
+
+-- The AMS 'Agent Campaign Summary' and 'Campaign Wise Agent Summary' (Admin/Report.aspx): the state log that meets
+-- @Condition summed by agent and campaign (Campaign_Id, with its Campaign_Name).
+CREATE PROCEDURE dbo.getAMSAgentSummaryCampaignWise
+    @Condition nvarchar(max)
+AS
+BEGIN
+    EXEC getAMSAgentSummary @Condition, N'Agent_Name, Campaign_Id, (SELECT Campaign_Name FROM Campaign_Master WHERE Campaign_Master.Campaign_Id = AMS_Log.Campaign_Id) Campaign_Name',
+        N'Agent_Name, Campaign_Id', N'Agent_Name, Campaign_Id'
+END
+GO
+
+-- The AMS 'Agent Summary CDR' (Admin/Report.aspx): each agent of the state log that meets @sSQlCondition1 (" AND ..." on
+-- AMS_Log and its break, Agent_Break_Master) with his calls (CDR, with the campaign of its ACD code) that meet
+-- @sSQlCondition2: incoming calls offered, answered and abandoned, outgoing calls made and connected (Call_Type <> -1);
+-- from the state log as getAMSAgentSummary sums it, rings, holds, breaks and e-mails and the seconds in each state,
+-- talk time (incoming, outgoing and e-mail), time in all states (Total_Time, Login_Hrs), breaks within their allowed
+-- minutes (or with none set: 1) and over them (2), sign-ins and sign-outs.
+CREATE PROCEDURE dbo.getAMSAgentSummaryWithCDR
+    @sSQlCondition1 nvarchar(max),
+    @sSQlCondition2 nvarchar(max)
+AS
+BEGIN
+    DECLARE @Dur nvarchar(100), @Over nvarchar(200), @Sql nvarchar(max)
+    SET @Dur = N'ISNULL(DATEDIFF(ss, Log_Date, End_Time), 0)'
+    SET @Over = N'State = ''Break'' AND ' + @Dur + N' > Break_Time * 60'
+    SET @Sql = N'SELECT A.*, ISNULL(C.Call_Offered, 0) Call_Offered, ISNULL(C.Call_Ansd, 0) Call_Ansd, ISNULL(C.Call_Abnd, 0) Call_Abnd,'
+        + N' ISNULL(C.Outgoing_Call, 0) Outgoing_Call, ISNULL(C.CallConnected_Outgoing, 0) CallConnected_Outgoing FROM (SELECT Agent_Name,'
+        + N' SUM(CASE WHEN State = ''Ringing'' THEN 1 ELSE 0 END) Total_Ring, SUM(CASE WHEN State = ''On Hold'' THEN 1 ELSE 0 END) Total_Hold,'
+        + N' SUM(CASE WHEN State = ''Break'' THEN 1 ELSE 0 END) Total_Break, SUM(CASE WHEN State = ''EMail'' THEN 1 ELSE 0 END) Total_EMail,'
+        + N' SUM(CASE WHEN State = ''Incoming'' THEN ' + @Dur + N' ELSE 0 END) Incoming_Talk_Time,'
+        + N' SUM(CASE WHEN State IN (''Outgoing'', ''Manual'') THEN ' + @Dur + N' ELSE 0 END) Outgoing_Talk_Time,'
+        + N' SUM(CASE WHEN State = ''EMail'' THEN ' + @Dur + N' ELSE 0 END) Email_Time,'
+        + N' SUM(CASE WHEN State IN (''Incoming'', ''Outgoing'', ''Manual'', ''EMail'') THEN ' + @Dur + N' ELSE 0 END) Total_Talk_Time,'
+        + N' SUM(CASE WHEN State = ''Ringing'' THEN ' + @Dur + N' ELSE 0 END) Total_Ring_Time, SUM(CASE WHEN State = ''Missed'' THEN ' + @Dur + N' ELSE 0 END) Abandon_Time,'
+        + N' SUM(CASE WHEN State = ''Idle'' THEN ' + @Dur + N' ELSE 0 END) Idle_Time, SUM(CASE WHEN State = ''Break'' THEN ' + @Dur + N' ELSE 0 END) Break_Time,'
+        + N' SUM(CASE WHEN State = ''Wrapup'' THEN ' + @Dur + N' ELSE 0 END) Busy, SUM(CASE WHEN State = ''On Hold'' THEN ' + @Dur + N' ELSE 0 END) Hold_Time,'
+        + N' SUM(' + @Dur + N') Total_Time, SUM(' + @Dur + N') Login_Hrs,'
+        + N' SUM(CASE WHEN ' + @Over + N' THEN 0 WHEN State = ''Break'' THEN 1 ELSE 0 END) Total_Break1, SUM(CASE WHEN ' + @Over + N' THEN 1 ELSE 0 END) Total_Break2,'
+        + N' SUM(CASE WHEN ' + @Over + N' THEN 0 WHEN State = ''Break'' THEN ' + @Dur + N' ELSE 0 END) Break_Time1, SUM(CASE WHEN ' + @Over + N' THEN ' + @Dur + N' ELSE 0 END) Break_Time2,'
+        + N' SUM(CASE WHEN State = ''Login'' THEN 1 ELSE 0 END) Login_Count, SUM(CASE WHEN State = ''Logout'' THEN 1 ELSE 0 END) Logout_Count'
+        + N' FROM AMS_Log LEFT JOIN Agent_Break_Master ON AMS_Log.Break_Id = Agent_Break_Master.Break_Id WHERE 1 = 1 ' + ISNULL(@sSQlCondition1, N'')
+        + N' GROUP BY Agent_Name) A LEFT JOIN (SELECT CDR.Agent_Name, SUM(CASE WHEN CDR.out_in = ''In'' THEN 1 ELSE 0 END) Call_Offered,'
+        + N' SUM(CASE WHEN CDR.out_in = ''In'' AND CDR.Agent_Time IS NOT NULL THEN 1 ELSE 0 END) Call_Ansd,'
+        + N' SUM(CASE WHEN CDR.out_in = ''In'' AND CDR.Agent_Time IS NULL THEN 1 ELSE 0 END) Call_Abnd, SUM(CASE WHEN CDR.out_in = ''Out'' THEN 1 ELSE 0 END) Outgoing_Call,'
+        + N' SUM(CASE WHEN CDR.out_in = ''Out'' AND CDR.Call_Type <> -1 THEN 1 ELSE 0 END) CallConnected_Outgoing'
+        + N' FROM CDR LEFT JOIN Campaign_Master ON CDR.Acd_Code = Campaign_Master.Acd_Code WHERE CDR.out_in <> ''ACD'' ' + ISNULL(@sSQlCondition2, N'')
+        + N' GROUP BY CDR.Agent_Name) C ON C.Agent_Name = A.Agent_Name ORDER BY A.Agent_Name'
+    EXEC sp_executesql @Sql
 END
 GO
 
@@ -3331,5 +3387,58 @@ BEGIN
         AND (@ToDate = '' OR A.Date_of_Audit < DATEADD(dd, 1, CONVERT(datetime, NULLIF(@ToDate, ''), 101)))
         AND (@FromDate <> '' OR @ToDate <> '' OR A.Date_of_Audit >= DATEADD(hh, -CONVERT(int, @TimePeriod), GETDATE()))
     ORDER BY A.Q_id DESC
+END
+GO
+
+-- API_PAGE1.aspx (131_part), action CALL_STATUS: the calls (CDR) with number @mobNo, newest first: its direction, extension,
+-- agent, start and end, seconds, and Answer (an incoming call that an agent took, an outgoing one connected) or NotConnect.
+CREATE PROCEDURE dbo.Call_data
+    @mobNo varchar(20)
+AS
+BEGIN
+    SELECT called_no Phone_No, out_in Call_Type, phone_no Extention_No, agent_name Agent_Name, start_time Start_Time, end_time End_Time,
+        ISNULL(DATEDIFF(ss, start_time, end_time), 0) Duration,
+        CASE WHEN (out_in = 'In' AND agent_time IS NOT NULL) OR (out_in = 'Out' AND call_type <> -1) THEN 'Answer' ELSE 'NotConnect' END Call_Status
+    FROM CDR WHERE called_no = @mobNo AND out_in <> 'ACD'
+    ORDER BY start_time DESC
+END
+GO
+
+-- API_PAGE1.aspx, action AGENT_WISE_LEAD_STATUS: the leads mapped to the agents @AgentNames (their names quoted and joined
+-- by ',', without the outer quotes) in every process, by agent and batch (the lead file, named batch_id + '.ei'): the
+-- batch's state, its leads, those dialed and those to be dialed. Dynamic SQL, since the tables are the processes' own.
+CREATE PROCEDURE dbo.AgentWiseBatchCount
+    @AgentNames nvarchar(max) = N''
+AS
+BEGIN
+    DECLARE @Sql nvarchar(max)
+    SET @Sql = (SELECT N' UNION ALL SELECT M.Agent_Id, N''' + REPLACE(P.Process_Name, '''', '''''') + N''', SUBSTRING(F.File_Name, 1, LEN(F.File_Name) - 3),'
+        + N' CASE WHEN F.isActive = 1 THEN ''Active'' ELSE ''Inactive'' END, COUNT(*), SUM(CASE WHEN M.Dialed = 1 THEN 1 ELSE 0 END), SUM(CASE WHEN M.Dialed = 0 THEN 1 ELSE 0 END)'
+        + N' FROM Campaign_' + P.Pid + N'_Mapping M JOIN File_' + P.Pid + N'_Master F ON F.File_Id = M.File_Id'
+        + N' WHERE CHARINDEX(N'''''''' + REPLACE(M.Agent_Id, '''''''', '''''''''''') + N'''''''', N'''''''' + @AgentNames + N'''''''') > 0'
+        + N' GROUP BY M.Agent_Id, F.File_Name, F.isActive'
+        FROM (SELECT CONVERT(varchar(10), Pid) Pid, Process_Name FROM Process) P
+        WHERE EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES T WHERE T.TABLE_NAME = 'Campaign_' + P.Pid + '_Mapping')
+            AND EXISTS (SELECT 1 FROM INFORMATION_SCHEMA.TABLES T WHERE T.TABLE_NAME = 'File_' + P.Pid + '_Master') FOR XML PATH(''))
+    SET @Sql = N'SELECT B.* FROM (SELECT '''' Agent_Name, '''' Process, '''' batch_id, '''' batch_status, 0 total, 0 dialed, 0 to_be_dialed WHERE 1 = 0'
+        + ISNULL(@Sql, N'') + N') B ORDER BY B.Agent_Name, B.Process, B.batch_id'
+    EXEC sp_executesql @Sql, N'@AgentNames nvarchar(max)', @AgentNames
+END
+GO
+
+-- API_PAGE1.aspx, action checkstatus: the leads of process @Pid whose Lead_id is in @AuthIds (quoted and joined by
+-- ',', as an IN list is written) with their number and their latest call's disposition and start (none while not called).
+-- Dynamic SQL, since the tables are the process's own.
+CREATE PROCEDURE dbo.get_Auth_id_Response
+    @Pid int,
+    @AuthIds nvarchar(max)
+AS
+BEGIN
+    DECLARE @P varchar(10), @Sql nvarchar(max)
+    SET @P = CONVERT(varchar(10), @Pid)
+    SET @Sql = N'SELECT M.Lead_id, M.Phone_No, L.CallStatus, L.Start_Time FROM Process_' + @P + N'_Master M LEFT JOIN Process_' + @P + N'_Log L'
+        + N' ON L.Log_Id = (SELECT MAX(Log_Id) FROM Process_' + @P + N'_Log WHERE Master_Id = M.Master_Id)'
+        + N' WHERE CHARINDEX(N'','''''' + REPLACE(M.Lead_id, '''''''', '''''''''''') + N'''''','', N'','' + @AuthIds + N'','') > 0'
+    EXEC sp_executesql @Sql, N'@AuthIds nvarchar(max)', @AuthIds
 END
 GO

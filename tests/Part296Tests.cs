@@ -119,4 +119,55 @@ public class Part296Tests
         }
         finally { Site.Query("DELETE FROM Registered_Report_Master WHERE Order_No = 296"); }
     }
+
+    // The AMS agent summaries of Admin/AMSLogReport.aspx over two agents' states and calls: by campaign (both campaign
+    // summaries) and with the agents' calls from CDR ('Agent Summary CDR', whose report adds a total row); the figures are
+    // the procedures' over the conditions that the search shows, since the report engine shows no rows. A date out of
+    // range prints the error instead of the report.
+    [Fact]
+    public void AmsAgentSummariesSumTheAgentsStatesAndCalls()
+    {
+        var ams = new[] { "Agent Campaign Summary", "Campaign Wise Agent Summary", "Agent Summary CDR" };
+        Registered("AMS", ams);
+        // A break of 10 minutes out of the 5 allowed (over time), by the first agent.
+        var brk = Site.Scalar("INSERT INTO Agent_Break_Master (Break_Name, Break_Time) VALUES ('Tea296', 5); SELECT SCOPE_IDENTITY()");
+        Site.Query("DELETE FROM AMS_Log WHERE Agent_Name LIKE 'ams296%'; DELETE FROM CDR WHERE Agent_Name LIKE 'ams296%';"
+            + "INSERT INTO AMS_Log (Log_Date, End_Time, Extention_No, Agent_Name, State, Pid, Campaign_Id, Break_Id) VALUES ('2026-03-09 09:00', '2026-03-09 09:00', '2965', 'ams296a', 'Login', 1, 1, 0),"
+            + " ('2026-03-09 09:00', '2026-03-09 09:10', '2965', 'ams296a', 'Idle', 1, 1, 0), ('2026-03-09 09:10', '2026-03-09 09:15', '2965', 'ams296a', 'Incoming', 1, 1, 0),"
+            + " ('2026-03-09 09:15', '2026-03-09 09:25', '2965', 'ams296a', 'Break', 1, 1, @b), ('2026-03-09 10:00', '2026-03-09 10:03', '2966', 'ams296b', 'Manual', 1, 1, 0),"
+            + " ('2026-03-09 10:03', '2026-03-09 10:03:30', '2966', 'ams296b', 'On Hold', 1, 1, 0);"
+            + "INSERT INTO CDR (start_time, acd_time, agent_time, end_time, phone_no, out_in, agent_name, call_type) VALUES ('2026-03-09 09:10', '2026-03-09 09:10', '2026-03-09 09:10:05', '2026-03-09 09:15', '2965', 'In', 'ams296a', 0),"
+            + " ('2026-03-09 09:40', '2026-03-09 09:40', NULL, '2026-03-09 09:40:30', '2965', 'In', 'ams296a', 0), ('2026-03-09 10:00', NULL, NULL, '2026-03-09 10:03', '2966', 'Out', 'ams296b', 1),"
+            + " ('2026-03-09 10:05', NULL, NULL, '2026-03-09 10:05:10', '2966', 'Out', 'ams296b', -1)", new SqlParameter("@b", brk));
+        var site = Part043Tests.SignedInAdmin();
+        string Search(string name, string date)
+        {
+            site.Get("Admin/AMSLogReport.aspx");
+            site.PostBack(new() { [P + "txtExtentionNo"] = "2965", [P + "ddlExtFrom"] = ">=", [P + "txtToExtentionNo"] = "2966", [P + "ddlExtTo"] = "<=", [P + "FromDate"] = date,
+                [P + "ToDate"] = date, [P + "rbReportType"] = name, [P + "imgBtnSearch.x"] = "2", [P + "imgBtnSearch.y"] = "2" });
+            return System.Net.WebUtility.HtmlDecode(Regex.Match(site.Html, "id=\"ctl00_ContentPlaceHolder1_lblMessage\">(.*?)</span>").Groups[1].Value);
+        }
+        try
+        {
+            string shown = "";
+            foreach (var name in ams)
+            {
+                shown = Search(name, "09/03/2026");
+                Assert.Contains(Viewer, OpenReport(site));
+            }
+            int cdr = shown.IndexOf(" AND CDR.");
+            string Rows(System.Data.DataTable t, params string[] columns) =>
+                string.Join(";", t.Rows.Cast<System.Data.DataRow>().Select(r => string.Join(",", columns.Select(c => r[c]))));
+            Assert.Equal("ams296a,Campaign1,1,300,0,600;ams296b,Campaign1,0,0,180,0", Rows(Site.Query("getAMSAgentSummaryCampaignWise @c", new SqlParameter("@c", shown[..cdr])),
+                "Agent_Name", "Campaign_Name", "Call_Ansd", "Incoming_Talk_Time", "Outgoing_Talk_Time", "Break_Time"));
+            Assert.Equal("ams296a,2,1,1,0,0,0,600,1,1,1500;ams296b,0,0,0,2,1,30,0,0,0,210", Rows(Site.Query("getAMSAgentSummaryWithCDR @sSQlCondition1 = @a, @sSQlCondition2 = @b",
+                new SqlParameter("@a", shown[..cdr]), new SqlParameter("@b", shown[cdr..])), "Agent_Name", "Call_Offered", "Call_Ansd", "Call_Abnd", "Outgoing_Call",
+                "CallConnected_Outgoing", "Hold_Time", "Break_Time", "Login_Count", "Total_Break2", "Total_Time"));
+            Search("Agent Summary CDR", "39/03/2026");
+            var html = OpenReport(site);
+            Assert.Contains("out of range", html);
+            Assert.DoesNotContain(Viewer, html);
+        }
+        finally { Site.Query("DELETE FROM Registered_Report_Master WHERE Order_No = 296; DELETE FROM Agent_Break_Master WHERE Break_Id = @b", new SqlParameter("@b", brk)); }
+    }
 }

@@ -1,4 +1,5 @@
 using System.Data.SqlClient;
+using System.Text.RegularExpressions;
 using Xunit;
 
 // Admin/ACDGraphReport.aspx: the ACD chart and its display options, kept over post-backs; and the ACD charts that the
@@ -17,11 +18,10 @@ public class Part427Tests
         Assert.Contains("<option selected=\"selected\" value=\"Line\">Line</option>", site.Html);
     }
 
-    static readonly string[] Fields = { "Call_Offred", "Outgoing", "Call_Ansd", "Call_Abnd", "Ring_Time", "Wait_Before_Ring", "Wait_Before_Ans", "Avg_Talk_Time", "Avg_No_Of_Agent" };
-
     // Today's calls on two extensions of the test's own: on the first (ACD code ...1), one answered incoming call (5 s
     // before ringing, 10 s ringing, 120 s talk) and one abandoned (15 s before ringing); on the second (...2), one
-    // outgoing call. The ACD graph search for those extensions, with every field chosen, opens the chart with its values.
+    // outgoing call. The ACD graph search for those extensions, with every field that it lists chosen (CDR_State_Master's
+    // seed), opens the chart with its values.
     [Theory]
     [InlineData("Date Wise", "/{2}=2,1,1,1,10,10,10,120,2", null)]
     [InlineData("Extension Wise", "/{0}1=2,0,1,1,10,10,10,120,1", "/{0}2=0,1,0,0,0,0,0,0,1")]
@@ -30,8 +30,6 @@ public class Part427Tests
     {
         var ext = "7" + Random.Shared.Next(10000, 99999);
         var acd = Random.Shared.Next(10000, 99999).ToString();
-        foreach (var field in Fields)
-            Site.Query("IF NOT EXISTS (SELECT 1 FROM CDR_State_Master WHERE Display_Name = @f) INSERT INTO CDR_State_Master (Value_Name, Display_Name) VALUES (@f, @f)", new SqlParameter("@f", field));
         const string T = "DATEADD(ss, {0}, CONVERT(datetime, CONVERT(date, GETDATE())))";
         string At(int s) => string.Format(T, s);
         Site.Query($@"INSERT INTO CDR (start_time, acd_time, agent_time, end_time, phone_no, out_in, acd_code, agent_name) VALUES ({At(60)}, {At(65)}, {At(75)}, {At(195)}, @e1, 'In', @a1, 'acd427a');
@@ -46,7 +44,8 @@ public class Part427Tests
             var form = Site.Hidden(site.Html).ToList();
             form.AddRange(new Dictionary<string, string> { [P + "ddlExtFrom"] = ">=", [P + "txtExtentionNo"] = ext + "1", [P + "ddlExtTo"] = "<=", [P + "txtToExtentionNo"] = ext + "2",
                 [P + "rbReportType"] = reportType, [P + "imgBtnSearch.x"] = "2", [P + "imgBtnSearch.y"] = "2" });
-            form.AddRange(Fields.Select(f => new KeyValuePair<string, string>(P + "Acd_Status", f)));
+            var listed = Regex.Match(site.Html, "<select[^>]*Acd_Status.*?</select>", RegexOptions.Singleline).Value;
+            form.AddRange(Regex.Matches(listed, "value=\"([^\"]*)\"").Select(m => new KeyValuePair<string, string>(P + "Acd_Status", m.Groups[1].Value)));
             site.Post(site.Address.PathAndQuery, new FormUrlEncodedContent(form));
             site.Get("Admin/ACDGraphReport.aspx?ReportType=" + reportType);
             site.PostBack(new() { ["ShowValue"] = "on" }, "ShowValue");
