@@ -23,6 +23,7 @@ public class Part030Tests
         Site.Query("DELETE FROM Process_1_Log WHERE Team_Leader_Id = @Tl", new SqlParameter("@Tl", tl));
         var logId = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Log (Master_Id, Agent_Name, Start_Time, CallStatus, Team_Leader_Id) VALUES (@m, 'qaagent30', GETDATE(), 'Interested', @Tl); SELECT SCOPE_IDENTITY()", new SqlParameter("@m", customer), new SqlParameter("@Tl", tl)));
         Site.Query("UPDATE Process_1_Log SET Crm_Unique_Id = CONVERT(varchar(20), Log_Id) WHERE Log_Id = @Id", new SqlParameter("@Id", logId));
+        Site.Query("INSERT INTO Process_1_SubLog (Crm_Unique_Id, Durn) VALUES (@Id, 2.75)", new SqlParameter("@Id", logId.ToString()));   // minutes.seconds: 195 s
 
         var site = new Site();
         site.Get("Login.aspx");
@@ -37,6 +38,7 @@ public class Part030Tests
         Assert.Equal("qaagent30", log["QA_Assign_TLAgent"]);
         Assert.Equal("qatl30", Site.Scalar("SELECT TL FROM QA_Assign_Log_ByTL WHERE Log_Id = @Id AND Assign_To = 'qaagent30'", new SqlParameter("@Id", logId)));
         Assert.Equal("E30", Site.Scalar("SELECT CallerEMPID FROM QA_AgentDetails WHERE Log_ID = @Id", new SqlParameter("@Id", logId.ToString())));
+        Assert.Equal("0:3:15", Site.Scalar("SELECT CallDuration FROM QA_AgentDetails WHERE Log_ID = @Id", new SqlParameter("@Id", logId.ToString())));
         Assert.Matches("id=\"notasign\"[^>]*>0<", site.Html);
     }
 }

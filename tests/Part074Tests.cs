@@ -43,6 +43,11 @@ public class Part074Tests
         Assert.Equal(0, Site.Query($"SELECT Log_Id, Master_Id, Remarks FROM Process_{pid}_Log").Rows.Count);
         Assert.Equal(0, Site.Query($"SELECT SrNo, Campaign_Id, Customer_Id FROM Campaign_{pid}_Mapping").Rows.Count);
         Assert.Equal("Incoming Call", Site.Scalar($"SELECT File_Name FROM File_{pid}_Master"));
+        // The mapping's trigger calls a lead back when the dialer sets a hangup cause that the process names; an update of
+        // other columns calls back none.
+        Site.Query($"INSERT INTO Process_HangupCause (Process_Id, HangupCause_Code, Total_Mins) VALUES ({pid}, 17, 30); INSERT INTO Campaign_{pid}_Mapping (Campaign_Id, Customer_Id, Dialed, No_Of_Attempts, Hangup_Cause) VALUES (1, 1, 1, 1, NULL), (1, 2, 1, 1, 17);" +
+            $" UPDATE Campaign_{pid}_Mapping SET Hangup_Cause = 17 WHERE Customer_Id = 1; UPDATE Campaign_{pid}_Mapping SET No_Of_Attempts = 2 WHERE Customer_Id = 2");
+        Assert.Equal(new[] { "System Hangup Cause", "" }, Site.Query($"SELECT ISNULL(Call_Again_Type, '') FROM Campaign_{pid}_Mapping ORDER BY Customer_Id").Rows.Cast<System.Data.DataRow>().Select(r => (string)r[0]));
     }
 
     [Fact]

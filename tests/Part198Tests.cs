@@ -16,6 +16,7 @@ public class Part198Tests
             new SqlParameter("@m", mid), new SqlParameter("@p", phone));
 
         admin.Get("Admin/DratelioClinic.aspx");
+        Assert.Contains("<th scope=\"col\">Remarks</th>", admin.Html);
         admin.PostBack(new() { ["btnupdate"] = "Dispatch" });
         Assert.Contains("Please select atleast one record", admin.Html);
         var row = admin.Html.Split("<tr").Single(r => r.Contains($"<td>{mid}</td>"));
