@@ -8,6 +8,8 @@ public class Part349Tests
     {
         if (Site.Scalar("SELECT 1 FROM Registered_Report_Master WHERE Report_Type = 'AMS' AND Report_Name = 'Log'") == null)
             Site.Query("INSERT INTO Registered_Report_Master (Report_Type, Report_Name, Order_No, Report_Status) VALUES ('AMS', 'Log', 1, 1)");
+        if (Site.Query("SELECT 1 FROM Process_Rights WHERE User_Id = 1 AND Process_Id = 1").Rows.Count == 0)
+            Site.Query("INSERT INTO Process_Rights(Process_Id,User_Id,View_Process) VALUES(1,1,'True')");
         var site = Part043Tests.SignedInAdmin();
         site.Get("Admin/AMSLogReport.aspx");
         const string P = Part043Tests.P;
