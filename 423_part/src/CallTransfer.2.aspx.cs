@@ -9,6 +9,8 @@ using System.Web.Script.Services;
 using System.Web.Services;
 using System.Web.UI.WebControls;
 
+// The part of 423_part/src/CallTransfer.aspx.cs that the built CallTransfer (511_CallBack) lacks: the campaign change
+// (the idle agents of the chosen campaign to transfer to) and the log trail's media icons and agent location.
 public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequiresSessionState
 {
     private static string SqlQuote(string value)
