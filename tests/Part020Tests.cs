@@ -30,7 +30,7 @@ public class Part020Tests
     [Fact]
     public void PauseExtentionPausesTheAgentsExtension()
     {
-        var ext = new Random().Next(5000, 9999).ToString();
+        var ext = new Random().Next(8000, 9000).ToString();
         Site.Query("INSERT INTO Admin_Extention_Master(Extention_No,Agent_Name,Pause_Ext) VALUES(@e,@a,0)", new SqlParameter("@e", ext), new SqlParameter("@a", "pause" + ext));
         Assert.Equal("{\"d\":\"U\"}", Admin().PostJson("SOLNORIADashboard.aspx/PauseExtention", "{\"AgentName\":\"pause" + ext + "\",\"sPause\":\"P\"}"));
         var paused = Site.Scalar("SELECT Pause_Ext FROM Admin_Extention_Master WHERE Extention_No = @e", new SqlParameter("@e", ext));
@@ -78,7 +78,7 @@ public class Part020Tests
     public void AcdStatusCountsTheSignedInAgentsTheQueueAndTheLeads()
     {
         var (pid, a, _, acd) = Calls.Value;
-        var ext = Random.Shared.Next(10000, 99999).ToString();
+        var ext = Random.Shared.Next(10000, 50000).ToString();
         Site.Query($@"INSERT INTO Admin_Extention_Master (Extention_No, Agent_Name, State, CRM_State, Campaign_Id) VALUES (@e1, 'acd020a', 'Idle', 'Idle', @c);
             INSERT INTO Admin_Extention_Master (Extention_No, Agent_Name, State, CRM_State, Campaign_Id) VALUES (@e2, 'acd020b', 'Idle', 'Break', @c);
             INSERT INTO Extention_ACD (Extention_No, Campaign_Id, ACD_Code) VALUES (@e1, @c, @a); INSERT INTO Extention_ACD (Extention_No, Campaign_Id, ACD_Code) VALUES (@e2, @c, @a);

@@ -1,7 +1,8 @@
 using Xunit;
 
 // 073_part: fileUpload.asmx, UploadFiles: the files of a chat message are stored under WAAttachment/<session id> and their
-// links handed back; a session id that leads out of that folder is refused.
+// links handed back; a session id that leads out of that folder is refused. MyDataPage: a user without the right to open a
+// page lands on unauthorize.aspx beside it, in a sub-folder too.
 public class Part073Tests
 {
     static string Upload(string session, params (string Name, string Text)[] files)
@@ -27,5 +28,20 @@ public class Part073Tests
     public void ASessionIdOutsideTheFolderIsRefused()
     {
         Assert.Contains("\"Error\":\"Invalid session id.\"", Upload("..\\up073", ("c.txt", "third")));
+    }
+
+    [Fact]
+    public void AUserWithoutRightsLandsOnTheUnauthorizedPageInTheFolder()
+    {
+        Site.Query("IF NOT EXISTS (SELECT 1 FROM User_Master WHERE User_Name = 'norights073') INSERT INTO User_Master (User_Name, User_Pwd, Disable) SELECT 'norights073', User_Pwd, 0 FROM User_Master WHERE User_Name = 'admin'");
+        var site = new Site();
+        site.Get("Login.aspx");
+        site.PostBack(new() { ["AdminUserName"] = "norights073", ["AdminPassword"] = "admin", ["imgBtnLoginAdmin.x"] = "5", ["imgBtnLoginAdmin.y"] = "5" });
+        foreach (var page in new[] { "cp/TrunkMaster.aspx", "TMS/TMSActionMaster.aspx", "QA/QA_Agent_Master.aspx" })
+        {
+            site.Get(page);
+            Assert.Equal("/" + page.Split('/')[0] + "/unauthorize.aspx", site.Address.AbsolutePath);
+            Assert.Contains("You are not authorized to open this page.", site.Html);
+        }
     }
 }

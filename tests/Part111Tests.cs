@@ -9,7 +9,7 @@ public class Part111Tests
     [Fact]
     public void AddedExtensionIsStoredOnceOnly()
     {
-        var no = new Random().Next(3000, 9999).ToString();
+        var no = new Random().Next(3000, 7000).ToString();
         var site = Part011Tests.Admin();
         site.Get("cp/ExtentionMaster.aspx");
         for (int i = 0; i < 2; i++)
@@ -38,7 +38,7 @@ public class Part111Tests
     [Fact]
     public void ImportAddsTheFilesExtensionsAndRefusesAFileWithoutComputerName()
     {
-        var no = new Random().Next(30000, 39999);
+        var no = new Random().Next(30000, 39000);
         var site = Part011Tests.Admin();
         site.Get("cp/ExtentionMaster.aspx");
         site.PostBackFile(new() { [P + "importProcess_Name"] = "1", [P + "btnSaveFile"] = "Import" }, P + "FileToUpload", "ext111.xlsx",

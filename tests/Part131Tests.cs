@@ -8,7 +8,7 @@ public class Part131Tests
     [Fact]
     public void BlindTransferStopsAtTheLicence()
     {
-        var ext = Random.Shared.Next(70000, 79999).ToString();
+        var ext = Random.Shared.Next(70000, 77000).ToString();
         var agent = "bt" + ext;
         Site.Query("INSERT INTO Admin_Agent_Master (Agent_Name, Emp_Code, Pid, Disable) VALUES (@a, @a, 1, 0);" +
                    " INSERT INTO Admin_Extention_Master (Extention_No, Pid, Agent_Name, Unique_Id) VALUES (@e, 1, @a, 'U' + @e)",

@@ -9,7 +9,7 @@ public class Part151Tests
     public void AnIncomingCallIsPushedToTheAgentsDevice()
     {
         int pid = Part074Tests.CreateProcess(Part043Tests.SignedInAdmin(), "T" + Guid.NewGuid().ToString("N")[..10]);
-        string agent = "A" + Guid.NewGuid().ToString("N")[..8], ext = new Random().Next(50000, 59999).ToString(), phone = "98" + new Random().Next(10000000, 99999999);
+        string agent = "A" + Guid.NewGuid().ToString("N")[..8], ext = new Random().Next(50000, 56000).ToString(), phone = "98" + new Random().Next(10000000, 99999999);
         Site.Query("INSERT INTO Admin_Agent_Master (Agent_Name, Device_Id, Pid) VALUES (@a, 'device-1', @p)", new SqlParameter("@a", agent), new SqlParameter("@p", pid));
         Site.Query("INSERT INTO Admin_Extention_Master (Extention_No, Agent_Name, Campaign_Id) VALUES (@e, @a, '1')", new SqlParameter("@e", ext), new SqlParameter("@a", agent));
         Site.Query($"INSERT INTO Process_{pid}_Master (Phone_No, Customer_Name) VALUES (@n, 'Ravi')", new SqlParameter("@n", phone));

@@ -9,7 +9,7 @@ public class Part227Tests
     public void TheCampaignsMonthIsShown()
     {
         int pid = Part074Tests.CreateProcess(Part043Tests.SignedInAdmin(), "T" + Guid.NewGuid().ToString("N")[..10]);
-        int acd = Random.Shared.Next(100000, 999999);
+        int acd = Random.Shared.Next(100000, 400000);
         int cid = Convert.ToInt32(Site.Scalar("INSERT INTO Campaign_Master (Campaign_Name, Process_Id, Status, Acd_Code) VALUES ('C227', @p, 1, @a); SELECT SCOPE_IDENTITY()", new SqlParameter("@p", pid), new SqlParameter("@a", acd)));
         Site.Query($"INSERT INTO Campaign_{pid}_Mapping (Campaign_Id, Customer_Id, Disposition, Last_Call_Time) VALUES (@c, 1, 'Interested', GETDATE())", new SqlParameter("@c", cid));
         Site.Query(@"INSERT INTO CDR (start_time, acd_time, agent_time, end_time, out_in, acd_code, agent_name) VALUES (GETDATE(), DATEADD(ss, 5, GETDATE()), DATEADD(ss, 15, GETDATE()), DATEADD(ss, 75, GETDATE()), 'In', @a, 'agent1')

@@ -9,7 +9,7 @@ public class Part238Tests
     [Fact]
     public void GivesTheFlexiOtpDetailAndStoresTheStatus()
     {
-        string phone = "9" + Random.Shared.Next(100000000, 999999999), ext = "7" + Random.Shared.Next(1000000, 9999999);
+        string phone = "9" + Random.Shared.Next(100000000, 999999999), ext = "7" + Random.Shared.Next(1000000, 3000000);
         Site.Query("INSERT INTO Admin_Extention_Master (Extention_No) VALUES (@e)", new SqlParameter("@e", ext));
         var id = Convert.ToInt32(Site.Scalar("INSERT INTO Flexi_IVR_OTP_Confirmation (OTP, EMI_Tenure, EMI, Amount, CardLastFourDigit, ExtNo, PhoneNo) VALUES ('5511', '6', '1700', '10000', '4242', @e, @p); SELECT SCOPE_IDENTITY()",
             new SqlParameter("@e", ext), new SqlParameter("@p", phone)));

@@ -3,7 +3,7 @@ using Xunit;
 
 // 269_part: emi_calculator.aspx (its App_Web_emi_calculator.aspx.cdcab7d2.cs, built as its own page at its file's
 // name; class renamed emi_calculator): the EMI calculator offers IRR's rates and asks for
-// the amount, the rate and the tenure before it runs sp_EMI_Calculator (the EMI and its monthly breakup).
+// the amount, the rate and the tenure before it runs sp_EMI_Calculator, then shows the EMI and its monthly breakup.
 public class Part269Tests
 {
     [Fact]
@@ -26,15 +26,17 @@ public class Part269Tests
         finally { Site.Query("DELETE FROM IRR WHERE rate = @r", new SqlParameter("@r", rate)); }
     }
 
-    // 50000 at 12% a year over 6 months runs the calculation: the page shows its (empty) alert; its results panel stays
-    // hidden, as the page hides it on each request and the click does not show it again.
+    // 120000 at 12% a year over 12 months: the results panel shows the EMI, the simple interest and the monthly breakup down
+    // to a closing balance of nought.
     [Fact]
     public void WorksOutTheEmi()
     {
         Site.Query("IF NOT EXISTS (SELECT 1 FROM IRR WHERE rate = 12) INSERT INTO IRR (rate) VALUES (12)");
         var site = new Site();
         site.Get("emi_calculator.aspx");
-        site.PostBack(new() { ["txtamount"] = "50000", ["DDinterest"] = "12.00", ["DDTenure"] = "6" }, "Find_EmiSearch");
-        Assert.Contains("<div id=\"alertError\"><span id=\"Errorlbl\"></span></div>", site.Html);
+        site.PostBack(new() { ["txtamount"] = "120000", ["DDinterest"] = "12.00", ["DDTenure"] = "12" }, "Find_EmiSearch");
+        Assert.Contains("<span id=\"lblsimInterest\">14400.00</span>", site.Html);
+        Assert.Contains("<span id=\"lblemi\">10661.85</span>", site.Html);
+        Assert.Contains("<td>12</td><td>10556.29</td><td>10661.85</td><td>105.56</td><td>10556.29</td><td>0.00</td>", site.Html);
     }
 }

@@ -11,7 +11,7 @@ public class Part293Tests
     {
         var site = Part043Tests.SignedInAdmin();
         site.Get("Admin/AddExtention.aspx");
-        int from = new Random().Next(5_000_000, 9_000_000);
+        int from = new Random().Next(8_000_000, 8_999_999);
         int count = Convert.ToInt32(Site.Scalar("SELECT COUNT(Extention_No) FROM Admin_Extention_Master"));
         // The table is recounted before each insert; the limit is 10 while Company_Setup holds no Max_Agent.
         int expected = Math.Max(0, Math.Min(2, 11 - count));

@@ -14,7 +14,7 @@ public class Part295Tests
     [Fact]
     public void PickingTheMechanicsStateListsItsDistricts()
     {
-        int id = new Random().Next(100_000, 900_000);
+        int id = new Random().Next(1_000_000, 1_900_000);
         string state = "S" + id, district = "D" + id;
         Site.Query("INSERT INTO Adm_MstRegions (PKRegionID, Name, Tag) VALUES (@i, @s, 'S'); INSERT INTO Adm_MstRegions (PKRegionID, StateID, Name, Tag) VALUES (@i + 1, @i, @d, 'D')",
             new SqlParameter("@i", id), new SqlParameter("@s", state), new SqlParameter("@d", district));

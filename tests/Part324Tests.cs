@@ -16,7 +16,7 @@ public class Part324Tests
         var hash = Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes("pw324")))[..30];
         int agent = Id("INSERT INTO TMS_Login_Master (Login_Name, Login_Password, isActive, IsUser) VALUES (@n, @h, 1, 0)", new SqlParameter("@n", name), new SqlParameter("@h", hash));
         int queue = Id("INSERT INTO TMS_Queue_Master (Queue_Name, isActive) VALUES (@n, 1)", new SqlParameter("@n", "Q" + name));
-        Site.Query("INSERT INTO TMS_Agent_Queue_Master (Agent_Id, Queue_Id, Queue_View) VALUES (@a, @q, 1)", new SqlParameter("@a", agent), new SqlParameter("@q", queue));
+        Site.Query("INSERT INTO TMS_Agent_Queue_Master (Agent_Id, Queue_Id, Queue_View, Queue_Add, Queue_Edit, Queue_Move) VALUES (@a, @q, 1, 0, 0, 0)", new SqlParameter("@a", agent), new SqlParameter("@q", queue));
         int category = Id("INSERT INTO TMS_Ticket_Category_Master (TMS_Category_Name) VALUES (@n)", new SqlParameter("@n", "Cat" + name));
         Site.Query("INSERT INTO TMS_Email_Category (Queue_Id, TMS_Category_Id) VALUES (@q, @c)", new SqlParameter("@q", queue), new SqlParameter("@c", category));
         int action = Id("INSERT INTO TMS_Action_Master (Action_Name) VALUES ('Add Internal Note')");

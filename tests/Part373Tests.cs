@@ -19,7 +19,7 @@ public class Part373Tests
     [Fact]
     public void ADidIsSaved()
     {
-        var did = Random.Shared.Next(10000000, 99999999).ToString();
+        var did = Random.Shared.Next(10000000, 50000000).ToString();
         var site = Save(did, new() { [P + "DID_Name"] = "Sales", [P + "Mobile_No"] = "9800011111" });
         Assert.Contains("Record saved sucessfully", site.Html);
         Assert.Equal("Sales", Site.Scalar("SELECT DID_Name FROM DID_Master WHERE DID_No = @d", new SqlParameter("@d", did)));
@@ -28,7 +28,7 @@ public class Part373Tests
     [Fact]
     public void ACustomizedDidNeedsItsUrl()
     {
-        var did = Random.Shared.Next(10000000, 99999999).ToString();
+        var did = Random.Shared.Next(50000000, 99999999).ToString();
         var site = Save(did, new() { [P + "isCustomizeURL"] = "on" });
         Assert.Contains("DID customize Url required.", site.Html);
         Assert.Null(Site.Scalar("SELECT 1 FROM DID_Master WHERE DID_No = @d", new SqlParameter("@d", did)));

@@ -14,7 +14,7 @@ public class Part392Tests
         var pid = Part074Tests.CreateProcess(site, name).ToString();
         var campaign = Site.Scalar("INSERT INTO Campaign_Master (Campaign_Name, Process_Id, Status, Type, Dial_Mode, ACD_Code) VALUES (@n, @p, 1, 'Outbound', 'Progressive', 392); SELECT SCOPE_IDENTITY()",
             new SqlParameter("@n", "C" + name), new SqlParameter("@p", pid)).ToString();
-        var ext = (39200 + DateTime.Now.Ticks % 700).ToString();
+        var ext = (39200 + DateTime.Now.Ticks % 300).ToString();
         Site.Query("DELETE FROM Admin_Extention_Master WHERE Extention_No = @e; DELETE FROM Extention_ACD WHERE Extention_No = @e;"
             + " INSERT INTO Admin_Extention_Master (Extention_No, Agent_Name, CRM_State, State) VALUES (@e, 'agent392', 'Idle', 'Idle');"
             + " INSERT INTO Extention_ACD (Extention_No, Campaign_Id, ACD_Code) VALUES (@e, @c, '392')", new SqlParameter("@e", ext), new SqlParameter("@c", campaign));

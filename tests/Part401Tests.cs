@@ -9,7 +9,7 @@ public class Part401Tests
     public void GivesTheOfferAndStoresTheStatus()
     {
         var rnd = new Random();
-        string phone = "9" + rnd.Next(100000000, 999999999), ext = "7" + rnd.Next(1000000, 9999999);
+        string phone = "9" + rnd.Next(100000000, 999999999), ext = "7" + rnd.Next(3000000, 5000000);
         Site.Query("INSERT INTO Admin_Extention_Master (Extention_No) VALUES (@e)", new SqlParameter("@e", ext));
         var id = Convert.ToInt32(Site.Scalar("INSERT INTO Encash_IVR_OTP_Confirmation (OTP, EMI_Tenure, EMI, Amount, CardLastFourDigit, IVR_Lang, ExtNo, PhoneNo) VALUES ('1234', '6', '500', '3000', '4321', 'Hindi', @e, @p); SELECT SCOPE_IDENTITY()",
             new SqlParameter("@e", ext), new SqlParameter("@p", phone)));

@@ -29,7 +29,7 @@ public class Part427Tests
     public void ChartsSumTheCallsOfTheSearch(string reportType, string first, string second)
     {
         var ext = "7" + Random.Shared.Next(10000, 99999);
-        var acd = Random.Shared.Next(10000, 99999).ToString();
+        var acd = Random.Shared.Next(70000, 99999).ToString();
         const string T = "DATEADD(ss, {0}, CONVERT(datetime, CONVERT(date, GETDATE())))";
         string At(int s) => string.Format(T, s);
         Site.Query($@"INSERT INTO CDR (start_time, acd_time, agent_time, end_time, phone_no, out_in, acd_code, agent_name) VALUES ({At(60)}, {At(65)}, {At(75)}, {At(195)}, @e1, 'In', @a1, 'acd427a');

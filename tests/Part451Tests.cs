@@ -10,7 +10,7 @@ public class Part451Tests
     public void GivesThePlanAndStoresTheStatus()
     {
         var rnd = new Random();
-        string phone = "9" + rnd.Next(100000000, 999999999), ext = "7" + rnd.Next(1000000, 9999999);
+        string phone = "9" + rnd.Next(100000000, 999999999), ext = "7" + rnd.Next(5000000, 7000000);
         Site.Query("INSERT INTO Admin_Extention_Master (Extention_No) VALUES (@e)", new SqlParameter("@e", ext));
         var id = Convert.ToInt32(Site.Scalar("INSERT INTO ZENBEZA_IVR_Obritia (PID, PlanValue, ProductName, EMI_Tenure, Amount, ExtNo, PhoneNo, IVRLanguage) VALUES (17, '499', 'Card Protect', '12', '5988', @e, @p, 'Hindi'); SELECT SCOPE_IDENTITY()",
             new SqlParameter("@e", ext), new SqlParameter("@p", phone)));

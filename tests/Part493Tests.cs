@@ -9,7 +9,7 @@ public class Part493Tests
     public void GivesTheOtpDetailAndStoresTheStatus()
     {
         var rnd = new Random();
-        string phone = "9" + rnd.Next(100000000, 999999999), ext = "7" + rnd.Next(1000000, 9999999);
+        string phone = "9" + rnd.Next(100000000, 999999999), ext = "7" + rnd.Next(7000000, 9999999);
         Site.Query("INSERT INTO Admin_Extention_Master (Extention_No) VALUES (@e)", new SqlParameter("@e", ext));
         var id = Convert.ToInt32(Site.Scalar("INSERT INTO ZENBEZA_IVR_OTP_Confirmation (LOG_Date, OTP, PlanType, Amount, ExtNo, PhoneNo, IVRLanguage) VALUES (GETDATE(), '4321', 'Gold', '999', @e, @p, 'Hindi'); SELECT SCOPE_IDENTITY()",
             new SqlParameter("@e", ext), new SqlParameter("@p", phone)));

@@ -35,7 +35,7 @@ public class Part548Tests
     [Fact]
     public void CdrDataCountsTodaysCallsOfEachAcdCode()
     {
-        var acd = Random.Shared.Next(100000, 999999).ToString();
+        var acd = Random.Shared.Next(400000, 700000).ToString();
         var had = Site.Query("SELECT ACD_Code FROM Campaign_Master WHERE Campaign_Id = 2");
         if (had.Rows.Count == 0)
             Site.Query("SET IDENTITY_INSERT Campaign_Master ON; INSERT INTO Campaign_Master (Campaign_Id, Campaign_Name, Process_Id, Status) VALUES (2, 'C548', 1, 1); SET IDENTITY_INSERT Campaign_Master OFF");

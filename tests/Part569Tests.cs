@@ -17,7 +17,10 @@ public class Part569Tests
         var site = Part043Tests.SignedInAdmin();
         site.Get("TMSLoginMaster.aspx");
         site.PostBack(new() { [P + "imgBtnAdd.x"] = "3", [P + "imgBtnAdd.y"] = "3" });
-        string Box(string row, string box) => Regex.Match(site.Html, "<td>" + row + "</td>.*?name=\"([^\"]*" + box + ")\"", RegexOptions.Singleline).Groups[1].Value;
+        // The page lists every queue and action (other tests' too, as many as there are then) and Save writes the new
+        // sign-in's rights to each of them: the boxes ticked are those of the test's own queue's and action's rows, and
+        // the checks read the sign-in's rights to those two only.
+        string Box(string row, string box) => Regex.Match(site.Html, "<td>" + row + "</td>(?:(?!</tr>).)*?name=\"([^\"]*" + box + ")\"", RegexOptions.Singleline).Groups[1].Value;
         site.PostBack(new() { [P + "Login_Name"] = "L" + tag, [P + "Employee_Code"] = "E569", [P + "isActive"] = "on", [P + "Records_Per_Page"] = "25",
             [Box("Q" + tag, "Queue_View")] = "on", [Box("Q" + tag, "Queue_Edit")] = "on", [Box("A" + tag, "Action_View")] = "on", [P + "imgBtnSave.x"] = "3", [P + "imgBtnSave.y"] = "3" });
         Assert.Contains("Record saved sucessfully!!", site.Html);

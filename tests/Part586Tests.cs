@@ -33,7 +33,7 @@ public class Part586Tests
     public void SavesTheChannelsOfAProcess()
     {
         var (pid, cid) = Process();
-        var pageId = "FB" + Random.Shared.Next(1000000, 9999999);
+        var pageId = "FB" + Random.Shared.Next(1000000, 5000000);
         Assert.Contains("Records saved successfully.", Save(pid, cid, pageId, "").Html);
         var row = Site.Query("SELECT PID, CID, FB_Page_Name, IsActive FROM OMNI_Setup WHERE FB_Page_Id = @p", new SqlParameter("@p", pageId)).Rows[0];
         Assert.Equal(new object[] { pid, cid, "Page 586", true }, row.ItemArray);
@@ -44,7 +44,7 @@ public class Part586Tests
     public void AWhatsAppNumberNeedsItsProvider()
     {
         var (pid, cid) = Process();
-        var pageId = "FB" + Random.Shared.Next(1000000, 9999999);
+        var pageId = "FB" + Random.Shared.Next(5000000, 9999999);
         Assert.Contains("WhatsApp solution provider required.", Save(pid, cid, pageId, "9876500586").Html);
         Assert.Equal(0, Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM OMNI_Setup WHERE FB_Page_Id = @p", new SqlParameter("@p", pageId))));
     }

@@ -132,6 +132,7 @@
 <asp:Button ID="Open" runat="server" OnClick="Open_Click" />
 <asp:Button ID="btnFENSANORFlexi" runat="server" OnClick="btnFENSANORFlexi_Click" />
 <asp:Button ID="btnSendOtp" runat="server" OnClick="btnSendOtp_Click" />
+<asp:Button ID="btncallARIAPi" runat="server" OnClick="btncallARIAPi_Click" />
 <asp:Button ID="btncallARIAPi1" runat="server" />
 <asp:DropDownList ID="DropDown_Campaign" runat="server" AutoPostBack="true" OnSelectedIndexChanged="DropDown_Campaign_SelectedIndexChanged" />
 <asp:LinkButton ID="LinkButton1" runat="server" OnClick="LinkButton1_Click" />

@@ -162,6 +162,7 @@ public class emi_calculator : MyDataPage
 
         grdbreakup.DataSource = dsemi.Tables[1];
         grdbreakup.DataBind();
+        Grid.Visible = true;
 
 
 

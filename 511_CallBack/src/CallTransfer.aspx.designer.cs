@@ -97,6 +97,7 @@ public partial class CallTransfer
     protected global::System.Web.UI.WebControls.TextBox txtSANOther_Phone_No;
     protected global::System.Web.UI.WebControls.TextBox txtTransferNo;
     protected global::System.Web.UI.WebControls.Button btnSendOtp;
+    protected global::System.Web.UI.WebControls.Button btncallARIAPi;
     protected global::System.Web.UI.WebControls.Button btncallARIAPi1;
     protected global::System.Web.UI.WebControls.DropDownList DropDown_Campaign;
 
