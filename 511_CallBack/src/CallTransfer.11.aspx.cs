@@ -111,7 +111,7 @@ public partial class CallTransfer : MyDataPage
         FunciotnClass objdb = new FunciotnClass();
         try
         {
-            string url = System.Configuration.ConfigurationManager.AppSettings["PushAccountDetailsUrl"] ?? "http://192.168.1.137/api/PushAccountDetails";
+            string url = System.Configuration.ConfigurationManager.AppSettings["PushAccountDetailsUrl"];
 
 
             System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Ssl3 | System.Net.SecurityProtocolType.Tls | System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls12;
