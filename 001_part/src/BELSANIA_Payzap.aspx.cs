@@ -196,7 +196,7 @@ public partial class BELSANIA_Payzap : System.Web.UI.Page
         string strPOST = "enc_request=" + encJson + "&access_code=" + accessCode + "&command=invoiceList&request_type=JSON&response_type=JSON&version=1.1";
         string strResponse = postPaymentRequestToGateway(Url, strPOST);
         NameValueCollection Params = HttpUtility.ParseQueryString(strResponse);
-        if (Params.Get("status") == "1")
+        if (Params.Get("status") == "1" || Params.Get("enc_response") == null)
         {
             Response.Write("Fail");
             return;
@@ -275,7 +275,7 @@ public partial class BELSANIA_Payzap : System.Web.UI.Page
         string strResponse = postPaymentRequestToGateway(Url, strPOST);
         NameValueCollection Params = HttpUtility.ParseQueryString(strResponse);
         string responseType = "";
-        if (Params.Get("status") == "1")
+        if (Params.Get("status") == "1" || Params.Get("enc_response") == null)
         {
             responseType = "Fail";
             functionClassObj.ExecuteCommand("INSERT INTO BELSANIA_PAYZAPP(MasterId,Request,Response,responseType) VALUES ("+masterId+",'"+strPOST.Replace("'","")+"','"+strResponse.Replace("'", "")+"','"+responseType+"')");
@@ -291,10 +291,10 @@ public partial class BELSANIA_Payzap : System.Web.UI.Page
         ResponseObject responseObject = JsonConvert.DeserializeObject<ResponseObject>(encResponse);
         if (responseObject != null)
         {
-            invId.Value = responseObject.invoice_id.Replace("'","");
-            functionClassObj.ExecuteCommand("INSERT INTO BELSANIA_PAYZAPP(MasterId,Request,Response,error_desc,invoice_id,invoice_status,tiny_url,qr_code,responseType) VALUES (" + masterId + ",'" + strPOST.Replace("'", "") + "','" + strResponse.Replace("'", "") + "','" + responseObject.error_desc.Replace("'", "") 
-                + "','" + responseObject.invoice_id.Replace("'", "") + "','" + responseObject.invoice_status.Replace("'", "") 
-                + "','" + responseObject.tiny_url.Replace("'", "") + "','" + responseObject.qr_code.Replace("'", "") + "','" + responseType + "')");
+            invId.Value = (responseObject.invoice_id ?? "").Replace("'","");
+            functionClassObj.ExecuteCommand("INSERT INTO BELSANIA_PAYZAPP(MasterId,Request,Response,error_desc,invoice_id,invoice_status,tiny_url,qr_code,responseType) VALUES (" + masterId + ",'" + strPOST.Replace("'", "") + "','" + strResponse.Replace("'", "") + "','" + (responseObject.error_desc ?? "").Replace("'", "") 
+                + "','" + (responseObject.invoice_id ?? "").Replace("'", "") + "','" + (responseObject.invoice_status ?? "").Replace("'", "") 
+                + "','" + (responseObject.tiny_url ?? "").Replace("'", "") + "','" + (responseObject.qr_code ?? "").Replace("'", "") + "','" + responseType + "')");
             ltr.Text += "<table  class='listTable strip'><tr><td colspan='3'>Response from Payzapp</td>";
             ltr.Text += "<tr><td>error_desc </td><td>:</td><td>" + responseObject.error_desc + "</td></tr>";
             ltr.Text += "<tr><td>invoice_id </td><td>:</td><td>" + responseObject.invoice_id + "</td></tr>";
