@@ -10,7 +10,7 @@ public class Part002Tests
 
     // A process of its own with one customer and two recorded calls, searched on the report screen as a PBX call log
     // (which wants the PBX's address in Company_Setup), then its preview opened.
-    static Site Preview(out int pid)
+    static Site Preview(out int pid, int perPage = 0)
     {
         var site = Part043Tests.SignedInAdmin();
         pid = Part074Tests.CreateProcess(site, "P002" + Guid.NewGuid().ToString("N")[..6]);
@@ -24,7 +24,7 @@ public class Part002Tests
         site.PostBack(new() { [P + "Process_Name"] = pid.ToString(), [P + "rdoReportType"] = "PBX Call Log" }, P + "rdoReportType$4");
         site.PostBack(new() { [P + "Process_Name"] = pid.ToString(), [P + "rdoReportType"] = "PBX Call Log", [P + "Customer_Name"] = "Cust002", [P + "imgBtnSearch.x"] = "2", [P + "imgBtnSearch.y"] = "2" });
         Assert.Contains($"window.open('PreviewPBXReport.aspx?PID={pid}&recordPerPageQ=0')", site.Html);
-        site.Get($"cp/PreviewPBXReport.aspx?PID={pid}&recordPerPageQ=0");
+        site.Get($"cp/PreviewPBXReport.aspx?PID={pid}&recordPerPageQ={perPage}");
         return site;
     }
 
@@ -46,6 +46,17 @@ public class Part002Tests
         Assert.Equal("/RecordingApi", api.Requests[0].Path);
         Assert.StartsWith("{\"filelist\":[\"rec0021.wav\"],\"zipfilename\":\"\",\"api\":\"http://127.0.0.1\",\"calltype\":\"play\"", api.Requests[0].Body);
         Assert.Contains("src=\"http://127.0.0.1:8091/rec/rec0021.wav\"", site.Html);
+    });
+
+    // One call a page: Edit on the second page opens the call shown there.
+    [Fact]
+    public void EditOnTheSecondPageOpensThatPagesCall() => WithPbx(() =>
+    {
+        var site = Preview(out int pid, 1);
+        site.PostBack(new() { ["__EVENTARGUMENT"] = "Page$2" }, "gvLogTable");
+        var shown = Site.Scalar($"SELECT Log_Id FROM Process_{pid}_Log WHERE CRM_Unique_Id = @c", new SqlParameter("@c", site.Html.Contains("title=\"CRM0021\"") ? "CRM0021" : "CRM0022"));
+        site.PostBack(new() { ["__EVENTARGUMENT"] = "Edit$0" }, "gvLogTable");
+        Assert.Contains($"&LogId={shown}&", site.Html);
     });
 
     [Fact]

@@ -399,13 +399,13 @@ public partial class cp_PreviewPBXReport : System.Web.UI.Page
 
                 if (dc.ColumnName.ToLower() == "log_id" || dc.ColumnName.ToLower() == "logid")
                 {
-                    Log_Id = FunciotnClassObj.StringToInt(dtSearch.Rows[e.NewEditIndex][dc.ColumnName].ToString());
+                    Log_Id = FunciotnClassObj.StringToInt(dtSearch.Rows[e.NewEditIndex + gvLogTable.PageIndex * gvLogTable.PageSize][dc.ColumnName].ToString());
                     LogIdExists = true;
                 }
 
                 if (dc.ColumnName.ToLower() == "phoneno" || dc.ColumnName.ToLower() == "phone_no" || dc.ColumnName.ToLower() == "primary no")
                 {
-                    PhoneNo = dtSearch.Rows[e.NewEditIndex][dc.ColumnName].ToString();
+                    PhoneNo = dtSearch.Rows[e.NewEditIndex + gvLogTable.PageIndex * gvLogTable.PageSize][dc.ColumnName].ToString();
                     phoneNoExists = true;
                 }
             }
@@ -450,13 +450,13 @@ public partial class cp_PreviewPBXReport : System.Web.UI.Page
 
                 if (dc.ColumnName.ToLower() == "log_id" || dc.ColumnName.ToLower() == "logid")
                 {
-                    Log_Id = FunciotnClassObj.StringToInt(dtSearch.Rows[e.RowIndex][dc.ColumnName].ToString());
+                    Log_Id = FunciotnClassObj.StringToInt(dtSearch.Rows[e.RowIndex + gvLogTable.PageIndex * gvLogTable.PageSize][dc.ColumnName].ToString());
                     LogIdExists = true;
                 }
 
                 if (dc.ColumnName.ToLower() == "phoneno" || dc.ColumnName.ToLower() == "phone_no" || dc.ColumnName.ToLower() == "primary no")
                 {
-                    PhoneNo = dtSearch.Rows[e.RowIndex][dc.ColumnName].ToString();
+                    PhoneNo = dtSearch.Rows[e.RowIndex + gvLogTable.PageIndex * gvLogTable.PageSize][dc.ColumnName].ToString();
                     phoneNoExists = true;
                 }
             }
