@@ -67,10 +67,12 @@ public partial class Radiate_InsertRecord : MyDataPage
                             if (APIRecordObj[i].Primary_Mobile == "")
                             {
                                 Response.Write("Primary_Mobile Required");
+                                throw new Exception("Primary_Mobile Required");
                             }
                             else if (!FunctionClassObj.IsPhoneNo(APIRecordObj[i].Primary_Mobile))
                             {
                                 Response.Write("Invalid Phone No.");
+                                throw new Exception("Invalid Phone No.");
                             }
                             else 
                             {
@@ -115,6 +117,10 @@ public partial class Radiate_InsertRecord : MyDataPage
                                 {
                                     Cid = "1";
                                 }
+                                else
+                                {
+                                    Cid = "34";
+                                }
 
 
                                 int IsSAN_DNC = 0;
@@ -143,6 +149,10 @@ public partial class Radiate_InsertRecord : MyDataPage
                                 if (APIRecordObj[i].CallBackDateTime != "")
                                 {
                                     CallBackDateTime = "'" + (APIRecordObj[i].CallBackDateTime ?? "").Replace("'", "''") + "'";
+                                }
+                                else
+                                {
+                                    CallBackDateTime = "GETDATE()";
                                 }
 
                                 string SQl = "DECLARE @Master_Id Int; IF NOT EXISTS(SELECT " + PrimaryKey + " FROM Process_" + Pid + "_Master WHERE " + PrimaryKey + "= '" + PrimarkyKeyValue + "') " + (PrimaryKey == "Phone_No" ? " OR (SELECT Duplicate_No_In_Process FROM Process WHERE Pid = " + Pid + ") = 1" : "") + " BEGIN INSERT INTO Process_" + Pid + "_Master (SAN_InsertDate,SAN_FileName,Phone_No,SAN_DNC,USER_NAME,TITLE,DESCRIPTION,LEAP_AUTH_ID,GLUSR_USR_ID,S_Mobile,Secondary_Mobile,LEAD_TYPE,SKILL_GROUP,Master_CallBack";
