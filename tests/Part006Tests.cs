@@ -54,6 +54,14 @@ public class Part006Tests
     }
 
     [Fact]
+    public void CheckExtByAgentNameFindsTheIdleExtensionAvailable()
+    {
+        FreshExtension("9065", "api9065");
+        Api("RequestFor=Login&Pid=1&Cid=1&AgentName=api9065&ExtNo=9065");
+        Assert.Contains("\"ErrorCode\":\"1\"", Api("RequestFor=CHECKEXT&AgentName=api9065"));
+    }
+
+    [Fact]
     public void AddAgentStoresTheHashedPassword_AShortPasswordIsRefused()
     {
         Site.Query("DELETE FROM Admin_Agent_Master WHERE Agent_Name = 'new9064'");

@@ -82,18 +82,27 @@ public partial class ExternalAPI : System.Web.UI.Page
                         Error.result = "ExtNo value Required !!";
                         SetResponse("ExtNo value Required !!", "1009");
                     }
-                    else if (FunctionClassObj.ExecuteScalar("SELECT COUNT(*) FROM Admin_Agent_Master WHERE Agent_Name='" + Request.QueryString["AgentName"].ToString() + "'") <= 0)
+                    else if (FunctionClassObj.ExecuteScalar("SELECT COUNT(*) FROM Admin_Agent_Master WHERE Agent_Name='" + Request.QueryString["AgentName"].ToString().Replace("'", "''") + "'") <= 0)
                         SetResponse("Agent Name " + Request.QueryString["AgentName"].ToString() + " not exist", "1010");
-                    else if (FunctionClassObj.ExecuteScalar("SELECT COUNT(*) FROM Admin_Extention_Master WHERE Agent_Name='" + Request.QueryString["AgentName"].ToString() + "'") > 0)
+                    else if (FunctionClassObj.ExecuteScalar("SELECT COUNT(*) FROM Admin_Extention_Master WHERE Agent_Name='" + Request.QueryString["AgentName"].ToString().Replace("'", "''") + "'") > 0)
                         SetResponse(Request.QueryString["AgentName"].ToString() + " already login", "1011");
                     else
                     {
                         Pid = Request.QueryString["Pid"].ToString();
                         Cid = Request.QueryString["Cid"].ToString();
-                        ExtNo = Request.QueryString["ExtNo"].ToString();
+                        ExtNo = Request.QueryString["ExtNo"].ToString().Replace("'", "''");
                         AgentName = Request.QueryString["AgentName"].ToString();
 
                         String[] CArr = Cid.Split(',');
+                        foreach (String c in CArr)
+                        {
+                            int cNum;
+                            if (!Int32.TryParse(c, out cNum))
+                            {
+                                SetResponse("Cid should be numeric !!", "1019");
+                                return;
+                            }
+                        }
 
                         FunctionClassObj.ExecuteCommand("UPDATE Admin_Extention_Master SET Agent_Name='" + AgentName.Replace("'", "''") + "',Campaign_Id='" + CArr[0].ToString() + "',Caller_Id=NULL,Called_No = NULL,Log_In_Time=GETDATE(),Last_Time=GETDATE(),State_Time=GETDATE(),PBX_Login=1,SrNo=0,Manual_On=0,Take_Next_Call=0 WHERE Extention_No = '" + ExtNo + "'");
                         FunctionClassObj.ExecuteCommand("DELETE Extention_ACD WHERE Extention_No = '" + ExtNo + "'");
@@ -268,8 +277,8 @@ public partial class ExternalAPI : System.Web.UI.Page
                     }
 
                     String process_id = Request.QueryString["Pid"].ToString();
-                    String Campaign_id = Request.QueryString["Cid"].ToString();
-                    String File_name = Request.QueryString["FileName"].ToString();
+                    String Campaign_id = Request.QueryString["Cid"].ToString().Replace("'", "''");
+                    String File_name = Request.QueryString["FileName"].ToString().Replace("'", "''");
 
                     if (string.IsNullOrEmpty(process_id))
                     {
@@ -409,7 +418,7 @@ public partial class ExternalAPI : System.Web.UI.Page
                         Pid = Request.QueryString["Pid"].ToString();
                         Cid = Request.QueryString["Cid"].ToString();
                         Boolean NeedToDial = false;
-                        DataTable dnc = FunctionClassObj.GetData("SELECT 1 FROM PROCESS_17_MASTER WHERE PHONE_NO='" + PrimarkyKeyValue + "' UNION SELECT 2 FROM PROCESS_18_Master WHERE Phone_No='" + PrimarkyKeyValue + "'");
+                        DataTable dnc = FunctionClassObj.GetData("SELECT 1 FROM PROCESS_17_MASTER WHERE PHONE_NO='" + PrimarkyKeyValue.Replace("'", "''") + "' UNION SELECT 2 FROM PROCESS_18_Master WHERE Phone_No='" + PrimarkyKeyValue.Replace("'", "''") + "'");
                         if (dnc.Rows.Count == 2)
                         {
                             Cid = "1";
@@ -468,7 +477,7 @@ public partial class ExternalAPI : System.Web.UI.Page
                                 if (FunctionClassObj.ExecuteScalar("SELECT 1 FROM " + dt111.Rows[0]["DND_Table_Name"].ToString() + " WHERE Opstype = 'A' AND " + dt111.Rows[0]["DND_Phone_No_Field_Name"].ToString() + " = '" + sPhoneNo + "'") == 1)
                                     isDNC = 1;
 
-                        String str = "DECLARE @Master_Id Int; IF NOT EXISTS(SELECT " + PrimaryKey + " FROM Process_" + Pid + "_Master WHERE " + PrimaryKey + "= '" + PrimarkyKeyValue + "') " + (PrimaryKey == "Phone_No" ? " OR (SELECT Duplicate_No_In_Process FROM Process WHERE Pid = " + Pid + ") = 1" : "") +
+                        String str = "DECLARE @Master_Id Int; IF NOT EXISTS(SELECT " + PrimaryKey + " FROM Process_" + Pid + "_Master WHERE " + PrimaryKey + "= '" + PrimarkyKeyValue.Replace("'", "''") + "') " + (PrimaryKey == "Phone_No" ? " OR (SELECT Duplicate_No_In_Process FROM Process WHERE Pid = " + Pid + ") = 1" : "") +
                             " BEGIN INSERT INTO Process_" + Pid + "_Master (SAN_InsertDate,SAN_FileName,Phone_No,SAN_DNC";
                         string strval = ") VALUES(GETDATE(),'" + strFileName + "','" + sPhoneNo + "'," + isDNC.ToString();
 
@@ -478,7 +487,7 @@ public partial class ExternalAPI : System.Web.UI.Page
                             if (key_value.Length > 1)
                                 if (key_value[0].ToString().ToUpper() != "REQUESTFOR" && key_value[0].ToString().ToUpper() != "CALLBACKDATETIME" && key_value[0].ToString().ToUpper() != "SRNO" && key_value[0].ToString().ToUpper() != "MODULE" && key_value[0].ToString().ToUpper() != "ACTION" && key_value[0].ToString().ToUpper() != "USERNAME" && key_value[0].ToString().ToUpper() != "PASSWORD" && key_value[0].ToString().ToUpper() != "PHONENO" && key_value[0].ToString().ToUpper() != "CID" && key_value[0].ToString().ToUpper() != "PID" && key_value[0].ToString().ToUpper() != "SETCALLBACK" && key_value[0].ToString().ToUpper() != "SENDAUTOSMS" && key_value[0].ToString().ToUpper() != "SMSTEMPLATEID" && key_value[0].ToString().ToUpper() != "ISFILEWISE" && key_value[0].ToString().ToUpper() != "UPDATEMASTER" && key_value[0].ToString().ToUpper() != "FILENAME" && key_value[0].ToString().ToUpper() != "CALLAGAINTYPE" && key_value[0].ToString().ToUpper() != "EXTNO")
                                 {
-                                    str = str + ",[" + key_value[0].ToString().Replace(";", "").Replace("'", "") + "]";
+                                    str = str + ",[" + key_value[0].ToString().Replace(";", "").Replace("'", "").Replace("]", "]]") + "]";
                                     strval = strval + ",'" + key_value[1].ToString().Replace(";", "").Replace("'", "") + "'";
                                 }
                         }
@@ -495,11 +504,11 @@ public partial class ExternalAPI : System.Web.UI.Page
                                 if (key_value.Length > 1)
                                     if (key_value[0].ToString().ToUpper() != "REQUESTFOR" && key_value[0].ToString().ToUpper() != "CALLBACKDATETIME" && key_value[0].ToString().ToUpper() != "SRNO" && key_value[0].ToString().ToUpper() != "MODULE" && key_value[0].ToString().ToUpper() != "ACTION" && key_value[0].ToString().ToUpper() != "USERNAME" && key_value[0].ToString().ToUpper() != "PASSWORD" && key_value[0].ToString().ToUpper() != "PHONENO" && key_value[0].ToString().ToUpper() != "CID" && key_value[0].ToString().ToUpper() != "PID" && key_value[0].ToString().ToUpper() != "SETCALLBACK" && key_value[0].ToString().ToUpper() != "SENDAUTOSMS" && key_value[0].ToString().ToUpper() != "SMSTEMPLATEID" && key_value[0].ToString().ToUpper() != "ISFILEWISE" && key_value[0].ToString().ToUpper() != "UPDATEMASTER" && key_value[0].ToString().ToUpper() != "FILENAME" && key_value[0].ToString().ToUpper() != "CALLAGAINTYPE" && key_value[0].ToString().ToUpper() != "EXTNO")
                                     {
-                                        str = str + ",[" + key_value[0].ToString().Replace(";", "").Replace("'", "") + "] = '" + key_value[1].ToString().Replace(";", "").Replace("'", "") + "'";
+                                        str = str + ",[" + key_value[0].ToString().Replace(";", "").Replace("'", "").Replace("]", "]]") + "] = '" + key_value[1].ToString().Replace(";", "").Replace("'", "") + "'";
                                     }
                             }
-                            str = str + " WHERE " + PrimaryKey + " = '" + PrimarkyKeyValue + "';";
-                            str = str + " SELECT @Master_Id = Master_Id FROM Process_" + Pid + "_Master WHERE " + PrimaryKey + " = '" + PrimarkyKeyValue + "'; END";
+                            str = str + " WHERE " + PrimaryKey + " = '" + PrimarkyKeyValue.Replace("'", "''") + "';";
+                            str = str + " SELECT @Master_Id = Master_Id FROM Process_" + Pid + "_Master WHERE " + PrimaryKey + " = '" + PrimarkyKeyValue.Replace("'", "''") + "'; END";
                         }
 
                         str = str + " IF NOT EXISTS(SELECT Customer_Id FROM Campaign_" + Pid + "_Mapping WHERE Customer_Id = @Master_Id AND Campaign_Id = " + Cid + " AND File_Id = " + FunctionClassObj.StringToInt(fileId) + ")  INSERT INTO Campaign_" + Pid + "_Mapping (Campaign_Id,Customer_Id,Dialed,No_Of_Attempts,Do_Not_Call,Stop_Calling,File_Id,Call_Again_PhoneNo,Call_Again_Time,Call_Again_Type)  Values(" + Cid + ",@Master_Id,'" + NeedToDial + "',0,0,0," + FunctionClassObj.StringToInt(fileId) + "" +
@@ -511,7 +520,7 @@ public partial class ExternalAPI : System.Web.UI.Page
                         if (NeedToDial)
                         {
                             String sr = FunctionClassObj.ExecuteScalarString("SELECT srno FROM Campaign_" + Pid + "_Mapping WHERE Customer_Id=" + MasterId);
-                            FunctionClassObj.ExecuteCommand("INSERT INTO Process_" + Pid + "_Log(Master_Id,Phone_No,Campaign_Id,SrNo,Start_Time,End_Time,CallStatus)VALUES(" + MasterId + ",'" + PrimarkyKeyValue + "','" + Cid + "','" + FunctionClassObj.StringToInt(sr) + "',getdate(),getdate(),'Auto SMS Rejection')");
+                            FunctionClassObj.ExecuteCommand("INSERT INTO Process_" + Pid + "_Log(Master_Id,Phone_No,Campaign_Id,SrNo,Start_Time,End_Time,CallStatus)VALUES(" + MasterId + ",'" + PrimarkyKeyValue.Replace("'", "''") + "','" + Cid + "','" + FunctionClassObj.StringToInt(sr) + "',getdate(),getdate(),'Auto SMS Rejection')");
                         }
                         if (MasterId >= 1)
                         {
@@ -550,7 +559,7 @@ public partial class ExternalAPI : System.Web.UI.Page
                                     SetResponse("Agent not login on this extention", "1024");
                                     return;
                                 }
-                                FunctionClassObj.ExecuteCommand("UpdateCRMState 'Manual','" + ExtNo + "','" + PhoneNo + "','" + PrimarkyKeyValue.Replace("'", "''") + "','',"+Pid+","+Cid+",'',0,'OUT'");
+                                FunctionClassObj.ExecuteCommand("UpdateCRMState 'Manual','" + ExtNo + "','" + sPhoneNo + "','" + PrimarkyKeyValue.Replace("'", "''") + "','',"+Pid+","+Cid+",'',0,'OUT'");
                             }
 
                             SetResponse("Success", "200");
@@ -590,8 +599,8 @@ public partial class ExternalAPI : System.Web.UI.Page
                             {
                                 if (name.ToUpper() != "REQUESTFOR" && name.ToUpper() != "EXTNO" && name.ToUpper() != "AGENTNAME" && name.ToUpper() != "PID" && name.ToUpper() != "CID" && name.ToUpper() != "PHONENO")
                                 {
-                                    AddColumn += "," + name;
-                                    AddValue += ",'" + nvc.Get(name) + "'";
+                                    AddColumn += ",[" + name.Replace("]", "]]") + "]";
+                                    AddValue += ",'" + nvc.Get(name).Replace("'", "''") + "'";
                                 }
                             }
 
@@ -699,7 +708,7 @@ public partial class ExternalAPI : System.Web.UI.Page
                         else
                             CallBackTime = "GETDATE()";
 
-                        result = FunctionClassObj.ExecuteCommand("UPDATE Campaign_" + Pid + "_Mapping SET top_Calling=0,Dialed=0,Call_Again_Time=" + CallBackTime + " FROM Process_" + Pid + "_Master,File_" + Pid + "_Master  WHERE Process_" + Pid + "_Master.Master_Id= Campaign_" + Pid + "_Mapping.Customer_Id AND File_" + Pid + "_Master.File_Id =Campaign_" + Pid + "_Mapping.File_Id AND Process_" + Pid + "_Master." + PrimaryKey + "='" + PrimarkyKeyValue + "'");
+                        result = FunctionClassObj.ExecuteCommand("UPDATE Campaign_" + Pid + "_Mapping SET Stop_Calling=0,Dialed=0,Call_Again_Time=" + CallBackTime + " FROM Process_" + Pid + "_Master,File_" + Pid + "_Master  WHERE Process_" + Pid + "_Master.Master_Id= Campaign_" + Pid + "_Mapping.Customer_Id AND File_" + Pid + "_Master.File_Id =Campaign_" + Pid + "_Mapping.File_Id AND Process_" + Pid + "_Master." + PrimaryKey + "='" + PrimarkyKeyValue + "'");
                         if (result > 0)
                             SetResponse("Success", "200");
                         else
@@ -767,7 +776,7 @@ public partial class ExternalAPI : System.Web.UI.Page
                         result = FunctionClassObj.ExecuteCommand("UPDATE Campaign_" + Pid + "_Mapping SET Dialed=1,Call_Again_Time=NULL , Disposition='" + Request.QueryString["Disposition"].ToString().Replace("'", "''") + "' FROM Process_" + Pid + "_Master,File_" + Pid + "_Master  WHERE Process_" + Pid + "_Master.Master_Id= Campaign_" + Pid + "_Mapping.Customer_Id AND File_" + Pid + "_Master.File_Id =Campaign_" + Pid + "_Mapping.File_Id AND Process_" + Pid + "_Master." + PrimaryKey + "='" + PrimarkyKeyValue + "' AND Campaign_" + Pid + "_Mapping.Campaign_Id=" + Cid);
                         DataTable cll = FunctionClassObj.GetData("SELECT SrNo,Master_Id,Campaign_Id FROM Campaign_" + Pid + "_Mapping JOIN Process_" + Pid + "_Master ON Process_" + Pid + "_Master.Master_Id= Campaign_" + Pid + "_Mapping.Customer_Id JOIN File_" + Pid + "_Master ON File_" + Pid + "_Master.File_Id =Campaign_" + Pid + "_Mapping.File_Id WHERE Process_" + Pid + "_Master." + PrimaryKey + "='" + PrimarkyKeyValue + "' AND Campaign_" + Pid + "_Mapping.Campaign_Id=" + Cid);
                         if (cll.Rows.Count > 0)
-                            FunctionClassObj.ExecuteCommand("INSERT INTO Process_" + Pid + "_Log(Master_Id,SrNo,Campaign_Id,Start_Time,End_Time,CallStatus,Extention_No,Phone_No)VALUES(" + FunctionClassObj.StringToInt(cll.Rows[0]["Master_Id"].ToString()) + "," + FunctionClassObj.StringToInt(cll.Rows[0]["SrNo"].ToString()) + "," + FunctionClassObj.StringToInt(cll.Rows[0]["Campaign_Id"].ToString()) + ",GETDATE(),GETDATE(),'" + Request.QueryString["Disposition"].ToString().Replace("'", "''") + "','" + Request.QueryString["ExtNo"].ToString() + "','" + Request.QueryString["PhoneNo"].ToString() + "') ");
+                            FunctionClassObj.ExecuteCommand("INSERT INTO Process_" + Pid + "_Log(Master_Id,SrNo,Campaign_Id,Start_Time,End_Time,CallStatus,Extention_No,Phone_No)VALUES(" + FunctionClassObj.StringToInt(cll.Rows[0]["Master_Id"].ToString()) + "," + FunctionClassObj.StringToInt(cll.Rows[0]["SrNo"].ToString()) + "," + FunctionClassObj.StringToInt(cll.Rows[0]["Campaign_Id"].ToString()) + ",GETDATE(),GETDATE(),'" + Request.QueryString["Disposition"].ToString().Replace("'", "''") + "','" + Convert.ToString(Request.QueryString["ExtNo"]) + "','" + Request.QueryString["PhoneNo"].ToString() + "') ");
                         if (result > 0)
                             SetResponse("Success", "200");
                         else
@@ -1060,7 +1069,7 @@ public partial class ExternalAPI : System.Web.UI.Page
                     {
                         if (!string.IsNullOrEmpty(Request.QueryString["Break_Time"]))
                         {
-                            String st = "insert into Agent_Break_Master(Break_Name,Break_Time,Add_To_Staff_Time) values ('" + Request.QueryString["Break_Name"].ToString() + "','" + Request.QueryString["Break_Time"].ToString() + "','" + staffTime + "');Select Scope_Identity();";
+                            String st = "insert into Agent_Break_Master(Break_Name,Break_Time,Add_To_Staff_Time) values ('" + Request.QueryString["Break_Name"].ToString().Replace("'", "''") + "','" + Request.QueryString["Break_Time"].ToString() + "','" + staffTime + "');Select Scope_Identity();";
                             int newBreakId = FunctionClassObj.ExecuteScalar(st);
 
                             if (!Convert.ToBoolean(FunctionClassObj.ExecuteScalar("if exists(select 1 from Process_Break where pid='" + Request.QueryString["Pid"].Trim().Replace("'", "''") + "' and Break_Id='" + newBreakId + "') select 1 else select 0")))
@@ -1096,7 +1105,7 @@ public partial class ExternalAPI : System.Web.UI.Page
                         SetResponse("Break Name can not be blank!!!", "1032");
                         return;
                     }
-                    if (!Convert.ToBoolean(FunctionClassObj.ExecuteScalar("if exists(select Break_Name from Agent_Break_Master where Break_Name = '" + Request.QueryString["Break_Name"].ToString() + "') select 1 else select 0")))
+                    if (!Convert.ToBoolean(FunctionClassObj.ExecuteScalar("if exists(select Break_Name from Agent_Break_Master where Break_Name = '" + Request.QueryString["Break_Name"].ToString().Replace("'", "''") + "') select 1 else select 0")))
                     {
                         SetResponse("Break Name Not Exists!!!", "1033");
                         return;
@@ -1112,7 +1121,7 @@ public partial class ExternalAPI : System.Web.UI.Page
                         return;
                     }
 
-                    String query = "Delete from Process_Break where Break_Id in (select Break_Id from Agent_Break_Master where Break_Name = '" + Request.QueryString["Break_Name"].ToString() + "' and Pid = '" + Request.QueryString["Pid"].ToString() + "')";
+                    String query = "Delete from Process_Break where Break_Id in (select Break_Id from Agent_Break_Master where Break_Name = '" + Request.QueryString["Break_Name"].ToString().Replace("'", "''") + "' and Pid = '" + Request.QueryString["Pid"].ToString().Replace("'", "''") + "')";
                     FunctionClassObj.ExecuteCommand(query);
 
                     SetResponse("Delete Successfully", "101");
@@ -1127,7 +1136,7 @@ public partial class ExternalAPI : System.Web.UI.Page
                         SetResponse("Break Name can not be blank!!!", "1032");
                         return;
                     }
-                    if (!Convert.ToBoolean(FunctionClassObj.ExecuteScalar("if exists(select Break_Name from Agent_Break_Master where Break_Name = '" + Request.QueryString["Break_Name"].ToString() + "') select 1 else select 0")))
+                    if (!Convert.ToBoolean(FunctionClassObj.ExecuteScalar("if exists(select Break_Name from Agent_Break_Master where Break_Name = '" + Request.QueryString["Break_Name"].ToString().Replace("'", "''") + "') select 1 else select 0")))
                     {
                         SetResponse("Break Name Not Exists!!!", "1033");
                         return;
@@ -1149,7 +1158,7 @@ public partial class ExternalAPI : System.Web.UI.Page
                     }
                     else
                     {
-                        String query = "update Agent_Break_Master set Break_Name = '" + Request.QueryString["Break_Name"].ToString() + "', Break_Time = '" + Request.QueryString["Break_Time"].ToString() + "' where Break_Name ='" + Request.QueryString["Break_Name"].ToString() + "' ";
+                        String query = "update Agent_Break_Master set Break_Name = '" + Request.QueryString["Break_Name"].ToString().Replace("'", "''") + "', Break_Time = '" + Request.QueryString["Break_Time"].ToString() + "' where Break_Name ='" + Request.QueryString["Break_Name"].ToString().Replace("'", "''") + "' ";
                         FunctionClassObj.ExecuteCommand(query);
                         SetResponse("Record Saved Successfully", "200");
                     }
@@ -1184,7 +1193,7 @@ public partial class ExternalAPI : System.Web.UI.Page
                         GetExtNo();
                         if (ExtNo == "")
                             SetResponse("Either Agent Not Login OR Not Exists or extension no not exist", "1014");
-                        else if (FunctionClassObj.ExecuteScalar("SELECT 1 FROM Admin_Extention_Master WHERE Extention_No='" + Request.QueryString["ExtNo"].ToString() + "' AND CRM_State='IDLE'") <= 0)
+                        else if (FunctionClassObj.ExecuteScalar("SELECT 1 FROM Admin_Extention_Master WHERE Extention_No='" + ExtNo.Replace("'", "''") + "' AND CRM_State='IDLE'") > 0)
                             SetResponse("ExtNo Available for call","1");
                         else
                             SetResponse("ExtNo busy","2");
@@ -1204,7 +1213,7 @@ public partial class ExternalAPI : System.Web.UI.Page
                         SetResponse("AgentPassword value Required", "1038");
                     else
                     {
-                        AgentName = Request.QueryString["AgentName"].ToString();
+                        AgentName = Request.QueryString["AgentName"].ToString().Replace("'", "''");
                         AgentPassword = Request.QueryString["AgentPassword"].ToString().Trim().Replace("'", "''");
                         if (AgentPassword.Length < 4)
                         {
@@ -1367,7 +1376,7 @@ public partial class ExternalAPI : System.Web.UI.Page
                             return;
                         }
 
-                        FunctionClassObj.ExecuteCommand("UPDATE Campaign_" + Pid + "_Mapping SET Agent_Id='" + AgentName.Replace("'", "''") + "',Customer_Id='" + result + "',Disposition='" + Disposition.Replace("'", "''") + "',Call_Again_Time=" + CallBackDateTime + ",Dialed=0,Map_To_Agent=1 WHERE Customer_Id='" + MasterId + "' AND Campaign_ID='" + Cid + "'");
+                        FunctionClassObj.ExecuteCommand("UPDATE Campaign_" + Pid + "_Mapping SET Agent_Id='" + AgentName.Replace("'", "''") + "',Customer_Id='" + MasterId + "',Disposition='" + Disposition.Replace("'", "''") + "',Call_Again_Time=" + CallBackDateTime + ",Dialed=0,Map_To_Agent=1 WHERE Customer_Id='" + MasterId + "' AND Campaign_ID='" + Cid + "'");
                         SetResponse("Success", "200");
                     }
                 }
@@ -1448,7 +1457,7 @@ public partial class ExternalAPI : System.Web.UI.Page
         if (Request.QueryString["ExtNo"] != null && Request.QueryString["ExtNo"].ToString() != "")
         {
             ExtNo = Request.QueryString["ExtNo"].ToString();
-            if (FunctionClassObj.ExecuteScalar("SELECT count(*) FROM Admin_Extention_Master WHERE Extention_No='" + ExtNo + "'") <= 0)
+            if (FunctionClassObj.ExecuteScalar("SELECT count(*) FROM Admin_Extention_Master WHERE Extention_No='" + ExtNo.Replace("'", "''") + "'") <= 0)
             {
                 ExtNo = "";
                 return;
@@ -1458,7 +1467,7 @@ public partial class ExternalAPI : System.Web.UI.Page
             AgentName = Request.QueryString["AgentName"].ToString();
 
         if (ExtNo == "" && AgentName != "")
-            ExtNo = FunctionClassObj.ExecuteScalarString("SELECT Extention_no FROM Admin_Extention_Master WHERE Agent_Name='" + AgentName + "'");
+            ExtNo = FunctionClassObj.ExecuteScalarString("SELECT Extention_no FROM Admin_Extention_Master WHERE Agent_Name='" + AgentName.Replace("'", "''") + "'");
     }
 
     public Boolean IsDate(String sDate)
@@ -1536,7 +1545,7 @@ public partial class ExternalAPI : System.Web.UI.Page
     public static string CHECKEXT(String ExtNo)
     {
         FunciotnClass FunctionClassObj = new FunciotnClass();        
-        if (FunctionClassObj.ExecuteScalar("SELECT 1 FROM Admin_Extention_Master WHERE Extention_No='" + ExtNo + "' AND CRM_State='IDLE'") <= 0)
+        if (FunctionClassObj.ExecuteScalar("SELECT 1 FROM Admin_Extention_Master WHERE Extention_No='" + (ExtNo ?? "").Replace("'", "''") + "' AND CRM_State='IDLE'") <= 0)
             return "1";
         return "2";
     }
