@@ -176,7 +176,7 @@ public partial class EscortLog1 : MyDataPage
             string strName = ddlMechNameNo.SelectedValue;
             string[] strNewName = strName.Split(':');
 
-            lblCustomerDistId.Text = FunctionClassObj.ExecuteScalarString("select Adm_MstRegions.PKRegionID from " + DataBase + ".Adm_MstRegions JOIN (Select pkregionID,name from " + DataBase + ".Adm_MstRegions where Tag='D') as Distt ON Distt.pkregionID=Adm_MstRegions.DISTRICTID where Distt.Name ='" + ddlCustomerDistrict.SelectedValue + "'");
+            lblCustomerDistId.Text = FunctionClassObj.ExecuteScalarString("select Adm_MstRegions.PKRegionID from " + DataBase + ".Adm_MstRegions JOIN (Select pkregionID,name from " + DataBase + ".Adm_MstRegions where Tag='D') as Distt ON Distt.pkregionID=Adm_MstRegions.DISTRICTID where Distt.Name ='" + ddlCustomerDistrict.SelectedValue + "' and Adm_MstRegions.NAME='" + ddlCustomerTehsil.SelectedValue + "'");
 
             lblCustomerVilId.Text = FunctionClassObj.ExecuteScalarString("SELECT VIEW_ADM_VILLAGEMASTER.VILLAGEID FROM " + DataBase + ".VIEW_ADM_VILLAGEMASTER WHERE VIEW_ADM_VILLAGEMASTER.VILLAGE='" + ddlCustomerVillage.SelectedValue + "' AND VIEW_ADM_VILLAGEMASTER.TEHSILNAME='" + ddlCustomerTehsil.SelectedValue + "'");
 
@@ -285,7 +285,7 @@ public partial class EscortLog1 : MyDataPage
     }
     protected void ddlManufacturers_SelectedIndexChanged(object sender, EventArgs e)
     {
-        FunctionClassObj.BindDropDown(ref ddlModel, "select MM_PKmODELiD,MM_ModelName from " + DataBase + ".ADM_MstMktModel JOIN (select ph_code,PH_Desc from " + DataBase + ".POLPOPUP  where POLPOPUP.PH_Tag='MK')as Manu ON ADM_MstMktModel.MM_FKMakeID=manu.PH_Code where Ph_Desc='" + ddlManufacturers.SelectedValue + "'");
+        FunctionClassObj.BindDropDown(ref ddlModel, "select MM_ModelName,MM_ModelName from " + DataBase + ".ADM_MstMktModel JOIN (select ph_code,PH_Desc from " + DataBase + ".POLPOPUP  where POLPOPUP.PH_Tag='MK')as Manu ON ADM_MstMktModel.MM_FKMakeID=manu.PH_Code where Ph_Desc='" + ddlManufacturers.SelectedValue + "'");
     }
     protected void lnkselect_Click(object sender, EventArgs e)
     {
@@ -325,8 +325,11 @@ public partial class EscortLog1 : MyDataPage
 
         string strName = ddlMechNameNo.SelectedValue;
         string[] strNewName = strName.Split(':');
-        WhereCondition += " AND ADM_OtherUsers.OU_ContactNo='" + strNewName[1].ToString() + "'";
-        sWhereCondition += " AND PELTETOMechanic_Number='" + strNewName[1].ToString() + "'";
+        if (strNewName.Length > 1)
+        {
+            WhereCondition += " AND ADM_OtherUsers.OU_ContactNo='" + strNewName[1].ToString() + "'";
+            sWhereCondition += " AND PELTETOMechanic_Number='" + strNewName[1].ToString() + "'";
+        }
 
         if (CustMobNo.Text != "")
         {
