@@ -128,7 +128,7 @@ public partial class JalraBex_blinedtransferapi : System.Web.UI.Page
         {
 
 
-            ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12; 
+            ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12; 
             var httpWebRequest = (HttpWebRequest)WebRequest.Create("http://" + PBXIP + "/pbxadmin/sanpbxapi");
             httpWebRequest.ContentType = "application/json";
             httpWebRequest.Method = "POST";
@@ -152,6 +152,7 @@ public partial class JalraBex_blinedtransferapi : System.Web.UI.Page
         catch (Exception ex)
         {
             responseString = ex.Message;
+            throw;
         }
         finally
         {
