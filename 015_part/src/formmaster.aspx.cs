@@ -240,13 +240,16 @@ public class Form_Master : MyDataPage, System.Web.SessionState.IRequiresSessionS
 
                     if (lblMode.Text == "") return;
                     if (!SaveCheck()) return;
+                    string sOldTableType = string.Empty;
                     if (lblMode.Text == "Add")
                     {
                         lblForm_ID.Text = FunctionClassObj.ExecuteScalarString("INSERT INTO " + TableName + "(Form_Name) VALUES ('" + txtForm_Name.Text.Trim().Replace("'", "''") + "');SELECT SCOPE_IDENTITY()");
                         AddUserLog("Form Master " + txtForm_Name.Text + " Added");
+                        ViewState["Old_Form_Details"] = ((DataTable)ViewState["Form_Details"]).Clone();
                     }
                     else
                     {
+                        sOldTableType = "SAN_" + FunctionClassObj.ExecuteScalarString("SELECT Form_Name FROM " + TableName + " WHERE Form_Id = " + FunctionClassObj.StringToInt(lblForm_ID.Text)).Replace("'", "''").Replace(" ", "_").Trim();
                         FunctionClassObj.ExecuteCommand("UPDATE " + TableName + " SET Form_Name = '" + txtForm_Name.Text.Trim().Replace("'", "''") + "' WHERE Form_Id = " + lblForm_ID.Text);
                         AddUserLog("Form Master " + txtForm_Name.Text + " Saved");
                     }
@@ -264,6 +267,10 @@ public class Form_Master : MyDataPage, System.Web.SessionState.IRequiresSessionS
 
                     //////create Or Update sql table
                     string sTableType = "SAN_" + txtForm_Name.Text.Replace("'", "''").Replace(" ", "_").Trim();
+                    if (sOldTableType != string.Empty && sOldTableType != sTableType)
+                    {
+                        FunctionClassObj.RenameTable(sOldTableType, sTableType);
+                    }
                     if (FunctionClassObj.IsTableExist(sTableType))
                     {
                         UpdateTableFromDataTable(dtTemp, sTableType);
@@ -446,7 +453,10 @@ public class Form_Master : MyDataPage, System.Web.SessionState.IRequiresSessionS
 
             if (string.IsNullOrEmpty(sBackupColName) || !FunctionClassObj.IsColumnExist(tableType, sBackupColName))
             {
-                FunctionClassObj.AddColumn(tableType, dr["Field_Name"].ToString(), sDropColType, sTempDefaultValue);
+                if (FunctionClassObj.IsColumnExist(tableType, sColName))
+                    FunctionClassObj.AlterColumn(tableType, dr["Field_Name"].ToString(), sDropColType);
+                else
+                    FunctionClassObj.AddColumn(tableType, dr["Field_Name"].ToString(), sDropColType, sTempDefaultValue);
             }
             else
             {
@@ -684,7 +694,7 @@ public class Form_Master : MyDataPage, System.Web.SessionState.IRequiresSessionS
     protected void lnkUpDownMaster_Click(object sender, EventArgs e)
     {
         LinkButton lnkButton = (LinkButton)sender;
-        dtTemp = (DataTable)ViewState["Master_Table"];
+        dtTemp = (DataTable)ViewState["Form_Details"];
         UpdateDtWithGridView(gvDetails, dtTemp);
         int ArgsData = FunctionClassObj.StringToInt(lnkButton.CommandArgument.ToString());
         if (lnkButton.Text == "UP")
@@ -716,7 +726,7 @@ public class Form_Master : MyDataPage, System.Web.SessionState.IRequiresSessionS
             }
         }
         dtTemp = FunctionClassObj.SortDataTable(dtTemp, "Order_No");
-        ViewState["Master_Table"] = dtTemp;
+        ViewState["Form_Details"] = dtTemp;
         gvDetails.DataSource = dtTemp;
         gvDetails.DataBind();
     }
