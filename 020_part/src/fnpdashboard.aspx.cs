@@ -32,6 +32,8 @@ public partial class SOLNORIADashboard : MyDataPage
             if (Session["UserId"] == null)
             {
                 Response.Redirect("~/Admin/LoginMessage.aspx", false);
+                Context.ApplicationInstance.CompleteRequest();
+                return;
             }
 
             IsAuthenticatedUser(Path.GetFileName(System.Web.HttpContext.Current.Request.Url.AbsolutePath), Path.GetFileNameWithoutExtension(System.Web.HttpContext.Current.Request.Url.AbsolutePath), Convert.ToString(Session["UserId"]), ref lblAddRight, ref  lblEditRight, ref  lblDelRight);
@@ -241,6 +243,10 @@ public partial class SOLNORIADashboard : MyDataPage
         DataTable dt = new DataTable();
         FunciotnClass fc = new FunciotnClass();
         MyDataPage objLog = new MyDataPage();
+        if (HttpContext.Current.Session["UserId"] == null || fc.ExecuteScalar("SELECT ISNULL(Can_Log_Out_Agent,0) FROM User_Master WHERE User_Id = " + fc.StringToInt(HttpContext.Current.Session["UserId"].ToString())) != 1)
+        {
+            return "FAIL";
+        }
         if (AgentName != null)
         {
             if (AgentName == "Logout All")
@@ -257,7 +263,7 @@ public partial class SOLNORIADashboard : MyDataPage
                 {
                     dtall = fc.GetData(@"select AE.Extention_No,AE.Agent_Name,CM.Campaign_Id,CM.Process_Id from Admin_Extention_Master AE JOIN Extention_ACD EA ON AE.Extention_No=EA.Extention_No 
                     JOIN Campaign_Master CM ON CM.Campaign_Id=EA.Campaign_Id
-                    where Agent_Name IS NOT NULL");
+                    where Agent_Name IS NOT NULL AND CM.Campaign_Id IN(" + JoinIds(CampaignIds) + ")");
                 }
                
                 for (int i = 0; dtall.Rows.Count > i; i++)
@@ -290,6 +296,10 @@ public partial class SOLNORIADashboard : MyDataPage
          
         MyDataPage objLog = new MyDataPage();
         FunciotnClass fc = new FunciotnClass();
+        if (HttpContext.Current.Session["UserId"] == null)
+        {
+            return "";
+        }
         if (sPause=="P")
         {
             fc.ExecuteCommand("UPDATE Admin_Extention_Master SET Pause_Ext=1 WHERE Agent_Name = '" + AgentName.Trim().Replace("'", "''") + "'");
