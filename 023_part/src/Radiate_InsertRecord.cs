@@ -57,6 +57,8 @@ public partial class Radiate_InsertRecord : MyDataPage
 					{
 						System.Collections.Generic.List<ProcessField> objDataFields = (System.Collections.Generic.List<ProcessField>)Newtonsoft.Json.JsonConvert.DeserializeObject(bodyString, typeof(System.Collections.Generic.List<ProcessField>));
 
+						string fileId = "";
+
 						for (int i = 0; objDataFields.Count > i; i++)
 						{
 							try
@@ -66,10 +68,12 @@ public partial class Radiate_InsertRecord : MyDataPage
 								if (objDataFields[i].MOBILE == "")
 								{
 									Response.Write("Mobile Required");
+									throw new Exception("Mobile Required");
 								}
 								else if (!FunctionClassObj.IsPhoneNo(objDataFields[i].MOBILE))
 								{
 									Response.Write("Invalid Phone No.");
+									throw new Exception("Invalid Phone No.");
 								}
 								else
 								{
@@ -98,7 +102,6 @@ public partial class Radiate_InsertRecord : MyDataPage
 
 									int isDNC = 0;
 
-									if (i == 0)
 									{
 										string INQ = DateTime.Now.ToString("yyyyddMM") + Cid + ".ei";
 
@@ -118,7 +121,9 @@ public partial class Radiate_InsertRecord : MyDataPage
 																											 "   SELECT Scope_Identity()  " +
 																											 "  END ";
 
-										fid = FunctionClassObj.ExecuteScalarString(qryFile);
+										if (string.IsNullOrEmpty(fileId))
+											fileId = FunctionClassObj.ExecuteScalarString(qryFile);
+										fid = fileId;
 
 										DataTable dtDNC = FunctionClassObj.GetData("SELECT DND_Table_Name,DND_Phone_No_Field_Name FROM Company_Setup " +
 																								"WHERE DND_Table_Name IS NOT NULL " +
