@@ -130,7 +130,7 @@ public partial class callbackmanagement_old : MyDataPage
 
         // Shows the ten latest log entries for the clicked number, newest first, with Start_Time
         // formatted as dd/mm/yyyy hh:mi:ss.
-        GridView1.DataSource = FunctionClassObj.GetData("SELECT TOP 10 Phone_No ,CONVERT (VARCHAR,Start_Time,103)+' '+CONVERT (VARCHAR,Start_Time,108) Start_Time,Remark FROM Process_" + Session["Pid"].ToString() + "_Log Where Phone_No='" + (lnkButton.Text ?? "").Replace("'", "''") + "' ORDER BY Start_Time DESC ");
+        GridView1.DataSource = FunctionClassObj.GetData("SELECT TOP 10 Phone_No ,CONVERT (VARCHAR,Start_Time,103)+' '+CONVERT (VARCHAR,Start_Time,108) Start_Time,Remark FROM Process_" + Session["Pid"].ToString() + "_Log Where Phone_No='" + (lnkButton.Text ?? "").Replace("'", "''") + "' ORDER BY Process_" + Session["Pid"].ToString() + "_Log.Start_Time DESC ");
         GridView1.DataBind();
 
         ScriptManager.RegisterClientScriptBlock(this.Page, GetType(), "show", "fadeIn();", true);
