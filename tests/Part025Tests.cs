@@ -17,7 +17,7 @@ public class Part025Tests
     }
 
     static string Save(Site site, string name) =>
-        site.PostBack(new() { [C + "Template_Name"] = name, [C + "Email_Subject"] = "Offer", [C + "txtEmail_Content"] = "<p>Hi</p>", [C + "imgBtnSave.x"] = "1", [C + "imgBtnSave.y"] = "1" });
+        site.PostBack(new() { [C + "Template_Name"] = name, [C + "Email_Subject"] = "Offer", [C + "txtEmail_Content"] = "<p>O'Brien</p>", [C + "imgBtnSave.x"] = "1", [C + "imgBtnSave.y"] = "1" });
 
     [Fact]
     public void AddsATemplate()
@@ -26,7 +26,7 @@ public class Part025Tests
         Assert.Contains("Record saved sucessfully!!", Save(Page(), name));
         var row = Site.Query("SELECT Email_Subject,Email_Content FROM Email_Template WHERE Template_Name = @n", new SqlParameter("@n", name)).Rows[0];
         Assert.Equal("Offer", row["Email_Subject"]);
-        Assert.Equal("&lt;p&gt;Hi&lt;/p&gt;", row["Email_Content"]);
+        Assert.Equal("&lt;p&gt;O&#39;Brien&lt;/p&gt;", row["Email_Content"]);
     }
 
     [Fact]

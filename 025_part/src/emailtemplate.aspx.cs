@@ -154,13 +154,13 @@ public class Admin_EmailTemplate : MyDataPage
                     lblUniqueId.Text = FunctionClassObj.ExecuteScalarString("INSERT INTO " + TableName +
                         "(Email_Subject,Template_Name,Email_Content) VALUES(N'" + Email_Subject.Text.Trim().Replace("'", "''") +
                         "','" +Template_Name.Text.Replace("'", "''").Trim()+ "',N'" +
-                        Server.HtmlEncode(txtEmail_Content.Html.Replace("'", "''")) + "');SELECT SCOPE_IDENTITY()");
+                        Server.HtmlEncode(txtEmail_Content.Html).Replace("'", "''") + "');SELECT SCOPE_IDENTITY()");
                     AddUserLog("Template Name : " + Template_Name.Text + " Added.");
                 }
                 else
                 {
                     FunctionClassObj.ExecuteCommand("UPDATE " + TableName + " SET Email_Subject=N'" + Email_Subject.Text.Trim().Replace("'", "''") +
-                        "',Email_Content=N'" + Server.HtmlEncode(txtEmail_Content.Html.Replace("'", "''")) + "',Template_Name='" + Template_Name.Text.Replace("'", "''").Trim()+
+                        "',Email_Content=N'" + Server.HtmlEncode(txtEmail_Content.Html).Replace("'", "''") + "',Template_Name='" + Template_Name.Text.Replace("'", "''").Trim()+
                         "' WHERE Email_Template_Id = " + lblUniqueId.Text);
                     AddUserLog("Template Name : " + Template_Name.Text + " Edited.");
                 }
@@ -403,6 +403,11 @@ public class Admin_EmailTemplate : MyDataPage
     {
         if (e.CommandName == "deleteDocument")
         {
+            if (lblDelRight.Text == "False")
+            {
+                DisplayError("Access Denied.");
+                return;
+            }
             string Attachement_Id = e.CommandArgument.ToString().Replace("'", "''");
             string path = FunctionClassObj.ExecuteScalarString("SELECT Attachement_Path FROM EmailTemplate_Attachement WHERE Attachement_Id = '" + Attachement_Id + "'");
             if (File.Exists(Server.MapPath(path)))
@@ -444,7 +449,7 @@ public class Admin_EmailTemplate : MyDataPage
                             return;
                         }
                         Attachement_Path.SaveAs(fullPath);
-                        FunctionClassObj.ExecuteCommand("INSERT INTO EmailTemplate_Attachement(Email_Template_ID,Attachement_Description,Attachement_Path) Values('" + lblUniqueId.Text + "','" + Attachement_Description.Text.Trim().Replace("'", "") + "','" + strPath + "')");
+                        FunctionClassObj.ExecuteCommand("INSERT INTO EmailTemplate_Attachement(Email_Template_ID,Attachement_Description,Attachement_Path) Values('" + lblUniqueId.Text + "','" + Attachement_Description.Text.Trim().Replace("'", "") + "','" + strPath.Replace("'", "''") + "')");
                         Attachement_Description.Text = "";
                         DisplayDocument();
                         Master.DisplayMessage("Attachement uploaded successfully.");
