@@ -22,7 +22,7 @@ public partial class extcrm : System.Web.UI.Page
             string agentName = (AgentName.Text ?? "").Replace("'", "''");
             DataTable dtAuth = FunctionClassObj.GetData("SELECT Auth_Key,Sender_Id FROM Company_Setup");
             DataTable dtAgt = FunctionClassObj.GetData("SELECT Device_Id,pid,ExtentionNo from Admin_Agent_master WHERE Agent_Name='" + agentName + "'");
-            string Campaign_Id = FunctionClassObj.GetData("SELECT Campaign_Id FROM Admin_Agent_Campaign WHERE Agent_Name='" + agentName + "'").AsEnumerable().Select(row => row["Campaign_Id"].ToString()).Aggregate((s1, s2) => s1 + "," + s2);
+            string Campaign_Id = string.Join(",", FunctionClassObj.GetData("SELECT Campaign_Id FROM Admin_Agent_Campaign WHERE Agent_Name='" + agentName + "'").AsEnumerable().Select(row => row["Campaign_Id"].ToString()));
 
 
 
