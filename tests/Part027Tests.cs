@@ -18,11 +18,13 @@ public class Part027Tests
     {
         var (pid, process, campaign) = Process(Part043Tests.SignedInAdmin());
         var site = new Site();
-        Assert.Equal("Success", site.Get($"SQLServer1.aspx?Process={process}&Campaign={campaign}&PhoneNo=919800002701&Customer_Name=Asha&SANFileName=Web027&SetCallBack=1&CallBackDateTime=12-24-2026%2010:30&CallAgainType=Web"));
+        Assert.Equal("Success", site.Get($"SQLServer1.aspx?Process={process}&Campaign={campaign}&PhoneNo=919800002701&Customer_Name=Asha%20%26%20Co&SANFileName=Web027&SetCallBack=1&CallBackDateTime=12-24-2026%2010:30&CallAgainType=Web"));
         Assert.Equal("Success", site.Get($"SQLServer1.aspx?Process={process}&Campaign={campaign}&PhoneNo=9800002702&Customer_Name=Ravi&SANFileName=Web027"));
         var rows = Site.Query($"SELECT M.Phone_No, M.Customer_Name, M.SAN_FileName, F.File_Name, C.Call_Again_Time, C.Call_Again_Type FROM Process_{pid}_Master M JOIN Campaign_{pid}_Mapping C ON C.Customer_Id = M.Master_Id JOIN File_{pid}_Master F ON F.File_Id = C.File_Id ORDER BY M.Phone_No");
-        Assert.Equal("9800002701|Asha|Web027|Web027|2026-12-24 10:30|Web", string.Join("|", rows.Rows[0].ItemArray.Select(v => v is DateTime d ? d.ToString("yyyy-MM-dd HH:mm") : v)));
+        Assert.Equal("9800002701|Asha & Co|Web027|Web027|2026-12-24 10:30|Web", string.Join("|", rows.Rows[0].ItemArray.Select(v => v is DateTime d ? d.ToString("yyyy-MM-dd HH:mm") : v)));
         Assert.Equal("9800002702|Ravi|Web027|Web027||", string.Join("|", rows.Rows[1].ItemArray));
+        Assert.Equal("Success", site.Get($"SQLServer1.aspx?Process={process}&Campaign={campaign}&PhoneNo=9800002702&SANFileName=Web027&UpdateMaster=0"));
+        Assert.Equal(2, Convert.ToInt32(Site.Scalar($"SELECT COUNT(*) FROM Campaign_{pid}_Mapping")));
         Assert.Equal("Invalid Process Name.", site.Get($"SQLServer1.aspx?Process=No{process}&Campaign={campaign}&PhoneNo=9800002703"));
         Assert.Equal("Invalid Phone No.", site.Get($"SQLServer1.aspx?Process={process}&Campaign={campaign}&PhoneNo=98000x"));
     }

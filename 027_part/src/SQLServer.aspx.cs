@@ -148,9 +148,11 @@ public partial class SQLServer1 : System.Web.UI.Page
                     fileId = FunciotnClassObj.ExecuteScalarString(fileIdInsert);
                 }
                 string[] q;
-                q = Server.UrlDecode(Request.Url.Query).Substring(1).Split('&');
+                q = Request.Url.Query.Substring(1).Split('&');
+                for (int i = 0; i < q.Length; i++) { q[i] = Server.UrlDecode(q[i]); }
                 string[] qf;
-                qf = Server.UrlDecode(Request.Form.ToString()).Split('&');
+                qf = Request.Form.ToString().Split('&');
+                for (int i = 0; i < qf.Length; i++) { qf[i] = Server.UrlDecode(qf[i]); }
                 string[] j = new string[q.Length + qf.Length];
                 q.CopyTo(j, 0);
                 qf.CopyTo(j, q.Length);
@@ -171,7 +173,7 @@ public partial class SQLServer1 : System.Web.UI.Page
 
                 foreach (string s in j)
                 {
-                    string[] qs = s.Split('=');
+                    string[] qs = s.Split(new char[] { '=' }, 2);
                     if (qs.Length > 1 && qs[0].ToString().ToUpper() != "CALLBACKDATETIME" && qs[0].ToString().ToUpper() != "SRNO" && qs[0].ToString().ToUpper() != "MODULE" && qs[0].ToString().ToUpper() != "ACTION" && qs[0].ToString().ToUpper() != "USERNAME" && qs[0].ToString().ToUpper() != "PASSWORD" && qs[0].ToString().ToUpper() != "PHONENO" && qs[0].ToString().ToUpper() != "CAMPAIGN" && qs[0].ToString().ToUpper() != "PROCESS" && qs[0].ToString().ToUpper() != "SETCALLBACK" && qs[0].ToString().ToUpper() != "SENDAUTOSMS" && qs[0].ToString().ToUpper() != "SMSTEMPLATEID" && qs[0].ToString().ToUpper() != "ISFILEWISE" && qs[0].ToString().ToUpper() != "UPDATEMASTER" && qs[0].ToString().ToUpper() != "SANFILENAME" && qs[0].ToString().ToUpper() != "CALLAGAINTYPE" && qs[0].ToString().ToUpper() != "AGENTNAME")
                     {
                         sql = sql + ",[" + qs[0].ToString().Replace(";", "").Replace("'", "").Replace("]", "]]") + "]";
@@ -185,7 +187,7 @@ public partial class SQLServer1 : System.Web.UI.Page
                     sql = sql + " ELSE " + " BEGIN UPDATE Process_" + pId + "_Master SET SAN_FileName = '" + sanFileName + "',SAN_InsertDate = GETDATE(),SAN_DNC = " + checkDNC + ",Phone_No='" + MastPH + "'";
                     foreach (string s in j)
                     {
-                        string[] qs = s.Split('=');
+                        string[] qs = s.Split(new char[] { '=' }, 2);
                         if (qs.Length > 1 && qs[0].ToString().ToUpper() != "CALLBACKDATETIME" && qs[0].ToString().ToUpper() != "SRNO" && qs[0].ToString().ToUpper() != "MODULE" && qs[0].ToString().ToUpper() != "ACTION" && qs[0].ToString().ToUpper() != "USERNAME" && qs[0].ToString().ToUpper() != "PASSWORD" && qs[0].ToString().ToUpper() != "PHONENO" && qs[0].ToString().ToUpper() != "CAMPAIGN" && qs[0].ToString().ToUpper() != "PROCESS" && qs[0].ToString().ToUpper() != "SETCALLBACK" && qs[0].ToString().ToUpper() != "SENDAUTOSMS" && qs[0].ToString().ToUpper() != "SMSTEMPLATEID" && qs[0].ToString().ToUpper() != "ISFILEWISE" && qs[0].ToString().ToUpper() != "UPDATEMASTER" && qs[0].ToString().ToUpper() != "SANFILENAME" && qs[0].ToString().ToUpper() != "CALLAGAINTYPE" && qs[0].ToString().ToUpper() != "AGENTNAME")
                         {
                             sql = sql + ",[" + qs[0].ToString().Replace(";", "").Replace("'", "").Replace("]", "]]") + "] = '" + qs[1].ToString().Replace(";", "").Replace("'", "") + "'";
@@ -193,6 +195,10 @@ public partial class SQLServer1 : System.Web.UI.Page
                     }
                     sql = sql + " WHERE " + primaryKeyName + " = '"+ primaryKeyValue + "';" +
                         " SELECT @Master_Id = Master_Id FROM Process_" + pId + "_Master WHERE " + primaryKeyName + " = '"+ primaryKeyValue + "'; END";
+                }
+                else
+                {
+                    sql = sql + " ELSE BEGIN SELECT @Master_Id = Master_Id FROM Process_" + pId + "_Master WHERE " + primaryKeyName + " = '" + primaryKeyValue + "'; END";
                 }
                 sql = sql + " IF NOT EXISTS(SELECT Customer_Id FROM Campaign_" + pId + "_Mapping WHERE Customer_Id = @Master_Id AND Campaign_Id = " + campaignId + " AND File_Id = " + FunciotnClassObj.StringToInt(fileId) + ") " +
                     " INSERT INTO Campaign_" + pId + "_Mapping (Campaign_Id,Customer_Id,Dialed,No_Of_Attempts,Do_Not_Call,Stop_Calling,File_Id,Call_Again_PhoneNo,Call_Again_Time,Call_Again_Type,Agent_Id,Map_To_Agent) " +
@@ -222,7 +228,7 @@ public partial class SQLServer1 : System.Web.UI.Page
                             }
                             foreach (string s in j)
                             {
-                                string[] qs = s.Split('=');
+                                string[] qs = s.Split(new char[] { '=' }, 2);
                                 if (qs.Length > 1 && qs[0].ToString().ToUpper() != "MODULE" && qs[0].ToString().ToUpper() != "ACTION" && qs[0].ToString().ToUpper() != "USERNAME" && qs[0].ToString().ToUpper() != "PASSWORD" && qs[0].ToString().ToUpper() != "PHONENO" && qs[0].ToString().ToUpper() != "CAMPAIGN" && qs[0].ToString().ToUpper() != "PROCESS" && qs[0].ToString().ToUpper() != "SETCALLBACK" && qs[0].ToString().ToUpper() != "SENDAUTOSMS" && qs[0].ToString().ToUpper() != "SMSTEMPLATEID" && qs[0].ToString().ToUpper() != "ISFILEWISE" && qs[0].ToString().ToUpper() != "CALLAGAINTYPE")
                                 {
                                     templateText = templateText.Replace("<<" + qs[0].ToString().Replace(";", "").Replace("'", "") + ">>", qs[1].ToString().Replace(";", "").Replace("'", ""));
