@@ -53,7 +53,20 @@ public partial class Smobile : System.Web.UI.Page
         httpWebRequest.Headers.Add("Auth", "YOUR_AUTH_TOKEN");
         httpWebRequest.Headers.Add("requestmode", "web");
 
-        HttpWebResponse httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse();
+        HttpWebResponse httpWebResponse;
+        try
+        {
+            httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse();
+        }
+        catch (WebException ex)
+        {
+            if (ex.Response != null)
+            {
+                ex.Response.Close();
+            }
+            Response.Write("Work Order Details Not Available !!");
+            return;
+        }
         Stream responseStream = httpWebResponse.GetResponseStream();
         try
         {
