@@ -4,6 +4,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.IO;
 using System.Data;
+using System.Globalization;
 using Newtonsoft.Json;
 
 public partial class dortenoapi : System.Web.UI.Page
@@ -70,9 +71,9 @@ public partial class dortenoapi : System.Web.UI.Page
                     }
                     else
                     {
-                        // BETWEEN includes both ends, and the dates are written into the SQL as
-                        // DateTime text in the server's current culture.
-                        dtbResult = FunctionClassObj.GetData("SELECT " + ColumnName + " FROM " + tableLog + " WHERE Log_Date BETWEEN '" + data.FromDate + "' AND '" + data.ToDate+"'");
+                        // The range covers the whole of ToDate's day, and the dates are written into the SQL as
+                        // culture-independent ISO text.
+                        dtbResult = FunctionClassObj.GetData("SELECT " + ColumnName + " FROM " + tableLog + " WHERE Log_Date >= '" + data.FromDate.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture) + "' AND Log_Date < '" + data.ToDate.Date.AddDays(1).ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture) + "'");
 
                         if (dtbResult.Rows.Count > 0)
                         {
