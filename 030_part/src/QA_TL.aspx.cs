@@ -186,9 +186,8 @@ public partial class QA_TL : System.Web.UI.Page
                    " left join User_Master um on um.User_Id=pl.Team_Leader_Id left join Admin_Agent_Master aam on aam.Agent_Name=pl.Agent_Name left join (select master_id,Convert(int,Sum(((Durn-Convert(int,Durn))*100)+(Convert(int,Durn)*60))) Durn from Process_" + pid + "_log pl with(Nolock) join Process_" + pid + "_SubLog psl with(Nolock) on pl.Crm_unique_Id=psl.crm_unique_id group by Master_id )Psl on psl.Master_Id=pl.Master_Id " +
                    " where Log_Id=@LogId";
 
-                    // The log query filters on Log_Id but is given the CRM unique id from cell 4,
-                    // so rows are found only where the two values match.
-                    DataTable dtSaveAttendance = GetDataSet(comnds, new SqlParameter("@LogId", Convert.ToString(crmunid))).Tables[0];
+                    // The log query filters on Log_Id and is given the log id from cell 3.
+                    DataTable dtSaveAttendance = GetDataSet(comnds, new SqlParameter("@LogId", Convert.ToString(logId))).Tables[0];
                     // Agent age and code are fetched only when the log row was found, and the
                     // dashboard insert below needs both lookups to return a row.
                     DataTable ExitCalDur = dtSaveAttendance.Rows.Count > 0
