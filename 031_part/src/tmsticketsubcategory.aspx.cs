@@ -145,7 +145,7 @@ public partial class tmsticketsubcategory : MyDataPage
                 }
                 else
                 {
-                    FunctionClassObj.ExecuteCommand("UPDATE " + TableName + " SET TMS_SUB_Category_Name = '" + Group_Name.Text.Trim().Replace("'", "") + "'" + ",TMS_Category_Id='" + ddlCategory.SelectedValue + "' WHERE TMS_Sub_Category_Id = '" + lblUniqueId.Text.Replace("'", "") + "'");
+                    FunctionClassObj.ExecuteCommand("UPDATE " + TableName + " SET TMS_SUB_Category_Name = '" + Group_Name.Text.Trim().Replace("'", "''") + "'" + ",TMS_Category_Id='" + ddlCategory.SelectedValue + "' WHERE TMS_Sub_Category_Id = '" + lblUniqueId.Text.Replace("'", "") + "'");
                     AddUserLog("TMS_SUB_Category_Name " + Group_Name.Text + " Saved.");
                 }
                 Master.DisplayMessage("Record saved sucessfully!!");
