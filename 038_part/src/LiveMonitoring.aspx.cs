@@ -36,7 +36,10 @@ public partial class Admin_LiveMonitoring : MyDataPage
 
 
             if (Session["UserId"] == null)
+            {
                 Response.Redirect("~/Admin/LoginMessage.aspx", false);
+                return;
+            }
 
             IsAuthenticatedUser(Path.GetFileName(HttpContext.Current.Request.Url.AbsolutePath), Path.GetFileNameWithoutExtension(HttpContext.Current.Request.Url.AbsolutePath), Convert.ToString(Session["UserId"]), ref lblAddRight, ref lblEditRight, ref lblDelRight);
 
@@ -280,6 +283,10 @@ public partial class Admin_LiveMonitoring : MyDataPage
     {
         FunciotnClass FunctionClassObj = new FunciotnClass();
         MyDataPage dp = new MyDataPage();
+        if (HttpContext.Current.Session["UserID"] == null || FunctionClassObj.ExecuteScalar("SELECT CONVERT(int, ISNULL(Can_Log_Out_Agent,0)) FROM User_Master WHERE User_Id = " + FunctionClassObj.StringToInt(HttpContext.Current.Session["UserID"].ToString())) != 1)
+        {
+            return "FAIL";
+        }
         if (AgentName != null)
         {
             if (AgentName == "Logout All")
@@ -298,7 +305,7 @@ public partial class Admin_LiveMonitoring : MyDataPage
                 {
                     ext = FunctionClassObj.GetData(@"select AE.Extention_No,AE.Agent_Name,CM.Campaign_Id,CM.Process_Id from Admin_Extention_Master AE JOIN Extention_ACD EA ON AE.Extention_No=EA.Extention_No 
                     JOIN Campaign_Master CM ON CM.Campaign_Id=EA.Campaign_Id
-                    where Agent_Name IS NOT NULL");
+                    where Agent_Name IS NOT NULL AND CM.Campaign_Id IN (" + IdList(CampaignIds) + ")");
                 }
 
                 
