@@ -101,6 +101,7 @@ public partial class videocallingwebhook : System.Web.UI.Page
                     catch (Exception ex)
                     {
                         error = ex.Message;
+                        SetResponse("failed", "400");
                     }
                     finally
                     {
