@@ -967,10 +967,10 @@ public class cp_CompanySetup : global::MyDataPage, System.Web.SessionState.IRequ
                 + "',App_Auto_logout=" + FunctionClassObj.StringToInt(App_Auto_logout.Text)
                 + ",Softphone_Url='" + Softphone_Url.Text.Replace("'", "''")
                 + "',Softphone_UserId='" + textboxspu.Text.Replace("'", "''")
-                + "',Softphone_UserPwd='" + textboxspup.Text.Replace("'", "''")
-                + "',Company_EMailId='" + txtEmail.Text.Replace("'", "''")
-                + "',EMail_Password='" + txtEmailPassword.Text.Replace("'", "''")
-                + "',EMail_Server='" + Email_SMTP_Server.Text.Replace("'", "''")
+                + "',Softphone_UserPwd=COALESCE(NULLIF('" + textboxspup.Text.Replace("'", "''") + "',''),Softphone_UserPwd)"
+                + ",Company_EMailId='" + txtEmail.Text.Replace("'", "''")
+                + "',EMail_Password=COALESCE(NULLIF('" + txtEmailPassword.Text.Replace("'", "''") + "',''),EMail_Password)"
+                + ",EMail_Server='" + Email_SMTP_Server.Text.Replace("'", "''")
                 + "',SMTP_Port='" + SMTP_Port.Text.Replace("'", "''")
                 + "',Enable_ssl='" + Enable_ssl.Checked
                 + "',Default_Email_Ids='" + Default_Email_Ids.Text.Replace("'", "''")
@@ -1075,9 +1075,9 @@ public class cp_CompanySetup : global::MyDataPage, System.Web.SessionState.IRequ
         App_Auto_logout.Text = row["App_Auto_logout"].ToString();
         Softphone_Url.Text = row["Softphone_Url"].ToString();
         textboxspu.Text = row["Softphone_UserId"].ToString();
-        textboxspup.Attributes.Add("value", row["Softphone_UserPwd"].ToString());
+        textboxspup.Attributes.Remove("value");
         txtEmail.Text = row["Company_EMailId"].ToString();
-        txtEmailPassword.Attributes.Add("value", row["EMail_Password"].ToString());
+        txtEmailPassword.Attributes.Remove("value");
         Email_SMTP_Server.Text = row["EMail_Server"].ToString();
         SMTP_Port.Text = row["SMTP_Port"].ToString();
         Enable_ssl.Checked = FunctionClassObj.StringToBoolean(row["Enable_Ssl"].ToString());
@@ -1152,6 +1152,10 @@ public class cp_CompanySetup : global::MyDataPage, System.Web.SessionState.IRequ
         }
 
         string emailAddress = txtEmail.Text.Replace("'", "").Trim();
+        string emailPassword = txtEmailPassword.Text.Replace("'", "").Trim();
+        if (emailPassword == "") {
+            emailPassword = Convert.ToString(FunctionClassObj.ExecuteScalarString("SELECT TOP 1 EMail_Password FROM Company_Setup")).Replace("'", "").Trim();
+        }
         string result = FunctionClassObj.SendMail(
             emailAddress,
             emailAddress,
@@ -1161,7 +1165,7 @@ public class cp_CompanySetup : global::MyDataPage, System.Web.SessionState.IRequ
             Email_SMTP_Server.Text.Replace("'", "").Trim(),
             true,
             emailAddress,
-            txtEmailPassword.Text.Replace("'", "").Trim(),
+            emailPassword,
             SMTP_Port.Text.Trim(),
             Enable_ssl.Checked);
         DisplayMessage(result);
