@@ -513,6 +513,7 @@ public partial class Registrationtimemaster : MyDataPage
         StringWriter stringWrite = new StringWriter();
         HtmlTextWriter htmlWrite = new HtmlTextWriter(stringWrite);
         dgvSearchGrid.RenderControl(htmlWrite);
+        dgvSearchGrid.Columns[0].Visible = true;
 
         Session["PrintMe"] = stringWrite.ToString();
         ScriptManager.RegisterClientScriptBlock(this, GetType(), "", "PrintOpen()", true);
@@ -522,11 +523,13 @@ public partial class Registrationtimemaster : MyDataPage
     {
         dgvSearchGrid.Columns[0].Visible = false;
         ExportData(dgvSearchGrid, "PBXMaster.xls", "Excel");
+        dgvSearchGrid.Columns[0].Visible = true;
     }
     protected void printWord_Click(object sender, ImageClickEventArgs e)
     {
         dgvSearchGrid.Columns[0].Visible = false;
         ExportData(dgvSearchGrid, "PBXMaster.doc", "Word");
+        dgvSearchGrid.Columns[0].Visible = true;
     }
 
     public void DisplayError(string error)
