@@ -123,7 +123,7 @@ public partial class Admin_IPPhoneLogReport : MyDataPage
                     CampaignQuery += ddlProcess.Items[i].Value;
                 }
             }
-            CampaignIds = (from row in FunctionClassObj.GetData("SELECT Campaign_Id FROM CAMPAIGN_MASTER WHERE Campaign_Id IN(" + Session["UserCampaignId"].ToString() + ") AND Process_id IN (" + CampaignQuery + ")").AsEnumerable() select row["Campaign_Id"].ToString()).Aggregate((s1, s2) => s1 + "," + s2);
+            CampaignIds = (from row in FunctionClassObj.GetData("SELECT Campaign_Id FROM CAMPAIGN_MASTER WHERE Campaign_Id IN(" + Session["UserCampaignId"].ToString() + ")" + (CampaignQuery != "" ? " AND Process_id IN (" + CampaignQuery + ")" : "")).AsEnumerable() select row["Campaign_Id"].ToString()).Aggregate("0", (s1, s2) => s1 + "," + s2);
             strQuery +=" AND Campaign_Id IN(" + CampaignIds + ")";
         }
 
