@@ -43,6 +43,8 @@ public partial class cp_AdminReport : MyDataPage
                 --j;
                 ++no_of_rows;
             }
+            if (j > paraDt.Rows.Count)
+                j = paraDt.Rows.Count;
             for (int cntr = 0; cntr < no_of_rows; cntr++)
             {
                 tr1 = new TableRow();
@@ -502,7 +504,7 @@ public partial class cp_AdminReport : MyDataPage
         string processId = Process_Name.SelectedValue.Replace("'", "''");
         string qry2 = FunctionClassObj.ExecuteScalarString("Select By_Other_DB FROM Process_" + a.ToolTip.ToString() + " Where Pid = '" + processId + "' AND Field_Name = '" + a.ID + "'");
         string qry = FunctionClassObj.ExecuteScalarString("SELECT Java_Script FROM Process_" + a.ToolTip.ToString() + " WHERE Pid = '" + processId + "' AND Field_Name = '" + a.ID + "'");
-        string[] lines = qry.Split(Environment.NewLine.ToCharArray());
+        string[] lines = qry.Split(Environment.NewLine.ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
 
         foreach (string item in lines)
         {
