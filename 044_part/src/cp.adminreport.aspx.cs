@@ -185,7 +185,8 @@ public partial class cp_AdminReport : MyDataPage, System.Web.SessionState.IRequi
         // Runs on every request, before the process block below, so a later
         // Call_Log_Report_Only_Excel setting overrides what is decided here. Without the export
         // right, the first ReportTo option is forced and the list is locked.
-        if (FunctionClassObj.ExecuteScalar("SELECT Count(Export_Data) FROM Process_Rights WHERE Export_Data = 1 AND User_Id = '" + Convert.ToString(Session["UserID"]).Replace("'", "''") + "' AND Process_Id = '" + FunctionClassObj.StringToInt(Process_Name.SelectedValue) + "'") > 0)
+        bool hasExportRight = FunctionClassObj.ExecuteScalar("SELECT Count(Export_Data) FROM Process_Rights WHERE Export_Data = 1 AND User_Id = '" + Convert.ToString(Session["UserID"]).Replace("'", "''") + "' AND Process_Id = '" + FunctionClassObj.StringToInt(Process_Name.SelectedValue) + "'") > 0;
+        if (hasExportRight)
         {
             ReportTo.Enabled = true;
         }
@@ -207,8 +208,12 @@ public partial class cp_AdminReport : MyDataPage, System.Web.SessionState.IRequi
 
             // The process settings and field definitions are fetched once and then carried in
             // ViewState. Later postbacks read them from page state instead of querying again. The
-            // cache keys do not include pid, so whatever was stored first is reused on later
-            // postbacks.
+            // cached tables are dropped when the selected pid changes.
+            if (Convert.ToString(ViewState["Report_Pid"]) != pid.ToString())
+            {
+                ViewState["dtProcess_Report"] = ViewState["dtProcessMaster"] = ViewState["dtProcessLog"] = null;
+                ViewState["Report_Pid"] = pid.ToString();
+            }
             if (ViewState["dtProcess_Report"] == null)
             {
                 ViewState["dtProcess_Report"] = dtProcess = FunctionClassObj.GetData("SELECT No_of_Master_Column,No_of_Log_Column,Font_Size,Call_Log_Report_Only_Excel FROM Process WHERE Pid = " + pid);
@@ -287,7 +292,7 @@ public partial class cp_AdminReport : MyDataPage, System.Web.SessionState.IRequi
 
                 // This runs after the export-right check and wins over it. When the process is
                 // Excel-only, the second ReportTo option is forced and locked. Otherwise ReportTo
-                // is re-enabled whatever the earlier check decided.
+                // follows the export-right check.
                 if (dtProcess.Rows[0]["Call_Log_Report_Only_Excel"].ToString() == "True")
                 {
                     ReportTo.SelectedIndex = 1;
@@ -295,7 +300,7 @@ public partial class cp_AdminReport : MyDataPage, System.Web.SessionState.IRequi
                 }
                 else
                 {
-                    ReportTo.Enabled = true;
+                    ReportTo.Enabled = hasExportRight;
                 }
             }
             else
