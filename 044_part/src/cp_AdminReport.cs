@@ -209,7 +209,7 @@ public partial class cp_AdminReport : MyDataPage
                         criteria = dtCustomReport.Rows[i]["Criteria"].ToString().ToUpper();
                         criteria = criteria.Replace(" OR ", "#OR#").Replace(" AND ", "#AND#");
                         string[] crite = criteria.Split('#');
-                        condition = " ( ";
+                        condition = (condition == "" ? "" : condition + " AND ") + " ( ";
                         for (int j = 0; j < crite.Length; j++)
                         {
                             if (crite[j].ToLower().Trim() == "or" || crite[j].ToLower().Trim() == "and")
@@ -525,7 +525,7 @@ public partial class cp_AdminReport : MyDataPage
                             else if ("RingTime,HoldTime,DialedTime,WrapTime".Split(',').Contains(rdoReportFields.Items[i].Value))
                             {
                                 searchQueryD = searchQueryD + ",CONVERT(VARCHAR(8)," + rdoReportFields.Items[i].Value + "/3600)+':'+CONVERT(VARCHAR(8),(" + rdoReportFields.Items[i].Value + "%3600)/60)+':'+CONVERT(VARCHAR(8),(" + rdoReportFields.Items[i].Value + "%3600)%60) " + rdoReportFields.Items[i].Value;
-                                searchQueryG = searchQueryG + ",CONVERT(VARCHAR(8)," + rdoReportFields.Items[i].Value + "/3600)+':'+CONVERT(VARCHAR(8),(" + rdoReportFields.Items[i].Value + "%3600)/60)+':'+CONVERT(VARCHAR(8),(" + rdoReportFields.Items[i].Value + "%3600)%60) " + rdoReportFields.Items[i].Value;
+                                searchQueryG = searchQueryG + "," + rdoReportFields.Items[i].Value;
                             }
                             else
                             {
@@ -655,9 +655,17 @@ public partial class cp_AdminReport : MyDataPage
                     {
                         fromValue = "'" + FunctionClassObj.ConvertMdy(fromValue) + "'";
                     }
+                    else if (!string.IsNullOrEmpty(fromValue))
+                    {
+                        fromValue = Convert.ToString(FunctionClassObj.StringToDecimal(fromValue));
+                    }
                     if (sControlType == "Date Time Picker" && !string.IsNullOrEmpty(toValueDate))
                     {
                         toValueDate = "'" + FunctionClassObj.ConvertMdy(toValueDate) + "'";
+                    }
+                    else if (!string.IsNullOrEmpty(toValueDate))
+                    {
+                        toValueDate = Convert.ToString(FunctionClassObj.StringToDecimal(toValueDate));
                     }
                     if (!string.IsNullOrEmpty(fromValue) && !string.IsNullOrEmpty(toValueDate))
                     {
@@ -899,9 +907,17 @@ public partial class cp_AdminReport : MyDataPage
                                 {
                                     fromValue = "'" + FunctionClassObj.ConvertMdy(fromValue) + " " + fromhr + ":" + frommin + "'";
                                 }
+                                else if (!string.IsNullOrEmpty(fromValue))
+                                {
+                                    fromValue = Convert.ToString(FunctionClassObj.StringToDecimal(fromValue));
+                                }
                                 if (sControlType == "Date Time Picker" && !string.IsNullOrEmpty(toValueDate))
                                 {
                                     toValueDate = "'" + FunctionClassObj.ConvertMdy(toValueDate) + " " + tohr + ":" + tomin + "'";
+                                }
+                                else if (!string.IsNullOrEmpty(toValueDate))
+                                {
+                                    toValueDate = Convert.ToString(FunctionClassObj.StringToDecimal(toValueDate));
                                 }
                                 if (!string.IsNullOrEmpty(fromValue) && !string.IsNullOrEmpty(toValueDate))
                                 {
@@ -1055,7 +1071,7 @@ public partial class cp_AdminReport : MyDataPage
                     searchQuery = searchQuery + "JOIN " + sDatabaseName + ".dbo.Campaign_Master with(Nolock) ON " + sDatabaseName + ".dbo." + tableCampaign + ".Campaign_Id = " + sDatabaseName + ".dbo.Campaign_Master.Campaign_Id";
                     if (RbtCallType.SelectedValue == "Lead history report")
                     {
-                        searchQuery = searchQuery + " LEFT JOIN(SELECT Master_Id,Max(Log_Id) as Max_Log_Id,COUNT(*) SAN_No_Of_Attempts,SUM(CASE WHEN CallStatus IS NOT NULL THEN 1 ELSE 0 END) SAN_No_Of_Attempts_Agent FROM " + tableLog + " with(Nolock) GROUP BY Master_Id)AS Max_Log ON Max_Log.Master_Id=  " + tableMaster + ".Master_Id JOIN " + tableLog + " ON " + tableLog + ".Log_Id=Max_Log.Max_Log_Id LEFT JOIN " + sDatabaseName + ".dbo.Admin_Agent_Master with(Nolock) ON " + sDatabaseName + ".dbo.Agent_Name=" + tableLog + ".Agent_Name ";
+                        searchQuery = searchQuery + " LEFT JOIN(SELECT Master_Id,Max(Log_Id) as Max_Log_Id,COUNT(*) SAN_No_Of_Attempts,SUM(CASE WHEN CallStatus IS NOT NULL THEN 1 ELSE 0 END) SAN_No_Of_Attempts_Agent FROM " + tableLog + " with(Nolock) GROUP BY Master_Id)AS Max_Log ON Max_Log.Master_Id=  " + tableMaster + ".Master_Id JOIN " + tableLog + " ON " + tableLog + ".Log_Id=Max_Log.Max_Log_Id LEFT JOIN " + sDatabaseName + ".dbo.Admin_Agent_Master with(Nolock) ON " + sDatabaseName + ".dbo.Admin_Agent_Master.Agent_Name=" + tableLog + ".Agent_Name ";
                     }
                     searchQuery = searchQuery + "  WHERE 1 = 1 " + searchQueryM + (condition == "" ? "" : " AND " + condition) + "";
                 }
@@ -1698,7 +1714,7 @@ public partial class cp_AdminReport : MyDataPage
                 else
                 {
                     searchQuery = searchQuery + " row_number() OVER (ORDER BY Admin_Agent_Master.Agent_Name) AS SrNo " + searchQueryD + ",Count(Admin_Agent_Master.Agent_Name) AS Calls " +
-                        " FROM" + tableMaster + "  with(Nolock) LEFT JOIN " + tableLog + " with(Nolock)  ON " + tableMaster + ".Master_Id =" + tableLog + ".Master_Id " +
+                        " FROM " + tableMaster + "  with(Nolock) LEFT JOIN " + tableLog + " with(Nolock)  ON " + tableMaster + ".Master_Id =" + tableLog + ".Master_Id " +
                         " LEFT JOIN " + sDatabaseName + ".dbo.Campaign_Master with(Nolock)  ON " + sDatabaseName + ".dbo.Campaign_Master.Campaign_Id = " + tableLog + ".Campaign_Id " +
                         " LEFT OUTER JOIN (SELECT PSLOG.crm_unique_id,CONVERT(INT,SUM(((durn - convert(int,durn)) * 100) + (convert(int,durn) * 60)))CallDuration FROM " + sDatabaseName + ".dbo.Process_" + Process_Name.SelectedValue + "_SubLog PSLOG with(Nolock)  JOIN PROCESS_" + Process_Name.SelectedValue + "_Log PLOG  with(Nolock) ON PSLOG.crm_unique_id=PLOG.Crm_unique_Id WHERE Agent_Name IS NOT NULL " + dateBetween + "  GROUP BY PSLOG.crm_unique_id) AS Process_" + Process_Name.SelectedValue + "_SubLog  with(Nolock) ON Process_" +
                         "" + Process_Name.SelectedValue + "_SubLog.CRM_UNique_Id=" + sDatabaseName + ".dbo.Process_" + Process_Name.SelectedValue + "_Log.Crm_uniQUE_Id" +
