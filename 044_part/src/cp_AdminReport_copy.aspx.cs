@@ -147,7 +147,7 @@ public partial class cp_AdminReport : MyDataPage
                     strRaw = strRaw + ' ' + mystr.Substring(find, posl - find);
                 }
             }
-            if (find == -1)
+            if (find == -1 || posl < 0)
             {
                 break;
             }
