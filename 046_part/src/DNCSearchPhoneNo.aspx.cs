@@ -55,9 +55,9 @@ public partial class Admin_DNCSearchPhoneNo : MyDataPage
         }
         if (!string.IsNullOrEmpty(DND_Table_Name.Text) && !string.IsNullOrEmpty(DND_Phone_No_Field_Name.Text) && !string.IsNullOrEmpty(Phone_No.Text))
         {
-            // The phone number is compared without quotes, unlike the insert below, which stores
+            // The phone number is compared as a quoted literal, like the insert below, which stores
             // it as a quoted literal.
-            dtTemp = FunctionClassObj.GetData("SELECT * FROM " + DND_Table_Name.Text + " WHERE " + DND_Phone_No_Field_Name.Text + " = " + Phone_No.Text + "");
+            dtTemp = FunctionClassObj.GetData("SELECT * FROM " + DND_Table_Name.Text + " WHERE " + DND_Phone_No_Field_Name.Text + " = '" + Phone_No.Text + "'");
             // The key is the configured phone column, so the row delete handler can read the phone
             // value of the clicked row.
             gvAttendanceEntry.DataKeyNames = new string[] { DND_Phone_No_Field_Name.Text };
@@ -84,7 +84,7 @@ public partial class Admin_DNCSearchPhoneNo : MyDataPage
         }
         if (!string.IsNullOrEmpty(DND_Table_Name.Text) && !string.IsNullOrEmpty(DND_Phone_No_Field_Name.Text) && !string.IsNullOrEmpty(Phone_No.Text))
         {
-            dtTemp = FunctionClassObj.GetData("SELECT * FROM " + DND_Table_Name.Text + " WHERE " + DND_Phone_No_Field_Name.Text + " = " + Phone_No.Text + "");
+            dtTemp = FunctionClassObj.GetData("SELECT * FROM " + DND_Table_Name.Text + " WHERE " + DND_Phone_No_Field_Name.Text + " = '" + Phone_No.Text + "'");
             // The insert runs only when the lookup found no row, so a number already listed is
             // reported rather than added again.
             if (dtTemp.Rows.Count > 0)
