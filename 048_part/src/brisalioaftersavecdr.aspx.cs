@@ -22,7 +22,7 @@ public partial class brisalioaftersavecdr : System.Web.UI.Page
                 string finalResult = "", request = "";
                 long logId;
                 long.TryParse(Request.QueryString["LogId"], out logId);
-                var result = functionClassObj.GetData("select DATEDIFF(SECOND,{d '1970-01-01'},Start_time) TimeStamp,ClientCode,FORMAT(Last_Call_Time,'yyyy-MM-dd hh:mm:ss') Call_start_time,FORMAT(Start_Time,'yyyy-MM-dd hh:mm:ss') Call_end_time,* \r\n\t\t\t\t\t\t\t\tfrom Process_2_Log PL JOIN Campaign_2_Mapping CM ON PL.SrNo=CM.SrNo\r\n\t\t\t\t\t\t\t\tJOIN Process_2_master PM ON PM.Master_Id=PL.Master_Id\r\n\t\t\t\t\t\t\t\twhere Log_Id=" + logId);
+                var result = functionClassObj.GetData("select DATEDIFF(SECOND,{d '1970-01-01'},Start_time) TimeStamp,ClientCode,FORMAT(Last_Call_Time,'yyyy-MM-dd HH:mm:ss') Call_start_time,FORMAT(Start_Time,'yyyy-MM-dd HH:mm:ss') Call_end_time,* \r\n\t\t\t\t\t\t\t\tfrom Process_2_Log PL JOIN Campaign_2_Mapping CM ON PL.SrNo=CM.SrNo\r\n\t\t\t\t\t\t\t\tJOIN Process_2_master PM ON PM.Master_Id=PL.Master_Id\r\n\t\t\t\t\t\t\t\twhere Log_Id=" + logId);
                 try
                 {
 
