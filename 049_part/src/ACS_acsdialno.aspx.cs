@@ -75,7 +75,7 @@ public partial class ACS_acsdialno : System.Web.UI.Page
             System.Data.DataTable dtComp = FunctionClassObj.GetData("SELECT Auth_Key,Sender_Id FROM Company_Setup");
 
             System.Data.DataTable dtAgnet = FunctionClassObj.GetData("SELECT Agent_Name,Device_Id,pid,ExtentionNo,'" + Pid + "'+REPLACE(CONVERT(VARCHAR,GETDATE(),121),' ','') CRMUID from Admin_Agent_master WHERE Agent_Name='" + SqlText(Request.QueryString["AgentName"]) + "'");
-            string sCampaign = System.Data.DataTableExtensions.AsEnumerable(FunctionClassObj.GetData("SELECT Campaign_Id FROM Admin_Agent_Campaign WHERE Agent_Name='" + SqlText(dtAgnet.Rows[0]["Agent_NAme"].ToString()) + "'")).Select<System.Data.DataRow, string>((System.Data.DataRow row) => row["Campaign_Id"].ToString()).Aggregate<string>((string s1, string s2) => s1 + "," + s2);
+            string sCampaign = System.Data.DataTableExtensions.AsEnumerable(FunctionClassObj.GetData("SELECT Campaign_Id FROM Admin_Agent_Campaign WHERE Agent_Name='" + SqlText(dtAgnet.Rows[0]["Agent_NAme"].ToString()) + "'")).Select<System.Data.DataRow, string>((System.Data.DataRow row) => row["Campaign_Id"].ToString()).DefaultIfEmpty("").Aggregate<string>((string s1, string s2) => s1 + "," + s2);
             
             sResult = "-1";
             var request = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["FCM_Url"]);
