@@ -164,7 +164,7 @@ public partial class CallTransfer : MyDataPage
                 }
             }
         }
-        ScriptManager.RegisterClientScriptBlock(this, GetType(), "Script12345", "window.open('EMail.aspx?ProcessId=" + lblprocessid.Text + "&EmailId=" + EmailId.ToString() + "&MID=" + Master_Id.Text + "&PID=" + lblprocessid.Text + "','SendEmail','height=500,width=700,resizable=yes')", true);
+        ScriptManager.RegisterClientScriptBlock(this, GetType(), "Script12345", "window.open('EMail.aspx?ProcessId=" + lblprocessid.Text + "&EmailId=" + HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(EmailId.ToString())) + "&MID=" + Master_Id.Text + "&PID=" + lblprocessid.Text + "','SendEmail','height=500,width=700,resizable=yes')", true);
         ScriptManager.RegisterClientScriptBlock(this, GetType(), "email", "ShowHide();", true);
     }
     protected void LinkButton3_Click(object sender, EventArgs e)
@@ -418,7 +418,7 @@ public partial class CallTransfer : MyDataPage
                     SQL = SQL + " " + smsTemplate.Substring(sPos, ePos - sPos);
                 }
             }
-            if (sPos == -1)
+            if (sPos == -1 || ePos == -1)
             {
                 break;
             }
