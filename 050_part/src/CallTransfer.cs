@@ -23,6 +23,11 @@ public partial class CallTransfer : MyDataPage
         return value == null ? null : value.Replace("'", "''");
     }
 
+    private static string ScriptUrlValue(string value)
+    {
+        return HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(value));
+    }
+
     public Task SendNotificationFromFirebaseCloud(string PhoneNo)
     {
         return Task.Run(() =>
@@ -106,7 +111,7 @@ public partial class CallTransfer : MyDataPage
             Response.Redirect("CallWaiting.aspx", false);
         }
 
-        if (ddlBreak1.SelectedIndex <= 0 || ManualDialOn.Checked == false)
+        if (ddlBreak1.SelectedIndex <= 0)
         {
             CallEvvaTraFunctions("Ready", "Ready");
         }
@@ -348,9 +353,9 @@ public partial class CallTransfer : MyDataPage
 
     public void BindAllCRM()
     {
-        string jsondata = "var crmurl={'url1':'http://192.168.1.14:100/allcrm.aspx?LoginServer=BT&RequestServer=Flexi&CustomerName=" + dtProcessMaster_Act.Rows[0]["Customer_Name"].ToString() + "&UniqRefNo=" + dtProcessMaster_Act.Rows[0]["Uniq_Ref_No"].ToString() + "&MasterID=" + Master_Id.Text + "&PID=" + lblprocessid.Text + "&AgentName=" + lblagentName.Text + "&ExtNo=" + Session["ExtentionNo"] + "&CRMUID=" + lblCRM_Unique_ID.Text + "',\r\n" +
-                                   "\t\t\t\t\t\t\t\t\t   'url2':'http://192.168.1.41:99/allcrm.aspx?LoginServer=BT&RequestServer=Encash&CustomerName=" + dtProcessMaster_Act.Rows[0]["Customer_Name"].ToString() + "&UniqRefNo=" + dtProcessMaster_Act.Rows[0]["Uniq_Ref_No"].ToString() + "&MasterID=2&PID=" + lblprocessid.Text + "&AgentName=" + lblagentName.Text + "&ExtNo=" + Session["ExtentionNo"] + "&CRMUID=" + lblCRM_Unique_ID.Text + "',\r\n" +
-                                   "\t\t\t\t\t\t\t\t\t   'url3':'http://192.168.1.41:99/allcrm.aspx?LoginServer=BT&RequestServer=EncashInline&CustomerName=" + dtProcessMaster_Act.Rows[0]["Customer_Name"].ToString() + "&UniqRefNo=" + dtProcessMaster_Act.Rows[0]["Uniq_Ref_No"].ToString() + "&MasterID=3&PID=" + lblprocessid.Text + "&AgentName=" + lblagentName.Text + "&ExtNo=" + txtExtensionNo.Text + "&CRMUID=" + lblCRM_Unique_ID.Text + "'}";
+        string jsondata = "var crmurl={'url1':'http://192.168.1.14:100/allcrm.aspx?LoginServer=BT&RequestServer=Flexi&CustomerName=" + ScriptUrlValue(dtProcessMaster_Act.Rows[0]["Customer_Name"].ToString()) + "&UniqRefNo=" + ScriptUrlValue(dtProcessMaster_Act.Rows[0]["Uniq_Ref_No"].ToString()) + "&MasterID=" + Master_Id.Text + "&PID=" + lblprocessid.Text + "&AgentName=" + lblagentName.Text + "&ExtNo=" + Session["ExtentionNo"] + "&CRMUID=" + lblCRM_Unique_ID.Text + "',\r\n" +
+                                   "\t\t\t\t\t\t\t\t\t   'url2':'http://192.168.1.41:99/allcrm.aspx?LoginServer=BT&RequestServer=Encash&CustomerName=" + ScriptUrlValue(dtProcessMaster_Act.Rows[0]["Customer_Name"].ToString()) + "&UniqRefNo=" + ScriptUrlValue(dtProcessMaster_Act.Rows[0]["Uniq_Ref_No"].ToString()) + "&MasterID=2&PID=" + lblprocessid.Text + "&AgentName=" + lblagentName.Text + "&ExtNo=" + Session["ExtentionNo"] + "&CRMUID=" + lblCRM_Unique_ID.Text + "',\r\n" +
+                                   "\t\t\t\t\t\t\t\t\t   'url3':'http://192.168.1.41:99/allcrm.aspx?LoginServer=BT&RequestServer=EncashInline&CustomerName=" + ScriptUrlValue(dtProcessMaster_Act.Rows[0]["Customer_Name"].ToString()) + "&UniqRefNo=" + ScriptUrlValue(dtProcessMaster_Act.Rows[0]["Uniq_Ref_No"].ToString()) + "&MasterID=3&PID=" + lblprocessid.Text + "&AgentName=" + lblagentName.Text + "&ExtNo=" + txtExtensionNo.Text + "&CRMUID=" + lblCRM_Unique_ID.Text + "'}";
 
         ScriptManager.RegisterClientScriptBlock(this, GetType(), "jsondata", jsondata, true);
 
