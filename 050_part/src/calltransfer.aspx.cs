@@ -399,7 +399,7 @@ public partial class CallTransfer : MyDataPage
             }
             Boolean bIsEditable = Convert.ToBoolean(paraDt.Rows[iCounter]["Agent_Editable"].ToString());
             Boolean bIsNull = Convert.ToBoolean(paraDt.Rows[iCounter]["allow_null"].ToString());
-            if (PlaceHolder_Master.ID == "PlaceHolder_Master" && !bIsNull)
+            if (tableType.ToLower() == "master" && !bIsNull)
             {
                 DataTable iExist = FunctionClassObj.GetData("SELECT DISTINCT Process_Master.Group_Name,Combobox_Values,Validation_Value,Default_Open G_Open,GroupName.Field_Name FROM Process_Master LEFT JOIN GroupName ON GroupName.Group_Name =  Process_Master.Group_Name AND GroupName.Pid = Process_Master.Pid WHERE Process_Master.Pid = " + lblprocessid.Text + " AND Process_Master.Group_Name = '" + SqlText(sGName) + "'");
                 if (iExist.Rows.Count > 0)
