@@ -34,6 +34,17 @@ public class Part053Tests
     }
 
     [Fact]
+    public void NameWithAQuoteIsKeptOnTheNextSave()
+    {
+        var name = "D'Souza " + Guid.NewGuid().ToString("N")[..8];
+        var site = Admin();
+        AddBranch(site, name);
+        site.PostBack(new() { [P + "Branch_Name"] = name, [P + "Contact_Person"] = "Ravi", [P + "Branch_PhoneNo"] = "9000", [P + "imgBtnSave.x"] = "3", [P + "imgBtnSave.y"] = "3" });
+        Assert.Contains("Record saved sucessfully!!", site.Html);
+        Assert.Equal(1, Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM Branch_Master WHERE Branch_Name = @n", new SqlParameter("@n", name))));
+    }
+
+    [Fact]
     public void SameNameAgainIsRefused()
     {
         var name = "Br" + Guid.NewGuid().ToString("N")[..8];

@@ -509,7 +509,7 @@ public partial class BranchMaster : global::MyDataPage, System.Web.SessionState.
                 }
                 break;
             case "Save":
-                if (lblEditRight.Text == "False") {
+                if ((lblMode.Text == "Add" ? lblAddRight.Text : lblEditRight.Text) == "False") {
                     DisplayError("Access Denied.");
                     return;
                 }
@@ -531,7 +531,7 @@ public partial class BranchMaster : global::MyDataPage, System.Web.SessionState.
                     base.AddUserLog("Branch : " + Branch_Name.Text + " Added.");
                 } else {
                     FunctionClassObj.ExecuteCommand("UPDATE " + TableName
-                        + " SET Branch_Name = '" + Branch_Name.Text.Trim().Replace("'", "")
+                        + " SET Branch_Name = '" + Branch_Name.Text.Trim().Replace("'", "''")
                         + "',Contact_Person = '" + Contact_Person.Text.Trim().Replace("'", "")
                         + "',Branch_Address = '" + Branch_Address.Text.Trim().Replace("'", "")
                         + "', Branch_PhoneNo = '" + Branch_PhoneNo.Text.Trim().Replace("'", "")
@@ -543,7 +543,7 @@ public partial class BranchMaster : global::MyDataPage, System.Web.SessionState.
                 DisplayMessage("Record saved sucessfully!!");
                 currentPosition = FunctionClassObj.ExecuteScalar("SELECT row_no FROM (SELECT *,row_number() Over (Order By " + TableOrderBy
                     + ") AS row_no FROM " + TableName + ") AS " + TableName
-                    + " WHERE " + TableOrderBy + " = '" + Branch_Name.Text.Trim().Replace("'", "") + "'");
+                    + " WHERE " + TableOrderBy + " = '" + Branch_Name.Text.Trim().Replace("'", "''") + "'");
                 lblCurrentPosition.Text = Convert.ToString(currentPosition);
                 lblMode.Text = "Edit";
                 base.GetData();
