@@ -41,9 +41,9 @@ public class DrabetixSMSTemplateConfig : MyDataPage
 
         if (dtTemp.Rows.Count > 0)
         {
-            // All mappings are deleted before the loop, so a row skipped below is dropped from
-            // storage, not left as it was.
-            FunctionClassObj.ExecuteCommand("DELETE Drabetix_SMS_Template_Master ");
+            // All mappings are deleted in the same transaction as the inserts, so a row skipped
+            // below is dropped from storage, not left as it was.
+            string sql = "SET XACT_ABORT ON; BEGIN TRAN; DELETE Drabetix_SMS_Template_Master; ";
             dtTemp = (DataTable)ViewState["dtTemp"];
             for (int i = 0; i < dtTemp.Rows.Count; i++)
             {
@@ -53,9 +53,11 @@ public class DrabetixSMSTemplateConfig : MyDataPage
                 {
                     // Single quotes are doubled in the two text columns; the template id goes
                     // through StringToInt before insertion.
-                    FunctionClassObj.ExecuteCommand("INSERT INTO Drabetix_SMS_Template_Master(Main_Type,Email_To_Type,EMail_Template_Id) Values('" + dtTemp.Rows[i]["Main_Type"].ToString().Replace("'", "''") + "','" + dtTemp.Rows[i]["Email_To_Type"].ToString().Replace("'", "''") + "','" + FunctionClassObj.StringToInt(dtTemp.Rows[i]["EMail_Template_Id"].ToString()) + "')");
+                    sql += "INSERT INTO Drabetix_SMS_Template_Master(Main_Type,Email_To_Type,EMail_Template_Id) Values('" + dtTemp.Rows[i]["Main_Type"].ToString().Replace("'", "''") + "','" + dtTemp.Rows[i]["Email_To_Type"].ToString().Replace("'", "''") + "','" + FunctionClassObj.StringToInt(dtTemp.Rows[i]["EMail_Template_Id"].ToString()) + "'); ";
                 }
             }
+            sql += "COMMIT TRAN;";
+            FunctionClassObj.ExecuteCommand(sql);
         }
     }
 
