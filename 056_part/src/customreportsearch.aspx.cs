@@ -155,7 +155,7 @@ public partial class Admin_CustomReportSearch : System.Web.UI.Page
                 }
                 if (dtSearchFields.Rows[i]["Parameter"].ToString() != "")
                 {
-                    strQuery = strQuery.Replace(dtSearchFields.Rows[i]["Parameter"].ToString(), "'" + FunctionClassObj.ConvertMdy(((TextBox)(PlaceHolder_DashBoard.FindControl(Field_Name))).Text.Trim().Replace("'", "")) + " " + ((DropDownList)PlaceHolder_DashBoard.FindControl(Field_Name + "HH")).SelectedItem.Text + ":" + ((DropDownList)PlaceHolder_DashBoard.FindControl(Field_Name + "Min")).SelectedItem.Text + "'");
+                    strQuery = strQuery.Replace(dtSearchFields.Rows[i]["Parameter"].ToString(), ((TextBox)(PlaceHolder_DashBoard.FindControl(Field_Name))).Text.Trim() == string.Empty ? "''" : "'" + FunctionClassObj.ConvertMdy(((TextBox)(PlaceHolder_DashBoard.FindControl(Field_Name))).Text.Trim().Replace("'", "")) + " " + ((DropDownList)PlaceHolder_DashBoard.FindControl(Field_Name + "HH")).SelectedItem.Text + ":" + ((DropDownList)PlaceHolder_DashBoard.FindControl(Field_Name + "Min")).SelectedItem.Text + "'");
                 }
             }
         }
@@ -352,7 +352,7 @@ public partial class Admin_CustomReportSearch : System.Web.UI.Page
                     {
                         String[] sBox = Combo_Value.Split(',');
                         ListBox1.Items.Add("--Select--");
-                        ListBox1.Items[0].Value = "";
+                        ListBox1.Items[0].Value = "--Select--";
                         foreach (String s in sBox)
                         {
                             ListBox1.Items.Add(s);
@@ -371,6 +371,14 @@ public partial class Admin_CustomReportSearch : System.Web.UI.Page
                         CompareValidator1.ValueToCompare = "--Select--";
                         CompareValidator1.ValidationGroup = "s";
                         tCell.Controls.Add(CompareValidator1);
+                        RequiredFieldValidator1 = new RequiredFieldValidator();
+                        RequiredFieldValidator1.ID = Field_Name + "RequiredFieldValidator1";
+                        RequiredFieldValidator1.ErrorMessage = " Value Required!";
+                        RequiredFieldValidator1.ControlToValidate = Field_Name;
+                        RequiredFieldValidator1.Text = "*";
+                        RequiredFieldValidator1.SetFocusOnError = true;
+                        RequiredFieldValidator1.ValidationGroup = "s";
+                        tCell.Controls.Add(RequiredFieldValidator1);
                         ValidatorCalloutExtender CompareValidator11_ValidatorCalloutExtender = new ValidatorCalloutExtender();
                         CompareValidator11_ValidatorCalloutExtender.TargetControlID = Field_Name + "CompareValidator1";
                         CompareValidator11_ValidatorCalloutExtender.Enabled = true;
