@@ -129,6 +129,11 @@ public class HangupCause : MyDataPage, System.Web.SessionState.IRequiresSessionS
                 break;
 
             case "Delete":
+                if (lblDelRight.Text == "False")
+                {
+                    Master.DisplayError("Access Denied.");
+                    return;
+                }
                 rowId = Convert.ToInt32(lblRowId.Text);
                 base.MyRefresh("Delete");
                 Master.DisplayMessage("Record deleted sucessfully!!");
@@ -156,6 +161,11 @@ public class HangupCause : MyDataPage, System.Web.SessionState.IRequiresSessionS
                 }
                 else
                 {
+                    if (lblEditRight.Text == "False")
+                    {
+                        Master.DisplayError("Access Denied.");
+                        return;
+                    }
                     FunctionClassObj.ExecuteCommand("UPDATE " + TableName + " SET HangupCause_Code = '" + FunctionClassObj.StringToInt(HangupCause_Code.Text.Trim()) + "',Hangup_Cause = '" + Hangup_Cause.Text.Trim().Replace("'", "''") + "',Hangup_Cause_Desc='" + Hangup_Cause_Desc.Text.Trim().Replace("'", "''") + "' WHERE HangupCause_Code = '" + HangupCauseCodeOld.Text + "'");
                     AddUserLog("Hangup Cause " + Hangup_Cause.Text + " Saved.");
                 }
