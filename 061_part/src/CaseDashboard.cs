@@ -118,6 +118,8 @@ public partial class CaseDashboard : MyDataPage, System.Web.SessionState.IRequir
             _to = _to - 1;
             p = p + 1;
         }
+        if (_to > paraDt.Rows.Count)
+            _to = paraDt.Rows.Count;
 
         for (int i = 0; i < p; i++)
         {
