@@ -274,7 +274,8 @@ public partial class TMSAddressBookAgent : MyDataPage
                 if (!string.IsNullOrEmpty(stri))
                     FunctionClassObj.ExecuteCommand(stri);
 
-                Customer_Id.Text = FunctionClassObj.ExecuteScalarString("SELECT Customer_Id FROM TMS_Address_Book WHERE Customer_Name LIKE '" + Customer_Name.Text.Replace("'", "").Trim() + "'");
+                if (lblMode.Text == "Add")
+                    Customer_Id.Text = FunctionClassObj.ExecuteScalarString("SELECT MAX(Customer_Id) FROM TMS_Address_Book WHERE Customer_Name = '" + Customer_Name.Text.Replace("'", "").Trim() + "'");
                 FunctionClassObj.ExecuteCommand("DELETE TMS_Address_Book_Detail WHERE Customer_Id = '" + Customer_Id.Text + "'");
                 dtTemp = (DataTable)Session["PhoneNo"];
                 stri = string.Empty;
