@@ -89,7 +89,7 @@ public partial class Qa_PlayRecording : MyDataPage, System.Web.SessionState.IReq
             if (!string.IsNullOrEmpty(dt.Rows[i]["rec_file"].ToString()))
             {
                 string File_Name = dt.Rows[i]["rec_file"].ToString().Substring(dt.Rows[i]["rec_file"].ToString().LastIndexOf('/') + 1);
-                Fname = dt.Rows[i]["crm_unique_id"].ToString().Substring(Crm_Unique_Id.Length, 8 + Crm_Unique_Id.Length).Replace("-", "");
+                Fname = dt.Rows[i]["crm_unique_id"].ToString().Replace("-", "").Substring(Crm_Unique_Id.Length, 8);
                 try
                 {
                     string strDateFold = "";
@@ -101,11 +101,11 @@ public partial class Qa_PlayRecording : MyDataPage, System.Web.SessionState.IReq
                     {
                         strDateFold = Wave_Address + Fname + "\\";
                     }
-                    string[] files = System.IO.Directory.GetFiles(strDateFold, "*" + File_Name + "*");
+                    string[] files = System.IO.Directory.Exists(strDateFold) ? System.IO.Directory.GetFiles(strDateFold, "*" + File_Name + "*") : new string[0];
                     if (files.Length <= 0)
                     {
                         strDateFold = Wave_Address + Process_Backup_File + "\\" + Fname + "\\";
-                        files = System.IO.Directory.GetFiles(strDateFold, "*" + File_Name + "*");
+                        files = System.IO.Directory.Exists(strDateFold) ? System.IO.Directory.GetFiles(strDateFold, "*" + File_Name + "*") : new string[0];
                     }
                     if (files.Length <= 0 && Backup_Path != "" && Process_Backup_File != "")
                     {
