@@ -153,7 +153,7 @@ public partial class ImportMaster : MyDataPage
                             "    SELECT Scope_Identity()" +
                             "   END";
                     lblFile_Id.Text = FunctionClassObj.ExecuteScalarString(Query);
-                    lblInsertDate.Text = DateTime.Now.ToString("MM/dd/yyyy hh:mm:ss");
+                    lblInsertDate.Text = DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss");
                     String newFileName;
                     String serverMapPath;
                     String ConStr;
@@ -435,11 +435,11 @@ public partial class ImportMaster : MyDataPage
                     {
                         if (dtSchema.Rows[i]["Field_Type"].ToString() == "Decimal")
                         {
-                            dr[dtSchema.Rows[i]["tableFieldName"].ToString()] = FunctionClassObj.StringToDecimal(ds.Rows[j][dtSchema.Rows[i]["fileFieldName"].ToString()].ToString()).ToString();
+                            dr[dtSchema.Rows[i]["tableFieldName"].ToString()] = FunctionClassObj.StringToDecimal(fieldName).ToString();
                         }
                         else if (dtSchema.Rows[i]["Field_Type"].ToString() == "Bool")
                         {
-                            dr[dtSchema.Rows[i]["tableFieldName"].ToString()] = FunctionClassObj.StringToBool(ds.Rows[j][dtSchema.Rows[i]["fileFieldName"].ToString()].ToString()).ToString();
+                            dr[dtSchema.Rows[i]["tableFieldName"].ToString()] = FunctionClassObj.StringToBool(fieldName).ToString();
                         }
                         else
                         {
@@ -625,7 +625,7 @@ public partial class ImportMaster : MyDataPage
                     {
                         finalString+=" COMMIT TRANSACTION";
                         FunctionClassObj.ExecuteCommand(finalString);
-                        finalString = "BEGIN DISTRIBUTED TRANSACTION ";
+                        finalString = "BEGIN TRANSACTION ";
                     }
                 }
                 if (finalString.Length > 0)
