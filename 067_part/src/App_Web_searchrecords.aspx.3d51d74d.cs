@@ -85,7 +85,7 @@ public class SearchRecords : MyDataPage, IRequiresSessionState
 				}
 				if (base.Request.QueryString["callmode"] != null)
 				{
-					lblcallmode.Text = base.Request.QueryString["callmode"].ToString();
+					lblcallmode.Text = base.Server.HtmlEncode(base.Request.QueryString["callmode"].ToString());
 				}
 				if (ViewState["SoftwareBackColor"] != null)
 				{
@@ -184,7 +184,7 @@ public class SearchRecords : MyDataPage, IRequiresSessionState
 		if (tableType == "Master")
 		{
 			num = -2;
-			num2 -= 2;
+			num2 = Math.Min(num2 - 2, paraDt.Rows.Count);
 			num3++;
 		}
 		for (int i = 0; i < num3; i++)
