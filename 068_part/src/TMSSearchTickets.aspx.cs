@@ -43,6 +43,10 @@ public partial class TMSSearchTickets : System.Web.UI.Page
                                               FROM TMS_Login_Master JOIN DTE ON TMS_Login_Master.Manager_Id = DTE.Login_Id
 												)  SELECT SUBSTRING((SELECT ',' +  CAST(Login_Id AS Varchar)FROM DTE ORDER BY Login_Id  FOR XML PATH('')),1,200000) AS CSV ");
             }
+            else
+            {
+                Response.Redirect("~/TMS/TMSLogin.aspx");
+            }
         }
         if (!IsPostBack)
         {
@@ -55,7 +59,7 @@ public partial class TMSSearchTickets : System.Web.UI.Page
                                         (
                                              SELECT Login_Id,Login_Name,Manager_Id
                                              FROM TMS_Login_Master
-                                             WHERE Login_Id = " + FunciotnClassObj.StringToInt(Session["iLoginId"].ToString()) +
+                                             WHERE Login_Id = " + FunciotnClassObj.StringToInt(Convert.ToString(Session["iLoginId"])) +
                                 @"
                                              UNION ALL 
                                               SELECT TMS_Login_Master.Login_Id,TMS_Login_Master.Login_Name,TMS_Login_Master.Manager_Id 
@@ -86,7 +90,7 @@ public partial class TMSSearchTickets : System.Web.UI.Page
             if (ViewState["OrderBy"] != null)
                 return ViewState["OrderBy"].ToString();
             else
-                return "Start_Date";
+                return "TMS_Ticket_Master.Start_Date";
         }
     }
 
