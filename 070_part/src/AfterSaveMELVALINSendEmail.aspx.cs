@@ -156,7 +156,7 @@ public partial class AfterSaveMELVALINSendEmail : System.Web.UI.Page
 
     public string SendMaillive(string emailTo, string emailCc, string emailBcc, string emailFrom, string subject, string content, string emailServer, string userName, string password, string smtpPort, bool enableSsl)
     {
-        ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls;
+        ServicePointManager.SecurityProtocol |= System.Net.SecurityProtocolType.Tls12;
         MailMessage email = new MailMessage();
         try
         {
