@@ -45,38 +45,47 @@ public partial class Radiate_OBTEROInsertRecord : MyDataPage
                             if (ListObj[iRecord].CAMPAIGN_CODE == "")
                             {
                                 Response.Write("CAMPAIGN_CODE Required");
+                                throw new Exception("CAMPAIGN_CODE Required");
                             }
                             else if (ListObj[iRecord].UID == "")
                             {
                                 Response.Write("UID Required");
+                                throw new Exception("UID Required");
                             }
                             else if (ListObj[iRecord].LEAD_SOURCE == "")
                             {
                                 Response.Write("LEAD_SOURCE Required");
+                                throw new Exception("LEAD_SOURCE Required");
                             }
                             else if (ListObj[iRecord].LEAD_GEN_DATE == "")
                             {
                                 Response.Write("LEAD_GEN_DATE Required");
+                                throw new Exception("LEAD_GEN_DATE Required");
                             }
                             else if (FunctionClassObj.IsDate(FunctionClassObj.DateToMDY(ListObj[iRecord].LEAD_GEN_DATE.Replace("-", "/"))) == false)
                             {
                                 Response.Write("LEAD_GEN_DATE is not a date Required");
+                                throw new Exception("LEAD_GEN_DATE is not a date Required");
                             }
                             else if (ListObj[iRecord].LEAD_GEN_TIME == "")
                             {
                                 Response.Write("LEAD_GEN_TIME Required");
+                                throw new Exception("LEAD_GEN_TIME Required");
                             }
                             else if (ListObj[iRecord].CUSTOMER_NAME == "")
                             {
                                 Response.Write("CUSTOMER_NAME Required");
+                                throw new Exception("CUSTOMER_NAME Required");
                             }
                             else if (ListObj[iRecord].MOBILE == "")
                             {
                                 Response.Write("MOBILE Required");
+                                throw new Exception("MOBILE Required");
                             }
                             else if (FunctionClassObj.IsPhoneNo(ListObj[iRecord].MOBILE) == false)
                             {
                                 Response.Write("Invalid Phone No.");
+                                throw new Exception("Invalid Phone No.");
                             }
                             //Validation End----------------
                             else
@@ -95,7 +104,7 @@ public partial class Radiate_OBTEROInsertRecord : MyDataPage
                                 bool isUpdate = true;
                                 CallBackType = "External API";
                                 PrimaryKey = "Phone_No";
-                                PrimarkyKeyValue = ListObj[iRecord].MOBILE.Replace("'", "''");
+                                PrimarkyKeyValue = sPhoneNo;
                                 int DNC_Phoneno = 0;
                                 //First record
                                 if (string.IsNullOrEmpty(strFileId))
@@ -133,7 +142,7 @@ public partial class Radiate_OBTEROInsertRecord : MyDataPage
                                                                 (PrimaryKey == "Phone_No" ? " OR (SELECT Duplicate_No_In_Process FROM Process WHERE Pid = " + Pid + ") = 1" : "") +
                                                                 " BEGIN" +
                                                     " INSERT INTO Process_" + Pid + "_Master (SAN_InsertDate,SAN_FileName,Phone_No,SAN_DNC,CAMPAIGN_CODE,UID,LEAD_SOURCE,LEAD_GEN_DATE,CUSTOMER_NAME,AGE,EMAIL,GENDER,CITY,WALLET_POTENTIAL,PRODUCT_TYPE,LCN,ADDITIONAL_INFO";
-                                    string strVal = ") VALUES(GETDATE(),'" + sFileName + "','" + sPhoneNo + "'," + DNC_Phoneno + ",'" + ListObj[iRecord].CAMPAIGN_CODE.Replace("'", "''") + "','" + ListObj[iRecord].UID.Replace("'", "''") + "','" + ListObj[iRecord].LEAD_SOURCE.Replace("'", "''") + "','" + ListObj[iRecord].LEAD_GEN_DATE.Replace("'", "''") + " " + ListObj[iRecord].LEAD_GEN_TIME.Replace("'", "''") + "','" + ListObj[iRecord].CUSTOMER_NAME.Replace("'", "''") + "','" + ListObj[iRecord].AGE.Replace("'", "''") + "','" + ListObj[iRecord].EMAIL.Replace("'", "''") + "','" + ListObj[iRecord].GENDER.Replace("'", "''") + "','" + ListObj[iRecord].CITY.Replace("'", "''") + "','" + ListObj[iRecord].WALLET_POTENTIAL.Replace("'", "''") + "','" + ListObj[iRecord].PRODUCT_TYPE.Replace("'", "''") + "','" + ListObj[iRecord].LCN.Replace("'", "''") + "','" + ListObj[iRecord].ADDITIONAL_INFO.Replace("'", "''") + "'";
+                                    string strVal = ") VALUES(GETDATE(),'" + sFileName + "','" + sPhoneNo + "'," + DNC_Phoneno + ",'" + ListObj[iRecord].CAMPAIGN_CODE.Replace("'", "''") + "','" + ListObj[iRecord].UID.Replace("'", "''") + "','" + ListObj[iRecord].LEAD_SOURCE.Replace("'", "''") + "','" + ListObj[iRecord].LEAD_GEN_DATE.Replace("'", "''") + " " + ListObj[iRecord].LEAD_GEN_TIME.Replace("'", "''") + "','" + ListObj[iRecord].CUSTOMER_NAME.Replace("'", "''") + "','" + (ListObj[iRecord].AGE ?? "").Replace("'", "''") + "','" + (ListObj[iRecord].EMAIL ?? "").Replace("'", "''") + "','" + (ListObj[iRecord].GENDER ?? "").Replace("'", "''") + "','" + (ListObj[iRecord].CITY ?? "").Replace("'", "''") + "','" + (ListObj[iRecord].WALLET_POTENTIAL ?? "").Replace("'", "''") + "','" + (ListObj[iRecord].PRODUCT_TYPE ?? "").Replace("'", "''") + "','" + (ListObj[iRecord].LCN ?? "").Replace("'", "''") + "','" + (ListObj[iRecord].ADDITIONAL_INFO ?? "").Replace("'", "''") + "'";
                                     Query = Query + strVal + "); SELECT @Master_Id = SCOPE_IDENTITY(); END ";
 
                                     if (isUpdate)
@@ -146,14 +155,14 @@ public partial class Radiate_OBTEROInsertRecord : MyDataPage
                                        ",LEAD_SOURCE='" + ListObj[iRecord].LEAD_SOURCE.Replace("'", "''") + "'" +
                                        ",LEAD_GEN_DATE='" + ListObj[iRecord].LEAD_GEN_DATE.Replace("'", "''") + " " + ListObj[iRecord].LEAD_GEN_TIME.Replace("'", "''") + "'" +
                                        ",CUSTOMER_NAME='" + ListObj[iRecord].CUSTOMER_NAME.Replace("'", "''") + "'" +
-                                       ",AGE='" + ListObj[iRecord].AGE.Replace("'", "''") + "'" +
-                                       ",EMAIL='" + ListObj[iRecord].EMAIL.Replace("'", "''") + "'" +
-                                       ",GENDER='" + ListObj[iRecord].GENDER.Replace("'", "''") + "'" +
-                                       ",CITY='" + ListObj[iRecord].CITY.Replace("'", "''") + "'" +
-                                       ",WALLET_POTENTIAL='" + ListObj[iRecord].WALLET_POTENTIAL.Replace("'", "''") + "'" +
-                                       ",PRODUCT_TYPE='" + ListObj[iRecord].PRODUCT_TYPE.Replace("'", "''") + "'" +
-                                       ",LCN='" + ListObj[iRecord].LCN.Replace("'", "''") + "'" +
-                                       ",ADDITIONAL_INFO='" + ListObj[iRecord].ADDITIONAL_INFO.Replace("'", "''") + "'";
+                                       ",AGE='" + (ListObj[iRecord].AGE ?? "").Replace("'", "''") + "'" +
+                                       ",EMAIL='" + (ListObj[iRecord].EMAIL ?? "").Replace("'", "''") + "'" +
+                                       ",GENDER='" + (ListObj[iRecord].GENDER ?? "").Replace("'", "''") + "'" +
+                                       ",CITY='" + (ListObj[iRecord].CITY ?? "").Replace("'", "''") + "'" +
+                                       ",WALLET_POTENTIAL='" + (ListObj[iRecord].WALLET_POTENTIAL ?? "").Replace("'", "''") + "'" +
+                                       ",PRODUCT_TYPE='" + (ListObj[iRecord].PRODUCT_TYPE ?? "").Replace("'", "''") + "'" +
+                                       ",LCN='" + (ListObj[iRecord].LCN ?? "").Replace("'", "''") + "'" +
+                                       ",ADDITIONAL_INFO='" + (ListObj[iRecord].ADDITIONAL_INFO ?? "").Replace("'", "''") + "'";
                                         Query = Query + " WHERE " + PrimaryKey + " = '" + PrimarkyKeyValue + "';";
                                         Query = Query + " SELECT @Master_Id = Master_Id FROM Process_" + Pid + "_Master" +
                                         " WHERE " + PrimaryKey + " = '" + PrimarkyKeyValue + "'; END";
