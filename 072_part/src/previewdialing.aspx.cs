@@ -76,7 +76,7 @@ public partial class PreviewDialing : MyDataPage
                 strSql = strSql + " AND (IsDNC IS NULL OR IsDNC = 0) ";
             }
             strSql = strSql + " AND (Stop_Calling = 0 OR Stop_Calling IS NULL) "
-                + "AND (Agent_Id IS NULL OR Agent_Id LIKE '" + Session["Agent_Name"].ToString() + "') AND Campaign_Id = " + FunctionClassObj.StringToInt(Convert.ToString(Session["CampaignId"]))
+                + "AND (Agent_Id IS NULL OR Agent_Id LIKE '" + Session["Agent_Name"].ToString().Replace("'", "''") + "') AND Campaign_Id = " + FunctionClassObj.StringToInt(Convert.ToString(Session["CampaignId"]))
                 + FunctionClassObj.ExecuteScalarString("select CASE WHEN Calling_Order_By IS NULL OR Calling_Order_By='' THEN ' ORDER BY MASTER_ID' ELSE ' ORDER BY '+ Calling_Order_By END from Process WHERE pid=" + FunctionClassObj.StringToInt(Convert.ToString(Session["Pid"])));
 
             DataTable dtNeedToCall = FunctionClassObj.GetData(strSql);
@@ -118,7 +118,7 @@ public partial class PreviewDialing : MyDataPage
                 strSql = strSql + " AND (IsDNC IS NULL OR IsDNC = 0) ";
             }
             strSql = strSql + " AND (Stop_Calling = 0 OR Stop_Calling IS NULL) "
-                + "AND (Agent_Id IS NULL OR Agent_Id LIKE '" + Session["Agent_Name"].ToString() + "') AND Campaign_Id = " + FunctionClassObj.StringToInt(Convert.ToString(Session["CampaignId"])) + " ORDER BY Call_Again_Time";
+                + "AND (Agent_Id IS NULL OR Agent_Id LIKE '" + Session["Agent_Name"].ToString().Replace("'", "''") + "') AND Campaign_Id = " + FunctionClassObj.StringToInt(Convert.ToString(Session["CampaignId"])) + " ORDER BY Call_Again_Time";
             dtTemp = FunctionClassObj.GetData(strSql);
             foreach (DataColumn column in dtTemp.Columns)
             {
@@ -519,12 +519,12 @@ public partial class PreviewDialing : MyDataPage
                 }
                 else if (CtlType == "Check Box")
                 {
-                    chkMasterDataOnly = new CheckBox();
-                    chkMasterDataOnly.ID = field_Name;
-                    chkMasterDataOnly.Style["Position"] = "Static";
-                    chkMasterDataOnly.Font.Size = Font_Size;
-                    chkMasterDataOnly.Width = width;
-                    tbCell.Controls.Add(chkMasterDataOnly);
+                    CheckBox1 = new CheckBox();
+                    CheckBox1.ID = field_Name;
+                    CheckBox1.Style["Position"] = "Static";
+                    CheckBox1.Font.Size = Font_Size;
+                    CheckBox1.Width = width;
+                    tbCell.Controls.Add(CheckBox1);
                     trSearchFields_2.Cells.Add(tbCell);
                 }
                 else if (CtlType == "Date Time Picker")
@@ -594,14 +594,14 @@ public partial class PreviewDialing : MyDataPage
             DropDownList ddlSource = (DropDownList)sender;
             string Master = FunctionClassObj.ExecuteScalarString("Select By_Other_DB FROM Process_Master Where Pid = '" + Session["Pid"].ToString() + "' AND Field_Name = '" + ddlSource.ID.Replace("Search_", "") + "'");
             string JavaScript = FunctionClassObj.ExecuteScalarString("SELECT Java_Script FROM Process_Master WHERE Pid = '" + Session["Pid"].ToString() + "' AND Field_Name = '" + ddlSource.ID.Replace("Search_", "") + "'");
-            string[] StrArr = JavaScript.Split(System.Environment.NewLine.ToCharArray());
+            string[] StrArr = JavaScript.Split(System.Environment.NewLine.ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
             foreach (string Str in StrArr)
             {
                 string[] fieldScript = Str.Split('#');
                 string comboValue = FunctionClassObj.ExecuteScalarString("SELECT Combo_Value FROM Process_Master WHERE Pid = '" + Session["Pid"].ToString() + "' AND Field_Name = '" + fieldScript[0].ToString() + "'");
                 string controlName = "Search_" + fieldScript[0].ToString();
 
-                string sqlType = "";
+                string sqlType = PlaceHolder1.FindControl(controlName) != null ? PlaceHolder1.FindControl(controlName).GetType().ToString() : "";
                 if (sqlType == "System.Web.UI.WebControls.TextBox")
                 {
                     TextBox txtBox = (TextBox)PlaceHolder1.FindControl(controlName);
@@ -886,12 +886,12 @@ public partial class PreviewDialing : MyDataPage
                 }
                 else if (CtlType == "Check Box")
                 {
-                    chkMasterDataOnly = new CheckBox();
-                    chkMasterDataOnly.ID = field_Name;
-                    chkMasterDataOnly.Style["Position"] = "Static";
-                    chkMasterDataOnly.Font.Size = Font_Size;
-                    chkMasterDataOnly.Width = width;
-                    tbCell.Controls.Add(chkMasterDataOnly);
+                    CheckBox1 = new CheckBox();
+                    CheckBox1.ID = field_Name;
+                    CheckBox1.Style["Position"] = "Static";
+                    CheckBox1.Font.Size = Font_Size;
+                    CheckBox1.Width = width;
+                    tbCell.Controls.Add(CheckBox1);
                     trSearchFields_2.Cells.Add(tbCell);
                 }
                 else if (CtlType == "Date Time Picker")
@@ -959,7 +959,7 @@ public partial class PreviewDialing : MyDataPage
 
     private void bindLatestView()
     {
-        dgvLatestViewed.DataSource = FunctionClassObj.GetData("select distinct TOP 10  SrNo,Phone_No ,Convert(varchar,Start_Time ,103) from Process_" + Session["Pid"].ToString() + "_log WHERE Agent_Name ='" + Session["Agent_Name"].ToString() + "' order by Convert(varchar,Start_Time ,103) desc");
+        dgvLatestViewed.DataSource = FunctionClassObj.GetData("select distinct TOP 10  SrNo,Phone_No ,Convert(varchar,Start_Time ,103) from Process_" + Session["Pid"].ToString() + "_log WHERE Agent_Name ='" + Session["Agent_Name"].ToString().Replace("'", "''") + "' order by Convert(varchar,Start_Time ,103) desc");
         dgvLatestViewed.DataBind();
     }
     protected void imgBtnNewLead_Click(object sender, EventArgs e)
@@ -1148,18 +1148,18 @@ public partial class PreviewDialing : MyDataPage
 
         if (((TextBox)PlaceHolder1.FindControl("Search_Master_Id")).Text.Trim() != "")
         {
-            WHR = " AND Process_" + FunctionClassObj.StringToInt(Convert.ToString(Session["Pid"])) + "_Master.Master_Id = '" + ((TextBox)PlaceHolder1.FindControl("Search_Master_Id")).Text.Trim().Replace("'", "''") + "'";
+            WHR = WHR + " AND Process_" + FunctionClassObj.StringToInt(Convert.ToString(Session["Pid"])) + "_Master.Master_Id = '" + ((TextBox)PlaceHolder1.FindControl("Search_Master_Id")).Text.Trim().Replace("'", "''") + "'";
         }
 
         if (!chkMasterDataOnly.Checked && ((DropDownList)PlaceHolder1.FindControl("Search_Disposition")).SelectedIndex > 0)
         {
-            WHR = " AND Disposition = '" + ((DropDownList)PlaceHolder1.FindControl("Search_Disposition")).SelectedValue.Replace("'", "''") + "'";
+            WHR = WHR + " AND Disposition = '" + ((DropDownList)PlaceHolder1.FindControl("Search_Disposition")).SelectedValue.Replace("'", "''") + "'";
         }
 
         DropDownList ddl_Branch_Id = (DropDownList)PlaceHolder1.FindControl("Search_Branch_Id");
         if ((ddl_Branch_Id != null) && ddl_Branch_Id.SelectedIndex > 0)
         {
-            WHR = " AND Branch_Master.Branch_Id = '" + ddl_Branch_Id.SelectedValue.Replace("'", "''") + "'";
+            WHR = WHR + " AND Branch_Master.Branch_Id = '" + ddl_Branch_Id.SelectedValue.Replace("'", "''") + "'";
         }
 
 
@@ -1221,7 +1221,7 @@ public partial class PreviewDialing : MyDataPage
             }
             else if (colCtlType == "List Box")
             {
-                string lstVal = ((ListBox)PlaceHolder1.FindControl("Search_" + colName)).SelectedItem.Text;
+                string lstVal = ((ListBox)PlaceHolder1.FindControl("Search_" + colName)).SelectedItem != null ? ((ListBox)PlaceHolder1.FindControl("Search_" + colName)).SelectedItem.Text : "--Select--";
                 if (lstVal != "--Select--")
                 {
                     WHR = WHR + " AND " + colName + " = '" + lstVal.Replace("'", "''") + "'";
@@ -1293,7 +1293,7 @@ public partial class PreviewDialing : MyDataPage
             }
             else if (colCtlType == "List Box")
             {
-                string lstVal = ((ListBox)PlaceHolder2.FindControl("Search_" + colName)).SelectedItem.Text;
+                string lstVal = ((ListBox)PlaceHolder2.FindControl("Search_" + colName)).SelectedItem != null ? ((ListBox)PlaceHolder2.FindControl("Search_" + colName)).SelectedItem.Text : "--Select--";
                 if (lstVal != "--Select--")
                 {
                     WHR = WHR + " AND " + colName + " = '" + lstVal.Replace("'", "''") + "'";
@@ -1329,7 +1329,7 @@ public partial class PreviewDialing : MyDataPage
 
             if (FunctionClassObj.ExecuteScalar("SELECT Agent_Mapping FROM Campaign_Master WHERE Campaign_Id=" + FunctionClassObj.StringToInt(Convert.ToString(Session["CampaignId"]))) == 1)
             {
-                dtTemp = FunctionClassObj.FilterRecords(dtTemp, "AGENT_ID='" + Session["Agent_Name"].ToString() + "'");
+                dtTemp = FunctionClassObj.FilterRecords(dtTemp, "AGENT_ID='" + Session["Agent_Name"].ToString().Replace("'", "''") + "'");
             }
 
             gvSearchResults.Visible = true;

@@ -80,7 +80,7 @@ public partial class PreviewDialing : MyDataPage, System.Web.SessionState.IRequi
 
         try
         {
-            dtNeedToCall = FunctionClassObj.GetData("sp_PreviewDialing " + Session["Pid"].ToString() + "," + Session["Campaignid"].ToString() + ",'" + Session["Agent_Name"].ToString() + "'," + "'getNeedToCall'", FunctionClassObj.StringToBoolean(Session["EnableEncryption"]));
+            dtNeedToCall = FunctionClassObj.GetData("sp_PreviewDialing " + Session["Pid"].ToString() + "," + Session["Campaignid"].ToString() + ",'" + Session["Agent_Name"].ToString().Replace("'", "''") + "'," + "'getNeedToCall'", FunctionClassObj.StringToBoolean(Session["EnableEncryption"]));
 
             if (dtNeedToCall.Rows.Count > 0)
             {
@@ -118,7 +118,7 @@ public partial class PreviewDialing : MyDataPage, System.Web.SessionState.IRequi
     {
         try
         {
-            dtTemp = FunctionClassObj.GetData("sp_PreviewDialing " + Session["Pid"].ToString() + "," + Session["Campaignid"].ToString() + ",'" + Session["Agent_Name"].ToString() + "'," + "'getFollowUp'", FunctionClassObj.StringToBoolean(Session["EnableEncryption"]));
+            dtTemp = FunctionClassObj.GetData("sp_PreviewDialing " + Session["Pid"].ToString() + "," + Session["Campaignid"].ToString() + ",'" + Session["Agent_Name"].ToString().Replace("'", "''") + "'," + "'getFollowUp'", FunctionClassObj.StringToBoolean(Session["EnableEncryption"]));
 
             foreach (DataColumn dc in dtTemp.Columns)
             {
@@ -1143,7 +1143,7 @@ public partial class PreviewDialing : MyDataPage, System.Web.SessionState.IRequi
 
     void bindLatestView()
     {
-        dtTemp = FunctionClassObj.GetData("sp_PreviewDialing " + Session["Pid"].ToString() + "," + Session["Campaignid"].ToString() + ",'" + Session["Agent_Name"].ToString() + "'," + "'LatestView'");
+        dtTemp = FunctionClassObj.GetData("sp_PreviewDialing " + Session["Pid"].ToString() + "," + Session["Campaignid"].ToString() + ",'" + Session["Agent_Name"].ToString().Replace("'", "''") + "'," + "'LatestView'");
 
         foreach (DataColumn dc in dtTemp.Columns)
         {
@@ -1240,7 +1240,8 @@ public partial class PreviewDialing : MyDataPage, System.Web.SessionState.IRequi
             }
             else if (sCType == "List Box")
             {
-                String strValue = ((ListBox)PlaceHolder1.FindControl("Search_" + lblField)).SelectedItem.Text;
+                ListItem selListItem = ((ListBox)PlaceHolder1.FindControl("Search_" + lblField)).SelectedItem;
+                String strValue = selListItem != null ? selListItem.Text : "--Select--";
 
                 if (strValue != "--Select--")
                     sSQL = sSQL + " AND " + lblField + " = '" + strValue + "'";
@@ -1302,7 +1303,8 @@ public partial class PreviewDialing : MyDataPage, System.Web.SessionState.IRequi
             }
             else if (sCType == "List Box")
             {
-                String strText = ((ListBox)PlaceHolder2.FindControl("Search_" + lblField)).SelectedItem.Text;
+                ListItem selLogItem = ((ListBox)PlaceHolder2.FindControl("Search_" + lblField)).SelectedItem;
+                String strText = selLogItem != null ? selLogItem.Text : "--Select--";
 
                 if (strText != "--Select--")
                     sSQL = sSQL + " AND " + lblField + " = '" + strText + "'";
@@ -1478,7 +1480,8 @@ public partial class PreviewDialing : MyDataPage, System.Web.SessionState.IRequi
                 }
                 else if (sCType == "List Box")
                 {
-                    String strText = ((ListBox)PlaceHolder2.FindControl("Search_" + lblField)).SelectedItem.Text;
+                    ListItem selLogItem = ((ListBox)PlaceHolder2.FindControl("Search_" + lblField)).SelectedItem;
+                    String strText = selLogItem != null ? selLogItem.Text : "--Select--";
 
                     if (strText != "--Select--")
                         search = search + " AND " + lblField + " = '" + strText.Replace("'", "''") + "'";
@@ -1508,11 +1511,11 @@ public partial class PreviewDialing : MyDataPage, System.Web.SessionState.IRequi
             {
                 if (chkMasterDataOnly.Checked)
                 {
-                    dtNeedToCall = FunctionClassObj.GetData("sp_PreviewDialing " + Session["Pid"].ToString() + "," + Session["Campaignid"].ToString() + ",'" + Session["Agent_Name"].ToString() + "'," + "'SearchMasterDataOnly','" + search.Replace("'", "''") + sOrderBy.Replace("'", "''") + "'", FunctionClassObj.StringToBoolean(Session["EnableEncryption"]));
+                    dtNeedToCall = FunctionClassObj.GetData("sp_PreviewDialing " + Session["Pid"].ToString() + "," + Session["Campaignid"].ToString() + ",'" + Session["Agent_Name"].ToString().Replace("'", "''") + "'," + "'SearchMasterDataOnly','" + search.Replace("'", "''") + sOrderBy.Replace("'", "''") + "'", FunctionClassObj.StringToBoolean(Session["EnableEncryption"]));
                 }
                 else
                 {
-                    dtNeedToCall = FunctionClassObj.GetData("sp_PreviewDialing " + Session["Pid"].ToString() + "," + Session["Campaignid"].ToString() + ",'" + Session["Agent_Name"].ToString() + "'," + "'SearchData','" + search.Replace("'", "''") + sOrderBy.Replace("'", "''") + "'", FunctionClassObj.StringToBoolean(Session["EnableEncryption"]));
+                    dtNeedToCall = FunctionClassObj.GetData("sp_PreviewDialing " + Session["Pid"].ToString() + "," + Session["Campaignid"].ToString() + ",'" + Session["Agent_Name"].ToString().Replace("'", "''") + "'," + "'SearchData','" + search.Replace("'", "''") + sOrderBy.Replace("'", "''") + "'", FunctionClassObj.StringToBoolean(Session["EnableEncryption"]));
                 }
                 if (gvSearchResults.Columns.Count != dtNeedToCall.Columns.Count - 2)
                 {
@@ -1625,7 +1628,7 @@ public partial class PreviewDialing : MyDataPage, System.Web.SessionState.IRequi
                 }
 
 
-                objCont.ExecuteCommand("UpdateCRMState 'Incoming','" + HttpContext.Current.Session["Extention_No"].ToString() + "','" + lCaller_ID + "','','" + HttpContext.Current.Session["Agent_Name"].ToString() + "'," + HttpContext.Current.Session["pid"].ToString() + "," + HttpContext.Current.Session["CampaignId"].ToString() + ",'',0,'" + inoroutbool + "'");
+                objCont.ExecuteCommand("UpdateCRMState 'Incoming','" + HttpContext.Current.Session["Extention_No"].ToString() + "','" + lCaller_ID + "','','" + HttpContext.Current.Session["Agent_Name"].ToString().Replace("'", "''") + "'," + HttpContext.Current.Session["pid"].ToString() + "," + HttpContext.Current.Session["CampaignId"].ToString() + ",'',0,'" + inoroutbool + "'");
 
                 HttpContext.Current.Session["Pick_Time"] = HttpContext.Current.Session["Start_Time"] = objCont.ExecuteScalarString("SELECT CONVERT(Varchar, GETDATE(),101) +' ' + CONVERT(Varchar,GETDATE(),108)");
 
@@ -1644,7 +1647,7 @@ public partial class PreviewDialing : MyDataPage, System.Web.SessionState.IRequi
 
                 DataTable objdt2 = objCont.GetData("SELECT DID_Customize_URL,isCustomizeURL FROM DID_Master JOIN Admin_Extention_Master ON DID_Master.DID_No = Admin_Extention_Master.DID_No JOIN Script_Master ON Script_Master.Script_Id = DID_Master.Script_Id WHERE Extention_No = '" + HttpContext.Current.Session["Extention_No"].ToString() + "'");
 
-                if (objdt2.Rows.Count > 0)
+                if (string.IsNullOrEmpty(returnurl) && objdt2.Rows.Count > 0)
                 {
                     if (objdt2.Rows[0]["isCustomizeURL"].ToString() != "True")
                     {
