@@ -17,18 +17,21 @@ public class DatabaseEncryption
     public void CreateNewUsers()
     {
         
-       // Creates the login and its database rights only once; GRANT VIEW SERVER STATE comes last
+       // Creates the login once per server and its database rights once per database; GRANT VIEW SERVER STATE comes last
        // because it must run in master.
        SqlCommand = " if not exists(SELECT TOP 1 1 FROM master.sys.server_principals Where name='sanuser') \r\n" +
                     "		BEGIN\r\n" +
                     "		CREATE LOGIN sanuser WITH PASSWORD = '<SERVICE_LOGIN_PASSWORD>';\r\n" +
+                    "		END\r\n" +
+                    " if not exists(SELECT TOP 1 1 FROM sys.database_principals Where name='sanuser') \r\n" +
+                    "		BEGIN\r\n" +
                     "		CREATE user sanuser;\r\n" +
                     "		EXEC sp_addrolemember 'db_datareader', 'sanuser';\r\n" +
                     "		EXEC sp_addrolemember 'db_datawriter', 'sanuser';\r\n" +
                     "		GRANT EXECUTE TO sanuser;\r\n" +
+                    "		END\r\n" +
                     "		USE MASTER\r\n" +
-                    "		GRANT VIEW SERVER STATE TO sanuser\r\n" +
-                    "		END";
+                    "		GRANT VIEW SERVER STATE TO sanuser\r\n";
         functionClassObj.ExecuteCommand(SqlCommand);
 
     }
