@@ -1078,6 +1078,7 @@ public class MyDataPage : System.Web.UI.Page
     // other sType is for delete logout user status
     {
         int iResult = 0;
+        Application.Lock();
         try
         {
             if (Application["LoginUser"] != null)
@@ -1196,6 +1197,7 @@ public class MyDataPage : System.Web.UI.Page
             }
         }
 
+        Application.UnLock();
         return iResult;
     }
     public void SetConnectionString(Boolean EnableMasking,Boolean Enable_Encryption)
