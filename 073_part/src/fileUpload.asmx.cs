@@ -11,6 +11,14 @@ using Newtonsoft.Json;
 public class fileUpload : System.Web.Services.WebService
 {
 
+    private static readonly string[] BlockedExtensions = new string[]
+    {
+        ".aspx", ".asmx", ".ashx", ".ascx", ".asax", ".asa", ".asp", ".axd", ".cer", ".cdx",
+        ".config", ".cshtml", ".vbhtml", ".master", ".svc", ".soap", ".rem", ".xamlx",
+        ".cs", ".vb", ".dll", ".exe", ".bat", ".cmd", ".com", ".ps1", ".php", ".shtml", ".shtm", ".stm",
+        ".idc", ".htr", ".pl", ".cgi", ".py", ".jsp"
+    };
+
     public fileUpload()
     {
     }
@@ -36,8 +44,12 @@ public class fileUpload : System.Web.Services.WebService
                     FileLocation = "WAAttachment\\" + sessionId;
                     string fname;
                     fname = Path.GetFileName(file.FileName);
-                    string fileExtension = Path.GetExtension(fname);
+                    string fileExtension = Path.GetExtension(fname.TrimEnd('.', ' '));
                     string fileType = file.ContentType;
+                    if (fname.IndexOf(':') >= 0 || Array.Exists(BlockedExtensions, e => string.Equals(e, fileExtension, StringComparison.OrdinalIgnoreCase)))
+                    {
+                        throw new InvalidOperationException("File type not allowed.");
+                    }
 
 
                     string baseFolder = Path.GetFullPath(HttpContext.Current.Server.MapPath("WAAttachment")).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
