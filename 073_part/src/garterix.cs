@@ -104,8 +104,12 @@ public class garterix
                         using (var streamReader = new StreamReader(httpResponse.GetResponseStream()))
                         {
                             var errorText = streamReader.ReadToEnd();
-                            dynamic json = JsonConvert.DeserializeObject(errorText);
-                            ResultStr = "ERROR Evvatra:" + json.msg;
+                            try
+                            {
+                                dynamic json = JsonConvert.DeserializeObject(errorText);
+                                ResultStr = "ERROR Evvatra:" + json.msg;
+                            }
+                            catch { ResultStr = "ERROR Evvatra:" + e.Message; }
                             // Token failures can also come back as an HTTP error status, so the
                             // same single retry is applied when the error body is checked.
                             if (ResultStr.Contains("Token Expired") || ResultStr.Contains("Invalid Token"))
@@ -187,8 +191,12 @@ public class garterix
                         using (var streamReader = new StreamReader(httpResponse.GetResponseStream()))
                         {
                             var errorText = streamReader.ReadToEnd();
-                            dynamic json = JsonConvert.DeserializeObject(errorText);
-                            ResultStr = "ERROR Evvatra:" + json.msg;
+                            try
+                            {
+                                dynamic json = JsonConvert.DeserializeObject(errorText);
+                                ResultStr = "ERROR Evvatra:" + json.msg;
+                            }
+                            catch { ResultStr = "ERROR Evvatra:" + e.Message; }
                             if (ResultStr.Contains("Token Expired") || ResultStr.Contains("Invalid Token"))
                             {
                                 if (try_count == 0)
@@ -265,8 +273,12 @@ public class garterix
                         using (var streamReader = new StreamReader(httpResponse.GetResponseStream()))
                         {
                             var errorText = streamReader.ReadToEnd();
-                            dynamic json = JsonConvert.DeserializeObject(errorText);
-                            ResultStr = "ERROR Evvatra:" + json.msg;
+                            try
+                            {
+                                dynamic json = JsonConvert.DeserializeObject(errorText);
+                                ResultStr = "ERROR Evvatra:" + json.msg;
+                            }
+                            catch { ResultStr = "ERROR Evvatra:" + e.Message; }
                             if (ResultStr.Contains("Token Expired") || ResultStr.Contains("Invalid Token"))
                             {
                                 if (try_count == 0)
@@ -338,8 +350,12 @@ public class garterix
                         using (var streamReader = new StreamReader(httpResponse.GetResponseStream()))
                         {
                             var errorText = streamReader.ReadToEnd();
-                            dynamic json = JsonConvert.DeserializeObject(errorText);
-                            ResultStr = "ERROR Evvatra:" + json.msg;
+                            try
+                            {
+                                dynamic json = JsonConvert.DeserializeObject(errorText);
+                                ResultStr = "ERROR Evvatra:" + json.msg;
+                            }
+                            catch { ResultStr = "ERROR Evvatra:" + e.Message; }
                             if (ResultStr.Contains("Token Expired") || ResultStr.Contains("Invalid Token"))
                             {
                                 if (try_count == 0)
@@ -428,8 +444,12 @@ public class garterix
                     using (var streamReader = new StreamReader(httpResponse.GetResponseStream()))
                     {
                         var errorText = streamReader.ReadToEnd();
-                        dynamic json = JsonConvert.DeserializeObject(errorText);
-                        ResultStr = "ERROR Evvatra:" + json.msg;
+                        try
+                        {
+                            dynamic json = JsonConvert.DeserializeObject(errorText);
+                            ResultStr = "ERROR Evvatra:" + json.msg;
+                        }
+                        catch { ResultStr = "ERROR Evvatra:" + e.Message; }
                     }
                 }
             }
