@@ -66,7 +66,7 @@ public partial class cp_ProcessCreation : MyDataPage, System.Web.SessionState.IR
                 DisplayMessage(gvName + "Row no. " + intSrno + "  Decimal Length Should be Numeric");
                 return;
             }
-            if (Convert.ToInt16(paraDtTemp.Rows[rowIndex]["Decimal_Length"].ToString()) >= Convert.ToInt16(paraDtTemp.Rows[rowIndex]["Field_Length"].ToString()) && paraDtTemp.Rows[rowIndex]["Field_Type"].ToString() == "Decimal")
+            if (paraDtTemp.Rows[rowIndex]["Field_Type"].ToString() == "Decimal" && Convert.ToDecimal(paraDtTemp.Rows[rowIndex]["Decimal_Length"].ToString()) >= FunctionClassObj.StringToInt(paraDtTemp.Rows[rowIndex]["Field_Length"].ToString()))
             {
                 DisplayMessage(gvName + "Row no. " + intSrno + "  Decimal Length Should be Less than total Field Length");
                 return;
