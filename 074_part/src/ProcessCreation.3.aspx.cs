@@ -72,6 +72,7 @@ public partial class cp_ProcessCreation : MyDataPage, IRequiresSessionState
         if (No_Rows > 0)
         {
             dtTemp = (DataTable)ViewState["Master_Table"];
+            UpdateDtWithGridView2(gvDetails,dtTemp);
             for (int n = 1; n <= No_Rows; n++)
             {
                 DataRow r = dtTemp.NewRow();
@@ -100,6 +101,7 @@ public partial class cp_ProcessCreation : MyDataPage, IRequiresSessionState
         if (No_Rows > 0)
         {
             dtTemp = (DataTable)ViewState["Log_Table"];
+            UpdateDtWithGridView2(gvLogTable,dtTemp);
             for (int n = 1; n <= No_Rows; n++)
             {
                 DataRow r = dtTemp.NewRow();
