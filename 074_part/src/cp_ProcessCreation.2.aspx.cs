@@ -525,7 +525,11 @@ public partial class cp_ProcessCreation : MyDataPage
                 DropDownListGR.DataBind();
                 DropDownListGR.Items.Insert(0, " ");
                 DropDownListGR.Items[0].Value = "0";
-                DropDownListGR.SelectedValue = dtTemp.Rows[e.Row.RowIndex]["Group_Name"].ToString();
+                string strGroupName = dtTemp.Rows[e.Row.RowIndex]["Group_Name"].ToString();
+                if (strGroupName != string.Empty)
+                {
+                    DropDownListGR.SelectedValue = strGroupName;
+                }
             }
         }
     }
@@ -545,7 +549,11 @@ public partial class cp_ProcessCreation : MyDataPage
                 DropDownListGR.DataBind();
                 DropDownListGR.Items.Insert(0, " ");
                 DropDownListGR.Items[0].Value = "0";
-                DropDownListGR.SelectedValue = dtTemp.Rows[e.Row.RowIndex]["Group_Name"].ToString();
+                string strGroupName = dtTemp.Rows[e.Row.RowIndex]["Group_Name"].ToString();
+                if (strGroupName != string.Empty)
+                {
+                    DropDownListGR.SelectedValue = strGroupName;
+                }
             }
         }
 
