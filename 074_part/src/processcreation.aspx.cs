@@ -90,12 +90,12 @@ public partial class cp_ProcessCreation : MyDataPage
                         DisplayMessage("Row " + i + " Field Name " + dtTemp.Rows[j]["Field_Name"].ToString() + " already entered in Row " + (j + 1));
                         return false;
                     }
-                    // Field size must be provided by user.
-                    if(!string.IsNullOrEmpty(dtTemp.Rows[j]["Field_Name"].ToString().Trim()) && FunctionClassObj.StringToInt(dtTemp.Rows[j]["Field_Length"].ToString().Trim()) == 0)
-                    {
-                        DisplayMessage("Row " + i + " field size also required.");
-                        return false;
-                    }
+                }
+                // Field size must be provided by user.
+                if(!string.IsNullOrEmpty(dtTemp.Rows[i]["Field_Name"].ToString().Trim()) && FunctionClassObj.StringToInt(dtTemp.Rows[i]["Field_Length"].ToString().Trim()) == 0)
+                {
+                    DisplayMessage("Row " + (i + 1) + " field size also required.");
+                    return false;
                 }
             }
             ViewState["GroupName"] = dtTemp;
@@ -474,7 +474,7 @@ public partial class cp_ProcessCreation : MyDataPage
             UpdateDtWithGridView(gvEmail, dtEmail);
             ViewState["dtEmail"] = dtEmail;
             dtEmail = (DataTable)ViewState["dtEmail"];
-            // Unlike the SMS tab, an empty e-mail table fails the check.
+            // As on the SMS tab, an empty e-mail table passes with nothing to check.
             if (dtEmail.Rows.Count > 0)
             {
                 for (int i = 0; i <= dtEmail.Rows.Count - 1; i++)
@@ -510,7 +510,7 @@ public partial class cp_ProcessCreation : MyDataPage
                 }
                 return true;
             }
-            return false;
+            return true;
         }
 
         // The last tab carries no checks of its own and passes as it stands.
