@@ -52,7 +52,7 @@ public partial class CallTransfer : MyDataPage
                 else if (controlType == "List Box")
                 {
                     ListBox1 = ((System.Web.UI.WebControls.ListBox)(PlaceHolder_Master.FindControl(fieldName)));
-                    if ((ListBox1 != null) && ListBox1.SelectedItem.Text != "--Select--")
+                    if ((ListBox1 != null) && ListBox1.SelectedItem != null && ListBox1.SelectedItem.Text != "--Select--")
                     {
                         smsBody.Append("<tr><td width = 200> <b> " + fieldDescription + " : </b></td><td width = 400>&nbsp;" + ListBox1.SelectedItem.Text + "</td></tr>");
                     }
@@ -61,7 +61,7 @@ public partial class CallTransfer : MyDataPage
                 else if (controlType == "Radio Button")
                 {
                     RadioButtonList1 = ((System.Web.UI.WebControls.RadioButtonList)(PlaceHolder_Master.FindControl(fieldName)));
-                    if ((RadioButtonList1 != null))
+                    if ((RadioButtonList1 != null) && RadioButtonList1.SelectedItem != null)
                     {
                         smsBody.Append("<tr><td width = 200> <b> " + fieldDescription + " : </b></td><td width = 400>&nbsp;" + RadioButtonList1.SelectedItem.Text + "</td></tr>");
                     }
@@ -116,7 +116,7 @@ public partial class CallTransfer : MyDataPage
                 else if (controlType == "List Box")
                 {
                     ListBox1 = ((System.Web.UI.WebControls.ListBox)(PlaceHolder_Log.FindControl(fieldName)));
-                    if ((ListBox1 != null) && ListBox1.SelectedItem.Text != "--Select--")
+                    if ((ListBox1 != null) && ListBox1.SelectedItem != null && ListBox1.SelectedItem.Text != "--Select--")
                     {
                         smsBody.Append("<tr><td width = 200> <b> " + fieldDescription + " : </b></td><td width = 400>&nbsp;" + ListBox1.SelectedItem.Text + "</td></tr>");
                     }
@@ -125,7 +125,7 @@ public partial class CallTransfer : MyDataPage
                 else if (controlType == "Radio Button")
                 {
                     RadioButtonList1 = ((System.Web.UI.WebControls.RadioButtonList)(PlaceHolder_Log.FindControl(fieldName)));
-                    if ((RadioButtonList1 != null))
+                    if ((RadioButtonList1 != null) && RadioButtonList1.SelectedItem != null)
                     {
                         smsBody.Append("<tr><td width = 200> <b> " + fieldDescription + " : </b></td><td width = 400>&nbsp;" + RadioButtonList1.SelectedItem.Text + "</td></tr>");
                     }
@@ -230,7 +230,7 @@ public partial class CallTransfer : MyDataPage
     {
         if (ddlExternalLink.SelectedValue != "--Select--")
         {
-            ScriptManager.RegisterClientScriptBlock(Page, this.GetType(), "Script", "window.open('" + ddlExternalLink.SelectedValue.Replace("##Agent_Name##", lblagentName.Text).Replace("##Customer_Id##", Master_Id.Text).Replace("##Phone_No##", Phone_No.Text) + "','Script','channelmode=yes,resizable=yes,titlebar=yes,scrollbars=yes')", true);
+            ScriptManager.RegisterClientScriptBlock(Page, this.GetType(), "Script", "window.open('" + HttpUtility.JavaScriptStringEncode(ddlExternalLink.SelectedValue.Replace("##Agent_Name##", lblagentName.Text).Replace("##Customer_Id##", Master_Id.Text).Replace("##Phone_No##", Phone_No.Text)) + "','Script','channelmode=yes,resizable=yes,titlebar=yes,scrollbars=yes')", true);
         }
     }
 
