@@ -117,7 +117,7 @@ public partial class CallTransfer : MyDataPage
                     AttachmentPaths[i] = Server.MapPath(Attachments.Rows[i]["Attachement_Path"].ToString());
                 }
                 status = FunctionClassObj.SendMail(emailID, "", "", dtMailDetail.Rows[0]["Email_Id"].ToString(), Email_Subject, emailTemplate, AttachmentPaths, dtMailDetail.Rows[0]["SMTP_Server"].ToString(),
-                                                          dtMailDetail.Rows[0]["Email_Id"].ToString(), dtMailDetail.Rows[0]["Password"].ToString(), dtMailDetail.Rows[0]["SMTP_Port"].ToString(), Convert.ToBoolean(dtMailDetail.Rows[0]["SMTP_isSSL"].ToString()));
+                                                          dtMailDetail.Rows[0]["User_Name"].ToString(), dtMailDetail.Rows[0]["Password"].ToString(), dtMailDetail.Rows[0]["SMTP_Port"].ToString(), Convert.ToBoolean(dtMailDetail.Rows[0]["SMTP_isSSL"].ToString()));
             }
             else
             {
