@@ -32,7 +32,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
                 CallEvvaTraFunctions(lblDialedPhone_No.Text, "Dial");
             }
 
-            if (!FunctionClassObj.IsDNCNumber(txtSANOther_Phone_No.Text.Trim(), FunctionClassObj.StringToInt(Session["pid"].ToString())))
+            if (txtSANOther_Phone_No.Text.Trim() != string.Empty && !FunctionClassObj.IsDNCNumber(txtSANOther_Phone_No.Text.Trim(), FunctionClassObj.StringToInt(Session["pid"].ToString())))
             {
                 txtSANOther_Phone_No.ToolTip = txtSANOther_Phone_No.Text;
                 lblDialedPhone_No.Text = FunctionClassObj.StringToPhoneNo(txtSANOther_Phone_No.Text.Trim());
@@ -190,7 +190,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
             urlQueryStr = urlQueryStr.Replace("<<Sub_Disposition>>", ddlSubDisposition.SelectedValue);
             urlQueryStr = urlQueryStr.Replace("<<Extension_No>>", txtExtensionNo.Text);
             urlQueryStr = urlQueryStr.Replace("<<Rec_File_Name>>", FunctionClassObj.ExecuteScalarString("SELECT CASE WHEN rec_file_name='' OR rec_file_name IS NULL THEN 'NA' ELSE rec_file_name END FROM Admin_Extention_Master WITH(NOLOCK) WHERE Extention_No='" + txtExtensionNo.Text.Replace("'", "''") + "'"));
-            urlQueryStr = urlQueryStr.Replace("<<SAN_No_Of_Attempet>>", FunctionClassObj.ExecuteScalarString("SELECT Count(Master_Id) FROM Process_" + lblprocessid.Text + "_Log WITH(NOLOCK) WHERE Master_Id =" + Master_Id.Text));
+            urlQueryStr = urlQueryStr.Replace("<<SAN_No_Of_Attempet>>", FunctionClassObj.ExecuteScalarString("SELECT Count(Master_Id) FROM Process_" + lblprocessid.Text + "_Log WITH(NOLOCK) WHERE Master_Id =" + FunctionClassObj.StringToInt(Master_Id.Text)));
             urlQueryStr = urlQueryStr.Replace("<<CallBackDate>>", txtCallBackDate.Text + " " + callbacktimeHr.SelectedItem.Text + ":" + callbacktimeMm.SelectedItem.Text);
 
             while (urlQueryStr.Length > Count)
@@ -203,7 +203,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
                     if (CloseSquence > 0)
                         str += " " + urlQueryStr.Substring(OpenSquence, CloseSquence - OpenSquence);
                 }
-                if (OpenSquence == -1)
+                if (OpenSquence == -1 || CloseSquence == -1)
                     break;
                 Count = CloseSquence + 2;
             }
@@ -243,7 +243,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
                     else if (dtMain.Rows[0]["Control_Type"].ToString() == "List Box")
                     {
                         ListBox1 = ((ListBox)PlaceHolder_Master.FindControl(dtMain.Rows[0]["Field_Name"].ToString()));
-                        if (ListBox1 != null)
+                        if (ListBox1 != null && ListBox1.SelectedItem != null)
                             urlQueryStr = urlQueryStr.Replace("<<" + dtMain.Rows[0]["Field_Name"].ToString() + ">>", ListBox1.SelectedItem.Text);
                         else
                             urlQueryStr = urlQueryStr.Replace("<<" + dtMain.Rows[0]["Field_Name"].ToString() + ">>", "");
@@ -291,7 +291,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
                         else if (dtMain.Rows[0]["Control_Type"].ToString() == "List Box")
                         {
                             ListBox1 = ((ListBox)PlaceHolder_Log.FindControl(dtMain.Rows[0]["Field_Name"].ToString()));
-                            if (ListBox1 != null)
+                            if (ListBox1 != null && ListBox1.SelectedItem != null)
                                 urlQueryStr = urlQueryStr.Replace("<<" + dtMain.Rows[0]["Field_Name"].ToString() + ">>", ListBox1.SelectedItem.Text);
                             else
                                 urlQueryStr = urlQueryStr.Replace("<<" + dtMain.Rows[0]["Field_Name"].ToString() + ">>", "");
@@ -329,12 +329,12 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
         urlQueryStr = urlQueryStr.Replace("##rec_file_name##", FunctionClassObj.ExecuteScalarString("SELECT CASE WHEN rec_file_name IS NOT NULL AND rec_file_name != '' THEN rec_file_name END rec_file_name FROM Admin_Extention_Master WITH(NOLOCK) WHERE Extention_No='" + txtExtensionNo.Text.Replace("'", "''") + "'"));
         urlQueryStr = urlQueryStr.Replace("##SAN_No_Of_Attempet##", FunctionClassObj.ExecuteScalarString("SELECT Count(Master_Id) FROM Process_" + lblprocessid.Text + "_Log WITH(NOLOCK) WHERE Master_Id =" + FunctionClassObj.StringToInt(Master_Id.Text)));
         
-        DataTable dt = FunctionClassObj.GetData("SELECT * FROM  PROCESS_" + lblprocessid.Text + "_MASTER WITH(NOLOCK)  WHERE Master_Id=" + Master_Id.Text);
+        DataTable dt = FunctionClassObj.GetData("SELECT * FROM  PROCESS_" + lblprocessid.Text + "_MASTER WITH(NOLOCK)  WHERE Master_Id=" + FunctionClassObj.StringToInt(Master_Id.Text));
         if (dt.Rows.Count > 0)
         {
             foreach (DataColumn col in dt.Columns)
             {
-                urlQueryStr = urlQueryStr.Replace("##" + col.ColumnName + "##", dt.Rows[0][col.ColumnName].ToString());
+                urlQueryStr = urlQueryStr.Replace("##" + col.ColumnName + "##", HttpUtility.JavaScriptStringEncode(dt.Rows[0][col.ColumnName].ToString()));
             }
         }
         ScriptManager.RegisterClientScriptBlock(this, GetType(), "Script123", "window.open('" + urlQueryStr + "', 'camp', 'top=0,left=0,resizable=no,toolbar=no,titlebar = no, location = no, menubar = no, status = yes,scrollbars = yes, height = ' + screen.height + ', width = ' + screen.width + '').focus()", true);
@@ -360,7 +360,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
             urlQueryStr = urlQueryStr.Replace("<<Sub_Disposition>>", ddlSubDisposition.SelectedValue);
             urlQueryStr = urlQueryStr.Replace("<<Extension_No>>", txtExtensionNo.Text);
             urlQueryStr = urlQueryStr.Replace("<<Rec_File_Name>>", FunctionClassObj.ExecuteScalarString("SELECT CASE WHEN rec_file_name='' OR rec_file_name IS NULL THEN 'NA' ELSE rec_file_name END FROM Admin_Extention_Master WITH(NOLOCK) WHERE Extention_No='" + txtExtensionNo.Text.Replace("'", "''") + "'"));
-            urlQueryStr = urlQueryStr.Replace("<<SAN_No_Of_Attempet>>", FunctionClassObj.ExecuteScalarString("SELECT Count(Master_Id) FROM Process_" + lblprocessid.Text + "_Log WITH(NOLOCK) WHERE Master_Id =" + Master_Id.Text));
+            urlQueryStr = urlQueryStr.Replace("<<SAN_No_Of_Attempet>>", FunctionClassObj.ExecuteScalarString("SELECT Count(Master_Id) FROM Process_" + lblprocessid.Text + "_Log WITH(NOLOCK) WHERE Master_Id =" + FunctionClassObj.StringToInt(Master_Id.Text)));
             urlQueryStr = urlQueryStr.Replace("<<crm_unique_id>>", lblCRM_Unique_ID.Text);
 
             urlQueryStr = urlQueryStr.Replace("<<CallBackDate>>", txtCallBackDate.Text + " " + callbacktimeHr.SelectedItem.Text + ":" + callbacktimeMm.SelectedItem.Text);
@@ -375,7 +375,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
                     if (CloseSquence > 0)
                         str += " " + urlQueryStr.Substring(OpenSquence, CloseSquence - OpenSquence);
                 }
-                if (OpenSquence == -1)
+                if (OpenSquence == -1 || CloseSquence == -1)
                     break;
                 Count = CloseSquence + 2;
             }
