@@ -344,7 +344,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
                                                 TextBox tb = (TextBox)Page.FindControl(parColumnWotSpl);
                                                 if (tb != null)
                                                 {
-                                                    ComboValue = ComboValue.Replace(columnNames.Value, "'" + tb.Text + "'");
+                                                    ComboValue = ComboValue.Replace(columnNames.Value, "'" + tb.Text.Replace("'", "''") + "'");
                                                 }
                                             }
                                             else
