@@ -437,7 +437,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
                             }
                             AjaxControlToolkit.HTMLEditor.Editor TextBoxHtml = new AjaxControlToolkit.HTMLEditor.Editor();
                             TextBoxHtml.ID = strFieldName;
-                            if (!D_Enabled)
+                            if (D_Enabled)
                             {
                                 TextBoxHtml.Enabled = true;
                             }
@@ -1041,11 +1041,11 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
                                                     {
                                                         if (strDateSplitChars[2] == "PM")
                                                         {
-                                                            strTimeSplitChars[0] = (FunctionClassObj.StringToInt(strTimeSplitChars[0]) + 12).ToString();
+                                                            strTimeSplitChars[0] = (FunctionClassObj.StringToInt(strTimeSplitChars[0]) % 12 + 12).ToString();
                                                         }
-                                                        else if (strTimeSplitChars[0].Length == 1)
+                                                        else
                                                         {
-                                                            strTimeSplitChars[0] = "0" + strTimeSplitChars[0];
+                                                            strTimeSplitChars[0] = (FunctionClassObj.StringToInt(strTimeSplitChars[0]) % 12).ToString("00");
                                                         }
                                                     }
                                                     hh = strTimeSplitChars[0];
@@ -1086,7 +1086,12 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
                                                 strTimeSplitChars = strDateSplitChars[1].Split(':');
                                                 if (strTimeSplitChars.Length > 1)
                                                 {
-                                                    hh = strTimeSplitChars[0];
+                                                    int intHour = FunctionClassObj.StringToInt(strTimeSplitChars[0]);
+                                                    if (strDateSplitChars.Length == 3)
+                                                    {
+                                                        intHour = intHour % 12 + (strDateSplitChars[2] == "PM" ? 12 : 0);
+                                                    }
+                                                    hh = intHour.ToString("00");
                                                     mm = strTimeSplitChars[1];
                                                 }
                                             }
