@@ -261,7 +261,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
             }
             bool agentEdit = Convert.ToBoolean(paraDt.Rows[intLoop]["Agent_Editable"].ToString());
             bool allowNull = Convert.ToBoolean(paraDt.Rows[intLoop]["allow_null"].ToString());
-            if (PlaceHolder_Master.ID == "PlaceHolder_Master" && allowNull == false)
+            if (paraPlaceHolder.ID == "PlaceHolder_Master" && allowNull == false)
             {
                 DataTable dtTemp = FunctionClassObj.GetData("SELECT DISTINCT Process_Master.Group_Name,Combobox_Values,Validation_Value,Default_Open G_Open,GroupName.Field_Name FROM Process_Master WITH(NOLOCK) LEFT JOIN GroupName WITH(NOLOCK) ON GroupName.Group_Name =  Process_Master.Group_Name AND GroupName.Pid = Process_Master.Pid WHERE Process_Master.Pid = " + FunctionClassObj.StringToInt(lblprocessid.Text) + " AND Process_Master.Group_Name = '" + groupName.Replace("'", "''") + "'");
                 if (dtTemp.Rows.Count > 0)
