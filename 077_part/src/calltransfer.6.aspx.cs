@@ -173,9 +173,9 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
                         myURL = myURL.Replace("@agent_name@", Session["Agent_Name"].ToString());
                         if (dataTableMaster.Rows.Count > 0)
                         {
-                            for (int j = 0; j < dtProcessMaster_Act.Columns.Count; j++)
+                            for (int j = 0; j < dataTableMaster.Columns.Count; j++)
                             {
-                                myURL = myURL.Replace("@" + dtProcessMaster.Columns[j].ColumnName.ToLower() + "@", dtProcessMaster.Rows[0][dtProcessMaster.Columns[j]].ToString());
+                                myURL = myURL.Replace("@" + dataTableMaster.Columns[j].ColumnName.ToLower() + "@", dataTableMaster.Rows[0][dataTableMaster.Columns[j]].ToString());
                             }
                         }
                         myFrame.Attributes.Remove("src");
@@ -267,7 +267,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
 
                                 BindDropDown(ref DropDownList1, otherDb);
 
-                                if (!String.IsNullOrEmpty(ComboValue))
+                                if (!String.IsNullOrEmpty(ComboValue) && DropDownList1.Items.FindByValue(ComboValue) != null)
                                 {
                                     DropDownList1.SelectedValue = ComboValue;
                                 }
