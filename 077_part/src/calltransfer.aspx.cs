@@ -159,6 +159,12 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
                 dtProcess = (DataTable)ViewState["dtProcess"];
             }
 
+            if (dtProcess.Rows.Count == 0)
+            {
+                DisplayMessage("Process Not Found !! ");
+                return;
+            }
+
             Enable_Dial = Convert.ToBoolean(dtProcess.Rows[0]["Enable_Dial"].ToString());
             lblProcessName.ToolTip = dtProcess.Rows[0]["Incoming_Threshold_Time"].ToString();
             Hide_Phone_No.Checked = Convert.ToBoolean(dtProcess.Rows[0]["Hide_Phone_No"].ToString());
@@ -306,7 +312,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
             ddlNewCampaign.Visible = Label4.Visible = Convert.ToBoolean(dtProcess.Rows[0]["Allow_Camp_Transfer"].ToString());
             if (Request.QueryString["callmode"] != null)
             {
-                lblCallMode.Text = Request.QueryString["callmode"].ToString();
+                lblCallMode.Text = Server.HtmlEncode(Request.QueryString["callmode"].ToString());
             }
             else if (Convert.ToString(Session["Disposition"]) == "Fresh Call")
             {
@@ -464,7 +470,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
             {
                 if (Request.QueryString["PCall"] != null)
                 {
-                    lblCallBack.Text = Request.QueryString["PCall"];
+                    lblCallBack.Text = Server.HtmlEncode(Request.QueryString["PCall"]);
                 }
                 else
                 {
@@ -721,6 +727,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
                     if (!string.IsNullOrEmpty(Phone_No.Text) && FunctionClassObj.IsDNDNumber(Phone_No.Text, FunctionClassObj.StringToInt(Session["pid"].ToString())))
                     {
                         FunctionClassObj.ExecuteCommand("UPDATE Campaign_" + lblprocessid.Text + "_Mapping SET Dialed = 'True',No_Of_Attempts = (ISNULL(No_Of_Attempts,0) + 1) WHERE SrNo = " + dtProgressivedialing.Rows[0]["SrNo"].ToString() + "" + sqlString + "");
+                        Phone_No.Text = string.Empty;
                     }
                     else
                     {
