@@ -328,7 +328,7 @@ public partial class CallTransfer : MyDataPage
             H_By_DB = dtField.Rows[0]["By_Other_DB"].ToString();
             Java_Script = dtField.Rows[0]["Java_Script"].ToString();
         }
-        string[] t_array = Java_Script.Split(Environment.NewLine.ToCharArray());
+        string[] t_array = Java_Script.Split(Environment.NewLine.ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
 
         foreach (string java in t_array)
         {
