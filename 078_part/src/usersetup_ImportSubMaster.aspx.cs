@@ -97,6 +97,12 @@ public partial class ImportSubMaster : MyDataPage
                     dtSchema.Rows.Add(dr);
                 }
             }
+            for (int i = dtTemp.Rows.Count; i < dtSchema.Rows.Count; i++)
+            {
+                dtSchema.Rows[i]["tableFieldName"] = "";
+                dtSchema.Rows[i]["Field_Type"] = "";
+                dtSchema.Rows[i]["Field_Length"] = "";
+            }
             gvDatabaseTable.DataSource = dtSchema;
             gvDatabaseTable.DataBind();
 
@@ -214,12 +220,6 @@ public partial class ImportSubMaster : MyDataPage
 
             string tablename = "SubMaster" + ddlSubName.SelectedValue;
             DataTable dtData = FunctionClassObj.GetData(" SELECT * FROM " + tablename + " WHERE 1 !=  1 ");
-
-            if (chkDelete.Checked == true)
-            {
-                FunctionClassObj.ExecuteCommand("DELETE FROM " + tablename);
-                chkDelete.Checked = false;
-            }
 
             int totalColumn = 0;
             for (int i = 0; i < dtSchema.Rows.Count; i++)
@@ -348,7 +348,11 @@ public partial class ImportSubMaster : MyDataPage
             }
 
 
-            String strSQL = "";
+            String strSQL = "SET XACT_ABORT ON; BEGIN TRAN; ";
+            if (chkDelete.Checked == true)
+            {
+                strSQL += " DELETE FROM " + tablename + "; ";
+            }
             for (int i = 0; i < dtData.Rows.Count; i++)
             {
                 strSQL += " INSERT INTO " + tablename + " (";
@@ -376,11 +380,11 @@ public partial class ImportSubMaster : MyDataPage
                     if (j < dtSchema.Rows.Count - 1)
                         strSQL += ",";
                 }
-                strSQL += " )";
-
-                FunctionClassObj.ExecuteCommand(strSQL);
-                strSQL = "";
+                strSQL += " ); ";
             }
+            strSQL += " COMMIT TRAN;";
+            FunctionClassObj.ExecuteCommand(strSQL);
+            chkDelete.Checked = false;
 
             ShowError.Visible = true;
             ErrorMessage.Text = dtData.Rows.Count + " Records imported Succesfully!!";
