@@ -96,13 +96,13 @@ public partial class TalriTo_GetUpdateLead1 : System.Web.UI.Page
                 using (var streamWriter = new StreamWriter(httpWebRequest1.GetRequestStream()))
                 {
                     string email = "";
-                    if (Request.QueryString["email"] != "")
+                    if (!string.IsNullOrEmpty(Request.QueryString["email"]))
                     {
                         email = Request.QueryString["email"];
                     }
-                    if (Request.QueryString["alt_email_1"] != "")
+                    if (!string.IsNullOrEmpty(Request.QueryString["alt_email_1"]))
                     {
-                        email = email + ',' + Request.QueryString["alt_email_1"];
+                        email = (email == "" ? "" : email + ',') + Request.QueryString["alt_email_1"];
                     }
 
                     RootObject objroot = new RootObject();
@@ -111,7 +111,7 @@ public partial class TalriTo_GetUpdateLead1 : System.Web.UI.Page
                     objroot.sender_name = FunctionClassObj.ExecuteScalarString("select Agent_Desc from Admin_Agent_Master WHERE Agent_Name='" + Session["Agent_name"].ToString().Replace("'", "''") + "'");
                     objroot.url = Request.QueryString["Url"];
                     objroot.emails = email.Split(',').ToList();
-                    objroot.mobiles = (Request.QueryString["Phone_No"] + (Request.QueryString["alt_mobile_1"] != "" ? ("," + Request.QueryString["alt_mobile_1"]) : "")).Split(',').ToList();
+                    objroot.mobiles = (Request.QueryString["Phone_No"] + (!string.IsNullOrEmpty(Request.QueryString["alt_mobile_1"]) ? ("," + Request.QueryString["alt_mobile_1"]) : "")).Split(',').ToList();
                     objroot.product = Request.QueryString["product"].ToString();
                     objroot.process = Request.QueryString["process"].ToString();
 
