@@ -143,13 +143,13 @@ public partial class Drabetix_nissanverifiedandlostemail : System.Web.UI.Page
                             loc = address + folderpath + @"\";
                         }
 
-                        string[] dirLoc = System.IO.Directory.GetFiles(loc, "*" + file + "*");
+                        string[] dirLoc = System.IO.Directory.Exists(loc) ? System.IO.Directory.GetFiles(loc, "*" + file + "*") : new string[0];
 
                         //Check for Uncashed Folder
                         if (dirLoc.Length <= 0)
                         {
                             loc = address + uncAdress + @"\" + folderpath + @"\";
-                            dirLoc = System.IO.Directory.GetFiles(loc, "*" + file + "*");
+                            dirLoc = System.IO.Directory.Exists(loc) ? System.IO.Directory.GetFiles(loc, "*" + file + "*") : new string[0];
                         }
 
                         //Check for Backup Folder
