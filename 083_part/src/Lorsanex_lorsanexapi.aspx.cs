@@ -41,7 +41,7 @@ public partial class Lorsanex_lorsanexapi : System.Web.UI.Page
 
             try
             {
-                System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Ssl3 | System.Net.SecurityProtocolType.Tls | System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls12; ;
+                System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls | System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls12; ;
                 var httpWebRequest = (HttpWebRequest)WebRequest.Create(API);
                 httpWebRequest.Method = "POST";
 
