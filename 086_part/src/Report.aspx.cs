@@ -63,9 +63,9 @@ public partial class Admin_Report : MyDataPage
                     dtTemp = dtMain.DefaultView.ToTable(true, "Agent_Name");
                     for (int i = 0; dtTemp.Rows.Count > i; i++)
                     {
-                        // The agent name is placed inside a quoted filter literal without
-                        // escaping, so a name containing a quote breaks the filter expression.
-                        DataTable dtAgentGraph=FunctionClassObj.FilterRecords(dtMain, "Agent_Name ='" + dtTemp.Rows[i][0].ToString() + "'");
+                        // The agent name is placed inside a quoted filter literal, so single
+                        // quotes in it are doubled.
+                        DataTable dtAgentGraph=FunctionClassObj.FilterRecords(dtMain, "Agent_Name ='" + dtTemp.Rows[i][0].ToString().Replace("'", "''") + "'");
                         if (dtAgentGraph.Rows.Count > 0)
                         {
                             Chart Chart2 = new Chart();
@@ -135,7 +135,7 @@ public partial class Admin_Report : MyDataPage
                     dtTemp = dtMain.DefaultView.ToTable(true, "Agent_Name");
                     for (int i = 0; dtTemp.Rows.Count > i; i++)
                     {
-                        DataTable dtAgentGraph = FunctionClassObj.FilterRecords(dtMain, "Agent_Name ='" + dtTemp.Rows[i][0].ToString() + "'");
+                        DataTable dtAgentGraph = FunctionClassObj.FilterRecords(dtMain, "Agent_Name ='" + dtTemp.Rows[i][0].ToString().Replace("'", "''") + "'");
                         if (dtAgentGraph.Rows.Count > 0)
                         {
                             Chart Chart2 = new Chart();
