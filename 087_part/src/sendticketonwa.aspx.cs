@@ -47,17 +47,18 @@ public partial class Symeria_sendticketonwa : System.Web.UI.Page
 
 			using (var streamWriter = new StreamWriter(myWebRequest.GetRequestStream()))
 			{
-				var wa_Class = new
+				string waType = AttachmentType == "image" ? AttachmentType : AttachmentType == "video" ? AttachmentType : "document";
+				var wa_Class = new System.Collections.Generic.Dictionary<string, object>
 					{
-						from = FromNumber,
-						to = ToNumber,
-						type = AttachmentType == "image" ? AttachmentType : AttachmentType == "video" ? AttachmentType : "document",
-						document = new
+						{ "from", FromNumber },
+						{ "to", ToNumber },
+						{ "type", waType },
+						{ waType, new
 						{
 							link = AttachementUrl.Replace(" ", "%20"),
 							caption = Message,
 							filename = AttachementUrl.Substring(AttachementUrl.LastIndexOf("/") + 1)
-						}
+						} }
 					};
 				reqstr = Newtonsoft.Json.JsonConvert.SerializeObject(wa_Class);
 				streamWriter.Write(reqstr);
