@@ -40,7 +40,7 @@ public partial class CallTransferIntermediate : MyDataPage
             {
                 if (Request.QueryString["Phone_No"] != null)
                 {
-                    lblPhoneNo.Text = HttpUtility.HtmlEncode(FunctionClassObj.EncryptString(Request.QueryString["Phone_No"].ToString()));
+                    lblPhoneNo.Text = HttpUtility.HtmlEncode(Request.QueryString["Phone_No"].ToString());
                 }
                 else
                 {
