@@ -120,11 +120,10 @@ public partial class QAmanager : System.Web.UI.Page
                     new SqlParameter("@QAAgent", Convert.ToString(ddlqaagent.SelectedItem)),
                     new SqlParameter("@Status", status),
                     new SqlParameter("@Agent", ddlAgent.SelectedItem.Text.Trim()),
-                    new SqlParameter("@Status_Name", ddlDisposition.SelectedItem.Text.Trim()),
+                    new SqlParameter("@Status_Name", ddlDisposition.SelectedItem == null ? "" : ddlDisposition.SelectedItem.Text.Trim()),
                     new SqlParameter("@SubStatus", SubStatus)
                 };
 
-                Response.Write(sql);
                 dt = GetDataSet(sql, parameters);
                 if (dt.Tables.Count > 0)
                 {
