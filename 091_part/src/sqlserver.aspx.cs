@@ -157,8 +157,10 @@ public partial class sqlserver2 : System.Web.UI.Page
                     CheckFileSql += " SELECT Scope_Identity() ";
                     CheckFileSql += "END";
                     FileId = FunciotnClassObj.ExecuteScalarString(CheckFileSql);
-                    string[] ar = (Server.UrlDecode(Request.Url.Query)).Substring(1).Split('&');
-                    string[] ar1 = (Server.UrlDecode(Request.Form.ToString())).Split('&');
+                    string[] ar = (Request.Url.Query).Substring(1).Split('&');
+                    for (int i = 0; i < ar.Length; i++) { ar[i] = Server.UrlDecode(ar[i]); }
+                    string[] ar1 = (Request.Form.ToString()).Split('&');
+                    for (int i = 0; i < ar1.Length; i++) { ar1[i] = Server.UrlDecode(ar1[i]); }
                     string[] newArray = new string[ar.Length + ar1.Length];
                     ar.CopyTo(newArray, 0);
                     ar1.CopyTo(newArray, ar.Length);
@@ -175,7 +177,7 @@ public partial class sqlserver2 : System.Web.UI.Page
                     string SColumnValues = ") VALUES('API',GETDATE(),'" + SAN_InsertFile + "'" + ",'" + Phone + "'," + isDND;
                     foreach (string str in newArray)
                     {
-                        string[] sp = str.Split('=');
+                        string[] sp = str.Split(new char[] { '=' }, 2);
                         if ((sp.Length > 1) && (sp[0].ToString().ToUpper() != "CALLBACKDATETIME") && (sp[0].ToString().ToUpper() != "SRNO") && (sp[0].ToString().ToUpper() != "MODULE") && (sp[0].ToString().ToUpper() != "ACTION") && (sp[0].ToString().ToUpper() != "USERNAME") && (sp[0].ToString().ToUpper() != "PASSWORD") && (sp[0].ToString().ToUpper() != "PHONENO") && (sp[0].ToString().ToUpper() != "CAMPAIGN") && (sp[0].ToString().ToUpper() != "PROCESS") && (sp[0].ToString().ToUpper() != "SETCALLBACK") && (sp[0].ToString().ToUpper() != "SENDAUTOSMS") && (sp[0].ToString().ToUpper() != "SMSTEMPLATEID") && (sp[0].ToString().ToUpper() != "ISFILEWISE") && (sp[0].ToString().ToUpper() != "UPDATEMASTER") && (sp[0].ToString().ToUpper() != "SANFILENAME") && (sp[0].ToString().ToUpper() != "CALLAGAINTYPE") && (sp[0].ToString().ToUpper() != "AGENTNAME"))
                         {
                             if (sp[0].ToString().Replace(";", "").Replace("'", "").ToLower() == "alternatenumber")
@@ -202,7 +204,7 @@ public partial class sqlserver2 : System.Web.UI.Page
                                   ",Phone_No='" + Phone + "'";
                         foreach (string str in newArray)
                         {
-                            string[] sp = str.Split('=');
+                            string[] sp = str.Split(new char[] { '=' }, 2);
                             if ((sp.Length > 1) && (sp[0].ToString().ToUpper() != "CALLBACKDATETIME") && (sp[0].ToString().ToUpper() != "SRNO") && (sp[0].ToString().ToUpper() != "MODULE") && (sp[0].ToString().ToUpper() != "ACTION") && (sp[0].ToString().ToUpper() != "USERNAME") && (sp[0].ToString().ToUpper() != "PASSWORD") && (sp[0].ToString().ToUpper() != "PHONENO") && (sp[0].ToString().ToUpper() != "CAMPAIGN") && (sp[0].ToString().ToUpper() != "PROCESS") && (sp[0].ToString().ToUpper() != "SETCALLBACK") && (sp[0].ToString().ToUpper() != "SENDAUTOSMS") && (sp[0].ToString().ToUpper() != "SMSTEMPLATEID") && (sp[0].ToString().ToUpper() != "ISFILEWISE") && (sp[0].ToString().ToUpper() != "UPDATEMASTER") && (sp[0].ToString().ToUpper() != "SANFILENAME") && (sp[0].ToString().ToUpper() != "CALLAGAINTYPE") && (sp[0].ToString().ToUpper() != "AGENTNAME"))
                             {
                                 if (sp[0].ToString().Replace(";", "").Replace("'", "").ToLower() == "alternatenumber")
@@ -229,7 +231,7 @@ public partial class sqlserver2 : System.Web.UI.Page
                     "Call_Again_Type,Agent_Id,Map_To_Agent) " +
                     " Values(" + CampaignId + ",@Master_Id,0,0,0,0," + FunciotnClassObj.StringToInt(FileId) +
                     (FunciotnClassObj.StringToInt(Convert.ToString(Request.QueryString["SetCallBack"])) == 1 ?
-                                     ",'" + Phone + "'," + CallBackTime + ",'" + Call_Again_PhoneNo + "'" :
+                                     ",'" + Phone + "'," + (CallBackTime == "" ? "NULL" : CallBackTime) + ",'" + Call_Again_PhoneNo + "'" :
                                      ",NULL,NULL,NULL")
                     + (Request.QueryString["AgentName"] != null ? ",'" + Request.QueryString["AgentName"].Replace("'", "''") + "',1" : ",NULL,0") +
                     ")";
