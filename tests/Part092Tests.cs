@@ -41,5 +41,7 @@ public class Part092Tests
         Assert.Equal("Ravi", row["Name"]);
         Assert.Equal("Delhi", row["Region"]);
         Assert.Equal("9876500092", Site.Scalar("SELECT Call_Again_PhoneNo FROM Campaign_2_Mapping WHERE Campaign_Id = 1 AND Customer_Id = @Id", new SqlParameter("@Id", row["Master_Id"])));
+        // Email, Stage, Alternatenumber and the referrer may be left out.
+        Assert.Contains("\"response_code\":\"200\"", Post("{\"Phone_No\":\"9876500093\",\"Name\":\"Asha\",\"Primary_Phone\":\"9876500093\",\"Priority\":\"3\",\"Groups\":\"North\",\"Region\":\"Delhi\"}"));
     }
 }

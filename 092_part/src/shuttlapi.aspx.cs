@@ -59,6 +59,11 @@ public partial class rendaro : MyDataPage
                 if (strData != "")
                 {
                     ProcessField pf = JsonConvert.DeserializeObject<ProcessField>(strData);
+                    pf.Email = pf.Email ?? "";
+                    pf.Alternatenumber = pf.Alternatenumber ?? "";
+                    pf.Stage = pf.Stage ?? "";
+                    pf.Referred_Phone_No = pf.Referred_Phone_No ?? "";
+                    pf.Referred_Name = pf.Referred_Name ?? "";
                     try
                     {
 
@@ -195,32 +200,35 @@ public partial class rendaro : MyDataPage
 
 
                         //Phone/Alternatnate no not in Database
-                        if (FunctionClassObj.ExecuteScalar("SELECT COUNT(Master_Id) FROM Process_" + Pid + "_Master WHERE Primary_Phone='" + pf.Primary_Phone.Replace("'", "''") + "'") > 0)
+                        int iPrimaryPhoneCount = FunctionClassObj.ExecuteScalar("SELECT COUNT(Master_Id) FROM Process_" + Pid + "_Master WHERE Primary_Phone='" + pf.Primary_Phone.Replace("'", "''") + "'");
                         {
                             if (FunctionClassObj.ExecuteScalar("SELECT COUNT(Master_Id) FROM Process_" + Pid + "_Master WHERE Alternatenumber='" + pf.Primary_Phone.Replace("'", "''") + "'") > 0)
                             {
                                 ObjResponse.response = "primary phone no already exists in database against alternate no";
                                 ObjResponse.response_code = "118";
                                 ObjResponse.Phone_No = pf.Phone_No;
-
+                                return;
                             }
-                            else if (FunctionClassObj.ExecuteScalar("SELECT COUNT(Master_Id) FROM Process_" + Pid + "_Master WHERE Alternatenumber='" + pf.Alternatenumber.Replace("'", "''") + "'") > 0)
+                            else if (pf.Alternatenumber != "" && FunctionClassObj.ExecuteScalar("SELECT COUNT(Master_Id) FROM Process_" + Pid + "_Master WHERE Alternatenumber='" + pf.Alternatenumber.Replace("'", "''") + "' AND Primary_Phone!='" + pf.Primary_Phone.Replace("'", "''") + "'") > 0)
                             {
                                 ObjResponse.response = "Alternate number no already exists in database";
                                 ObjResponse.response_code = "119";
                                 ObjResponse.Phone_No = pf.Phone_No;
+                                return;
                             }
-                            else if (FunctionClassObj.ExecuteScalar("SELECT COUNT(Master_Id) FROM Process_" + Pid + "_Master WHERE Primary_Phone='" + pf.Alternatenumber.Replace("'", "''") + "'") > 0)
+                            else if (pf.Alternatenumber != "" && FunctionClassObj.ExecuteScalar("SELECT COUNT(Master_Id) FROM Process_" + Pid + "_Master WHERE Primary_Phone='" + pf.Alternatenumber.Replace("'", "''") + "'") > 0)
                             {
                                 ObjResponse.response = "Alternate number no already exists in Primary no";
                                 ObjResponse.response_code = "120";
                                 ObjResponse.Phone_No = pf.Phone_No;
+                                return;
                             }
-                            else if (FunctionClassObj.ExecuteScalar("SELECT COUNT(Master_Id) FROM Process_" + Pid + "_Master WHERE (Primary_Phone='" + pf.Referred_Phone_No.Replace("'", "''") + "' OR Alternatenumber='" + pf.Referred_Phone_No.Replace("'", "''") + "' OR Referred_Phone_No='" + pf.Referred_Phone_No.Replace("'", "''") + "') AND Primary_Phone!='" + pf.Primary_Phone.Replace("'", "''") + "'") > 0)
+                            else if (pf.Referred_Phone_No != "" && FunctionClassObj.ExecuteScalar("SELECT COUNT(Master_Id) FROM Process_" + Pid + "_Master WHERE (Primary_Phone='" + pf.Referred_Phone_No.Replace("'", "''") + "' OR Alternatenumber='" + pf.Referred_Phone_No.Replace("'", "''") + "' OR Referred_Phone_No='" + pf.Referred_Phone_No.Replace("'", "''") + "') AND Primary_Phone!='" + pf.Primary_Phone.Replace("'", "''") + "'") > 0)
                             {
                                 ObjResponse.response = "Alternate number no already exists in Primary no";
                                 ObjResponse.response_code = "120";
                                 ObjResponse.Phone_No = pf.Phone_No;
+                                return;
                             }
                         }
 
