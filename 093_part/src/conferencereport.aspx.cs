@@ -99,20 +99,23 @@ public partial class CampaignReport : MyDataPage
         if (Convert.ToString(Session["UserName"]).ToLower() != "admin" && strcampaignid == "")
         {
             var queryCampaign = from row in FunctionClassObj.GetData("SELECT Campaign_Id FROM CAMPAIGN_MASTER WHERE Campaign_Id IN(" + Session["UserCampaignId"].ToString() + ") AND Process_id IN (" + processId + ")").AsEnumerable() select row;
-            // Aggregate throws InvalidOperationException when the query returns no rows, so a
-            // process with no matching campaigns fails here.
-            strcampaignid = (queryCampaign.Select(row => row["Campaign_Id"].ToString()).Aggregate((s1, s2) => s1 + "," + s2));
+            // A process with no matching campaigns leaves the id list empty.
+            strcampaignid = string.Join(",", queryCampaign.Select(row => row["Campaign_Id"].ToString()));
         }
         else if (strcampaignid == "")
         {
             var queryCampaign = from row in FunctionClassObj.GetData("SELECT Campaign_Id FROM CAMPAIGN_MASTER WHERE Process_id IN (" + processId + ")").AsEnumerable() select row;
-            strcampaignid = (queryCampaign.Select(row => row["Campaign_Id"].ToString()).Aggregate((s1, s2) => s1 + "," + s2));
+            strcampaignid = string.Join(",", queryCampaign.Select(row => row["Campaign_Id"].ToString()));
         }
         if (strcampaignid != "")
         {
             // The whole campaign list goes in as one quoted string argument, for example '3,8,15',
             // not as separate arguments.
             queryparams = queryparams + ",'" + ToIdList(strcampaignid) + "'";
+        }
+        else
+        {
+            queryparams = queryparams + ",''";
         }
         if (FunctionClassObj.IsDate(From_Date.Text.Trim()))
         {
