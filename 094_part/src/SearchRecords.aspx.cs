@@ -128,6 +128,7 @@ public partial class SearchRecords : MyDataPage
         }
         catch (Exception ex)
         {
+            lblMessage.Text = "Error : " + ex.Message;
         }
     }
 
@@ -148,6 +149,8 @@ public partial class SearchRecords : MyDataPage
         {
             hap = -3;
             high = high - 3;
+            if (high > paraDt.Rows.Count)
+                high = paraDt.Rows.Count;
             count = count + 1;
         }
         for (int k = 0; k < count; k++)
@@ -217,7 +220,7 @@ public partial class SearchRecords : MyDataPage
                     tc.VerticalAlign = VerticalAlign.Top;
                     TextBox1 = new TextBox();
                     TextBox1.ID = "SAN_EMAIL_ID";
-                    TextBox1.Text = lblPhoneNo.Text;
+                    TextBox1.Text = string.Empty;
                     TextBox1.Style["Position"] = "Static";
                     TextBox1.BorderColor = Color.SteelBlue;
                     TextBox1.BorderStyle = BorderStyle.Solid;
