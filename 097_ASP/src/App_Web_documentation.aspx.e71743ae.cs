@@ -635,7 +635,7 @@ namespace ASP {
         
         protected void btnEdit_Click(object sender, global::System.EventArgs e) {
             global::System.Web.UI.WebControls.Button button = (global::System.Web.UI.WebControls.Button)sender;
-            dtTemp = FunciotnClassObj.GetData("SELECT Row_Number() OVER (ORDER BY Unique_Id) SrNo,Document_Att,Document_Submitted, Name,Unique_Id,Master_Id,Registration_ID,Register_Id,Document_Id,Individual_Id,Place,Date,Reg_Date,Comment,Document_Available,Document_IN_Office,Attachment,Doc_Reached,AT_Date,SAC_Date,Translation_Date,Notary_Date,Collector_Date,Apostile_Date,Sent_to_PT_Date,Received_in_PT_Date,Submitted_Date,Concluded_Date  FROM VW_Documentation WHERE Unique_Id=" + FunciotnClassObj.StringToInt(button.CommandArgument));
+            dtTemp = FunciotnClassObj.GetData("SELECT Row_Number() OVER (ORDER BY Unique_Id) SrNo,Document_Att,Document_Submitted, Name,Unique_Id,Master_Id,Registration_ID,Register_Id,Document_Id,Individual_Id,Place,Date,Reg_Date,Comment,Document_Available,Document_IN_Office,Attachment,Doc_Reached,P_start,P_End,AT_Date,SAC_Date,Translation_Date,Notary_Date,Collector_Date,Apostile_Date,Sent_to_PT_Date,Received_in_PT_Date,Submitted_Date,Concluded_Date  FROM VW_Documentation WHERE Unique_Id=" + FunciotnClassObj.StringToInt(button.CommandArgument));
             if (dtTemp.Rows.Count > 0) {
                 global::System.Data.DataRow row = dtTemp.Rows[0];
                 FunciotnClassObj.SelectValue(ref Registration_Id, row["Registration_Id"].ToString());
@@ -654,6 +654,8 @@ namespace ASP {
                 FunciotnClassObj.SelectValue(ref Document_Submitted, row["Document_Submitted"].ToString());
                 lblUniqueId.Text = row["Unique_Id"].ToString();
                 lblfilePath.Text = row["Attachment"].ToString();
+                P_start.Text = FunciotnClassObj.DateToMDYDate(row["P_start"].ToString());
+                P_End.Text = FunciotnClassObj.DateToMDYDate(row["P_End"].ToString());
                 AT_Date.Text = FunciotnClassObj.DateToMDYDate(row["AT_Date"].ToString());
                 SAC_Date.Text = FunciotnClassObj.DateToMDYDate(row["SAC_Date"].ToString());
                 Translation_Date.Text = FunciotnClassObj.DateToMDYDate(row["Translation_Date"].ToString());
@@ -683,6 +685,12 @@ namespace ASP {
             }
             string fileName = "";
             if (FileUpload1.HasFile) {
+                string ext = global::System.IO.Path.GetExtension(FileUpload1.PostedFile.FileName).Trim().ToLowerInvariant();
+                if (global::System.Array.IndexOf(new string[] { ".aspx", ".asp", ".ashx", ".asmx", ".ascx", ".axd", ".svc", ".master", ".config", ".cshtml", ".vbhtml", ".cs", ".vb", ".soap", ".rem", ".php", ".exe", ".dll", ".bat", ".cmd" }, ext) >= 0) {
+                    lblMsg.Text = "File type not allowed !!";
+                    GetData();
+                    return;
+                }
                 fileName = global::System.DateTime.Now.ToString("yyyyMMddhhmmssms")
                     + Register_Id.SelectedValue + "_"
                     + Document_Id.SelectedValue + "_"
