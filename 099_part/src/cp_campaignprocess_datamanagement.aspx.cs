@@ -448,6 +448,18 @@ public partial class cp_DataManagement : MyDataPage, System.Web.SessionState.IRe
         return string.Empty;
     }
 
+    private static int FindRowByMasterId(DataTable dt, string masterId)
+    {
+        for (int r = 0; r < dt.Rows.Count; r++)
+        {
+            if (dt.Rows[r]["Master_Id"].ToString() == masterId)
+            {
+                return r;
+            }
+        }
+        return -1;
+    }
+
     protected void imgBtnSearch_Click(object sender, ImageClickEventArgs e)
     {
         if (ddlCampaign.SelectedIndex <= 0)
@@ -528,6 +540,7 @@ public partial class cp_DataManagement : MyDataPage, System.Web.SessionState.IRe
         {
             k = -1;
             endRow = endRow - 1;
+            endRow = Math.Min(endRow, paraDt.Rows.Count);
             noOfPageTableRow = noOfPageTableRow + 1;
         }
         for (int a = 0; a < noOfPageTableRow; a++)
@@ -665,7 +678,7 @@ public partial class cp_DataManagement : MyDataPage, System.Web.SessionState.IRe
                                                 TextBox TExtBox1 = (TextBox)Page.FindControl(expression);
                                                 if (TExtBox1 != null)
                                                 {
-                                                    strFieldValue = strFieldValue.Replace(match.Value, "'" + TExtBox1.Text + "'");
+                                                    strFieldValue = strFieldValue.Replace(match.Value, "'" + TExtBox1.Text.Replace("'", "''") + "'");
                                                 }
                                             }
                                             else
@@ -846,7 +859,7 @@ public partial class cp_DataManagement : MyDataPage, System.Web.SessionState.IRe
         ViewState["ddlSender"] = ddlSender.SelectedValue;
         string Is_Child = FunctionClassObj.ExecuteScalarString("Select By_Other_DB FROM Process_" + ddlSender.ToolTip.ToString() + " Where Pid = '" + ddlProcessName.SelectedValue + "' AND Field_Name = '" + ddlSender.ID + "'");
         string strFieldValue = FunctionClassObj.ExecuteScalarString("SELECT Java_Script FROM Process_" + ddlSender.ToolTip.ToString() + " WHERE Pid = '" + ddlProcessName.SelectedValue + "' AND Field_Name = '" + ddlSender.ID + "'");
-        string[] filterRules = strFieldValue.Split(System.Environment.NewLine.ToCharArray());
+        string[] filterRules = strFieldValue.Split(System.Environment.NewLine.ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
 
         foreach (String filterRule in filterRules)
         {
@@ -882,7 +895,7 @@ public partial class cp_DataManagement : MyDataPage, System.Web.SessionState.IRe
                                 TextBox TExtBox1 = (TextBox)Page.FindControl(value);
                                 if (TExtBox1 != null)
                                 {
-                                    expression = expression.Replace(match.Value, "'" + TExtBox1.Text + "'");
+                                    expression = expression.Replace(match.Value, "'" + TExtBox1.Text.Replace("'", "''") + "'");
                                 }
                             }
                             else
@@ -947,7 +960,7 @@ public partial class cp_DataManagement : MyDataPage, System.Web.SessionState.IRe
                                     TextBox TExtBox1 = (TextBox)Page.FindControl(value);
                                     if (TExtBox1 != null)
                                     {
-                                        expression = expression.Replace(match.Value, "'" + TExtBox1.Text + "'");
+                                        expression = expression.Replace(match.Value, "'" + TExtBox1.Text.Replace("'", "''") + "'");
                                     }
                                 }
                                 else
@@ -1962,7 +1975,7 @@ public partial class cp_DataManagement : MyDataPage, System.Web.SessionState.IRe
         string[] field = strFields.Split(' ');
         if (field.Length > 0)
         {
-            if (ViewState["dtTemp"] != null)
+            if (!Apply_All.Checked && ViewState["dtTemp"] != null)
             {
                 dtTemp = (DataTable)ViewState["dtTemp"];
             }
@@ -2023,7 +2036,7 @@ public partial class cp_DataManagement : MyDataPage, System.Web.SessionState.IRe
         while (strSMS.Length > lastIndex)
         {
             firstIndex = strSMS.IndexOf("<", lastIndex);
-            if (firstIndex > 0)
+            if (firstIndex >= 0)
             {
                 firstIndex = firstIndex + 2;
                 endIndex = strSMS.IndexOf(">", firstIndex);
@@ -2032,7 +2045,7 @@ public partial class cp_DataManagement : MyDataPage, System.Web.SessionState.IRe
                     strResult = strResult + " " + strSMS.Substring(firstIndex, (endIndex - firstIndex));
                 }
             }
-            if (firstIndex == -1)
+            if (firstIndex == -1 || endIndex == -1)
             {
                 break;
             }
@@ -2134,8 +2147,9 @@ public partial class cp_DataManagement : MyDataPage, System.Web.SessionState.IRe
                 {
                     CheckBox cb = (CheckBox)GridView1.Rows[i].Cells[0].FindControl("SelectAll");
                     Boolean IsChecked = cb != null && (cb.Checked == true);
+                    int r = IsChecked ? FindRowByMasterId(dtSearch, GridView1.Rows[i].Cells[2].Text) : -1;
 
-                    if (IsChecked)
+                    if (r >= 0)
                     {
                         strMessage = Email_Content.Content.Replace("'", "''");
 
@@ -2143,22 +2157,22 @@ public partial class cp_DataManagement : MyDataPage, System.Web.SessionState.IRe
                         {
                             for (int col = 0; col < dtSearch.Columns.Count; col++)
                             {
-                                strMessage = strMessage.Replace("##" + dtSearch.Columns[col].ColumnName.ToString() + "##", dtSearch.Rows[i][dtSearch.Columns[col].ColumnName.ToString()].ToString());
+                                strMessage = strMessage.Replace("##" + dtSearch.Columns[col].ColumnName.ToString() + "##", dtSearch.Rows[r][dtSearch.Columns[col].ColumnName.ToString()].ToString());
                             }
                         }
 
                         string strEmailId = string.Empty;
                         for (int j = 0; j < dtTemp.Rows.Count; j++)
                         {
-                            if (!string.IsNullOrEmpty(dtSearch.Rows[i][dtTemp.Rows[j][0].ToString()].ToString()))
+                            if (!string.IsNullOrEmpty(dtSearch.Rows[r][dtTemp.Rows[j][0].ToString()].ToString()))
                             {
                                 if (string.IsNullOrEmpty(strEmailId))
                                 {
-                                    strEmailId = dtSearch.Rows[i][dtTemp.Rows[j][0].ToString()].ToString();
+                                    strEmailId = dtSearch.Rows[r][dtTemp.Rows[j][0].ToString()].ToString();
                                 }
                                 else
                                 {
-                                    strEmailId = strEmailId + "," + dtSearch.Rows[i][dtTemp.Rows[j][0].ToString()].ToString();
+                                    strEmailId = strEmailId + "," + dtSearch.Rows[r][dtTemp.Rows[j][0].ToString()].ToString();
                                 }
                             }
                         }
