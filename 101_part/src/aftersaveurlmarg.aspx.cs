@@ -27,7 +27,7 @@ public partial class aftersaveurlmarg : System.Web.UI.Page
             return;
         }
 
-        string sMyStr = Server.UrlDecode(Request.Url.Query);
+        string sMyStr = Request.Url.Query;
 
         string URL = sMyStr;
         string[] val = URL.Split('?');
