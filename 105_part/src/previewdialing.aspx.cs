@@ -618,12 +618,12 @@ public partial class PreviewDialing : MyDataPage, System.Web.SessionState.IRequi
                 else if (cType == "Check Box")
                 {
 
-                    chkMasterDataOnly = new CheckBox();
-                    chkMasterDataOnly.ID = val_id;
-                    chkMasterDataOnly.Style["Position"] = "Static";
-                    chkMasterDataOnly.Font.Size = Font_Size;
-                    chkMasterDataOnly.Width = cToW;
-                    _Cell_Desc.Controls.Add(chkMasterDataOnly);
+                    CheckBox searchCheckBox = new CheckBox();
+                    searchCheckBox.ID = val_id;
+                    searchCheckBox.Style["Position"] = "Static";
+                    searchCheckBox.Font.Size = Font_Size;
+                    searchCheckBox.Width = cToW;
+                    _Cell_Desc.Controls.Add(searchCheckBox);
 
                 }
                 else if (cType == "Date Time Picker")
@@ -708,14 +708,15 @@ public partial class PreviewDialing : MyDataPage, System.Web.SessionState.IRequi
             DropDownList Combo_Box = (DropDownList)sender;
             string By_Other_DB = FunctionClassObj.ExecuteScalarString("Select By_Other_DB FROM Process_Master Where Pid = '" + Session["Pid"].ToString() + "' AND Field_Name = '" + Combo_Box.ID.Replace("Search_", "") + "'");
             string Java_Script = FunctionClassObj.ExecuteScalarString("SELECT Java_Script FROM Process_Master WHERE Pid = '" + Session["Pid"].ToString() + "' AND Field_Name = '" + Combo_Box.ID.Replace("Search_", "") + "'");
-            string[] Java_Arr = Java_Script.Split(System.Environment.NewLine.ToCharArray());
+            string[] Java_Arr = Java_Script.Split(System.Environment.NewLine.ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
 
             foreach (String s in Java_Arr)
             {
                 var Value = s.Split('#');
                 string Combo_Value = FunctionClassObj.ExecuteScalarString("SELECT Combo_Value FROM Process_Master WHERE Pid = '" + Session["Pid"].ToString() + "' AND Field_Name = '" + Value[0].ToString() + "'");
                 string _ControlId = "Search_" + Value[0].ToString();
-                string sControlType = "";
+                Control dependentControl = PlaceHolder1.FindControl(_ControlId);
+                string sControlType = dependentControl != null ? dependentControl.GetType().ToString() : "";
 
                 if (sControlType == "System.Web.UI.WebControls.TextBox")
                 {
@@ -1057,12 +1058,12 @@ public partial class PreviewDialing : MyDataPage, System.Web.SessionState.IRequi
                 else if (cType == "Check Box")
                 {
 
-                    chkMasterDataOnly = new CheckBox();
-                    chkMasterDataOnly.ID = val_id;
-                    chkMasterDataOnly.Style["Position"] = "Static";
-                    chkMasterDataOnly.Font.Size = Font_Size;
-                    chkMasterDataOnly.Width = cToW;
-                    _Cell_Desc.Controls.Add(chkMasterDataOnly);
+                    CheckBox searchCheckBox = new CheckBox();
+                    searchCheckBox.ID = val_id;
+                    searchCheckBox.Style["Position"] = "Static";
+                    searchCheckBox.Font.Size = Font_Size;
+                    searchCheckBox.Width = cToW;
+                    _Cell_Desc.Controls.Add(searchCheckBox);
 
                 }
                 else if (cType == "Date Time Picker")
@@ -1144,6 +1145,9 @@ public partial class PreviewDialing : MyDataPage, System.Web.SessionState.IRequi
     void bindLatestView()
     {
         dtTemp = FunctionClassObj.GetData("sp_PreviewDialing " + Session["Pid"].ToString() + "," + Session["Campaignid"].ToString() + ",'" + Session["Agent_Name"].ToString().Replace("'", "''") + "'," + "'LatestView'");
+
+        foreach (BoundField oldField in dgvLatestViewed.Columns.OfType<BoundField>().ToArray())
+            dgvLatestViewed.Columns.Remove(oldField);
 
         foreach (DataColumn dc in dtTemp.Columns)
         {
@@ -1352,14 +1356,14 @@ public partial class PreviewDialing : MyDataPage, System.Web.SessionState.IRequi
 
             if (((TextBox)PlaceHolder1.FindControl("Search_Master_Id")).Text.Trim() != "")
             {
-                search = " AND Process_" + FunctionClassObj.StringToInt(Convert.ToString(Session["Pid"])) + "_Master.Master_Id = '" + ((TextBox)PlaceHolder1.FindControl("Search_Master_Id")).Text.Trim().Replace("'", "''") + "'";
+                search = search + " AND Process_" + FunctionClassObj.StringToInt(Convert.ToString(Session["Pid"])) + "_Master.Master_Id = '" + ((TextBox)PlaceHolder1.FindControl("Search_Master_Id")).Text.Trim().Replace("'", "''") + "'";
             }
 
             if (chkMasterDataOnly.Checked == false)
             {
                 if (((DropDownList)PlaceHolder1.FindControl("Search_Disposition")).SelectedIndex > 0)
                 {
-                    search = " AND Disposition = '" + ((DropDownList)PlaceHolder1.FindControl("Search_Disposition")).SelectedValue.Replace("'", "''") + "'";
+                    search = search + " AND Disposition = '" + ((DropDownList)PlaceHolder1.FindControl("Search_Disposition")).SelectedValue.Replace("'", "''") + "'";
                 }
             }
 
@@ -1368,7 +1372,7 @@ public partial class PreviewDialing : MyDataPage, System.Web.SessionState.IRequi
             {
                 if (Search_Branch_Idddl.SelectedIndex > 0)
                 {
-                    search = " AND Branch_Master.Branch_Id = '" + Search_Branch_Idddl.SelectedValue.Replace("'", "''") + "'";
+                    search = search + " AND Branch_Master.Branch_Id = '" + Search_Branch_Idddl.SelectedValue.Replace("'", "''") + "'";
                 }
             }
 
@@ -1417,7 +1421,8 @@ public partial class PreviewDialing : MyDataPage, System.Web.SessionState.IRequi
                 }
                 else if (sCType == "List Box")
                 {
-                    String strValue = ((ListBox)PlaceHolder1.FindControl("Search_" + lblField)).SelectedItem.Text;
+                    ListItem selListItem = ((ListBox)PlaceHolder1.FindControl("Search_" + lblField)).SelectedItem;
+                    String strValue = selListItem != null ? selListItem.Text : "--Select--";
 
                     if (strValue != "--Select--")
                         search = search + " AND " + lblField + " = '" + strValue.Replace("'", "''") + "'";
@@ -1658,7 +1663,7 @@ public partial class PreviewDialing : MyDataPage, System.Web.SessionState.IRequi
                     }
                 }
 
-                if (string.IsNullOrEmpty(objdt.Rows[0]["Client_Id"].ToString()))
+                if (string.IsNullOrEmpty(returnurl) && string.IsNullOrEmpty(objdt.Rows[0]["Client_Id"].ToString()))
                 {
                     if (objCont.StringToInt(objdt.Rows[0]["SrNo"].ToString()) == 0 && objCont.ExecuteScalar("SELECT COUNT(Master_Id) FROM Process_" + HttpContext.Current.Session["pid"].ToString() + "_Master WHERE Phone_No = '" + objCont.StringToPhoneNo(lCaller_ID) + "'") > 1)
                     {
@@ -1669,7 +1674,7 @@ public partial class PreviewDialing : MyDataPage, System.Web.SessionState.IRequi
                         returnurl = "CallTransfer.aspx?Ofrom=Preview&callmode=incomingcall&Caller_Id=" + objCont.EncryptString(objCont.StringToPhoneNo(lCaller_ID)) + "&Campaign_Id=" + strCampaignId + "&SrNo=" + objCont.StringToInt(objdt.Rows[0]["SrNo"].ToString()) + "&MasterId=" + strMasterId.Trim();
                     }
                 }
-                else
+                else if (string.IsNullOrEmpty(returnurl))
                 {
                     returnurl = "CallTransfer.aspx?Ofrom=Preview&callmode=incomingcall&Caller_Id=" + objCont.EncryptString(objCont.StringToPhoneNo(lCaller_ID)) + "&Campaign_Id=" + strCampaignId + "&SrNo=" + objCont.StringToInt(objdt.Rows[0]["SrNo"].ToString()) + "&ClientId=" + objdt.Rows[0]["Client_Id"].ToString() + "&MasterId=" + strMasterId.Trim();
 
