@@ -58,7 +58,13 @@ public class CWYLLOGApp : MyDataPage
                 string number = row.Cells[3].Text;
                 DataTable dtAgentProcessExt = FunctionClassObj.GetData("select pid,ExtentionNo from admin_agent_master WHERE Disable = 0 AND Agent_Name='" + EscapeSql(Request.QueryString["AgentName"]) + "'");
                 DataTable dtAgentCapaign = FunctionClassObj.GetData("SELECT Campaign_Id FROM Admin_Agent_Campaign WHERE Agent_Name='" + EscapeSql(Request.QueryString["AgentName"]) + "'");
+                if (dtAgentCapaign.Rows.Count == 0)
+                {
+                    Error.Text = "No campaign assigned";
+                    return;
+                }
                 string campaignIds = dtAgentCapaign.AsEnumerable().Select(dr => dr["Campaign_Id"].ToString()).Aggregate((s1, s2) => s1 + ","+s2);
+                FunctionClassObj.ExecuteCommand("Update Admin_Extention_Master SET san_master_id="+ masterId +" WHERE Extention_No='" + EscapeSql(Request.QueryString["ExtNo"]) + "'");
                 string fileName = GetFileName(dtAgentProcessExt.Rows[0]["pid"].ToString(), Request.QueryString["AgentName"], campaignIds, Request.QueryString["ExtNo"]);
                 if (fileName == "")
                 {
@@ -66,7 +72,7 @@ public class CWYLLOGApp : MyDataPage
                 }
                 string uniqueId = dtAgentProcessExt.Rows[0]["pid"].ToString() + FunctionClassObj.ExecuteScalarString("SELECT REPLACE(CONVERT(VARCHAR,GETDATE(),121),' ','')");
                 number = FunctionClassObj.ExecuteScalarString("SELECT phone_no from process_" + dtAgentProcessExt.Rows[0]["pid"].ToString() + "_master where master_id="+masterId);
-                FunctionClassObj.ExecuteCommand("UpdateCRMState 'Manual','" + EscapeSql(Request.QueryString["ExtNo"]) + "','" + EscapeSql(number) + "','" + fileName.Replace("'","''") + "',''," + dtAgentProcessExt.Rows[0]["pid"].ToString() + "," + campaignIds + ",'',0,'OUT'");
+                FunctionClassObj.ExecuteCommand("UpdateCRMState 'Manual','" + EscapeSql(Request.QueryString["ExtNo"]) + "','" + EscapeSql(number) + "','" + fileName.Replace("'","''") + "',''," + dtAgentProcessExt.Rows[0]["pid"].ToString() + "," + dtAgentCapaign.Rows[0]["Campaign_Id"].ToString() + ",'',0,'OUT'");
                 FunctionClassObj.ExecuteCommand("Update Admin_Extention_Master SET crm_unique_id_ext='" + uniqueId + "',san_master_id="+ masterId +" WHERE Extention_No='" + EscapeSql(Request.QueryString["ExtNo"]) + "'");
                 BindGrid1();
             }
@@ -129,7 +135,7 @@ public class CWYLLOGApp : MyDataPage
         string masterId = FunctionClassObj.ExecuteScalarString("SELECT SAN_MASTER_ID FROM Admin_extention_Master where extention_No='"+EscapeSql(ExtentionNo)+"'");
         if (masterId != "")
         {
-            string campaignName = FunctionClassObj.ExecuteScalarString("SELECT Campaign_Name FROM Campaign_Master WHERE Campaign_Id = "+ CampaignId);
+            string campaignName = FunctionClassObj.ExecuteScalarString("SELECT Campaign_Name FROM Campaign_Master WHERE Campaign_Id IN ("+ CampaignId + ")");
             DataTable dtProcessName = FunctionClassObj.GetData("SELECT Process_Name,WaveFile_With_AgentName ,WaveFile_With_ProcessName,WaveFile_With_CampaignName FROM Process Where pid =" + ProcessId);
 
             string queryFieldInWave = "SELECT TOP 1 * FROM Process_" + ProcessId + "_Master WITH (NOLOCK) WHERE Master_Id = '" + masterId + "'";
