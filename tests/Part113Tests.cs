@@ -30,5 +30,9 @@ public class Part113Tests
         var row = Site.Query("SELECT Attendance_Type, Note FROM Attendance_Register WHERE Agent_Name = @a", new SqlParameter("@a", agent)).Rows[0];
         Assert.Equal(present, Convert.ToString(row[0]));
         Assert.Equal("late", row[1]);
+
+        // Asked again from that day to that day, the saved day shows as marked.
+        site.PostBack(new() { [P + "Group_Id"] = group, [P + "Agent_Name"] = agent, [P + "Attendance_Date"] = day, [P + "To_Date"] = day, [P + "btnQuery"] = "Query" });
+        Assert.Contains("<option selected=\"selected\" value=\"" + present + "\">", site.Html);
     }
 }

@@ -138,7 +138,7 @@ public class AttendanceEntryAgent : MyDataPage, System.Web.SessionState.IRequire
                 {
                     DateBetween = " AND Attendance_Date >= '" + FunctionClassObj.DateToMDY(Attendance_Date.Text.Replace("'", "")) + "' AND Attendance_Date <= '" + FunctionClassObj.DateToMDY(To_Date.Text.Replace("'", "")) + "'";
 
-                    sqlCalender = ";WITH CTE AS (  SELECT Convert(date,'" + FunctionClassObj.DateToMDY(Attendance_Date.Text.Replace("'", "")) + $@"') myTempDate  UNION ALL  SELECT DATEADD(D,1, myTempDate) myTempDate  FROM CTE  WHERE myTempDate < '{FunctionClassObj.DateToMDY(To_Date.Text.Replace("'", ""))}' )SELECT * INTO #myCalender FROM CTE";
+                    sqlCalender = ";WITH CTE AS (  SELECT Convert(date,'" + FunctionClassObj.DateToMDY(Attendance_Date.Text.Replace("'", "")) + $@"') myTempDate  UNION ALL  SELECT DATEADD(D,1, myTempDate) myTempDate  FROM CTE  WHERE myTempDate < '{FunctionClassObj.DateToMDY(To_Date.Text.Replace("'", ""))}' )SELECT * INTO #myCalender FROM CTE OPTION (MAXRECURSION 0)";
                 }
                 else if (!string.IsNullOrEmpty(Attendance_Date.Text))
                 {
@@ -150,8 +150,8 @@ public class AttendanceEntryAgent : MyDataPage, System.Web.SessionState.IRequire
                     "  CONVERT(Varchar(10),LogOut_Date,103) + ' ' + CONVERT(Varchar(10),LogOut_Date,108) LogOut_Date, " +
                     "  CONVERT(char(10),DateAdd(ss,DateDiff(ss,Login_Date,Logout_Date),'00:00:00'),108) Duration,0 LoginHrs,0 Status FROM Attendance_Register  " +
                     "  LEFT JOIN Attendance_LogIn_LogOut ON Attendance_LogIn_LogOut.Agent_Name = Attendance_Register.Agent_Name  " +
-                    "  AND Attendace_Date = Attendance_Date    WHERE Attendance_Register.Agent_Name = '" + AgentName + "' " +
-                    DateBetween + " " + DateBetween.Replace("Attendance_Date", "Attendace_Date") + "  )   SELECT * FROM CTE   " +
+                    "  AND Attendace_Date = Attendance_Date " + DateBetween.Replace("Attendance_Date", "Attendace_Date") + "   WHERE Attendance_Register.Agent_Name = '" + AgentName + "' " +
+                    DateBetween + "  )   SELECT * FROM CTE   " +
                     "UNION   SELECT myTempDate Attendance_Date,Convert(Varchar(10),myTempDate,103) Attendace_Date,0 Attendance_Id,0 Attendance_Type,Note,  " +
                     "CONVERT(Varchar(10),LogIn_Date,103) + ' ' + CONVERT(Varchar(10),LogIn_Date,108) LogIn_Date,  " +
                     "CONVERT(Varchar(10),LogOut_Date,103) + ' ' + CONVERT(Varchar(10),LogOut_Date,108) LogOut_Date,   " +
@@ -198,13 +198,13 @@ public class AttendanceEntryAgent : MyDataPage, System.Web.SessionState.IRequire
                                 }
                                 else if (FunctionClassObj.StringToInt(dtShift.Rows[i]["From_Hrs"].ToString()) > FunctionClassObj.StringToInt(dtShift.Rows[i]["To_Hrs"].ToString()))
                                 {
-                                    if (LogInHrs > FunctionClassObj.StringToInt(dtShift.Rows[i]["From_Hrs"].ToString()) && LogInHrs + FunctionClassObj.StringToInt(dtShift.Rows[i]["Half_Day_Duration"].ToString()) > FunctionClassObj.StringToInt(dtShift.Rows[i]["From_Hrs"].ToString()))
+                                    if (LogInHrs > FunctionClassObj.StringToInt(dtShift.Rows[i]["From_Hrs"].ToString()) && LogInHrs > FunctionClassObj.StringToInt(dtShift.Rows[i]["From_Hrs"].ToString()) + FunctionClassObj.StringToInt(dtShift.Rows[i]["Half_Day_Duration"].ToString()))
                                     {
                                         dtTemp.Rows[chk]["Attendance_Type"] = AttendanceTypeId_IsHalfDay;
                                         dtTemp.AcceptChanges();
                                         bMatch = true;
                                     }
-                                    else if (LogInHrs > FunctionClassObj.StringToInt(dtShift.Rows[i]["From_Hrs"].ToString()) && LogInHrs < FunctionClassObj.StringToInt(dtShift.Rows[i]["To_Hrs"].ToString()) && LogInHrs + FunctionClassObj.StringToInt(dtShift.Rows[i]["Half_Day_Duration"].ToString()) > FunctionClassObj.StringToInt(dtShift.Rows[i]["From_Hrs"].ToString()))
+                                    else if (LogInHrs < FunctionClassObj.StringToInt(dtShift.Rows[i]["To_Hrs"].ToString()) && LogInHrs + 1440 > FunctionClassObj.StringToInt(dtShift.Rows[i]["From_Hrs"].ToString()) + FunctionClassObj.StringToInt(dtShift.Rows[i]["Half_Day_Duration"].ToString()))
                                     {
                                         dtTemp.Rows[chk]["Attendance_Type"] = AttendanceTypeId_IsHalfDay;
                                         dtTemp.AcceptChanges();

@@ -374,7 +374,7 @@ static class Rw
         return r;
     }
 
-    // [database].dbo., dbo., WITH (NOLOCK), (NOLOCK), COLLATE x, INFORMATION_SCHEMA
+    // [database].dbo., dbo., WITH (NOLOCK), (NOLOCK), COLLATE x, OPTION (..), INFORMATION_SCHEMA
     static readonly string[] Hints = { "nolock", "readpast", "rowlock", "updlock", "holdlock", "tablock", "tablockx", "readuncommitted", "readcommitted", "xlock", "paglock", "index", "forceseek", "noexpand" };
     public static List<Tok> Cleanup(List<Tok> t)
     {
@@ -393,6 +393,7 @@ static class Rw
             if (x.Is("WITH") && i + 2 < t.Count && t[i + 1].IsOp("(") && t[i + 2].IsAny(Hints)) { i = Match(t, i + 1); continue; }
             if (x.IsOp("(") && i + 2 < t.Count && t[i + 1].IsAny(Hints) && t[i + 2].IsOp(")") && i > 0 && t[i - 1].IsIdent) { i += 2; continue; }
             if (x.Is("COLLATE") && i + 1 < t.Count) { i++; continue; }
+            if (x.Is("OPTION") && i + 1 < t.Count && t[i + 1].IsOp("(")) { i = Match(t, i + 1); continue; }   // OPTION (MAXRECURSION 0): PostgreSQL has no such limit
             // LIKE 'temp[0-9]%' (a character class): SIMILAR TO, which takes the same %, _ and [..] (its other specials escaped).
             if (x.Is("LIKE") && i + 1 < t.Count && t[i + 1].K == K.Str && t[i + 1].T.Contains('[')) { o.Add(new Tok(K.Raw, "SIMILAR TO")); o.Add(new Tok(K.Str, System.Text.RegularExpressions.Regex.Replace(t[++i].T, @"[|*+?{}()]", @"\$0"))); continue; }
             if (x.Is("WITH") && i + 1 < t.Count && t[i + 1].IsAny("CUBE", "ROLLUP"))
