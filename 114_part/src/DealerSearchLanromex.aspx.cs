@@ -13,7 +13,7 @@ public partial class DealerSearchLanromex : System.Web.UI.Page
             FunciotnClassObj.CreateTable("Dealer_Request", "Customer_Id Int,Dealer_Id Int,Dealer_Code Varchar(30),Request_Time Datetime NOT NULL Default(GETDATE())");
             if (Request.QueryString["Master_Id"] != null)
             {
-                lblMasterId.Text = Request.QueryString["Master_Id"].ToString();
+                lblMasterId.Text = HttpUtility.HtmlEncode(Request.QueryString["Master_Id"].ToString());
             }
             FunciotnClassObj.BindDropDown(ref ddlStateMaster, "SELECT DISTINCT State,State FROM Process_164_Master WHERE State IS NOT NULL ORDER BY 1");
             FunciotnClassObj.BindDropDown(ref ddlCityMaster, "SELECT DISTINCT City,City FROM Process_164_Master WHERE City IS NOT NULL AND State = '" + SqlText(ddlStateMaster.SelectedValue) + "' ORDER BY 1");
