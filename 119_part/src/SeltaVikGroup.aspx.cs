@@ -64,11 +64,11 @@ public partial class SeltaVikGroup : System.Web.UI.Page
 
                 string url = System.Configuration.ConfigurationManager.AppSettings["SeltaVikCbrUrl"];
                 url = url + "/CBRRequest/rest/ReceiveRequestFromClient?app_id=1&agent_name=" +
-                    dtTemp.Rows[0]["Agent_Name"].ToString() + "&call_endtime=" + dtTemp.Rows[0]["End_Time"].ToString() + "&call_starttime=" +
+                    Uri.EscapeDataString(dtTemp.Rows[0]["Agent_Name"].ToString()) + "&call_endtime=" + dtTemp.Rows[0]["End_Time"].ToString() + "&call_starttime=" +
                     dtTemp.Rows[0]["start_Time"].ToString() + "&date=" + dtTemp.Rows[0]["Date"].ToString() + "&mobile_no=" +
                     dtTemp.Rows[0]["Phone_no"].ToString() + "&partner_name=NSBBPO&retry_count=" +
-                    len + "&retry_desc=" + dtTemp.Rows[0]["CAllStatus"].ToString() +
-                    "&sub_category=" + dtTemp.Rows[0]["Category"].ToString() + "&unique_id=" +
+                    len + "&retry_desc=" + Uri.EscapeDataString(dtTemp.Rows[0]["CAllStatus"].ToString()) +
+                    "&sub_category=" + Uri.EscapeDataString(dtTemp.Rows[0]["Category"].ToString()) + "&unique_id=" +
                     dtTemp.Rows[0]["Unique_Id"].ToString() + "";
                 Response.Write(HttpUtility.HtmlEncode(url));
                 Id = "0";
