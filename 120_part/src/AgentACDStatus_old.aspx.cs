@@ -33,7 +33,7 @@ public partial class AgentACDStatus : System.Web.UI.Page
         {
             if (Request.QueryString["Process"] != null)
             {
-                this.Title = Request.QueryString["Process"].ToString() + " : ACD Status";
+                this.Title = HttpUtility.HtmlEncode(Request.QueryString["Process"].ToString()) + " : ACD Status";
             }
             this.sqlQuery1.Value = BuildAgentStatusQuery();
             this.Session["dtACDName"] = this.dtACDName = FunctionClassObj.GetData("SELECT ACD_Code,Process_Name,Campaign_Name FROM Campaign_Master JOIN Process "
