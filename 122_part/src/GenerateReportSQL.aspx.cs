@@ -112,7 +112,7 @@ public partial class GenerateReportSQL : System.Web.UI.Page
                                         + dtReport_Details.Rows[j]["Order_By"].ToString() + "','"
                                         + dtReport_Details.Rows[j]["Criteria"].ToString().Replace("'", "''") + "','"
                                         + dtReport_Details.Rows[j]["Visible_Field"].ToString()
-                                        + "'," + dtReport_Details.Rows[j]["Order_No"].ToString() + "," + dtReport_Details.Rows[j]["Order_No"].ToString() + ",'"
+                                        + "'," + dtReport_Details.Rows[j]["Field_Serial_No"].ToString() + "," + dtReport_Details.Rows[j]["Order_No"].ToString() + ",'"
                                         + dtReport_Details.Rows[j]["Grand_Total"].ToString() + "','"
                                         + dtReport_Details.Rows[j]["Group_By"].ToString() + "')");
                                 }
