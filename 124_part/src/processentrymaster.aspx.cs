@@ -108,6 +108,12 @@ public partial class ProcessEntryMaster : MyDataPage
                     break;
 
                 case "Delete":
+                    if (lblDelRight.Text == "False")
+                    {
+                        Master.DisplayError("Access Denied.");
+                        cancel();
+                        return;
+                    }
                     FunctionClassObj.ExecuteCommand("DELETE Entry_Details WHERE Entry_Id  = " + lblEntryId.Text);
                     rowId = Convert.ToInt32(lblRowId.Text);
                     base.MyRefresh("Delete");
@@ -124,6 +130,16 @@ public partial class ProcessEntryMaster : MyDataPage
 
                 case "Save":
                     if (lblMode.Text == string.Empty) return;
+                    if (lblMode.Text == "Edit" && lblEditRight.Text == "False")
+                    {
+                        Master.DisplayError("Access Denied.");
+                        return;
+                    }
+                    if (lblMode.Text == "Add" && TabContainer1.ActiveTabIndex != 0)
+                    {
+                        Master.DisplayError("Please save the Entry Name first.");
+                        return;
+                    }
                     if (!SaveCheck()) return;
 
                     if (TabContainer1.ActiveTabIndex == 0)
@@ -167,7 +183,7 @@ public partial class ProcessEntryMaster : MyDataPage
                     }
 
                     Master.DisplayMessage("Record saved sucessfully!!");
-                    currentPosition = FunctionClassObj.ExecuteScalar("SELECT row_no FROM (SELECT *,row_number() OVER (ORDER BY " + TableOrderBy + ") AS row_no FROM " + TableName + ") AS " + TableName + " WHERE Entry_Name = '" + txtEntryName.Text.Trim().Replace("'", "''") + "'");
+                    currentPosition = FunctionClassObj.ExecuteScalar("SELECT row_no FROM (" + TableQuery + ") AS " + TableName + " WHERE Entry_Name = '" + txtEntryName.Text.Trim().Replace("'", "''") + "'");
                     lblCurrentPosition.Text = Convert.ToString(currentPosition);
                     lblMode.Text = "Edit";
                     GetData();
