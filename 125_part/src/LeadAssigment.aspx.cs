@@ -62,7 +62,7 @@ public partial class LeadAssigment : System.Web.UI.Page
     {
         lblMessage.Text = "";
         int processId;
-        if (!IsPostBack && Request.QueryString["ProcessId"] != null && int.TryParse(Request.QueryString["ProcessId"], out processId))
+        if (!IsPostBack && Request.QueryString["ProcessId"] != null && int.TryParse(Request.QueryString["ProcessId"], out processId) && Session["sqlQuery"] != null)
         {
             sqlQuery.Value = "SELECT " + Request.QueryString["ProcessId"].ToString() + " Pid,Log_Id,Master_Id,Phone_No,Agent_Name,Campaign_Name,Campaign_" + Request.QueryString["ProcessId"].ToString() + "_Mapping.SrNo,Convert(Varchar,Start_Time,103) + ' ' + Convert(Varchar,Start_Time,108) CallDate,Agent_Id" + getAllowFilterFields(Request.QueryString["ProcessId"].ToString()) + " FROM Process_" + Request.QueryString["ProcessId"].ToString() + "_Log " + " JOIN Campaign_" + Request.QueryString["ProcessId"].ToString() + "_Mapping ON Campaign_" + Request.QueryString["ProcessId"].ToString() + "_Mapping.SrNo = Process_" + Request.QueryString["ProcessId"].ToString() + "_Log.SrNo " + " LEFT JOIN Campaign_Master ON Campaign_Master.Campaign_Id = Campaign_" + Request.QueryString["ProcessId"].ToString() + "_Mapping.Campaign_Id WHERE 1=1";
             sqlQuery.Value += Session["sqlQuery"].ToString();
@@ -72,7 +72,7 @@ public partial class LeadAssigment : System.Web.UI.Page
         }
         if (Request.QueryString["Process"] != null)
         {
-            this.Title = Request.QueryString["Process"].ToString() + " : Lead Assingment ";
+            this.Title = HttpUtility.HtmlEncode(Request.QueryString["Process"].ToString()) + " : Lead Assingment ";
         }
     }
 
@@ -85,6 +85,10 @@ public partial class LeadAssigment : System.Web.UI.Page
             FunctionClassObj.BindDropDown(ref dds, "SELECT Agent_Name,Agent_Name AgentName FROM Admin_Agent_Master WHERE Disable = 0 ORDER BY Agent_Name");
             if (!string.IsNullOrEmpty(dtTemp.Rows[e.Row.RowIndex]["Agent_Id"].ToString()))
             {
+                if (dds.Items.FindByValue(dtTemp.Rows[e.Row.RowIndex]["Agent_Id"].ToString()) == null)
+                {
+                    dds.Items.Add(dtTemp.Rows[e.Row.RowIndex]["Agent_Id"].ToString());
+                }
                 dds.SelectedValue = dtTemp.Rows[e.Row.RowIndex]["Agent_Id"].ToString();
             }
         }
