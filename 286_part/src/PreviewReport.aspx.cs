@@ -1093,18 +1093,18 @@ public partial class cp_PreviewReport : System.Web.UI.Page
                 }
                 if (col.ColumnName.ToLower() == "log_id" || col.ColumnName.ToLower() == "logid")
                 {
-                    s_code = FunciotnClassObj.StringToInt(dtSearch.Rows[e.NewEditIndex][col.ColumnName].ToString());
+                    s_code = FunciotnClassObj.StringToInt(dtSearch.Rows[e.NewEditIndex + gvLogTable.PageIndex * gvLogTable.PageSize][col.ColumnName].ToString());
                     brk_log = true;
                 }
                 if (col.ColumnName.ToLower() == "phoneno" || col.ColumnName.ToLower() == "phone_no" || col.ColumnName.ToLower() == "primary no")
                 {
-                    phone = dtSearch.Rows[e.NewEditIndex][col.ColumnName].ToString();
+                    phone = dtSearch.Rows[e.NewEditIndex + gvLogTable.PageIndex * gvLogTable.PageSize][col.ColumnName].ToString();
                     brk_phone = true;
                 }
                 if (col.ColumnName.ToLower() == "master_id")
                 {
-                    phone = FunciotnClassObj.ExecuteScalarString("SELECT Phone_No FROM Process_" + pid + "_Master WHERE master_id = '" + SqlText(dtSearch.Rows[e.NewEditIndex][col.ColumnName].ToString()) + "'");
-                    masterId = dtSearch.Rows[e.NewEditIndex][col.ColumnName].ToString();
+                    phone = FunciotnClassObj.ExecuteScalarString("SELECT Phone_No FROM Process_" + pid + "_Master WHERE master_id = '" + SqlText(dtSearch.Rows[e.NewEditIndex + gvLogTable.PageIndex * gvLogTable.PageSize][col.ColumnName].ToString()) + "'");
+                    masterId = dtSearch.Rows[e.NewEditIndex + gvLogTable.PageIndex * gvLogTable.PageSize][col.ColumnName].ToString();
                     brk_phone = true;
                 }
             }
@@ -1149,12 +1149,12 @@ public partial class cp_PreviewReport : System.Web.UI.Page
                 }
                 if (col.ColumnName.ToLower() == "log_id" || col.ColumnName.ToLower() == "logid")
                 {
-                    s_code = FunciotnClassObj.StringToInt(dtSearch.Rows[e.RowIndex][col.ColumnName].ToString());
+                    s_code = FunciotnClassObj.StringToInt(dtSearch.Rows[e.RowIndex + gvLogTable.PageIndex * gvLogTable.PageSize][col.ColumnName].ToString());
                     brk_log = true;
                 }
                 if (col.ColumnName.ToLower() == "phoneno" || col.ColumnName.ToLower() == "phone_no" || col.ColumnName.ToLower() == "primary no")
                 {
-                    phone = dtSearch.Rows[e.RowIndex][col.ColumnName].ToString();
+                    phone = dtSearch.Rows[e.RowIndex + gvLogTable.PageIndex * gvLogTable.PageSize][col.ColumnName].ToString();
                     brk_phone = true;
                 }
             }

@@ -209,17 +209,17 @@ public partial class PreviewReport : System.Web.UI.Page
             }
             if (item.ColumnName.ToLower() == "log_id" || item.ColumnName.ToLower() == "logid")
             {
-                LogId = FunciotnClassObj.StringToInt(dtSearch.Rows[e.NewEditIndex][item.ColumnName].ToString());
+                LogId = FunciotnClassObj.StringToInt(dtSearch.Rows[e.NewEditIndex + gvLogTable.PageIndex * gvLogTable.PageSize][item.ColumnName].ToString());
                 Flag1 = true;
             }
             if (item.ColumnName.ToLower() == "phoneno" || item.ColumnName.ToLower() == "phone_no" || item.ColumnName.ToLower() == "primary no")
             {
-                PhoneNo = dtSearch.Rows[e.NewEditIndex][item.ColumnName].ToString();
+                PhoneNo = dtSearch.Rows[e.NewEditIndex + gvLogTable.PageIndex * gvLogTable.PageSize][item.ColumnName].ToString();
                 Flag2 = true;
             }
             if (item.ColumnName.ToLower() == "master_id" || item.ColumnName.ToLower() == "masterid" || item.ColumnName.ToLower() == "primary no")
             {
-                MasterId = FunciotnClassObj.StringToInt(dtSearch.Rows[e.NewEditIndex][item.ColumnName].ToString());
+                MasterId = FunciotnClassObj.StringToInt(dtSearch.Rows[e.NewEditIndex + gvLogTable.PageIndex * gvLogTable.PageSize][item.ColumnName].ToString());
                 Flag3 = true;
             }
         }
@@ -251,17 +251,17 @@ public partial class PreviewReport : System.Web.UI.Page
             }
             if (item.ColumnName.ToLower() == "log_id" || item.ColumnName.ToLower() == "logid")
             {
-                LogId = dtSearch.Rows[e.RowIndex][item.ColumnName].ToString();
+                LogId = dtSearch.Rows[e.RowIndex + gvLogTable.PageIndex * gvLogTable.PageSize][item.ColumnName].ToString();
                 Flag1 = true;
             }
             if (item.ColumnName.ToLower() == "phoneno" || item.ColumnName.ToLower() == "phone_no" || item.ColumnName.ToLower() == "primary no")
             {
-                PhoneNo = dtSearch.Rows[e.RowIndex][item.ColumnName].ToString();
+                PhoneNo = dtSearch.Rows[e.RowIndex + gvLogTable.PageIndex * gvLogTable.PageSize][item.ColumnName].ToString();
                 Flag2 = true;
             }
             if (item.ColumnName.ToLower() == "master_id" || item.ColumnName.ToLower() == "masterid" || item.ColumnName.ToLower() == "primary no")
             {
-                MasterId = dtSearch.Rows[e.RowIndex][item.ColumnName].ToString();
+                MasterId = dtSearch.Rows[e.RowIndex + gvLogTable.PageIndex * gvLogTable.PageSize][item.ColumnName].ToString();
                 Flag3 = true;
             }
         }

@@ -373,12 +373,12 @@ public partial class cp_PreviewConfReport : System.Web.UI.Page
                     break;
                 if (dc.ColumnName.ToLower() == "log_id" || dc.ColumnName.ToLower() == "logid")
                 {
-                    logId = FunciotnClassObj.StringToInt(dtSearch.Rows[e.NewEditIndex][dc.ColumnName].ToString());
+                    logId = FunciotnClassObj.StringToInt(dtSearch.Rows[e.NewEditIndex + gvLogTable.PageIndex * gvLogTable.PageSize][dc.ColumnName].ToString());
                     gotLogId = true;
                 }
                 if (dc.ColumnName.ToLower() == "phoneno" || dc.ColumnName.ToLower() == "phone_no" || dc.ColumnName.ToLower() == "primary no")
                 {
-                    phoneno = dtSearch.Rows[e.NewEditIndex][dc.ColumnName].ToString();
+                    phoneno = dtSearch.Rows[e.NewEditIndex + gvLogTable.PageIndex * gvLogTable.PageSize][dc.ColumnName].ToString();
                     gotMobile = true;
                 }
             }
@@ -415,12 +415,12 @@ public partial class cp_PreviewConfReport : System.Web.UI.Page
                     break;
                 if (dc.ColumnName.ToLower() == "log_id" || dc.ColumnName.ToLower() == "logid")
                 {
-                    logId = FunciotnClassObj.StringToInt(dtSearch.Rows[e.RowIndex][dc.ColumnName].ToString());
+                    logId = FunciotnClassObj.StringToInt(dtSearch.Rows[e.RowIndex + gvLogTable.PageIndex * gvLogTable.PageSize][dc.ColumnName].ToString());
                     gotLogId = true;
                 }
                 if (dc.ColumnName.ToLower() == "phoneno" || dc.ColumnName.ToLower() == "phone_no" || dc.ColumnName.ToLower() == "primary no")
                 {
-                    phoneno = dtSearch.Rows[e.RowIndex][dc.ColumnName].ToString();
+                    phoneno = dtSearch.Rows[e.RowIndex + gvLogTable.PageIndex * gvLogTable.PageSize][dc.ColumnName].ToString();
                     gotMobile = true;
                 }
             }

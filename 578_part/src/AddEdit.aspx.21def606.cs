@@ -345,12 +345,12 @@ protected void gvLogTable_RowEditing(object sender, System.Web.UI.WebControls.Gr
                 }
                 if (dcol.ColumnName.ToLower() == "log_id" || dcol.ColumnName.ToLower() == "logid")
                 {
-                    LogId = FunciotnClassObj.StringToInt(dtSearch.Rows[e.NewEditIndex][dcol.ColumnName].ToString());
+                    LogId = FunciotnClassObj.StringToInt(dtSearch.Rows[e.NewEditIndex + gvLogTable.PageIndex * gvLogTable.PageSize][dcol.ColumnName].ToString());
                     IsLogIdAvailable = true;
                 }
                 if (dcol.ColumnName.ToLower() == "phoneno" || dcol.ColumnName.ToLower() == "phone_no" || dcol.ColumnName.ToLower() == "primary no")
                 {
-                    sPhoneNo = dtSearch.Rows[e.NewEditIndex][dcol.ColumnName].ToString();
+                    sPhoneNo = dtSearch.Rows[e.NewEditIndex + gvLogTable.PageIndex * gvLogTable.PageSize][dcol.ColumnName].ToString();
                     IsPhNoAvailable = true;
                 }
             }
@@ -395,12 +395,12 @@ protected void gvLogTable_RowDeleting(object sender, System.Web.UI.WebControls.G
                 }
                 if (dcol.ColumnName.ToLower() == "log_id" || dcol.ColumnName.ToLower() == "logid")
                 {
-                    LogId = FunciotnClassObj.StringToInt(dtSearch.Rows[e.RowIndex][dcol.ColumnName].ToString());
+                    LogId = FunciotnClassObj.StringToInt(dtSearch.Rows[e.RowIndex + gvLogTable.PageIndex * gvLogTable.PageSize][dcol.ColumnName].ToString());
                     IsLogIdAvailable = true;
                 }
                 if (dcol.ColumnName.ToLower() == "phoneno" || dcol.ColumnName.ToLower() == "phone_no" || dcol.ColumnName.ToLower() == "primary no")
                 {
-                    sPhoneNo = dtSearch.Rows[e.RowIndex][dcol.ColumnName].ToString();
+                    sPhoneNo = dtSearch.Rows[e.RowIndex + gvLogTable.PageIndex * gvLogTable.PageSize][dcol.ColumnName].ToString();
                     IsPhNoAvailable = true;
                 }
             }
