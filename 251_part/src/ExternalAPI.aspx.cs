@@ -99,11 +99,11 @@ public partial class ExternalAPI1 : System.Web.UI.Page
                 {
                     Response.Write("ExtNo value Required");
                 }                
-                else if (FunctionClassObj.ExecuteScalar("SELECT COUNT(*) FROM Admin_Agent_Master WHERE Agent_Name='" + Request.QueryString["AgentName"].ToString() + "'") <= 0)
+                else if (FunctionClassObj.ExecuteScalar("SELECT COUNT(*) FROM Admin_Agent_Master WHERE Agent_Name='" + Request.QueryString["AgentName"].ToString().Replace("'", "''") + "'") <= 0)
                 {
                     Response.Write("Agent Name " + Request.QueryString["AgentName"].ToString() + " not exist");
                 }
-                else if (FunctionClassObj.ExecuteScalar("SELECT COUNT(*) FROM Admin_Extention_Master WHERE Agent_Name='" + Request.QueryString["AgentName"].ToString() + "'") > 0)
+                else if (FunctionClassObj.ExecuteScalar("SELECT COUNT(*) FROM Admin_Extention_Master WHERE Agent_Name='" + Request.QueryString["AgentName"].ToString().Replace("'", "''") + "'") > 0)
                 {
                     Response.Write(Request.QueryString["AgentName"].ToString() + " already login");
                 }
@@ -111,9 +111,18 @@ public partial class ExternalAPI1 : System.Web.UI.Page
                 {
                     Pid = Request.QueryString["Pid"].ToString();
                     Cid = Request.QueryString["Cid"].ToString();
-                    ExtNo = Request.QueryString["ExtNo"].ToString();
+                    ExtNo = Request.QueryString["ExtNo"].ToString().Replace("'", "''");
                     AgentName = Request.QueryString["AgentName"].ToString();
                     string[] _Cid=Cid.Split(new char[] { ',' });
+                    foreach (string c in _Cid)
+                    {
+                        int cNum;
+                        if (!Int32.TryParse(c, out cNum))
+                        {
+                            Response.Write("Cid should be numeric and greater than zero Required !!");
+                            return;
+                        }
+                    }
 
                     FunctionClassObj.ExecuteCommand("UPDATE Admin_Extention_Master SET Agent_Name='" + AgentName.Replace("'", "''") + "',Campaign_Id='" + _Cid[0].ToString() + "',Caller_Id=NULL,Called_No = NULL,Log_In_Time=GETDATE(),Last_Time=GETDATE(),State_Time=GETDATE(),PBX_Login=1,SrNo=0,Manual_On=0,Take_Next_Call=0 WHERE Extention_No = '" + ExtNo + "'");
                     FunctionClassObj.ExecuteCommand("DELETE Extention_ACD WHERE Extention_No = '" + ExtNo + "'");
@@ -329,8 +338,8 @@ public partial class ExternalAPI1 : System.Web.UI.Page
                 }   
 
                 string Pid = Request.QueryString["Pid"].ToString();
-                string Cid = Request.QueryString["Cid"].ToString();
-                string FileName = Request.QueryString["FileName"].ToString();
+                string Cid = Request.QueryString["Cid"].ToString().Replace("'", "''");
+                string FileName = Request.QueryString["FileName"].ToString().Replace("'", "''");
                 
                 if (String.IsNullOrEmpty(Pid))
                 {
@@ -569,7 +578,7 @@ public partial class ExternalAPI1 : System.Web.UI.Page
                             Is_DNC = 1;
                         }
                     }
-                    string strQuery1 = "DECLARE @Master_Id Int; IF NOT EXISTS(SELECT " + PrimaryKey + " FROM Process_" + Pid + "_Master WHERE " + PrimaryKey + "= '" + PrimarkyKeyValue + "') "
+                    string strQuery1 = "DECLARE @Master_Id Int; IF NOT EXISTS(SELECT " + PrimaryKey + " FROM Process_" + Pid + "_Master WHERE " + PrimaryKey + "= '" + PrimarkyKeyValue.Replace("'", "''") + "') "
                     + (PrimaryKey == "Phone_No" ? " OR (SELECT Duplicate_No_In_Process FROM Process WHERE Pid = " + Pid + ") = 1" : "")
                     + " BEGIN INSERT INTO Process_" + Pid + "_Master (SAN_InsertDate,SAN_FileName,Phone_No,SAN_DNC";
                     string strParameter = ") VALUES(GETDATE(),'" + FileName + "','" + sPhoneNo + "'," + Is_DNC + "";
@@ -580,7 +589,7 @@ public partial class ExternalAPI1 : System.Web.UI.Page
                         {
                             if (sPara[0].ToString().ToUpper() != "REQUESTFOR" && sPara[0].ToString().ToUpper() != "CALLBACKDATETIME" && sPara[0].ToString().ToUpper() != "SRNO" && sPara[0].ToString().ToUpper() != "MODULE" && sPara[0].ToString().ToUpper() != "ACTION" && sPara[0].ToString().ToUpper() != "USERNAME" && sPara[0].ToString().ToUpper() != "PASSWORD" && sPara[0].ToString().ToUpper() != "PHONENO" && sPara[0].ToString().ToUpper() != "CID" && sPara[0].ToString().ToUpper() != "PID" && sPara[0].ToString().ToUpper() != "SETCALLBACK" && sPara[0].ToString().ToUpper() != "SENDAUTOSMS" && sPara[0].ToString().ToUpper() != "SMSTEMPLATEID" && sPara[0].ToString().ToUpper() != "ISFILEWISE" && sPara[0].ToString().ToUpper() != "UPDATEMASTER" && sPara[0].ToString().ToUpper() != "FILENAME" && sPara[0].ToString().ToUpper() != "CALLAGAINTYPE" && sPara[0].ToString().ToUpper() != "EXTNO" && sPara[0].ToString().ToUpper() != "UPDATECAMPAIGN")
                             {
-                                strQuery1 = strQuery1 + ",[" + sPara[0].ToString().Replace(";", "").Replace("'", "") + "]";
+                                strQuery1 = strQuery1 + ",[" + sPara[0].ToString().Replace(";", "").Replace("'", "").Replace("]", "]]") + "]";
                                 strParameter = strParameter + ",'" + sPara[1].ToString().Replace(";", "").Replace("'", "") + "'";
                             }
                         }
@@ -598,12 +607,12 @@ public partial class ExternalAPI1 : System.Web.UI.Page
                             {
                                 if (sPara[0].ToString().ToUpper() != "REQUESTFOR" && sPara[0].ToString().ToUpper() != "CALLBACKDATETIME" && sPara[0].ToString().ToUpper() != "SRNO" && sPara[0].ToString().ToUpper() != "MODULE" && sPara[0].ToString().ToUpper() != "ACTION" && sPara[0].ToString().ToUpper() != "USERNAME" && sPara[0].ToString().ToUpper() != "PASSWORD" && sPara[0].ToString().ToUpper() != "PHONENO" && sPara[0].ToString().ToUpper() != "CID" && sPara[0].ToString().ToUpper() != "PID" && sPara[0].ToString().ToUpper() != "SETCALLBACK" && sPara[0].ToString().ToUpper() != "SENDAUTOSMS" && sPara[0].ToString().ToUpper() != "SMSTEMPLATEID" && sPara[0].ToString().ToUpper() != "ISFILEWISE" && sPara[0].ToString().ToUpper() != "UPDATEMASTER" && sPara[0].ToString().ToUpper() != "FILENAME" && sPara[0].ToString().ToUpper() != "CALLAGAINTYPE" && sPara[0].ToString().ToUpper() != "EXTNO" && sPara[0].ToString().ToUpper() != "UPDATECAMPAIGN")
                                 {
-                                    strQuery1 += ",[" + sPara[0].ToString().Replace(";", "").Replace("'", "") + "] = '" + sPara[1].ToString().Replace(";", "").Replace("'", "") + "'";
+                                    strQuery1 += ",[" + sPara[0].ToString().Replace(";", "").Replace("'", "").Replace("]", "]]") + "] = '" + sPara[1].ToString().Replace(";", "").Replace("'", "") + "'";
                                 }
                             }
                         }
-                        strQuery1 = strQuery1 + " WHERE " + PrimaryKey + " = '" + PrimarkyKeyValue + "';";
-                        strQuery1 += " SELECT @Master_Id = Master_Id FROM Process_" + Pid + "_Master WHERE " + PrimaryKey + " = '" + PrimarkyKeyValue + "'; END";
+                        strQuery1 = strQuery1 + " WHERE " + PrimaryKey + " = '" + PrimarkyKeyValue.Replace("'", "''") + "';";
+                        strQuery1 += " SELECT @Master_Id = Master_Id FROM Process_" + Pid + "_Master WHERE " + PrimaryKey + " = '" + PrimarkyKeyValue.Replace("'", "''") + "'; END";
                     }
                     
                         strQuery1 += " IF NOT EXISTS(SELECT Customer_Id FROM Campaign_" + Pid + "_Mapping WHERE Customer_Id = @Master_Id AND Campaign_Id = " + Cid + " AND File_Id = " + FunctionClassObj.StringToInt(FileId) + ")  INSERT INTO Campaign_" + Pid + "_Mapping (Campaign_Id,Customer_Id,Dialed,No_Of_Attempts,Do_Not_Call,Stop_Calling,File_Id,Call_Again_PhoneNo,Call_Again_Time,Call_Again_Type) " +
@@ -663,7 +672,7 @@ public partial class ExternalAPI1 : System.Web.UI.Page
                                 
                                 return;
                             }
-                            FunctionClassObj.ExecuteCommand("UpdateCRMState 'Manual','" + ExtNo + "','" + PhoneNo + "','" + PrimarkyKeyValue.Replace("'", "''") + "'," +
+                            FunctionClassObj.ExecuteCommand("UpdateCRMState 'Manual','" + ExtNo + "','" + sPhoneNo + "','" + PrimarkyKeyValue.Replace("'", "''") + "'," +
                                                                                                           "'',"+Pid+ "," + Cid + ",'',0,'OUT'");
                             Response.Write("Success");
                         }
@@ -933,7 +942,7 @@ public partial class ExternalAPI1 : System.Web.UI.Page
                                                                     "VALUES("+FunctionClassObj.StringToInt(dtblDisposition.Rows[0]["Master_Id"].ToString())+"," +
                                                                             FunctionClassObj.StringToInt(dtblDisposition.Rows[0]["SrNo"].ToString()) + "," +
                                                                             FunctionClassObj.StringToInt(dtblDisposition.Rows[0]["Campaign_Id"].ToString()) + ",GETDATE(),GETDATE(),'" + Request.QueryString["Disposition"].ToString().Replace("'", "''") + "'," +
-                                                                                "'" + Request.QueryString["ExtNo"].ToString() + "','" + Request.QueryString["PhoneNo"].ToString() + "'," +
+                                                                                "'" + Convert.ToString(Request.QueryString["ExtNo"]) + "','" + Request.QueryString["PhoneNo"].ToString() + "'," +
                                                                                 "'" + (Request.QueryString["SubDisposition"] == null ? "" : Request.QueryString["SubDisposition"].Replace("'", "''")) + "') ");
                         }
                         if (result > 0)
@@ -1291,7 +1300,7 @@ public partial class ExternalAPI1 : System.Web.UI.Page
                 {
                     if (!String.IsNullOrEmpty(Request.QueryString["Break_Time"]))
                     {
-                        string sql = "insert into Agent_Break_Master(Break_Name,Break_Time,Add_To_Staff_Time) values ('" + Request.QueryString["Break_Name"].ToString() + "','" + Request.QueryString["Break_Time"].ToString() + "','" + staff_time + "');Select Scope_Identity();";
+                        string sql = "insert into Agent_Break_Master(Break_Name,Break_Time,Add_To_Staff_Time) values ('" + Request.QueryString["Break_Name"].ToString().Replace("'", "''") + "','" + Request.QueryString["Break_Time"].ToString() + "','" + staff_time + "');Select Scope_Identity();";
                         int id = FunctionClassObj.ExecuteScalar(sql);
 
                         if (!Convert.ToBoolean(FunctionClassObj.ExecuteScalar("if exists(select 1 from Process_Break where pid='" + Request.QueryString["Pid"].Trim().Replace("'", "''") + "' and Break_Id='" + id + "') select 1 else select 0")))
@@ -1336,7 +1345,7 @@ public partial class ExternalAPI1 : System.Web.UI.Page
                     return;
                 }
 
-                if (!Convert.ToBoolean(FunctionClassObj.ExecuteScalar("if exists(select Break_Name from Agent_Break_Master where Break_Name = '" + Request.QueryString["Break_Name"].ToString() + "') select 1 else select 0")))
+                if (!Convert.ToBoolean(FunctionClassObj.ExecuteScalar("if exists(select Break_Name from Agent_Break_Master where Break_Name = '" + Request.QueryString["Break_Name"].ToString().Replace("'", "''") + "') select 1 else select 0")))
                 {
                     Response.Write("Break Name Not Exists!!!");
                     return;
@@ -1354,7 +1363,7 @@ public partial class ExternalAPI1 : System.Web.UI.Page
                     return;
                 }
 
-                string sql = "Delete from Process_Break where Break_Id in (select Break_Id from Agent_Break_Master where Break_Name = '" + Request.QueryString["Break_Name"].ToString() + "' and Pid = '" + Request.QueryString["Pid"].ToString() + "')";
+                string sql = "Delete from Process_Break where Break_Id in (select Break_Id from Agent_Break_Master where Break_Name = '" + Request.QueryString["Break_Name"].ToString().Replace("'", "''") + "' and Pid = '" + Request.QueryString["Pid"].ToString().Replace("'", "''") + "')";
                 FunctionClassObj.ExecuteCommand(sql);
                 Response.Write("Delete Successfully");
             }
@@ -1368,7 +1377,7 @@ public partial class ExternalAPI1 : System.Web.UI.Page
                     Response.Write("Break Name can not be blank!!!");
                     return;
                 }
-                if (!Convert.ToBoolean(FunctionClassObj.ExecuteScalar("if exists(select Break_Name from Agent_Break_Master where Break_Name = '" + Request.QueryString["Break_Name"].ToString() + "') select 1 else select 0")))
+                if (!Convert.ToBoolean(FunctionClassObj.ExecuteScalar("if exists(select Break_Name from Agent_Break_Master where Break_Name = '" + Request.QueryString["Break_Name"].ToString().Replace("'", "''") + "') select 1 else select 0")))
                 {
                     Response.Write("Break Name Not Exists!!!");
                     return;
@@ -1389,7 +1398,7 @@ public partial class ExternalAPI1 : System.Web.UI.Page
                     Response.Write("Break Name not exists!!!");
                     return;
                 }
-                string sql = "update Agent_Break_Master set Break_Name = '" + Request.QueryString["Break_Name"].ToString() + "', Break_Time = '" + Request.QueryString["Break_Time"].ToString() + "' where Break_Name ='" + Request.QueryString["Break_Name"].ToString() + "' ";
+                string sql = "update Agent_Break_Master set Break_Name = '" + Request.QueryString["Break_Name"].ToString().Replace("'", "''") + "', Break_Time = '" + Request.QueryString["Break_Time"].ToString() + "' where Break_Name ='" + Request.QueryString["Break_Name"].ToString().Replace("'", "''") + "' ";
                 FunctionClassObj.ExecuteCommand(sql);
 
                 Response.Write("Record Saved Successfully");
@@ -1440,7 +1449,7 @@ public partial class ExternalAPI1 : System.Web.UI.Page
                 }
                 else
                 {
-                    AgentName = Request.QueryString["AgentName"].ToString();
+                    AgentName = Request.QueryString["AgentName"].ToString().Replace("'", "''");
                     AgentPassword = Request.QueryString["AgentPassword"].ToString().Trim().Replace("'", "''");
                     if (AgentPassword.Length < 4)
                     {
@@ -1740,7 +1749,7 @@ public partial class ExternalAPI1 : System.Web.UI.Page
         if (Request.QueryString["ExtNo"] != null && Request.QueryString["ExtNo"].ToString() != "")
         {
             ExtNo = Request.QueryString["ExtNo"].ToString();
-            if (FunctionClassObj.ExecuteScalar("SELECT count(*) FROM Admin_Extention_Master WHERE Extention_No='" + ExtNo + "'") <= 0)
+            if (FunctionClassObj.ExecuteScalar("SELECT count(*) FROM Admin_Extention_Master WHERE Extention_No='" + ExtNo.Replace("'", "''") + "'") <= 0)
             {
                 ExtNo = "";
                 return;
@@ -1752,7 +1761,7 @@ public partial class ExternalAPI1 : System.Web.UI.Page
         }
         if (ExtNo == "" && AgentName != "")
         {
-            ExtNo = FunctionClassObj.ExecuteScalarString("SELECT Extention_no FROM Admin_Extention_Master WHERE Agent_Name='" + AgentName + "'");
+            ExtNo = FunctionClassObj.ExecuteScalarString("SELECT Extention_no FROM Admin_Extention_Master WHERE Agent_Name='" + AgentName.Replace("'", "''") + "'");
         }
     }
 
