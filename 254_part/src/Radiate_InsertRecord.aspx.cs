@@ -122,10 +122,12 @@ public partial class Radiate_InsertRecord : MyDataPage
                             if (objreq[i].Primary_Mobile == "")
                             {
                                 Response.Write("Primary_Mobile Required");
+                                throw new Exception("Primary_Mobile Required");
                             }
                             else if (!FunctionClassObj.IsPhoneNo(objreq[i].Primary_Mobile))
                             {
                                 Response.Write("Invalid Phone No.");
+                                throw new Exception("Invalid Phone No.");
                             }
                             else
                             {
@@ -166,6 +168,7 @@ public partial class Radiate_InsertRecord : MyDataPage
                                     sFileId = ExecuteScalarString(sSQLCollection, sSQL1);
                                 }
 
+                                Cid = "1";
                                 if (objreq[i].SKILL_GROUP.Replace("'", "''") == "1")
                                 {
                                     Cid = "4";
@@ -200,6 +203,10 @@ public partial class Radiate_InsertRecord : MyDataPage
                                 if (objreq[i].CallBackDateTime != "")
                                 {
                                     CallBackDateTime = "'" + (objreq[i].CallBackDateTime ?? "").Replace("'", "''") + "'";
+                                }
+                                else
+                                {
+                                    CallBackDateTime = "NULL";
                                 }
 
 
