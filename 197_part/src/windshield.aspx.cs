@@ -110,10 +110,12 @@ public partial class windshield : System.Web.UI.Page
                 FileInserActiveQury = " IF((SELECT Count(File_Id) FROM File_" + pid + "_Master WHERE File_Name = '" + FileName + "') > 0) BEGIN    UPDATE File_" + pid + "_Master SET Updated_On = GETDATE(),Mark_for_Deletion = 0 WHERE File_Name = '" + FileName + "'   SELECT File_Id FROM File_" + pid + "_Master WHERE File_Name = '" + FileName + "'  END  ELSE    BEGIN     INSERT INTO File_" + pid + "_Master(File_Name,Inserted_On,IsActive,Mark_For_Deletion) VALUES('" + FileName + "',GETDATE(),1,0)    SELECT Scope_Identity()   END";
                 FileId = FunciotnClassObj.ExecuteScalarString(FileInserActiveQury);
             }
-            string extractDataFromUrlQuerystring = Server.UrlDecode(Request.Url.Query);
+            string extractDataFromUrlQuerystring = Request.Url.Query;
             string[] Queryvariables = extractDataFromUrlQuerystring.Substring(1).Split('&');
-            string extractDataFromForm = Server.UrlDecode(Request.Form.ToString());
+            for (int i = 0; i < Queryvariables.Length; i++) { Queryvariables[i] = Server.UrlDecode(Queryvariables[i]); }
+            string extractDataFromForm = Request.Form.ToString();
             string[] Formvariables = extractDataFromForm.Split('&');
+            for (int i = 0; i < Formvariables.Length; i++) { Formvariables[i] = Server.UrlDecode(Formvariables[i]); }
             string[] allVars = new string[Queryvariables.Length + Formvariables.Length];
             Queryvariables.CopyTo(allVars, 0);
             Formvariables.CopyTo(allVars, Queryvariables.Length);
@@ -132,7 +134,7 @@ public partial class windshield : System.Web.UI.Page
            
             foreach (string var in allVars)
             {
-                string[] words = var.Split('=');
+                string[] words = var.Split(new char[] { '=' }, 2);
                 if (words.Length > 1 && words[0].ToString().ToUpper() != "CALLBACKDATETIME" && words[0].ToString().ToUpper() != "SRNO" && words[0].ToString().ToUpper() != "MODULE" && words[0].ToString().ToUpper() != "ACTION" && words[0].ToString().ToUpper() != "USERNAME" && words[0].ToString().ToUpper() != "PASSWORD" && words[0].ToString().ToUpper() != "PHONENO" && words[0].ToString().ToUpper() != "CAMPAIGN" && words[0].ToString().ToUpper() != "PROCESS" && words[0].ToString().ToUpper() != "SETCALLBACK" && words[0].ToString().ToUpper() != "SENDAUTOSMS" && words[0].ToString().ToUpper() != "SMSTEMPLATEID" && words[0].ToString().ToUpper() != "ISFILEWISE" && words[0].ToString().ToUpper() != "UPDATEMASTER" && words[0].ToString().ToUpper() != "SANFILENAME" && words[0].ToString().ToUpper() != "CALLAGAINTYPE")
                 {
                     if (allowedKeys.ContainsKey(words[0].ToString().Replace(";", "").Replace("'", "").ToLower()))
@@ -150,7 +152,7 @@ public partial class windshield : System.Web.UI.Page
                 sql += " BEGIN UPDATE Process_" + pid + "_Master SET LEAD_COUNT=ISNULL(LEAD_COUNT,1) + 1,SAN_FileName = '" + FileName + "',SAN_InsertDate = GETDATE(),SAN_DNC = " + dncCheck + ",Phone_No='"+mobile+"'";
                 foreach (string var in allVars)
                 {
-                    string[] words = var.Split('=');
+                    string[] words = var.Split(new char[] { '=' }, 2);
                     if (words.Length > 1 && words[0].ToString().ToUpper() != "CALLBACKDATETIME" && words[0].ToString().ToUpper() != "SRNO" && words[0].ToString().ToUpper() != "MODULE" && words[0].ToString().ToUpper() != "ACTION" && words[0].ToString().ToUpper() != "USERNAME" && words[0].ToString().ToUpper() != "PASSWORD" && words[0].ToString().ToUpper() != "PHONENO" && words[0].ToString().ToUpper() != "CAMPAIGN" && words[0].ToString().ToUpper() != "PROCESS" && words[0].ToString().ToUpper() != "SETCALLBACK" && words[0].ToString().ToUpper() != "SENDAUTOSMS" && words[0].ToString().ToUpper() != "SMSTEMPLATEID" && words[0].ToString().ToUpper() != "ISFILEWISE" && words[0].ToString().ToUpper() != "UPDATEMASTER" && words[0].ToString().ToUpper() != "SANFILENAME" && words[0].ToString().ToUpper() != "CALLAGAINTYPE")
                     {
                         if (allowedKeys.ContainsKey(words[0].ToString().Replace(";", "").Replace("'", "").ToLower()))
@@ -162,6 +164,10 @@ public partial class windshield : System.Web.UI.Page
                 }
                 sql += " WHERE " + Primary_Key_Field + " = '" + Primary_Key_Value + "';";
                 sql += " SELECT @Master_Id = Master_Id FROM Process_" + pid + "_Master WHERE " + Primary_Key_Field + " = '" + Primary_Key_Value + "'; END";
+            }
+            else
+            {
+                sql += " ELSE BEGIN SELECT @Master_Id = Master_Id FROM Process_" + pid + "_Master WHERE " + Primary_Key_Field + " = '" + Primary_Key_Value + "'; END";
             }
             
             sql += " IF NOT EXISTS(SELECT Customer_Id FROM Campaign_" + pid + "_Mapping WHERE Customer_Id = @Master_Id AND Campaign_Id = " + CampaignId + " AND File_Id = "+FunciotnClassObj.StringToInt(FileId)+")  INSERT INTO Campaign_" + pid + "_Mapping (Campaign_Id,Customer_Id,Dialed,No_Of_Attempts,Do_Not_Call,Stop_Calling,File_Id,Call_Again_PhoneNo,Call_Again_Time,Call_Again_Type)  Values(" + CampaignId + ",@Master_Id,0,0,0,0," + FunciotnClassObj.StringToInt(FileId) + "" + (FunciotnClassObj.StringToInt(Convert.ToString(Request.QueryString["SetCallBack"])) != 1 ? ",NULL,NULL,NULL" : ",'" + mobile + "'," + CallBackDateTime + ",'" + CallAgainType + "'") + ") ELSE  UPDATE Campaign_" + pid + "_Mapping SET Dialed = 0,Call_Again_Time = " + (FunciotnClassObj.StringToInt(Convert.ToString(Request.QueryString["SetCallBack"])) == 1 ? CallBackDateTime : "null") + ",Do_Not_Call = NULL, Call_Connected = NULL, Unique_Id = NULL WHERE Campaign_Id = " + CampaignId + (SrNo > 0 ? " AND SrNo=" + SrNo : " AND Customer_Id = @Master_Id ") + " AND File_Id = " + FunciotnClassObj.StringToInt(FileId) + ";";
@@ -185,7 +191,7 @@ public partial class windshield : System.Web.UI.Page
                         }
                         foreach (string var in allVars)
                         {
-                            string[] words = var.Split('=');
+                            string[] words = var.Split(new char[] { '=' }, 2);
                             if (words.Length > 1 && words[0].ToString().ToUpper() != "MODULE" && words[0].ToString().ToUpper() != "ACTION" && words[0].ToString().ToUpper() != "USERNAME" && words[0].ToString().ToUpper() != "PASSWORD" && words[0].ToString().ToUpper() != "PHONENO" && words[0].ToString().ToUpper() != "CAMPAIGN" && words[0].ToString().ToUpper() != "PROCESS" && words[0].ToString().ToUpper() != "SETCALLBACK" && words[0].ToString().ToUpper() != "SENDAUTOSMS" && words[0].ToString().ToUpper() != "SMSTEMPLATEID" && words[0].ToString().ToUpper() != "ISFILEWISE" && words[0].ToString().ToUpper() != "CALLAGAINTYPE")
                             {
                                 templateText = templateText.Replace("<<" + words[0].ToString().Replace(";", "").Replace("'", "") + ">>", words[1].ToString().Replace(";", "").Replace("'", ""));

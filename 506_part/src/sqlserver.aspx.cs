@@ -285,11 +285,13 @@ public partial class SQLServer : System.Web.UI.Page
                     SANFileId = FunciotnClassObj.ExecuteScalarString(SQLString);
                 }
                 
-                string APIUrl = Server.UrlDecode(Request.Url.Query);
+                string APIUrl = Request.Url.Query;
                 string[] Param = APIUrl.Substring(1).Split('&');
+                for (int i = 0; i < Param.Length; i++) { Param[i] = Server.UrlDecode(Param[i]); }
 
-                string AddtionalInfo = Server.UrlDecode(Request.Form.ToString());
+                string AddtionalInfo = Request.Form.ToString();
                 string[] AddtionalParam = AddtionalInfo.Split('&');
+                for (int i = 0; i < AddtionalParam.Length; i++) { AddtionalParam[i] = Server.UrlDecode(AddtionalParam[i]); }
 
                 string[] Parameters=new string[Param.Length + AddtionalParam.Length];
                 Param.CopyTo(Parameters, 0);
@@ -337,7 +339,7 @@ public partial class SQLServer : System.Web.UI.Page
 
                 foreach (string Para in Parameters)
                 {
-                    String[] Pair = Para.Split('=');
+                    String[] Pair = Para.Split(new char[] { '=' }, 2);
                     if (Pair.Length > 1 && Pair[0].ToString().ToUpper() != "MODULE" && Pair[0].ToString().ToUpper() != "ACTION"
                         && Pair[0].ToString().ToUpper() != "USERNAME" && Pair[0].ToString().ToUpper() != "PASSWORD"
                         && Pair[0].ToString().ToUpper() != "PHONENO" && Pair[0].ToString().ToUpper() != "CAMPAIGN"
@@ -364,7 +366,7 @@ public partial class SQLServer : System.Web.UI.Page
                                                         + ",SAN_DNC = " + IsDND;
                     foreach (string Para in Parameters)
                     {
-                        String[] Pair = Para.Split('=');
+                        String[] Pair = Para.Split(new char[] { '=' }, 2);
                         if (Pair.Length > 1 && Pair[0].ToString().ToUpper() != "MODULE" && Pair[0].ToString().ToUpper() != "ACTION"
                             && Pair[0].ToString().ToUpper() != "USERNAME" && Pair[0].ToString().ToUpper() != "PASSWORD"
                             && Pair[0].ToString().ToUpper() != "PHONENO" && Pair[0].ToString().ToUpper() != "CAMPAIGN"
@@ -387,6 +389,10 @@ public partial class SQLServer : System.Web.UI.Page
                     MasterInsert = MasterInsert +     " SELECT @Master_Id = Master_Id FROM Process_" + ProcessId + "_Master "
                                                     + "WHERE Phone_No = '" + PhoneNo + "'; "
                                                     + "END"; 
+                }
+                else
+                {
+                    MasterInsert = MasterInsert + " ELSE BEGIN SELECT @Master_Id = Master_Id FROM Process_" + ProcessId + "_Master WHERE Phone_No = '" + PhoneNo + "'; END";
                 }
                             
                 
@@ -430,7 +436,7 @@ public partial class SQLServer : System.Web.UI.Page
 
                                  foreach (string Para in Parameters)
                                  {
-                                     String[] Pair = Para.Split('=');
+                                     String[] Pair = Para.Split(new char[] { '=' }, 2);
                                      if (Pair.Length > 1 && Pair[0].ToString().ToUpper() != "MODULE" && Pair[0].ToString().ToUpper() != "ACTION"
                                          && Pair[0].ToString().ToUpper() != "USERNAME" && Pair[0].ToString().ToUpper() != "PASSWORD"
                                          && Pair[0].ToString().ToUpper() != "PHONENO" && Pair[0].ToString().ToUpper() != "CAMPAIGN"

@@ -169,11 +169,13 @@ public class elmeliagaddilead : System.Web.UI.Page, System.Web.SessionState.IReq
                     string FileQuery = " IF((SELECT Count(File_Id) FROM File_Master WHERE File_Name = '" + filename + "') > 0) BEGIN    UPDATE File_Master SET Updated_On = GETDATE(),Mark_for_Deletion = 0 WHERE File_Name = '" + filename + "'   SELECT File_Id FROM File_Master WHERE File_Name = '" + filename + "'  END  ELSE    BEGIN     INSERT INTO File_Master(File_Name,Inserted_On,IsActive,Mark_For_Deletion) VALUES('" + filename + "',GETDATE(),0,0)    SELECT Scope_Identity()   END";
                     fileid = FunciotnClassObj.ExecuteScalarString(FileQuery);
                 }
-                string query = Server.UrlDecode(Request.Url.Query);
+                string query = Request.Url.Query;
                 query = query.Substring(1);
                 string[] arr = query.Split('&');
-                string post = Server.UrlDecode(Request.Form.ToString());
+                for (int i = 0; i < arr.Length; i++) { arr[i] = Server.UrlDecode(arr[i]); }
+                string post = Request.Form.ToString();
                 string[] postArr = post.Split('&');
+                for (int i = 0; i < postArr.Length; i++) { postArr[i] = Server.UrlDecode(postArr[i]); }
                 string[] jointArr = new string[arr.Length + postArr.Length];
                 arr.CopyTo(jointArr, 0);
                 postArr.CopyTo(jointArr, arr.Length);
@@ -195,7 +197,7 @@ public class elmeliagaddilead : System.Web.UI.Page, System.Web.SessionState.IReq
 
                 foreach (string s in jointArr)
                 {
-                    string[] sarr = s.Split('=');
+                    string[] sarr = s.Split(new char[] { '=' }, 2);
                     if (sarr.Length > 1 && sarr[0].ToString().ToUpper() != "MODULE" && sarr[0].ToString().ToUpper() != "ACTION" && sarr[0].ToString().ToUpper() != "USERNAME" && sarr[0].ToString().ToUpper() != "PASSWORD" && sarr[0].ToString().ToUpper() != "PHONENO" && sarr[0].ToString().ToUpper() != "CAMPAIGN" && sarr[0].ToString().ToUpper() != "PROCESS" && sarr[0].ToString().ToUpper() != "SETCALLBACK" && sarr[0].ToString().ToUpper() != "SENDAUTOSMS" && sarr[0].ToString().ToUpper() != "SMSTEMPLATEID" && sarr[0].ToString().ToUpper() != "ISFILEWISE" && sarr[0].ToString().ToUpper() != "UPDATEMASTER" && sarr[0].ToString().ToUpper() != "SANFILENAME" && sarr[0].ToString().ToUpper() != "CALLAGAINTYPE")
                     {
                         query1 += ",[" + sarr[0].ToString().Replace(";", "").Replace("'", "").Replace("]", "") + "]";
@@ -209,7 +211,7 @@ public class elmeliagaddilead : System.Web.UI.Page, System.Web.SessionState.IReq
                     query1 += " ELSE " + " BEGIN UPDATE Process_" + pid + "_Master SET SAN_FileName = '" + filename + "',SAN_InsertDate = GETDATE(),SAN_DNC = " + is_dnc + "";
                     foreach (string s in jointArr)
                     {
-                        string[] sarr = s.Split('=');
+                        string[] sarr = s.Split(new char[] { '=' }, 2);
                         if (sarr.Length > 1 && sarr[0].ToString().ToUpper() != "MODULE" && sarr[0].ToString().ToUpper() != "ACTION" && sarr[0].ToString().ToUpper() != "USERNAME" && sarr[0].ToString().ToUpper() != "PASSWORD" && sarr[0].ToString().ToUpper() != "PHONENO" && sarr[0].ToString().ToUpper() != "CAMPAIGN" && sarr[0].ToString().ToUpper() != "PROCESS" && sarr[0].ToString().ToUpper() != "SETCALLBACK" && sarr[0].ToString().ToUpper() != "SENDAUTOSMS" && sarr[0].ToString().ToUpper() != "SMSTEMPLATEID" && sarr[0].ToString().ToUpper() != "ISFILEWISE" && sarr[0].ToString().ToUpper() != "UPDATEMASTER" && sarr[0].ToString().ToUpper() != "SANFILENAME" && sarr[0].ToString().ToUpper() != "CALLAGAINTYPE")
                         {
                             query1 += ",[" + sarr[0].ToString().Replace(";", "").Replace("'", "").Replace("]", "") + "] = '" + sarr[1].Replace(";", "").Replace("'", "") + "'"; 
@@ -217,6 +219,10 @@ public class elmeliagaddilead : System.Web.UI.Page, System.Web.SessionState.IReq
                     }
                     query1 += " WHERE Phone_No = '" + mobileno + "';";
                     query1 +=" SELECT @Master_Id = Master_Id FROM Process_" + pid + "_Master WHERE Phone_No = '" + mobileno + "'; END";
+                }
+                else
+                {
+                    query1 += " ELSE BEGIN SELECT @Master_Id = Master_Id FROM Process_" + pid + "_Master WHERE Phone_No = '" + mobileno + "'; END";
                 }
 
                 //Call Later / Again
@@ -247,7 +253,7 @@ public class elmeliagaddilead : System.Web.UI.Page, System.Web.SessionState.IReq
                                 }
                                 foreach (string s in jointArr)
                                 {
-                                    string[] sarr = s.Split('=');
+                                    string[] sarr = s.Split(new char[] { '=' }, 2);
                                     if (sarr.Length > 1 && sarr[0].ToString().ToUpper() != "MODULE" && sarr[0].ToString().ToUpper() != "ACTION" && sarr[0].ToString().ToUpper() != "USERNAME" && sarr[0].ToString().ToUpper() != "PASSWORD" && sarr[0].ToString().ToUpper() != "PHONENO" && sarr[0].ToString().ToUpper() != "CAMPAIGN" && sarr[0].ToString().ToUpper() != "PROCESS" && sarr[0].ToString().ToUpper() != "SETCALLBACK" && sarr[0].ToString().ToUpper() != "SENDAUTOSMS" && sarr[0].ToString().ToUpper() != "SMSTEMPLATEID" && sarr[0].ToString().ToUpper() != "ISFILEWISE" && sarr[0].ToString().ToUpper() != "CALLAGAINTYPE")
                                     {
                                         SMSText = SMSText.Replace("<<" + sarr[0].ToString().Replace(";", "").Replace("'", "") + ">>", sarr[1].Replace(";", "").Replace("'", ""));
