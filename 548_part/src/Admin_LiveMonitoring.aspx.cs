@@ -447,6 +447,10 @@ public partial class Admin_LiveMonitoring : MyDataPage, System.Web.SessionState.
         CampaignIds = CPIDS.CampaignIds;
         FunciotnClass _obj1 = new FunciotnClass();
         MyDataPage _obj2 = new MyDataPage();
+        if (HttpContext.Current.Session["UserID"] == null || _obj1.ExecuteScalar("SELECT CONVERT(int, ISNULL(Can_Log_Out_Agent,0)) FROM User_Master WHERE User_Id = " + _obj1.StringToInt(HttpContext.Current.Session["UserID"].ToString())) != 1)
+        {
+            return "FAIL";
+        }
 
         if (AgentName != null)
         {
