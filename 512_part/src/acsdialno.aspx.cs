@@ -81,7 +81,7 @@ public partial class acsdialno : System.Web.UI.Page
             DataTable dtCompany = FunctionClassObj.GetData("SELECT Auth_Key,Sender_Id FROM Company_Setup");
             DataTable dtAgent = FunctionClassObj.GetData("SELECT Agent_Name,Device_Id,pid,ExtentionNo,'" + Pid + "'+REPLACE(CONVERT(VARCHAR,GETDATE(),121),' ','') CRMUID from Admin_Agent_master WHERE ExtentionNo='" + SqlText(Request.QueryString["ExtNo"]) + "'");
 
-            string strcampaignid = FunctionClassObj.GetData("SELECT Campaign_Id FROM Admin_Agent_Campaign WHERE Agent_Name='" + SqlText(dtAgent.Rows[0]["Agent_NAme"].ToString()) + "'").AsEnumerable().Select(row => row["Campaign_Id"].ToString()).Aggregate((s1, s2) => s1 + "," + s2);
+            string strcampaignid = FunctionClassObj.GetData("SELECT Campaign_Id FROM Admin_Agent_Campaign WHERE Agent_Name='" + SqlText(dtAgent.Rows[0]["Agent_NAme"].ToString()) + "'").AsEnumerable().Select(row => row["Campaign_Id"].ToString()).DefaultIfEmpty("NULL").Aggregate((s1, s2) => s1 + "," + s2);
 
             var request = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["FCM_Url"]);
 
