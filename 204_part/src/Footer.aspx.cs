@@ -101,6 +101,9 @@ public partial class Footer : MyDataPage
     public int CheckUserAlreadyLogin(String sType, String UserName, String Ip)
     {
         int Result = 0;
+        Application.Lock();
+        try
+        {
         if(User_Multi_Login.Value.ToLower() == "false")
         {
             if (Application["LoginUser"] != null)
@@ -193,6 +196,11 @@ public partial class Footer : MyDataPage
                     Result = 3;
                 }
             }
+        }
+        }
+        finally
+        {
+            Application.UnLock();
         }
         return Result;
     }

@@ -47,6 +47,9 @@ public partial class Admin_LogOut : MyDataPage, IRequiresSessionState
     public int CheckUserAlreadyLogin(string sType,string UserName,string Ip)
     {
         int ret = 0;
+        Application.Lock();
+        try
+        {
         if (Application["LoginUser"] != null)
         {
             DataTable dt = (DataTable)Application["LoginUser"];
@@ -142,6 +145,11 @@ public partial class Admin_LogOut : MyDataPage, IRequiresSessionState
                 // logged in.
                 ret = 3;
             }
+        }
+        }
+        finally
+        {
+            Application.UnLock();
         }
         return ret;
     }
