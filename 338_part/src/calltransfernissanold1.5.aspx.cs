@@ -109,7 +109,7 @@ public partial class CallTransfer : MyDataPage
                 if (controltype == "List Box")
                 {
                     ListBox1 = (ListBox)PlaceHolder_Master.FindControl(id);
-                    if (ListBox1 != null)
+                    if (ListBox1 != null && ListBox1.SelectedItem != null)
                         if (ListBox1.SelectedItem.Text != "--Select--")
                             sb.Append("<tr><td width = 200> <b> " + description + " : </b></td><td width = 400>&nbsp;" + ListBox1.SelectedItem.Text + "</td></tr>");
                 }
@@ -119,7 +119,7 @@ public partial class CallTransfer : MyDataPage
                 if (controltype == "Radio Button")
                 {
                     RadioButtonList1 = (RadioButtonList)PlaceHolder_Master.FindControl(id);
-                    if (RadioButtonList1 != null)
+                    if (RadioButtonList1 != null && RadioButtonList1.SelectedItem != null)
                         sb.Append("<tr><td width = 200> <b> " + description + " : </b></td><td width = 400>&nbsp;" + RadioButtonList1.SelectedItem.Text + "</td></tr>");
                 }
 
@@ -176,7 +176,7 @@ public partial class CallTransfer : MyDataPage
                 if (ControlType == "List Box")
                 {
                     ListBox1 = (ListBox)PlaceHolder_Log.FindControl(id);
-                    if (ListBox1 != null)
+                    if (ListBox1 != null && ListBox1.SelectedItem != null)
                         if (ListBox1.SelectedItem.Text != "--Select--")
                             sb.Append("<tr><td width = 200> <b> " + Description + " : </b></td><td width = 400>&nbsp;" + ListBox1.SelectedItem.Text + "</td></tr>");
                 }
@@ -186,7 +186,7 @@ public partial class CallTransfer : MyDataPage
                 if (ControlType == "Radio Button")
                 {
                     RadioButtonList1 = (RadioButtonList)PlaceHolder_Log.FindControl(id);
-                    if (RadioButtonList1 != null)
+                    if (RadioButtonList1 != null && RadioButtonList1.SelectedItem != null)
                         sb.Append("<tr><td width = 200> <b> " + Description + " : </b></td><td width = 400>&nbsp;" + RadioButtonList1.SelectedItem.Text + "</td></tr>");
                 }
 
@@ -288,7 +288,7 @@ public partial class CallTransfer : MyDataPage
 
     protected void ddlExternalLink_SelectedIndexChanged(object sender, EventArgs e)
     {
-        if (ddlExternalLink.SelectedValue != "--Select--") { ScriptManager.RegisterClientScriptBlock(this, GetType(), "Script", "window.open('" + ddlExternalLink.SelectedValue.Replace("##Agent_Name##", lblagentName.Text).Replace("##Customer_Id##", Master_Id.Text).Replace("##Phone_No##", Phone_No.Text) + "','Script','channelmode=yes,resizable=yes,titlebar=yes,scrollbars=yes')", true); }
+        if (ddlExternalLink.SelectedValue != "--Select--") { ScriptManager.RegisterClientScriptBlock(this, GetType(), "Script", "window.open('" + HttpUtility.JavaScriptStringEncode(ddlExternalLink.SelectedValue.Replace("##Agent_Name##", lblagentName.Text).Replace("##Customer_Id##", Master_Id.Text).Replace("##Phone_No##", Phone_No.Text)) + "','Script','channelmode=yes,resizable=yes,titlebar=yes,scrollbars=yes')", true); }
     }
     #endregion
 

@@ -194,8 +194,8 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
                         id_q = id_q.Replace("@agent_name@", this.Session["Agent_Name"].ToString());
                         if ((dataTableMaster.Rows.Count > 0)) {
                             int k;
-                            for (k = 0; (k < this.dtProcessMaster_Act.Columns.Count); k = (k + 1)) {
-                                id_q = id_q.Replace(("@" + (this.dtProcessMaster.Columns[k].ColumnName.ToLower() + "@")), this.dtProcessMaster.Rows[0][this.dtProcessMaster.Columns[k]].ToString());
+                            for (k = 0; (k < dataTableMaster.Columns.Count); k = (k + 1)) {
+                                id_q = id_q.Replace(("@" + (dataTableMaster.Columns[k].ColumnName.ToLower() + "@")), dataTableMaster.Rows[0][dataTableMaster.Columns[k]].ToString());
                             }
                         }
                         
@@ -292,7 +292,8 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
                                     }
 
                                     this.BindDropDown(ref this.DropDownList1, cmb_strQuery);
-                                    if ((defaultValue != "")) {
+                                    if (((defaultValue != "") 
+                                                && (this.DropDownList1.Items.FindByValue(defaultValue) != null))) {
                                         this.DropDownList1.SelectedValue = defaultValue;
                                     }
 
@@ -444,8 +445,8 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
             id_q = id_q.Replace("@agent_name@", this.Session["Agent_Name"].ToString());
             if ((dt1.Rows.Count > 0)) {
                 int k;
-                for (k = 0; (k < this.dtProcessMaster_Act.Columns.Count); k = (k + 1)) {
-                    id_q = id_q.Replace(("@" + (this.dtProcessMaster.Columns[k].ColumnName.ToLower() + "@")), this.dtProcessMaster.Rows[0][this.dtProcessMaster.Columns[k]].ToString());
+                for (k = 0; (k < dt1.Columns.Count); k = (k + 1)) {
+                    id_q = id_q.Replace(("@" + (dt1.Columns[k].ColumnName.ToLower() + "@")), dt1.Rows[0][dt1.Columns[k]].ToString());
                 }
             }
             

@@ -626,9 +626,9 @@ public partial class CallTransfer : MyDataPage
                                         {
                                             TimeSplit[0] = (FunctionClassObj.StringToInt(TimeSplit[0]) % 12 + 12).ToString();
                                         }
-                                        else if (TimeSplit[0].Length == 1)
+                                        else
                                         {
-                                            TimeSplit[0] = "0" + TimeSplit[0];
+                                            TimeSplit[0] = (FunctionClassObj.StringToInt(TimeSplit[0]) % 12).ToString("00");
                                         }
                                     }
                                     HH = TimeSplit[0];

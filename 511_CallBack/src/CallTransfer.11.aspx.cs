@@ -48,7 +48,7 @@ public partial class CallTransfer : MyDataPage
             SessionNull();
             Response.Redirect("CallWaiting.aspx", false);
         }
-        if (!(ddlBreak1.SelectedIndex > 0 && ManualDialOn.Checked))
+        if (ddlBreak1.SelectedIndex <= 0)
         {
             CallEvvaTraFunctions("Ready", "Ready");
         }

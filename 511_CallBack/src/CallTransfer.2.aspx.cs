@@ -1081,14 +1081,11 @@ public partial class CallTransfer : MyDataPage
                                                         {
                                                             if (timeArray[2] == "PM")
                                                             {
-                                                                time[0] = (FunctionClassObj.StringToInt(time[0]) + 12).ToString();
+                                                                time[0] = (FunctionClassObj.StringToInt(time[0]) % 12 + 12).ToString();
                                                             }
                                                             else
                                                             {
-                                                                if (time[0].Length == 1)
-                                                                {
-                                                                    time[0] = "0" + time[0];
-                                                                }
+                                                                time[0] = (FunctionClassObj.StringToInt(time[0]) % 12).ToString("00");
                                                             }
                                                         }
                                                         tempHour = time[0];
@@ -1126,7 +1123,12 @@ public partial class CallTransfer : MyDataPage
                                                     string[] time = timeArray[1].Split(':');
                                                     if (time.Length > 1)
                                                     {
-                                                        tempHour = time[0];
+                                                        int intHour = FunctionClassObj.StringToInt(time[0]);
+                                                        if (timeArray.Length == 3)
+                                                        {
+                                                            intHour = intHour % 12 + (timeArray[2] == "PM" ? 12 : 0);
+                                                        }
+                                                        tempHour = intHour.ToString("00");
                                                         tempMin = time[1];
                                                     }
                                                 }

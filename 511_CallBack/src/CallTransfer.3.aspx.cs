@@ -327,7 +327,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
 
         string ByOtherDB = FunctionClassObj.ExecuteScalarString("Select By_Other_DB FROM Process_" + ddlSender.ToolTip.ToString() + " Where Pid = '" + lblprocessid.Text + "' AND Field_Name = '" + ddlSender.ID + "'");
         string Java_Script = FunctionClassObj.ExecuteScalarString("SELECT Java_Script FROM Process_" + ddlSender.ToolTip.ToString() + " WHERE Pid = '" + lblprocessid.Text + "' AND Field_Name = '" + ddlSender.ID + "'");
-        string[] strValues = Java_Script.Split(Environment.NewLine.ToCharArray());
+        string[] strValues = Java_Script.Split(Environment.NewLine.ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
 
         foreach (string strValuesnew in strValues)
         {

@@ -113,7 +113,7 @@ public partial class CallTransfer : MyDataPage
                 {
                     filesToAttach[cnt] = Server.MapPath( dt.Rows[cnt]["Attachement_Path"].ToString());
                 }
-                result = FunctionClassObj.SendMail(emailID, "", "", dtMailDetail.Rows[0]["Email_Id"].ToString(), Email_Subject, emailTemplate, filesToAttach, dtMailDetail.Rows[0]["SMTP_Server"].ToString(), dtMailDetail.Rows[0]["Email_Id"].ToString(), dtMailDetail.Rows[0]["Password"].ToString(), dtMailDetail.Rows[0]["SMTP_Port"].ToString(), Convert.ToBoolean(dtMailDetail.Rows[0]["SMTP_isSSL"].ToString()));
+                result = FunctionClassObj.SendMail(emailID, "", "", dtMailDetail.Rows[0]["Email_Id"].ToString(), Email_Subject, emailTemplate, filesToAttach, dtMailDetail.Rows[0]["SMTP_Server"].ToString(), dtMailDetail.Rows[0]["User_Name"].ToString(), dtMailDetail.Rows[0]["Password"].ToString(), dtMailDetail.Rows[0]["SMTP_Port"].ToString(), Convert.ToBoolean(dtMailDetail.Rows[0]["SMTP_isSSL"].ToString()));
             }
             else
             {
@@ -429,7 +429,7 @@ public partial class CallTransfer : MyDataPage
                 }
             }
         }
-        ScriptManager.RegisterClientScriptBlock(this.Page, this.GetType(), "Script12345", "window.open('EMail.aspx?ProcessId=" + lblprocessid.Text + "&EmailId=" + emailids + "&MID=" + Master_Id.Text + "&PID=" + lblprocessid.Text + "','SendEmail','height=500,width=700,resizable=yes')", true);
+        ScriptManager.RegisterClientScriptBlock(this.Page, this.GetType(), "Script12345", "window.open('EMail.aspx?ProcessId=" + lblprocessid.Text + "&EmailId=" + HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(emailids)) + "&MID=" + Master_Id.Text + "&PID=" + lblprocessid.Text + "','SendEmail','height=500,width=700,resizable=yes')", true);
         ScriptManager.RegisterClientScriptBlock(this.Page, this.GetType(), "email", "ShowHide();", true);
     }
 }

@@ -15,7 +15,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
                 UpdateCRMState("Manual", lblDialedPhone_No.Text, lblUniqueId.Text, FunctionClassObj.StringToInt(lblCampaignId.Text), "Out");
             }
 
-            if (!FunctionClassObj.IsDNCNumber(txtSANOther_Phone_No.Text.Trim(), FunctionClassObj.StringToInt(Session["pid"].ToString()))) {
+            if (txtSANOther_Phone_No.Text.Trim() != string.Empty && !FunctionClassObj.IsDNCNumber(txtSANOther_Phone_No.Text.Trim(), FunctionClassObj.StringToInt(Session["pid"].ToString()))) {
                 lblDialedPhone_No.Text = FunctionClassObj.StringToPhoneNo(txtSANOther_Phone_No.Text.Trim());
 
                 FunctionClassObj.ExecuteCommand("UPDATE Admin_Extention_Master SET SAN_Prefix='" + SAN_Prefix.Text.Trim().Replace("'", "") + "' WHERE Extention_No = '" + txtExtensionNo.Text.Replace("'", "''") + "'");
@@ -154,7 +154,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
                     Script_Save_URL = Script_Save_URL + " " + SSU.Substring(IndexStart, IdxEnd - IndexStart);
                 }
             }
-            if (IndexStart == -1) {
+            if (IndexStart == -1 || IdxEnd == -1) {
                 break;
             }
             PrevIndex = IdxEnd + 2;
@@ -189,7 +189,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
                     }
                 } else if (dtMain.Rows[0]["Control_Type"].ToString() == "List Box") {
                     ListBox1 = (ListBox)PlaceHolder_Master.FindControl(dtMain.Rows[0]["Field_Name"].ToString());
-                    if (ListBox1 != null) {
+                    if (ListBox1 != null && ListBox1.SelectedItem != null) {
                         SSU = SSU.Replace("<<" + dtMain.Rows[0]["Field_Name"].ToString() + ">>", ListBox1.SelectedItem.Text);
                     } else {
                         SSU = SSU.Replace("<<" + dtMain.Rows[0]["Field_Name"].ToString() + ">>", "");
@@ -230,7 +230,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
                         }
                     } else if (dtMain.Rows[0]["Control_Type"].ToString() == "List Box") {
                         ListBox1 = (ListBox)PlaceHolder_Log.FindControl(dtMain.Rows[0]["Field_Name"].ToString());
-                        if (ListBox1 != null) {
+                        if (ListBox1 != null && ListBox1.SelectedItem != null) {
                             SSU = SSU.Replace("<<" + dtMain.Rows[0]["Field_Name"].ToString() + ">>", ListBox1.SelectedItem.Text);
                         } else {
                             SSU = SSU.Replace("<<" + dtMain.Rows[0]["Field_Name"].ToString() + ">>", "");
@@ -264,7 +264,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
 
         DataTable dtProLog = FunctionClassObj.GetData("SELECT * FROM  PROCESS_" + FunctionClassObj.StringToInt(lblprocessid.Text) + "_MASTER WHERE Master_Id=" + FunctionClassObj.StringToInt(Master_Id.Text) + "");
         foreach (DataColumn col in dtProLog.Columns) {
-            SSU = SSU.Replace("##" + col.ColumnName + "##", dtProLog.Rows[0][col.ColumnName].ToString());
+            SSU = SSU.Replace("##" + col.ColumnName + "##", HttpUtility.JavaScriptStringEncode(dtProLog.Rows[0][col.ColumnName].ToString()));
         }
         ScriptManager.RegisterClientScriptBlock(this, GetType(), "Script123", "window.open('" + SSU + "', 'camp', 'top=0,left=0,resizable=no,toolbar=no,titlebar = no, location = no, menubar = no, status = yes,scrollbars = yes, height = ' + screen.height + ', width = ' + screen.width + '').focus()", true);
     }

@@ -38,7 +38,7 @@ public partial class CallTransfer : MyDataPage
             sURL = sURL.Replace("<<Sub_Disposition>>", ddlSubDisposition.SelectedValue);
             sURL = sURL.Replace("<<Extension_No>>", txtExtensionNo.Text);
             sURL = sURL.Replace("<<Rec_File_Name>>", FunctionClassObj.ExecuteScalarString("SELECT CASE WHEN rec_file_name='' OR rec_file_name IS NULL THEN 'NA' ELSE rec_file_name END FROM Admin_Extention_Master WHERE Extention_No='" + txtExtensionNo.Text.Replace("'", "''") + "'"));
-            sURL = sURL.Replace("<<SAN_No_Of_Attempet>>", FunctionClassObj.ExecuteScalarString("SELECT Count(Master_Id) FROM Process_" + lblprocessid.Text + "_Log WHERE Master_Id =" + Master_Id.Text));
+            sURL = sURL.Replace("<<SAN_No_Of_Attempet>>", FunctionClassObj.ExecuteScalarString("SELECT Count(Master_Id) FROM Process_" + lblprocessid.Text + "_Log WHERE Master_Id =" + FunctionClassObj.StringToInt(Master_Id.Text)));
             sURL = sURL.Replace("<<crm_unique_id>>", lblCRM_Unique_ID.Text);
             
                 sURL = sURL.Replace("<<CallBackDate>>", txtCallBackDate.Text + " " + callbacktimeHr.SelectedItem.Text + ":" + callbacktimeMm.SelectedItem.Text);
@@ -54,7 +54,7 @@ public partial class CallTransfer : MyDataPage
                         strMergeCode = strMergeCode + " " + sURL.Substring(firstIndex, (lastIndex - firstIndex));
                     }
                 }
-                if (firstIndex == -1)
+                if (firstIndex == -1 || lastIndex == -1)
                 {
                     break;
                 }

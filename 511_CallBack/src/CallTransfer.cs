@@ -259,7 +259,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
                     nameCode += " " + smsTemplate.Substring(stratFlag, endFlag - stratFlag);
                 }
             }
-            if (stratFlag == -1)
+            if (stratFlag == -1 || endFlag == -1)
             {
                 break;
             }

@@ -103,9 +103,7 @@ public partial class CallTransfer : MyDataPage
             string groupValue = "";
             if (tableType.ToLower() == "master")
             {
-                // Group_Value is read only for the master table; for other tables it stays empty,
-                // so the group match below can pass only when the dropdown's selected value is
-                // also blank once spaces are removed.
+                // Group_Value is read only for the master table; for other tables it stays empty.
                 groupValue = paraDt.Rows[iCount]["Group_Value"].ToString();
             }
             // Convert.ToBoolean accepts only "True" or "False" in any case, so a blank or other
@@ -113,10 +111,8 @@ public partial class CallTransfer : MyDataPage
             bool allowUpdate = System.Convert.ToBoolean(paraDt.Rows[iCount]["Agent_Editable"].ToString());
             bool allowNull = System.Convert.ToBoolean(paraDt.Rows[iCount]["allow_null"].ToString());
 
-                // This test compares the page's own PlaceHolder_Master control, not
-                // paraPlaceHolder, so the group override below runs for every call whatever
-                // placeholder is passed in.
-                if (PlaceHolder_Master.ID == "PlaceHolder_Master")
+                // The group override below runs only for the master table's placeholder.
+                if (paraPlaceHolder.ID == "PlaceHolder_Master")
                 {
                     if (!allowNull)
                     {

@@ -155,6 +155,12 @@ public partial class CallTransfer : MyDataPage
         if (!String.IsNullOrEmpty(lblCampaignId.Text))
         {
             dtProcess = FunctionClassObj.GetData("SELECT Script_Id,Max_Try_For_AutoCallBack,IsBranch_Mandatory,Duplicate_No_In_Process,Dispose_Call_On_Wrapup,Authentication_String,Allow_Agent_Transfer,Allow_Call_Transfer,Maintain_Calling_Batch,Calling_Order_By,Allow_Set_DNC,Manual_Dialing,Primary_Key_Field,Incoming_Threshold_Time,Allow_NewLead_Button,Hide_Branch_At_Agent,Process_Name,Script_Id,Agent_Mapping,Enable_CallStatus,Font_Size,no_of_master_column,no_of_log_column,Enable_CallStatus,Callback_AgentMapping,Callback_FromAnyCampaign,Agent_Dialing,Disposition_Script,Save_Script,Dial_Randomly,Edit_PhoneNo,Dial_Option,Enable_Last_Campaign_Save,Auto_Save,Auto_Save_Time_Interval,Default_Disposition,Allow_Set_Callback,Enable_Attachment_Master,Save_URL,Hide_Phone_No,Allow_Edit_Once_Only,Allow_Set_DNC,Show_Process_Script_Automatic,Heading_Text_Align,Check_Callback_On_Preview,Mask_Email_Id,Process_Prefix_To_Dial,Dispose_Call_On_Wrapup FROM Process JOIN Campaign_Master on Process.pid = Campaign_Master.Process_Id WHERE Process.Pid = " + lblprocessid.Text + " AND Campaign_Id = " + lblCampaignId.Text);
+            if (dtProcess.Rows.Count == 0)
+            {
+                ShowError.Visible = true;
+                ErrorMessage.Text = "Process Not Found !! ";
+                return;
+            }
             Enable_Dial = Convert.ToBoolean(FunctionClassObj.ExecuteScalar("Select ISNULL(Enable_Dial,0) From Campaign_Master Where Process_Id=" + lblprocessid.Text + " AND Campaign_Id =" + lblCampaignId.Text));
             lblProcessName.ToolTip = dtProcess.Rows[0]["Incoming_Threshold_Time"].ToString();
             Hide_Phone_No.Checked = Convert.ToBoolean(dtProcess.Rows[0]["Hide_Phone_No"].ToString());
@@ -307,7 +313,7 @@ public partial class CallTransfer : MyDataPage
             ddlNewCampaign.Visible = Label4.Visible = Convert.ToBoolean(FunctionClassObj.ExecuteScalarString("SELECT Allow_Camp_Transfer FROM Campaign_Master WHERE Campaign_Id = " + lblCampaignId.Text));
             if (Request.QueryString["callmode"] != null)
             {
-                lblCallMode.Text = Request.QueryString["callmode"].ToString();
+                lblCallMode.Text = Server.HtmlEncode(Request.QueryString["callmode"].ToString());
             }
             else if (Convert.ToString(Session["Disposition"]) == "Fresh Call")
             {
@@ -464,7 +470,7 @@ public partial class CallTransfer : MyDataPage
                 {
                     if (Request.QueryString["PCall"] != null)
                     {
-                        lblCallBack.Text = Request.QueryString["PCall"];
+                        lblCallBack.Text = Server.HtmlEncode(Request.QueryString["PCall"]);
                     }
                     else
                     {
@@ -705,6 +711,7 @@ public partial class CallTransfer : MyDataPage
                                 break;
                             }
                             FunctionClassObj.ExecuteCommand("UPDATE Campaign_" + lblprocessid.Text + "_Mapping SET Dialed = 'True',No_Of_Attempts = (ISNULL(No_Of_Attempts,0) + 1) WHERE SrNo = " + dtProgressivedialing.Rows[0]["SrNo"].ToString());
+                            Phone_No.Text = string.Empty;
                         }
                         GetFileName();
                         UpdateCRMState("Outgoing", Phone_No.Text, lblUniqueId.Text, FunctionClassObj.StringToInt(lblCampaignId.Text), "Out");
