@@ -380,11 +380,11 @@ public partial class ImportLog : MyDataPage
                     }
                     else if (fieldType == "Decimal")
                     {
-                        dr[tableFieldName] = FunctionClassObj.StringToDecimal(dataFile.Rows[rowIndex][fileFieldName].ToString()).ToString();
+                        dr[tableFieldName] = FunctionClassObj.StringToDecimal(fieldValue).ToString();
                     }
                     else if (fieldType == "Bool")
                     {
-                        dr[tableFieldName] = FunctionClassObj.StringToBool(dataFile.Rows[rowIndex][fileFieldName].ToString()).ToString();
+                        dr[tableFieldName] = FunctionClassObj.StringToBool(fieldValue).ToString();
                     }
                     else if (fieldType == "Phone No")
                     {

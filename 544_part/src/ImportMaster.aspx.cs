@@ -677,11 +677,11 @@ public partial class ImportMaster : MyDataPage
                             //Decimal checking
                             if (dtSchema.Rows[schemaCount]["Field_Type"].ToString() == "Decimal")
                             {
-                                dr[dtSchema.Rows[schemaCount]["tableFieldName"].ToString()] = FunctionClassObj.StringToDecimal(myData1.Rows[i][dtSchema.Rows[schemaCount]["fileFieldName"].ToString()].ToString()).ToString();
+                                dr[dtSchema.Rows[schemaCount]["tableFieldName"].ToString()] = FunctionClassObj.StringToDecimal(value1).ToString();
                             }
                             else if (dtSchema.Rows[schemaCount]["Field_Type"].ToString() == "Bool")
                             {
-                                dr[dtSchema.Rows[schemaCount]["tableFieldName"].ToString()] = FunctionClassObj.StringToBool(myData1.Rows[i][dtSchema.Rows[schemaCount]["fileFieldName"].ToString()].ToString()).ToString();
+                                dr[dtSchema.Rows[schemaCount]["tableFieldName"].ToString()] = FunctionClassObj.StringToBool(value1).ToString();
                             }
                             //PhoneNo Checking
                             else if (dtSchema.Rows[schemaCount]["Field_Type"].ToString() == "Phone No")
