@@ -168,13 +168,13 @@ public partial class AttendanceEntry : MyDataPage
                                     dtTemp.AcceptChanges();
                                     sFound = true;
                                 }
-                                else if ((FunctionClassObj.StringToInt(dtAttendaceShift.Rows[iTempLoopCount]["From_Hrs"].ToString()) > FunctionClassObj.StringToInt(dtAttendaceShift.Rows[iTempLoopCount]["To_Hrs"].ToString())) && (iLoginTime > FunctionClassObj.StringToInt(dtAttendaceShift.Rows[iTempLoopCount]["From_Hrs"].ToString())) && ((iLoginTime + FunctionClassObj.StringToInt(dtAttendaceShift.Rows[iTempLoopCount]["Half_Day_Duration"].ToString())) > FunctionClassObj.StringToInt(dtAttendaceShift.Rows[iTempLoopCount]["From_Hrs"].ToString())))
+                                else if ((FunctionClassObj.StringToInt(dtAttendaceShift.Rows[iTempLoopCount]["From_Hrs"].ToString()) > FunctionClassObj.StringToInt(dtAttendaceShift.Rows[iTempLoopCount]["To_Hrs"].ToString())) && (iLoginTime > FunctionClassObj.StringToInt(dtAttendaceShift.Rows[iTempLoopCount]["From_Hrs"].ToString())) && (iLoginTime > (FunctionClassObj.StringToInt(dtAttendaceShift.Rows[iTempLoopCount]["From_Hrs"].ToString()) + FunctionClassObj.StringToInt(dtAttendaceShift.Rows[iTempLoopCount]["Half_Day_Duration"].ToString()))))
                                 {
                                     dtTemp.Rows[iLoopCount]["Attendance_Type"] = iHalfDay;
                                     dtTemp.AcceptChanges();
                                     sFound = true;
                                 }
-                                else if ((FunctionClassObj.StringToInt(dtAttendaceShift.Rows[iTempLoopCount]["From_Hrs"].ToString()) > FunctionClassObj.StringToInt(dtAttendaceShift.Rows[iTempLoopCount]["To_Hrs"].ToString())) && (iLoginTime > FunctionClassObj.StringToInt(dtAttendaceShift.Rows[iTempLoopCount]["From_Hrs"].ToString())) && (iLoginTime < FunctionClassObj.StringToInt(dtAttendaceShift.Rows[iTempLoopCount]["To_Hrs"].ToString())) && ((iLoginTime + FunctionClassObj.StringToInt(dtAttendaceShift.Rows[iTempLoopCount]["Half_Day_Duration"].ToString())) > FunctionClassObj.StringToInt(dtAttendaceShift.Rows[iTempLoopCount]["From_Hrs"].ToString())))
+                                else if ((FunctionClassObj.StringToInt(dtAttendaceShift.Rows[iTempLoopCount]["From_Hrs"].ToString()) > FunctionClassObj.StringToInt(dtAttendaceShift.Rows[iTempLoopCount]["To_Hrs"].ToString())) && (iLoginTime < FunctionClassObj.StringToInt(dtAttendaceShift.Rows[iTempLoopCount]["To_Hrs"].ToString())) && ((iLoginTime + 1440) > (FunctionClassObj.StringToInt(dtAttendaceShift.Rows[iTempLoopCount]["From_Hrs"].ToString()) + FunctionClassObj.StringToInt(dtAttendaceShift.Rows[iTempLoopCount]["Half_Day_Duration"].ToString()))))
                                 {
                                     dtTemp.Rows[iLoopCount]["Attendance_Type"] = iHalfDay;
                                     dtTemp.AcceptChanges();
