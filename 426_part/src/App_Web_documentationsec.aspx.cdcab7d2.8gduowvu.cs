@@ -133,7 +133,7 @@ public class ZensaVik_DocumentationSec : System.Web.UI.Page
     protected void btnEdit_Click(object sender, EventArgs e)
     {
         Button btnEditObj = (Button)sender;
-        dtTemp = FunciotnClassObj.GetData("SELECT Row_Number() OVER (ORDER BY Unique_Id) SrNo,Document_Att,Document_Submitted, Name,Unique_Id,Master_Id,Registration_ID,Register_Id,Document_Id,Individual_Id,Place,Date,Reg_Date,Comment,Document_Available,Document_IN_Office,Attachment,Doc_Reached FROM VW_DocumentationSec WHERE Unique_Id=" + btnEditObj.CommandArgument);
+        dtTemp = FunciotnClassObj.GetData("SELECT Row_Number() OVER (ORDER BY Unique_Id) SrNo,Document_Att,Document_Submitted, Name,Unique_Id,Master_Id,Registration_ID,Register_Id,Document_Id,Individual_Id,Place,Date,Reg_Date,Comment,Document_Available,Document_IN_Office,Attachment,Doc_Reached,P_Start,P_End FROM VW_DocumentationSec WHERE Unique_Id=" + btnEditObj.CommandArgument);
         if (dtTemp.Rows.Count > 0)
         {
             FunciotnClassObj.SelectValue(ref Registration_Id, dtTemp.Rows[0]["Registration_Id"].ToString());
@@ -152,6 +152,8 @@ public class ZensaVik_DocumentationSec : System.Web.UI.Page
             FunciotnClassObj.SelectValue(ref Document_Submitted, dtTemp.Rows[0]["Document_Submitted"].ToString());
             lblUniqueId.Text = dtTemp.Rows[0]["Unique_Id"].ToString();
             lblfilePath.Text = dtTemp.Rows[0]["Attachment"].ToString();
+            P_start.Text = FunciotnClassObj.DateToMDYDate(dtTemp.Rows[0]["P_Start"].ToString());
+            P_End.Text = FunciotnClassObj.DateToMDYDate(dtTemp.Rows[0]["P_End"].ToString());
         }
         GetData();
     }
@@ -167,6 +169,12 @@ public class ZensaVik_DocumentationSec : System.Web.UI.Page
             string FileName = "";
             if (FileUpload1.HasFile)
             {
+                if (Array.IndexOf(new string[] { ".aspx", ".asp", ".ashx", ".asmx", ".ascx", ".axd", ".svc", ".master", ".config", ".cshtml", ".vbhtml", ".cs", ".vb", ".soap", ".rem", ".php", ".exe", ".dll", ".bat", ".cmd" }, Path.GetExtension(FileUpload1.PostedFile.FileName).Trim().ToLowerInvariant()) >= 0)
+                {
+                    lblMsg.Text = "File type not allowed !!";
+                    GetData();
+                    return;
+                }
                 FileName = Register_Id.SelectedValue + "_" + Document_Id.SelectedValue + "_" + FunciotnClassObj.StringToInt(Request.QueryString["Master_Id"].ToString()) + Path.GetExtension(FileUpload1.PostedFile.FileName);
                 FileUpload1.SaveAs(Server.MapPath(@"VWDocumentSec\" + FileName));
             }
