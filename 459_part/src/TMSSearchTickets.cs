@@ -55,7 +55,7 @@ public class TMSSearchTickets : System.Web.UI.Page, System.Web.SessionState.IReq
                 return this.ViewState["OrderBy"].ToString();
             }
             else {
-                return "Start_Date";
+                return "TMS_Ticket_Master.Start_Date";
             }
         }
         set {
@@ -103,6 +103,9 @@ public class TMSSearchTickets : System.Web.UI.Page, System.Web.SessionState.IReq
                                     "\t )" +
                                     "  SELECT SUBSTRING((SELECT ',' +  CAST(Login_Id AS Varchar)FROM DTE ORDER BY Login_Id  FOR XML PATH('')),1,200000) AS CSV ")));
                     Session["sManagerOfId"] = _CSV;
+                }
+                else {
+                    Response.Redirect("~/TMS/TMSLogin.aspx");
                 }
             }
             if ((IsPostBack == false)) {
