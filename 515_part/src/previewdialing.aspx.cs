@@ -473,12 +473,12 @@ public partial class previewdialing1 : MyDataPage
                     }
                     else if (Control_Type == "Check Box")
                     {
-                        chkMasterDataOnly = new CheckBox();
-                        chkMasterDataOnly.ID = ControlID;
-                        chkMasterDataOnly.Style["Position"] = "Static";
-                        chkMasterDataOnly.Font.Size = Font_Size;
-                        chkMasterDataOnly.Width = Width;
-                        tblCell.Controls.Add(chkMasterDataOnly);
+                        CheckBox1 = new CheckBox();
+                        CheckBox1.ID = ControlID;
+                        CheckBox1.Style["Position"] = "Static";
+                        CheckBox1.Font.Size = Font_Size;
+                        CheckBox1.Width = Width;
+                        tblCell.Controls.Add(CheckBox1);
                     }
                     else if (Control_Type == "Date Time Picker")
                     {
@@ -731,12 +731,12 @@ public partial class previewdialing1 : MyDataPage
                     }
                     else if (Control_Type == "Check Box")
                     {
-                        chkMasterDataOnly = new CheckBox();
-                        chkMasterDataOnly.ID = ControlID;
-                        chkMasterDataOnly.Style["Position"] = "Static";
-                        chkMasterDataOnly.Font.Size = Font_Size;
-                        chkMasterDataOnly.Width = Width;
-                        tblCell.Controls.Add(chkMasterDataOnly);
+                        CheckBox1 = new CheckBox();
+                        CheckBox1.ID = ControlID;
+                        CheckBox1.Style["Position"] = "Static";
+                        CheckBox1.Font.Size = Font_Size;
+                        CheckBox1.Width = Width;
+                        tblCell.Controls.Add(CheckBox1);
                     }
                     else if (Control_Type == "Date Time Picker")
                     {
@@ -823,12 +823,12 @@ public partial class previewdialing1 : MyDataPage
 
         if (((TextBox)PlaceHolder1.FindControl("Search_Master_Id")).Text.Trim() != "")
         {
-            SQL = " AND Process_" + FunctionClassObj.StringToInt(Convert.ToString(Session["Pid"])) + "_Master.Master_Id = '" + ((TextBox)PlaceHolder1.FindControl("Search_Master_Id")).Text.Trim().Replace("'", "''") + "'";
+            SQL = SQL + " AND Process_" + FunctionClassObj.StringToInt(Convert.ToString(Session["Pid"])) + "_Master.Master_Id = '" + ((TextBox)PlaceHolder1.FindControl("Search_Master_Id")).Text.Trim().Replace("'", "''") + "'";
         }
 
         if (!chkMasterDataOnly.Checked && ((DropDownList)PlaceHolder1.FindControl("Search_Disposition")).SelectedIndex > 0)
         {
-            SQL = " AND Disposition = '" + ((DropDownList)PlaceHolder1.FindControl("Search_Disposition")).SelectedValue.Replace("'", "''") + "'";
+            SQL = SQL + " AND Disposition = '" + ((DropDownList)PlaceHolder1.FindControl("Search_Disposition")).SelectedValue.Replace("'", "''") + "'";
         }
 
         if (((DropDownList)PlaceHolder1.FindControl("Order_By")).SelectedIndex > 0)
@@ -903,7 +903,7 @@ public partial class previewdialing1 : MyDataPage
             }
             else if (controlType == "List Box")
             {
-                string selectedValue = ((ListBox)PlaceHolder1.FindControl("Search_" + fieldName)).SelectedItem.Text;
+                string selectedValue = ((ListBox)PlaceHolder1.FindControl("Search_" + fieldName)).SelectedItem != null ? ((ListBox)PlaceHolder1.FindControl("Search_" + fieldName)).SelectedItem.Text : "--Select--";
                 if (selectedValue != "--Select--")
                 {
                     SQL += " AND " + fieldName + " = '" + selectedValue.Replace("'", "''") + "'";
@@ -1001,7 +1001,7 @@ public partial class previewdialing1 : MyDataPage
             }
             else if (controlType == "List Box")
             {
-                string selectedValue = ((ListBox)PlaceHolder2.FindControl("Search_" + fieldName)).SelectedItem.Text;
+                string selectedValue = ((ListBox)PlaceHolder2.FindControl("Search_" + fieldName)).SelectedItem != null ? ((ListBox)PlaceHolder2.FindControl("Search_" + fieldName)).SelectedItem.Text : "--Select--";
                 if (selectedValue != "--Select--")
                 {
                     SQL += " AND " + fieldName + " = '" + selectedValue.Replace("'", "''") + "'";
