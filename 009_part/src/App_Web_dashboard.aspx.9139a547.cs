@@ -104,38 +104,17 @@ public partial class Dashboard : MyDataPage
         if (ds.Tables.Count > 0)
         {
             string script = "Logs";
-            // Grids whose result set is empty are bound to the empty table, so they do not keep
-            // whatever they showed before.
-            if (ds.Tables[0].Rows.Count > 0)
-            {
-                grdLogDetailsData.DataSource = ds.Tables[0];
-                grdLogDetailsData.DataBind();
-            }
-            else { grdLogDetailsData.DataSource = ds.Tables[0]; grdLogDetailsData.DataBind(); }
-            if (ds.Tables[1].Rows.Count > 0)
-            {
-                grdLogDetailsData2.DataSource = ds.Tables[1];
-                grdLogDetailsData2.DataBind();
-            }
-            else { grdLogDetailsData2.DataSource = ds.Tables[1]; grdLogDetailsData2.DataBind(); }
-            if (ds.Tables[2].Rows.Count > 0)
-            {
-                grdLogDetailsData3.DataSource = ds.Tables[2];
-                grdLogDetailsData3.DataBind();
-            }
-            else { grdLogDetailsData3.DataSource = ds.Tables[2]; grdLogDetailsData3.DataBind(); }
-            if (ds.Tables[3].Rows.Count > 0)
-            {
-                grdLogDetailsData4.DataSource = ds.Tables[3];
-                grdLogDetailsData4.DataBind();
-            }
-            else { grdLogDetailsData4.DataSource = ds.Tables[3]; grdLogDetailsData4.DataBind(); }
-            if (ds.Tables[4].Rows.Count > 0)
-            {
-                grdTLViwsDetails.DataSource = ds.Tables[4];
-                grdTLViwsDetails.DataBind();
-            }
-            else { grdTLViwsDetails.DataSource = ds.Tables[4]; grdTLViwsDetails.DataBind(); }
+            // Every grid is bound, to an empty table too, so none keeps what it showed before.
+            grdLogDetailsData.DataSource = ds.Tables[0];
+            grdLogDetailsData.DataBind();
+            grdLogDetailsData2.DataSource = ds.Tables[1];
+            grdLogDetailsData2.DataBind();
+            grdLogDetailsData3.DataSource = ds.Tables[2];
+            grdLogDetailsData3.DataBind();
+            grdLogDetailsData4.DataSource = ds.Tables[3];
+            grdLogDetailsData4.DataBind();
+            grdTLViwsDetails.DataSource = ds.Tables[4];
+            grdTLViwsDetails.DataBind();
             // A fresh GUID as the key means the same script can be registered again on each
             // postback without being dropped as a duplicate, so the pop-up opens every time.
             ScriptManager.RegisterClientScriptBlock(this, GetType(), Guid.NewGuid().ToString("N"), "openModal('" + script + "','');", true);

@@ -77,59 +77,19 @@ public partial class QA_TL1 : System.Web.UI.Page
         {
             String script = "Logs";
 
-            if (ds.Tables[0].Rows.Count > 0)
-            {
-                grdLogDetailsData.DataSource = ds.Tables[0];
-                grdLogDetailsData.DataBind();
-            }
-            else
-            {
-                grdLogDetailsData.DataSource = null;
-                grdLogDetailsData.DataBind();
-            }
+            grdLogDetailsData.DataSource = ds.Tables[0];
+            grdLogDetailsData.DataBind();
             // Tables 1 to 4 are indexed without checking the table count. The procedure must
             // return at least five result sets whenever it returns any. A table with no rows
-            // clears that grid.
-            if (ds.Tables[1].Rows.Count > 0)
-            {
-                grdLogDetailsData2.DataSource = ds.Tables[1];
-                grdLogDetailsData2.DataBind();
-            }
-            else
-            {
-                grdLogDetailsData2.DataSource = null;
-                grdLogDetailsData2.DataBind();
-            }
-            if (ds.Tables[2].Rows.Count > 0)
-            {
-                grdLogDetailsData3.DataSource = ds.Tables[2];
-                grdLogDetailsData3.DataBind();
-            }
-            else
-            {
-                grdLogDetailsData3.DataSource = null;
-                grdLogDetailsData3.DataBind();
-            }
-            if (ds.Tables[3].Rows.Count > 0)
-            {
-                grdLogDetailsData4.DataSource = ds.Tables[3];
-                grdLogDetailsData4.DataBind();
-            }
-            else
-            {
-                grdLogDetailsData4.DataSource = null;
-                grdLogDetailsData4.DataBind();
-            }
-            if (ds.Tables[4].Rows.Count > 0)
-            {
-                grdTLViwsDetails.DataSource = ds.Tables[4];
-                grdTLViwsDetails.DataBind();
-            }
-            else
-            {
-                grdTLViwsDetails.DataSource = null;
-                grdTLViwsDetails.DataBind();
-            }
+            // empties that grid.
+            grdLogDetailsData2.DataSource = ds.Tables[1];
+            grdLogDetailsData2.DataBind();
+            grdLogDetailsData3.DataSource = ds.Tables[2];
+            grdLogDetailsData3.DataBind();
+            grdLogDetailsData4.DataSource = ds.Tables[3];
+            grdLogDetailsData4.DataBind();
+            grdTLViwsDetails.DataSource = ds.Tables[4];
+            grdTLViwsDetails.DataBind();
 
             // The modal is opened only after all the grids are bound. A fresh Guid key means the
             // script is registered again on every postback instead of being dropped as a

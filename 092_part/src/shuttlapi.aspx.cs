@@ -200,7 +200,6 @@ public partial class rendaro : MyDataPage
 
 
                         //Phone/Alternatnate no not in Database
-                        int iPrimaryPhoneCount = FunctionClassObj.ExecuteScalar("SELECT COUNT(Master_Id) FROM Process_" + Pid + "_Master WHERE Primary_Phone='" + pf.Primary_Phone.Replace("'", "''") + "'");
                         {
                             if (FunctionClassObj.ExecuteScalar("SELECT COUNT(Master_Id) FROM Process_" + Pid + "_Master WHERE Alternatenumber='" + pf.Primary_Phone.Replace("'", "''") + "'") > 0)
                             {
