@@ -75,7 +75,7 @@ public partial class testdial : System.Web.UI.Page
 
     public void SendMail(string emailTo, string sDisplayName ,string emailFrom, string subject, string content, string emailServer, bool isPasswordRequired, string userName, string password, string smtpPort, bool enableSsl)
     {
-        ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+        ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
         string strResult = "";
         try
         {
@@ -138,7 +138,7 @@ public partial class testdial : System.Web.UI.Page
 
 
                 System.Net.Mail.MailMessage m = new System.Net.Mail.MailMessage();
-                m.To.Add(emailTo);
+                m.To.Add(emailTo.Replace(';', ','));
                 m.From = new System.Net.Mail.MailAddress(emailFrom, sDisplayName);
                 m.Subject = subject;
                 m.Body = content;
@@ -174,7 +174,7 @@ public partial class testdial : System.Web.UI.Page
         {
             if (!string.IsNullOrEmpty(emailServer))
             {
-                ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
                 System.Net.Mail.MailMessage objMessage = new System.Net.Mail.MailMessage();
                 objMessage.To.Add(emailTo); //to what address
                 objMessage.From = new System.Net.Mail.MailAddress(emailFrom);
@@ -217,7 +217,7 @@ public partial class testdial : System.Web.UI.Page
             HyperLink hlink =
             (HyperLink)e.Row.FindControl("lnk");
 
-            hlink.NavigateUrl = "http://maps.google.com/maps?q=" + dt.Rows[e.Row.RowIndex]["Longitude"].ToString() + "," + dt.Rows[e.Row.RowIndex]["Latitude"].ToString();
+            hlink.NavigateUrl = "http://maps.google.com/maps?q=" + DataBinder.Eval(e.Row.DataItem, "Latitude").ToString() + "," + DataBinder.Eval(e.Row.DataItem, "Longitude").ToString();
 
 
 
@@ -234,7 +234,7 @@ public partial class testdial : System.Web.UI.Page
 
             var request = (HttpWebRequest)WebRequest.Create("https://localhost/test.aspx");
             request.ServerCertificateValidationCallback = CertificateValidationCallBack;
-            ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+            ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
 
             var cert = Server.MapPath("client.pfx");
             byte[] certData = System.IO.File.ReadAllBytes(cert);
@@ -251,7 +251,7 @@ public partial class testdial : System.Web.UI.Page
 
             var stream = response.GetResponseStream();
 
-            using (var fileStream = System.IO.File.Create("copy.html"))
+            using (var fileStream = System.IO.File.Create(Server.MapPath("copy.html")))
             {
                 stream.CopyTo(fileStream);
             }
@@ -290,7 +290,7 @@ public partial class testdial : System.Web.UI.Page
 
         var stream = response.GetResponseStream();
 
-        using (var fileStream = System.IO.File.Create("copy.html"))
+        using (var fileStream = System.IO.File.Create(Server.MapPath("copy.html")))
         {
             stream.CopyTo(fileStream);
         }
@@ -316,7 +316,7 @@ public partial class testdial : System.Web.UI.Page
             {
                 foreach (System.Security.Cryptography.X509Certificates.X509ChainStatus status in chain.ChainStatus)
                 {
-                    // Self-signed certificates with an untrusted root are valid. 
+                    // Self-signed certificates with an untrusted root are skipped here. 
                     if ((certificate.Subject == certificate.Issuer) &&
                        (status.Status == System.Security.Cryptography.X509Certificates.X509ChainStatusFlags.UntrustedRoot))
                     {
@@ -334,9 +334,9 @@ public partial class testdial : System.Web.UI.Page
                 }
             }
 
-            // When processing reaches this line, the only errors in the certificate chain are 
-            // untrusted root errors for self-signed certificates, so return true.
-            return true;
+            // When processing reaches this line, the certificate chain still has errors 
+            // and is not trusted, so return false.
+            return false;
         }
         else
         {
