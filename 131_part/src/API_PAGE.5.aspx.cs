@@ -268,7 +268,7 @@ public partial class API_PAGE1 : API_PAGE
                     string pid = dtProcess.Rows[i]["pid"].ToString();
                     for (int k = 0; k < PhoneNumbers.Length; k++)
                     {
-                        FunctionClassObj.ExecuteCommand("UPDATE  process_" + pid + "_master  SET IsDNC=1,SAN_DNC=1  WHERE Phone_No='" + PhoneNumbers[k].ToString() + "'");
+                        FunctionClassObj.ExecuteCommand("UPDATE  process_" + pid + "_master  SET IsDNC=1,SAN_DNC=1  WHERE Phone_No='" + PhoneNumbers[k].Trim() + "'");
                     }
                 }
                 SetResponse(obj.phone_number + "NUMBERS Inserted Successfully", "DNC000", obj.refno);
@@ -319,7 +319,7 @@ public partial class API_PAGE1 : API_PAGE
                     for (int k = 0; k < PhoneNumbers.Length; k++)
                     {
                         FunctionClassObj.ExecuteCommand("UPDATE process_" + pid + "_master SET IsDNC=0,SAN_DNC=0 " +
-                     "WHERE Phone_No='" + PhoneNumbers[k].ToString() + "'");
+                     "WHERE Phone_No='" + PhoneNumbers[k].Trim() + "'");
                     }
                 }
                 SetResponse(obj.phone_number + "NUMBERS Inserted Successfully", "DNC000", obj.refno);
