@@ -19,7 +19,7 @@ public partial class API_PAGE1 : API_PAGE
             }
             else
             {
-                if (FunctionClassObj.ExecuteScalarString("SELECT Disable FROM Admin_Agent_Master WHERE Agent_Name ='" + SqlEscape(ObjLogin_Other_Process.user.ToString().Trim()) + "'") == "0")
+                if (FunctionClassObj.ExecuteScalarString("SELECT COUNT(*) FROM Admin_Agent_Master WHERE Agent_Name ='" + SqlEscape(ObjLogin_Other_Process.user.ToString().Trim()) + "' and Disable = 0") == "0")
                 {
                     SetResponse("Agent '" + ObjLogin_Other_Process.user.ToString() + "' is not a Active User, Please Contact Administrator", "LI004", ObjLogin_Other_Process.refno);
                 }
@@ -238,6 +238,11 @@ public partial class API_PAGE1 : API_PAGE
                 {
                     PID = FunctionClassObj.ExecuteScalarString("select pid from Process where process_name='" + SqlEscape(ObjBatchID_Status.Process) + "'");
 
+                    if (string.IsNullOrEmpty(PID))
+                    {
+                        SetResponse("Process does not exists", "2001", ObjBatchID_Status.refno);
+                        return;
+                    }
                     if (FunctionClassObj.ExecuteScalar("select count(1) from File_" + PID + "_Master where SUBSTRING(File_Name, 1, LEN(File_Name)-3)='" + SqlEscape(ObjBatchID_Status.batch_id) + "'") > 0)
                     {
                         File_id = FunctionClassObj.ExecuteScalarString("select file_id from File_" + PID + "_Master where SUBSTRING(File_Name, 1, LEN(File_Name)-3)='" + SqlEscape(ObjBatchID_Status.batch_id) + "'");
