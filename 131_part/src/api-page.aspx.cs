@@ -78,7 +78,7 @@ public partial class API_PAGE1 : API_PAGE
                 return;
             }
             Password = FunctionClassObj.GetHash(getModify.password.ToString().Replace("'", "''"));
-            string REF = FunctionClassObj.ExecuteScalarString("SELECT Agent_Name FROM Admin_Agent_Master WHERE Agent_Name='" + SqlEscape(getModify.agent_name) + "'");
+            string REF = FunctionClassObj.ExecuteScalarString("SELECT Agent_Name FROM Admin_Agent_Master WHERE Agent_Name='" + SqlEscape(getModify.agent_name) + "' and Emp_code='" + SqlEscape(getModify.user) + "'");
 
             if (REF == "")
             {
