@@ -55,7 +55,7 @@ public partial class API_PAGE1 : API_PAGE
                 return;
             }
 
-            if (FunctionClassObj.ExecuteScalar("SELECT count(*) from Admin_Extention_Master where Agent_name ='" + EscapeSqlValue(AgentServicingMarketingModel.user) + "' and CRM_State = 'Idle'") <= 0)
+            if (FunctionClassObj.ExecuteScalar("SELECT count(*) from Admin_Extention_Master where Agent_name ='" + EscapeSqlValue(sAgentName) + "' and CRM_State = 'Idle'") <= 0)
             {
                 SetResponse("Requested Agent is not in IDLE state", "CL004", AgentServicingMarketingModel.refno);
                 return;
@@ -236,7 +236,7 @@ public partial class API_PAGE1 : API_PAGE
             respobj.PROCESS = sPcsId;
             respobj.refno = AgentServicingMarketingModel.refno;
 
-            SetResponse("Success", "IN002", "200");
+            SetResponse(respobj);
 
         }
 
