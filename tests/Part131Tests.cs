@@ -25,4 +25,15 @@ public class Part131Tests
                        new SqlParameter("@a", agent), new SqlParameter("@e", ext));
         }
     }
+
+    // INSERTRECORD (api_page.10.aspx.cs) is built into API_PAGE, whose page serves it without the licence check.
+    [Fact]
+    public void InsertRecordTakesARecordWithoutTheOptionalKeys()
+    {
+        Part011Tests.Process1Tables();
+        var phone = "98131" + Random.Shared.Next(10000, 99999);
+        var json = new Site().PostJson("API_PAGE.aspx?RequestFor=INSERTRECORD", "{\"Process_ID\":\"1\",\"Campaign_ID\":\"1\",\"phoneNo\":\"" + phone + "\",\"SrNo\":\"0\",\"IsFileWise\":\"0\"}");
+        Assert.Equal("{\"Response_Code\":\"200\",\"Response_Data\":\"Success\"}", json);
+        Assert.Equal(1, Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM Campaign_1_Mapping c JOIN Process_1_Master m ON m.Master_Id = c.Customer_Id WHERE m.Phone_No = @p AND c.Campaign_Id = 1", new SqlParameter("@p", phone))));
+    }
 }

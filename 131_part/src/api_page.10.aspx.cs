@@ -34,11 +34,11 @@ public partial class API_PAGE : System.Web.UI.Page, System.Web.SessionState.IReq
                 CampaignId = jObj["Campaign_ID"].ToString();
                 sPhoneNoField = jObj["phoneNo"].ToString();
                 iSrNo = Convert.ToInt32(jObj["SrNo"]);
-                sUpdateMaster = jObj["updatemaster"].ToString();
-                CallBackDateTime = jObj["CallBackDateTime"].ToString();
-                sFileNameValue = jObj["file_name"].ToString();
-                sCallAgainType = jObj["CallAgainType"].ToString();
-                SetCallBack = jObj["SetCallBack"].ToString();
+                sUpdateMaster = jObj["updatemaster"]?.ToString();
+                CallBackDateTime = jObj["CallBackDateTime"]?.ToString();
+                sFileNameValue = jObj["file_name"]?.ToString();
+                sCallAgainType = jObj["CallAgainType"]?.ToString();
+                SetCallBack = jObj["SetCallBack"]?.ToString();
 
                 string sIsFileWise = jObj["IsFileWise"].ToString();
                 string sFileWiseName = string.Empty, UpdatecontactQueryMaster = string.Empty;
@@ -119,7 +119,7 @@ public partial class API_PAGE : System.Web.UI.Page, System.Web.SessionState.IReq
 
                     if (sPrimaryfield != "")
                     {
-                        sPrimaryvalue = sPrimaryfield.ToString();
+                        sPrimaryvalue = Convert.ToString((object)jObj[sPrimaryfield]).Replace("'", "''");
                     }
                     else
                     {
@@ -249,6 +249,11 @@ public partial class API_PAGE : System.Web.UI.Page, System.Web.SessionState.IReq
                             + " = '" + sPrimaryvalue + "';"
                             + " SELECT @Master_Id = Master_Id FROM Process_" + sProcessIdQuery + "_Master WHERE " + sPrimaryfield + " = '" + sPrimaryvalue + "'; END";
 
+                    }
+                    else
+                    {
+                        UpdatecontactQueryMaster = UpdatecontactQueryMaster
+                            + " ELSE BEGIN SELECT @Master_Id = Master_Id FROM Process_" + sProcessIdQuery + "_Master WHERE " + sPrimaryfield + " = '" + sPrimaryvalue + "'; END";
                     }
 
                     // inserting campaign data
