@@ -94,6 +94,7 @@ public partial class API_PAGE1 : API_PAGE, IRequiresSessionState
                         HttpWebRequest request = (HttpWebRequest)WebRequest.Create(strUrl + dt1.Rows[0]["Extention_No"].ToString() + "&Mob=" + DTCBandIN.Rows[0]["Phone_No"].ToString());
                         request.Method = "GET";
                         HttpWebResponse res = (HttpWebResponse)request.GetResponse();
+                        res.Close();
                        
                         SetResponse<string>("Call placed successfully", "1022", Values_Inputparam.refno);
                         return;
@@ -146,7 +147,7 @@ public partial class API_PAGE1 : API_PAGE, IRequiresSessionState
                 SetResponse<string>("Invalid Username or Password", "LI003", Values_Inputparam.refno);
                 return;
             }
-            else if (FunctionClassObj.ExecuteScalarString("SELECT Disable FROM Admin_Agent_Master WHERE Agent_Name ='" + Values_Inputparam.username.ToString().Trim().Replace("'", "''") + "'") == "0")
+            else if (FunctionClassObj.ExecuteScalarString("SELECT COUNT(*) FROM Admin_Agent_Master WHERE Agent_Name ='" + Values_Inputparam.username.ToString().Trim().Replace("'", "''") + "' and Disable = 0") == "0")
             {
                 SetResponse<string>("Agent '" + Values_Inputparam.username.ToString() + "' is not a Active User, Please Contact Administrator", "LI004", Values_Inputparam.refno);
                 return;
