@@ -387,7 +387,7 @@ public partial class API_PAGE1 : API_PAGE
 
             var splitted = campaign.Split(',');
 
-            FunctionClassObj.ExecuteCommand("Update Admin_Extention_Master SET SrNo = 0,rec_file_name = NULL,DID_No=NULL,LastIVRDigit=NULL,dial_time=null,PBX_COMMAND='REDIRECT " + ivr.Replace("'", "''") + "' WHERE Extention_No in (select Extention_No from Admin_Extention_Master where Agent_Name='" + mystuff.agent_id.Replace("'", "''") + "') ");
+            FunctionClassObj.ExecuteCommand("Update Admin_Extention_Master SET SrNo = 0,rec_file_name = NULL,DID_No=NULL,LastIVRDigit=NULL,dial_time=null,PBX_COMMAND='REDIRECT " + ivr.Replace("'", "''") + "' WHERE Extention_No in (select Extention_No from Admin_Extention_Master where Agent_Name='" + agent.Replace("'", "''") + "') ");
 
             DisposeCall(pid, "", mystuff.disposition, campaign, primary_Key_Name, primary_Key_Value, mystuff.type, ivr, mystuff.mobile_number);
 
