@@ -117,6 +117,11 @@ public partial class API_PAGE1 : API_PAGE, System.Web.SessionState.IRequiresSess
                 return;
             }
             DataTable dtprocess = FunctionClassObj.GetData("select Primary_Key_Field,pid from process WHERE process_name='" + EscapeSqlValue(Convert.ToString(data.process)) + "'");
+            if (dtprocess.Rows.Count == 0)
+            {
+                SetResponse("Process not exist!!", "2001", data.refno);
+                return;
+            }
             string key = dtprocess.Rows[0]["Primary_Key_Field"].ToString();
             convoxid_process = dtprocess.Rows[0]["pid"].ToString();
             string phoneno = string.Empty;
