@@ -83,6 +83,7 @@ public partial class API_PAGE1 : API_PAGE
                             return;
                         }
                     }
+                    SetResponse<string>("BREAK ADDED Successfully!!!", "BR000", CLS_get_ADDBREAKObj.refno);
                 }
                 else
                 {
