@@ -208,12 +208,12 @@ public partial class API_PAGE1 : API_PAGE
                 SetResponse<string>("No extention is given to this user", "1004", classobj.refno);
                 return;
             }
-            if (FunctionClassObj.ExecuteScalar("select count(*) from Admin_Extention_Master where Agent_Name='" + classobj.user.Replace("'", "''") + "'") <= 0)
+            if (FunctionClassObj.ExecuteScalar("select count(*) from Admin_Extention_Master where Agent_Name='" + Agent_Name.Replace("'", "''") + "'") <= 0)
             {
                 SetResponse<string>("Agent not Login", "LTOP001", classobj.refno);
                 return;
             }
-            if (FunctionClassObj.ExecuteScalar("select count(*) from Admin_Extention_Master where Agent_Name='" + classobj.user.Replace("'", "''") + "' and State in ('Idle') ") <= 0)
+            if (FunctionClassObj.ExecuteScalar("select count(*) from Admin_Extention_Master where Agent_Name='" + Agent_Name.Replace("'", "''") + "' and State in ('Idle') ") <= 0)
             {
                 SetResponse<string>("You Cannot Login into Other Process in ONCALL / RINGING / DIALING / WRAPUP / MISSED state", "LTOP002", classobj.refno);
                 return;
