@@ -33,7 +33,7 @@ public partial class API_PAGE1 : API_PAGE
                 SetResponse("Invalid Username or Password", "LI003", LOGINObjList.refno);
                 return;
             }
-            if (FunctionClassObj.ExecuteScalarString("SELECT Disable FROM Admin_Agent_Master WHERE Agent_Name ='" + LOGINObjList.username.ToString().Trim().Replace("'", "''") + "'") == "0")
+            if (FunctionClassObj.ExecuteScalarString("SELECT COUNT(*) FROM Admin_Agent_Master WHERE Agent_Name ='" + LOGINObjList.username.ToString().Trim().Replace("'", "''") + "' and Disable = 0") == "0")
             {
                 SetResponse("Agent '" + LOGINObjList.username.ToString() + "' is not a Active User, Please Contact Administrator", "LI004", LOGINObjList.refno);
                 return;
