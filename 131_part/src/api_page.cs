@@ -97,7 +97,7 @@ public partial class API_PAGE1 : API_PAGE, IRequiresSessionState
 
 
             string agent_id = string.Empty;
-            if (!string.IsNullOrEmpty(Request["data"][i]["agent_id"].ToString()))
+            if (!string.IsNullOrEmpty(Convert.ToString((object)Request["data"][i]["agent_id"])))
             {
                 agent_id = Request["data"][i]["agent_id"].ToString();
                 agent_id = FunctionClassObj.ExecuteScalarString("select Agent_Name from Admin_Agent_Master where Emp_Code='" + agent_id.Replace("'", "''") + "'");
@@ -109,7 +109,7 @@ public partial class API_PAGE1 : API_PAGE, IRequiresSessionState
                 map_to_agent = "1";
             }
 
-            if (!string.IsNullOrEmpty(Request["data"][i]["to_be_called"].ToString()))
+            if (!string.IsNullOrEmpty(Convert.ToString((object)Request["data"][i]["to_be_called"])))
             {
                 to_be_called = Request["data"][i]["to_be_called"].ToString();
             }
@@ -209,6 +209,9 @@ public partial class API_PAGE1 : API_PAGE, IRequiresSessionState
             else
             {
                 SetResponse("Not-Inserted", "400", refno);
+                all_field_seq = string.Empty;
+                QSCriteria = string.Empty;
+                field_seq = string.Empty;
             }
         }
 
