@@ -91,6 +91,7 @@ public partial class API_PAGE1 : API_PAGE
             if (Primary_Key_Filed != "")
             {
                 master_id = Primary_Key_Filed.ToString();
+                mobile = refobject.mobile_number.Length < 11 ? refobject.mobile_number : FunctionClassObj.SubString(refobject.mobile_number, refobject.mobile_number.Length - 10, 10);
             }
             else
             {
@@ -129,7 +130,7 @@ public partial class API_PAGE1 : API_PAGE
             else
             {
 
-                Primary_Key_Filed = Primary_Key_Filed.ToString();
+                Primary_Key_Filed = "Lead_id";
                 master_id = refobject.Lead_id;
 
                 // GET RECORD
@@ -273,7 +274,7 @@ public partial class API_PAGE1 : API_PAGE
                     string FQLS = @"INSERT INTO Process_" + pid + "_Log(CallType,Agent_name,Master_Id,SrNo,Campaign_Id,Start_Time,End_Time,CallStatus,Extention_No,Phone_No,Crm_unique_Id,Unique_Id)" +
                            @"VALUES('" + refobject.endcall_type.ToString().Replace("'", "''") + "','" + refobject.agent_id.Replace("'", "''") + "'," + FunctionClassObj.StringToInt(dtcontsts.Rows[0]["Master_Id"].ToString()) + "," + FunctionClassObj.StringToInt(dtcontsts.Rows[0]["SrNo"].ToString()) + "," + FunctionClassObj.StringToInt(dtcontsts.Rows[0]["Campaign_Id"].ToString()) + ",'" + time1 + "',GETDATE(),'" + refobject.disposition.ToString().Replace("'", "''") + "','" + refobject.diallerid.ToString().Replace("'", "''") + "','" + refobject.mobile_number.ToString().Replace("'", "''") + "','" + crmunique + "','" + Uniqueid + "');Select Scope_Identity();";
                     string log_id = FunctionClassObj.ExecuteScalarString(FQLS);
-                    FunctionClassObj.ExecuteCommand("update Admin_Extention_Master set pbx_command='HANGUP' where Extention_No='" + refobject.diallerid.Replace("'", "''") + "' and Agent_Name='" + refobject.agent_id.Replace("'", "''") + "'");
+                    FunctionClassObj.ExecuteCommand("update Admin_Extention_Master set pbx_command='HANGUP' where Extention_No='" + refobject.diallerid.Replace("'", "''") + "' and Agent_Name='" + agent_id.Replace("'", "''") + "'");
                     FunctionClassObj.ExecuteCommand("UpdateCRMState 'Break','" + refobject.diallerid.Replace("'", "''") + "','','','" + refobject.agent_id.Replace("'", "''") + "'," + pid + "," + campaign_id + ",'',0,''");
                 }            
             }
