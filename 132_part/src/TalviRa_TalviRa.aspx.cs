@@ -227,9 +227,12 @@ public partial class TalviRa_TalviRa : System.Web.UI.Page
 
 
                         HttpWebRequest request = (HttpWebRequest)System.Net.WebRequest.Create(url);
-                        HttpWebResponse response = (HttpWebResponse)request.GetResponse();
-                        StreamReader sr = new StreamReader(response.GetResponseStream());
-                        string results = sr.ReadToEnd();
+                        string results;
+                        using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
+                        using (StreamReader sr = new StreamReader(response.GetResponseStream()))
+                        {
+                            results = sr.ReadToEnd();
+                        }
 
                         Response.Write("Dial.php Response :" + results);
 
