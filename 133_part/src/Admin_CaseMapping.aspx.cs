@@ -18,7 +18,7 @@ public partial class Admin_CaseMapping : System.Web.UI.Page
         if (!IsPostBack && Request.QueryString["ProcessId"] != null)
         {
             lblMasterId.Text = ToIntText(Request.QueryString["MasterId"].ToString());
-            lblPhoneNo.Text = Request.QueryString["PhoneNo"].ToString();
+            lblPhoneNo.Text = HttpUtility.HtmlEncode(Request.QueryString["PhoneNo"].ToString());
 
             lblProcessId.Text = ToIntText(Request.QueryString["ProcessId"].ToString());
 
