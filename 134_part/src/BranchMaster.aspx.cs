@@ -198,7 +198,7 @@ public class BranchMaster : MyDataPage, IRequiresSessionState
                         {
                             FunctionClassObj.ExecuteCommand
                                 ("UPDATE " + TableName + " SET WeekOff = '" + Week_Off.SelectedItem.Text.Trim().Replace("'", "") +
-                                               "' WHERE Agent_Name = '" + lblUniqueId.Text.Trim().Replace("'", "''") + "'");
+                                               "' WHERE Agent_Name = '" + Agent_Name.SelectedValue.ToString().Replace("'", "''") + "'");
                             AddUserLog("Agent_Name :" + Agent_Name.SelectedItem.Text + "WeekOff : " + Week_Off.SelectedItem.Text + " Edited.");
                         }
                         DisplayMessage("Record saved sucessfully!!");
