@@ -14,13 +14,13 @@ public partial class Admin_ChurnDataDateWise : System.Web.UI.Page
 
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (Session["UserID"] == null)
+        {
+            Response.Redirect("~/Admin/LoginMessage.aspx", true);
+        }
+
         if (!IsPostBack)
         {
-
-            if (Session["UserID"] == null)
-            {
-                Response.Redirect("~/Admin/LoginMessage.aspx", false);
-            }
 
             // The process list holds only open processes this user has rights to, which bounds
             // what the later actions can touch.
