@@ -73,7 +73,7 @@ public partial class Evladex_sbicollection : MyDataPage
         try
         {
             string sLine = "";
-            DataTable dt = FunctionClassObj.GetData("EXEC getISONDATA '2020-06-01','2020-06-18'");
+            DataTable dt = FunctionClassObj.GetData("EXEC getISONDATA '" + FunctionClassObj.DateToMDY(fromdate.Text).Replace("'", "''") + "','" + FunctionClassObj.DateToMDY(todate.Text).Replace("'", "''") + "'");
 
             string ltag = "";
 
