@@ -45,7 +45,7 @@ public partial class SQLServer : System.Web.UI.Page
             {
                 Response.Write("Invalid Mobile No.");
             }
-            else if (FunciotnClassObj.ExecuteScalar("SELECT COUNT(*) FROM Process_" + ProcessId + "_Master WHERE Phone_No='" + Request.QueryString["PhoneNo"].ToString().Replace("'", "''") + "'") > 0)
+            else if (FunciotnClassObj.ExecuteScalar("SELECT COUNT(*) FROM Process_" + ProcessId + "_Master WHERE Phone_No='" + Request.QueryString["Mobile_No"].ToString().Replace("'", "''") + "'") > 0)
             {
                 Response.Write("Phone No. already exists");
 
@@ -113,9 +113,9 @@ public partial class SQLServer : System.Web.UI.Page
                     strFileId = FunciotnClassObj.ExecuteScalarString(strFileQry);
                 }
 
-                string strQueryString = Server.UrlDecode(Request.Url.Query);
+                string strQueryString = Request.Url.Query;
                 string[] arrQueryString = strQueryString.Substring(1).Split('&');
-                string strPostData = Server.UrlDecode(Request.Form.ToString());
+                string strPostData = Request.Form.ToString();
                 string[] arrPostData = strPostData.Split('&');
 
                 string[] arrData = new string[arrQueryString.Length + arrPostData.Length];
@@ -147,7 +147,7 @@ public partial class SQLServer : System.Web.UI.Page
 
                 foreach (string item in arrData)
                 {
-                    string[] strTempQury = item.Split('=');
+                    string[] strTempQury = SplitPair(item);
                     if (strTempQury.Length > 1)
                     {
                         if (strTempQury[0].ToString().ToUpper() != "MODULE" &&
@@ -180,7 +180,7 @@ public partial class SQLServer : System.Web.UI.Page
 
                     foreach (string item in arrData)
                     {
-                        string[] strTempQury = item.Split('=');
+                        string[] strTempQury = SplitPair(item);
                         if (strTempQury.Length > 1)
                         {
                             if (strTempQury[0].ToString().ToUpper() != "MODULE" &&
@@ -239,7 +239,7 @@ public partial class SQLServer : System.Web.UI.Page
 
                             foreach (string item in arrData)
                             {
-                                string[] strTempQury = item.Split('=');
+                                string[] strTempQury = SplitPair(item);
                                 if (strTempQury.Length > 1)
                                 {
                                     if (strTempQury[0].ToString().ToUpper() != "MODULE" &&
@@ -278,7 +278,17 @@ public partial class SQLServer : System.Web.UI.Page
         }
         catch (Exception exp)
         {
-            Response.Write(exp.Message);
+            Response.Write(HttpUtility.HtmlEncode(exp.Message));
         }
+    }
+
+    private string[] SplitPair(string item)
+    {
+        string[] arrPair = item.Split(new char[] { '=' }, 2);
+        for (int i = 0; i < arrPair.Length; i++)
+        {
+            arrPair[i] = Server.UrlDecode(arrPair[i]);
+        }
+        return arrPair;
     }
 }
