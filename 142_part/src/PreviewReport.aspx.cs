@@ -297,6 +297,7 @@ public partial class cp_PreviewReport : System.Web.UI.Page
     protected void gvLogTable_PageIndexChanging(object sender, GridViewPageEventArgs e)
     {
         gvLogTable.PageIndex = e.NewPageIndex;
+        dtSearch = (DataTable)Session["dtSearch"];
         gvLogTable.DataSource = dtSearch;
         gvLogTable.DataBind();
     }
@@ -412,13 +413,13 @@ public partial class cp_PreviewReport : System.Web.UI.Page
             {
                 sWaveFolderPath = waveFilePath + WaveFolderName + "\\";
             }
-            String[] filePath = Directory.GetFiles(Server.MapPath(sWaveFolderPath), "*" + dtq.Rows[i]["unique_id"].ToString() + "*");
+            String[] filePath = Directory.Exists(Server.MapPath(sWaveFolderPath)) ? Directory.GetFiles(Server.MapPath(sWaveFolderPath), "*" + dtq.Rows[i]["unique_id"].ToString() + "*") : new String[0];
 
             if (filePath.Length <= 0)
             {
                 sWaveFolderPath = @"~\RecordingFiles\" + Process_Recording_Folder.Text + "\\" + WaveFolderName + "\\";
 
-                filePath = Directory.GetFiles(sWaveFolderPath, "*" + dtq.Rows[i]["Unique_Id"].ToString() + "*");
+                filePath = Directory.Exists(Server.MapPath(sWaveFolderPath)) ? Directory.GetFiles(Server.MapPath(sWaveFolderPath), "*" + dtq.Rows[i]["Unique_Id"].ToString() + "*") : new String[0];
             }
             if (filePath.Length <= 0 && Recording_Backup_Path.Text != "")
             {
@@ -437,10 +438,10 @@ public partial class cp_PreviewReport : System.Web.UI.Page
                 {
                     waveFileAdd = fileName.ToString().Substring(fileName.LastIndexOf('\\') + 1);
 
-                    if (!File.Exists(Server.MapPath(@"~\WaveFiles\" + waveFileAdd)))
+                    if (!("," + waveFileDownloadAdd).Contains("," + waveFileAdd + ","))
                     {
 
-                        File.Copy(Server.MapPath(sWaveFolderPath) + "\\" + waveFileAdd, Server.MapPath(@"~\WaveFiles\" + waveFileAdd), true);
+                        File.Copy(fileName, Server.MapPath(@"~\WaveFiles\" + waveFileAdd), true);
                         if (File.Exists(Server.MapPath(@"~\WaveFiles\" + waveFileAdd)))
                         {
                             waveFileDownloadAdd = waveFileDownloadAdd + waveFileAdd + ",";
@@ -509,13 +510,13 @@ public partial class cp_PreviewReport : System.Web.UI.Page
 
                 if (dtCol.ColumnName.ToLower() == "log_id" || dtCol.ColumnName.ToLower() == "logid")
                 {
-                    logId = FunciotnClassObj.StringToInt(dtSearch.Rows[e.NewEditIndex][dtCol.ColumnName].ToString());
+                    logId = FunciotnClassObj.StringToInt(dtSearch.Rows[gvLogTable.PageIndex * gvLogTable.PageSize + e.NewEditIndex][dtCol.ColumnName].ToString());
                     logIdF = true;
                 }
 
                 if (dtCol.ColumnName.ToLower() == "phoneno" || dtCol.ColumnName.ToLower() == "phone_no" || dtCol.ColumnName.ToLower() == "primary no")
                 {
-                    phoneNoF = dtSearch.Rows[e.NewEditIndex][dtCol.ColumnName].ToString();
+                    phoneNoF = dtSearch.Rows[gvLogTable.PageIndex * gvLogTable.PageSize + e.NewEditIndex][dtCol.ColumnName].ToString();
                     phnoF = true;
                 }
             }
@@ -564,13 +565,13 @@ public partial class cp_PreviewReport : System.Web.UI.Page
 
                 if (dtCol.ColumnName.ToLower() == "log_id" || dtCol.ColumnName.ToLower() == "logid")
                 {
-                    logId = FunciotnClassObj.StringToInt(dtSearch.Rows[e.RowIndex][dtCol.ColumnName].ToString());
+                    logId = FunciotnClassObj.StringToInt(dtSearch.Rows[gvLogTable.PageIndex * gvLogTable.PageSize + e.RowIndex][dtCol.ColumnName].ToString());
                     logIdF = true;
                 }
 
                 if (dtCol.ColumnName.ToLower() == "phoneno" || dtCol.ColumnName.ToLower() == "phone_no" || dtCol.ColumnName.ToLower() == "primary no")
                 {
-                    phoneNoF = dtSearch.Rows[e.RowIndex][dtCol.ColumnName].ToString();
+                    phoneNoF = dtSearch.Rows[gvLogTable.PageIndex * gvLogTable.PageSize + e.RowIndex][dtCol.ColumnName].ToString();
                     phnoF = true;
                 }
             }
