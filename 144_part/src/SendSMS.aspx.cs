@@ -61,7 +61,7 @@ public partial class SendSMS : System.Web.UI.Page
                 
                 primaryRow["Field_Description"] = "Primary Phone No";
                 primaryRow["Field_Value"] = phone_no;
-                primaryRow["Field_Value_Hid"] = "******" + phone_no.Substring(phone_no.Length-4);
+                primaryRow["Field_Value_Hid"] = (phone_no ?? "").Length >= 4 ? "******" + phone_no.Substring(phone_no.Length-4) : "******";
                 primaryRow["Send_SMS"] = true;
                 PhoneNoDT.Rows.InsertAt(primaryRow, 0);
 
@@ -198,7 +198,7 @@ public partial class SendSMS : System.Web.UI.Page
             Selected = (CheckBox)GridView1.Rows[i].Cells[2].FindControl("chkSend_SMS");
             chkSelected = (Selected != null ? Selected.Checked : false);
             if (chkSelected)
-                System.Web.UI.ScriptManager.RegisterClientScriptBlock(this, GetType(), wPMsg, "window.open('https://wa.me/91" + FunciotnClassObj.StringToDecimal(GridView1.Rows[i].Cells[1].Text).ToString() + "?text=" + Uri.EscapeDataString(wPMsg) + "','CustomizeURL','channelmode=yes,resizable=yes,titlebar=yes,scrollbars=yes,height=400,width=350')", true);
+                System.Web.UI.ScriptManager.RegisterClientScriptBlock(this, GetType(), wPMsg + "_" + i.ToString(), "window.open('https://wa.me/91" + FunciotnClassObj.StringToDecimal(GridView1.Rows[i].Cells[1].Text).ToString() + "?text=" + Uri.EscapeDataString(wPMsg) + "','CustomizeURL" + i.ToString() + "','channelmode=yes,resizable=yes,titlebar=yes,scrollbars=yes,height=400,width=350')", true);
         }
     }
 
@@ -284,7 +284,7 @@ public partial class SendSMS : System.Web.UI.Page
                 else
                     sApi = string.Format(APIString, phoneNo, SMS);
 
-                System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Ssl3 | System.Net.SecurityProtocolType.Tls | System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls12;
+                System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls | System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls12;
                 HttpWebRequest oRequest = (HttpWebRequest)WebRequest.Create(sApi);
                 HttpWebResponse oWebResponse = (HttpWebResponse)oRequest.GetResponse();
                 sReader = new StreamReader(oWebResponse.GetResponseStream());
@@ -341,7 +341,7 @@ public partial class SendSMS : System.Web.UI.Page
                 else
                     sApi = string.Format(APIString, phoneNo, SMS, scheduleDateTime);
 
-                System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Ssl3 | System.Net.SecurityProtocolType.Tls | System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls12;
+                System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls | System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls12;
                 HttpWebRequest oRequest = (HttpWebRequest)WebRequest.Create(sApi);
                 HttpWebResponse oWebResponse = (HttpWebResponse)oRequest.GetResponse();
                 sReader = new StreamReader(oWebResponse.GetResponseStream());
