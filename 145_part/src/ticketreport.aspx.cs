@@ -52,7 +52,7 @@ public partial class TicketReport : MyDataPage
             sbWhere.Append("&TicketId=" + FunctionClassObj.StringToInt(Ticket_Id.Text));
 
         if (!String.IsNullOrEmpty(Email_From.Text))
-            sbWhere.Append("&FromEmail=" + Email_From.Text.Replace("'", "").Trim());
+            sbWhere.Append("&FromEmail=" + HttpUtility.UrlEncode(Email_From.Text.Replace("'", "").Trim()).Replace("%40", "@"));
 
         if (FunctionClassObj.IsDate(From_Date.Text.Trim()) == true)
             sbWhere.Append("&FromDate=" + FunctionClassObj.ConvertMdy(From_Date.Text.Trim()) + " " + ddlFromhh.SelectedValue + ":" + ddlfrommm.SelectedValue);
@@ -62,12 +62,12 @@ public partial class TicketReport : MyDataPage
 
         // "--Select--" is the placeholder value; any other selection is sent as the agent filter.
         if (Agent_Name.SelectedValue != "--Select--")
-            sbWhere.Append("&AgentName=" + Agent_Name.SelectedValue);       
+            sbWhere.Append("&AgentName=" + HttpUtility.UrlEncode(Agent_Name.SelectedValue).Replace("'", "%27"));       
 
         AddUserLog("Ticket Report Generated : " + rdoReportType.SelectedValue);
-        // The report window receives every filter as a query-string pair; the value in each pair
-        // is not URL-encoded, so an "&" or "'" in a selected value changes the URL or the script
-        // string.
+        // The report window receives every filter as a query-string pair; the email and agent
+        // values are URL-encoded so that an "&" or "'" in them does not change the URL or the
+        // script string.
         ScriptManager.RegisterClientScriptBlock(this, GetType(), "Script0", "window.open('../TicketReports/Report.aspx?Report=" + rdoReportType.SelectedValue + sbWhere.ToString() + "','TicketReport','channelmode=yes,resizable=yes,titlebar=no,scrollbars=yes')", true);
     }
     protected void btnReset_Click(object sender, EventArgs e)
