@@ -394,12 +394,18 @@ public partial class QA_QualityPageMaster : MyDataPage
 						FunctionClassObj.ExecuteCommand(strInsert);
 						SaveRecord();
 						FunctionClassObj.ExecuteCommand("Exec QA_column_add '" + Process_Name.SelectedValue + "'");
+						txtUserId.Text = Process_Name.SelectedValue;
 
 					}
 					else
 					{
 						string strcallstatus = GetMultiSelectList(ref ddlDisposition);
 						string strsubcallstatus = GetMultiSelectList(ref ddlsubDisposition);
+						if (Process_Name.SelectedValue != txtUserId.Text)
+						{
+							Master.DisplayError("Process Name cannot be changed in Edit mode.");
+							return;
+						}
 						string strUpdate = "Update  QA_Page_Master1 set Process_id=" + FunctionClassObj.StringToInt(Process_Name.SelectedValue) + "," +
 						"isparameterwisefatal='" + chkisparameterwisefatal.Checked + "',Callstatus='" + strcallstatus + "', " +
 						"SubCallStatus= '" + strsubcallstatus + "',QAProcess_ID= '" + txtQAID.Text.Trim().Replace("'", "''") + "', " +
@@ -1088,7 +1094,7 @@ public partial class QA_QualityPageMaster : MyDataPage
 
 		string subdispo = "";
 		subdispo = GetMultiSelectListString(ref ddlDisposition);
-		if (ddlDisposition.SelectedIndex > 0)
+		if (ddlDisposition.SelectedIndex >= 0)
 		{
 			BindListBoxSubDispo(ref ddlsubDisposition, "select distinct Sub_Dispositions, Sub_Dispositions from CallStatus where  Sub_Dispositions is not null and Sub_Dispositions !='' and  pid  = '" + Process_Name.SelectedValue + "' and Call_Status in (" + subdispo + ")");
 		}
@@ -1173,7 +1179,7 @@ public partial class QA_QualityPageMaster : MyDataPage
 					Master.DisplayError("Max Attemp is Required.");
 					return false;
 				}
-				if (textBox.Text == "" || ddldispo.SelectedValue == "0" || ddlsub.SelectedValue == "0" || DropDownList2.SelectedValue == "0")
+				if (textBox.Text == "" || ddldispo.SelectedValue == "0" || ddlsub.SelectedIndex == 0 || DropDownList2.SelectedValue == "0")
 				{
 					Master.DisplayError("Required.");
 					return false;
