@@ -112,11 +112,11 @@ public partial class Radiate_InsertRecord : MyDataPage, IRequiresSessionState
                                 strLEAP_AUTH_ID = APIRecordlist[i].LEAP_AUTH_ID;
                                 if (APIRecordlist[i].Primary_Mobile == "")
                                 {
-                                Response.Write("Primary_Mobile Required");
+                                throw new Exception("Primary_Mobile Required");
                                 }
                                 else if (!FunctionClassObj.IsPhoneNo(APIRecordlist[i].Primary_Mobile))
                                 {
-                                Response.Write("Invalid Phone No.");
+                                throw new Exception("Invalid Phone No.");
                                 }
                                 else
                                 {
@@ -131,11 +131,11 @@ public partial class Radiate_InsertRecord : MyDataPage, IRequiresSessionState
                                     string InsertQuery = "INSERT INTO Radiate_Live_Data (SAN_InsertDate,Phone_No,USER_NAME,TITLE,DESCRIPTION,LEAP_AUTH_ID,GLUSR_USR_ID," +
                                      "S_Mobile,Secondary_Mobile,LEAD_TYPE,SKILL_GROUP";
 
-                                    string names = ") VALUES(GETDATE(),'" + sPhoneNo.Replace("'", "''") + "','" + APIRecordlist[i].USER_NAME.Replace("'", "''")
-                                        + "','" + APIRecordlist[i].TITLE.Replace("'", "''") + "','" + APIRecordlist[i].DESCRIPTION.Replace("'", "''")
+                                    string names = ") VALUES(GETDATE(),'" + sPhoneNo.Replace("'", "''") + "','" + (APIRecordlist[i].USER_NAME ?? "").Replace("'", "''")
+                                        + "','" + (APIRecordlist[i].TITLE ?? "").Replace("'", "''") + "','" + (APIRecordlist[i].DESCRIPTION ?? "").Replace("'", "''")
 
-                                        + "','" + APIRecordlist[i].LEAP_AUTH_ID.Replace("'", "''") + "','" + APIRecordlist[i].GLUSR_USR_ID.Replace("'", "''")
-                                        + "','" + APIRecordlist[i].S_Mobile.Replace("'", "''") + "','" + APIRecordlist[i].Secondary_Mobile.Replace("'", "''")
+                                        + "','" + APIRecordlist[i].LEAP_AUTH_ID.Replace("'", "''") + "','" + (APIRecordlist[i].GLUSR_USR_ID ?? "").Replace("'", "''")
+                                        + "','" + (APIRecordlist[i].S_Mobile ?? "").Replace("'", "''") + "','" + (APIRecordlist[i].Secondary_Mobile ?? "").Replace("'", "''")
                                         + "','" + (APIRecordlist[i].LEAD_TYPE ?? "").Replace("'", "''")
                                         + "','" + (APIRecordlist[i].SKILL_GROUP ?? "").Replace("'", "''")
 
