@@ -80,6 +80,7 @@ public partial class Evladex_phoneonsmsapi : System.Web.UI.Page
                         }
                     }
                 }
+                Response.Write("FAIL");
             }
             catch (Exception ex)
             {
