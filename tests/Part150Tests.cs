@@ -26,4 +26,17 @@ public class Part150Tests
 
         Assert.Equal("ToDate is not a date", (string)JArray.Parse(new Site().Get($"Radiate/RadiateGetDetails.aspx?FromDate={day}&ToDate=31-12&PhoneNo=9800011111"))[0]["status"]);
     }
+
+    [Fact]
+    public void ACallIsFoundByTheUsersRegistrationId()
+    {
+        int logId = Part102Tests.CallLog("9800011112", "Interested", "tuser_reg_id varchar(50)");
+        string reg = "U" + logId;
+        Site.Query("UPDATE Process_1_Master SET tuser_reg_id = @r WHERE Master_Id = (SELECT Master_Id FROM Process_1_Log WHERE Log_Id = @id); INSERT INTO CDR (Start_Time, Phone_No, durn, cCrm_unique_ID, rec_file) SELECT GETDATE(), '9800011112', 30, Crm_unique_ID, 'u1.wav' FROM Process_1_Log WHERE Log_Id = @id",
+            new SqlParameter("@r", reg), new SqlParameter("@id", logId));
+        string day = DateTime.Now.ToString("yyyy-MM-dd");
+
+        var calls = JArray.Parse(new Site().Get($"Radiate/RadiateGetDetails.aspx?FromDate={day}&ToDate={day}&UserId={reg}"));
+        Assert.Equal("Interested", (string)calls.Single(c => (string)c["Id"] == logId.ToString())["call_disposition"]);
+    }
 }

@@ -75,7 +75,7 @@ public partial class Radiate_RadiateGetDetails : System.Web.UI.Page
                 }
                 else
                 {
-                    DtablePhone = FunctionClassObj.GetData("SELECT master_Id,Phone_No,tuser_reg_id FROM Process_" + PId + "_Master Where Phone_NO='" + Request.QueryString["UserId"].ToString().Replace("'", "''") + "'");
+                    DtablePhone = FunctionClassObj.GetData("SELECT master_Id,Phone_No,tuser_reg_id FROM Process_" + PId + "_Master Where tuser_reg_id='" + Request.QueryString["UserId"].ToString().Replace("'", "''") + "'");
                 }
 
                 if (DtablePhone.Rows.Count > 0)
