@@ -108,6 +108,7 @@ public partial class DynamicAppAPI : System.Web.UI.Page, IRequiresSessionState
     {
         DataTable dt = FunctionClassObj.GetData("SELECT Account_Id,Email_Template.Email_Content,Email_Template.Email_Subject,Email_Disposition.Other_Email,Email_Disposition.Send_To_Client,Email_Disposition.Default_Email_Field,Email_Disposition.Send_To_Branch,Other_Field,Other_Field_Value,Email_Template.Email_Template_Id FROM Email_Template JOIN Email_Disposition ON Email_Disposition.Email_Template_ID = Email_Template.Email_Template_ID WHERE Call_Status = '" + (Disposition ?? "").Replace("'", "''") + "' AND Pid = " + FunctionClassObj.StringToInt(ProcessId));
         bool istrue = false;
+        DataTable dtfiltered = dt.Clone();
         for (int i = 0; i < dt.Rows.Count; i++)
         {
             try
@@ -121,7 +122,7 @@ public partial class DynamicAppAPI : System.Web.UI.Page, IRequiresSessionState
                         string value = dtData.Rows[0][OtherField].ToString();
                         if (value != null && Value.ToLower().Trim().Replace("'", "") == value.ToLower().Trim().Replace("'", ""))
                         {
-                            dt = FunctionClassObj.FilterRecords(dt, "Other_Field_Value='" + Value + "'");
+                            dtfiltered.Merge(FunctionClassObj.FilterRecords(dt, "Other_Field_Value='" + Value + "'"));
                             istrue = true;
                         }
                     }
@@ -132,6 +133,10 @@ public partial class DynamicAppAPI : System.Web.UI.Page, IRequiresSessionState
         if (!istrue)
         {
             dt = FunctionClassObj.FilterRecords(dt, "Other_Field_Value='' OR Other_Field_Value IS NULL");
+        }
+        else
+        {
+            dt = dtfiltered.DefaultView.ToTable(true);
         }
         for (int i = 0; dt.Rows.Count > i; i++)
         {
