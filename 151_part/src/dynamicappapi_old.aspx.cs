@@ -352,7 +352,7 @@ public partial class DynamicAppAPI : System.Web.UI.Page
                 FunctionClassObj.ExecuteCommand(" IF NOT EXISTS(SELECT Customer_Id FROM Campaign_" + dtDeviceId.Rows[0]["pid"].ToString() + "_Mapping WHERE Customer_Id =" + MasterId +
                    " AND Campaign_Id = " + dtDeviceId.Rows[0]["campaign_id"].ToString() + ")" +
                    " INSERT INTO Campaign_" + dtDeviceId.Rows[0]["pid"].ToString() + "_Mapping (Campaign_Id,Customer_Id,Dialed,No_Of_Attempts,Do_Not_Call,Stop_Calling,File_Id,Call_Again_PhoneNo,Call_Again_Time,Call_Again_Type,Agent_Id)" +
-                   " Values(1," + MasterId + ",1,1,0,0,1,NULL,NULL,NULL,'" + dtDeviceId.Rows[0]["agent_Name"].ToString().Replace("'", "''") + "')");
+                   " Values(" + dtDeviceId.Rows[0]["campaign_id"].ToString() + "," + MasterId + ",1,1,0,0,1,NULL,NULL,NULL,'" + dtDeviceId.Rows[0]["agent_Name"].ToString().Replace("'", "''") + "')");
 
 
                 var httpWebRequest = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["FcmSendUrl"]);
@@ -504,7 +504,7 @@ public partial class DynamicAppAPI : System.Web.UI.Page
         string safeExtentionNo = (ExtentionNo ?? "").Replace("'", "''");
         string campaignIds = SqlIntList(CID);
         string pid = SqlInt(ProcessId);
-        System.Data.DataTable dt = FunctionClassObj.GetData("SELECT CASE WHEN Calling_From_Server=1 THEN 0 ELSE 1 END calling,Campaign_Name FROM Campaign_Master WHERE Campaign_Id=" + campaignIds);
+        System.Data.DataTable dt = FunctionClassObj.GetData("SELECT CASE WHEN Calling_From_Server=1 THEN 0 ELSE 1 END calling,Campaign_Name FROM Campaign_Master WHERE Campaign_Id IN (" + campaignIds + ")");
         Calling = FunctionClassObj.StringToInt(dt.Rows[0]["calling"].ToString());
 
         FunctionClassObj.ExecuteCommand("UPDATE Admin_Extention_Master SET ExternalDialer='" + Calling + "', Agent_Name='" + safeUserName + "',Campaign_Id='" + campaignIds + "',Caller_Id=NULL,Called_No = NULL,Log_In_Time=GETDATE(),Last_Time=GETDATE(),State_Time=GETDATE(),PBX_Login=1,SrNo=0,Manual_On=0,Take_Next_Call=0,EMR_Check=1 WHERE Extention_No = '" + safeExtentionNo + "'");
@@ -568,7 +568,7 @@ public partial class DynamicAppAPI : System.Web.UI.Page
         if (sMasterId != "")
         {
             ProcessId = SqlInt(ProcessId);
-            string campaignName = FunctionClassObj.ExecuteScalarString("SELECT Campaign_Name FROM Campaign_Master WHERE Campaign_Id = " + SqlIntList(CampaignId));
+            string campaignName = FunctionClassObj.ExecuteScalarString("SELECT Campaign_Name FROM Campaign_Master WHERE Campaign_Id IN (" + SqlIntList(CampaignId) + ")");
             System.Data.DataTable dt = FunctionClassObj.GetData("SELECT Process_Name,WaveFile_With_AgentName ,WaveFile_With_ProcessName,WaveFile_With_CampaignName FROM Process Where pid =" + ProcessId);
 
             string sql = "SELECT TOP 1 * FROM Process_" + ProcessId + "_Master WITH (NOLOCK) WHERE Master_Id = '" + sMasterId.Replace("'", "''") + "'";
