@@ -163,6 +163,7 @@ public class garterixDY
         }
         catch (WebException ex)
         {
+                _result = "Error Evvatra:" + ex.Message;
                 if (ex.Response != null)
                 {
                         using (var errorResponse = (HttpWebResponse)ex.Response)
@@ -170,10 +171,16 @@ public class garterixDY
                                 using (var reader = new StreamReader(errorResponse.GetResponseStream()))
                                 {
                                         string strJsonResponse = reader.ReadToEnd();
-                                        // If the error body is not JSON this throws from inside
-                                        // the catch and is not caught here.
-                                        dynamic abcd = JsonConvert.DeserializeObject(strJsonResponse);
-                                        _result = "ERROR Evvatra:" + abcd["msg"];
+                                        // If the error body is not JSON the exception message
+                                        // set above is kept.
+                                        try
+                                        {
+                                                dynamic abcd = JsonConvert.DeserializeObject(strJsonResponse);
+                                                _result = "ERROR Evvatra:" + abcd["msg"];
+                                        }
+                                        catch (Exception)
+                                        {
+                                        }
                                 }
                         }
                 }
