@@ -104,8 +104,8 @@ public class Admin_FileReports : MyDataPage, System.Web.SessionState.IRequiresSe
         else if (Convert.ToString(Session["UserName"]).ToLower() != "admin" && campaignId == "")
         {
             var query = FunctionClassObj.GetData("SELECT Campaign_Id FROM CAMPAIGN_MASTER WHERE Campaign_Id IN(" + Session["UserCampaignId"].ToString() + ") AND Process_id IN ("+ Process_Name.SelectedValue +")").AsEnumerable();
-            var queue = query.Select(row => row["Campaign_Id"].ToString()).Aggregate((s1, s2) => s1 + "," + s2);
-            search += " AND Campaign_Master.Campaign_Id IN (" + queue + ")";
+            var queue = string.Join(",", query.Select(row => row["Campaign_Id"].ToString()).ToArray());
+            search += " AND Campaign_Master.Campaign_Id IN (" + (queue == "" ? "NULL" : queue) + ")";
         }
         string Filename = "";
         for (int iLoop = 0; iLoop < File_Name.Items.Count; iLoop++)
