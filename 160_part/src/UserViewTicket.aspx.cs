@@ -24,7 +24,7 @@ public partial class TMS_UserViewTicket : System.Web.UI.Page
             if (Convert.ToString(Request.QueryString["TicketId"]) != "" && int.TryParse(Request.QueryString["TicketId"], out ticketId))
             {
                 MultiView1.ActiveViewIndex = 0;
-                dtTemp = FunciotnClassObj.GetData("SELECT Conversation_Id,Convert(Varchar,Conversation_Date,100) Conversation_Date,Conversation_Type,[FROM],[To],Status_Name,Priority_Name,Queue_Name,Login_Name,[Conversation],[Subject],CC,BCC FROM TMS_Conversation_Master LEFT JOIN TMS_Status_Master ON TMS_Status_Master.Status_Id = TMS_Conversation_Master.Status_Id LEFT JOIN TMS_Priority_Master ON TMS_Priority_Master.Priority_Id = TMS_Conversation_Master.Priority_Id LEFT JOIN TMS_Queue_Master ON TMS_Queue_Master.Queue_Id = TMS_Conversation_Master.Queue_Id LEFT JOIN TMS_Login_Master ON TMS_Login_Master.Login_Id = TMS_Conversation_Master.Login_Id WHERE Ticket_Id =" + ticketId + " ORDER BY CONVERT(varchar,Conversation_Date,108) DESC");
+                dtTemp = FunciotnClassObj.GetData("SELECT Conversation_Id,Convert(Varchar,Conversation_Date,100) Conversation_Date,Conversation_Type,[FROM],[To],Status_Name,Priority_Name,Queue_Name,Login_Name,[Conversation],[Subject],CC,BCC FROM TMS_Conversation_Master LEFT JOIN TMS_Status_Master ON TMS_Status_Master.Status_Id = TMS_Conversation_Master.Status_Id LEFT JOIN TMS_Priority_Master ON TMS_Priority_Master.Priority_Id = TMS_Conversation_Master.Priority_Id LEFT JOIN TMS_Queue_Master ON TMS_Queue_Master.Queue_Id = TMS_Conversation_Master.Queue_Id LEFT JOIN TMS_Login_Master ON TMS_Login_Master.Login_Id = TMS_Conversation_Master.Login_Id WHERE Ticket_Id =" + ticketId + " ORDER BY TMS_Conversation_Master.Conversation_Date DESC");
                 TicketDetails.DataSource = dtTemp;
                 TicketDetails.DataBind();
             }
@@ -36,7 +36,7 @@ public partial class TMS_UserViewTicket : System.Web.UI.Page
         if (e.Item.ItemType == ListItemType.AlternatingItem || e.Item.ItemType == ListItemType.Item)
         {
             Label lblConversation = (Label)e.Item.FindControl("ConversationLabel");
-            lblConversation.Text = Server.HtmlDecode(lblConversation.Text);
+            lblConversation.Text = new Ganss.Xss.HtmlSanitizer().Sanitize(Server.HtmlDecode(lblConversation.Text));
 
             var innerLbl = (Label)e.Item.FindControl("Conversation_Id");
 
