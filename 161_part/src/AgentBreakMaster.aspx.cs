@@ -110,7 +110,7 @@ public partial class Admin_AgentBreakMaster : MyDataPage
                 }
                 break;
             case "Save":
-                if (lblEditRight.Text == "False")
+                if ((lblMode.Text == "Add" && lblAddRight.Text == "False") || (lblMode.Text != "Add" && lblEditRight.Text == "False"))
                 {
                     DisplayError("Access Denied.");
                     return;
