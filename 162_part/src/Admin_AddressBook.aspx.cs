@@ -576,7 +576,7 @@ public class Admin_AddressBook : MyDataPage, System.Web.SessionState.IRequiresSe
         }
         else if (command == "Save")
         {
-            if (lblEditRight.Text == "False")
+            if (lblMode.Text != "Add" && lblEditRight.Text == "False")
             {
                 Master.DisplayError("Access Denied.");
                 return;
