@@ -88,7 +88,7 @@ public partial class NextIncAfterSave : System.Web.UI.Page
         // p_id comes from session and is concatenated as it stands.
         DataTable dtMaster = FunctionClassObj.GetData("SELECT * FROM Process_" + p_id + "_Master Where Master_Id=" + masterId.ToString());
 
-        DataTable dtLog = FunctionClassObj.GetData("SELECT * FROM Process_" + p_id + "_Log Where Master_Id=" + masterId.ToString());
+        DataTable dtLog = FunctionClassObj.GetData("SELECT * FROM Process_" + p_id + "_Log Where Master_Id=" + masterId.ToString() + " ORDER BY Start_time DESC");
 
         // Single quotes are doubled because the extension number is placed inside a quoted SQL
         // string literal.
