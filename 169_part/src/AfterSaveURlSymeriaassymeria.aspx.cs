@@ -16,21 +16,20 @@ public partial class AfterSaveURlSymeria :System.Web.UI.Page
         {
             string PhoneNo, Process_Id_Str, MasterId, ComplainType, Category, SubCategory;
            
-            // Each missing parameter writes an error line and falls back to a default; "0" for Pid
-            // and MasterId still parses as a number, so the numeric check further down does not
-            // reject it.
+            // Each missing parameter writes an error line and falls back to a default; an empty Pid
+            // or MasterId fails the numeric check further down, so no ticket is inserted for it.
             if (Request.QueryString["Pid"] != null) Process_Id_Str = Request.QueryString["Pid"].ToString();
             else
             {
                 Response.Write("Error : Pid Required");
-                Process_Id_Str = "0";
+                Process_Id_Str = "";
             }
 
             if (Request.QueryString["MasterId"] != null) MasterId = Request.QueryString["MasterId"].ToString();
             else
             {
                 Response.Write("<br> Error : MasterId Required");
-                MasterId = "0";
+                MasterId = "";
             }
             if (Request.QueryString["ComplainType"] != null) ComplainType = Request.QueryString["ComplainType"].ToString();
             else
