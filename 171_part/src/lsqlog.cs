@@ -282,7 +282,7 @@ public partial class CKBirlaleadsquared : System.Web.UI.Page
                     {
                         string error = reader.ReadToEnd();
                         // The error body from the server is kept so that it reaches the log table.
-                        Result = "API ERROR:" + error;
+                        Result = "APIError :" + error;
                     }
                 }
             }
