@@ -17,7 +17,9 @@ public class synwaysmsapi : System.Web.UI.Page
     {
        if (Request.QueryString["PhoneNo"] !=null && Request.QueryString["msg"] !=null)
         {
-            if(Request.QueryString["GSM_IP"] != null && Request.QueryString["GSM_IP"] != "")
+            string[] gateways = (gatewayIP ?? "").Split(',');
+            gatewayIP = gateways[0];
+            if(Request.QueryString["GSM_IP"] != null && Request.QueryString["GSM_IP"] != "" && Array.IndexOf(gateways, Request.QueryString["GSM_IP"]) >= 0)
             {
                 gatewayIP= Request.QueryString["GSM_IP"];
             }
