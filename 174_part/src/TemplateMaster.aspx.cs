@@ -129,6 +129,7 @@ public partial class TemplateMaster : MyDataPage
                         "Process_Id) VALUES('" + Template_Name.Text.Trim().Replace("'", "''") + "',N'" +
                         Template_Text.Text.Trim().Replace("'", "''") + "'," + FunctionClassObj.StringToInt(Max_Length.Text) + "," +
                         FunctionClassObj.StringToInt(Process_Id.SelectedValue) + ")");
+                    lblTemplateId.Text = FunctionClassObj.ExecuteScalarString("SELECT Template_Id FROM " + TableName + " WHERE Template_Name = '" + Template_Name.Text.Trim().Replace("'", "''") + "'");
 
                     AddUserLog("Template " + Template_Name.Text + " Added");
                 }
@@ -190,7 +191,12 @@ public partial class TemplateMaster : MyDataPage
             Master.DisplayError("Template Name already Exists.");
             return false;
         }
-        if (lblMode.Text == "Add" && FileUpload1.HasFile && System.IO.File.Exists(Server.MapPath("~\\WAAttachment\\" + System.IO.Path.GetFileName(FileUpload1.PostedFile.FileName))))
+        if (FileUpload1.HasFile && Array.IndexOf(new string[] { ".aspx", ".asp", ".ashx", ".asmx", ".ascx", ".axd", ".svc", ".master", ".cshtml", ".vbhtml", ".config", ".cs", ".vb", ".shtml", ".php", ".exe", ".dll", ".bat", ".cmd", ".ps1", ".htm", ".html", ".js", ".svg" }, System.IO.Path.GetExtension(System.IO.Path.GetFileName(FileUpload1.PostedFile.FileName).TrimEnd('.', ' ')).ToLowerInvariant()) >= 0)
+        {
+            Master.DisplayError("This file type is not allowed");
+            return false;
+        }
+        if (FileUpload1.HasFile && System.IO.File.Exists(Server.MapPath("~\\WAAttachment\\" + System.IO.Path.GetFileName(FileUpload1.PostedFile.FileName))) && !(lblMode.Text == "Edit" && lnkattachment.NavigateUrl == "~\\WAAttachment\\" + System.IO.Path.GetFileName(FileUpload1.PostedFile.FileName)))
         {
             Master.DisplayError("Same name file already exists");
             return false;
