@@ -37,7 +37,7 @@ public class FullEmail : System.Web.UI.Page
             lblFromEMail.Text = HttpUtility.HtmlEncode(dtDetails.Rows[0]["From"].ToString());
             lblSubject.Text = HttpUtility.HtmlEncode(dtDetails.Rows[0]["Subject"].ToString());
             lblDate.Text = dtDetails.Rows[0]["Date"].ToString();
-            ltrMessage.Text = dtDetails.Rows[0]["Conversation"].ToString();
+            ltrMessage.Text = new Ganss.Xss.HtmlSanitizer().Sanitize(dtDetails.Rows[0]["Conversation"].ToString());
         }
     }
 }
