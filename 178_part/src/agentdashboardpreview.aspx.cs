@@ -1077,9 +1077,10 @@ public partial class AgentDashBoardPreview : System.Web.UI.Page
 
             if (sFieldNameOrg.ToLower() == "phone_no")
             {
-                if (((TextBox)PlaceHolder_DashBoard.FindControl(sFieldId)).Text.Trim() != "")
+                String sPhoneId = sFieldType == "Decimal" ? "From_" + sFieldId : sFieldId;
+                if (((TextBox)PlaceHolder_DashBoard.FindControl(sPhoneId)).Text.Trim() != "")
                 {
-                    sSearchCondition = sSearchCondition + " AND Process_" + FunctionClassObj.ExecuteScalar("SELECT Process_Id FROM Dashboard_Master WHERE Dashboard_Id = '" + DashBoardList.SelectedValue + "'") + "_Master.Phone_No " + ((DropDownList)PlaceHolder_DashBoard.FindControl("ddl" + sFieldId)).SelectedItem.Text + "'" + ((TextBox)PlaceHolder_DashBoard.FindControl(sFieldId)).Text.Trim().Replace("'", "") + "'";
+                    sSearchCondition = sSearchCondition + " AND Process_" + FunctionClassObj.ExecuteScalar("SELECT Process_Id FROM Dashboard_Master WHERE Dashboard_Id = '" + DashBoardList.SelectedValue + "'") + "_Master.Phone_No " + ((DropDownList)PlaceHolder_DashBoard.FindControl("ddl" + sFieldId)).SelectedItem.Text + "'" + ((TextBox)PlaceHolder_DashBoard.FindControl(sPhoneId)).Text.Trim().Replace("'", "") + "'";
                 }
 
             }
@@ -1092,6 +1093,10 @@ public partial class AgentDashBoardPreview : System.Web.UI.Page
                 if (sNumberFrom != "" && sNumberTo != "" && Decimal.TryParse(sNumberFrom, NumberStyles.Number, CultureInfo.InvariantCulture, out dNumberFrom) && Decimal.TryParse(sNumberTo, NumberStyles.Number, CultureInfo.InvariantCulture, out dNumberTo))
                 {
                     sSearchCondition = sSearchCondition + " AND [" + sFieldName + "] BETWEEN " + dNumberFrom.ToString(CultureInfo.InvariantCulture) + " AND " + dNumberTo.ToString(CultureInfo.InvariantCulture);
+                }
+                else if (sNumberFrom != "" && sNumberTo == "" && Decimal.TryParse(sNumberFrom, NumberStyles.Number, CultureInfo.InvariantCulture, out dNumberFrom))
+                {
+                    sSearchCondition = sSearchCondition + " AND [" + sFieldName + "] " + ((DropDownList)PlaceHolder_DashBoard.FindControl("ddl" + sFieldId)).SelectedItem.Text + " " + dNumberFrom.ToString(CultureInfo.InvariantCulture);
                 }
             }
             else if (sControlType == "Text Box" && sFieldNameOrg != "Branch_Name" && sFieldNameOrg != "Agent_Name" && sFieldNameOrg != "Campaign_Name" && sFieldNameOrg != "callstatus")
@@ -1121,7 +1126,8 @@ public partial class AgentDashBoardPreview : System.Web.UI.Page
             }
             else if (sControlType == "List Box")
             {
-                String sCriteria = ((ListBox)PlaceHolder_DashBoard.FindControl(sFieldId)).SelectedItem.Text;
+                ListBox lbCriteria = (ListBox)PlaceHolder_DashBoard.FindControl(sFieldId);
+                String sCriteria = lbCriteria.SelectedItem == null ? "--Select--" : lbCriteria.SelectedItem.Text;
 
                 if (sCriteria != "--Select--")
                 {
@@ -1236,25 +1242,25 @@ public partial class AgentDashBoardPreview : System.Web.UI.Page
 
                     if (dc.ColumnName.ToLower() == "csrno")
                     {
-                        Session["SrNo"] = FunctionClassObj.StringToInt(dtSearch.Rows[e.Item.ItemIndex][dc.Ordinal].ToString());
+                        Session["SrNo"] = FunctionClassObj.StringToInt(dtSearch.Rows[e.Item.DataSetIndex][dc.Ordinal].ToString());
                     }
 
                     if (dc.ColumnName.ToLower() == "log_id" || dc.ColumnName.ToLower() == "logid")
                     {
-                        iLogId = FunctionClassObj.StringToInt(dtSearch.Rows[e.Item.ItemIndex][dc.Ordinal].ToString());
+                        iLogId = FunctionClassObj.StringToInt(dtSearch.Rows[e.Item.DataSetIndex][dc.Ordinal].ToString());
                         bLogIdColumn = true;
                     }
 
                     if (dc.ColumnName.ToLower() == "phoneno" || dc.ColumnName.ToLower() == "phone_no" || dc.ColumnName.ToLower() == "primary no")
                     {
-                        sPhoneNo = dtSearch.Rows[e.Item.ItemIndex][dc.Ordinal].ToString();
+                        sPhoneNo = dtSearch.Rows[e.Item.DataSetIndex][dc.Ordinal].ToString();
                         bPhoneColumn = true;
                     }
 
 
                     if (dc.ColumnName.ToLower() == "master_id" || dc.ColumnName.ToLower() == "masterid" || dc.ColumnName.ToLower() == "primary no")
                     {
-                        iMasterId = FunctionClassObj.StringToInt(dtSearch.Rows[e.Item.ItemIndex][dc.Ordinal].ToString());
+                        iMasterId = FunctionClassObj.StringToInt(dtSearch.Rows[e.Item.DataSetIndex][dc.Ordinal].ToString());
                         bMasterIdColumn = true;
                     }
                     
