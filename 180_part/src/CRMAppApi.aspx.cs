@@ -940,7 +940,7 @@ public partial class CRMAppApi: System.Web.UI.Page
                                 {
                                     DateTime dtTime = DateTime.Now;
                                     string strUniqueId = dtTime.ToString("yyyyMMdd-HHmmss-ffff");
-                                    string FileName = strUniqueId + "-" + phoneNo + "-" + masterId + "-" + strLastLogattID + "-" + userName + ".amr";
+                                    string FileName = strUniqueId + "-" + string.Join("_", phoneNo.Split(Path.GetInvalidFileNameChars().Concat(new[] { '\\' }).ToArray())) + "-" + masterId + "-" + strLastLogattID + "-" + string.Join("_", userName.Split(Path.GetInvalidFileNameChars().Concat(new[] { '\\' }).ToArray())) + ".amr";
 
                                     string FilePath = "~\\RecordingFiles\\";
 
