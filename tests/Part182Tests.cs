@@ -27,6 +27,17 @@ public class Part182Tests
     }
 
     [Fact]
+    public void AfternoonFollowUpIsSentInTwentyFourHourTime()
+    {
+        LeadColumns();
+        var master = Site.Scalar("INSERT INTO Process_1_Master (Phone_No, Lead_Id, Name, City) VALUES ('9811122244', 'L-78', 'Ravi', 'Pune'); SELECT SCOPE_IDENTITY()");
+        var log = Site.Scalar("INSERT INTO Process_1_Log (Master_Id, Phone_No, CallStatus, Notes, Followup_Date) VALUES (@m, '9811122244', 'Interested', 'call back', '2026-01-02 15:30:00'); SELECT SCOPE_IDENTITY()", new SqlParameter("@m", master));
+        using var crm = new Outside("{\"Status\":\"Success\"}");
+        new Site().Get("leadsquad.aspx?LogId=" + log);
+        Assert.Contains("{\"Attribute\":\"mx_Follow_Up_Date\",\"Value\":\"2026-01-02 15:30:00\"}", crm.Requests[0].Body);
+    }
+
+    [Fact]
     public void UnknownLogIsLoggedWithoutCall()
     {
         LeadColumns();

@@ -37,7 +37,7 @@ public partial class leadsquad : System.Web.UI.Page
     {
         // F_Date is the follow-up date already formatted as text by the database. Only the first
         // returned row is used below.
-        DataTable dt = FunctionClassObj.GetData("SELECT FORMAT(Followup_Date,'yyyy-MM-dd hh:mm:ss')F_Date,* FROM PROCESS_1_Master PM Join Process_1_Log PL on PM.Master_Id=Pl.Master_Id WHERE Log_Id=" + FunctionClassObj.StringToInt(Request.QueryString["LogId"]));
+        DataTable dt = FunctionClassObj.GetData("SELECT FORMAT(Followup_Date,'yyyy-MM-dd HH:mm:ss')F_Date,* FROM PROCESS_1_Master PM Join Process_1_Log PL on PM.Master_Id=Pl.Master_Id WHERE Log_Id=" + FunctionClassObj.StringToInt(Request.QueryString["LogId"]));
         List<LeadDetail> ObjInput = new List<LeadDetail>();
         string postData = "";
         string result = "";
