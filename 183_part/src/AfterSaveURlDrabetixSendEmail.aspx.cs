@@ -213,6 +213,7 @@ public partial class AfterSaveURlDrabetixSendEmail : System.Web.UI.Page
                             if (!string.IsNullOrEmpty(dealer_Email))
                             {
 
+                                dtDD33 = new DataTable();
                                 if (priorityLogCount == 1)
                                 {
                                     dtDD33 = FunciotnClassObj.GetData("SELECT Email_Subject,Email_Content FROM Email_Template JOIN Drabetix_Email_Template_Master ON Drabetix_Email_Template_Master.EMail_Template_Id = Email_Template.Email_Template_Id WHERE Main_Type = 'Complaint' AND Email_To_Type = 'Dealer'");
