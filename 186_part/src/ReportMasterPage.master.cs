@@ -44,9 +44,9 @@ public class ReportMasterPage : System.Web.UI.MasterPage
     {
         if (Session["UserId"] == null)
         {
-            // Passing false lets the request keep running, so the rest of Page_Load still executes
-            // even when UserId is missing.
-            Response.Redirect("LoginMessage.aspx" , false);
+            // Passing true ends the request, so nothing further runs or renders when UserId is
+            // missing.
+            Response.Redirect("LoginMessage.aspx" , true);
         }
         // IndexOf > 0 ignores a match at position 0, and a null UserAgent would throw here.
         if (Request.UserAgent.IndexOf("AppleWebKit") > 0)
