@@ -31,4 +31,14 @@ public class Part192Tests
         Assert.Equal("mobileno-v", row["mobileno"]);
         Assert.Single(Site.Query("SELECT Error FROM DORDEVO_API_ERROR_LOG WHERE LeadId = @l", new SqlParameter("@l", bad)).Rows);
     }
+
+    [Fact]
+    public void ReplyListsTheOutcomeOfEveryLead()
+    {
+        var lead = "L" + Guid.NewGuid().ToString("N")[..8];
+        var good = string.Join(",", new[] { "name", "city", "emailid", "mobileno", "campaignid", "leadid", "remark", "filler1" }
+            .Select(f => $"\"{f}\":\"{Enc(f == "leadid" ? lead : f + "-v")}\""));
+        var reply = Post("YOUR_AUTH_TOKEN", $"[{{{good}}},{{\"name\":\"plain\",\"leadid\":\"{lead}x\"}}]");
+        Assert.Equal($"{{\"result\":[\"001-{Enc(lead)}\",\"002-{lead}x\"]}}", reply);
+    }
 }

@@ -76,6 +76,7 @@ public partial class Evladex_dordevoapi : System.Web.UI.Page
                                 SetResponse("002-" + datarec.leadid);
                             }
                         }
+                        if (rspstring.Count > 1) SetResponse(rspstring);
                     }
                     catch (Exception ex)
                     {
