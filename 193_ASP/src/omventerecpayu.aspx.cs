@@ -75,7 +75,7 @@ public partial class BELSANIA_BELSANIAPayU :MyDataPage, System.Web.SessionState.
             httpWebRequest.Headers.Add("merchantId", "YOUR_MERCHANT_ID");
             httpWebRequest.Method = "POST";
 
-            trxid.Text = DateTime.Now.ToString("yyMMddhhmmss");
+            trxid.Text = DateTime.Now.ToString("yyMMddHHmmss");
 
             using (var streamWriter = new StreamWriter(httpWebRequest.GetRequestStream()))
             {
@@ -166,7 +166,7 @@ public partial class BELSANIA_BELSANIAPayU :MyDataPage, System.Web.SessionState.
                                 "<td>Customer Name </td>" +
                                 "<td>:" +
                                 "</td>" +
-                                "<td>" + result.result.customerDetails.name  +
+                                "<td>" + HttpUtility.HtmlEncode(Convert.ToString(result.result.customerDetails.name))  +
                                 "</td>" +
                                 "</tr>";
 
@@ -182,7 +182,7 @@ public partial class BELSANIA_BELSANIAPayU :MyDataPage, System.Web.SessionState.
                                 "<td>Customer Email </td>" +
                                 "<td>:" +
                                 "</td>" +
-                                "<td>" + result.result.customerDetails.email +
+                                "<td>" + HttpUtility.HtmlEncode(Convert.ToString(result.result.customerDetails.email)) +
                                 "</td>" +
                                 "</tr>";
 
@@ -198,7 +198,7 @@ public partial class BELSANIA_BELSANIAPayU :MyDataPage, System.Web.SessionState.
                                 "<td>Description </td>" +
                                 "<td>:" +
                                 "</td>" +
-                                "<td>" + result.result.description +
+                                "<td>" + HttpUtility.HtmlEncode(Convert.ToString(result.result.description)) +
                                 "</td>" +
                                 "</tr>";
                         }
