@@ -74,10 +74,11 @@ public partial class ConferenceLogReport : MyDataPage
             {
                 sqlCondStr = sqlCondStr + " AND Duration " + this.DurationTo.SelectedValue + " '" + FunctionClassObj.StringToInt(Duration_To.Text.Replace("'", "").Trim()) + "'";
             }
-            this.Session["ConferenceSearchCondition"] = this.lblMessage.Text = sqlCondStr;
-            System.Web.UI.ScriptManager.RegisterClientScriptBlock(this, GetType(), "", "window.open('Report.aspx?ConferenceReportName=" + this.rbReportType.SelectedValue + "&StartTime=" + this.StartDate_From.Text.Trim()
+            this.Session["ConferenceSearchCondition"] = sqlCondStr;
+            this.lblMessage.Text = HttpUtility.HtmlEncode(sqlCondStr);
+            System.Web.UI.ScriptManager.RegisterClientScriptBlock(this, GetType(), "", "window.open('Report.aspx?ConferenceReportName=" + this.rbReportType.SelectedValue + "&StartTime=" + HttpUtility.JavaScriptStringEncode(this.StartDate_From.Text.Trim())
                             + " " + this.StartDate_FromHH.SelectedValue + ":" + this.StartDate_FromMM.SelectedValue
-                            + "&EndTime=" + this.StartDate_To.Text.Trim()
+                            + "&EndTime=" + HttpUtility.JavaScriptStringEncode(this.StartDate_To.Text.Trim())
                             + " " + this.StartDate_ToHH.SelectedValue + ":" + this.StartDate_ToMM.SelectedValue
                                     + "','ConferenceCall','channelmode=yes,resizable=yes,titlebar=no,scrollbars=yes')", true);
         }
