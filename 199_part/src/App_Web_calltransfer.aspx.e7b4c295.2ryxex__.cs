@@ -155,7 +155,7 @@ public partial class CallTransferLanromex : MyDataPage, IRequiresSessionState
             }
         }
 
-        ScriptManager.RegisterClientScriptBlock(this, GetType(), "Script12345", "window.open('EMail.aspx?ProcessId=" + lblprocessid.Text + "&EmailId=" + sEmailId + "','SendEmail','height=500,width=700,resizable=yes')", true);
+        ScriptManager.RegisterClientScriptBlock(this, GetType(), "Script12345", "window.open('EMail.aspx?ProcessId=" + lblprocessid.Text + "&EmailId=" + HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(sEmailId)) + "','SendEmail','height=500,width=700,resizable=yes')", true);
     }
 
     protected void LinkButton3_Click(object sender, EventArgs e)
@@ -316,6 +316,10 @@ public partial class CallTransferLanromex : MyDataPage, IRequiresSessionState
                 if (EndIndexTrail > 0)
                 {
                     strArr = strArr + " " + smsTemplate.Substring(StartIndex, (EndIndexTrail - StartIndex));
+                }
+                else
+                {
+                    break;
                 }
             }
             if (StartIndex == -1)
