@@ -30,7 +30,7 @@ public partial class CallTransferLanromex : MyDataPage, IRequiresSessionState
 
       DropDownList1 = (DropDownList)this.Page.FindControl("ddlCallType");
 
-      if (DropDownList1.SelectedValue == "Qualified")
+      if (DropDownList1 != null && DropDownList1.SelectedValue == "Qualified")
       {
         DropDownList1 = (DropDownList)this.Page.FindControl("Title");
         if (DropDownList1 != null && DropDownList1.SelectedIndex == 0)
@@ -232,7 +232,8 @@ public partial class CallTransferLanromex : MyDataPage, IRequiresSessionState
     }
     catch (Exception)
     {
-
+      DisplayMessage("Unable to validate the entered data. Please check the values and try again.");
+      return false;
     }
 
     if (string.IsNullOrEmpty(lblSrNo.Text.Trim()) || lblSrNo.Text == "0")
