@@ -25,6 +25,22 @@ public class Part199Tests
     }
 
     [Fact]
+    public void DealerSearchListsDealersWhoseCodesHaveLetters()
+    {
+        Part114Tests.DealerTable();
+        var pin = Random.Shared.Next(100000, 999999).ToString();
+        var code = "PC" + Random.Shared.Next(10000, 99999);
+        Site.Query("INSERT INTO Process_164_Master (Panda_Code_Sales, Dealer_Name, City, State, Customer_Pincode) VALUES (@c, 'Letter Motors', 'C199L', 'S199L', @p)",
+            new SqlParameter("@c", code), new SqlParameter("@p", pin));
+        var site = Part043Tests.SignedInAdmin();
+        site.Get("CallTransferLanromex.aspx");
+        site.PostBack(new() { ["txtDealerSearchPinCode"] = pin }, "txtDealerSearchPinCode");
+        Site.Query("DELETE FROM Process_164_Master WHERE State = 'S199L'");
+        Assert.Contains("<td>Letter Motors</td>", site.Html);
+        Assert.Contains("title=\"" + code + "\"", site.Html);
+    }
+
+    [Fact]
     public void ModelSearchListsTheModelsStockInTheStateAndCity()
     {
         var name = "F" + Guid.NewGuid().ToString("N")[..10];

@@ -22,10 +22,10 @@ public partial class CallTransferLanromex : MyDataPage
             DataTable dt = FunctionClassObj.GetData("SELECT Panda_Code_Sales Master_Id,Cat_Code,Panda_Code_Sales,Dealer_Name,ISNULL(Address_1,'') + ' ' + ISNULL(Address_2,'') + ISNULL(',' + City,'')  + ISNULL(',' + State,'') + ISNULL(',' + 'PIN ' + Pincode,'') [Address],LMC_Contact_Name Dealer_Principals_Name,LMC_Contact_Mobile Dealer_Principal_Mob_No,State,City,'Pincode' SearchType FROM Process_164_Master WHERE Customer_Pincode = '" + txtDealerSearchPinCode.Text.Replace("'", "") + "' ORDER BY 1");
             if (dt.Rows.Count > 0)
             {
-                string strMasterID = dt.Rows[0]["Master_Id"].ToString();
+                string strMasterID = "'" + dt.Rows[0]["Master_Id"].ToString().Replace("'", "''") + "'";
                 for (int I = 1; I < dt.Rows.Count; I++)
                 {
-                    strMasterID = strMasterID + "," + dt.Rows[I]["Master_Id"].ToString();
+                    strMasterID = strMasterID + ",'" + dt.Rows[I]["Master_Id"].ToString().Replace("'", "''") + "'";
                 }
 
                 FunctionClassObj.SelectValue(ref ddlDealerSearchStateMaster, dt.Rows[0]["State"].ToString());
@@ -166,7 +166,7 @@ public partial class CallTransferLanromex : MyDataPage
                 {
                     cbM.Checked = false;
                 }
-                if (cbM != null ? cbM.Checked && cb.ToolTip == cbM.ToolTip : false)
+                if (cbM != null && cbM == cb && ViewState["dtTemp"] != null ? ((DataTable)ViewState["dtTemp"]).Rows[I]["SearchType"].ToString() == "Pincode" : false)
                 {
                     strLeadByType = "Lead by PIN";
                 }
@@ -259,17 +259,17 @@ public partial class CallTransferLanromex : MyDataPage
                         DataTable dt = FunctionClassObj.GetData("SELECT DISTINCT Panda_Code_Sales Master_Id,Cat_Code,Panda_Code_Sales,Dealer_Name,ISNULL(Address_1,'') + ' ' + ISNULL(Address_2,'') + ISNULL(',' + City,'')  + ISNULL(',' + State,'') + ISNULL(',' + 'PIN ' + Pincode,'') [Address],LMC_Contact_Name Dealer_Principals_Name,LMC_Contact_Mobile Dealer_Principal_Mob_No,State,City,'' SearchType FROM Process_164_Master WHERE Customer_Pincode = '" + dtProcessMaster.Rows[0]["Pin"].ToString().Replace("'", "''") + "' ORDER BY 1");
                         if (dt.Rows.Count > 0)
                         {
-                            string strMasterID = dt.Rows[0]["Master_Id"].ToString();
+                            string strMasterID = "'" + dt.Rows[0]["Master_Id"].ToString().Replace("'", "''") + "'";
                             for (int I = 1; I < dt.Rows.Count; I++)
                             {
-                                strMasterID = strMasterID + "," + dt.Rows[I]["Master_Id"].ToString();
+                                strMasterID = strMasterID + ",'" + dt.Rows[I]["Master_Id"].ToString().Replace("'", "''") + "'";
                             }
                         
                             FunctionClassObj.SelectValue(ref ddlDealerSearchStateMaster, dt.Rows[0]["State"].ToString());
                             FunctionClassObj.BindDropDown(ref ddlDealerSearchCityMaster, "SELECT DISTINCT City,City FROM Process_164_Master WHERE City IS NOT NULL AND State = '" + ddlDealerSearchStateMaster.SelectedValue.Replace("'", "''") + "' ORDER BY 1");
                             FunctionClassObj.SelectValue(ref ddlDealerSearchCityMaster, dt.Rows[0]["City"].ToString());
 
-                            dt.Merge(FunctionClassObj.GetData("SELECT DISTINCT Panda_Code_Sales Master_Id,Cat_Code,Panda_Code_Sales,Dealer_Name,ISNULL(Address_1,'') + ' ' + ISNULL(Address_2,'') + ISNULL(',' + City,'')  + ISNULL(',' + State,'') + ISNULL(',' + 'PIN ' + Pincode,'') [Address],LMC_Contact_Name Dealer_Principals_Name,LMC_Contact_Mobile Dealer_Principal_Mob_No,State,City,'' SearchType FROM Process_164_Master WHERE City = '" + dtProcessMaster.Rows[0]["City"].ToString().Replace("'", "''") + "' AND State = '" + dtProcessMaster.Rows[0]["State"].ToString().Replace("'", "''") + "' AND Master_Id NOT IN (" + strMasterID + ") ORDER BY 1"));
+                            dt.Merge(FunctionClassObj.GetData("SELECT DISTINCT Panda_Code_Sales Master_Id,Cat_Code,Panda_Code_Sales,Dealer_Name,ISNULL(Address_1,'') + ' ' + ISNULL(Address_2,'') + ISNULL(',' + City,'')  + ISNULL(',' + State,'') + ISNULL(',' + 'PIN ' + Pincode,'') [Address],LMC_Contact_Name Dealer_Principals_Name,LMC_Contact_Mobile Dealer_Principal_Mob_No,State,City,'' SearchType FROM Process_164_Master WHERE City = '" + dtProcessMaster.Rows[0]["City"].ToString().Replace("'", "''") + "' AND State = '" + dtProcessMaster.Rows[0]["State"].ToString().Replace("'", "''") + "' AND Panda_Code_Sales NOT IN (" + strMasterID + ") ORDER BY 1"));
                         }
                         else
                         {
