@@ -54,7 +54,7 @@ public partial class CallTransferLanromex : MyDataPage
                 dtProcessMaster = FunctionClassObj.GetData("SELECT * FROM Process_Master WHERE Pid = " + lblprocessid.Text + " AND Agent_Visible = 1 ORDER BY Order_No");
                 if (!this.SaveCheck(dtProcessMaster, PlaceHolder_Master)) return;
                 this.SaveUpadteData(dtProcessMaster, PlaceHolder_Master, "Master");
-                if (!FunctionClassObj.IsDNCNumber(FunctionClassObj.StringToPhoneNo(Phone_No.Text), FunctionClassObj.StringToInt(Session["pid"].ToString())))
+                if (!FunctionClassObj.IsDNCNumber(FunctionClassObj.StringToPhoneNo(Phone_No.Text), FunctionClassObj.StringToInt(Session["pid"].ToString())) && !FunctionClassObj.IsDNCNumber(alternateno, FunctionClassObj.StringToInt(Session["pid"].ToString())))
                 {
                     if (lblCallMode.Text == "preview")
                     {
@@ -212,7 +212,7 @@ public partial class CallTransferLanromex : MyDataPage
             }
             else if (ctrlName == "List Box")
             {
-                String str = ((ListBox)this.PlaceHolder1.FindControl("Search_" + fieldName)).SelectedItem.Text;
+                String str = (((ListBox)this.PlaceHolder1.FindControl("Search_" + fieldName)).SelectedItem ?? new ListItem("--Select--")).Text;
                 if (str != "--Select--")
                 {
                     // STEP K: Add the filter to the query to the strSearch
@@ -222,6 +222,7 @@ public partial class CallTransferLanromex : MyDataPage
             }
             else if (ctrlName == "Radio Button")
             {
+                if (((RadioButtonList)this.PlaceHolder1.FindControl("Search_" + fieldName)).SelectedItem != null)
                 strSearch = strSearch + " AND " + fieldName + " = '" + ((RadioButtonList)this.PlaceHolder1.FindControl("Search_" + fieldName)).SelectedItem.Text.Replace("'", "''") + "'";
             }
             else if (ctrlName == "Check Box")
@@ -326,10 +327,7 @@ public partial class CallTransferLanromex : MyDataPage
                         CheckBox1 = (CheckBox)this.PlaceHolder_Master.FindControl(fieldName);
                         if (CheckBox1 != null)
                         {
-                            if (FunctionClassObj.StringToBool(fieldValue) == "1")
-                            {
-                                CheckBox1.Checked = true;
-                            }
+                            CheckBox1.Checked = FunctionClassObj.StringToBool(fieldValue) == "1";
                         }
                     }
                     else if (ctrlName == "Date Time Picker")
