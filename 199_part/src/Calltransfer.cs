@@ -206,25 +206,27 @@ public partial class CallTransferLanromex : MyDataPage, IRequiresSessionState
     protected void SendSMS()
     {
         dtTemp = FunctionClassObj.GetData("SELECT Template_Master.Template_Text,Template_Master.Max_Length,SMS_Disposition.Other_No,SMS_Disposition.Send_To_Client,SMS_Disposition.Send_To_Branch,SMS_Disposition.Default_No_Field,Other_Field,Other_Field_Value FROM Template_Master JOIN SMS_Disposition ON SMS_Disposition.Template_ID = Template_Master.Template_ID WHERE Call_Status = '" + ddlCallStatus.SelectedItem.Text.Replace("'", "''") + "' AND Pid = " + lblprocessid.Text);
-        for (int Index = 0; Index < dtTemp.Rows.Count; Index++)
+        DataTable dtRules = dtTemp;
+        for (int Index = 0; Index < dtRules.Rows.Count; Index++)
         {
             try
             {
-                string Col_Nm = dtTemp.Rows[Index]["Other_Field"].ToString();
+                string Col_Nm = dtRules.Rows[Index]["Other_Field"].ToString();
                 if (!string.IsNullOrEmpty(Col_Nm))
                 {
-                    string Col_Val = dtTemp.Rows[Index]["Other_Field_Value"].ToString();
+                    string Col_Val = dtRules.Rows[Index]["Other_Field_Value"].ToString();
                     string Type = Page.FindControl(Col_Nm).GetType().ToString();
                     if (Type == "System.Web.UI.WebControls.TextBox")
                     {
                         TextBox TB = (TextBox)Page.FindControl(Col_Nm);
                         if (TB != null && Col_Val.ToLower().Trim().Replace("'", "") == TB.Text.ToLower().Trim().Replace("'", ""))
                         {
-                            dtTemp = FunctionClassObj.FilterRecords(dtTemp, "Other_Field_Value='" + Col_Val + "'");
+                            dtTemp = FunctionClassObj.FilterRecords(dtRules, "Other_Field_Value='" + Col_Val + "'");
+                            break;
                         }
                         else
                         {
-                            dtTemp = FunctionClassObj.FilterRecords(dtTemp, "Other_Field_Value='' OR Other_Field_Value IS NULL");
+                            dtTemp = FunctionClassObj.FilterRecords(dtRules, "Other_Field_Value='' OR Other_Field_Value IS NULL");
                         }
                     }
                     else
@@ -232,17 +234,19 @@ public partial class CallTransferLanromex : MyDataPage, IRequiresSessionState
                         DropDownList DD = (DropDownList)Page.FindControl(Col_Nm);
                         if (DD != null && Col_Val.ToLower().Trim().Replace("'", "") == DD.SelectedItem.Text.ToLower().Trim().Replace("'", ""))
                         {
-                            dtTemp = FunctionClassObj.FilterRecords(dtTemp, "Other_Field_Value='" + Col_Val + "'");
+                            dtTemp = FunctionClassObj.FilterRecords(dtRules, "Other_Field_Value='" + Col_Val + "'");
+                            break;
                         }
                         else
                         {
-                            dtTemp = FunctionClassObj.FilterRecords(dtTemp, "Other_Field_Value='' OR Other_Field_Value IS NULL");
+                            dtTemp = FunctionClassObj.FilterRecords(dtRules, "Other_Field_Value='' OR Other_Field_Value IS NULL");
                         }
                     }
                 }
             }
             catch (Exception)
             {
+                dtTemp = FunctionClassObj.FilterRecords(dtRules, "Other_Field_Value='' OR Other_Field_Value IS NULL");
             }
         }
         if (dtTemp.Rows.Count > 0)
@@ -317,25 +321,27 @@ public partial class CallTransferLanromex : MyDataPage, IRequiresSessionState
     public void SendEmail()
     {
         dtTemp = FunctionClassObj.GetData("SELECT Account_Id,Email_Template.Email_Content,Email_Template.Email_Subject,Email_Disposition.Other_Email,Email_Disposition.Send_To_Client,Email_Disposition.Default_Email_Field,Email_Disposition.Send_To_Branch,Other_Field,Other_Field_Value FROM Email_Template JOIN Email_Disposition ON Email_Disposition.Email_Template_ID = Email_Template.Email_Template_ID WHERE Call_Status = '" + ddlCallStatus.SelectedItem.Text.Replace("'", "''") + "' AND Pid = " + lblprocessid.Text);
-        for (int Index = 0; Index < dtTemp.Rows.Count; Index++)
+        DataTable dtRules = dtTemp;
+        for (int Index = 0; Index < dtRules.Rows.Count; Index++)
         {
             try
             {
-                string Col_Nm = dtTemp.Rows[Index]["Other_Field"].ToString();
+                string Col_Nm = dtRules.Rows[Index]["Other_Field"].ToString();
                 if (!string.IsNullOrEmpty(Col_Nm))
                 {
-                    string Col_Val = dtTemp.Rows[Index]["Other_Field_Value"].ToString();
+                    string Col_Val = dtRules.Rows[Index]["Other_Field_Value"].ToString();
                     string Type = Page.FindControl(Col_Nm).GetType().ToString();
                     if (Type == "System.Web.UI.WebControls.TextBox")
                     {
                         TextBox TB = (TextBox)Page.FindControl(Col_Nm);
                         if (TB != null && Col_Val.ToLower().Trim().Replace("'", "") == TB.Text.ToLower().Trim().Replace("'", ""))
                         {
-                            dtTemp = FunctionClassObj.FilterRecords(dtTemp, "Other_Field_Value='" + Col_Val + "'");
+                            dtTemp = FunctionClassObj.FilterRecords(dtRules, "Other_Field_Value='" + Col_Val + "'");
+                            break;
                         }
                         else
                         {
-                            dtTemp = FunctionClassObj.FilterRecords(dtTemp, "Other_Field_Value='' OR Other_Field_Value IS NULL");
+                            dtTemp = FunctionClassObj.FilterRecords(dtRules, "Other_Field_Value='' OR Other_Field_Value IS NULL");
                         }
                     }
                     else
@@ -343,17 +349,19 @@ public partial class CallTransferLanromex : MyDataPage, IRequiresSessionState
                         DropDownList DD = (DropDownList)Page.FindControl(Col_Nm);
                         if (DD != null && Col_Val.ToLower().Trim().Replace("'", "") == DD.SelectedItem.Text.ToLower().Trim().Replace("'", ""))
                         {
-                            dtTemp = FunctionClassObj.FilterRecords(dtTemp, "Other_Field_Value='" + Col_Val + "'");
+                            dtTemp = FunctionClassObj.FilterRecords(dtRules, "Other_Field_Value='" + Col_Val + "'");
+                            break;
                         }
                         else
                         {
-                            dtTemp = FunctionClassObj.FilterRecords(dtTemp, "Other_Field_Value='' OR Other_Field_Value IS NULL");
+                            dtTemp = FunctionClassObj.FilterRecords(dtRules, "Other_Field_Value='' OR Other_Field_Value IS NULL");
                         }
                     }
                 }
             }
             catch (Exception)
             {
+                dtTemp = FunctionClassObj.FilterRecords(dtRules, "Other_Field_Value='' OR Other_Field_Value IS NULL");
             }
         }
         for (int Index = 0; dtTemp.Rows.Count > Index; Index++)
@@ -521,6 +529,7 @@ public partial class CallTransferLanromex : MyDataPage, IRequiresSessionState
                         if (lblCallMode.Text == "previewdialing")
                         {
                             Response.Redirect("PreviewDialing.aspx", false);
+                            return;
                         }
                         Response.Redirect("CallTransferLanromex.aspx", true);
                     }
