@@ -101,6 +101,12 @@ public partial class CallTransferLanromex : MyDataPage, System.Web.SessionState.
         {
             dtProcess = FunctionClassObj.GetData("SELECT Process_Name,Script_Id,Agent_Mapping,Enable_CallStatus,Font_Size,no_of_master_column,no_of_log_column,Enable_CallStatus,Callback_AgentMapping,Callback_FromAnyCampaign,Agent_Dialing,Disposition_Script,Save_Script,Dial_Randomly,Edit_PhoneNo,Dial_Option,Enable_Last_Campaign_Save,Auto_Save,Auto_Save_Time_Interval,Default_Disposition,Allow_Set_Callback,Enable_Attachment_Master,Save_URL,Hide_Phone_No,Allow_Set_DNC,Show_Process_Script_Automatic,Heading_Text_Align FROM Process JOIN Campaign_Master on Process.pid = Campaign_Master.Process_Id WHERE Process.Pid = " + lblprocessid.Text + " AND Campaign_Id = " + lblCampaignId.Text);
             Enable_Dial = Convert.ToBoolean(FunctionClassObj.ExecuteScalar("Select Enable_Dial From Campaign_Master Where Process_Id=" + lblprocessid.Text + " AND Campaign_Id =" + lblCampaignId.Text));
+            if (dtProcess.Rows.Count == 0)
+            {
+                ShowError.Visible = true;
+                ErrorMessage.Text = "Process Not Found !! ";
+                return;
+            }
 
             Phone_No.Visible = Phone_No_Lable.Visible = !Convert.ToBoolean(dtProcess.Rows[0]["Hide_Phone_No"].ToString());
             IsDoNotCall.Visible = Convert.ToBoolean(dtProcess.Rows[0]["Allow_Set_DNC"].ToString());
@@ -472,6 +478,7 @@ public partial class CallTransferLanromex : MyDataPage, System.Web.SessionState.
                         if (String.IsNullOrEmpty(Phone_No.Text) || !FunctionClassObj.IsDNDNumber(Phone_No.Text, FunctionClassObj.StringToInt(Session["pid"].ToString())))
                             break;
                         FunctionClassObj.ExecuteCommand("UPDATE Campaign_" + lblprocessid.Text + "_Mapping SET Dialed = 'True',No_Of_Attempts = (ISNULL(No_Of_Attempts,0) + 1) WHERE SrNo = " + dtProgressivedialing.Rows[0]["SrNo"].ToString());
+                        Phone_No.Text = String.Empty;
                     }
 
                     FunctionClassObj.ExecuteCommand("UPDATE Campaign_" + lblprocessid.Text + "_Mapping SET Dialed = 'True',No_Of_Attempts = (ISNULL(No_Of_Attempts,0) + 1) WHERE SrNo = " + dtProgressivedialing.Rows[0]["SrNo"].ToString());
