@@ -219,8 +219,8 @@ public partial class CallTransferLanromex : MyDataPage, System.Web.SessionState.
                 Query1 = Query1 + ",Unique_Id,Call_Connected,Call_Count,SrNo,isAlternateNo,CallBack_Dialed_PhoneNo,CallBack_Dial_Time,CallBack_Type";
                 Query2 = Query2 + ",'" + lblUniqueId.Text + "','" + lblCallConnected.Text + "','" + lblCallCount.Text + "'," + lblSrNo.Text;
                 if (lblDialedPhone_No.Text.Trim() != Phone_No.Text.Trim()) Query2 = Query2 + ",1"; else Query2 = Query2 + ",0";
-                if (Session["CallBackPhoneNo"] == null) Query2 = Query2 + ",NULL"; else Query2 = Query2 + ",'" + EscapeSqlText(Convert.ToString(Session["CallBackPhoneNo"])) + "'" + ",";
-                if (Session["CallBackTime"] == null) Query2 = Query2 + ",NULL"; else Query2 = Query2 + "'" + EscapeSqlText(Convert.ToString(Session["CallBackTime"])) + "'";
+                if (Session["CallBackPhoneNo"] == null) Query2 = Query2 + ",NULL"; else Query2 = Query2 + ",'" + EscapeSqlText(Convert.ToString(Session["CallBackPhoneNo"])) + "'";
+                if (Session["CallBackTime"] == null) Query2 = Query2 + ",NULL"; else Query2 = Query2 + ",'" + EscapeSqlText(Convert.ToString(Session["CallBackTime"])) + "'";
                 if (Session["CallAgainType"] == null) Query2 = Query2 + ",NULL"; else Query2 = Query2 + ",'" + EscapeSqlText(Convert.ToString(Session["CallAgainType"])) + "'";
 
 
