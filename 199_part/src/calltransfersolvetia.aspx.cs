@@ -339,9 +339,9 @@ public partial class CallTransferLanromex : MyDataPage
                             AjaxControlToolkit.HTMLEditor.Editor ae = new AjaxControlToolkit.HTMLEditor.Editor();
                             ae.ID = FieldName;
                             if (IsEnableField == false)
-                                ae.Enabled = true;
-                             else
                                 ae.Enabled = false;
+                             else
+                                ae.Enabled = true;
 
                             ae.Width = ControlWidth;
                             ae.Height = 250;
@@ -752,7 +752,7 @@ public partial class CallTransferLanromex : MyDataPage
 
                             if (dtProcessMaster_Act.Rows.Count > 0 && tableType == "Master")
                                 CheckBox1.Checked = Convert.ToBoolean(dtProcessMaster_Act.Rows[0][FieldName].ToString());
-                            else if (dtProcessLogTemp.Rows.Count > 0 && tableType == "Master")
+                            else if (dtProcessLogTemp.Rows.Count > 0 && tableType == "Log")
                                 CheckBox1.Checked = Convert.ToBoolean(dtProcessLogTemp.Rows[0][FieldName].ToString());
                             else
                             {
