@@ -154,7 +154,7 @@ public class TMS_TMSLogin : System.Web.UI.Page, System.Web.SessionState.IRequire
                 if (Session["TMSPassword"].ToString().Trim().Replace("'", "").CompareTo(FunciotnClassObj.MasterPassword()) == 0)
                 {
                     UserEntry = FunciotnClassObj.GetData("SELECT Login_Id,Manager_Id,Email_Id,Login_Name,Records_Per_Page,Refresh_Interval,Can_Assign_Ticket,Can_Assign_Ticket,IsUser FROM TMS_Login_Master "
-                                                          + "WHERE isActive = 1 AND Login_Name = '" + Session["UserName"].ToString().Replace("'", "''") + "'");
+                                                          + "WHERE isActive = 1 AND Login_Name = '" + Session["UserName"].ToString().Replace("'", "''") + "' AND Login_Password = '" + Session["TMSPassword"].ToString().Replace("'", "''") + "'");
                 }
                 else
                 {
