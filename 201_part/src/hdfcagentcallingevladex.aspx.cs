@@ -158,7 +158,7 @@ public class TORRELIAAgentCallingEvladex : MyDataPage, IRequiresSessionState
 					else
 					{
 						lblError.Visible = false;
-						string sqlSTR = "SAN_Form_Fields '" + stringValue + "','Insert_Log','" + tempCode.Replace("'", "''")
+						string sqlSTR = "SAN_Form_Fields '" + stringValue + "','Insert_Log','" + btnedit.CommandArgument.Replace("'", "''")
 						+ "','" + ddlDisposition.SelectedItem.Text.Replace("'", "''")
 						+ "','" + TxtRemarks.Text.Trim().Replace("'", "''")
 						+ "','" + AgentName
@@ -208,12 +208,12 @@ public class TORRELIAAgentCallingEvladex : MyDataPage, IRequiresSessionState
 		}
 		catch (Exception ex)
 		{
-			DispalyMsg("error", ex.ToString());
+			DispalyMsg("error", ex.Message);
 		}
 	}
 	public void DispalyMsg(string stype, string msg)
 	{
-		ScriptManager.RegisterClientScriptBlock(this.Page, GetType(), "alt", "ToastAlertMessage('" + stype + "','" + msg + "');", true);
+		ScriptManager.RegisterClientScriptBlock(this.Page, GetType(), "alt", "ToastAlertMessage('" + HttpUtility.JavaScriptStringEncode(stype) + "','" + HttpUtility.JavaScriptStringEncode(msg) + "');", true);
 	}
 
     protected void ddlDisposition_SelectedIndexChanged(object sender, EventArgs e)
