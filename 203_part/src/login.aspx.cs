@@ -276,6 +276,7 @@ public partial class Login : MyDataPage
                             else
                             {
                                 ViewState["OtpType"] = "agent";
+                                ViewState["OtpLogin"] = txtUserName.Text.Trim().Replace("'", "");
                                 SendOTPMsg(txtUserName.Text.Trim().Replace("'", ""), dtTemp.Rows[0]["Contact_No"].ToString(), "Agent");
                             }
                         }
@@ -490,6 +491,15 @@ public partial class Login : MyDataPage
                 if (dtTemp.Rows.Count > 0)
                 {
 
+                    if (Authenticate_with_active_directory.Checked)
+                    {
+                        if (!FunctionClassObj.AuthincateAgentWithActiveDirectory(AdminUserName.Text, AdminPassword.Text))
+                        {
+                            DisplayMessage("Validation fail on domain server");
+                            ScriptManager.RegisterClientScriptBlock(this, GetType(), "set", "Viewdiv('adminclick',2);", true);
+                            return;
+                        }
+                    }
                     if (Enable_Encryption.Checked)
                         SetConnectionString(Enable_Encryption.Checked, FunctionClassObj.StringToBoolean(ELVAROCrypto.DecryptText(dtTemp.Rows[0]["Enable_masking"].ToString(), dtTemp.Rows[0]["User_Name"].ToString())));
                     Session["UserId"] = dtTemp.Rows[0]["User_Id"].ToString();
@@ -503,15 +513,6 @@ public partial class Login : MyDataPage
                     }
                     else
                     {
-                        if (Authenticate_with_active_directory.Checked)
-                        {
-                            if (!FunctionClassObj.ValidateUserWithActiveDirectory(AdminUserName.Text))
-                            {
-                                DisplayMessage("Validation fail on domain server");
-                                ScriptManager.RegisterClientScriptBlock(this, GetType(), "set", "Viewdiv('adminclick',2);", true);
-                                return;
-                            }
-                        }
                         if (dtTemp.Rows[0]["User_Login_IP"].ToString() != "" && dtTemp.Rows[0]["User_Login_IP"].ToString().Contains(lblComputerName.Text) == false)
                         {
                             DisplayMessage("You are not allowed to login on this computer !!");
@@ -545,6 +546,7 @@ public partial class Login : MyDataPage
                                 else
                                 {
                                     ViewState["OtpType"] = "admin";
+                                    ViewState["OtpLogin"] = AdminUserName.Text.Trim().Replace("'", "");
                                     SendOTPMsg(AdminUserName.Text.Trim().Replace("'", ""), dtTemp.Rows[0]["Contact_No"].ToString(), "admin");
                                 }
                             }
@@ -995,10 +997,26 @@ public partial class Login : MyDataPage
 
     public bool ValidateOTP(string LoginName, string OTP, string UserType)
     {
+        if (Convert.ToString(ViewState["OtpLogin"]) != LoginName)
+            return false;
+        bool valid;
         if (UserType == "Agent")
-            return FunctionClassObj.StringToBoolean(FunctionClassObj.ExecuteScalarString("SELECT CASE WHEN otp='" + OTP + "' THEN 1 ELSE 0 END FROM Admin_agent_master where Agent_Name='" + LoginName + "'"));
+        {
+            if (FunctionClassObj.ExecuteScalar("SELECT ISNULL(Otp_Attempt_Count,0) from Admin_agent_master WHERE Agent_Name='" + LoginName + "'") > FunctionClassObj.StringToInt(Otp_Attempt_Count.Value))
+                return false;
+            valid = FunctionClassObj.StringToBoolean(FunctionClassObj.ExecuteScalarString("SELECT CASE WHEN otp='" + OTP + "' THEN 1 ELSE 0 END FROM Admin_agent_master where Agent_Name='" + LoginName + "'"));
+            if (!valid)
+                FunctionClassObj.ExecuteCommand("UPDATE Admin_Agent_Master set Otp_Attempt_Count=ISNULL(Otp_Attempt_Count,0)+1 WHERE Agent_Name='" + LoginName + "'");
+        }
         else
-            return FunctionClassObj.StringToBoolean(FunctionClassObj.ExecuteScalarString("SELECT CASE WHEN User_otp='" + OTP + "' THEN 1 ELSE 0 END FROM User_Master where user_Name='" + LoginName + "'"));
+        {
+            if (FunctionClassObj.ExecuteScalar("SELECT ISNULL(User_Otp_Attempt_Count,0) from User_master where User_Name='" + LoginName + "'") > FunctionClassObj.StringToInt(Otp_Attempt_Count.Value))
+                return false;
+            valid = FunctionClassObj.StringToBoolean(FunctionClassObj.ExecuteScalarString("SELECT CASE WHEN User_otp='" + OTP + "' THEN 1 ELSE 0 END FROM User_Master where user_Name='" + LoginName + "'"));
+            if (!valid)
+                FunctionClassObj.ExecuteCommand("UPDATE User_Master set User_Otp_Attempt_Count=ISNULL(User_Otp_Attempt_Count,0)+1 WHERE User_Name='" + LoginName + "'");
+        }
+        return valid;
     }
 
     protected void btnOTPSubmit_Click1(object sender, EventArgs e)
@@ -1014,7 +1032,7 @@ public partial class Login : MyDataPage
                 }
                 else
                 {
-                    FunctionClassObj.ExecuteCommand("UPDATE User_Master set User_Otp_Attempt_Count=0 WHERE User_Name='" + AdminUserName.Text.Trim().Replace("'", "") + "'");
+                    FunctionClassObj.ExecuteCommand("UPDATE User_Master set User_Otp_Attempt_Count=0,User_otp=NULL WHERE User_Name='" + AdminUserName.Text.Trim().Replace("'", "") + "'");
                     AdminLogin();
                 }
             }
@@ -1027,7 +1045,7 @@ public partial class Login : MyDataPage
                 }
                 else
                 {
-                    FunctionClassObj.ExecuteCommand("UPDATE Admin_Agent_Master set Otp_Attempt_Count=0 WHERE Agent_Name='" + txtUserName.Text.Trim().Replace("'", "") + "'");
+                    FunctionClassObj.ExecuteCommand("UPDATE Admin_Agent_Master set Otp_Attempt_Count=0,otp=NULL WHERE Agent_Name='" + txtUserName.Text.Trim().Replace("'", "") + "'");
                     AgentLogin();
                 }
             }
