@@ -89,7 +89,7 @@ public partial class cp_home : System.Web.UI.Page
            
 
             dashBoardId = FunctionClassObj.ExecuteScalarString("SELECT Dashboard_Id FROM User_Master WHERE User_Id = '" + Convert.ToString(Session["UserId"]) + "'");
-            if (dashBoardId != "")
+            if (dashBoardId != "" && DashBoardList.Items.FindByValue(dashBoardId) != null)
             {
                 DashBoardList.SelectedValue = dashBoardId;
                 lblpid.Text = FunctionClassObj.ExecuteScalarString("SELECT DISTINCT Dashboard_Master.Process_Id FROM Dashboard_User JOIN Dashboard_Master ON Dashboard_Master.Dashboard_Id = Dashboard_User.Dashboard_Id WHERE Dashboard_Master.Dashboard_Id = " + dashBoardId);
@@ -128,7 +128,11 @@ public partial class cp_home : System.Web.UI.Page
             {
                 case "OpenPopup":
                     string url = Convert.ToString(Request.QueryString["URL"]);
-                    ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "", "window.open('" + HttpUtility.JavaScriptStringEncode(url) + "','DashboardMaster','channelmode=yes,resizable=yes,titlebar=no,scrollbars=yes')", true);
+                    Uri targetUri;
+                    if (Uri.TryCreate(Request.Url, url, out targetUri) && (targetUri.Scheme == Uri.UriSchemeHttp || targetUri.Scheme == Uri.UriSchemeHttps) && targetUri.Host == Request.Url.Host)
+                    {
+                        ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "", "window.open('" + HttpUtility.JavaScriptStringEncode(url) + "','DashboardMaster','channelmode=yes,resizable=yes,titlebar=no,scrollbars=yes')", true);
+                    }
                     
                     break;
             }
@@ -847,7 +851,7 @@ public partial class cp_home : System.Web.UI.Page
                 for (int counter = 0; counter < dtTemp.Rows.Count; counter++)
                 {
                     // Group by only for those fields who donot have any function selected
-                    if (dtTemp.Rows[counter]["Function_Name"].ToString() == "--Select--" && dtTemp.Rows[counter]["Field_Name"].ToString() != "--Formula")
+                    if ((dtTemp.Rows[counter]["Function_Name"].ToString() == "--Select--" || dtTemp.Rows[counter]["Function_Name"].ToString() == "") && dtTemp.Rows[counter]["Field_Name"].ToString() != "--Formula")
                     {
                         search = search + dtTemp.Rows[counter]["Field_Name"].ToString() + ",";
                     }
@@ -1077,7 +1081,7 @@ public partial class cp_home : System.Web.UI.Page
                 for (int counter = 0; counter < dtTemp.Rows.Count; counter++)
                 {
                     // Group by only for those fields who donot have any function selected
-                    if (dtTemp.Rows[counter]["Function_Name"].ToString() == "--Select--" && dtTemp.Rows[counter]["Field_Name"].ToString() != "--Formula")
+                    if ((dtTemp.Rows[counter]["Function_Name"].ToString() == "--Select--" || dtTemp.Rows[counter]["Function_Name"].ToString() == "") && dtTemp.Rows[counter]["Field_Name"].ToString() != "--Formula")
                     {
                         search = search + dtTemp.Rows[counter]["Field_Name"].ToString() + ",";
                     }
@@ -1258,7 +1262,8 @@ public partial class cp_home : System.Web.UI.Page
             }
             else if (controlType == "List Box")
             {
-                string comboText = ((ListBox)PlaceHolder_DashBoard.FindControl(fieldName)).SelectedItem.Text;
+                ListItem selectedListItem = ((ListBox)PlaceHolder_DashBoard.FindControl(fieldName)).SelectedItem;
+                string comboText = selectedListItem != null ? selectedListItem.Text : "--Select--";
                 if (comboText != "--Select--")
                 {
                     searchCondition = searchCondition + " AND [" + databaseField + "] = '" + comboText.Replace("'", "''") + "'";
