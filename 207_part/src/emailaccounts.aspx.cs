@@ -192,7 +192,7 @@ public partial class EmailAccounts : MyDataPage
                             FunctionClassObj.CreateTable("Email_" + processId + "_Attachements", "Attachement_Id int IDENTITY(1,1) NOT NULL,Conversation_Id int NULL,Attachement_Name varchar(200) NULL,Content_Type varchar(200) NULL,Attachement image NULL,Attachement_FilePath varchar(200) NULL");
                         }
                         DisplayMessage("Record saved sucessfully!!");
-                        currentPosition = FunctionClassObj.ExecuteScalar("SELECT row_no FROM (SELECT *,row_number() Over (Order By " + TableOrderBy + ") AS row_no FROM " + TableName + ") AS " + TableName + " WHERE " + TableOrderBy + " = '" + Display_Name.Text.Trim().Replace("'", "") + "'");
+                        currentPosition = FunctionClassObj.ExecuteScalar("SELECT row_no FROM (SELECT *,row_number() Over (Order By " + TableOrderBy + ") AS row_no FROM " + TableName + " WHERE Process_Id IN (" + Convert.ToString(Session["UserProcessId"]) + ")) AS " + TableName + " WHERE " + TableOrderBy + " = '" + Display_Name.Text.Trim().Replace("'", "") + "'");
                         lblCurrentPosition.Text = currentPosition.ToString();
                         lblMode.Text = "Edit";
                         GetData();
