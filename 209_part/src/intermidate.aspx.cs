@@ -4,7 +4,8 @@ public partial class intermidate : MyDataPage
 {
     protected void Page_Load(object sender, EventArgs e)
     {
-        Response.Redirect(lblRedirectPageURL.Text);
+        if (!IsPostBack)
+            Response.Redirect(lblRedirectPageURL.Text);
     }
 
     protected void btnConfirmOk_Click(object sender, EventArgs e)
