@@ -70,7 +70,7 @@ public partial class CallTransfer : MyDataPage, IRequiresSessionState
             DataTable dt = dataLayer.GetData("SELECT customer_Ac_No FROM Process_1_Master WHERE Master_Id='" + SqlEscape(MID) + "'");
 
             string BaseURL = "https://api.partner-gateway.example:8077/api/PushAccountDetails";
-            ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+            ServicePointManager.SecurityProtocol = (ServicePointManager.SecurityProtocol | SecurityProtocolType.Tls12) & ~(SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11);
             HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(BaseURL + "/pushAccountDetails");
             httpWebRequest.Method = "POST";
             httpWebRequest.ContentType = "application/json";
