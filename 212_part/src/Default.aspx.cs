@@ -20,7 +20,7 @@ public partial class _Default : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
         if ((Session["UserId"] == null) || (Convert.ToString(Request.QueryString["Status"]) == "Logout"))
-            Response.Redirect("~/Login.aspx",false);
+            Response.Redirect("~/Login.aspx",true);
 
         if (Request.QueryString["PageName"] != null)
             sPageName = Request.QueryString["PageName"].ToString();
