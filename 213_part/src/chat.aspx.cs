@@ -24,14 +24,16 @@ public partial class Chat_Chat : System.Web.UI.Page
     public static void writeMsg(string Msg,string Id)
     {
         FunciotnClass FunciotnClassObj = new FunciotnClass();
-        if(HttpContext.Current.Session["Request_Name"] !=null)
+        if(HttpContext.Current.Session["Request_Name"] !=null && HttpContext.Current.Session["Request_Id"] != null && FunciotnClassObj.StringToInt(HttpContext.Current.Session["Request_Id"].ToString()) == FunciotnClassObj.StringToInt(Id))
            FunciotnClassObj.ExecuteCommand("INSERT INTO Chat_Room(Request_Id,Request_Name,Agent_Name,[Message],Message_Time,Message_Mode)  VALUES(" + FunciotnClassObj.StringToInt(Id) +",'" + HttpContext.Current.Session["Request_Name"].ToString().Replace("'","''") + "','','" + Msg.Replace("'","''").Trim() + "',GETDATE(),'Customer')");
     }
-    [System.Web.Services.WebMethod]
+    [System.Web.Services.WebMethod(EnableSession = true)]
     public static string GetMsg(string Id)
     {
         string Str = "";
         FunciotnClass FunciotnClassObj = new FunciotnClass();
+        if (HttpContext.Current.Session["Request_Id"] == null || FunciotnClassObj.StringToInt(HttpContext.Current.Session["Request_Id"].ToString()) != FunciotnClassObj.StringToInt(Id))
+            return Str;
         DataTable Dt = FunciotnClassObj.GetData("SELECT SrNo,Agent_Name,CONVERT(VARCHAR,Message_Time,108) as Msg_Time,[Message] FROM Chat_Room WHERE rFlag=0 AND Message_Mode='Agent' AND Request_Id=" + FunciotnClassObj.StringToInt(Id) + " ORDER BY Message_Time");
         if(Dt.Rows.Count>0)
             foreach (DataRow row in Dt.Rows)
@@ -47,6 +49,8 @@ public partial class Chat_Chat : System.Web.UI.Page
     {
         string Str = "";
         FunciotnClass FunciotnClassObj = new FunciotnClass();
+        if (HttpContext.Current.Session["Request_Id"] == null || FunciotnClassObj.StringToInt(HttpContext.Current.Session["Request_Id"].ToString()) != FunciotnClassObj.StringToInt(Id))
+            return Str;
         Str = "<div class='bubble'><b>Me : </b>" + DateTime.Now.ToString("HH:mm") + ": " + HttpUtility.HtmlEncode(HttpContext.Current.Session["Request_Msg"].ToString()) + "</div>";
         DataTable Dt = FunciotnClassObj.GetData("SELECT SrNo,CASE WHEN Message_Mode='Customer' THEN 'Me' ELSE Agent_Name END as Sender_Name,CONVERT(VARCHAR(5),Message_Time,108) as Msg_Time,[Message],Message_Mode FROM Chat_Room WHERE Request_Id=" + FunciotnClassObj.StringToInt(Id) + " ORDER BY Message_Time");
         if (Dt.Rows.Count > 0)
