@@ -45,7 +45,7 @@ public partial class cp_DispositionDetails : System.Web.UI.Page
         PieGraph(dtTemp);
         if (Request.QueryString["Process"] != null)
         {
-            this.Title = Request.QueryString["Process"].ToString() + " : Disposition Status";
+            this.Title = HttpUtility.HtmlEncode(Request.QueryString["Process"].ToString()) + " : Disposition Status";
         }
     }
     private void helper_GroupHeader(string groupName, object[] values, GridViewRow row)
