@@ -52,11 +52,11 @@ public partial class Radiate_InsertRecord : MyDataPage
                             strLEAP_AUTH_ID = objAPI[i].LEAP_AUTH_ID;
                             if (objAPI[i].Primary_Mobile == "")
                             {
-                                Response.Write("Primary_Mobile Required");
+                                throw new Exception("Primary_Mobile Required");
                             }
                             else if (!FunctionClassObj.IsPhoneNo(objAPI[i].Primary_Mobile))
                             {
-                                Response.Write("Invalid Phone No.");
+                                throw new Exception("Invalid Phone No.");
                             }
                             else
                             {
@@ -124,9 +124,13 @@ public partial class Radiate_InsertRecord : MyDataPage
                                 }
 
 
-                                if (objAPI[i].CALLBACK_DATETIME != "")
+                                if (!string.IsNullOrEmpty(objAPI[i].CALLBACK_DATETIME))
                                 {
                                     CallBackDateTime = "'" + (objAPI[i].CALLBACK_DATETIME ?? "").Replace("'", "''") + "'";
+                                }
+                                else
+                                {
+                                    CallBackDateTime = "GETDATE()";
                                 }
 
                                 string strSaveData = " DECLARE @Master_Id Int;" +
@@ -143,7 +147,7 @@ public partial class Radiate_InsertRecord : MyDataPage
                                 {
                                     strSaveData += " ELSE ";
 
-                                    strSaveData = strSaveData + " BEGIN UPDATE " + "Process_" + Pid + "_Master SET SAN_FileName = '" + strFileName + "',SAN_InsertDate = GETDATE(),SAN_DNC = " + isDNC + ",Phone_No='" + sPhoneNo + "',LEAP_AUTH_ID='" + objAPI[i].LEAP_AUTH_ID.Replace("'", "''") + "',GLUSR_USR_ID='" + objAPI[i].GLUSR_USR_ID.Replace("'", "''") + "',LEAD_TYPE='" + objAPI[i].LEAD_TYPE.Replace("'", "''") + "',Rec_file='" + RecFile + "',san_unique_id='" + objAPI[i].LEAP_AUTH_ID.Replace("'", "''") + "',TTS_REC_URL='" + objAPI[i].TTS_REC_URL.Replace("'", "''") + "',TTS_REC_URL='" + objAPI[i].TTS_REC_URL.Replace("'", "''") + "',TTS_ID='" + objAPI[i].TTS_ID.Replace("'", "''") + "',OFFER_ID='" + objAPI[i].OFFER_ID.Replace("'", "''") + "'";
+                                    strSaveData = strSaveData + " BEGIN UPDATE " + "Process_" + Pid + "_Master SET SAN_FileName = '" + strFileName + "',SAN_InsertDate = GETDATE(),SAN_DNC = " + isDNC + ",Phone_No='" + sPhoneNo + "',LEAP_AUTH_ID='" + objAPI[i].LEAP_AUTH_ID.Replace("'", "''") + "',GLUSR_USR_ID='" + objAPI[i].GLUSR_USR_ID.Replace("'", "''") + "',LEAD_TYPE='" + objAPI[i].LEAD_TYPE.Replace("'", "''") + "',Rec_file='" + RecFile + "',san_unique_id='" + objAPI[i].LEAP_AUTH_ID.Replace("'", "''") + "',TTS_REC_URL='" + objAPI[i].TTS_REC_URL.Replace("'", "''") + "',TTS_ID='" + objAPI[i].TTS_ID.Replace("'", "''") + "',OFFER_ID='" + objAPI[i].OFFER_ID.Replace("'", "''") + "'";
                                     strSaveData = strSaveData + " WHERE " + PrimaryKey + " = '" + PrimarkyKeyValue + "';";
 
                                     strSaveData = strSaveData + " SELECT @Master_Id = Master_Id FROM " + "Process_" + Pid + "_Master WHERE " + PrimaryKey + " = '" + PrimarkyKeyValue + "'; END";
