@@ -17,4 +17,13 @@ public class Part219Tests
         var row = Site.Query("SELECT Customer_Name, Publisher, Campaign_Id FROM Process_1_Master JOIN Campaign_1_Mapping ON Customer_Id = Master_Id WHERE Phone_No = @p", new SqlParameter("@p", phone));
         Assert.Equal(new object[] { "Ravi", "PACrossSell", 20 }, row.Rows.Cast<System.Data.DataRow>().Single().ItemArray);
     }
+
+    [Fact]
+    public void AValueWithAnAmpersandIsStoredWhole()
+    {
+        Part011Tests.Process1Tables("Publisher varchar(50)");
+        var phone = "97" + DateTime.Now.ToString("HHmmssfff")[..8];
+        Assert.Equal("Success", new Site().Get("Evladex/ZendeLixApi.aspx?PhoneNo=" + phone + "&Publisher=PACrossSell&Customer_Name=Ravi%20%26%20Sons"));
+        Assert.Equal("Ravi & Sons", Site.Scalar("SELECT Customer_Name FROM Process_1_Master WHERE Phone_No = @p", new SqlParameter("@p", phone)));
+    }
 }

@@ -79,8 +79,8 @@ public partial class SMSAPI : System.Web.UI.Page
                 sFileId = FunciotnClassObj.ExecuteScalarString(sQuery);
             }
 
-            string sQueryString = Server.UrlDecode(Request.Url.Query);
-            String[] sQueryStrings = sQueryString.Substring(1).Split('&');
+            string sQueryString = Request.Url.Query;
+            String[] sQueryStrings = Array.ConvertAll(sQueryString.Substring(1).Split('&'), s => Server.UrlDecode(s));
 
             string CampaignId = FunciotnClassObj.ExecuteScalarString("SELECT Campaign_Id FROM Campaign_Master WHERE Campaign_Name = '" + Campaign + "'");
 
@@ -104,7 +104,7 @@ public partial class SMSAPI : System.Web.UI.Page
             //QueryString Insert
             foreach (string sInsert in sQueryStrings)
             {
-                String[] sField_Name_Value = sInsert.Split('=');
+                String[] sField_Name_Value = sInsert.Split(new char[] { '=' }, 2);
                 if (sField_Name_Value[0].ToString().ToUpper() != "REFREEMOBILE"
                     && sField_Name_Value[0].ToString().ToUpper() != "MODULE"
                     && sField_Name_Value[0].ToString().ToUpper() != "ACTION"
@@ -136,7 +136,7 @@ public partial class SMSAPI : System.Web.UI.Page
                 //QueryString Update
                 foreach (string sInsert in sQueryStrings)
                 {
-                    String[] sField_Name_Value = sInsert.Split('=');
+                    String[] sField_Name_Value = sInsert.Split(new char[] { '=' }, 2);
                     if (sField_Name_Value[0].ToString().ToUpper() != "REFREEMOBILE"
                         && sField_Name_Value[0].ToString().ToUpper() != "MODULE"
                         && sField_Name_Value[0].ToString().ToUpper() != "ACTION"
@@ -187,7 +187,7 @@ public partial class SMSAPI : System.Web.UI.Page
                             }
                             foreach (string sInsert in sQueryStrings)
                             {
-                                String[] sField_Name_Value = sInsert.Split('=');
+                                String[] sField_Name_Value = sInsert.Split(new char[] { '=' }, 2);
                                 if (sField_Name_Value[0].ToString().ToUpper() != "REFREEMOBILE"
                                     && sField_Name_Value[0].ToString().ToUpper() != "MODULE"
                                     && sField_Name_Value[0].ToString().ToUpper() != "ACTION"

@@ -166,10 +166,10 @@ public partial class Evladex_ZendeLixApi : MyDataPage
         }
 
         #region Querystring Queries To Submit Record To Master,Campaign Mapping,SMS Log
-        string ForURL = Server.UrlDecode(Request.Url.Query);
-        string[] UrlValues = ForURL.Substring(1).Split('&');
-        string ForBody = Server.UrlDecode(Request.Form.ToString());
-        string[] BodyValues = ForBody.Split('&');
+        string ForURL = Request.Url.Query;
+        string[] UrlValues = ForURL.Substring(1).Split('&').Select(s => Server.UrlDecode(s)).ToArray();
+        string ForBody = Request.Form.ToString();
+        string[] BodyValues = ForBody.Split('&').Select(s => Server.UrlDecode(s)).ToArray();
         string[] Values = new string[UrlValues.Length + BodyValues.Length];
         UrlValues.CopyTo(Values, 0);
         BodyValues.CopyTo(Values, UrlValues.Length);
@@ -192,7 +192,7 @@ public partial class Evladex_ZendeLixApi : MyDataPage
 
         foreach (string sVal in Values)
         {
-            string[] split = sVal.Split('=');
+            string[] split = sVal.Split(new char[] { '=' }, 2);
             if (split.Length > 1 && split[0].ToString().ToUpper() != "REQUESTFOR" && split[0].ToString().ToUpper() != "CALLBACKDATETIME"
                 && split[0].ToString().ToUpper() != "SRNO" && split[0].ToString().ToUpper() != "MODULE" && split[0].ToString().ToUpper() != "ACTION"
                 && split[0].ToString().ToUpper() != "USERNAME" && split[0].ToString().ToUpper() != "PASSWORD" && split[0].ToString().ToUpper() != "PHONENO"
@@ -213,7 +213,7 @@ public partial class Evladex_ZendeLixApi : MyDataPage
                " BEGIN UPDATE Process_" + Pid + "_Master SET SAN_FileName = '" + FileName + "',SAN_InsertDate = GETDATE(),SAN_DNC = " + isDNC + ",Phone_No='" + sPhoneNo + "'";
             foreach (string sVal in Values)
             {
-                string[] split = sVal.Split('=');
+                string[] split = sVal.Split(new char[] { '=' }, 2);
                 if (split.Length > 1 && split[0].ToString().ToUpper() != "REQUESTFOR" && split[0].ToString().ToUpper() != "CALLBACKDATETIME"
                     && split[0].ToString().ToUpper() != "SRNO" && split[0].ToString().ToUpper() != "MODULE" && split[0].ToString().ToUpper() != "ACTION"
                     && split[0].ToString().ToUpper() != "USERNAME" && split[0].ToString().ToUpper() != "PASSWORD" && split[0].ToString().ToUpper() != "PHONENO"
@@ -226,6 +226,10 @@ public partial class Evladex_ZendeLixApi : MyDataPage
             }
             strQuery += " WHERE " + PrimaryKey + " = '" + PrimarkyKeyValue + "';" +
                 " SELECT @Master_Id = Master_Id FROM Process_" + Pid + "_Master WHERE " + PrimaryKey + " = '" + PrimarkyKeyValue + "'; END ";
+        }
+        else
+        {
+            strQuery += " ELSE SELECT @Master_Id = Master_Id FROM Process_" + Pid + "_Master WHERE " + PrimaryKey + " = '" + PrimarkyKeyValue + "'; ";
         }
         strQuery += " IF NOT EXISTS(SELECT Customer_Id FROM Campaign_" + Pid + "_Mapping WHERE Customer_Id = @Master_Id AND Campaign_Id = " + Cid + " AND File_Id = " + FunctionClassObj.StringToInt(File_Id) + ")"
         //Not Existing CallBack
@@ -257,7 +261,7 @@ public partial class Evladex_ZendeLixApi : MyDataPage
                     #endregion
                     foreach (string vals in Values)
                     {
-                        string[] splitvalues = vals.Split('=');
+                        string[] splitvalues = vals.Split(new char[] { '=' }, 2);
                         if (splitvalues.Length > 1 && splitvalues[0].ToString().ToUpper() != "MODULE" && splitvalues[0].ToString().ToUpper() != "ACTION"
                             && splitvalues[0].ToString().ToUpper() != "USERNAME" && splitvalues[0].ToString().ToUpper() != "PASSWORD" && splitvalues[0].ToString().ToUpper() != "PHONENO"
                             && splitvalues[0].ToString().ToUpper() != "CAMPAIGN" && splitvalues[0].ToString().ToUpper() != "PROCESS" && splitvalues[0].ToString().ToUpper() != "SETCALLBACK"

@@ -175,8 +175,8 @@ public partial class Dial : System.Web.UI.Page
 
             pid = FunciotnClassObj.StringToInt(Request.QueryString["Pid"].ToString()).ToString();
 
-            string[] getAllkeysValues = Server.UrlDecode(HttpContext.Current.Request.Url.Query).Substring(1).Split('&');
-            string[] postAllkeysValues = Server.UrlDecode(Request.Form.ToString()).Split('&');
+            string[] getAllkeysValues = HttpContext.Current.Request.Url.Query.Substring(1).Split('&').Select(s => Server.UrlDecode(s)).ToArray();
+            string[] postAllkeysValues = Request.Form.ToString().Split('&').Select(s => Server.UrlDecode(s)).ToArray();
 
             string[] output = new string[getAllkeysValues.Length + postAllkeysValues.Length];
 
@@ -188,7 +188,7 @@ public partial class Dial : System.Web.UI.Page
                 InsertSql = ") VALUES(GETDATE(),'" + SAN_FileName + "','" + SqlQuote(No) + "'," + flag;
             foreach (string values in output)
             {
-                string[] KeyValue = values.Split('=');
+                string[] KeyValue = values.Split(new char[] { '=' }, 2);
                 if (KeyValue.Length > 1 && KeyValue[0].ToString().ToUpper() != "EXTNO" && KeyValue[0].ToString().ToUpper() != "PID" && KeyValue[0].ToString().ToUpper() != "PHONENO" && KeyValue[0].ToString().ToUpper() != "AGENTNAME" && KeyValue[0].ToString().ToUpper() != "COMMAND")
                 {
                     SelectQry = SelectQry + ",[" + KeyValue[0].ToString().Replace(";", "").Replace("'", "").Replace("]", "") + "]";
@@ -201,7 +201,7 @@ public partial class Dial : System.Web.UI.Page
                 SelectQry += " BEGIN UPDATE Process_" + pid + "_Master SET SAN_FileName = '" + SAN_FileName + "',SAN_InsertDate = GETDATE(),SAN_DNC = " + flag + "";
                 foreach (string values in output)
                 {
-                    string[] KeyValue = values.Split('=');
+                    string[] KeyValue = values.Split(new char[] { '=' }, 2);
                     if (KeyValue.Length > 1 && KeyValue[0].ToString().ToUpper() != "EXTNO" && KeyValue[0].ToString().ToUpper() != "PID" && KeyValue[0].ToString().ToUpper() != "PHONENO" && KeyValue[0].ToString().ToUpper() != "AGENTNAME" && KeyValue[0].ToString().ToUpper() != "COMMAND")
                     {
                         SelectQry = SelectQry + ",[" + KeyValue[0].ToString().Replace(";", "").Replace("'", "").Replace("]", "") + "] = '" + KeyValue[1].ToString().Replace(";", "").Replace("'", "") + "'";
