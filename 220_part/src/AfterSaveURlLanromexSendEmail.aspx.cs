@@ -323,7 +323,7 @@ public partial class AfterSaveURlLanromexSendEmail : System.Web.UI.Page
                                         sEmailAttachements = new string[1];
                                         sEmailAttachements[0] = encryptedFile;
                                     }
-                                    SendEmail(sPid, sDealerEmail, sSubject, EmailTemplate(dtMaster.Rows[0]["Dealer_Contact_Person_Name"].ToString()), dtLog.Rows[0]["Agent_Name"].ToString(), sEmailAttachements);
+                                    SendEmail(sPid, sDealerEmail, sSubject, sEmailAttachements.Length > 0 ? EmailTemplate(dtMaster.Rows[0]["Dealer_Contact_Person_Name"].ToString()) : Server.HtmlDecode(sEmail), dtLog.Rows[0]["Agent_Name"].ToString(), sEmailAttachements);
                                 }
                             }
                             if (!string.IsNullOrEmpty(sCustPhoneNo))
@@ -417,7 +417,7 @@ public partial class AfterSaveURlLanromexSendEmail : System.Web.UI.Page
     
     public string SendMailWithAttachment(string emailTo, string emailCc, string emailBcc, string emailFrom, string subject, string content, string[] emailAttachement, string emailServer, string userName, string password, string smtpPort, bool enableSsl)
     {
-        System.Net.ServicePointManager.SecurityProtocol = (System.Net.SecurityProtocolType)(System.Net.SecurityProtocolType.Ssl3);
+        System.Net.ServicePointManager.SecurityProtocol = (System.Net.SecurityProtocolType)(System.Net.SecurityProtocolType.Tls12);
         System.Net.Mail.MailMessage mailMessage = new System.Net.Mail.MailMessage();
         try
         {
