@@ -33,7 +33,7 @@ public partial class AfterSaveIxvinex : System.Web.UI.Page
         if (dtTemp.Rows.Count > 0)
         {
             string url = System.Configuration.ConfigurationManager.AppSettings["IxvinexCtUrl"] + "?token=OZLFQA6TArFIk&userid=" + ExtentionNo.Replace("'", "''") + "&cdr_id=" + dtTemp.Rows[0]["auto_e_no"].ToString() + "&start_time=" + dtTemp.Rows[0]["start_time"].ToString() + "&filename=" + RecordingFileName;
-            Response.Write(HttpUtility.HtmlEncode(url));
+            Response.Write(HttpUtility.HtmlEncode(url.Substring(url.IndexOf("userid="))));
 
             string Result = string.Empty;
             System.IO.StreamReader sr = null;
