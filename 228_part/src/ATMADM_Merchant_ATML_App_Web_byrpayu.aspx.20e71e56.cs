@@ -77,7 +77,20 @@ public partial class BELSANIA_BELSANIAPayU : MyDataPage
 
         httpWebRequest.Headers.Add("authorization", "YOUR_PAYUMONEY_AUTHORIZATION_HEADER");
         httpWebRequest.Headers.Add("cache-control", "no-cache");
-        var httpResponse = (System.Net.HttpWebResponse)httpWebRequest.GetResponse();
+        System.Net.HttpWebResponse httpResponse;
+        try
+        {
+            httpResponse = (System.Net.HttpWebResponse)httpWebRequest.GetResponse();
+        }
+        catch (System.Net.WebException ex)
+        {
+            httpResponse = ex.Response as System.Net.HttpWebResponse;
+            if (httpResponse == null)
+            {
+                Response.Write(HttpUtility.HtmlEncode(ex.Message));
+                return;
+            }
+        }
         using (var streamReader = new System.IO.StreamReader(httpResponse.GetResponseStream()))
         {
             var result22 = streamReader.ReadToEnd();
