@@ -1348,7 +1348,7 @@ public class cp_adduser : MyDataPage, System.Web.SessionState.IRequiresSessionSt
 
     protected void Copy_User_Click(object sender, EventArgs e)
     {
-        if (lblEditRight.Text == "False")
+        if (lblEditRight.Text == "False" || lblAddRight.Text == "False")
         {
             DisplayMessage("Access Denied.");
             return;
