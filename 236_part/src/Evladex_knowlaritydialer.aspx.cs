@@ -31,7 +31,7 @@ public partial class Evladex_knowlaritydialer : System.Web.UI.Page
                 httpWebRequest.Headers.Add("Authorization", "YOUR_AUTHORIZATION_KEY");
                 httpWebRequest.Headers.Add("x-api-key", "YOUR_API_KEY");
 
-                ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
                 using (var streamWriter = new StreamWriter(httpWebRequest.GetRequestStream()))
                 {
                     var data = new
