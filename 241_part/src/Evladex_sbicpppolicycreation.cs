@@ -264,7 +264,7 @@ public partial class Evladex_sbicpppolicycreation : System.Web.UI.Page
         string result = "";
         try
         {
-            var httpWebRequest = (HttpWebRequest)WebRequest.Create(encdecUrl + stype + "?data=" + content + "&key=" + key);
+            var httpWebRequest = (HttpWebRequest)WebRequest.Create(encdecUrl + stype + "?data=" + HttpUtility.UrlEncode(content) + "&key=" + HttpUtility.UrlEncode(key));
             httpWebRequest.Method = "POST";
             httpWebRequest.ContentType = "text/plain;charset=UTF-8";
             httpWebRequest.ContentLength = 0; // Mono sends a body-less POST without Content-Length (411); .NET sends 0
