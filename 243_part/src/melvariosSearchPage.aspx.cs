@@ -168,7 +168,7 @@ public partial class Magic_Bricks_melvariosSearchPage : System.Web.UI.Page
         else if (FunciotnClassObj.StringToInt(txtMax_Budget.Text) > 0)
         {
             if (FunciotnClassObj.StringToInt(lblBudget_Per.Text) > 0)
-                strQury = strQury + " AND (Max_Price >= '" + (FunciotnClassObj.StringToDecimal(txtMax_Budget.Text) - (FunciotnClassObj.StringToDecimal(txtMax_Budget.Text) * (FunciotnClassObj.StringToInt(lblBudget_Per.Text) / 100m))) + "' OR Max_Price <= '" + (FunciotnClassObj.StringToDecimal(txtMax_Budget.Text) + (FunciotnClassObj.StringToDecimal(txtMax_Budget.Text) * (FunciotnClassObj.StringToInt(lblBudget_Per.Text) / 100m))) + "') ";
+                strQury = strQury + " AND (Max_Price >= '" + (FunciotnClassObj.StringToDecimal(txtMax_Budget.Text) - (FunciotnClassObj.StringToDecimal(txtMax_Budget.Text) * (FunciotnClassObj.StringToInt(lblBudget_Per.Text) / 100m))) + "' AND Max_Price <= '" + (FunciotnClassObj.StringToDecimal(txtMax_Budget.Text) + (FunciotnClassObj.StringToDecimal(txtMax_Budget.Text) * (FunciotnClassObj.StringToInt(lblBudget_Per.Text) / 100m))) + "') ";
             else
                 strQury = strQury + " AND Max_Price >= '" + (txtMax_Budget.Text.Replace("'", "''")) + "' ";
         }
@@ -307,7 +307,7 @@ public partial class Magic_Bricks_melvariosSearchPage : System.Web.UI.Page
                 string BrokerIds = string.Empty;
 
                 //Brokers
-                int RecordsCount = FunciotnClassObj.ExecuteScalar("SELECT COUNT(Customer_Id) FROM Developer_Request WHERE CONVERT(Varchar,Request_Date,103) = CONVERT(Varchar,GETDATE(),103) AND Customer_Id =" + MasterId);
+                int RecordsCount = FunciotnClassObj.ExecuteScalar("SELECT COUNT(Customer_Id) FROM Broker_Request WHERE CONVERT(Varchar,Request_Date,103) = CONVERT(Varchar,GETDATE(),103) AND Customer_Id =" + MasterId);
 
                 for (int i = 0; i < gvData1.Rows.Count; i++)
                 {
@@ -437,7 +437,7 @@ public partial class Magic_Bricks_melvariosSearchPage : System.Web.UI.Page
         return txt;
     }
 
-    [WebMethod]
+    [WebMethod(EnableSession = true)]
     [ScriptMethod]
     public static string[] GetCompletionList2(string prefixText, int count, string contextKey)
     {
