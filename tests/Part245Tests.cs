@@ -25,6 +25,20 @@ public class Part245Tests
         Assert.Equal(new object[] { false, "Appointment outcome negative" }, map.ItemArray);
     }
 
+    // A successful outcome comes without a failure reason: the record is still updated.
+    [Fact]
+    public void ARecordWithoutAnOptionalFieldIsStored()
+    {
+        Part229Tests.Process20Tables();
+        var phone = "97" + DateTime.Now.Ticks % 100000000;
+        var id = Convert.ToInt32(Site.Scalar("INSERT INTO Process_20_Master (Phone_No) VALUES (@p); SELECT SCOPE_IDENTITY()", new SqlParameter("@p", phone)));
+
+        var answer = Post("basic <AUTHORIZATION_TOKEN>", "[{\"LEADID\":\"L3\",\"Phone_No\":\"" + phone + "\",\"Outcome\":\"Converted\",\"Outcome_From_VYMO\":\"Yes\",\"ADM_Name\":\"Ravi\",\"ADM_Phone\":\"9000\",\"ADM_Code\":\"A1\"}]");
+
+        Assert.Equal("[{\"response\":\"SUCCESS\",\"Phone_No\":\"" + phone + "\"}]", answer);
+        Assert.Equal("Converted", Site.Scalar("SELECT Outcome FROM Process_20_Master WHERE Master_Id = @m", new SqlParameter("@m", id)));
+    }
+
     [Fact]
     public void AWrongAuthorizationIsRefused()
     {

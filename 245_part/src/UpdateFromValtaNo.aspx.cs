@@ -45,13 +45,13 @@ public class Evladex_UpdateFromValtaNo : System.Web.UI.Page
                             int MasterId = FunctionClassObj.ExecuteScalar("SELECT master_id FROM Process_" + ProcessId + "_Master WHERE Phone_No='" + Record.Phone_No.Replace("'", "''") + "'");
                             if (MasterId > 0)
                             {
-                                string UpdateQuery = "UPDATE PROCESS_" + ProcessId + "_Master SET Outcome='" + Record.Outcome.Replace("'", "")
-                                    + "',LeadId='" + Record.LEADID.Replace("'", "")
-                                    + "',Outcome_From_VYMO='" + Record.Outcome_From_VYMO.Replace("'", "")
-                                    + "',Failure_Reason='" + Record.Failure_Reason.Replace("'", "")
-                                    + "',ADM_Name='" + Record.ADM_Name.Replace("'", "")
-                                    + "',ADM_Phone='" + Record.ADM_Phone.Replace("'", "")
-                                    + "',ADM_Code='" + Record.ADM_Code.Replace("'", "")
+                                string UpdateQuery = "UPDATE PROCESS_" + ProcessId + "_Master SET Outcome='" + (Record.Outcome ?? "").Replace("'", "")
+                                    + "',LeadId='" + (Record.LEADID ?? "").Replace("'", "")
+                                    + "',Outcome_From_VYMO='" + (Record.Outcome_From_VYMO ?? "").Replace("'", "")
+                                    + "',Failure_Reason='" + (Record.Failure_Reason ?? "").Replace("'", "")
+                                    + "',ADM_Name='" + (Record.ADM_Name ?? "").Replace("'", "")
+                                    + "',ADM_Phone='" + (Record.ADM_Phone ?? "").Replace("'", "")
+                                    + "',ADM_Code='" + (Record.ADM_Code ?? "").Replace("'", "")
                                     + "' WHERE Phone_No='" + Record.Phone_No.Replace("'", "") + "'";
                                 FunctionClassObj.ExecuteCommand(UpdateQuery);
 
@@ -77,7 +77,7 @@ public class Evladex_UpdateFromValtaNo : System.Web.UI.Page
                         {
                             clsResponse Failed = new clsResponse();
                             Failed.response = "Failed" + ex.Message;
-                            Failed.Phone_No = Record.Phone_No.Replace("'", "");
+                            Failed.Phone_No = (Record.Phone_No ?? "").Replace("'", "");
                             ObjRresponse.Add(Failed);
                         }
                     }
