@@ -30,7 +30,7 @@ public class ProgressiveDialing : MyDataPage, IRequiresSessionState
     {
         if (Session["Agent_Name"] == null)
         {
-            Response.Redirect("login.aspx?Status=Logout", false);
+            Response.Redirect("login.aspx?Status=Logout", true);
         }
         if (!IsPostBack)
         {
@@ -861,8 +861,8 @@ public class ProgressiveDialing : MyDataPage, IRequiresSessionState
             else
                     if (sControlType == "List Box")
             {
-                String SelectedText = ((ListBox)PlaceHolder1.FindControl("Search_" + sControlID)).SelectedItem.Text;
-                if (SelectedText != "--Select--")
+                String SelectedText = Convert.ToString(((ListBox)PlaceHolder1.FindControl("Search_" + sControlID)).SelectedItem);
+                if (SelectedText != "" && SelectedText != "--Select--")
                     sqlQuery = sqlQuery + " AND " + sControlID + " = '" + SelectedText.Replace("'", "''") + "'";
 
             }
