@@ -535,6 +535,7 @@ public partial class AgentConsole : MyDataPage, System.Web.SessionState.IRequire
             if (FunctionClassObj.ExecuteScalar("SELECT Count(Agent_Name) FROM Admin_Extention_Master WHERE CRM_State = 'AdminLogout' AND Agent_Name = '" + Convert.ToString(Session["Agent_Name"]) + "' AND Extention_No = '" + Convert.ToString(Session["Extention_No"]) + "'") > 0)
             {
                 Log_Out();
+                Response.Redirect("Login.aspx");
             }
 
             ShowError.Visible = false;
