@@ -38,10 +38,14 @@ public class AgentChat : System.Web.UI.Page, System.Web.SessionState.IRequiresSe
         }
     }
 
-    [WebMethod]
+    [WebMethod(EnableSession=true)]
  public static string GetMsg(string Id)
  {
      string AutoMsg = "";
+     if (HttpContext.Current.Session["Agent_Name"] == null)
+     {
+         return AutoMsg;
+     }
      FunciotnClass FunciotnClassObj = new FunciotnClass();
      DataTable dtMsg = FunciotnClassObj.GetData("SELECT SrNo,Request_Name,CONVERT(VARCHAR,Message_Time,108) as Message_Clock,[Message] FROM Chat_Room WHERE rFlag=0 AND Message_Mode='Customer' AND Request_Id=" + FunciotnClassObj.StringToInt(Id) + " ORDER BY Message_Time");
      if (dtMsg.Rows.Count > 0)
@@ -55,10 +59,14 @@ public class AgentChat : System.Web.UI.Page, System.Web.SessionState.IRequiresSe
      }
       return AutoMsg;
  }
-  [WebMethod]
+  [WebMethod(EnableSession=true)]
  public static string GetOnloadMsg(string Id)
  {
      string AutoMsg = "";
+     if (HttpContext.Current.Session["Agent_Name"] == null)
+     {
+         return AutoMsg;
+     }
      FunciotnClass FunciotnClassObj = new FunciotnClass();
      DataTable dtMsg = FunciotnClassObj.GetData("SELECT SrNo,CASE WHEN Message_Mode='Customer' THEN Request_Name ELSE 'Me' END as Sender_Name,CONVERT(VARCHAR(5),Message_Time,108) as Message_Clock,[Message],Message_Mode FROM Chat_Room WHERE Request_Id=" + FunciotnClassObj.StringToInt(Id) + " ORDER BY Message_Time");
      if (dtMsg.Rows.Count > 0)
