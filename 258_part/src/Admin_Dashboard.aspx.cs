@@ -197,7 +197,7 @@ public partial class Admin_Dashboard : System.Web.UI.Page
                     }
                     else
                     {
-                        criteriaCondition = criteriaCondition + " " + sSplit[z].ToString();
+                        sCriteria = sCriteria + " " + sSplit[z].ToString();
                     }
                 }
                 sCriteria += ")";
@@ -234,21 +234,22 @@ public partial class Admin_Dashboard : System.Web.UI.Page
         search = search + " " + searchCondition;
         search = search.Replace("$$SESSION_USER_NAME$$", Session["UserName"].ToString());
 
+        string sGroupBy = string.Empty;
         for (int z = 0; z < dtTemp.Rows.Count; z++)
         {
             if (dtTemp.Rows[z]["Function_Name"].ToString() != "--Select--")
             {
-                search = search + " GROUP BY ";
+                sGroupBy = " GROUP BY ";
                 for (int y = 0; y < dtTemp.Rows.Count; y++)
                 {
                     if ((dtTemp.Rows[y]["Function_Name"].ToString() == "--Select--") && (dtTemp.Rows[y]["Field_Name"].ToString() != "--Formula"))
                     {
-                        search = search + dtTemp.Rows[y]["Field_Name"].ToString() + ",";
+                        sGroupBy = sGroupBy + dtTemp.Rows[y]["Field_Name"].ToString() + ",";
                     }
                 }
-                if (search.Substring(search.Length - 1, 1) == ",")
+                if (sGroupBy.Substring(sGroupBy.Length - 1, 1) == ",")
                 {
-                    search = search.Substring(0, search.Length - 1);
+                    sGroupBy = sGroupBy.Substring(0, sGroupBy.Length - 1);
                 }
                 break;
             }
@@ -283,6 +284,7 @@ public partial class Admin_Dashboard : System.Web.UI.Page
         }
 
 
+        search = search + sGroupBy;
         string sOrderBy = string.Empty;
         for (int i = 0; i < dtxxx.Rows.Count; i++)
         {
