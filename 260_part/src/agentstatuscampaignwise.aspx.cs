@@ -24,6 +24,11 @@ public partial class AgentStatusCampaignWise : System.Web.UI.Page
         return value == null ? null : value.Replace("'", "''");
     }
 
+    private static string EscapeScriptParam(string value)
+    {
+        return HttpUtility.UrlEncode(value).Replace("'", "%27");
+    }
+
     protected void Page_Load(object sender, EventArgs e)
     {
         GridViewHelper helper = new GridViewHelper(GVAgent);
@@ -109,27 +114,27 @@ public partial class AgentStatusCampaignWise : System.Web.UI.Page
             if (dtTemp.Rows[e.Row.RowIndex]["Break_Threshold_Reached"].ToString().Trim() == "true")
             {
                 
-                ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "BreakThresholdMessageBox" + dtTemp.Rows[e.Row.RowIndex]["ExtNo"].ToString(), "window.open('ThresholdMessageBox.aspx?Msg=Break Threshold Reached on Ext. No." + dtTemp.Rows[e.Row.RowIndex]["ExtNo"].ToString() + " and Agent " + dtTemp.Rows[e.Row.RowIndex]["AgentName"].ToString() + "','ThresholdMessageBox" + dtTemp.Rows[e.Row.RowIndex]["ExtNo"].ToString() + "','height=200,width=200,resizable=yes,scrollbars=yes')", true);
+                ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "BreakThresholdMessageBox" + dtTemp.Rows[e.Row.RowIndex]["ExtNo"].ToString(), "window.open('ThresholdMessageBox.aspx?Msg=Break Threshold Reached on Ext. No." + dtTemp.Rows[e.Row.RowIndex]["ExtNo"].ToString() + " and Agent " + EscapeScriptParam(dtTemp.Rows[e.Row.RowIndex]["AgentName"].ToString()) + "','ThresholdMessageBox" + dtTemp.Rows[e.Row.RowIndex]["ExtNo"].ToString() + "','height=200,width=200,resizable=yes,scrollbars=yes')", true);
             }
             if (dtTemp.Rows[e.Row.RowIndex]["Idle_Threshold_Reached"].ToString().Trim() == "true")
             {
                 
-                ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "IdleThresholdMessageBox" + dtTemp.Rows[e.Row.RowIndex]["ExtNo"].ToString(), "window.open('ThresholdMessageBox.aspx?Msg=IDLE Threshold Reached on Ext. No." + dtTemp.Rows[e.Row.RowIndex]["ExtNo"].ToString() + " and Agent " + dtTemp.Rows[e.Row.RowIndex]["AgentName"].ToString() + "','IdleThresholdMessageBox" + dtTemp.Rows[e.Row.RowIndex]["ExtNo"].ToString() + "','height=200,width=200,resizable=yes,scrollbars=yes')", true);
+                ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "IdleThresholdMessageBox" + dtTemp.Rows[e.Row.RowIndex]["ExtNo"].ToString(), "window.open('ThresholdMessageBox.aspx?Msg=IDLE Threshold Reached on Ext. No." + dtTemp.Rows[e.Row.RowIndex]["ExtNo"].ToString() + " and Agent " + EscapeScriptParam(dtTemp.Rows[e.Row.RowIndex]["AgentName"].ToString()) + "','IdleThresholdMessageBox" + dtTemp.Rows[e.Row.RowIndex]["ExtNo"].ToString() + "','height=200,width=200,resizable=yes,scrollbars=yes')", true);
             }
             if (dtTemp.Rows[e.Row.RowIndex]["Incoming_Threshold_Reached"].ToString().Trim() == "true")
             {
                 
-                ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "IncomingThresholdMessageBox" + dtTemp.Rows[e.Row.RowIndex]["ExtNo"].ToString(), "window.open('ThresholdMessageBox.aspx?Msg=Incoming Threshold Reached on Ext. No." + dtTemp.Rows[e.Row.RowIndex]["ExtNo"].ToString() + " and Agent " + dtTemp.Rows[e.Row.RowIndex]["AgentName"].ToString() + "','IncomingThresholdMessageBox" + dtTemp.Rows[e.Row.RowIndex]["ExtNo"].ToString() + "','height=200,width=200,resizable=yes,scrollbars=yes')", true);
+                ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "IncomingThresholdMessageBox" + dtTemp.Rows[e.Row.RowIndex]["ExtNo"].ToString(), "window.open('ThresholdMessageBox.aspx?Msg=Incoming Threshold Reached on Ext. No." + dtTemp.Rows[e.Row.RowIndex]["ExtNo"].ToString() + " and Agent " + EscapeScriptParam(dtTemp.Rows[e.Row.RowIndex]["AgentName"].ToString()) + "','IncomingThresholdMessageBox" + dtTemp.Rows[e.Row.RowIndex]["ExtNo"].ToString() + "','height=200,width=200,resizable=yes,scrollbars=yes')", true);
             }
             if (dtTemp.Rows[e.Row.RowIndex]["Outgoing_Threshold_Reached"].ToString().Trim() == "true")
             {
                 
-                ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "OutgoingThresholdMessageBox" + dtTemp.Rows[e.Row.RowIndex]["ExtNo"].ToString(), "window.open('ThresholdMessageBox.aspx?Msg=Outgoing Threshold Reached on Ext. No." + dtTemp.Rows[e.Row.RowIndex]["ExtNo"].ToString() + " and Agent " + dtTemp.Rows[e.Row.RowIndex]["AgentName"].ToString() + "','OutgoingThresholdMessageBox" + dtTemp.Rows[e.Row.RowIndex]["ExtNo"].ToString() + "','height=200,width=200,resizable=yes,scrollbars=yes')", true);
+                ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "OutgoingThresholdMessageBox" + dtTemp.Rows[e.Row.RowIndex]["ExtNo"].ToString(), "window.open('ThresholdMessageBox.aspx?Msg=Outgoing Threshold Reached on Ext. No." + dtTemp.Rows[e.Row.RowIndex]["ExtNo"].ToString() + " and Agent " + EscapeScriptParam(dtTemp.Rows[e.Row.RowIndex]["AgentName"].ToString()) + "','OutgoingThresholdMessageBox" + dtTemp.Rows[e.Row.RowIndex]["ExtNo"].ToString() + "','height=200,width=200,resizable=yes,scrollbars=yes')", true);
             }
             if (dtTemp.Rows[e.Row.RowIndex]["Wrapup_Threshold_Reached"].ToString().Trim() == "true")
             {
                 
-                ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "WrapupThresholdMessageBox" + dtTemp.Rows[e.Row.RowIndex]["ExtNo"].ToString(), "window.open('ThresholdMessageBox.aspx?Msg=Wrapup Threshold Reached on Ext. No." + dtTemp.Rows[e.Row.RowIndex]["ExtNo"].ToString() + " and Agent " + dtTemp.Rows[e.Row.RowIndex]["AgentName"].ToString() + "','WrapupThresholdMessageBox" + dtTemp.Rows[e.Row.RowIndex]["ExtNo"].ToString() + "','height=200,width=200,resizable=yes,scrollbars=yes')", true);
+                ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "WrapupThresholdMessageBox" + dtTemp.Rows[e.Row.RowIndex]["ExtNo"].ToString(), "window.open('ThresholdMessageBox.aspx?Msg=Wrapup Threshold Reached on Ext. No." + dtTemp.Rows[e.Row.RowIndex]["ExtNo"].ToString() + " and Agent " + EscapeScriptParam(dtTemp.Rows[e.Row.RowIndex]["AgentName"].ToString()) + "','WrapupThresholdMessageBox" + dtTemp.Rows[e.Row.RowIndex]["ExtNo"].ToString() + "','height=200,width=200,resizable=yes,scrollbars=yes')", true);
             }
             //Set Colors To Grid Rows
             if (dtTemp.Rows[e.Row.RowIndex]["State"].ToString() == "Idle")
