@@ -616,7 +616,7 @@ public class AgentReport : System.Web.UI.Page
         this.ViewState["ddlSender"] = Senders.SelectedValue;
         string skipSelectedText = FunciotnClassObj.ExecuteScalarString("Select By_Other_DB FROM Process_" + Senders.ToolTip.ToString() + " Where Pid = '" + Session["pid"].ToString() + "' AND Field_Name = '" + Senders.ID + "'");
         string comboVal = FunciotnClassObj.ExecuteScalarString("SELECT Java_Script FROM Process_" + Senders.ToolTip.ToString() + " WHERE Pid = '" + Session["pid"].ToString() + "' AND Field_Name = '" + Senders.ID + "'");
-        var subStrings = comboVal.Split(Environment.NewLine.ToCharArray());
+        var subStrings = comboVal.Split(Environment.NewLine.ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
 
         foreach (var subString in subStrings)
         {
@@ -1206,7 +1206,8 @@ public class AgentReport : System.Web.UI.Page
                 }
                 else if (type == "List Box")
                 {
-                    string ddlLog = ((ListBox)PlaceHolder_Log.FindControl(name)).SelectedItem.Text.Replace("'", "''");
+                    ListBox lbLog = (ListBox)PlaceHolder_Log.FindControl(name);
+                    string ddlLog = lbLog.SelectedItem == null ? "--Select--" : lbLog.SelectedItem.Text.Replace("'", "''");
                     if (ddlLog != "--Select--")
                     {
                         LogCondition = LogCondition + " AND " + name + " = '" + ddlLog + "'";
@@ -1473,7 +1474,7 @@ public class AgentReport : System.Web.UI.Page
                 }
                 else
                 {
-                    searchQuery = searchQuery + Fields + ",CRM_UNIQUE_ID," + tableLog + ".Log_Id,," + tableLog + ".Call_Connected FROM " + tableMaster;
+                    searchQuery = searchQuery + Fields + ",CRM_UNIQUE_ID," + tableLog + ".Log_Id," + tableLog + ".Call_Connected FROM " + tableMaster;
                 }
             }
             else
@@ -1519,7 +1520,7 @@ public class AgentReport : System.Web.UI.Page
                     }
                     if (Campaign_Name.SelectedIndex > 0)
                     {
-                        string temp = " AND Campaign_Id = " + Campaign_Name.SelectedValue;
+                        searchQuery = searchQuery + " AND Campaign_Id = " + FunciotnClassObj.StringToInt(Campaign_Name.SelectedValue);
                     }
                     searchQuery = searchQuery + " GROUP BY Master_Id) AS Last_Call_Log ON Last_Call_Log.Master_Id = " + tableMaster + ".Master_Id ";
 
@@ -1563,7 +1564,7 @@ public class AgentReport : System.Web.UI.Page
                 }
                 if (rdoReportOption.SelectedValue == "Last Call")
                 {
-                    LogCondition = LogCondition + " AND " + tableLog + ".Log_Id = " + tableCampaign + ".Last_Log_Id ";
+                    searchQuery = searchQuery + " AND " + tableLog + ".Log_Id = " + tableCampaign + ".Last_Log_Id ";
                 }
             }
         }
