@@ -162,9 +162,10 @@ public partial class Admin_AMSLogGraph : MyDataPage
                     actualData += ddlProcess.Items[ictr].Value;
                 }
             }
-            var names = FunctionClassObj.GetData(@"SELECT Campaign_Id FROM CAMPAIGN_MASTER WHERE Campaign_Id IN(" + Session["UserCampaignId"].ToString() + ") AND Process_id IN (" + actualData + ")")
+            var names = FunctionClassObj.GetData(@"SELECT Campaign_Id FROM CAMPAIGN_MASTER WHERE Campaign_Id IN(" + Session["UserCampaignId"].ToString() + ")" + (actualData != "" ? " AND Process_id IN (" + actualData + ")" : ""))
             .AsEnumerable()
             .Select(row => row["Campaign_Id"].ToString())
+            .DefaultIfEmpty("NULL")
             .Aggregate((s1, s2) => s1 + "," + s2);
             strCondition += " AND Ams_Log.Campaign_Id IN(" + names + ")";
 
@@ -254,7 +255,7 @@ public partial class Admin_AMSLogGraph : MyDataPage
 
         if (ddlToHr.SelectedIndex != 0 || ddlToMin.SelectedIndex != 0)
         {
-            strCondition = strCondition + " AND Ams_Log.Log_Date <='" + Convert.ToString(FunctionClassObj.ConvertMdy(FromDate.Text.Trim())).Replace("'", "''") + " " + ddlToHr.SelectedValue + ":" + ddlToMin.SelectedValue + "'";
+            strCondition = strCondition + " AND Ams_Log.Log_Date <='" + Convert.ToString(FunctionClassObj.ConvertMdy(ToDate.Text.Trim() != "" ? ToDate.Text.Trim() : FromDate.Text.Trim())).Replace("'", "''") + " " + ddlToHr.SelectedValue + ":" + ddlToMin.SelectedValue + "'";
         }
 
         lblMessage.Text = strCondition;
