@@ -166,11 +166,6 @@ public class emi_calculator : MyDataPage
 
 
 
-        // The alert panel is shown after a successful calculation even though no error text was
-        // set here.
-        alertError.Visible = true;
-
-
         // Summary columns are read by position, 3 through 11, so reordering the procedure's first
         // select shifts every label. Columns 0 to 2 are not shown. With no summary row the labels
         // keep their previous values.
