@@ -218,12 +218,12 @@ public class ScriptMaster : MyDataPage, IRequiresSessionState
 			}
 			if (lblMode.Text == "Add")
 			{
-				FunctionClassObj.ExecuteCommand("INSERT INTO " + TableName + " (Script_Name,Script) VALUES('" + txtScriptName.Text.Trim().Replace("'", "''") + "',N'" + base.Server.HtmlEncode(txtScript.Html.ToString().Replace("'", "")) + "')");
+				FunctionClassObj.ExecuteCommand("INSERT INTO " + TableName + " (Script_Name,Script) VALUES('" + txtScriptName.Text.Trim().Replace("'", "''") + "',N'" + base.Server.HtmlEncode(txtScript.Html.ToString()).Replace("'", "''") + "')");
 				AddUserLog("Script " + txtScriptName.Text + " Added");
 			}
 			else
 			{
-				FunctionClassObj.ExecuteCommand("UPDATE " + TableName + " SET Script_Name = '" + txtScriptName.Text.Trim().Replace("'", "''") + "',Script=N'" + base.Server.HtmlEncode(txtScript.Html.ToString().Replace("'", "")) + "' WHERE Script_Id = " + lblScriptId.Text);
+				FunctionClassObj.ExecuteCommand("UPDATE " + TableName + " SET Script_Name = '" + txtScriptName.Text.Trim().Replace("'", "''") + "',Script=N'" + base.Server.HtmlEncode(txtScript.Html.ToString()).Replace("'", "''") + "' WHERE Script_Id = " + lblScriptId.Text);
 				AddUserLog("Script " + txtScriptName.Text + " Saved");
 			}
 			Master.DisplayMessage("Record saved sucessfully");
