@@ -260,7 +260,11 @@ public partial class ProcessInputEntry :MyDataPage, IRequiresSessionState
         }
 
         //Get Call Details Of Log
-        dtProcessLogTemp = FunctionClassObj.GetData("SELECT * FROM Process_" + lblProcessId.Text + "_Log WHERE Log_Id = '" + lblLogId.Text + "' ");
+        dtProcessLogTemp = FunctionClassObj.GetData("SELECT * FROM Process_" + lblProcessId.Text + "_Log WHERE Log_Id = '" + lblLogId.Text + "' AND Master_Id = '" + Master_Id.Text + "' ");
+        if (dtProcessLogTemp.Rows.Count == 0 && FunctionClassObj.StringToInt(lblLogId.Text) > 0)
+        {
+          lblLogId.Text = "-1";
+        }
         if (!IsPostBack && (dtProcessLogTemp.Rows.Count > 0))
         {
           lblLogId.Text = dtProcessLogTemp.Rows[0]["Log_Id"].ToString();
@@ -499,7 +503,7 @@ public partial class ProcessInputEntry :MyDataPage, IRequiresSessionState
               AjaxControlToolkit.HTMLEditor.Editor editor = new AjaxControlToolkit.HTMLEditor.Editor();
               editor.ID = fieldName;
 
-              if (!user_Editable) { editor.Enabled = true; } else { editor.Enabled = false; }
+              if (!user_Editable) { editor.Enabled = false; } else { editor.Enabled = true; }
 
               editor.Width = controlWidth;
               editor.Height = 250;
@@ -812,7 +816,7 @@ public partial class ProcessInputEntry :MyDataPage, IRequiresSessionState
 
               if (dtProcessMaster_Act.Rows.Count > 0 && tableType == "Master") { CheckBox1.Checked = Convert.ToBoolean(dtProcessMaster_Act.Rows[0][fieldName].ToString()); }
               else
-                if (dtProcessLogTemp.Rows.Count > 0 && tableType == "Master") { CheckBox1.Checked = Convert.ToBoolean(dtProcessLogTemp.Rows[0][fieldName].ToString()); }
+                if (dtProcessLogTemp.Rows.Count > 0 && tableType == "Log" && dtProcessLogTemp.Rows[0][fieldName].ToString() != "") { CheckBox1.Checked = Convert.ToBoolean(dtProcessLogTemp.Rows[0][fieldName].ToString()); }
                 else
                   if (defaultValue == "0") { CheckBox1.Checked = false; }
                   else
@@ -972,7 +976,7 @@ public partial class ProcessInputEntry :MyDataPage, IRequiresSessionState
 
 
     // Find first control
-    DropDownList1 = (DropDownList)PlaceHolder_Log.FindControl(items[0].ToString());
+    DropDownList1 = (DropDownList)(dt.ToolTip == "Master" ? PlaceHolder_Master : PlaceHolder_Log).FindControl(items[0].ToString());
 
     if (value=="")
     {
@@ -1972,7 +1976,7 @@ public partial class ProcessInputEntry :MyDataPage, IRequiresSessionState
         string fromValue = ((TextBox)PlaceHolder1.FindControl("From_Search_" + columnName)).Text.Trim().Replace("'", "");
         string toValue = ((TextBox)PlaceHolder1.FindControl("To_Search_" + columnName)).Text.Trim().Replace("'", "");
 
-        if (fromValue != "" && toValue != "")
+        if (fromValue != "" && toValue != "" && FunctionClassObj.IsDecimal(fromValue) && FunctionClassObj.IsDecimal(toValue))
         {
           condition = condition + " AND " + columnName + " BETWEEN " + fromValue + " AND " + toValue;
         }
@@ -2351,7 +2355,7 @@ public partial class ProcessInputEntry :MyDataPage, IRequiresSessionState
   {
     if (FunctionClassObj.StringToInt(Master_Id.Text) == 0)
     {
-      Response.Redirect("ProcessInputEntry.aspx?InputId=" + Input_Name.SelectedValue + "&Processid=" + lblProcessId.Text + "&CampaignId=" + lblCampaignId.Text + "&MasterId=" + FunctionClassObj.ExecuteScalarString("SELECT Customer_Id FROM Campaign_" + lblCampaignId.Text + "_Mapping WHERE SrNo = " + Convert.ToString(Session["LastSrNo"])));
+      Response.Redirect("ProcessInputEntry.aspx?InputId=" + Input_Name.SelectedValue + "&Processid=" + lblProcessId.Text + "&CampaignId=" + lblCampaignId.Text + "&MasterId=" + FunctionClassObj.ExecuteScalarString("SELECT Customer_Id FROM Campaign_" + lblCampaignId.Text + "_Mapping WHERE SrNo = " + FunctionClassObj.StringToDecimal(Convert.ToString(Session["LastSrNo"]))));
     }
     else if (FunctionClassObj.StringToInt(Master_Id.Text) > 0)
     {
@@ -2379,7 +2383,7 @@ public partial class ProcessInputEntry :MyDataPage, IRequiresSessionState
         else
         {
           //Open Site in new window
-          ScriptManager.RegisterClientScriptBlock(this, GetType(), "Open", "window.open('" + TextBox1.Text + "','Hyperlink1','channelmode=yes,resizable=yes,titlebar=yes,scrollbars=yes')", true);
+          ScriptManager.RegisterClientScriptBlock(this, GetType(), "Open", "window.open('" + HttpUtility.JavaScriptStringEncode(TextBox1.Text) + "','Hyperlink1','channelmode=yes,resizable=yes,titlebar=yes,scrollbars=yes')", true);
         }
 
       }
