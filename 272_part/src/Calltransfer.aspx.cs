@@ -208,7 +208,7 @@ public partial class CallTransfer : MyDataPage
         }
         catch (Exception ex)
         {
-
+            DisplayMessage("Call transfer to IVR failed: " + ex.Message);
         }
 
 
