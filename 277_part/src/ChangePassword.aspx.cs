@@ -34,7 +34,7 @@ public partial class cp_ChangePassword : MyDataPage
 
         string UID = Convert.ToString(Session["UserId"]);
         string SqlUID = UID.Replace("'", "''");
-        if (FunctionClassObj.GetHash(txtNewPassword.Text.Trim().Replace("'", "")) == FunctionClassObj.GetHash(txtOldPassword.Text.Trim()))
+        if (FunctionClassObj.GetHash(txtNewPassword.Text.Trim().Replace("'", "")) == FunctionClassObj.GetHash(txtOldPassword.Text.Trim().Replace("'", "")))
         {
             lblError.Text = "New and old password can't be same.";
             return;
@@ -45,7 +45,7 @@ public partial class cp_ChangePassword : MyDataPage
         {
             // Only the three newest Password_Log rows by Log_Date are compared. The log holds
             // replaced passwords, so the current one is checked separately above.
-            if (FunciotnClassObj.ExecuteScalar("SELECT COUNT(1) FROM (select TOP 3 * from Password_Log where Login_Id='" + SqlUID + "' ORDER BY Log_Date DESC) AS OLDPWD WHERE Password='" + FunciotnClassObj.GetHash(txtNewPassword.Text.Trim()) + "'") > 0)
+            if (FunciotnClassObj.ExecuteScalar("SELECT COUNT(1) FROM (select TOP 3 * from Password_Log where Login_Id='" + SqlUID + "' ORDER BY Log_Date DESC) AS OLDPWD WHERE Password='" + FunciotnClassObj.GetHash(txtNewPassword.Text.Trim().Replace("'", "")) + "'") > 0)
             {
                 lblError.Text = "You can not use your last 3 Passwords.";
                 return;
@@ -54,13 +54,13 @@ public partial class cp_ChangePassword : MyDataPage
         // The old hash is part of the WHERE clause, so this update doubles as the old-password
         // check: zero rows means the old password did not match or the user was not found.
         retVal = FunciotnClassObj.ExecuteCommand("UPDATE User_Master SET User_Pwd = '" + FunctionClassObj.GetHash(txtNewPassword.Text.Trim().Replace("'", "")) + "' " +
-                                                "WHERE User_Id = '" + SqlUID + "' AND User_Pwd = '" + FunctionClassObj.GetHash(txtOldPassword.Text.Trim()) + "'");
+                                                "WHERE User_Id = '" + SqlUID + "' AND User_Pwd = '" + FunctionClassObj.GetHash(txtOldPassword.Text.Trim().Replace("'", "")) + "'");
         if (retVal >= 1)
         {
             lblMessage.Text = "Password has been changed succesfully";
             // The old hash is logged only after the update succeeds, so a failed attempt leaves
             // the history unchanged.
-            FunciotnClassObj.ExecuteCommand("INSERT INTO Password_Log Values(GETDATE(),'" + SqlUID + "','" + FunciotnClassObj.GetHash(txtOldPassword.Text.Trim()) + "')");
+            FunciotnClassObj.ExecuteCommand("INSERT INTO Password_Log Values(GETDATE(),'" + SqlUID + "','" + FunciotnClassObj.GetHash(txtOldPassword.Text.Trim().Replace("'", "")) + "')");
             AddUserLog("User Id : " + UID + " Password Changed.");
         }
         else

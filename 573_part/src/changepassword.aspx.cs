@@ -24,22 +24,22 @@ public partial class ChangePasword : System.Web.UI.Page
     protected void imgBtnSave_Click(object sender, System.Web.UI.ImageClickEventArgs e)
     {
         String User = Session["Agent_Name"].ToString().Replace("'", "''");
-        if (FunciotnClassObj.GetHash(txtNewPassword.Text.Trim().Replace("'", "")) == FunciotnClassObj.GetHash(txtOldPassword.Text.Trim()))
+        if (FunciotnClassObj.GetHash(txtNewPassword.Text.Trim().Replace("'", "")) == FunciotnClassObj.GetHash(txtOldPassword.Text.Trim().Replace("'", "")))
         {
             lblMessage.Text = "New and old password can't be same.";
             return;
         }
         if (Convert.ToBoolean(FunciotnClassObj.ExecuteScalarString("Select isNull(Is_Previous_Pwd_Admin,'False') from Company_Setup")))
         {
-            if (FunciotnClassObj.ExecuteScalar("Select count(1) from (select TOP 3 * from Password_Log where Login_Id = '" + User + "' Order by Log_Date DESC) as OLDPWD where Password='" + FunciotnClassObj.GetHash(txtNewPassword.Text.Trim()).Replace("'", "''") + "'") > 0)
+            if (FunciotnClassObj.ExecuteScalar("Select count(1) from (select TOP 3 * from Password_Log where Login_Id = '" + User + "' Order by Log_Date DESC) as OLDPWD where Password='" + FunciotnClassObj.GetHash(txtNewPassword.Text.Trim().Replace("'", "")).Replace("'", "''") + "'") > 0)
             { lblMessage.Text = "You can not use your last 3 Passwords."; return; }
         }
 
-        int effect = FunciotnClassObj.ExecuteCommand("UPDATE Admin_Agent_Master SET Agent_Pwd = '" + FunciotnClassObj.GetHash(txtNewPassword.Text.Trim().Replace("'", "")).Replace("'", "''") + "'" + " WHERE Agent_Name = '" + User + "' AND Agent_Pwd = '" + FunciotnClassObj.GetHash(txtOldPassword.Text.Trim()).Replace("'", "''") + "' ");
+        int effect = FunciotnClassObj.ExecuteCommand("UPDATE Admin_Agent_Master SET Agent_Pwd = '" + FunciotnClassObj.GetHash(txtNewPassword.Text.Trim().Replace("'", "")).Replace("'", "''") + "'" + " WHERE Agent_Name = '" + User + "' AND Agent_Pwd = '" + FunciotnClassObj.GetHash(txtOldPassword.Text.Trim().Replace("'", "")).Replace("'", "''") + "' ");
         if (effect > 0)
         {
             lblMessage.Text = "Password Change Successfully";
-            FunciotnClassObj.ExecuteCommand("Insert into Password_Log Values(GETDATE(),'" + User + "','" + FunciotnClassObj.GetHash(txtOldPassword.Text.Trim()).Replace("'", "''") + "')");
+            FunciotnClassObj.ExecuteCommand("Insert into Password_Log Values(GETDATE(),'" + User + "','" + FunciotnClassObj.GetHash(txtOldPassword.Text.Trim().Replace("'", "")).Replace("'", "''") + "')");
         }
         else
         {
