@@ -146,12 +146,12 @@ public partial class Admin_ACDReports : MyDataPage
             {
                 if (Convert.ToString(Session["UserName"]).ToLower() == "admin")
                 {
-                    sTempCondition = FunctionClassObj.GetData("SELECT ACD_CODE FROM CAMPAIGN_MASTER WHERE Process_Id IN(" + sPID + ") AND ACD_CODE!=''").AsEnumerable().Select(row => row["ACD_CODE"].ToString()).Aggregate((s1, s2) => s1 + "," + s2);
+                    sTempCondition = FunctionClassObj.GetData("SELECT ACD_CODE FROM CAMPAIGN_MASTER WHERE Process_Id IN(" + sPID + ") AND ACD_CODE!=''").AsEnumerable().Select(row => row["ACD_CODE"].ToString()).DefaultIfEmpty("NULL").Aggregate((s1, s2) => s1 + "," + s2);
                 }
                 else
                 {
                     EnumerableRowCollection<DataRow> row = FunctionClassObj.GetData("SELECT ACD_CODE FROM CAMPAIGN_MASTER WHERE Campaign_id IN(" + Session["UserCampaignId"].ToString() + ") AND Process_Id IN(" + sPID + ") AND ACD_CODE!=''").AsEnumerable();
-                    sTempCondition = row.Select(row1 => row1["ACD_CODE"].ToString()).Aggregate((s1, s2) => s1 + "," + s2);
+                    sTempCondition = row.Select(row1 => row1["ACD_CODE"].ToString()).DefaultIfEmpty("NULL").Aggregate((s1, s2) => s1 + "," + s2);
 
                 }
             }
@@ -159,7 +159,7 @@ public partial class Admin_ACDReports : MyDataPage
 
         if ((Convert.ToString(Session["UserName"]).ToLower() != "admin") && (sTempCondition == ""))
         {
-            sTempCondition = FunctionClassObj.GetData("SELECT ACD_CODE FROM CAMPAIGN_MASTER WHERE Campaign_Id IN(" + Session["UserCampaignId"].ToString() + ") AND ACD_CODE!=''").AsEnumerable().Select(row => row["ACD_CODE"].ToString()).Aggregate((s1, s2) => s1 + "," + s2);
+            sTempCondition = FunctionClassObj.GetData("SELECT ACD_CODE FROM CAMPAIGN_MASTER WHERE Campaign_Id IN(" + Session["UserCampaignId"].ToString() + ") AND ACD_CODE!=''").AsEnumerable().Select(row => row["ACD_CODE"].ToString()).DefaultIfEmpty("NULL").Aggregate((s1, s2) => s1 + "," + s2);
         }
 
         if (sTempCondition != "")
@@ -375,9 +375,10 @@ public partial class Admin_ACDReports : MyDataPage
         else
         {
             FunctionClassObj.BindListBox(ref ddlCAmpaign, "SELECT ACD_Code,Campaign_Name FROM Campaign_Master JOIN CAMPAIGN_RIGHTS ON CAMPAIGN_RIGHTS.Campaign_Id=Campaign_Master.Campaign_Id  WHERE Status ='True' AND USER_ID=" + Session["UserId"].ToString() + "AND View_Campaign=1 AND Process_Id IN (" + sPID + ") ORDER BY Campaign_Name");
-            if (FunctionClassObj.ExecuteScalar("SELECT Call_Log_Report_Only_Excel FROM PROCESS WHERE PID IN(" + sPID + ")") == 0)
+            if (ViewState["ReportToItemRemoved"] == null && FunctionClassObj.ExecuteScalar("SELECT Call_Log_Report_Only_Excel FROM PROCESS WHERE PID IN(" + sPID + ")") == 0)
             {
                 ReportTo.Items.RemoveAt(1);
+                ViewState["ReportToItemRemoved"] = true;
             }
         }
         FunctionClassObj.BindDropDown(ref TL_NAME, "SELECT UM.User_Id,User_Name FROM User_Master UM JOIN Process_Rights PR ON UM.User_Id=PR.User_Id where IsTeamLeader=1 AND Process_Id IN(" + sPID + ")");

@@ -129,15 +129,15 @@ public partial class Admin_ACDGraph : MyDataPage
             }
             if (WhereProcess != "")
                 if (Convert.ToString(Session["UserName"]).ToLower() == "admin")
-                    WhereCAmpaign = FunctionClassObj.GetData("SELECT ACD_CODE FROM CAMPAIGN_MASTER WHERE Process_Id IN(" + WhereProcess + ") AND ACD_CODE!=''").AsEnumerable().Select(row => row["ACD_CODE"].ToString()).Aggregate((s1, s2) => s1 + "," + s2);
+                    WhereCAmpaign = FunctionClassObj.GetData("SELECT ACD_CODE FROM CAMPAIGN_MASTER WHERE Process_Id IN(" + WhereProcess + ") AND ACD_CODE!=''").AsEnumerable().Select(row => row["ACD_CODE"].ToString()).DefaultIfEmpty("NULL").Aggregate((s1, s2) => s1 + "," + s2);
                 else
                 {
                     EnumerableRowCollection<DataRow> drList = FunctionClassObj.GetData("SELECT ACD_CODE FROM CAMPAIGN_MASTER WHERE Campaign_id IN(" + Session["UserCampaignId"].ToString() + ") AND Process_Id IN(" + WhereProcess + ") AND ACD_CODE!=''").AsEnumerable();
-                    WhereCAmpaign = drList.Select(row => row["ACD_CODE"].ToString()).Aggregate((s1, s2) => s1 + "," + s2);
+                    WhereCAmpaign = drList.Select(row => row["ACD_CODE"].ToString()).DefaultIfEmpty("NULL").Aggregate((s1, s2) => s1 + "," + s2);
                 }
             if (Convert.ToString(Session["UserName"]).ToLower() != "admin")
                 if (WhereCAmpaign == "")
-                    WhereCAmpaign = FunctionClassObj.GetData("SELECT ACD_CODE FROM CAMPAIGN_MASTER WHERE Campaign_Id IN(" + Session["UserCampaignId"].ToString() + ") AND ACD_CODE!=''").AsEnumerable().Select(row => row["ACD_CODE"].ToString()).Aggregate((s1, s2) => s1 + "," + s2);
+                    WhereCAmpaign = FunctionClassObj.GetData("SELECT ACD_CODE FROM CAMPAIGN_MASTER WHERE Campaign_Id IN(" + Session["UserCampaignId"].ToString() + ") AND ACD_CODE!=''").AsEnumerable().Select(row => row["ACD_CODE"].ToString()).DefaultIfEmpty("NULL").Aggregate((s1, s2) => s1 + "," + s2);
         }
         if (WhereCAmpaign != "")
             sWhere = sWhere + (sWhere = sWhere + " AND CDR.ACD_Code IN(" + WhereCAmpaign + ")");
