@@ -19,7 +19,7 @@ public partial class ModelSearchLanromex : System.Web.UI.Page
         {
             if (Request.QueryString["Master_Id"] != null)
             {
-                lblMasterId.Text = Request.QueryString["Master_Id"].ToString();
+                lblMasterId.Text = HttpUtility.HtmlEncode(Request.QueryString["Master_Id"].ToString());
             }
         }
     }
