@@ -44,7 +44,7 @@ public class Winshildwaapi : System.Web.UI.Page
             GetCustDetails();
             return @"{""template_name"": ""complaint"", ""channel"": ""whatsapp"",
 					
- ""recipients"": [{ ""mobile"": ""91" + Request.QueryString["PhoneNo"] + @""",
+ ""recipients"": [{ ""mobile"": ""91" + System.Web.HttpUtility.JavaScriptStringEncode(Request.QueryString["PhoneNo"]) + @""",
 					
   ""language"": ""en"",
 					
@@ -122,7 +122,7 @@ public class Winshildwaapi : System.Web.UI.Page
 					
 ""channel"": ""whatsapp"",
 					
- ""recipients"": [ { ""mobile"": ""91" + Request.QueryString["PhoneNo"] + @""",
+ ""recipients"": [ { ""mobile"": ""91" + System.Web.HttpUtility.JavaScriptStringEncode(Request.QueryString["PhoneNo"]) + @""",
 					
   ""language"": ""en"",
 					
