@@ -92,6 +92,11 @@ public partial class AttendanceShiftMaster : MyDataPage
                 Shift_Name.Focus();
                 break;
             case ("Delete"):
+                if (lblDelRight.Text == "False")
+                {
+                    Master.DisplayError("Access Denied.");
+                    break;
+                }
                 rowId = Convert.ToInt32(lblRowId.Text);
                 base.MyRefresh("Delete");
                 Master.DisplayMessage("Record deleted sucessfully!!");
@@ -125,6 +130,11 @@ public partial class AttendanceShiftMaster : MyDataPage
                 }
                 else
                 {
+                    if (lblEditRight.Text == "False")
+                    {
+                        Master.DisplayError("Access Denied.");
+                        return;
+                    }
                     FunctionClassObj.ExecuteCommand("UPDATE " + TableName + " SET Shift_Name = '" +
                         Shift_Name.Text.Trim().Replace("'", "") + "',From_Hrs ='" +
                         From_Hrs.SelectedValue + ":" + From_MM.SelectedValue + ":00',To_Hrs = '" +
