@@ -136,7 +136,7 @@ public partial class Evladex_ZENBEZA_encashonapp : System.Web.UI.Page
             return;
         }
 
-        ScriptManager.RegisterClientScriptBlock(this, GetType(), "Script", "window.open('elleza.aspx?AN=" + lblagentName.Text + "&MD=" + FunctionClassObj.EncryptString(Master_Id.Text) + "&PD=" + FunctionClassObj.EncryptString(lblprocessid.Text) + "&YOB=" + ((TextBox)this.Page.FindControl("Customer_Date_Of_Year")).Text + "&PINCODE=" + ((TextBox)this.Page.FindControl("Customer_Address_PinCode")).Text + "','_blank','FENSANOR Card','location=yes,height=500,width=700,resizable=yes,scrollbars=yes')", true);
+        ScriptManager.RegisterClientScriptBlock(this, GetType(), "Script", "window.open('elleza.aspx?AN=" + HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(lblagentName.Text)) + "&MD=" + FunctionClassObj.EncryptString(Master_Id.Text) + "&PD=" + FunctionClassObj.EncryptString(lblprocessid.Text) + "&YOB=" + HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(((TextBox)this.Page.FindControl("Customer_Date_Of_Year")).Text)) + "&PINCODE=" + HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(((TextBox)this.Page.FindControl("Customer_Address_PinCode")).Text)) + "','_blank','FENSANOR Card','location=yes,height=500,width=700,resizable=yes,scrollbars=yes')", true);
 
         btnFENSANORFlexi.ToolTip = (FunctionClassObj.StringToInt(btnFENSANORFlexi.ToolTip) + 1).ToString();
     }
@@ -216,7 +216,7 @@ public partial class Evladex_ZENBEZA_encashonapp : System.Web.UI.Page
             DataTable dt = fc.GetData("SELECT customer_Ac_No FROM Process_1_Master WHERE Master_Id=" + fc.StringToInt(MID));
 
             string SBIIP = "https://pushapi.example:8077/api/PushAccountDetails";
-            ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+            ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
             var httpWebRequest = (HttpWebRequest)WebRequest.Create(SBIIP + "/pushAccountDetails");
             httpWebRequest.Method = "POST";
             httpWebRequest.ContentType = "application/json";
