@@ -39,4 +39,22 @@ public class Part287Tests
         site.PostBack(new() { ["Process_Name"] = pid.ToString(), ["Campaign_Name"] = campaign, ["From_Date"] = "05/03/2026", ["ddlFromhh"] = "17", ["ddlfrommm"] = "30", ["chkSystemDispose"] = "on", ["btnSubmit"] = "Submit" });
         Assert.Contains("<td>UNALLOCATED</td><td>1</td>", site.Html);
     }
+
+    [Fact]
+    public void DoNotCallMarksTheChosenNotDialedHangupCause()
+    {
+        var site = Part043Tests.SignedInAdmin();
+        var pid = Part074Tests.CreateProcess(site, "P287d " + DateTime.Now.Ticks % 100000);
+        var campaign = Site.Scalar("INSERT INTO Campaign_Master (Campaign_Name, Process_Id, Status) VALUES ('C287d', @p, 'True'); SELECT SCOPE_IDENTITY()", new SqlParameter("@p", pid)).ToString();
+        var id = Site.Scalar($"INSERT INTO Process_{pid}_Master (Customer_Name, Phone_No) VALUES ('Cust287d', '9800028703'); SELECT SCOPE_IDENTITY()").ToString();
+        Site.Query($"INSERT INTO Campaign_{pid}_Mapping (Campaign_Id, Customer_Id, Dialed, Stop_Calling, Hangup_Cause) VALUES (@c, @m, 0, 0, 1)", new SqlParameter("@c", campaign), new SqlParameter("@m", id));
+
+        site.Get("CampaignReport.aspx");
+        site.PostBack(new() { ["Process_Name"] = pid.ToString() }, "Process_Name");
+        site.PostBack(new() { ["Process_Name"] = pid.ToString(), ["Campaign_Name"] = campaign, ["chkNotDialed"] = "on", ["btnSubmit"] = "Submit" });
+        Assert.Contains("<td>UNALLOCATED</td><td>1</td>", site.Html);
+        site.PostBack(new() { ["Process_Name"] = pid.ToString(), ["Campaign_Name"] = campaign, ["chkNotDialed"] = "on", ["gvtNotDialed$ctl02$chkSelect"] = "on", ["btnDoNotCallNotDialed"] = "Do Not Call" });
+        var row = Site.Query($"SELECT P.SAN_DNC, M.Do_Not_Call FROM Campaign_{pid}_Mapping M JOIN Process_{pid}_Master P ON P.Master_Id = M.Customer_Id WHERE M.Customer_Id = @m", new SqlParameter("@m", id)).Rows[0];
+        Assert.Equal("True|True", row[0] + "|" + row[1]);
+    }
 }

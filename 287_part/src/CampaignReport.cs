@@ -565,7 +565,7 @@ public partial class CampaignReport : MyDataPage, System.Web.SessionState.IRequi
 
             if (queryForHangupCause != "")
             {
-                FunctionClassObj.ExecuteCommand(query + queryForHangupCause + ";" + sqlQuery + queryForHangupCause + ")");
+                FunctionClassObj.ExecuteCommand(query + queryForHangupCause + ");" + sqlQuery + queryForHangupCause + ")");
                 AddUserLog("Do Not Call Set By User For Hangup Cause " + sqlQuery + ") " + Convert.ToString(Session["searchQuery"]) + "");
             }
 
@@ -700,7 +700,7 @@ public partial class CampaignReport : MyDataPage, System.Web.SessionState.IRequi
     {
         try
         {
-            sqlQuery = sqlQuery + "UPDATE Campaign_" + Session["pid"].ToString() + "_Mapping SET Dialed = 0,Data_Churn_Counter = ISNULL(Data_Churn_Counter,0) + 1 from Process_" + Session["pid"].ToString() + "_Master as Process,Campaign_" + Session["pid"].ToString() + "_Mapping Campaign_Mapping WHERE Process.Master_ID = Campaign_Mapping.Customer_ID and (Dialed = 0 OR Dialed = NULL) AND Call_Again_Time IS NULL " + Convert.ToString(Session["searchQuery"]) + "";
+            sqlQuery = sqlQuery + "UPDATE Campaign_" + Session["pid"].ToString() + "_Mapping SET Dialed = 0,Data_Churn_Counter = ISNULL(Data_Churn_Counter,0) + 1 from Process_" + Session["pid"].ToString() + "_Master as Process,Campaign_" + Session["pid"].ToString() + "_Mapping Campaign_Mapping WHERE Process.Master_ID = Campaign_Mapping.Customer_ID and (Dialed = 0 OR Dialed IS NULL) AND Call_Again_Time IS NULL " + Convert.ToString(Session["searchQuery"]).Replace("Process_" + Session["pid"].ToString() + "_Master", "Process") + "";
 
             string queryForHangupCause = "";
 
