@@ -222,7 +222,7 @@ public partial class AfterSaveURlDrabetixSendEmail : System.Web.UI.Page
                             {
                                 dt = FunciotnClassObj.GetData("SELECT Email_Subject,Email_Content FROM Email_Template WHERE Email_Template_id=28");
                             }
-                            if (dt.Rows.Count > 0)
+                            if (dt.Rows.Count > 0 && dt.Columns.Contains("Email_Content"))
                             {
                                 emailCompleteTemplate = dt.Rows[0]["Email_Content"].ToString();
                                 emailSubject = dt.Rows[0]["Email_Subject"].ToString();
@@ -743,7 +743,7 @@ public partial class AfterSaveURlDrabetixSendEmail : System.Web.UI.Page
                                         {
                                             BCCEmailId = "Rohit.menon@ops.example,anita.rao@ops.example";
                                         }
-                                        SendEmail(Pid, EmailCC, BCCEmailId, "", "PNA-" + emailSubject, Server.HtmlDecode(emailCompleteTemplate), DtLog.Rows[0]["Agent_Name"].ToString());
+                                        SendEmail(Pid, EmailCC, "", BCCEmailId, "PNA-" + emailSubject, Server.HtmlDecode(emailCompleteTemplate), DtLog.Rows[0]["Agent_Name"].ToString());
                                     }
 
                                 }
@@ -1025,7 +1025,10 @@ public partial class AfterSaveURlDrabetixSendEmail : System.Web.UI.Page
         {
             if (!string.IsNullOrEmpty(emailServer))
             {
-                mail.To.Add(emailTo);
+                if (!string.IsNullOrEmpty(emailTo))
+                {
+                    mail.To.Add(emailTo);
+                }
                 if (!string.IsNullOrEmpty(emailCc))
                 {
                     mail.CC.Add(emailCc);
@@ -1099,7 +1102,7 @@ public partial class AfterSaveURlDrabetixSendEmail : System.Web.UI.Page
                 return Url;
             if (!Url.ToLower().StartsWith("http") && !Url.ToLower().StartsWith("ftp"))
                 Url = "https://" + Url;
-            WebRequest request = WebRequest.Create("http://tinyurl.com/api-create.php?url=" + Url);
+            WebRequest request = WebRequest.Create("http://tinyurl.com/api-create.php?url=" + Uri.EscapeDataString(Url));
             WebResponse response = request.GetResponse();
             using (StreamReader reader = new StreamReader(response.GetResponseStream()))
             {
