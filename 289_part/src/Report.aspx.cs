@@ -143,7 +143,7 @@ public partial class Report : System.Web.UI.Page
 
     protected void Page_Unload(object sender, EventArgs e)
     {
-        myReport.Clone();
         myReport.Close();
+        myReport.Dispose();
     }
 }
