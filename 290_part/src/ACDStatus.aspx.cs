@@ -133,8 +133,8 @@ public partial class ACDStatus : System.Web.UI.Page
                 gvTrunckStatus.DataSource = dtTem3;
                 gvTrunckStatus.DataBind();
                 ACDCode = dtTemp.AsEnumerable().Select(row => row["ACDCode"].ToString().Replace("'", "''")).Aggregate((s1, s2) => s1 + "','" + s2);
-                string sqlQuery2Value = Convert.ToString(ViewState["sqlQuery2"]) + " AND ACD_Code IN('" + ACDCode + "') group by ACD_Code order by ACD_Code";
-                sqlQuery2Value = sqlQuery2Value + " UNION ALL " + sqlQuery2Value.Replace("webcrm", "webcrm_new");
+                string sqlQuery2Value = Convert.ToString(ViewState["sqlQuery2"]) + " AND ACD_Code IN('" + ACDCode + "') group by ACD_Code";
+                sqlQuery2Value = sqlQuery2Value + " UNION ALL " + sqlQuery2Value.Replace("webcrm", "webcrm_new") + " order by ACD_Code";
                 DataTable dtTemp6 = FunctionClassObj.GetData(sqlQuery2Value);
                 if (dtTemp.Rows.Count == dtTemp6.Rows.Count)
                 {
