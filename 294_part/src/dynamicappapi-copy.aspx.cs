@@ -297,7 +297,7 @@ public partial class DynamicAppAPI : System.Web.UI.Page
 
                 objFC.ExecuteCommand(" IF NOT EXISTS(SELECT Customer_Id FROM Campaign_"+ dt.Rows[0]["pid"].ToString() + "_Mapping WHERE Customer_Id =" + iMasterId + " AND Campaign_Id = " + dt.Rows[0]["campaign_id"].ToString() + ")"
                          + "  INSERT INTO Campaign_"+ dt.Rows[0]["pid"].ToString() + "_Mapping (Campaign_Id,Customer_Id,Dialed,No_Of_Attempts,Do_Not_Call,Stop_Calling,File_Id,Call_Again_PhoneNo,Call_Again_Time,Call_Again_Type,Agent_Id) "
-                         + " Values(1," + iMasterId + ",1,1,0,0,1,NULL,NULL,NULL,'" + dt.Rows[0]["agent_Name"].ToString() + "')");
+                         + " Values(" + dt.Rows[0]["campaign_id"].ToString() + "," + iMasterId + ",1,1,0,0,1,NULL,NULL,NULL,'" + EscapeSql(dt.Rows[0]["agent_Name"].ToString()) + "')");
 
                 System.Net.HttpWebRequest request = (System.Net.HttpWebRequest)System.Net.WebRequest.Create("https://fcm.googleapis.com/fcm/send");
                 request.ContentType = "application/json";
@@ -337,7 +337,7 @@ public partial class DynamicAppAPI : System.Web.UI.Page
                 {
                     response = sr.ReadToEnd();
                 }
-                objFC.ExecuteCommand("UpdateCRMState 'Incoming','" + EscapeSql(ExtentionNo) + "','" + EscapeSql(PhoneNo) + "','','" + dt.Rows[0]["Agent_name"].ToString() + "'," + dt.Rows[0]["pid"].ToString() + "," + dt.Rows[0]["campaign_id"].ToString() + ",'',0,'In'");
+                objFC.ExecuteCommand("UpdateCRMState 'Incoming','" + EscapeSql(ExtentionNo) + "','" + EscapeSql(PhoneNo) + "','','" + EscapeSql(dt.Rows[0]["Agent_name"].ToString()) + "'," + dt.Rows[0]["pid"].ToString() + "," + dt.Rows[0]["campaign_id"].ToString() + ",'',0,'In'");
                 objFC.ExecuteCommand("Update Admin_Extention_Master SET crm_unique_id_ext='" + crmid + "',ELVARO_Master_Id="+ objFC.StringToInt(iMasterId)+" WHERE Extention_No='" + EscapeSql(ExtentionNo) + "'");
 
                 response = JsonConvert.SerializeObject(new Jdata
@@ -376,8 +376,8 @@ public partial class DynamicAppAPI : System.Web.UI.Page
 
         FunctionClassObj.ExecuteCommand("DELETE Extention_ACD WHERE Extention_No = '" + EscapeSql(ExtentionNo) + "'");
         FunctionClassObj.ExecuteCommand("INSERT INTO Extention_ACD(Extention_No,Campaign_Id,ACD_Code)(SELECT '" + EscapeSql(ExtentionNo) + "',Campaign_Id,ACD_Code FROM Campaign_Master WHERE ACD_Code IS NOT NULL AND ACD_Code != '0' AND Campaign_Id IN (" + sCampaignIds + ") AND process_id=" + sProcessId + ") ");
-        FunctionClassObj.ExecuteCommand("UpdateCRMState 'Login','" + EscapeSql(ExtentionNo) + "','','','" + EscapeSql(userName) + "'," + sProcessId + "," + sCampaignIds + ",'',0,''");
-        FunctionClassObj.ExecuteCommand("UpdateCRMState 'Idle','" + EscapeSql(ExtentionNo) + "','','','" + EscapeSql(userName) + "'," + sProcessId + "," + sCampaignIds + ",'',0,''");
+        FunctionClassObj.ExecuteCommand("UpdateCRMState 'Login','" + EscapeSql(ExtentionNo) + "','','','" + EscapeSql(userName) + "'," + sProcessId + "," + sCampaignIds.Split(',')[0] + ",'',0,''");
+        FunctionClassObj.ExecuteCommand("UpdateCRMState 'Idle','" + EscapeSql(ExtentionNo) + "','','','" + EscapeSql(userName) + "'," + sProcessId + "," + sCampaignIds.Split(',')[0] + ",'',0,''");
     }
 
     public bool ValidateOAuth()
