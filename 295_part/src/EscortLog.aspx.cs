@@ -692,7 +692,7 @@ public partial class EscortLog : MyDataPage
     {
         dtTemp = FunctionClassObj.GetData(@"SELECT
 
-        ISNULL(SUM (CASE WHEN MONTH(enq_tagging_date)!=MONTH(GETDATE()) AND YEAR(enq_tagging_date)!=YEAR(GETDATE())  
+        ISNULL(SUM (CASE WHEN MONTH(enq_tagging_date)!=MONTH(GETDATE()) OR YEAR(enq_tagging_date)!=YEAR(GETDATE())  
         THEN POint_Earned ELSE 0 END),0) Opening_Balance,
         ISNULL(SUM(CONVERT(INT,Point_Earned)),0) TOTAL_Earned,
         ISNULL(SUM(CONVERT(INT,Points_Redeemed)),0) TOTALRedeemed,
