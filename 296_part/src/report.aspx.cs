@@ -301,7 +301,7 @@ public partial class Admin_Report : MyDataPage
                         System.IO.Directory.CreateDirectory(Server.MapPath("~//temp//"  + file_path ));
                     }
                 
-                    string file_name = "~\\temp\\" + file_path + "\\" + Request.QueryString["ReportName"].ToString() + ".xlsx";
+                    string file_name = "~\\temp\\" + file_path + "\\" + Request.QueryString["ReportName"].ToString() + ".xls";
                     myReport.ExportToDisk(ExportFormatType.ExcelRecord, Server.MapPath(file_name));
                     myReport.Dispose();
 
@@ -420,7 +420,7 @@ public partial class Admin_Report : MyDataPage
                         System.IO.Directory.CreateDirectory(Server.MapPath("~//temp//"  + file_path ));
                     }
 
-                    string file_name = "~\\temp\\" + file_path + "\\" + Request.QueryString["IPReportName"].ToString() + ".xlsx";
+                    string file_name = "~\\temp\\" + file_path + "\\" + Request.QueryString["IPReportName"].ToString() + ".xls";
                     myReport.ExportToDisk(ExportFormatType.ExcelRecord, Server.MapPath(file_name));
                     myReport.Dispose();
 
@@ -677,7 +677,7 @@ public partial class Admin_Report : MyDataPage
                         System.IO.Directory.CreateDirectory(Server.MapPath("~//temp//" + file_path));
                     }
 
-                    string file_name = "~\\temp\\" + file_path + "\\" + Request.QueryString["ReportType"].ToString() + ".xlsx";
+                    string file_name = "~\\temp\\" + file_path + "\\" + Request.QueryString["ReportType"].ToString() + ".xls";
                     myReport.ExportToDisk(ExportFormatType.ExcelRecord, Server.MapPath(file_name));
                     myReport.Dispose();
 
@@ -732,8 +732,8 @@ public partial class Admin_Report : MyDataPage
     }
     protected void Page_Unload(object sender, EventArgs e)
     {
-        myReport.Clone();
         myReport.Close();
+        myReport.Dispose();
     }
 
     private static string SafeSqlName(string value)
