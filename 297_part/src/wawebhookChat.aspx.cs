@@ -55,7 +55,7 @@ public partial class wawebhookChat : System.Web.UI.Page
                         hidePhoneNo = dtData.Rows[0]["Hide_Phone_No"].ToString();
 
                     }
-                    if (PID == "")
+                    if (PID == "" || PID == "0")
                     {
                         PID = "1";
                     }
