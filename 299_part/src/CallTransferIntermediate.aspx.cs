@@ -54,7 +54,7 @@ public partial class CallTransferIntermediate : MyDataPage
 
                 if (Request.QueryString["callmode"] != null)
                 {
-                    lblcallmode.Text = Request.QueryString["callmode"].ToString();
+                    lblcallmode.Text = HttpUtility.HtmlEncode(Request.QueryString["callmode"].ToString());
                 }
                 if (ViewState["SoftwareBackColor"] != null)
                 {
@@ -675,7 +675,8 @@ public partial class CallTransferIntermediate : MyDataPage
             }
             else if (Control_Type == "List Box")
             {
-                string listValue = ((ListBox)(PlaceHolder_Master.FindControl(Field_Name))).SelectedItem.Text;
+                ListItem listItem = ((ListBox)(PlaceHolder_Master.FindControl(Field_Name))).SelectedItem;
+                string listValue = listItem == null ? "--Select--" : listItem.Text;
                 if (listValue != "--Select--")
                 {
                     sql += " AND " + Field_Name + " = '" + listValue.Replace("'", "''") + "'";
