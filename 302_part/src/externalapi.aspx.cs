@@ -137,7 +137,7 @@ public partial class externalapi2 : System.Web.UI.Page
                             CallAgainType = "";
                         }
                     }
-                    if (FunctionClassObj.ExecuteScalar("SELECT 1 FROM Process_" + Pid + "_Master WHERE " + PrimaryKey + "= '" + PrimarkyKeyValue + "'") > 0)
+                    if (IsUpdateMaster && FunctionClassObj.ExecuteScalar("SELECT 1 FROM Process_" + Pid + "_Master WHERE " + PrimaryKey + "= '" + PrimarkyKeyValue + "'") > 0)
                     {
                         IsUpdateMaster = true;
                     }
@@ -155,6 +155,10 @@ public partial class externalapi2 : System.Web.UI.Page
                                     "SAN_FileName = '" + strFileName + "',SAN_InsertDate = GETDATE(),SAN_DNC = " + DND + ",Phone_No='" + sPhoneNo + "'" +
                                     " WHERE " + PrimaryKey + " = '" + PrimarkyKeyValue + "';" +
                                     " SELECT @Master_Id = Master_Id FROM Process_" + Pid + "_Master WHERE " + PrimaryKey + " = '" + PrimarkyKeyValue + "'; END";
+                    }
+                    else
+                    {
+                        strQuery += " ELSE SELECT @Master_Id = Master_Id FROM Process_" + Pid + "_Master WHERE " + PrimaryKey + " = '" + PrimarkyKeyValue + "';";
                     }
                     strQuery += " IF NOT EXISTS(SELECT Customer_Id FROM Campaign_" + Pid + "_Mapping WHERE Customer_Id = @Master_Id AND Campaign_Id = " + Cid + " AND File_Id = " + FunctionClassObj.StringToInt(fid) + ") " +
                            " INSERT INTO Campaign_" + Pid + "_Mapping (Campaign_Id,Customer_Id,Dialed,No_Of_Attempts,Do_Not_Call,Stop_Calling,File_Id,Call_Again_PhoneNo,Call_Again_Time,Call_Again_Type) " +
