@@ -33,4 +33,23 @@ public class Part303Tests
         Assert.Equal(agent, row["AssignTo"]);
         Assert.Equal("admin", row["AssignBy"]);
     }
+
+    [Fact]
+    public void AStartDateAloneFindsThatDaysMails()
+    {
+        var site = Part043Tests.SignedInAdmin();
+        var name = "T" + Guid.NewGuid().ToString("N")[..10];
+        int pid = Part074Tests.CreateProcess(site, name);
+        site.Get("EmailAccounts.aspx");
+        site.PostBack(new() { [P + "imgBtnAdd.x"] = "2", [P + "imgBtnAdd.y"] = "2" });
+        site.PostBack(new() { [P + "Email_Id"] = name + "@example.com", [P + "Process_Id"] = pid.ToString(), [P + "Display_Name"] = name, [P + "User_Name"] = name,
+            [P + "Password"] = "pw", [P + "POP3_Server"] = "127.0.0.1", [P + "SMTP_Server"] = "127.0.0.1", [P + "Enable_Incoming_Email"] = "on", [P + "Security_Protocol"] = "Tls",
+            [P + "imgBtnSave.x"] = "2", [P + "imgBtnSave.y"] = "2" });
+        Site.Query($"ALTER TABLE Email_{pid}_Master ADD AssignTo varchar(50), AssignBy varchar(50), Assigned_On datetime, IsJunk bit, Follow_Up_Date datetime");
+        Site.Query($"INSERT INTO Email_{pid}_Master (Conversation_Date, Conversation_Sub_Type, Ticket_Id, [From], [Subject]) VALUES ('2026-03-05 10:30', 'In', 303, 'asha@example.com', 'Late delivery')");
+
+        site.Get("Admin/TicketStatus.aspx");
+        site.PostBack(new() { ["ddlProcess"] = pid.ToString(), ["Conversation_Date"] = "05/03/2026", ["btnSearch0"] = "Search" });
+        Assert.Contains("Late delivery", site.Html);
+    }
 }

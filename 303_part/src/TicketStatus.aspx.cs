@@ -241,7 +241,7 @@ public partial class Admin_TicketStatus : System.Web.UI.Page
         if (!string.IsNullOrEmpty(Conversation_Date.Text) && !string.IsNullOrEmpty(Conversation_Date_to.Text))
             sqlQuery.Value = sqlQuery.Value + " AND Conversation_Date>='" + DateLiteral(Conversation_Date.Text) + "' AND Conversation_Date<='" + DateLiteral(Conversation_Date_to.Text) + "'";
         else if (!string.IsNullOrEmpty(Conversation_Date.Text))
-            sqlQuery.Value = sqlQuery.Value + " AND Conversation_Date='" + DateLiteral(Conversation_Date.Text) + "'";
+            sqlQuery.Value = sqlQuery.Value + " AND Conversation_Date>='" + DateLiteral(Conversation_Date.Text) + "' AND Conversation_Date<DATEADD(DAY,1,'" + DateLiteral(Conversation_Date.Text) + "')";
         else if (!string.IsNullOrEmpty(Conversation_Date_to.Text))
             sqlQuery.Value = sqlQuery.Value + " AND Conversation_Date<='" + DateLiteral(Conversation_Date_to.Text) + "'";
         if (ddlAlo.SelectedIndex==1)

@@ -89,7 +89,7 @@ public partial class EmailModule_Default : System.Web.UI.Page
         if (Convert.ToString(Conversation_Date.Text) != "" && Convert.ToString(Conversation_Date_to.Text) != "")
             str = str + " AND Conversation_Date>='" + EscapeSql(FunciotnClassObj.ConvertMdy(Conversation_Date.Text)) + "' AND Conversation_Date<='" + EscapeSql(FunciotnClassObj.ConvertMdy(Conversation_Date_to.Text)) + "'";
         else if (Convert.ToString(Conversation_Date.Text) != "")
-            str = str + " AND Conversation_Date='" + EscapeSql(FunciotnClassObj.ConvertMdy(Conversation_Date.Text)) + "'";
+            str = str + " AND Conversation_Date>='" + EscapeSql(FunciotnClassObj.ConvertMdy(Conversation_Date.Text)) + "' AND Conversation_Date<DATEADD(DAY,1,'" + EscapeSql(FunciotnClassObj.ConvertMdy(Conversation_Date.Text)) + "')";
         else if (Convert.ToString(Conversation_Date_to.Text) != "")
             str = str + " AND Conversation_Date<='" + EscapeSql(FunciotnClassObj.ConvertMdy(Conversation_Date_to.Text)) + "'";
 
