@@ -138,7 +138,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
         }
         catch (Exception ex)
         {
-
+            DisplayMessage("Call transfer to IVR failed: " + ex.Message);
         }
 
     }
@@ -390,7 +390,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
                     APISMSString = String.Format(APIString, phoneNo, SMS);
                 }
 
-                System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Ssl3 | System.Net.SecurityProtocolType.Tls | System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls12;
+                System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls | System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls12;
 
                 HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(APISMSString);
 
