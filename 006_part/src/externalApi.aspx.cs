@@ -116,7 +116,7 @@ public partial class ExternalAPI : System.Web.UI.Page
                 {
                     if (Request.QueryString["ExtNo"] == null && Request.QueryString["AgentName"] == null)
                         SetResponse("ExtNo or Agent Name Required", "1012");
-                    else if (Request.QueryString["AgentName"] != null && Request.QueryString["ExtNo"] != null && FunctionClassObj.ExecuteScalar("SELECT COUNT(*) FROM Admin_Extention_Master WHERE Agent_Name='" + Request.QueryString["AgentName"].ToString() + "' AND Extention_No='" + Request.QueryString["ExtNo"].ToString() + "'") <= 0)
+                    else if (Request.QueryString["AgentName"] != null && Request.QueryString["ExtNo"] != null && FunctionClassObj.ExecuteScalar("SELECT COUNT(*) FROM Admin_Extention_Master WHERE Agent_Name='" + Request.QueryString["AgentName"].ToString().Replace("'", "''") + "' AND Extention_No='" + Request.QueryString["ExtNo"].ToString().Replace("'", "''") + "'") <= 0)
                         SetResponse("ExtNo or Agent Name combination not match", "1013");
                     else
                     {
@@ -174,7 +174,7 @@ public partial class ExternalAPI : System.Web.UI.Page
 
                     if (Request.QueryString["ExtNo"] == null && Request.QueryString["AgentName"] == null)
                         SetResponse("ExtNo or Agent Name Required", "1012");
-                    else if (Request.QueryString["AgentName"] != null && Request.QueryString["ExtNo"] != null && FunctionClassObj.ExecuteScalar("SELECT COUNT(*) FROM Admin_Extention_Master WHERE Agent_Name='" + Request.QueryString["AgentName"].ToString() + "' AND Extention_No='" + Request.QueryString["ExtNo"].ToString() + "'") <= 0)
+                    else if (Request.QueryString["AgentName"] != null && Request.QueryString["ExtNo"] != null && FunctionClassObj.ExecuteScalar("SELECT COUNT(*) FROM Admin_Extention_Master WHERE Agent_Name='" + Request.QueryString["AgentName"].ToString().Replace("'", "''") + "' AND Extention_No='" + Request.QueryString["ExtNo"].ToString().Replace("'", "''") + "'") <= 0)
                         SetResponse("ExtNo or Agent Name combination not match", "1013");
                     else
                     {
@@ -224,7 +224,7 @@ public partial class ExternalAPI : System.Web.UI.Page
                 {
                     if (Request.QueryString["ExtNo"] == null && Request.QueryString["AgentName"] == null)
                         SetResponse("ExtNo or Agent Name Required", "1012");
-                    else if (Request.QueryString["AgentName"] != null && Request.QueryString["ExtNo"] != null && FunctionClassObj.ExecuteScalar("SELECT COUNT(*) FROM Admin_Extention_Master WHERE Agent_Name='" + Request.QueryString["AgentName"].ToString() + "' AND Extention_No='" + Request.QueryString["ExtNo"].ToString() + "'") <= 0)
+                    else if (Request.QueryString["AgentName"] != null && Request.QueryString["ExtNo"] != null && FunctionClassObj.ExecuteScalar("SELECT COUNT(*) FROM Admin_Extention_Master WHERE Agent_Name='" + Request.QueryString["AgentName"].ToString().Replace("'", "''") + "' AND Extention_No='" + Request.QueryString["ExtNo"].ToString().Replace("'", "''") + "'") <= 0)
                         SetResponse("ExtNo or Agent Name combination not match", "1013");
                     else
                     {
@@ -395,7 +395,7 @@ public partial class ExternalAPI : System.Web.UI.Page
                         if (Request.QueryString["SrNo"] != null)
                             SrNo = FunctionClassObj.StringToInt(Request.QueryString["SrNo"].ToString());
                         if (Request.QueryString["CallBackDateTime"] != null && IsDate(Request.QueryString["CallBackDateTime"].ToString().Replace("-", "/")))
-                            CallBackDateTime = "'" + Request.QueryString["CallBackDateTime"].ToString().Replace("-", "/") + "'";
+                            CallBackDateTime = "'" + Request.QueryString["CallBackDateTime"].ToString().Replace("-", "/").Replace("'", "''") + "'";
                         else
                             CallBackDateTime = "GETDATE()";
 
@@ -1246,7 +1246,7 @@ public partial class ExternalAPI : System.Web.UI.Page
                         SetResponse("AgentPassword value Required", "1038");
                     else
                     {
-                        AgentName = Request.QueryString["AgentName"].ToString();
+                        AgentName = Request.QueryString["AgentName"].ToString().Replace("'", "''");
                         AgentPassword = Request.QueryString["AgentPassword"].ToString().Replace("'", "''");
                         if (AgentPassword.Length < 4)
                         {
@@ -1336,14 +1336,14 @@ public partial class ExternalAPI : System.Web.UI.Page
                             return;
                         }
                         Cid = Request.QueryString["Cid"].ToString();
-                        result = FunctionClassObj.ExecuteScalar("SELECT Campaign_Id FROM Campaign_Master WHERE Campaign_Id='" + Cid + "'");
+                        result = FunctionClassObj.ExecuteScalar("SELECT Campaign_Id FROM Campaign_Master WHERE Campaign_Id='" + Cid.Replace("'", "''") + "'");
                         if (result == 0)
                         {
                             SetResponse("Invalid Campaign Id", "2004");
                             return;
                         }
                         AgentName = Request.QueryString["AgentName"].ToString();
-                        String Name = FunctionClassObj.ExecuteScalarString("SELECT Agent_Name FROM Admin_Agent_Master WHERE Agent_Name='" + AgentName + "'");
+                        String Name = FunctionClassObj.ExecuteScalarString("SELECT Agent_Name FROM Admin_Agent_Master WHERE Agent_Name='" + AgentName.Replace("'", "''") + "'");
                         if (Name == "")
                         {
                             SetResponse(" Invalid Agent Name", "2005");
@@ -1351,7 +1351,7 @@ public partial class ExternalAPI : System.Web.UI.Page
                         }
 
                         Disposition = Request.QueryString["Disposition"].ToString();
-                        String Call_Status = FunctionClassObj.ExecuteScalarString(" SELECT Call_Status FROM CallStatus WHERE Pid ='" + Pid + "'   AND Call_Status='" + Disposition + "'");
+                        String Call_Status = FunctionClassObj.ExecuteScalarString(" SELECT Call_Status FROM CallStatus WHERE Pid ='" + Pid + "'   AND Call_Status='" + Disposition.Replace("'", "''") + "'");
                         if (Call_Status == "")
                         {
                             SetResponse(" Invalid Disposition Name", "1047");
@@ -1376,7 +1376,7 @@ public partial class ExternalAPI : System.Web.UI.Page
                             return;
                         }
 
-                        FunctionClassObj.ExecuteCommand("UPDATE Campaign_" + Pid + "_Mapping SET Agent_Id='" + AgentName.Replace("'", "''") + "',Customer_Id='" + MasterId + "',Disposition='" + Disposition.Replace("'", "''") + "',Call_Again_Time=" + CallBackDateTime + ",Dialed=0,Map_To_Agent=1 WHERE Customer_Id='" + MasterId + "' AND Campaign_ID='" + Cid + "'");
+                        FunctionClassObj.ExecuteCommand("UPDATE Campaign_" + Pid + "_Mapping SET Agent_Id='" + AgentName.Replace("'", "''") + "',Customer_Id='" + MasterId + "',Disposition='" + Disposition.Replace("'", "''") + "',Call_Again_Time=" + CallBackDateTime + ",Dialed=0,Map_To_Agent=1 WHERE Customer_Id='" + MasterId + "' AND Campaign_ID='" + Cid.Replace("'", "''") + "'");
                         SetResponse("Success", "200");
                     }
                 }

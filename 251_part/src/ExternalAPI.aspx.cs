@@ -145,7 +145,7 @@ public partial class ExternalAPI1 : System.Web.UI.Page
                 {
                     if (Request.QueryString["AgentName"] != null && Request.QueryString["ExtNo"] != null)
                     {
-                        if (FunctionClassObj.ExecuteScalar("SELECT COUNT(*) FROM Admin_Extention_Master WHERE Agent_Name='" + Request.QueryString["AgentName"].ToString() + "' AND Extention_No='" + Request.QueryString["ExtNo"].ToString() + "'") <= 0)
+                        if (FunctionClassObj.ExecuteScalar("SELECT COUNT(*) FROM Admin_Extention_Master WHERE Agent_Name='" + Request.QueryString["AgentName"].ToString().Replace("'", "''") + "' AND Extention_No='" + Request.QueryString["ExtNo"].ToString().Replace("'", "''") + "'") <= 0)
                         {
                             Response.Write("ExtNo or Agent Name combination not match");
                             return;
@@ -210,7 +210,7 @@ public partial class ExternalAPI1 : System.Web.UI.Page
                 }
                 if (Request.QueryString["AgentName"] != null && Request.QueryString["ExtNo"] != null)
                 {
-                    if (FunctionClassObj.ExecuteScalar("SELECT COUNT(*) FROM Admin_Extention_Master WHERE Agent_Name='" + Request.QueryString["AgentName"].ToString() + "' AND Extention_No='" + Request.QueryString["ExtNo"].ToString() + "'") <= 0)
+                    if (FunctionClassObj.ExecuteScalar("SELECT COUNT(*) FROM Admin_Extention_Master WHERE Agent_Name='" + Request.QueryString["AgentName"].ToString().Replace("'", "''") + "' AND Extention_No='" + Request.QueryString["ExtNo"].ToString().Replace("'", "''") + "'") <= 0)
                     {
                         Response.Write("ExtNo or Agent Name combination not match");
                         return;
@@ -271,7 +271,7 @@ public partial class ExternalAPI1 : System.Web.UI.Page
                 {
                     if (Request.QueryString["AgentName"] != null && Request.QueryString["ExtNo"] != null)
                     {
-                        if (FunctionClassObj.ExecuteScalar("SELECT COUNT(*) FROM Admin_Extention_Master WHERE Agent_Name='" + Request.QueryString["AgentName"].ToString() + "' AND Extention_No='" + Request.QueryString["ExtNo"].ToString() + "'") <= 0)
+                        if (FunctionClassObj.ExecuteScalar("SELECT COUNT(*) FROM Admin_Extention_Master WHERE Agent_Name='" + Request.QueryString["AgentName"].ToString().Replace("'", "''") + "' AND Extention_No='" + Request.QueryString["ExtNo"].ToString().Replace("'", "''") + "'") <= 0)
                         {
                             Response.Write("ExtNo or Agent Name combination not match");
                             return;
@@ -506,7 +506,7 @@ public partial class ExternalAPI1 : System.Web.UI.Page
                         SrNo = FunctionClassObj.StringToInt(Request.QueryString["SrNo"].ToString());
                     }
                     if (Request.QueryString["CallBackDateTime"] != null && IsDate(Request.QueryString["CallBackDateTime"].ToString().Replace("-", "/")))
-                        CallBackDateTime = "'" + Request.QueryString["CallBackDateTime"].ToString().Replace("-", "/") + "'";
+                        CallBackDateTime = "'" + Request.QueryString["CallBackDateTime"].ToString().Replace("-", "/").Replace("'", "''") + "'";
                     else
                         CallBackDateTime = "GETDATE()";
 
@@ -883,7 +883,7 @@ public partial class ExternalAPI1 : System.Web.UI.Page
                         if (IsDate(Request.QueryString["CallBackTime"]))
                         {
 
-                            CallBackDateTime = "'" + Request.QueryString["CallBackTime"] + "'";
+                            CallBackDateTime = "'" + Request.QueryString["CallBackTime"].Replace("'", "''") + "'";
                         }
                         else
                         {
@@ -1093,7 +1093,7 @@ public partial class ExternalAPI1 : System.Web.UI.Page
                 {
                     Disposition= Disposition + "#" + Request.QueryString["CallBackDt"].ToString();
                 }
-                FunctionClassObj.ExecuteCommand("UPDATE ADMIN_EXTENTION_MASTER SET notification_Sender='External',Admin_notification='" + Disposition + "' WHERE Extention_No='" + ExtNo + "'");
+                FunctionClassObj.ExecuteCommand("UPDATE ADMIN_EXTENTION_MASTER SET notification_Sender='External',Admin_notification='" + Disposition.Replace("'", "''") + "' WHERE Extention_No='" + ExtNo + "'");
                 Response.Write("Success");
                 
             }
@@ -1492,7 +1492,7 @@ public partial class ExternalAPI1 : System.Web.UI.Page
                 }
                 else
                 {
-                    AgentName = Request.QueryString["AgentName"].ToString();
+                    AgentName = Request.QueryString["AgentName"].ToString().Replace("'", "''");
                     AgentPassword = Request.QueryString["AgentPassword"].ToString().Replace("'", "''");
                     if (AgentPassword.Length < 4)
                     {
@@ -1619,14 +1619,14 @@ public partial class ExternalAPI1 : System.Web.UI.Page
                         return;
                     }
                     Cid = Request.QueryString["Cid"].ToString();
-                    result = FunctionClassObj.ExecuteScalar("SELECT Campaign_Id FROM Campaign_Master WHERE Campaign_Id='" + Cid + "'");
+                    result = FunctionClassObj.ExecuteScalar("SELECT Campaign_Id FROM Campaign_Master WHERE Campaign_Id='" + Cid.Replace("'", "''") + "'");
                     if (result == 0)
                     {
                         Response.Write("Invalid Campaign Id");
                         return;
                     }
                     AgentName = Request.QueryString["AgentName"].ToString();
-                    string ResultValue = FunctionClassObj.ExecuteScalarString("SELECT Agent_Name FROM Admin_Agent_Master WHERE Agent_Name='" + AgentName + "'");
+                    string ResultValue = FunctionClassObj.ExecuteScalarString("SELECT Agent_Name FROM Admin_Agent_Master WHERE Agent_Name='" + AgentName.Replace("'", "''") + "'");
                     if (ResultValue == "")
                     {
                         Response.Write(" Invalid Agent Name");
@@ -1635,7 +1635,7 @@ public partial class ExternalAPI1 : System.Web.UI.Page
                     Disposition = Request.QueryString["Disposition"].ToString();
 
                     string DispStatus = FunctionClassObj.ExecuteScalarString(" SELECT Call_Status FROM CallStatus WHERE Pid ='" + Pid + "'" +
-                                                                             "   AND Call_Status='" + Disposition + "'");
+                                                                             "   AND Call_Status='" + Disposition.Replace("'", "''") + "'");
                     if (DispStatus == "")
                     {
                         Response.Write(" Invalid Disposition Name");
@@ -1656,7 +1656,7 @@ public partial class ExternalAPI1 : System.Web.UI.Page
                         Response.Write("call back date should be grether then current datetime");
                         return;
                     }
-                    FunctionClassObj.ExecuteCommand("UPDATE Campaign_" + Pid + "_Mapping SET Agent_Id='" + AgentName.Replace("'", "''") + "',Customer_Id='" + MasterId + "',Disposition='" + Disposition.Replace("'", "''") + "',Call_Again_Time=" + CallBackDateTime + ",Dialed=0,Map_To_Agent=1 WHERE Customer_Id='" + MasterId + "' AND Campaign_ID='" + Cid + "'");
+                    FunctionClassObj.ExecuteCommand("UPDATE Campaign_" + Pid + "_Mapping SET Agent_Id='" + AgentName.Replace("'", "''") + "',Customer_Id='" + MasterId + "',Disposition='" + Disposition.Replace("'", "''") + "',Call_Again_Time=" + CallBackDateTime + ",Dialed=0,Map_To_Agent=1 WHERE Customer_Id='" + MasterId + "' AND Campaign_ID='" + Cid.Replace("'", "''") + "'");
                     Response.Write("Success");
 
                 }
