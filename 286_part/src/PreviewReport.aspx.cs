@@ -653,12 +653,12 @@ public partial class cp_PreviewReport : System.Web.UI.Page
                                 cnt = cnt + FunciotnClassObj.StringToDecimal(dtSearch.Rows[j]["Calls"].ToString());
                             }
                             int columnsCount = gvLogTable.Rows[0].Cells.Count;
-                            if (columnsCount > 3)
+                            if (j - 1 < gvLogTable.Rows.Count && columnsCount > 3)
                             {
                                 gvLogTable.Rows[j - 1].Cells[columnsCount - 2].Text = "<p align=right><b> Total : </b></p>";
                                 gvLogTable.Rows[j - 1].Cells[columnsCount - 1].Text = "<b>" + cnt + "</b>";
                             }
-                            else
+                            else if (j - 1 < gvLogTable.Rows.Count)
                             {
                                 gvLogTable.Rows[j - 1].Cells[1].Text = "<p align=right><b> Total : </b></p>";
                                 gvLogTable.Rows[j - 1].Cells[2].Text = "<b>" + cnt + "</b>";
@@ -927,16 +927,20 @@ public partial class cp_PreviewReport : System.Web.UI.Page
         try
         {
             string path = FunciotnClassObj.ExecuteScalarString("SELECT TOP 1 Wave_Address FROM Company_Setup");
+            if (dtSearch == null)
+                dtSearch = (DataTable)Session["dtSearch"];
+            if (reportType == "")
+                reportType = Convert.ToString(Session["reportHeading"]);
             if (reportType == "PBX Call Log")
             {
-                if (e.Row.RowType == DataControlRowType.DataRow && dtSearch.Rows[e.Row.RowIndex]["Unique_Id"].ToString() != string.Empty && dtSearch.Rows[e.Row.RowIndex]["Unique_Id"].ToString() != null)
+                if (e.Row.RowType == DataControlRowType.DataRow && dtSearch.Rows[e.Row.DataItemIndex]["Unique_Id"].ToString() != string.Empty && dtSearch.Rows[e.Row.DataItemIndex]["Unique_Id"].ToString() != null)
                 {
-                    string[] f = Directory.GetFiles(path + dtSearch.Rows[e.Row.RowIndex]["Unique_Id"].ToString().Substring(dtSearch.Rows[e.Row.RowIndex]["Unique_Id"].ToString().IndexOf('*') + 1, 8) + "\\", "*" + dtSearch.Rows[e.Row.RowIndex]["Unique_Id"].ToString() + "*.wav");
+                    string[] f = Directory.GetFiles(path + dtSearch.Rows[e.Row.DataItemIndex]["Unique_Id"].ToString().Substring(dtSearch.Rows[e.Row.DataItemIndex]["Unique_Id"].ToString().IndexOf('*') + 1, 8) + "\\", "*" + dtSearch.Rows[e.Row.DataItemIndex]["Unique_Id"].ToString() + "*.wav");
                     if (f.Length > 0)
                     {
                         LinkButton linkView = (LinkButton)e.Row.FindControl("playFile");
                         linkView.Text = " Play ";
-                        linkView.ToolTip = dtSearch.Rows[e.Row.RowIndex]["Unique_Id"].ToString();
+                        linkView.ToolTip = dtSearch.Rows[e.Row.DataItemIndex]["Unique_Id"].ToString();
                     }
                     else
                     {
@@ -960,7 +964,7 @@ public partial class cp_PreviewReport : System.Web.UI.Page
                     lnkSANMapLocation.Text = "Location<img src='../Images/location.png'/>";
                     lnkSANMapLocation.Target = "_blank";
                     lnkSANMapLocation.Width = 65;
-                    lnkSANMapLocation.NavigateUrl = dtSearch.Rows[e.Row.RowIndex]["SANMapLocation"].ToString();
+                    lnkSANMapLocation.NavigateUrl = dtSearch.Rows[e.Row.DataItemIndex]["SANMapLocation"].ToString();
                     if (lnkSANMapLocation.NavigateUrl == "")
                         lnkSANMapLocation.Visible = false;
                     int SANMapLocationColumnId = gvLogTable.Columns.Count;
@@ -1187,6 +1191,7 @@ public partial class cp_PreviewReport : System.Web.UI.Page
             }
         }
         gvLogTable.DataSource = FunciotnClassObj.SortDataTable((DataTable)Session["dtSearch"], e.SortExpression + (sortDirection == SortDirection.Ascending.ToString() ? " ASC" : " DESC"));
+        Session["dtSearch"] = dtSearch = (DataTable)gvLogTable.DataSource;
         gvLogTable.DataBind();
         ViewState["SortDirection"] = e.SortDirection.ToString();
         ViewState["SortExpression"] = e.SortExpression.ToString();
