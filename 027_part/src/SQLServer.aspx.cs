@@ -256,7 +256,7 @@ public partial class SQLServer1 : System.Web.UI.Page
             }
             else
             {
-                Response.Write(ex.Message);
+                Response.Write(HttpUtility.HtmlEncode(ex.Message));
             }
         }
     }

@@ -274,7 +274,7 @@ public class elmeliagaddilead : System.Web.UI.Page, System.Web.SessionState.IReq
         }
         catch (Exception ex)
         {
-            Response.Write(ex.Message);
+            Response.Write(HttpUtility.HtmlEncode(ex.Message));
         }
     }
 }
