@@ -209,7 +209,8 @@ public class garterix
                         }
                     }
                 }
-
+                else
+                    ResultStr = "Error Evvatra:" + e.Message;
             }
             catch (Exception e) { ResultStr = "Error Evvatra:" + e.Message; }
             break;
