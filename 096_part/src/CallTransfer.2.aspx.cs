@@ -73,7 +73,7 @@ public partial class CallTransfer
         {
             if (dt.Rows.Count > 0)
             {
-                ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
                 WebRequest requestObj = WebRequest.Create(dt.Rows[0]["Agent_Url"].ToString().Replace("agent.js", "sendtowa.aspx"));
                 requestObj.Method = "POST";
                 requestObj.ContentType = "application/json";

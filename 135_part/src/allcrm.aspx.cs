@@ -1785,7 +1785,7 @@ public partial class Evladex_allcrm : MyDataPage, System.Web.SessionState.IRequi
                     {
                         lblSrNo.Text = FunctionClassObj.ExecuteScalarString("SELECT SRNO FROM Campaign_" + lblprocessid.Text + "_Mapping WHERE CUSTOMER_ID=" + Master_Id.Text + "");
                     }
-                    if (lblSrNo.Text != "")
+                    if (lblSrNo.Text == "")
                     {
                         lblSrNo.Text = FunctionClassObj.getCampaignSrNo(FunctionClassObj.StringToInt(Master_Id.Text), FunctionClassObj.StringToInt(lblprocessid.Text), FunctionClassObj.StringToInt(lblCampaignId.Text), 1).ToString();
                     }

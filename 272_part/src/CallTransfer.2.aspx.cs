@@ -124,7 +124,7 @@ public partial class CallTransfer
         }
         catch (Exception ex)
         {
-
+            DisplayMessage("Call transfer to IVR failed: " + ex.Message);
         }
 
 

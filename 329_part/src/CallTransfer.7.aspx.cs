@@ -252,7 +252,7 @@ public partial class Calltransfer1 : MyDataPage
 
                 SaveUpadteData(dtProcessMaster, PlaceHolder_Master, "Master");
 
-                if (FunctionClassObj.IsDNCNumber(FunctionClassObj.StringToPhoneNo(Phone_No.Text), FunctionClassObj.StringToInt(Session["pid"].ToString())) == false)
+                if (FunctionClassObj.IsDNCNumber(FunctionClassObj.StringToPhoneNo(Phone_No.Text), FunctionClassObj.StringToInt(Session["pid"].ToString())) == false && FunctionClassObj.IsDNCNumber(alternateNo, FunctionClassObj.StringToInt(Session["pid"].ToString())) == false)
                 {
                     if (lblCallMode.Text == "preview")
                     {
@@ -399,7 +399,7 @@ public partial class Calltransfer1 : MyDataPage
             }
             else if (ctlType == "List Box")
             {
-                optionItem = ((ListBox)PlaceHolder1.FindControl("Search_" + fieldName)).SelectedItem.Text;
+                optionItem = (((ListBox)PlaceHolder1.FindControl("Search_" + fieldName)).SelectedItem ?? new ListItem("--Select--")).Text;
                 if (optionItem != "--Select--")
                 {
                     sqlCommand += " AND " + fieldName + " = '" + optionItem + "'";

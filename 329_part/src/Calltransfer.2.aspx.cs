@@ -631,6 +631,7 @@ public partial class Calltransfer1 : MyDataPage
                             break;
                         }
                         FunctionClassObj.ExecuteCommand("UPDATE Campaign_" + lblprocessid.Text + "_Mapping SET Dialed = 'True',No_Of_Attempts = (ISNULL(No_Of_Attempts,0) + 1) WHERE SrNo = " + dtProgressivedialing.Rows[0]["SrNo"].ToString());
+                        Phone_No.Text = string.Empty;
                     }
                     FunctionClassObj.ExecuteCommand("UPDATE Campaign_" + lblprocessid.Text + "_Mapping SET Dialed = 'True',No_Of_Attempts = (ISNULL(No_Of_Attempts,0) + 1) WHERE SrNo = " + dtProgressivedialing.Rows[0]["SrNo"].ToString());
                     UpdateCRMState("Outgoing", Phone_No.Text, lblUniqueId.Text,FunctionClassObj.StringToInt(lblCampaignId.Text),"Out");

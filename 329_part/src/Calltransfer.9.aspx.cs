@@ -90,8 +90,8 @@ public partial class Calltransfer1 : MyDataPage
 
                     if (lblCallMode.Text == "previewdialing")
                         Response.Redirect("PreviewDialing.aspx", false);
-
-                    Response.Redirect("CallTransfer.aspx", true);
+                    else
+                        Response.Redirect("CallTransfer.aspx", true);
                 }
             }
         }
@@ -249,7 +249,7 @@ public partial class Calltransfer1 : MyDataPage
             }
         }
 
-        ScriptManager.RegisterClientScriptBlock(this, GetType(), "Script12345", "window.open('EMail.aspx?ProcessId=" + lblprocessid.Text + "&EmailId=" + sEmailId + "','SendEmail','height=500,width=700,resizable=yes')", true);
+        ScriptManager.RegisterClientScriptBlock(this, GetType(), "Script12345", "window.open('EMail.aspx?ProcessId=" + lblprocessid.Text + "&EmailId=" + HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(sEmailId)) + "','SendEmail','height=500,width=700,resizable=yes')", true);
     }
 
     protected void LinkButton3_Click(object sender, EventArgs e)

@@ -66,7 +66,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
                     else {
                         if ((strControlType == "List Box")) {
                             string listBoxValue;
-                            listBoxValue = ((System.Web.UI.WebControls.ListBox)(PlaceHolder1.FindControl(("Search_" + strFieldName)))).SelectedItem.Text;
+                            listBoxValue = (((System.Web.UI.WebControls.ListBox)(PlaceHolder1.FindControl(("Search_" + strFieldName)))).SelectedItem ?? new System.Web.UI.WebControls.ListItem("--Select--")).Text;
                             if ((listBoxValue != "--Select--")) {
                                 Condition = ((Condition + " AND ") 
                                             + ((strFieldName + " = \'") 

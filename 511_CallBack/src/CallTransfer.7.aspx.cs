@@ -263,6 +263,7 @@ public partial class CallTransfer : MyDataPage
                     if (lblCallMode.Text == "previewdialing")
                     {
                         Response.Redirect("PreviewDialing.aspx", false);
+                        return;
                     }
                     Response.Redirect("CallTransfer.aspx", false);
                 }
