@@ -44,6 +44,7 @@ public class Admin_UserLoginState : MyDataPage, System.Web.SessionState.IRequire
 
     protected void Logout_Click(object sender, EventArgs e)
     {
+        Application.Lock();
         try
         {
             Button b = (Button)sender;
@@ -67,6 +68,10 @@ public class Admin_UserLoginState : MyDataPage, System.Web.SessionState.IRequire
         }
         catch
         { }
+        finally
+        {
+            Application.UnLock();
+        }
         BindData();
     }
     #endregion
