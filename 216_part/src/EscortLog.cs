@@ -396,7 +396,7 @@ public partial class EscortLog : MyDataPage
     }
     private void PointsUpdate()
     {
-        dtTemp = FunctionClassObj.GetData("SELECT ISNULL(SUM (CASE WHEN MONTH(enq_tagging_date)!=MONTH(GETDATE()) AND YEAR(enq_tagging_date)!=YEAR(GETDATE())  THEN POint_Earned ELSE 0 END),0) Opening_Balance, ISNULL(SUM(CONVERT(INT,Point_Earned)),0) TOTAL_Earned, ISNULL(SUM(CONVERT(INT,Points_Redeemed)),0) TOTALRedeemed, ISNULL(SUM(CONVERT(INT,Point_Earned)),0)-ISNULL(SUM(CONVERT(INT,Points_Redeemed)),0) PointsAvailable FROM process_" + RedeemProcess + "_master WHERE (enq_id is not null or enq_id!='') AND MEchanic_ID=" + lblMechanicId.Text);
+        dtTemp = FunctionClassObj.GetData("SELECT ISNULL(SUM (CASE WHEN MONTH(enq_tagging_date)!=MONTH(GETDATE()) OR YEAR(enq_tagging_date)!=YEAR(GETDATE())  THEN POint_Earned ELSE 0 END),0) Opening_Balance, ISNULL(SUM(CONVERT(INT,Point_Earned)),0) TOTAL_Earned, ISNULL(SUM(CONVERT(INT,Points_Redeemed)),0) TOTALRedeemed, ISNULL(SUM(CONVERT(INT,Point_Earned)),0)-ISNULL(SUM(CONVERT(INT,Points_Redeemed)),0) PointsAvailable FROM process_" + RedeemProcess + "_master WHERE (enq_id is not null or enq_id!='') AND MEchanic_ID=" + lblMechanicId.Text);
         if (dtTemp.Rows.Count > 0)
         {
             lblopBal.Text = dtTemp.Rows[0]["Opening_Balance"].ToString();
