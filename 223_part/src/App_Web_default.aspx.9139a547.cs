@@ -15,7 +15,7 @@ public partial class _Default : System.Web.UI.Page
     {
         if (Session["UserId"] == null || Convert.ToString(Request.QueryString["Status"]) == "Logout")
         {
-            Response.Redirect("~/Login.aspx", false);
+            Response.Redirect("~/Login.aspx", true);
         }
         if (Request.QueryString["PageName"] != null)
         {
