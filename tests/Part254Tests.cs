@@ -9,7 +9,7 @@ public class Part254Tests
     {
         string id = "L" + System.Guid.NewGuid().ToString("N")[..8];
         string answer = new Site().PostJson("Radiate/InsertRecord.aspx", "[{\"LEAP_AUTH_ID\":\"" + id + "\",\"Primary_Mobile\":\"98x11\"}]");
-        Assert.StartsWith("Invalid Phone No.", answer);
+        Assert.StartsWith("[{\"response\":\"Invalid Phone No.\",\"responseType\":\"Failed\"", answer);
         Assert.Equal(1, Site.Query("SELECT Log_Id FROM JALRABEX_LOG WHERE LEAP_AUTH_ID = @i", new SqlParameter("@i", id)).Rows.Count);
     }
 }

@@ -22,7 +22,7 @@ public class Part472Tests
 
         var answer = new Site().PostJson("ivr_blast_insertrecordttsres.aspx", "[" + lead(id, "91" + phone) + "," + lead(bad, "98x") + "]");
 
-        Assert.StartsWith("Invalid Phone No.[{\"response\":\"Success\",\"responseType\":\"insert\",\"LEAP_AUTH_ID\":\"" + id + "\"}", answer);
+        Assert.StartsWith("[{\"response\":\"Success\",\"responseType\":\"insert\",\"LEAP_AUTH_ID\":\"" + id + "\"},{\"response\":\"Invalid Phone No.\",\"responseType\":\"Failed\",\"LEAP_AUTH_ID\":\"" + bad + "\"}]", answer);
         var master = Site.Query("SELECT Master_Id, Phone_No, TTS_REC_URL, OFFER_ID, TTS_LANG FROM Process_3_Master WHERE LEAP_AUTH_ID = @i", new SqlParameter("@i", id)).Rows[0];
         Assert.Equal(new object[] { phone, "http://tts.example/a.wav", "O9", "hi" }, master.ItemArray.Skip(1));
         Assert.Equal(7, Convert.ToInt32(Site.Scalar("SELECT Campaign_Id FROM Campaign_3_Mapping WHERE Customer_Id = @m", new SqlParameter("@m", master["Master_Id"]))));

@@ -121,12 +121,10 @@ public partial class Radiate_InsertRecord : MyDataPage
 
                             if (objreq[i].Primary_Mobile == "")
                             {
-                                Response.Write("Primary_Mobile Required");
                                 throw new Exception("Primary_Mobile Required");
                             }
                             else if (!FunctionClassObj.IsPhoneNo(objreq[i].Primary_Mobile))
                             {
-                                Response.Write("Invalid Phone No.");
                                 throw new Exception("Invalid Phone No.");
                             }
                             else

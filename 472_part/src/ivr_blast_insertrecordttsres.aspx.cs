@@ -53,12 +53,12 @@ public partial class ivr_blast_insertrecordttsres : MyDataPage
                             //Check Property For null
                             if (objPostedRec[i].Primary_Mobile == "")
                             {
-                                Response.Write("Primary_Mobile Required");
+                                throw new Exception("Primary_Mobile Required");
                             }
                             //Check phone no. is valid
                             else if (!FunctionClassObj.IsPhoneNo(objPostedRec[i].Primary_Mobile))
                             {
-                                Response.Write("Invalid Phone No.");
+                                throw new Exception("Invalid Phone No.");
                             }
                             else
                             {
