@@ -161,14 +161,14 @@ public class BriefingMaster : MyDataPage
                 if (lblMode.Text == "Add")
                 {
                     lblScriptId.Text = FunctionClassObj.ExecuteScalarString("INSERT INTO " + TableName + " (Briefing_Name,Briefing_Script,Process_id,IsActive) VALUES(N'" + BriefingName.Text.Trim().Replace("'", "''") + "',"
-                      + "N'" + Server.HtmlEncode(txtScript.Html.ToString().Replace("'", "")) + "','" + ProcessMasterList.SelectedValue + "','"
+                      + "N'" + Server.HtmlEncode(txtScript.Html.ToString()).Replace("'", "''") + "','" + ProcessMasterList.SelectedValue + "','"
                     + IsActive.Checked + "') ;SELECT SCOPE_IDENTITY()");
                     AddUserLog("Briefing " + BriefingName.Text + " Added");
                 }
                 else
                 {
                     FunctionClassObj.ExecuteCommand("UPDATE " + TableName + " SET Briefing_Name = '" + BriefingName.Text.Trim().Replace("'", "''") + "',"
-                        + "Briefing_Script=N'" + Server.HtmlEncode(txtScript.Html.ToString().Replace("'", "")) + "',Process_id='" + ProcessMasterList.SelectedValue + "',"
+                        + "Briefing_Script=N'" + Server.HtmlEncode(txtScript.Html.ToString()).Replace("'", "''") + "',Process_id='" + ProcessMasterList.SelectedValue + "',"
                         + "IsActive='" + IsActive.Checked + "' WHERE Briefing_Id = " + lblScriptId.Text);
                     AddUserLog("Briefing " + BriefingName.Text + " Saved");
                 }
@@ -449,7 +449,7 @@ public class BriefingMaster : MyDataPage
     {
         FunctionClassObj.ExecuteCommand("INSERT INTO Briefing_User_Log(Briefing_Id,Briefing_Name,User_Id,Status,Log_Date,PID,B_Script)VALUES("
           + lblScriptId.Text + ",N'" + BriefingName.Text.Trim().Replace("'", "") + "'," + Session["UserId"].ToString() + ",'" + lblMode.Text + "',GETDATE(),"
-          + ProcessMasterList.SelectedValue + ",N'" + Server.HtmlEncode(txtScript.Html.ToString().Replace("'", "")) + "') ; EXEC sp_Briefing " + "'User','" + lblMode.Text + "','" + Session["UserName"].ToString() + "',"
+          + ProcessMasterList.SelectedValue + ",N'" + Server.HtmlEncode(txtScript.Html.ToString()).Replace("'", "''") + "') ; EXEC sp_Briefing " + "'User','" + lblMode.Text + "','" + Session["UserName"].ToString() + "',"
           + "'" + Session["UserId"].ToString() + "'," + ProcessMasterList.SelectedValue + "," + lblScriptId.Text);
     }
 }
