@@ -221,8 +221,8 @@ public partial class Admin_AMSLogReport : MyDataPage, IRequiresSessionState
                     processId += ddlProcess.Items[i].Value + "";
                 }
             }
-            var camPaign = FunctionClassObj.GetData("SELECT Campaign_Id FROM CAMPAIGN_MASTER WHERE Campaign_Id IN(" + Session["UserCampaignId"].ToString() + ") AND Process_id IN (" + processId + ")").AsEnumerable();
-            var strCamPaign = camPaign.Select(row => row["Campaign_Id"].ToString()).Aggregate((s1, s2) => s1 + "," + s2);
+            var camPaign = FunctionClassObj.GetData("SELECT Campaign_Id FROM CAMPAIGN_MASTER WHERE Campaign_Id IN(" + Session["UserCampaignId"].ToString() + ")" + (processId != "" ? " AND Process_id IN (" + processId + ")" : "")).AsEnumerable();
+            var strCamPaign = camPaign.Select(row => row["Campaign_Id"].ToString()).DefaultIfEmpty("NULL").Aggregate((s1, s2) => s1 + "," + s2);
             query2 = query2 + " AND Ams_Log.Campaign_Id IN(" + strCamPaign + ")";
             query3 = query3 + " AND Campaign_Master.Campaign_Id IN(" + strCamPaign + ")";
         }
@@ -341,7 +341,7 @@ public partial class Admin_AMSLogReport : MyDataPage, IRequiresSessionState
 
         if (ddlToHr.SelectedIndex != 0 || ddlToMin.SelectedIndex != 0)
         {
-            query2 = query2 + " AND Ams_Log.Log_Date <='" + FunctionClassObj.ConvertMdy(FromDate.Text.Trim().Replace("'", "''")) + " " + ddlToHr.SelectedValue + ":" + ddlToMin.SelectedValue + "'";
+            query2 = query2 + " AND Ams_Log.Log_Date <='" + FunctionClassObj.ConvertMdy((ToDate.Text.Trim() != "" ? ToDate.Text.Trim() : FromDate.Text.Trim()).Replace("'", "''")) + " " + ddlToHr.SelectedValue + ":" + ddlToMin.SelectedValue + "'";
         }
 
         if (rbReportType.SelectedValue == "Log") reportName = "Log";
