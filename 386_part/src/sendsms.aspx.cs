@@ -66,7 +66,7 @@ public partial class SendSMS : System.Web.UI.Page
 
                 drNew["Field_Description"] = "Primary Phone No";
                 drNew["Field_Value"] = PhoneNo;
-                drNew["Field_Value_Hid"] = "******" + PhoneNo.Substring(PhoneNo.Length - 4);
+                drNew["Field_Value_Hid"] = ("" + PhoneNo).Length >= 4 ? "******" + PhoneNo.Substring(PhoneNo.Length - 4) : "******";
                 drNew["Send_SMS"] = true;
                 dt.Rows.InsertAt(drNew, 0);
 
@@ -271,7 +271,7 @@ public partial class SendSMS : System.Web.UI.Page
             IsChecked = (chkSend != null && chkSend.Checked ? true : false);
             if (IsChecked)
             {
-                ScriptManager.RegisterClientScriptBlock(this, this.GetType(), Message, "window.open('https://wa.me/91" + FunciotnClassObj.StringToDecimal(GridView1.Rows[i].Cells[1].Text).ToString() + "?text=" + Uri.EscapeDataString(Message) + "','CustomizeURL','channelmode=yes,resizable=yes,titlebar=yes,scrollbars=yes,height=400,width=350')", true);
+                ScriptManager.RegisterClientScriptBlock(this, this.GetType(), Message + "_" + i.ToString(), "window.open('https://wa.me/91" + FunciotnClassObj.StringToDecimal(GridView1.Rows[i].Cells[1].Text).ToString() + "?text=" + Uri.EscapeDataString(Message) + "','CustomizeURL" + i.ToString() + "','channelmode=yes,resizable=yes,titlebar=yes,scrollbars=yes,height=400,width=350')", true);
             }
         }
     }
@@ -300,7 +300,7 @@ public partial class SendSMS : System.Web.UI.Page
         
         try
         {
-            ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+            ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
 
             var request = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["SurboWhatsAppUrl"]);
             request.Method = "POST";
@@ -358,7 +358,7 @@ public partial class SendSMS : System.Web.UI.Page
 
         try
         {
-            ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+            ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
 
             var request = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["SurboWhatsAppUrl"]);
             request.Method = "POST";
@@ -398,7 +398,7 @@ public partial class SendSMS : System.Web.UI.Page
         try
         {
 
-            ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+            ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
 
             var request = (HttpWebRequest)WebRequest.Create("https://rcmapi.instaalerts.zone/services/rcm/sendMessage");
 
@@ -439,7 +439,7 @@ public partial class SendSMS : System.Web.UI.Page
         try
         {
 
-            ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+            ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
 
             var request = (HttpWebRequest)WebRequest.Create("https://rcmapi.instaalerts.zone/services/rcm/sendMessage");
 
