@@ -22,4 +22,12 @@ public class Part452Tests
         Assert.Contains("\"BR004\"", new Site().PostJson("API_PAGE.aspx?RequestFor=ADD_BREAK", "{\"operation\":\"add\",\"Process_name\":\"Process1\",\"break_name\":\"" + name + "\",\"break_time\":\"x\",\"refno\":\"r1\"}"));
         Assert.Equal(0, Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM Agent_Break_Master WHERE Break_Name = @n", new SqlParameter("@n", name))));
     }
+
+    [Fact]
+    public void AddBreakAnswersForABreakNotAssignedToTheProcess()
+    {
+        var name = "Tea" + Guid.NewGuid().ToString("N").Substring(0, 6);
+        Assert.Equal("{\"response\":\"BR000\",\"data\":\"BREAK ADDED Successfully!!!\",\"count\":\"r1\"}", new Site().PostJson("API_PAGE.aspx?RequestFor=ADD_BREAK", "{\"operation\":\"add\",\"Process_name\":\"Process1\",\"break_name\":\"" + name + "\",\"break_time\":\"15\",\"assigned_to_process\":\"N\",\"refno\":\"r1\"}"));
+        Assert.Equal(1, Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM Agent_Break_Master WHERE Break_Name = @n", new SqlParameter("@n", name))));
+    }
 }

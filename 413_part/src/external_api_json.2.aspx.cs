@@ -251,7 +251,7 @@ public partial class external_api_json1 : System.Web.UI.Page
                                 string pid = dt.Rows[k]["pid"].ToString();
                                 for (int z = 0; z < _phoneNos.Length; z++)
                                 {
-                                    func.ExecuteCommand("UPDATE  process_" + pid + "_master  SET IsDNC=1,SAN_DNC=1  WHERE Phone_No='" + EscapeSqlText(Convert.ToString(_phoneNos[z].ToString())) + "'");
+                                    func.ExecuteCommand("UPDATE  process_" + pid + "_master  SET IsDNC=1,SAN_DNC=1  WHERE Phone_No='" + EscapeSqlText(Convert.ToString(_phoneNos[z].Trim())) + "'");
                                 }
                             }
 
@@ -319,7 +319,7 @@ public partial class external_api_json1 : System.Web.UI.Page
                                 string pid = dt.Rows[k]["pid"].ToString();
                                 for (int z = 0; z < _phoneNos.Length; z++)
                                 {
-                                    func.ExecuteCommand("UPDATE process_" + pid + "_master SET IsDNC=0,SAN_DNC=0 WHERE Phone_No='" + EscapeSqlText(Convert.ToString(_phoneNos[z].ToString())) + "'");
+                                    func.ExecuteCommand("UPDATE process_" + pid + "_master SET IsDNC=0,SAN_DNC=0 WHERE Phone_No='" + EscapeSqlText(Convert.ToString(_phoneNos[z].Trim())) + "'");
                                 }
                             }
                             SetResponse(objAssign.PhoneNO + "NUMBERS Inserted Successfully", "200");

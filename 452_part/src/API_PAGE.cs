@@ -95,7 +95,7 @@ public partial class API_PAGE : System.Web.UI.Page
                 }
                 passwordlen = FunctionClassObj.GetHash(obj.password.ToString().Replace("'", "''"));
 
-                string cusActive = FunctionClassObj.ExecuteScalarString("SELECT Agent_Name FROM Admin_Agent_Master WHERE Agent_Name='" + EscapeSqlValue(obj.agent_name) + "'");
+                string cusActive = FunctionClassObj.ExecuteScalarString("SELECT Agent_Name FROM Admin_Agent_Master WHERE Agent_Name='" + EscapeSqlValue(obj.agent_name) + "' and Emp_code='" + EscapeSqlValue(obj.user) + "'");
                 if (cusActive == "")
                 {
                     SetResponse("Invalid Agent Name", "2005", obj.refno);

@@ -275,7 +275,7 @@ public partial class API_PAGE : System.Web.UI.Page
                             for (int icounter = 0; icounter < arr.Length; icounter++)
                             {
                                 //Internal_DNC generate dynamic table name for process.
-                                FunctionClassObj.ExecuteCommand("UPDATE  process_" + Pid + "_master  SET IsDNC=1,SAN_DNC=1  WHERE Phone_No='" + arr[icounter].ToString().Replace("'", "''") + "'");
+                                FunctionClassObj.ExecuteCommand("UPDATE  process_" + Pid + "_master  SET IsDNC=1,SAN_DNC=1  WHERE Phone_No='" + arr[icounter].Trim().Replace("'", "''") + "'");
                             }
                         }
                         SetResponse<string>(CLSObj.phone_number + "NUMBERS Inserted Successfully", "DNC000", CLSObj.refno);
@@ -328,7 +328,7 @@ public partial class API_PAGE : System.Web.UI.Page
                             for (int icounter = 0; icounter < arr.Length; icounter++)
                             {
                                 //Internal_DNC generate dynamic table name for process.
-                                FunctionClassObj.ExecuteCommand("UPDATE process_" + Pid + "_master SET IsDNC=0,SAN_DNC=0 WHERE Phone_No='" + arr[icounter].ToString().Replace("'", "''") + "'");
+                                FunctionClassObj.ExecuteCommand("UPDATE process_" + Pid + "_master SET IsDNC=0,SAN_DNC=0 WHERE Phone_No='" + arr[icounter].Trim().Replace("'", "''") + "'");
                             }
                         }
                         SetResponse<string>(CLSObj.phone_number + "NUMBERS Inserted Successfully", "DNC000", CLSObj.refno);
@@ -409,6 +409,10 @@ public partial class API_PAGE : System.Web.UI.Page
                                 SetResponse<string>("Process Break Already Exists to '" + CLSObj.Process_name + "'!!!", "BR005", CLSObj.refno);
                             }
 
+                        }
+                        else
+                        {
+                            SetResponse<string>("BREAK ADDED Successfully!!!", "BR000", CLSObj.refno);
                         }
                     }
                     else

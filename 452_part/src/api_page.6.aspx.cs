@@ -46,8 +46,8 @@ public partial class API_PAGE : System.Web.UI.Page, IRequiresSessionState
                     SetResponse<string>("Invalid Username or Password", "LI003", objDeserialize.refno);
                     return;
                 }
-                // A Disable value of "0" is treated as inactive here.
-                if (this.FunctionClassObj.ExecuteScalarString("SELECT Disable FROM Admin_Agent_Master WHERE Agent_Name ='" + SqlEscape(objDeserialize.username.ToString().Trim()) + "'") == "0")
+                // A Disable value of "0" is the active agent; any other is inactive.
+                if (this.FunctionClassObj.ExecuteScalarString("SELECT COUNT(*) FROM Admin_Agent_Master WHERE Agent_Name ='" + SqlEscape(objDeserialize.username.ToString().Trim()) + "' and Disable = 0") == "0")
                 {
                     SetResponse<string>("Agent '" + objDeserialize.username.ToString() + "' is not a Active User, Please Contact Administrator", "LI004", objDeserialize.refno);
                     return;

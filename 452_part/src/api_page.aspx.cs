@@ -219,7 +219,7 @@ public partial class API_PAGE : System.Web.UI.Page, IRequiresSessionState
                     SetResponse("Invalid Username or Password", "LI003", cls.refno);
                     return;
                 }
-                if (FunctionClassObj.ExecuteScalarString("SELECT Disable FROM Admin_Agent_Master WHERE Agent_Name ='" + cls.username.ToString().Trim().Replace("'", "''") + "'") == "0")
+                if (FunctionClassObj.ExecuteScalarString("SELECT COUNT(*) FROM Admin_Agent_Master WHERE Agent_Name ='" + cls.username.ToString().Trim().Replace("'", "''") + "' and Disable = 0") == "0")
                 {
                     SetResponse("Agent '" + cls.username.ToString() + "' is not a Active User, Please Contact Administrator", "LI004", cls.refno);
                     return;
