@@ -16,4 +16,11 @@ public class Part437Tests
         Assert.Contains("<TemplateID>5</TemplateID>", body);
         Assert.Contains("<paraValue>13-12-2026</paraValue>", body);
     }
+
+    [Fact]
+    public void AGatewayErrorIsReportedAsFail()
+    {
+        using var outside = new Outside("<Result>Error</Result>", status: 500);
+        Assert.StartsWith("FAIL", new Site().Get("Evladex/phoneonsmsapi.aspx?PhoneNo=9800000437&SMS=5&CDate=13-12-2026&CTime=10:00"));
+    }
 }

@@ -125,6 +125,7 @@ public partial class Evladex_phoneonsmsapi : System.Web.UI.Page
                             }
                         }
                     }
+                    Response.Write("FAIL");
                 }
 
             }
