@@ -28,4 +28,21 @@ public class Part460Tests
         Assert.Contains("call back", crm.Requests[1].Body);
         Assert.Equal(2, Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM Ck_Cydatix_LeadSquadLog WHERE MasterId = @m AND Request NOT LIKE '%YOUR_SECRET_KEY%'", new SqlParameter("@m", m))));
     }
+
+    [Fact]
+    public void AnErrorFromTheSearchIsShownAndTheLeadIsCreated()
+    {
+        Part011Tests.Process1Tables("Patient_Name", "did_no");
+        var phone = "97" + Random.Shared.Next(10000000, 99999999);
+        var m = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Master (Phone_No, Patient_Name) VALUES (@p, 'Meera'); SELECT SCOPE_IDENTITY()", new SqlParameter("@p", phone)));
+        Site.Query("INSERT INTO Process_1_Log (Master_Id, Phone_No, Agent_Name, Start_Time, End_Time, CallType, Call_Connected, CallStatus, Remarks) VALUES (@m, @p, 'agent1', GETDATE(), GETDATE(), 'Received', 1, 'Interested', 'call back')",
+            new SqlParameter("@m", m), new SqlParameter("@p", phone));
+
+        using var crm = new Outside("{\"Status\":\"Error\",\"ExceptionMessage\":\"busy\"}", status: 500);
+        var html = new Site().Get("CKBirlaleadsquared.aspx?PID=1&masterId=" + m);
+
+        Assert.Contains("Error in search Phone No APIError :", html);
+        Assert.Equal(2, crm.Requests.Count);
+        Assert.StartsWith("/v2/ProspectActivity.svc/CreateCustom?", crm.Requests[1].Path);
+    }
 }

@@ -55,7 +55,7 @@ public partial class CKBirlaleadsquared : System.Web.UI.Page
                     //search by phone api
                     String Url = System.Configuration.ConfigurationManager.AppSettings["LeadSquaredApiUrl"] + "v2/LeadManagement.svc/RetrieveLeadByPhoneNumber?accessKey=" + accessKey + "&secretKey=" + secretKey + "&phone=" + dtRecord.Rows[0]["Phone_No"].ToString() + "&searchByOtherField=true";
                     getResponse = CallAPI("SearchPhoneNo", Url, "GET");
-                    // CallAPI prefixes non-HTTP failures with "APIError". An empty array also
+                    // CallAPI prefixes failures with "APIError". An empty array also
                     // takes the else branch, so a number with no lead prints this message before
                     // the lead is created.
                     if ((!getResponse.Contains("APIError")) && getResponse != "[]")
@@ -116,7 +116,7 @@ public partial class CKBirlaleadsquared : System.Web.UI.Page
     }
 
     /// <summary>
-    /// Sends one request and returns the raw body. Error results are "API ERROR:" plus the body for
+    /// Sends one request and returns the raw body. Error results are "APIError :" plus the body for
     /// an HTTP error status, "APIError :" plus the message for other exceptions, and "" for a
     /// WebException without a response. Every call is logged, whatever the outcome. Requires a row
     /// in dtRecord, and for PostNewActivity a non-empty jsonResult.
@@ -295,7 +295,7 @@ public partial class CKBirlaleadsquared : System.Web.UI.Page
                     using (var streamReader = new StreamReader(httpResponse.GetResponseStream()))
                     {
                         string result = streamReader.ReadToEnd();
-                        sReturn = "API ERROR:" + result;
+                        sReturn = "APIError :" + result;
                     }
                 }
             }
