@@ -49,7 +49,7 @@ public partial class Winshildwaapi : System.Web.UI.Page
         {
             DataTable dt = GetCustDetails();
             return @"{""template_name"": ""complaint"", ""channel"": ""whatsapp"",
-					  ""recipients"": [{ ""mobile"": ""91" + Request.QueryString["PhoneNo"] + @""",
+					  ""recipients"": [{ ""mobile"": ""91" + HttpUtility.JavaScriptStringEncode(Request.QueryString["PhoneNo"]) + @""",
 					""language"": ""en"",
 					""params"": [ """ + dt.Rows[0]["Allocated_Person"].ToString() + @""","""
             + dt.Rows[0]["Name"].ToString() + @""","""
@@ -70,7 +70,7 @@ public partial class Winshildwaapi : System.Web.UI.Page
             DataTable dt = GetCustDetails();
             return @"{""template_name"": ""customerdetailstosm"",
 				      ""channel"": ""whatsapp"",
-					  ""recipients"": [{ ""mobile"": ""91" + Request.QueryString["PhoneNo"] + @""", ""language"": ""en"", 
+					  ""recipients"": [{ ""mobile"": ""91" + HttpUtility.JavaScriptStringEncode(Request.QueryString["PhoneNo"]) + @""", ""language"": ""en"", 
 					""params"": [ """ + dt.Rows[0]["Allocated_Sales_Manager"].ToString() + @""","""
             + dt.Rows[0]["Medium"].ToString() + @""","""
             + dt.Rows[0]["Name"].ToString() + @""","""
@@ -88,7 +88,7 @@ public partial class Winshildwaapi : System.Web.UI.Page
             DataTable dt = GetCustDetails();
             return @"{""template_name"": ""dealershipenquiry"",
 					""channel"": ""whatsapp"",
-					""recipients"": [{ ""mobile"": ""91" + Request.QueryString["PhoneNo"] + @""",
+					""recipients"": [{ ""mobile"": ""91" + HttpUtility.JavaScriptStringEncode(Request.QueryString["PhoneNo"]) + @""",
 					""language"": ""en"",
 					""params"": [ """ + dt.Rows[0]["Allocate_Person"].ToString() + @""","""
             + dt.Rows[0]["name"].ToString() + @""","""
@@ -103,7 +103,7 @@ public partial class Winshildwaapi : System.Web.UI.Page
         {
             DataTable dt = GetCustDetails();
             return @"{""template_name"": ""smdetailtocustomer"", ""channel"": ""whatsapp"", 
-					""recipients"": [{ ""mobile"": ""91" + Request.QueryString["PhoneNo"] + @""", ""language"": ""en"", 
+					""recipients"": [{ ""mobile"": ""91" + HttpUtility.JavaScriptStringEncode(Request.QueryString["PhoneNo"]) + @""", ""language"": ""en"", 
 					""params"": [ """ + dt.Rows[0]["Allocated_Sales_Manager"].ToString() + @""","""
             + dt.Rows[0]["Sales_Manager_Phone_no"].ToString() + @""","""
             + dt.Rows[0]["Sales_Manager_email_id"].ToString() + @"""] },
@@ -113,7 +113,7 @@ public partial class Winshildwaapi : System.Web.UI.Page
         {
             DataTable dt = GetCustDetails();
             return @"{""template_name"": ""aftersalesservice"", ""channel"": ""whatsapp"", 
-					""recipients"": [{ ""mobile"": ""91" + Request.QueryString["PhoneNo"] + @""", ""language"": ""en"", 
+					""recipients"": [{ ""mobile"": ""91" + HttpUtility.JavaScriptStringEncode(Request.QueryString["PhoneNo"]) + @""", ""language"": ""en"", 
 					""params"": [ """ + dt.Rows[0]["Allocated_Person"].ToString() + @""","""
             + dt.Rows[0]["name"].ToString() + @""","""
             + dt.Rows[0]["Phone_No"].ToString() + @""","""
@@ -140,7 +140,7 @@ public partial class Winshildwaapi : System.Web.UI.Page
         {
             return @"{ ""template_name"": ""thankyou_formsubmission"",
 					""channel"": ""whatsapp"",
-					""recipients"": [ { ""mobile"": ""91" + Request.QueryString["PhoneNo"] + @""",
+					""recipients"": [ { ""mobile"": ""91" + HttpUtility.JavaScriptStringEncode(Request.QueryString["PhoneNo"]) + @""",
 					""language"": ""en"",
 					""components"": [ { ""type"": ""body"",
 					""parameters"": [ { ""type"": ""text"",
