@@ -83,7 +83,7 @@ public partial class ImportLogReport : MyDataPage, System.Web.SessionState.IRequ
         if (Campaign_Name.SelectedIndex <= 0 && Convert.ToString(Session["UserName"]).ToLower() != "admin")
         {
             var campaign = FunctionClassObj.GetData("SELECT Campaign_Id FROM CAMPAIGN_MASTER WHERE Campaign_Id IN(" + Session["UserCampaignId"].ToString() + ") AND Process_id IN (" + SqlNumber(Process_Name.SelectedValue) + ")").AsEnumerable();
-            var values = campaign.Select(row => row["Campaign_Id"].ToString()).Aggregate((s1, s2) => s1 + "," + s2);
+            var values = campaign.Select(row => row["Campaign_Id"].ToString()).DefaultIfEmpty("NULL").Aggregate((s1, s2) => s1 + "," + s2);
 
             searchQuery += " AND Import_Log.Campaign_Id IN (" + values + ")";
         }
