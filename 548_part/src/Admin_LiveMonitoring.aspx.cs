@@ -67,7 +67,7 @@ public partial class Admin_LiveMonitoring : MyDataPage, System.Web.SessionState.
             }
         }
         BindListBox(ref Campaign_Name, "SELECT Campaign_Id,Campaign_Name FROM Campaign_Master WHERE Status ='True' AND Process_Id IN (" + SelectedItem + ") ORDER BY Campaign_Name");
-        Campaign_Name.SelectedIndex = 0;
+        if (Campaign_Name.Items.Count > 0) Campaign_Name.SelectedIndex = 0;
     }
     public void BindListBox(ref ListBox templist, string sql)
     {
