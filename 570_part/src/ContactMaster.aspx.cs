@@ -32,7 +32,7 @@ public partial class ContactMaster : MyDataPage
 
         combo = FunctionClassObj.ExecuteScalarString("Select By_Other_DB FROM Process_" + ddlField.ToolTip.ToString() + " Where Pid = '" + lblProcessId.Text + "' AND Field_Name = '" + ddlField.ID + "'");
         strComboValue = FunctionClassObj.ExecuteScalarString("SELECT Java_Script FROM Process_" + ddlField.ToolTip.ToString() + " WHERE Pid = '" + lblProcessId.Text + "' AND Field_Name = '" + ddlField.ID + "'");
-        strJavaScriptArr = strComboValue.Split(Environment.NewLine.ToCharArray());
+        strJavaScriptArr = strComboValue.Split(Environment.NewLine.ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
         foreach (string strJavaScript_Loopvariable in strJavaScriptArr)
         {
             strJavaScript = strJavaScript_Loopvariable;
