@@ -727,7 +727,7 @@ public class AgentConsole: MyDataPage, System.Web.SessionState.IRequiresSessionS
                     EnbleSoftPhone.Value = "1";
                 }
 
-                ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
                 var request = (HttpWebRequest)WebRequest.Create(dtTemp.Rows[0]["Softphone_Url"].ToString());
 
                 request.Method = "POST";

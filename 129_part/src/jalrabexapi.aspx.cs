@@ -39,7 +39,7 @@ public partial class JalraBex_Jalrabexapi : System.Web.UI.Page
                 PhoneNo = Request.QueryString["PhoneNo"]; CountryCode = "91";
             }
             Response.Write("PhoneNo:" + HttpUtility.HtmlEncode(PhoneNo) + ",CountryCode:" + HttpUtility.HtmlEncode(CountryCode));
-            System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Ssl3 | System.Net.SecurityProtocolType.Tls | System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls12;
+            System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls | System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls12;
 
             var client = new RestClient(System.Configuration.ConfigurationManager.AppSettings["JalraBexOtpUrl"] ?? "https://mapi.jalrabex.com/wservce/users/OTPverification/");
             client.Timeout = -1;

@@ -309,7 +309,7 @@ public partial class API_PAGE1 : API_PAGE
             System.Data.DataTable dt1 = FunctionClassObj.GetData("SELECT TOP 1 * FROM Process_" + PID + "_Master WHERE Phone_No='" + EscapeSqlLiteral(PhoneNo) + "' ORDER BY Master_ID Desc");
             try
             {
-                ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
                 var httpWebRequest = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["JalraBexPDResponseUrl"]);
 
                 httpWebRequest.ContentType = "application/json";
@@ -361,7 +361,7 @@ public partial class API_PAGE1 : API_PAGE
         System.Data.DataTable dt = FunctionClassObj.GetData("Select Campaign_Id,pm.Phone_No,pm.GLUSR_USR_ID,Pm.Lead_Id,pl.Start_Time,convert(varchar(100),pl.HangupCause_Code) + ' ' +hm.Hangup_Cause[Hangup_Cause] from process_" + FunctionClassObj.StringToInt(pid) + "_master pm join Process_" + FunctionClassObj.StringToInt(pid) + "_log pl on pm.master_id = pl.Master_Id join HangupCause_Master hm on pl.HangupCause_Code=hm.HangupCause_Code where pl.Log_Id='" + EscapeSqlLiteral(logid) + "'");
         try
         {
-            ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+            ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
             var httpWebRequest = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["JalraBexPDResponseUrl"]);
 
             httpWebRequest.ContentType = "application/json";

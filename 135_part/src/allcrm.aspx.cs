@@ -2826,7 +2826,7 @@ public partial class Evladex_allcrm : MyDataPage, System.Web.SessionState.IRequi
             DataTable dtCustomerACNo = f.GetData("SELECT customer_Ac_No FROM Process_1_Master WHERE Master_Id=" + SqlNumber(MID) + "");
             string url = "https://crm-gateway.example:8077/api/PushAccountDetails";
 
-            ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+            ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url + "/pushAccountDetails");
             request.Method = "POST";
             request.ContentType = "application/json";

@@ -27,7 +27,7 @@ public partial class fenterix : System.Web.UI.Page
                     if (dt.Rows.Count > 0)
                     {
                         string location = functionClassObj.ExecuteScalarString("SELECT rec_file FROM Process_" + PID + "_SubLog where crm_unique_id='" + dt.Rows[0]["crm_unique_id"].ToString().Replace("'", "''") + "'");
-                        ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+                        ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
                         HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(webhook);
                         httpWebRequest.Method = "post";
                         httpWebRequest.ContentType = "application/json";

@@ -176,8 +176,7 @@ public partial class Evladex_sbicpppolicycreation : System.Web.UI.Page
                     {
                         var content = JsonConvert.DeserializeObject<dynamic>(data);
                         ServicePointManager.SecurityProtocol =
-                            SecurityProtocolType.Ssl3
-                            | SecurityProtocolType.Tls
+                            SecurityProtocolType.Tls
                             | SecurityProtocolType.Tls11
                             | SecurityProtocolType.Tls12;
                         var httpWebRequest = (HttpWebRequest)WebRequest.Create(URL);

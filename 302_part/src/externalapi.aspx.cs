@@ -304,7 +304,7 @@ public partial class externalapi2 : System.Web.UI.Page
         HttpWebRequest request = (HttpWebRequest)WebRequest.Create(apiAuth.Rows[0]["SAN_DND_API"].ToString());
         request.ContentType = "application/json";
         request.Method = "POST";
-        ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+        ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
 
         using (var streamWriter = new StreamWriter(request.GetRequestStream()))
         {

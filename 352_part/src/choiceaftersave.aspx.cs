@@ -43,7 +43,7 @@ public partial class Evladex_Choice_Process_choiceaftersave : System.Web.UI.Page
     {
         try
         {
-            System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Ssl3 | System.Net.SecurityProtocolType.Tls | System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls12;
+            System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls | System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls12;
 
             var clientToken = new RestClient(TokenAPI);
             clientToken.Timeout = -1;

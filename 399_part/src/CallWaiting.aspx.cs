@@ -1508,7 +1508,7 @@ public partial class _CallWaiting : MyDataPage, System.Web.SessionState.IRequire
                     HttpWebRequest request = (HttpWebRequest)WebRequest.Create(SAN_DND_API);
                     request.ContentType = "application/json";
                     request.Method = "POST";
-                    ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+                    ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
                     using (var streamWriter = new StreamWriter(request.GetRequestStream()))
                     {
                         var sendObj = new

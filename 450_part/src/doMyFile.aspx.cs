@@ -47,7 +47,7 @@ public partial class test1 : System.Web.UI.Page
             var applicationID = "DEVICE_TOKEN_PLACEHOLDER";
             if (applicationID != "")
             {
-                ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
                 var webRequest = WebRequest.Create("https://fcm.googleapis.com/fcm/send") as HttpWebRequest;
                 webRequest.ContentType = "application/json";
                 var SenderID = "SENDER_ID_PLACEHOLDER";
@@ -243,7 +243,7 @@ public partial class test1 : System.Web.UI.Page
            
                 request = "{NumberCalled:" + Number + ",ExtensionNumber:" + ExtentionNo + ",CallStartTime:" + StartTime + ",CallEndTime:" + Endtime + ",CallDuration:" + duration + ",CallType:" + calltype + ",RecordingFile:" + filename + ",CallStatus:Dialed,uniqueid:" + uniqueId + "}";
 
-            ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+            ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
 
                 var httpWebRequest = (HttpWebRequest)WebRequest.Create("http://uatdialerapi.dialer-crm.example/eCRM/dialer/DilaerResponse/InsertDialerResponse?JsonDialerResponse=" + request + "");
                 httpWebRequest.ContentType = "application/json";

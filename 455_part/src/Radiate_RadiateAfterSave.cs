@@ -109,7 +109,7 @@ public class Radiate_RadiateAfterSave : MyDataPage
 
 
                     string url = System.Configuration.ConfigurationManager.AppSettings["RadiateTtsResponseUrl"];
-                    System.Net.ServicePointManager.SecurityProtocol = (SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12);
+                    System.Net.ServicePointManager.SecurityProtocol = (SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12);
                     var httpWebRequest = (HttpWebRequest)WebRequest.Create(url);
                     httpWebRequest.ContentType = "application/json";
                     httpWebRequest.Method = "POST";

@@ -19,7 +19,7 @@ public partial class Winshildwaapi : System.Web.UI.Page
         {
             try
             {
-                ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
 
                 var client = new RestClient(System.Configuration.ConfigurationManager.AppSettings["WinshildWhatsAppUrl"] ?? "https://customer.campaign-service.example/api/campaign");
                 client.Timeout = -1;

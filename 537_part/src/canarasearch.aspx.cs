@@ -92,7 +92,7 @@ public partial class Evladex_SelvetoSearch : System.Web.UI.Page
                         rootObject.remarks = dtlog.Rows[0]["Remarks"].ToString();
                         if (dtlead.Rows[0]["Unique_id"].ToString().ToLower().Contains("svg") || (dtlead.Rows[0]["ProductName"].ToString().ToLower() == "iselect" && (dtlead.Rows[0]["Source"].ToString().ToLower() == "gdn" || dtlead.Rows[0]["Source"].ToString().ToLower() == "search" || dtlead.Rows[0]["Source"].ToString().ToLower() == "remarketing" || dtlead.Rows[0]["Source"].ToString().ToLower() == "gsp")))
                         {
-                            ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+                            ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
                             var httpWebRequest = (HttpWebRequest)WebRequest.Create(URL);
                             httpWebRequest.ContentType = "application/json";
                             httpWebRequest.Method = "POST";

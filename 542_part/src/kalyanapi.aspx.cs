@@ -197,7 +197,7 @@ public partial class Quadalin_kalyanapi : System.Web.UI.Page
             string x = Guid.NewGuid().ToString("N");
             #endregion
             #region ServicePointManager
-            ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+            ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
             #endregion
             #region HttpRequest
             HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(TokenAPI);
@@ -257,7 +257,7 @@ public partial class Quadalin_kalyanapi : System.Web.UI.Page
     public void GetToken()
     {
         #region ServicePointManager
-        ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+        ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
         #endregion
         #region WebRequest
         Uri url = new Uri(TokenAPI);

@@ -1413,7 +1413,7 @@ public partial class ImportMaster : MyDataPage
 
             httpRequest.ContentType = "application/json";
             httpRequest.Method = "POST";
-            System.Net.ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+            System.Net.ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
 
             using (var streamWriter = new StreamWriter(httpRequest.GetRequestStream()))
             {

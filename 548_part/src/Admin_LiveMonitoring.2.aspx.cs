@@ -96,7 +96,7 @@ public partial class Admin_LiveMonitoring
             if (DeviceId != "")
             {
 
-                ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
                 var httpWebRequest = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["FcmSendUrl"]);
                 httpWebRequest.ContentType = "application/json";
                 httpWebRequest.Headers.Add(HttpRequestHeader.Authorization, "key=" + datatbl.Rows[0]["Auth_Key"].ToString() + "");
