@@ -6,14 +6,21 @@ using Xunit;
 [Collection("Outside")]
 public class Part460Tests
 {
-    [Fact]
-    public void ANumberWithNoLeadGetsTheLeadCreatedWithItsCall()
+    // A call of 125 seconds on process 1, its master and its log; returns the master's id.
+    static int CallWithLog(out string phone)
     {
         Part011Tests.Process1Tables("Patient_Name", "did_no");
-        var phone = "97" + Random.Shared.Next(10000000, 99999999);
+        phone = "97" + Random.Shared.Next(10000000, 99999999);
         var m = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Master (Phone_No, Patient_Name) VALUES (@p, 'Meera'); SELECT SCOPE_IDENTITY()", new SqlParameter("@p", phone)));
         Site.Query("INSERT INTO Process_1_Log (Master_Id, Phone_No, Agent_Name, Start_Time, End_Time, CallType, Call_Connected, CallStatus, Remarks) VALUES (@m, @p, 'agent1', GETDATE(), DATEADD(SECOND, 125, GETDATE()), 'Received', 1, 'Interested', 'call back')",
             new SqlParameter("@m", m), new SqlParameter("@p", phone));
+        return m;
+    }
+
+    [Fact]
+    public void ANumberWithNoLeadGetsTheLeadCreatedWithItsCall()
+    {
+        var m = CallWithLog(out var phone);
 
         using var crm = new Outside("[]");
         var html = new Site().Get("CKBirlaleadsquared.aspx?PID=1&masterId=" + m);
@@ -32,11 +39,7 @@ public class Part460Tests
     [Fact]
     public void AnErrorFromTheSearchIsShownAndTheLeadIsCreated()
     {
-        Part011Tests.Process1Tables("Patient_Name", "did_no");
-        var phone = "97" + Random.Shared.Next(10000000, 99999999);
-        var m = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Master (Phone_No, Patient_Name) VALUES (@p, 'Meera'); SELECT SCOPE_IDENTITY()", new SqlParameter("@p", phone)));
-        Site.Query("INSERT INTO Process_1_Log (Master_Id, Phone_No, Agent_Name, Start_Time, End_Time, CallType, Call_Connected, CallStatus, Remarks) VALUES (@m, @p, 'agent1', GETDATE(), GETDATE(), 'Received', 1, 'Interested', 'call back')",
-            new SqlParameter("@m", m), new SqlParameter("@p", phone));
+        var m = CallWithLog(out _);
 
         using var crm = new Outside("{\"Status\":\"Error\",\"ExceptionMessage\":\"busy\"}", status: 500);
         var html = new Site().Get("CKBirlaleadsquared.aspx?PID=1&masterId=" + m);
