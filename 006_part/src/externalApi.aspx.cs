@@ -654,7 +654,7 @@ public partial class ExternalAPI : System.Web.UI.Page
                             PrimaryKey = "Phone_No";
                             PrimarkyKeyValue = sPhoneNo;
                         }
-                        result = FunctionClassObj.ExecuteCommand("UPDATE Campaign_" + Pid + "_Mapping SET Stop_Calling=1 FROM Process_" + Pid + "_Master,File_" + Pid + "_Master  WHERE Process_" + Pid + "_Master.Master_Id= Campaign_" + Pid + "_Mapping.Customer_Id AND File_" + Pid + "_Master.File_Id =Campaign_" + Pid + "_Mapping.File_Id AND Process_" + Pid + "_Master." + PrimaryKey + "='" + PrimarkyKeyValue + "'");
+                        result = FunctionClassObj.ExecuteCommand("UPDATE Campaign_" + Pid + "_Mapping SET Stop_Calling=1 FROM Process_" + Pid + "_Master,File_" + Pid + "_Master  WHERE Process_" + Pid + "_Master.Master_Id= Campaign_" + Pid + "_Mapping.Customer_Id AND File_" + Pid + "_Master.File_Id =Campaign_" + Pid + "_Mapping.File_Id AND Process_" + Pid + "_Master." + PrimaryKey + "='" + PrimarkyKeyValue.Replace("'", "''") + "'");
                         if (result > 0)
                             SetResponse("Success", "200");
                         else
@@ -704,11 +704,11 @@ public partial class ExternalAPI : System.Web.UI.Page
                         if (Request.QueryString["CallBackTime"] == null || Request.QueryString["CallBackTime"].ToString() == "")
                             CallBackTime = "GETDATE()";
                         else if (FunctionClassObj.IsDate(FunctionClassObj.DateToMDYDate(Request.QueryString["CallBackTime"].ToString())))
-                            CallBackTime = "'" + Request.QueryString["CallBackTime"].ToString() + "'";
+                            CallBackTime = "'" + Request.QueryString["CallBackTime"].ToString().Replace("'", "''") + "'";
                         else
                             CallBackTime = "GETDATE()";
 
-                        result = FunctionClassObj.ExecuteCommand("UPDATE Campaign_" + Pid + "_Mapping SET Stop_Calling=0,Dialed=0,Call_Again_Time=" + CallBackTime + " FROM Process_" + Pid + "_Master,File_" + Pid + "_Master  WHERE Process_" + Pid + "_Master.Master_Id= Campaign_" + Pid + "_Mapping.Customer_Id AND File_" + Pid + "_Master.File_Id =Campaign_" + Pid + "_Mapping.File_Id AND Process_" + Pid + "_Master." + PrimaryKey + "='" + PrimarkyKeyValue + "'");
+                        result = FunctionClassObj.ExecuteCommand("UPDATE Campaign_" + Pid + "_Mapping SET Stop_Calling=0,Dialed=0,Call_Again_Time=" + CallBackTime + " FROM Process_" + Pid + "_Master,File_" + Pid + "_Master  WHERE Process_" + Pid + "_Master.Master_Id= Campaign_" + Pid + "_Mapping.Customer_Id AND File_" + Pid + "_Master.File_Id =Campaign_" + Pid + "_Mapping.File_Id AND Process_" + Pid + "_Master." + PrimaryKey + "='" + PrimarkyKeyValue.Replace("'", "''") + "'");
                         if (result > 0)
                             SetResponse("Success", "200");
                         else
@@ -773,8 +773,8 @@ public partial class ExternalAPI : System.Web.UI.Page
                             PrimarkyKeyValue = sPhoneNo;
                         }
 
-                        result = FunctionClassObj.ExecuteCommand("UPDATE Campaign_" + Pid + "_Mapping SET Dialed=1,Call_Again_Time=NULL , Disposition='" + Request.QueryString["Disposition"].ToString().Replace("'", "''") + "' FROM Process_" + Pid + "_Master,File_" + Pid + "_Master  WHERE Process_" + Pid + "_Master.Master_Id= Campaign_" + Pid + "_Mapping.Customer_Id AND File_" + Pid + "_Master.File_Id =Campaign_" + Pid + "_Mapping.File_Id AND Process_" + Pid + "_Master." + PrimaryKey + "='" + PrimarkyKeyValue + "' AND Campaign_" + Pid + "_Mapping.Campaign_Id=" + Cid);
-                        DataTable cll = FunctionClassObj.GetData("SELECT SrNo,Master_Id,Campaign_Id FROM Campaign_" + Pid + "_Mapping JOIN Process_" + Pid + "_Master ON Process_" + Pid + "_Master.Master_Id= Campaign_" + Pid + "_Mapping.Customer_Id JOIN File_" + Pid + "_Master ON File_" + Pid + "_Master.File_Id =Campaign_" + Pid + "_Mapping.File_Id WHERE Process_" + Pid + "_Master." + PrimaryKey + "='" + PrimarkyKeyValue + "' AND Campaign_" + Pid + "_Mapping.Campaign_Id=" + Cid);
+                        result = FunctionClassObj.ExecuteCommand("UPDATE Campaign_" + Pid + "_Mapping SET Dialed=1,Call_Again_Time=NULL , Disposition='" + Request.QueryString["Disposition"].ToString().Replace("'", "''") + "' FROM Process_" + Pid + "_Master,File_" + Pid + "_Master  WHERE Process_" + Pid + "_Master.Master_Id= Campaign_" + Pid + "_Mapping.Customer_Id AND File_" + Pid + "_Master.File_Id =Campaign_" + Pid + "_Mapping.File_Id AND Process_" + Pid + "_Master." + PrimaryKey + "='" + PrimarkyKeyValue.Replace("'", "''") + "' AND Campaign_" + Pid + "_Mapping.Campaign_Id=" + Cid);
+                        DataTable cll = FunctionClassObj.GetData("SELECT SrNo,Master_Id,Campaign_Id FROM Campaign_" + Pid + "_Mapping JOIN Process_" + Pid + "_Master ON Process_" + Pid + "_Master.Master_Id= Campaign_" + Pid + "_Mapping.Customer_Id JOIN File_" + Pid + "_Master ON File_" + Pid + "_Master.File_Id =Campaign_" + Pid + "_Mapping.File_Id WHERE Process_" + Pid + "_Master." + PrimaryKey + "='" + PrimarkyKeyValue.Replace("'", "''") + "' AND Campaign_" + Pid + "_Mapping.Campaign_Id=" + Cid);
                         if (cll.Rows.Count > 0)
                             FunctionClassObj.ExecuteCommand("INSERT INTO Process_" + Pid + "_Log(Master_Id,SrNo,Campaign_Id,Start_Time,End_Time,CallStatus,Extention_No,Phone_No)VALUES(" + FunctionClassObj.StringToInt(cll.Rows[0]["Master_Id"].ToString()) + "," + FunctionClassObj.StringToInt(cll.Rows[0]["SrNo"].ToString()) + "," + FunctionClassObj.StringToInt(cll.Rows[0]["Campaign_Id"].ToString()) + ",GETDATE(),GETDATE(),'" + Request.QueryString["Disposition"].ToString().Replace("'", "''") + "','" + Convert.ToString(Request.QueryString["ExtNo"]) + "','" + Request.QueryString["PhoneNo"].ToString() + "') ");
                         if (result > 0)

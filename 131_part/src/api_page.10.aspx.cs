@@ -40,7 +40,7 @@ public partial class API_PAGE : System.Web.UI.Page, System.Web.SessionState.IReq
                 sCallAgainType = jObj["CallAgainType"]?.ToString();
                 SetCallBack = jObj["SetCallBack"]?.ToString();
 
-                string sIsFileWise = jObj["IsFileWise"].ToString();
+                string sIsFileWise = jObj["IsFileWise"]?.ToString();
                 string sFileWiseName = string.Empty, UpdatecontactQueryMaster = string.Empty;
 
                 if (string.IsNullOrEmpty(ProcessId))

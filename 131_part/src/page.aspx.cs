@@ -272,10 +272,10 @@ public partial class API_PAGE1 : API_PAGE
                     string time1 = FunctionClassObj.ExecuteScalarString("select State_Time from Admin_Extention_Master where Extention_No='" + refobject.diallerid.ToString().Replace("'", "''") + "'");
 
                     string FQLS = @"INSERT INTO Process_" + pid + "_Log(CallType,Agent_name,Master_Id,SrNo,Campaign_Id,Start_Time,End_Time,CallStatus,Extention_No,Phone_No,Crm_unique_Id,Unique_Id)" +
-                           @"VALUES('" + refobject.endcall_type.ToString().Replace("'", "''") + "','" + refobject.agent_id.Replace("'", "''") + "'," + FunctionClassObj.StringToInt(dtcontsts.Rows[0]["Master_Id"].ToString()) + "," + FunctionClassObj.StringToInt(dtcontsts.Rows[0]["SrNo"].ToString()) + "," + FunctionClassObj.StringToInt(dtcontsts.Rows[0]["Campaign_Id"].ToString()) + ",'" + time1 + "',GETDATE(),'" + refobject.disposition.ToString().Replace("'", "''") + "','" + refobject.diallerid.ToString().Replace("'", "''") + "','" + refobject.mobile_number.ToString().Replace("'", "''") + "','" + crmunique + "','" + Uniqueid + "');Select Scope_Identity();";
+                           @"VALUES('" + refobject.endcall_type.ToString().Replace("'", "''") + "','" + agent_id.Replace("'", "''") + "'," + FunctionClassObj.StringToInt(dtcontsts.Rows[0]["Master_Id"].ToString()) + "," + FunctionClassObj.StringToInt(dtcontsts.Rows[0]["SrNo"].ToString()) + "," + FunctionClassObj.StringToInt(dtcontsts.Rows[0]["Campaign_Id"].ToString()) + ",'" + time1 + "',GETDATE(),'" + refobject.disposition.ToString().Replace("'", "''") + "','" + refobject.diallerid.ToString().Replace("'", "''") + "','" + refobject.mobile_number.ToString().Replace("'", "''") + "','" + crmunique + "','" + Uniqueid + "');Select Scope_Identity();";
                     string log_id = FunctionClassObj.ExecuteScalarString(FQLS);
                     FunctionClassObj.ExecuteCommand("update Admin_Extention_Master set pbx_command='HANGUP' where Extention_No='" + refobject.diallerid.Replace("'", "''") + "' and Agent_Name='" + agent_id.Replace("'", "''") + "'");
-                    FunctionClassObj.ExecuteCommand("UpdateCRMState 'Break','" + refobject.diallerid.Replace("'", "''") + "','','','" + refobject.agent_id.Replace("'", "''") + "'," + pid + "," + campaign_id + ",'',0,''");
+                    FunctionClassObj.ExecuteCommand("UpdateCRMState 'Break','" + refobject.diallerid.Replace("'", "''") + "','','','" + agent_id.Replace("'", "''") + "'," + pid + "," + campaign_id + ",'',0,''");
                 }            
             }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
@@ -17,14 +18,12 @@ public class synwaysmsapi : System.Web.UI.Page
     {
        if (Request.QueryString["PhoneNo"] !=null && Request.QueryString["msg"] !=null)
         {
-            string[] gateways = (gatewayIP ?? "").Split(',');
-            gatewayIP = gateways[0];
-            if(Request.QueryString["GSM_IP"] != null && Request.QueryString["GSM_IP"] != "" && Array.IndexOf(gateways, Request.QueryString["GSM_IP"]) >= 0)
+            string gsmIP = Request.QueryString["GSM_IP"];
+            if(gsmIP != null && gsmIP != "" && new FunciotnClass().GetData("SELECT GSM_IP FROM Admin_Agent_Master").Rows.Cast<System.Data.DataRow>().Any(r => Convert.ToString(r["GSM_IP"]) == gsmIP))
             {
                 gatewayIP= Request.QueryString["GSM_IP"];
             }
             var client = new RestClient("http://"+gatewayIP+"/API/SendSMS");
-            client.Timeout = -1;
             var request = new RestRequest(RestSharp.Method.POST);
             request.AddHeader("Authorization", "Basic " + getBasicAuth());
             request.AddHeader("Content-Type", "application/json");

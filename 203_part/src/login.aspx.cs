@@ -619,7 +619,7 @@ public partial class Login : MyDataPage
     {
         if (Convert.ToString(Request.QueryString["Module"]) == "agent")
         {
-            if (FunctionClassObj.GetHash(txtNewPassword.Text.Trim().Replace("'", "")) == FunctionClassObj.GetHash(txtOldPassword.Text.Trim()))
+            if (FunctionClassObj.GetHash(txtNewPassword.Text.Trim().Replace("'", "")) == FunctionClassObj.GetHash(txtOldPassword.Text.Trim().Replace("'", "")))
             {
                 lblMessage.Text = "New and old password can't be same.";
                 Div1.Visible = true;
@@ -627,11 +627,11 @@ public partial class Login : MyDataPage
                 return;
             }
             string Id = Convert.ToString(Session["Agent_Name"].ToString());
-            if (FunctionClassObj.ExecuteScalar("SELECT Count(Agent_Name) FROM Admin_Agent_Master WHERE Agent_Name = '" + Id + "' AND Agent_Pwd = '" + FunctionClassObj.GetHash(txtOldPassword.Text.Trim()) + "'") > 0)
+            if (FunctionClassObj.ExecuteScalar("SELECT Count(Agent_Name) FROM Admin_Agent_Master WHERE Agent_Name = '" + Id + "' AND Agent_Pwd = '" + FunctionClassObj.GetHash(txtOldPassword.Text.Trim().Replace("'", "")) + "'") > 0)
             {
                 if (Convert.ToBoolean(FunctionClassObj.ExecuteScalarString("SELECT isNull(Is_Previous_Pwd_Agent,'False') FROM Company_Setup")))
                 {
-                    if (FunctionClassObj.ExecuteScalar("SELECT COUNT(1) FROM (select TOP 3 * from Password_Log where Login_Id='" + Id + "' ORDER BY Log_Date DESC) AS OLDPWD WHERE Password='" + FunctionClassObj.GetHash(txtNewPassword.Text.Trim()) + "'") > 0)
+                    if (FunctionClassObj.ExecuteScalar("SELECT COUNT(1) FROM (select TOP 3 * from Password_Log where Login_Id='" + Id + "' ORDER BY Log_Date DESC) AS OLDPWD WHERE Password='" + FunctionClassObj.GetHash(txtNewPassword.Text.Trim().Replace("'", "")) + "'") > 0)
                     {
                         lblMessage.Text = "You can not use your last 3 Passwords.";
                         Div1.Visible = true;
@@ -639,9 +639,9 @@ public partial class Login : MyDataPage
                         return;
                     }
                 }
-                if (FunctionClassObj.ExecuteCommand("UPDATE Admin_Agent_Master SET Agent_Pwd = '" + FunctionClassObj.GetHash(txtNewPassword.Text.Trim().Replace("'", "")) + "',Pwd_Change_On = GETDATE() WHERE Agent_Name = '" + Id + "' AND Agent_Pwd = '" + FunctionClassObj.GetHash(txtOldPassword.Text.Trim()) + "'") > 0)
+                if (FunctionClassObj.ExecuteCommand("UPDATE Admin_Agent_Master SET Agent_Pwd = '" + FunctionClassObj.GetHash(txtNewPassword.Text.Trim().Replace("'", "")) + "',Pwd_Change_On = GETDATE() WHERE Agent_Name = '" + Id + "' AND Agent_Pwd = '" + FunctionClassObj.GetHash(txtOldPassword.Text.Trim().Replace("'", "")) + "'") > 0)
                 {
-                    FunctionClassObj.ExecuteCommand("INSERT INTO Password_Log Values(GETDATE(),'" + Id + "','" + FunctionClassObj.GetHash(txtOldPassword.Text.Trim()) + "')");
+                    FunctionClassObj.ExecuteCommand("INSERT INTO Password_Log Values(GETDATE(),'" + Id + "','" + FunctionClassObj.GetHash(txtOldPassword.Text.Trim().Replace("'", "")) + "')");
                     Session["Agent_Name"] = null;
                     Response.Redirect("Login.aspx");
                 }
@@ -662,18 +662,18 @@ public partial class Login : MyDataPage
         else if (Convert.ToString(Request.QueryString["Module"]) == "admin")
         {
             string Id = Convert.ToString(Session["UserId"].ToString());
-            if (FunctionClassObj.GetHash(txtNewPassword.Text.Trim().Replace("'", "")) == FunctionClassObj.GetHash(txtOldPassword.Text.Trim()))
+            if (FunctionClassObj.GetHash(txtNewPassword.Text.Trim().Replace("'", "")) == FunctionClassObj.GetHash(txtOldPassword.Text.Trim().Replace("'", "")))
             {
                 lblMessage.Text = "New and old password can't be same.";
                 Div1.Visible = true;
                 ModalPopupExtender2.Show();
                 return;
             }
-            if (FunctionClassObj.ExecuteScalar("SELECT Count(User_Id) FROM User_Master WHERE User_Id = '" + Id + "' AND User_Pwd = '" + FunctionClassObj.GetHash(txtOldPassword.Text.Trim()) + "'") > 0)
+            if (FunctionClassObj.ExecuteScalar("SELECT Count(User_Id) FROM User_Master WHERE User_Id = '" + Id + "' AND User_Pwd = '" + FunctionClassObj.GetHash(txtOldPassword.Text.Trim().Replace("'", "")) + "'") > 0)
             {
                 if (Convert.ToBoolean(FunctionClassObj.ExecuteScalarString("SELECT isNull(Is_Previous_Pwd_Admin,'False') FROM Company_Setup")))
                 {
-                    if (FunctionClassObj.ExecuteScalar("SELECT COUNT(1) FROM (select TOP 3 * from Password_Log where Login_Id='" + Id + "' ORDER BY Log_Date DESC) AS OLDPWD WHERE Password='" + FunctionClassObj.GetHash(txtNewPassword.Text.Trim()) + "'") > 0)
+                    if (FunctionClassObj.ExecuteScalar("SELECT COUNT(1) FROM (select TOP 3 * from Password_Log where Login_Id='" + Id + "' ORDER BY Log_Date DESC) AS OLDPWD WHERE Password='" + FunctionClassObj.GetHash(txtNewPassword.Text.Trim().Replace("'", "")) + "'") > 0)
                     {
                         lblMessage.Text = "You can not use your last 3 Passwords.";
                         Div1.Visible = true;
@@ -681,10 +681,10 @@ public partial class Login : MyDataPage
                         return;
                     }
                 }
-                if (FunctionClassObj.ExecuteCommand("UPDATE User_Master SET User_Pwd = '" + FunctionClassObj.GetHash(txtNewPassword.Text.Trim().Replace("'", "")) + "',Pwd_Change_On = GETDATE() WHERE User_Id = '" + Id + "' AND User_Pwd = '" + FunctionClassObj.GetHash(txtOldPassword.Text.Trim()) + "'") > 0)
+                if (FunctionClassObj.ExecuteCommand("UPDATE User_Master SET User_Pwd = '" + FunctionClassObj.GetHash(txtNewPassword.Text.Trim().Replace("'", "")) + "',Pwd_Change_On = GETDATE() WHERE User_Id = '" + Id + "' AND User_Pwd = '" + FunctionClassObj.GetHash(txtOldPassword.Text.Trim().Replace("'", "")) + "'") > 0)
                 {
 
-                    FunctionClassObj.ExecuteCommand("INSERT INTO Password_Log Values(GETDATE(),'" + Id + "','" + FunctionClassObj.GetHash(txtOldPassword.Text.Trim()) + "')");
+                    FunctionClassObj.ExecuteCommand("INSERT INTO Password_Log Values(GETDATE(),'" + Id + "','" + FunctionClassObj.GetHash(txtOldPassword.Text.Trim().Replace("'", "")) + "')");
                     Session["UserId"] = null;
                     Response.Redirect("Login.aspx");
                 }

@@ -737,7 +737,7 @@ public partial class ExternalAPI1 : System.Web.UI.Page
                     result = FunctionClassObj.ExecuteCommand("UPDATE Campaign_" + Pid + "_Mapping SET Stop_Calling=1 FROM Process_" + Pid + "_Master,File_" + Pid + "_Master  " +
                                                             "WHERE Process_" + Pid + "_Master.Master_Id= Campaign_" + Pid + "_Mapping.Customer_Id " +
                                                             "AND File_" + Pid + "_Master.File_Id =Campaign_" + Pid + "_Mapping.File_Id " +
-                                                            "AND Process_" + Pid + "_Master." + PrimaryKey + "='" + PrimarkyKeyValue + "'");
+                                                            "AND Process_" + Pid + "_Master." + PrimaryKey + "='" + PrimarkyKeyValue.Replace("'", "''") + "'");
                     if (result > 0)
                     {
                         Response.Write("Success");
@@ -804,7 +804,7 @@ public partial class ExternalAPI1 : System.Web.UI.Page
                     }
                     else if (FunctionClassObj.IsDate(FunctionClassObj.DateToMDYDate(Request.QueryString["CallBackTime"].ToString())))
                     {
-                        CallBackDateTime = "'" + Request.QueryString["CallBackTime"].ToString() + "'";
+                        CallBackDateTime = "'" + Request.QueryString["CallBackTime"].ToString().Replace("'", "''") + "'";
                     }
                     else
                     {
@@ -814,7 +814,7 @@ public partial class ExternalAPI1 : System.Web.UI.Page
                     result = FunctionClassObj.ExecuteCommand("UPDATE Campaign_" + Pid + "_Mapping SET Stop_Calling=0,Dialed=0,Call_Again_Time=" + CallBackDateTime + " FROM Process_" + Pid + "_Master,File_" + Pid + "_Master  " +
                                                             "WHERE Process_" + Pid + "_Master.Master_Id= Campaign_" + Pid + "_Mapping.Customer_Id " +
                                                             "AND File_" + Pid + "_Master.File_Id =Campaign_" + Pid + "_Mapping.File_Id " +
-                                                            "AND Process_" + Pid + "_Master." + PrimaryKey + "='" + PrimarkyKeyValue + "'");
+                                                            "AND Process_" + Pid + "_Master." + PrimaryKey + "='" + PrimarkyKeyValue.Replace("'", "''") + "'");
                     if (result > 0)
                     {
                         Response.Write("Success");
@@ -928,13 +928,13 @@ public partial class ExternalAPI1 : System.Web.UI.Page
                         result = FunctionClassObj.ExecuteCommand("UPDATE Campaign_" + Pid + "_Mapping SET Dialed=1,Call_Again_Time=" + CallBackDateTime + " , Disposition='" + Request.QueryString["Disposition"].ToString().Replace("'", "''") + "'" +
                                                      " FROM Process_" + Pid + "_Master,File_" + Pid + "_Master  WHERE Process_" + Pid + "_Master.Master_Id=" +
                                                     " Campaign_" + Pid + "_Mapping.Customer_Id AND File_" + Pid + "_Master.File_Id =Campaign_" + Pid + "_Mapping.File_Id" +
-                                                    " AND Process_" + Pid + "_Master." + PrimaryKey + "='" + PrimarkyKeyValue + "'" +
+                                                    " AND Process_" + Pid + "_Master." + PrimaryKey + "='" + PrimarkyKeyValue.Replace("'", "''") + "'" +
                                                     " AND Campaign_" + Pid + "_Mapping.Campaign_Id=" + Cid);
 
                         DataTable dtblDisposition = FunctionClassObj.GetData("SELECT SrNo,Master_Id,Campaign_Id FROM Campaign_" + Pid + "_Mapping " +
                                                             "JOIN Process_" + Pid + "_Master ON Process_" + Pid + "_Master.Master_Id= Campaign_" + Pid + "_Mapping.Customer_Id " +
                                                             "JOIN File_" + Pid + "_Master ON File_" + Pid + "_Master.File_Id =Campaign_" + Pid + "_Mapping.File_Id " +
-                                                            "WHERE Process_" + Pid + "_Master." + PrimaryKey + "='" + PrimarkyKeyValue + "' AND Campaign_" + Pid + "_Mapping.Campaign_Id=" + Cid);
+                                                            "WHERE Process_" + Pid + "_Master." + PrimaryKey + "='" + PrimarkyKeyValue.Replace("'", "''") + "' AND Campaign_" + Pid + "_Mapping.Campaign_Id=" + Cid);
 
                         if(dtblDisposition.Rows.Count > 0)
                         {

@@ -100,7 +100,7 @@ public class AppStateLog : MyDataPage, IRequiresSessionState
         {
             if (e.CommandName == "Call")
             {
-                string phone = Convert.ToString(FunctionClassObj.ExecuteScalarString("select phone_no from Process_4_master where master_id='" + SqlText(r.Cells[1].Text) + "'"));
+                string phone = FunctionClassObj.ExecuteScalarString("select phone_no from Process_4_master where master_id='" + SqlText(r.Cells[1].Text) + "'");
                 if (FunctionClassObj.ExecuteScalar("SELECT 1 FROM Admin_Extention_Master Where  Called_No !='" + SqlText(phone.Trim()) + "' AND ([State] NOT IN('OUTGOING','DIALING') OR STATE IS NULL) AND Computer_Name <> '' AND  Extention_No = '" + SqlText(Session["Extention_No"].ToString()) + "'") > 0)
                 {
                     Session["SrNo"] = Srno;

@@ -16,7 +16,7 @@ public class Winshildwaapi : System.Web.UI.Page
             try
             {
                 
-                System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Ssl3 | System.Net.SecurityProtocolType.Tls | System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls12;
+                System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls | System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls12;
                 var url = "https://messaging.example/api/campaign";
                 var client = new RestSharp.RestClient(url);
                 client.Timeout = -1;

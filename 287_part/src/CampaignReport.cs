@@ -700,7 +700,7 @@ public partial class CampaignReport : MyDataPage, System.Web.SessionState.IRequi
     {
         try
         {
-            sqlQuery = sqlQuery + "UPDATE Campaign_" + Session["pid"].ToString() + "_Mapping SET Dialed = 0,Data_Churn_Counter = ISNULL(Data_Churn_Counter,0) + 1 from Process_" + Session["pid"].ToString() + "_Master as Process,Campaign_" + Session["pid"].ToString() + "_Mapping Campaign_Mapping WHERE Process.Master_ID = Campaign_Mapping.Customer_ID and (Dialed = 0 OR Dialed IS NULL) AND Call_Again_Time IS NULL " + Convert.ToString(Session["searchQuery"]).Replace("Process_" + Session["pid"].ToString() + "_Master", "Process") + "";
+            sqlQuery = sqlQuery + "UPDATE Campaign_" + Session["pid"].ToString() + "_Mapping SET Dialed = 0,Data_Churn_Counter = ISNULL(Data_Churn_Counter,0) + 1 from Process_" + Session["pid"].ToString() + "_Master,Campaign_" + Session["pid"].ToString() + "_Mapping Campaign_Mapping WHERE Process_" + Session["pid"].ToString() + "_Master.Master_ID = Campaign_Mapping.Customer_ID and (Dialed = 0 OR Dialed IS NULL) AND Call_Again_Time IS NULL " + Convert.ToString(Session["searchQuery"]) + "";
 
             string queryForHangupCause = "";
 

@@ -571,11 +571,11 @@ public partial class mlogin : MyDataPage, System.Web.SessionState.IRequiresSessi
         if (Convert.ToString(Request.QueryString["Module"]) == "agent")
         {
             string userId = Convert.ToString(Session["Agent_Name"]).ToString();
-            if (FunctionClassObj.ExecuteScalar("SELECT Count(Agent_Name) FROM Admin_Agent_Master WHERE Agent_Name = '" + userId + "' AND Agent_Pwd = '" + FunctionClassObj.GetHash(txtOldPassword.Text.Trim()) + "'") > 0)
+            if (FunctionClassObj.ExecuteScalar("SELECT Count(Agent_Name) FROM Admin_Agent_Master WHERE Agent_Name = '" + userId + "' AND Agent_Pwd = '" + FunctionClassObj.GetHash(txtOldPassword.Text.Trim().Replace("'", "")) + "'") > 0)
             {
                 if (Convert.ToBoolean(FunctionClassObj.ExecuteScalarString("SELECT isNull(Is_Previous_Pwd_Agent,'False') FROM Company_Setup")))
                 {
-                    if (FunctionClassObj.ExecuteScalar("SELECT Count(Login_Id) FROM Password_Log WHERE Login_Id = '" + userId + "' AND Password = '" + FunctionClassObj.GetHash(txtNewPassword.Text.Trim()) + "'") > 0)
+                    if (FunctionClassObj.ExecuteScalar("SELECT Count(Login_Id) FROM Password_Log WHERE Login_Id = '" + userId + "' AND Password = '" + FunctionClassObj.GetHash(txtNewPassword.Text.Trim().Replace("'", "")) + "'") > 0)
                     {
                         lblMessage.Text = "You can not use your any of last Passwords.";
                         return;
@@ -583,9 +583,9 @@ public partial class mlogin : MyDataPage, System.Web.SessionState.IRequiresSessi
                 }
                 if (FunctionClassObj.ExecuteCommand("UPDATE Admin_Agent_Master SET Agent_Pwd = '" +
                     FunctionClassObj.GetHash(txtNewPassword.Text.Trim().Replace("'", "")) + "',Pwd_Change_On = GETDATE() WHERE Agent_Name = '" +
-                    userId + "' AND Agent_Pwd = '" + FunctionClassObj.GetHash(txtOldPassword.Text.Trim()) + "'") == 1)
+                    userId + "' AND Agent_Pwd = '" + FunctionClassObj.GetHash(txtOldPassword.Text.Trim().Replace("'", "")) + "'") == 1)
                 {
-                    FunctionClassObj.ExecuteCommand("INSERT INTO Password_Log Values(GETDATE(),'" + userId + "','" + FunctionClassObj.GetHash(txtOldPassword.Text.Trim()) + "')");
+                    FunctionClassObj.ExecuteCommand("INSERT INTO Password_Log Values(GETDATE(),'" + userId + "','" + FunctionClassObj.GetHash(txtOldPassword.Text.Trim().Replace("'", "")) + "')");
                     Session["Agent_Name"] = null;
                     Response.Redirect("Login.aspx");
                 }
@@ -602,20 +602,20 @@ public partial class mlogin : MyDataPage, System.Web.SessionState.IRequiresSessi
         else if (Convert.ToString(Request.QueryString["Module"]) == "admin")
         {
             string userId = Convert.ToString(Session["UserId"]).ToString();
-            if (FunctionClassObj.ExecuteScalar("SELECT Count(User_Id) FROM User_Master WHERE User_Id = '" + userId + "' AND User_Pwd = '" + FunctionClassObj.GetHash(txtOldPassword.Text.Trim()) + "'") > 0)
+            if (FunctionClassObj.ExecuteScalar("SELECT Count(User_Id) FROM User_Master WHERE User_Id = '" + userId + "' AND User_Pwd = '" + FunctionClassObj.GetHash(txtOldPassword.Text.Trim().Replace("'", "")) + "'") > 0)
             {
                 if (Convert.ToBoolean(FunctionClassObj.ExecuteScalarString("SELECT isNull(Is_Previous_Pwd_Admin,'False') FROM Company_Setup")))
                 {
-                    if (FunctionClassObj.ExecuteScalar("SELECT Count(Login_Id) FROM Password_Log WHERE Login_Id = '" + userId + "' AND Password = '" + FunctionClassObj.GetHash(txtNewPassword.Text.Trim()) + "'") > 0)
+                    if (FunctionClassObj.ExecuteScalar("SELECT Count(Login_Id) FROM Password_Log WHERE Login_Id = '" + userId + "' AND Password = '" + FunctionClassObj.GetHash(txtNewPassword.Text.Trim().Replace("'", "")) + "'") > 0)
                     {
                         lblMessage.Text = "You can not use your last Passwords.";
                         ModalPopupExtender2.Show();
                         return;
                     }
                 }
-                if (FunctionClassObj.ExecuteCommand("UPDATE User_Master SET User_Pwd = '" + FunctionClassObj.GetHash(txtNewPassword.Text.Trim().Replace("'", "")) + "',Pwd_Change_On = GETDATE() WHERE User_Id = '" + userId + "' AND User_Pwd = '" + FunctionClassObj.GetHash(txtOldPassword.Text.Trim()) + "'") == 1)
+                if (FunctionClassObj.ExecuteCommand("UPDATE User_Master SET User_Pwd = '" + FunctionClassObj.GetHash(txtNewPassword.Text.Trim().Replace("'", "")) + "',Pwd_Change_On = GETDATE() WHERE User_Id = '" + userId + "' AND User_Pwd = '" + FunctionClassObj.GetHash(txtOldPassword.Text.Trim().Replace("'", "")) + "'") == 1)
                 {
-                    FunctionClassObj.ExecuteCommand("INSERT INTO Password_Log Values(GETDATE(),'" + userId + "','" + FunctionClassObj.GetHash(txtOldPassword.Text.Trim()) + "')");
+                    FunctionClassObj.ExecuteCommand("INSERT INTO Password_Log Values(GETDATE(),'" + userId + "','" + FunctionClassObj.GetHash(txtOldPassword.Text.Trim().Replace("'", "")) + "')");
                     Session["UserId"] = null;
                     Response.Redirect("Login.aspx");
                 }

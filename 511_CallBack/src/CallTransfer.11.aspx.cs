@@ -114,7 +114,7 @@ public partial class CallTransfer : MyDataPage
             string url = System.Configuration.ConfigurationManager.AppSettings["PushAccountDetailsUrl"];
 
 
-            System.Net.ServicePointManager.SecurityProtocol = (System.Net.ServicePointManager.SecurityProtocol | System.Net.SecurityProtocolType.Tls12) & ~(System.Net.SecurityProtocolType.Ssl3 | System.Net.SecurityProtocolType.Tls | System.Net.SecurityProtocolType.Tls11);
+            System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls | System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls12;
             var httpWebRequest = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(url + "/pushAccountDetails");
 
             httpWebRequest.Method = "POST";

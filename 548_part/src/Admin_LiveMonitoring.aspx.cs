@@ -330,7 +330,7 @@ public partial class Admin_LiveMonitoring : MyDataPage, System.Web.SessionState.
         if (CampaignIds != null)
         {
             dtAcdCode = _obj1.GetData("SELECT ACD_Code FROM Campaign_Master JOIN Process ON Campaign_Master.Process_Id = Process.Pid WHERE ACD_Code!='' AND ACD_Code IS NOT NULL AND  Campaign_Id IN (" + string.Join(",", CampaignIds) + ")");
-            AcdCode = "'" + dtAcdCode.AsEnumerable().Select(row => row["ACD_Code"].ToString()).Aggregate((s1, s2) => s1 + "','" + s2) + "'";
+            AcdCode = "'" + dtAcdCode.AsEnumerable().Select(row => row["ACD_Code"].ToString()).DefaultIfEmpty("").Aggregate((s1, s2) => s1 + "','" + s2) + "'";
             dt = _obj1.GetData("sp_GetCDRData_2 ");
             return Newtonsoft.Json.JsonConvert.SerializeObject(dt);
         }
