@@ -36,7 +36,7 @@ public partial class TMS_UserViewTicket : System.Web.UI.Page
         if (e.Item.ItemType == ListItemType.AlternatingItem || e.Item.ItemType == ListItemType.Item)
         {
             Label lblConversation = (Label)e.Item.FindControl("ConversationLabel");
-            lblConversation.Text = new Ganss.Xss.HtmlSanitizer().Sanitize(Server.HtmlDecode(lblConversation.Text));
+            lblConversation.Text = FullEmail.SafeHtml(Server.HtmlDecode(lblConversation.Text));
 
             var innerLbl = (Label)e.Item.FindControl("Conversation_Id");
 

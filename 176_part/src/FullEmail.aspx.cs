@@ -5,6 +5,7 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
+using System.Text.RegularExpressions;
 
 public class FullEmail : System.Web.UI.Page
 {
@@ -37,7 +38,17 @@ public class FullEmail : System.Web.UI.Page
             lblFromEMail.Text = HttpUtility.HtmlEncode(dtDetails.Rows[0]["From"].ToString());
             lblSubject.Text = HttpUtility.HtmlEncode(dtDetails.Rows[0]["Subject"].ToString());
             lblDate.Text = dtDetails.Rows[0]["Date"].ToString();
-            ltrMessage.Text = new Ganss.Xss.HtmlSanitizer().Sanitize(dtDetails.Rows[0]["Conversation"].ToString());
+            ltrMessage.Text = SafeHtml(dtDetails.Rows[0]["Conversation"].ToString());
         }
+    }
+
+    // An outside message's markup is shown as markup, without what runs script: script, frame,
+    // object and svg tags are dropped, and in the other tags event attributes and script: URLs
+    // are disarmed (tabs, line breaks and entities there, which a browser reads past, first).
+    internal static string SafeHtml(string html)
+    {
+        return Regex.Replace(html, @"<[a-zA-Z/!?](?:=\s*""[^""]*""|=\s*'[^']*'|[^>])*(?:>|$)", tag =>
+            Regex.IsMatch(tag.Value, @"^</?\s*(script|iframe|frame|frameset|object|embed|applet|base|meta|link|svg|math)\b", RegexOptions.IgnoreCase) ? ""
+            : Regex.Replace(Regex.Replace(tag.Value, @"[\t\r\n]|&(?!amp;|quot;|lt;|gt;)", c => c.Value == "&" ? "&amp;" : " "), @"\bon\w*\s*=|script\s*:", "x-$0", RegexOptions.IgnoreCase));
     }
 }
