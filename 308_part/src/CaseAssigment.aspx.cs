@@ -64,6 +64,7 @@ public partial class CaseAssigment : MyDataPage
         {
             st = -1; ed--; noOfRow++;
         }
+        if (ed > paraDt.Rows.Count) ed = paraDt.Rows.Count;
         for (int i = st; i < ed; i++)
         {
         }
@@ -97,24 +98,24 @@ public partial class CaseAssigment : MyDataPage
                     if (Field_Type == "Decimal")
                     {
 
-                        Master_Id = new TextBox();
-                        Master_Id.ID = "From_" + Field_Name;
-                        Master_Id.BorderColor = System.Drawing.Color.SteelBlue;
-                        Master_Id.BorderStyle = BorderStyle.Solid;
-                        Master_Id.BorderWidth = 1;
-                        Master_Id.Width = 50;
-                        Master_Id.ToolTip = "From";
-                        Master_Id.Font.Size = Font_Size;
-                        Tb_Cell.Controls.Add(Master_Id);
-                        Master_Id = new TextBox();
-                        Master_Id.ID = "To_" + Field_Name;
-                        Master_Id.BorderColor = System.Drawing.Color.SteelBlue;
-                        Master_Id.BorderStyle = BorderStyle.Solid;
-                        Master_Id.BorderWidth = 1;
-                        Master_Id.Width = 50;
-                        Master_Id.Font.Size = Font_Size;
-                        Master_Id.ToolTip = "To";
-                        Tb_Cell.Controls.Add(Master_Id);
+                        TextBox1 = new TextBox();
+                        TextBox1.ID = "From_" + Field_Name;
+                        TextBox1.BorderColor = System.Drawing.Color.SteelBlue;
+                        TextBox1.BorderStyle = BorderStyle.Solid;
+                        TextBox1.BorderWidth = 1;
+                        TextBox1.Width = 50;
+                        TextBox1.ToolTip = "From";
+                        TextBox1.Font.Size = Font_Size;
+                        Tb_Cell.Controls.Add(TextBox1);
+                        TextBox1 = new TextBox();
+                        TextBox1.ID = "To_" + Field_Name;
+                        TextBox1.BorderColor = System.Drawing.Color.SteelBlue;
+                        TextBox1.BorderStyle = BorderStyle.Solid;
+                        TextBox1.BorderWidth = 1;
+                        TextBox1.Width = 50;
+                        TextBox1.Font.Size = Font_Size;
+                        TextBox1.ToolTip = "To";
+                        Tb_Cell.Controls.Add(TextBox1);
                         if (tableType == "Log")
                         {
                             CheckBox1 = new CheckBox();
@@ -125,14 +126,14 @@ public partial class CaseAssigment : MyDataPage
                     }
                     else if (Control_Type == "Text Box")
                     {
-                        Master_Id = new TextBox();
-                        Master_Id.ID = Field_Name;
-                        Master_Id.Style["Position"] = "Static";
-                        Master_Id.BorderColor = System.Drawing.Color.SteelBlue;
-                        Master_Id.BorderStyle = BorderStyle.Solid;
-                        Master_Id.BorderWidth = 1;
-                        Master_Id.Font.Size = Font_Size;
-                        Tb_Cell.Controls.Add(Master_Id);
+                        TextBox1 = new TextBox();
+                        TextBox1.ID = Field_Name;
+                        TextBox1.Style["Position"] = "Static";
+                        TextBox1.BorderColor = System.Drawing.Color.SteelBlue;
+                        TextBox1.BorderStyle = BorderStyle.Solid;
+                        TextBox1.BorderWidth = 1;
+                        TextBox1.Font.Size = Font_Size;
+                        Tb_Cell.Controls.Add(TextBox1);
                         if (tableType == "Log")
                         {
                             CheckBox1 = new CheckBox();
@@ -207,24 +208,24 @@ public partial class CaseAssigment : MyDataPage
                     }
                     else if (Control_Type == "Radio Button")
                     {
-                        rdoClosed = new RadioButtonList();
-                        rdoClosed.ID = Field_Name;
-                        rdoClosed.Style["Position"] = "Static";
-                        rdoClosed.BorderColor = System.Drawing.Color.SteelBlue;
-                        rdoClosed.BorderStyle = BorderStyle.Solid;
-                        rdoClosed.BorderWidth = 1;
-                        rdoClosed.Font.Size = Font_Size;
+                        RadioButtonList1 = new RadioButtonList();
+                        RadioButtonList1.ID = Field_Name;
+                        RadioButtonList1.Style["Position"] = "Static";
+                        RadioButtonList1.BorderColor = System.Drawing.Color.SteelBlue;
+                        RadioButtonList1.BorderStyle = BorderStyle.Solid;
+                        RadioButtonList1.BorderWidth = 1;
+                        RadioButtonList1.Font.Size = Font_Size;
                         if (Control_Lines > 1)
                         {
-                            rdoClosed.RepeatDirection = RepeatDirection.Horizontal;
-                            rdoClosed.RepeatColumns = Control_Lines * 2;
+                            RadioButtonList1.RepeatDirection = RepeatDirection.Horizontal;
+                            RadioButtonList1.RepeatColumns = Control_Lines * 2;
                         }
                         string[] ComboBox = Combo_Value.Split(',');
 
                         foreach (string tt in ComboBox)
-                            rdoClosed.Items.Add(tt);
-                        rdoClosed.Items[0].Selected = true;
-                        Tb_Cell.Controls.Add(rdoClosed);
+                            RadioButtonList1.Items.Add(tt);
+                        RadioButtonList1.Items[0].Selected = true;
+                        Tb_Cell.Controls.Add(RadioButtonList1);
                         if (tableType == "Log")
                         {
                             CheckBox1 = new CheckBox();
@@ -250,14 +251,14 @@ public partial class CaseAssigment : MyDataPage
                     }
                     else if (Control_Type == "Date Time Picker")
                     {
-                        Master_Id = new TextBox();
-                        Master_Id.ID = Field_Name;
-                        Master_Id.Style["Position"] = "Static";
-                        Master_Id.BorderColor = System.Drawing.Color.SteelBlue;
-                        Master_Id.BorderStyle = BorderStyle.Solid;
-                        Master_Id.BorderWidth = 1;
-                        Master_Id.Font.Size = Font_Size;
-                        Tb_Cell.Controls.Add(Master_Id);
+                        TextBox1 = new TextBox();
+                        TextBox1.ID = Field_Name;
+                        TextBox1.Style["Position"] = "Static";
+                        TextBox1.BorderColor = System.Drawing.Color.SteelBlue;
+                        TextBox1.BorderStyle = BorderStyle.Solid;
+                        TextBox1.BorderWidth = 1;
+                        TextBox1.Font.Size = Font_Size;
+                        Tb_Cell.Controls.Add(TextBox1);
                         AjaxControlToolkit.CalendarExtender Calender_Date_Time_Picker = new AjaxControlToolkit.CalendarExtender();
                         Calender_Date_Time_Picker.ID = "Calender_" + Field_Name;
                         Calender_Date_Time_Picker.Enabled = true;
@@ -295,7 +296,7 @@ public partial class CaseAssigment : MyDataPage
             string Condition = searchCondition();
 
             if (FunctionClassObj.StringToInt(Master_Id.Text.Trim()) > 0)
-                Condition = Condition + " AND Master_Id = '" + FunctionClassObj.StringToInt(Master_Id.Text.Trim()) + "'";
+                Condition = Condition + " AND " + tableMaster + ".Master_Id = '" + FunctionClassObj.StringToInt(Master_Id.Text.Trim()) + "'";
               
             if (!string.IsNullOrEmpty(Phone_No.Text.Trim()))
                 Condition = Condition + " AND Phone_No = '" + Phone_No.Text.Trim().Replace("'", "") + "'";
@@ -346,7 +347,7 @@ public partial class CaseAssigment : MyDataPage
         LinkButton lnkId = (LinkButton)(sender);
         string MasterId = lnkId.CommandArgument;
         string PhoneNo = lnkId.ToolTip;
-        ScriptManager.RegisterClientScriptBlock(this, GetType(), "Script", "window.open('CaseMapping.aspx?MasterId=" + MasterId + "&PhoneNo=" + PhoneNo + "&ProcessId=" + ddlProcess_Id.SelectedValue + "','ScriptCaseMapping','height=400,width=350,resizable=yes')", true);
+        ScriptManager.RegisterClientScriptBlock(this, GetType(), "Script", "window.open('CaseMapping.aspx?MasterId=" + HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(MasterId)) + "&PhoneNo=" + HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(PhoneNo)) + "&ProcessId=" + ddlProcess_Id.SelectedValue + "','ScriptCaseMapping','height=400,width=350,resizable=yes')", true);
     }
     
     protected string searchCondition()
