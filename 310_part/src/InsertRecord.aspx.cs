@@ -145,6 +145,7 @@ public partial class Radiate_InsertRecord : MyDataPage
                 obj.response = "failed :" + ex.Message;                
                 obj.LEAP_AUTH_ID = strLEAP_AUTH_ID;
                 ObjRresponse.Add(obj);              
+                Response.Write(JsonConvert.SerializeObject(ObjRresponse));
             }
         }
     }
