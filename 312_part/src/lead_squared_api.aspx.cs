@@ -127,8 +127,8 @@ public partial class lead_squared_api : System.Web.UI.Page
                     ContactLead.Direction = "Inbound";
                     ContactLead.CallSessionId = dtExtension.Rows[0]["Unique_Id"].ToString();
                     ContactLead.CallDuration = "0";
-                    // "hh" is the 12-hour clock with no AM/PM marker, so 14:05 is sent as 02:05.
-                    ContactLead.StartTime = DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss");
+                    // "HH" is the 24-hour clock, so 14:05 is sent as 14:05.
+                    ContactLead.StartTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
                     ContactLead.AgentName = Session["Agent_Name"].ToString();
 
 
