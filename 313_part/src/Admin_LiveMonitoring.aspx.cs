@@ -253,7 +253,7 @@ public partial class Admin_LiveMonitoring : MyDataPage, System.Web.SessionState.
             string strprocessId = JoinIds(CampaignIds);
 
 
-            string ACDCode = string.Concat("'", web.GetData("SELECT ACD_Code FROM Campaign_Master JOIN Process ON Campaign_Master.Process_Id = Process.Pid WHERE ACD_Code!='' AND ACD_Code IS NOT NULL AND  Campaign_Id IN (" + strprocessId + ")").AsEnumerable().Select(row => row["ACD_Code"].ToString()).Aggregate((s1, s2) => s1 + "','" + s2), "'");
+            string ACDCode = string.Concat("'", web.GetData("SELECT ACD_Code FROM Campaign_Master JOIN Process ON Campaign_Master.Process_Id = Process.Pid WHERE ACD_Code!='' AND ACD_Code IS NOT NULL AND  Campaign_Id IN (" + strprocessId + ")").AsEnumerable().Select(row => row["ACD_Code"].ToString()).DefaultIfEmpty("").Aggregate((s1, s2) => s1 + "','" + s2), "'");
             dtCampaign = web.GetData("sp_GetCDRData '" + strprocessId + "'");
             return JsonConvert.SerializeObject(dtCampaign);
         }
@@ -328,6 +328,9 @@ public partial class Admin_LiveMonitoring : MyDataPage, System.Web.SessionState.
         FunciotnClass web = new FunciotnClass();
         MyDataPage objpage = new MyDataPage();
 
+        if (HttpContext.Current.Session["UserId"] == null)
+            return "FAIL";
+
         if (AgentName != null)
         {
 
@@ -358,6 +361,9 @@ public partial class Admin_LiveMonitoring : MyDataPage, System.Web.SessionState.
         FunciotnClass web = new FunciotnClass();
         MyDataPage objpage = new MyDataPage();
 
+        if (HttpContext.Current.Session["UserId"] == null)
+            return "FAIL";
+
         if (AgentName != null)
         {
             if (AgentName == "Logout All")
@@ -387,6 +393,9 @@ public partial class Admin_LiveMonitoring : MyDataPage, System.Web.SessionState.
     {
         MyDataPage objpage = new MyDataPage();
         FunciotnClass web = new FunciotnClass();
+
+        if (HttpContext.Current.Session["UserId"] == null)
+            return "";
 
         if (sPause == "P")
         {
