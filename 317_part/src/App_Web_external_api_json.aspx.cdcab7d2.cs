@@ -165,7 +165,7 @@ public partial class External_API_Json : System.Web.UI.Page
                     string _Primary_Key_Field_Value = string.Empty;
                     if (_Unique_Key_Field_Name != "")
                     {
-                        _Primary_Key_Field_Value = _Unique_Key_Field_Name.ToString();
+                        _Primary_Key_Field_Value = Convert.ToString(dyData["data"][i][_Unique_Key_Field_Name]).Replace("'", "''");
                     }
 
                     else
@@ -251,6 +251,9 @@ public partial class External_API_Json : System.Web.UI.Page
                     else
                     {
                         SetResponse("Not-Inserted", "400");
+                        _Process_IUP_FieldsValues = string.Empty;
+                        _Master_IUP_Fields = string.Empty;
+                        _Master_IUP_FieldValues = string.Empty;
                     } 
 
                 }                         
