@@ -276,7 +276,7 @@ public partial class External_API_Json : System.Web.UI.Page
                     }
                   
                     string Ext = getdata.AgentName == null ? "" : getdata.AgentName;
-                    string Extn = getdata.ExtNo;
+                    string Extn = getdata.ExtNo ?? func.ExecuteScalarString("select Extention_No from Admin_Extention_Master where Agent_Name='" + SqlSafe(getdata.AgentName) + "'");
                     string Pid = func.ExecuteScalarString("select pid from Admin_Extention_Master where Extention_No='" + SqlSafe(Extn) + "'");
                     string Cid = func.ExecuteScalarString("select Campaign_Id from Admin_Extention_Master where Extention_No='" + SqlSafe(Extn) + "'");
                     string[] Cidarray = Cid.Split(',');
@@ -402,6 +402,11 @@ public partial class External_API_Json : System.Web.UI.Page
                 {
                     string _Phone = func.SubString(getdata.PhoneNo.ToString(), getdata.PhoneNo.ToString().Length - 10, 10);
                     string _CallBackType = "Phone_No";
+                    if (func.ExecuteScalar("SELECT COUNT(*) FROM Campaign_" + _ProcessId + "_Mapping WHERE Customer_Id='" + SqlSafe(_PhyID) + "' AND Campaign_ID='" + SqlSafe(getdata.Cid) + "'") <= 0)
+                    {
+                        SetResponse("Process Id or Campaign Id is not assigned to this agent or EMP Code is not given", "1004");
+                        return;
+                    }
                     func.ExecuteCommand("UPDATE Campaign_" + _ProcessId + "_Mapping " +
                                         "SET Agent_Id='" + _Agent.Replace("'", "''") + "',Disposition='" + getdata.Disposition.ToString().Replace("'", "''") + "',Call_Again_Time='" + SqlSafe(getdata.CallBackDateTime) + "',Dialed=0,Map_To_Agent=1 " +
                                         "WHERE Customer_Id='" + SqlSafe(_PhyID) + "' " +
@@ -738,11 +743,11 @@ public partial class External_API_Json : System.Web.UI.Page
                     DateTime time = DateTime.Now;
                     _UID = time.ToString("yyyyMMdd-HHmmss-ffff");
 
-                    func.ExecuteCommand("UpdateCRMState 'Manual','" + SqlSafe(_ExtNo) + "','" + SqlSafe(getdata.PhoneNo) + "','" + _UID.Replace("'", "''") + "','" + "'," + _PID + "," + _CampaignID + ",'',0,'OUT'");
+                    func.ExecuteCommand("UpdateCRMState 'Manual','" + SqlSafe(_ExtNo) + "','" + SqlSafe(getdata.PhoneNo) + "','" + _UID.Replace("'", "''") + "','" + "'," + _PID + "," + _CampaignID.Split(',')[0] + ",'',0,'OUT'");
                      func.ExecuteCommand("Update admin_extention_Master set crm_unique_id_ext='" + SqlSafe(_PID + func.ExecuteScalarString("SELECT REPLACE(CONVERT(VARCHAR,GETDATE(),121),' ','')")) + "' WHERE Extention_No='" + SqlSafe(_ExtNo) + "'");
                    
 
-                    SetResponse("Call Placed", "Success");
+                    SetResponse("Call Placed", "200");
                     API_LOG(forrequest, content, "Success", MyIpaddress);
                 }
             }
@@ -807,6 +812,11 @@ public partial class External_API_Json : System.Web.UI.Page
                         _CampaignID = dt.Rows[0]["Campaign_Id"].ToString();
                         _PID = dt.Rows[0]["pid"].ToString();
                         _AgtName = dt.Rows[0]["Agent_Name"].ToString();
+                    }
+                    else
+                    {
+                        SetResponse("Either Agent Not Login OR Not Exists or extention no not exists", "1014");
+                        return;
                     }
                 }
                 if (!string.IsNullOrEmpty(getdata.Transfer_To))
