@@ -37,7 +37,7 @@ public partial class External_API_Json : System.Web.UI.Page, System.Web.SessionS
                         SetResponse("Either Agent Not Login OR Not Exists or extention no not exists", "1014");
                         return;
                     }
-                    DataTable dt = func.GetData("SELECT Caller_ID FROM Admin_Extention_Master WHERE Extention_No='" + EscapeSql(E_No) + "'");
+                    DataTable dt = func.GetData("SELECT Caller_ID FROM Admin_Extention_Master WHERE " + (string.IsNullOrEmpty(E_No) ? "Agent_Name='" + EscapeSql(demo.AgentName) : "Extention_No='" + EscapeSql(E_No)) + "'");
                     SetResponse(new List<string> { dt.Rows[0]["Caller_ID"].ToString() }, "200");
                     API_LOG(forrequest, content, "Success", MyIpaddress);
                 }
@@ -305,7 +305,7 @@ public partial class External_API_Json : System.Web.UI.Page, System.Web.SessionS
                     {
                         if (func.IsDate(func.DateToMDYDate(demo.CallBackTime.ToString())))
                         {
-                            CallBackTime = "'" + EscapeSql(demo.CallBackTime.ToString()) + "'";
+                            CallBackTime = "'" + EscapeSql(func.DateToMDY(demo.CallBackTime.ToString())) + "'";
                         }
                         else
                         {
@@ -412,7 +412,7 @@ public partial class External_API_Json : System.Web.UI.Page, System.Web.SessionS
                     DataTable dtCampMapping = func.GetData("SELECT SrNo,Master_Id,Campaign_Id FROM Campaign_" + Pid + "_Mapping JOIN Process_" + Pid + "_Master ON Process_" + Pid + "_Master.Master_Id= Campaign_" + Pid + "_Mapping.Customer_Id JOIN File_" + Pid + "_Master ON File_" + Pid + "_Master.File_Id =Campaign_" + Pid + "_Mapping.File_Id WHERE Process_" + Pid + "_Master." + objPKField + "='" + EscapeSql(phoneNo) + "' AND Campaign_" + Pid + "_Mapping.Campaign_Id=" + Cmpid);
                     if (dtCampMapping.Rows.Count > 0)
                     {
-                        func.ExecuteCommand("INSERT INTO Process_" + Pid + "_Log(Master_Id,SrNo,Campaign_Id,Start_Time,End_Time,CallStatus,Extention_No,Phone_No)VALUES(" + func.StringToInt(dtCampMapping.Rows[0]["Master_Id"].ToString()) + "," + func.StringToInt(dtCampMapping.Rows[0]["SrNo"].ToString()) + "," + func.StringToInt(dtCampMapping.Rows[0]["Campaign_Id"].ToString()) + ",GETDATE(),GETDATE(),'" + demo.Disposition.ToString().Replace("'", "''") + "','" + EscapeSql(demo.ExtNo.ToString()) + "','" + EscapeSql(demo.PhoneNo.ToString()) + "') ");
+                        func.ExecuteCommand("INSERT INTO Process_" + Pid + "_Log(Master_Id,SrNo,Campaign_Id,Start_Time,End_Time,CallStatus,Extention_No,Phone_No)VALUES(" + func.StringToInt(dtCampMapping.Rows[0]["Master_Id"].ToString()) + "," + func.StringToInt(dtCampMapping.Rows[0]["SrNo"].ToString()) + "," + func.StringToInt(dtCampMapping.Rows[0]["Campaign_Id"].ToString()) + ",GETDATE(),GETDATE(),'" + demo.Disposition.ToString().Replace("'", "''") + "','" + EscapeSql(Convert.ToString(demo.ExtNo)) + "','" + EscapeSql(demo.PhoneNo.ToString()) + "') ");
                     }
                     if (response > 0)
                     {
@@ -474,10 +474,6 @@ public partial class External_API_Json : System.Web.UI.Page, System.Web.SessionS
                     return;
                 }
                 string Notification = demo.Disposition;
-                if (!string.IsNullOrEmpty(demo.SubDisposition))
-                {
-                    Notification = Notification + "#" + demo.SubDisposition.ToString();
-                }
                 if (!string.IsNullOrEmpty(demo.SubDisposition))
                 {
                     Notification = Notification + "#" + demo.SubDisposition.ToString();
@@ -633,7 +629,7 @@ public partial class External_API_Json : System.Web.UI.Page, System.Web.SessionS
                 string IN_CID = demo.Cid;
                 string PId = demo.Pid;
                 string ExNo = demo.ExtNo;
-                string[] cmpid = IN_CID.Split(',');
+                string[] cmpid = (IN_CID ?? "").Split(',');
                 if (forrequest == "BREAK")
                 {
                     if (demo.BreakName == null) { SetResponse("BreakName Required", "1032"); return; }
