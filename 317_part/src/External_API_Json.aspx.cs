@@ -724,7 +724,7 @@ public partial class External_API_Json : System.Web.UI.Page
                         }
                     }
 
-                    gar2 = func.GetHash(cls.AgentPassword.Trim().Replace("'", "''"));
+                    gar2 = func.GetHash(cls.AgentPassword.Trim());
                     string ss = func.ExecuteScalarString("SELECT Agent_Name FROM Admin_Agent_Master WHERE Agent_Name='" + cls.AgentName.Replace("'", "''") + "'");
                     if (ss != "")
                     {
@@ -822,7 +822,7 @@ public partial class External_API_Json : System.Web.UI.Page
                         }
                     }
 
-                    gar2 = func.GetHash(cls.AgentPassword.ToString().Replace("'", "''"));
+                    gar2 = func.GetHash(cls.AgentPassword.ToString().Trim());
                     string ss = func.ExecuteScalarString("SELECT Agent_Name FROM Admin_Agent_Master WHERE Agent_Name='" + cls.AgentName.Replace("'", "''") + "'");
                     if (ss == "")
                     {
