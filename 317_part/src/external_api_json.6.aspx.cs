@@ -178,7 +178,8 @@ public partial class External_API_Json : System.Web.UI.Page
 
                     if (phnnoField != "")
                     {
-                        phnnoValue = phnnoField.ToString();
+                        string pkValue = json.data[j][phnnoField];
+                        phnnoValue = (pkValue ?? string.Empty).Replace("'", "''");
                     }
                     else
                     {
@@ -277,6 +278,9 @@ public partial class External_API_Json : System.Web.UI.Page
                     else
                     {
                         SetResponse("Not-Inserted", "400");
+                        updateValues = string.Empty;
+                        Fields = string.Empty;
+                        Values = string.Empty;
                         continue;
                     }
                 }
