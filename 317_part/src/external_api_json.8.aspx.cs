@@ -11,12 +11,12 @@ using MSSQL;
 
 public partial class External_API_Json : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {
-    public static string NPARAM = getSessionData("Nparam");
-    public static string NIN = getSessionData("Nin");
+    public static string NPARAM { get { return getSessionData("Nparam"); } }
+    public static string NIN { get { return getSessionData("Nin"); } }
 
-    public static string ISSPECPROTECT = getSessionData("protection");
+    public static string ISSPECPROTECT { get { return getSessionData("protection"); } }
 
-    public static string SPECUSERID = getSessionData("Nin") + "-" + getSessionData("SpecUserId");
+    public static string SPECUSERID { get { return getSessionData("Nin") + "-" + getSessionData("SpecUserId"); } }
 
     public class CLS_get_Agent_Sts_CampWise
     {
@@ -219,7 +219,7 @@ public partial class External_API_Json : System.Web.UI.Page, System.Web.SessionS
                     dr["AgentName"] = dt1.Rows[i]["AgentName"] + "";
                     dr["ExtNo"] = dt1.Rows[i]["ExtNo"] + "";
                     dr["process_status"] = dt1.Rows[i]["process_status"] + "";
-                    if (dt1.Rows[i]["Lastheartbeat"] + "" == "" || dt1.Rows[i]["Lastheartbeat"].ToString().Length < 3)
+                    if (dt1.Rows[i]["Lastheartbeat"] + "" == "" || dt1.Rows[i]["Lastheartbeat"].ToString().Length >= 3)
                     {
                         dr["Status"] = "OFFLINE";
                     }
@@ -268,12 +268,12 @@ public partial class External_API_Json : System.Web.UI.Page, System.Web.SessionS
 
                 if (dt != null && dt.Rows.Count > 0)
                 {
-                    string url = "http://127.0.0.1/live_barge.aspx?action=" + req.action + "&operation=" + req.operation + "&agent_id=" + req.agent_id + "&station=" + req.station + "&target_station=" + dt.Rows[0]["ext"] + "";
+                    string url = "http://127.0.0.1/live_barge.aspx?action=" + Uri.EscapeDataString(req.action + "") + "&operation=" + Uri.EscapeDataString(req.operation + "") + "&agent_id=" + Uri.EscapeDataString(req.agent_id + "") + "&station=" + Uri.EscapeDataString(req.station + "") + "&target_station=" + dt.Rows[0]["ext"] + "";
 
                     if (req.operation == "operator_lock" && req.BargCode != null)
-                        url = "http://127.0.0.1/live_barge.aspx?action=" + req.action + "&operation=" + req.operation + "&agent_id=" + req.agent_id + "&station=" + req.station + "&target_station=" + dt.Rows[0]["ext"] + "&barge_code=" + req.BargCode + "";
+                        url = "http://127.0.0.1/live_barge.aspx?action=" + Uri.EscapeDataString(req.action + "") + "&operation=" + Uri.EscapeDataString(req.operation + "") + "&agent_id=" + Uri.EscapeDataString(req.agent_id + "") + "&station=" + Uri.EscapeDataString(req.station + "") + "&target_station=" + dt.Rows[0]["ext"] + "&barge_code=" + Uri.EscapeDataString(req.BargCode) + "";
                     else if ((req.operation == "transfer" || req.operation == "supervisor") && req.BargCode != null)
-                        url = "http://127.0.0.1/live_barge.aspx?action=" + req.action + "&operation=" + req.operation + "&agent_id=" + req.agent_id + "&station=" + req.station + "&target_station=" + dt.Rows[0]["ext"] + "&barge_code=" + req.BargCode + "";
+                        url = "http://127.0.0.1/live_barge.aspx?action=" + Uri.EscapeDataString(req.action + "") + "&operation=" + Uri.EscapeDataString(req.operation + "") + "&agent_id=" + Uri.EscapeDataString(req.agent_id + "") + "&station=" + Uri.EscapeDataString(req.station + "") + "&target_station=" + dt.Rows[0]["ext"] + "&barge_code=" + Uri.EscapeDataString(req.BargCode) + "";
 
                     if (HttpContext.Current.Session["PhoneNo" + req.refno + ""] != null && HttpContext.Current.Session["PhoneNo" + req.refno + ""] != "")
                         url = url + "&target_number=" + HttpContext.Current.Session["PhoneNo" + req.refno + ""] + "";
@@ -314,7 +314,7 @@ public partial class External_API_Json : System.Web.UI.Page, System.Web.SessionS
                 DataTable dt1 = new DB().GetDTMinPool("select ext from process_cpe where id='" + SqlText(req.refno) + "'", 500);
                 if (dt != null && dt.Rows.Count > 0)
                 {
-                    string url = "http://127.0.0.1/live_whisper.aspx?action=" + req.action + "&operation=" + req.operation + "&agent_id=" + req.agent_id + "&station=" + req.station + "&target_station=" + dt1.Rows[0]["ext"] + "";
+                    string url = "http://127.0.0.1/live_whisper.aspx?action=" + Uri.EscapeDataString(req.action + "") + "&operation=" + Uri.EscapeDataString(req.operation + "") + "&agent_id=" + Uri.EscapeDataString(req.agent_id + "") + "&station=" + Uri.EscapeDataString(req.station + "") + "&target_station=" + dt1.Rows[0]["ext"] + "";
 
                     if (req.operation == "supervisor" || req.operation == "operator_lock")
                     {
@@ -392,7 +392,7 @@ public partial class External_API_Json : System.Web.UI.Page, System.Web.SessionS
                 DataTable dt = new DB().GetDTMinPool("select ext,userid from process_cpe where id='" + SqlText(req.refno) + "'", 500);
                 if (dt != null && dt.Rows.Count > 0)
                 {
-                    string url = "http://127.0.0.1/live_conference.aspx?action=" + req.action + "&operation=" + req.operation + "&conf_no_list=" + req.conf_no_list + "";
+                    string url = "http://127.0.0.1/live_conference.aspx?action=" + Uri.EscapeDataString(req.action + "") + "&operation=" + Uri.EscapeDataString(req.operation + "") + "&conf_no_list=" + Uri.EscapeDataString(req.conf_no_list + "") + "";
 
                     http_pub_sub_connect(url);
 
@@ -432,7 +432,7 @@ public partial class External_API_Json : System.Web.UI.Page, System.Web.SessionS
 
                         if (dt1.Rows[0]["protect_level"] + "" == "1")
                         {
-                            DataSet ds = new DB().executeMultiMinPool("call camp_live_status(@cpid)");
+                            DataSet ds = new DB().executeMultiMinPool("call camp_live_status('" + SqlText(dt.Rows[0]["cp_id"]) + "')");
 
                             DataTable Dt_info = ds.Tables[0];
                             DataTable Dt_cnt = ds.Tables[1];
@@ -708,7 +708,7 @@ public partial class External_API_Json : System.Web.UI.Page, System.Web.SessionS
                     {
                         DataTable dt1 = new DB().GetDTMinPool("select * from sipmaster where sipid='" + dt.Rows[0]["ext"] + "' and cp_id='" + dt.Rows[0]["cp_id"] + "'");
 
-                        string url1 = "http://127.0.0.1/live_redirect.aspx?selected_station=" + dt1.Rows[0]["ext"] + "_0&action=" + req.PhoneNO + "&transfer_to_phonenumber_with_prefix=" + req.Transfer_To + "";
+                        string url1 = "http://127.0.0.1/live_redirect.aspx?selected_station=" + dt1.Rows[0]["ext"] + "_0&action=" + Uri.EscapeDataString(req.PhoneNO + "") + "&transfer_to_phonenumber_with_prefix=" + Uri.EscapeDataString(req.Transfer_To + "") + "";
 
                         http_pub_sub_connect(url1);
 
@@ -800,7 +800,7 @@ public partial class External_API_Json : System.Web.UI.Page, System.Web.SessionS
                     {
                         DataTable dtt = new DB().GetDTMinPool("select * from login_history where agent_name='" + SqlText(req.AgentName) + "' and login_date= CURRENT_DATE() and device='" + SqlText(req.ExtNo) + "' order by login_id desc limit 1");
 
-                        DataTable dt1 = new DB().GetDTMinPool("select * from audit_break_agent where processid='" + dt.Rows[0]["id"] + "' and ext='" + SqlText(req.ExtNo) + "' and updatedon::date = CURRENT_DATE() order by id desc limit 1");
+                        DataTable dt1 = new DB().GetDTMinPool("select * from audit_break_agent where processid='" + dt.Rows[0]["id"] + "' and ext='" + SqlText(req.ExtNo) + "' and date(updatedon) = CURRENT_DATE() order by id desc limit 1");
 
                         if (dt1.Rows.Count > 0)
                         {
@@ -854,9 +854,9 @@ public partial class External_API_Json : System.Web.UI.Page, System.Web.SessionS
                 }
                 else if (req.Break_name != null && req.Break_name != "")
                 {
-                    new DB().executeScalarInt("INSERT INTO master_break(break_name,break_time,updatedon,updatedby,ADD_To_Staff_Time)values('" + SqlText(req.Break_name) + "','" + SqlText(req.Break_time) + "',CURRENT_TIMESTAMP(),'" + SqlText(getSessionData("userID")) + "','" + SqlText(req.Break_time) + "')");
+                    new DB().executeScalarInt("INSERT INTO master_break(break_name,break_time,updatedon,updatedby,ADD_To_Staff_Time)values('" + SqlText(req.Break_name) + "','" + SqlText(req.Break_time) + "',CURRENT_TIMESTAMP(),'" + SqlText(getSessionData("userID")) + "','" + SqlText(req.ADD_To_Staff_Time) + "')");
 
-                    new DB().executeScalarInt("INSERT INTO break_info_ivr(product,prompt_name,break_name,break_time,ADD_To_Staff_Time)values('" + new DB().executeScalar("select product from client_master where client_name='" + NIN + "'").Trim() + "','" + SqlText(req.Break_name) + "','" + SqlText(req.Break_name) + "','" + SqlText(req.Break_time) + "','" + SqlText(req.Break_time) + "')");
+                    new DB().executeScalarInt("INSERT INTO break_info_ivr(product,prompt_name,break_name,break_time,ADD_To_Staff_Time)values('" + new DB().executeScalar("select product from client_master where client_name='" + NIN + "'").Trim() + "','" + SqlText(req.Break_name) + "','" + SqlText(req.Break_name) + "','" + SqlText(req.Break_time) + "','" + SqlText(req.ADD_To_Staff_Time) + "')");
                     new DB().executeScalarInt("INSERT INTO MASTER_BREAK_TIME_GROUP (BREAK_TIME_GROUP, BREAK_ID, UPDATEDBY, UPDATEDON) values('" + NPARAM + "','" + SqlText(new DB().executeScalar("select concat('SPOT_','" + SqlText(req.Break_name) + "')").Trim()) + "','" + SqlText(getSessionData("userID")) + "',CURRENT_TIMESTAMP())");
 
                     Response = "SUCCESS";
@@ -1092,7 +1092,7 @@ public partial class External_API_Json : System.Web.UI.Page, System.Web.SessionS
 
                         string host__ = getSessionData("host");
 
-                        string url = "http://" + host__ + ":90/api/v1/sales/auto_lead_upload.php?tableId=" + d.Data[i_str]["cp_Id"] + "&action=reditUpload&Platform=http://" + host__ + ":91&param1=" + d.Data[i_str]["ConstantID"] + "";
+                        string url = "http://" + host__ + ":90/api/v1/sales/auto_lead_upload.php?tableId=" + Uri.EscapeDataString(d.Data[i_str]["cp_Id"] + "") + "&action=reditUpload&Platform=http://" + host__ + ":91&param1=" + Uri.EscapeDataString(d.Data[i_str]["ConstantID"] + "") + "";
 
                         http_pub_sub_connect(url);
 
@@ -1144,7 +1144,7 @@ public partial class External_API_Json : System.Web.UI.Page, System.Web.SessionS
                     {
                         new DB().executeScalar("update " + NPARAM + ".cp_" + SqlName(d.Data[i_str]["cp_Id"]) + " set istransfer='Y' where id = '" + SqlText(d.Data[i_str]["ConstantID"]) + "'");
 
-                        string url = "http://" + host__ + ":90/api/v1/sales/auto_lead_upload.php?tableId=" + d.Data[i_str]["cp_Id"] + "&action=reditUpload&Platform=http://" + host__ + ":91&param1=" + d.Data[i_str]["ConstantID"] + "";
+                        string url = "http://" + host__ + ":90/api/v1/sales/auto_lead_upload.php?tableId=" + Uri.EscapeDataString(d.Data[i_str]["cp_Id"] + "") + "&action=reditUpload&Platform=http://" + host__ + ":91&param1=" + Uri.EscapeDataString(d.Data[i_str]["ConstantID"] + "") + "";
 
                         http_pub_sub_connect(url);
                     }
@@ -1206,6 +1206,7 @@ public partial class External_API_Json : System.Web.UI.Page, System.Web.SessionS
 
                         new DB().executeScalarInt("update " + NPARAM + ".TMPTABLE_" + SqlName(d.Data[i_str]["cp_Id"]) + " set DAP_ACTION='RECIEVE_ON_OPENVOYCE' where id = (SELECT REFNO FROM " + NPARAM + ".cp_" + SqlName(d.Data[i_str]["cp_Id"]) + " WHERE id = '" + SqlText(d.Data[i_str]["ConstantID"]) + "' LIMIT 1)");
                     }
+                    Response = "SUCCESS";
                 }
                 else
                 {
@@ -1657,7 +1658,7 @@ public partial class External_API_Json : System.Web.UI.Page, System.Web.SessionS
                             string FRMNAME;
                             if (req.BreakName == "FORCELOGOOUT") { FRMNAME = "CMREDAIL"; } else { FRMNAME = "SPOTBREAK"; }
 
-                            string uri = "http://" + HttpContext.Current.Request.ServerVariables.Get("LOCAL_ADDR") + "/api_v5.php?list_id=1&action=set_agentbreak&task=" + req.BreakName + "&user=" + HttpContext.Current.Session["AGENT_ID"] + "&campaign_id=" + req.Cid + "&client_code=" + HttpContext.Current.Session["CLIENT_CODE"] + "&ext=" + req.ExtNo + "&network=ip&logging=Y&from_frame=" + FRMNAME + "&reftime=&auto_unpause=&un_pauseext=" + HttpContext.Current.Session["DEVICE"] + "&processid=" + req.Pid + "&login_id=" + HttpContext.Current.Session["LOGIN_ID"] + "&session_id=" + HttpContext.Current.Session["SESSION_ID"] + "";
+                            string uri = "http://" + HttpContext.Current.Request.ServerVariables.Get("LOCAL_ADDR") + "/api_v5.php?list_id=1&action=set_agentbreak&task=" + Uri.EscapeDataString(req.BreakName + "") + "&user=" + HttpContext.Current.Session["AGENT_ID"] + "&campaign_id=" + Uri.EscapeDataString(req.Cid + "") + "&client_code=" + HttpContext.Current.Session["CLIENT_CODE"] + "&ext=" + Uri.EscapeDataString(req.ExtNo + "") + "&network=ip&logging=Y&from_frame=" + FRMNAME + "&reftime=&auto_unpause=&un_pauseext=" + HttpContext.Current.Session["DEVICE"] + "&processid=" + Uri.EscapeDataString(req.Pid + "") + "&login_id=" + HttpContext.Current.Session["LOGIN_ID"] + "&session_id=" + HttpContext.Current.Session["SESSION_ID"] + "";
                             HttpWebRequest request2 = (HttpWebRequest)HttpWebRequest.Create((Uri)new Uri(uri));
                             request2.Method = "GET";
                             request2.Timeout = 1000000;
