@@ -89,6 +89,11 @@ public partial class HolidayMaster : MyDataPage
 
             case "Delete":
                 {
+                    if (lblDelRight.Text == "False")
+                    {
+                        Master.DisplayError("Access Denied.");
+                        return;
+                    }
                     rowId = Convert.ToInt32(lblRowId.Text);
                     base.MyRefresh("Delete");
                     Master.DisplayMessage("Record deleted sucessfully!!");
@@ -117,6 +122,11 @@ public partial class HolidayMaster : MyDataPage
                     }
                     else
                     {
+                        if (lblEditRight.Text == "False")
+                        {
+                            Master.DisplayError("Access Denied.");
+                            return;
+                        }
                         FunctionClassObj.ExecuteCommand("UPDATE " + TableName + " SET Holiday_Date = '" + FunctionClassObj.DateToMDY(Holiday_Date.Text.Replace("'", "").Trim()) + "'" +
                         ",Holiday_Desc = '" + Holiday_Desc.Text.Replace("'", "").Trim() + "' WHERE Holiday_Id = '" + lblUniqueId.Text + "'");
                         AddUserLog("Holiday" + Holiday_Desc.Text + " Saved.");
