@@ -119,7 +119,7 @@ public partial class Evladex_RecordingSearch : System.Web.UI.Page
                 drive = WaveFileAddress.Text + Process_Recording_Folder.Text + "\\" + WaveFolderName + "\\";
                 SourceFiles = Directory.GetFiles(drive, "*" + rec_file + "*");
             }
-            else if (SourceFiles.Length <= 0 && Recording_Backup_Path.Text != "")
+            if (SourceFiles.Length <= 0 && Recording_Backup_Path.Text != "")
             {
                 drive = Recording_Backup_Path.Text + "\\" + WaveFolderName + "\\";
                 SourceFiles = Directory.GetFiles(drive, "*" + rec_file + "*");
@@ -174,7 +174,7 @@ public partial class Evladex_RecordingSearch : System.Web.UI.Page
                     rec_file_name = @"..\" + sFolder+@"\" + nfilename;
 
                 }
-                else if (Recording_Backup_Path.Text != "")
+                else
                 {
                     string nfilename = "";
                     foreach (string SourceFile in SourceFiles)
