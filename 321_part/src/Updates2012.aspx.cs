@@ -225,10 +225,14 @@ public partial class Updates2012 : System.Web.UI.Page
                 FunctionClassObj.CreateTable("Conference", "[ROOM_NO] [varchar](15),[POSITION] [int],[CALLER_ID] [varchar](16),[JOINEE] [varchar](12),[CHANNEL] [varchar](25),[START_TIME] [datetime],[TIME_LIMIT_S] [int]");
                 FunctionClassObj.CreateTable("Conference_Call", "[ROOM_NO] [varchar](15),[POSITION] [int],[CALLER_ID] [varchar](16),[JOINEE] [varchar](12),[CHANNEL] [varchar](25),[START_TIME] [datetime],[DURATION] [int]");
                 FunctionClassObj.AddColumn("Report_Master", "Campaign_Unique", "Bit", "0");
-                // The old Extention_No column is dropped before ExtentionNo is added under the new
-                // name. Its values are not copied across.
-                FunctionClassObj.DropColumn("Admin_Agent_Master", "Extention_No");
+                // ExtentionNo is added under the new name, the values of the old Extention_No
+                // column are copied across, and only then is the old column dropped.
                 FunctionClassObj.AddColumn("Admin_Agent_Master", "ExtentionNo", "Varchar(15)");
+                if (FunctionClassObj.IsColumnExist("Admin_Agent_Master", "Extention_No"))
+                {
+                    FunctionClassObj.ExecuteCommand("UPDATE Admin_Agent_Master SET ExtentionNo = Extention_No");
+                    FunctionClassObj.DropColumn("Admin_Agent_Master", "Extention_No");
+                }
                 FunctionClassObj.ExecuteCommand("IF NOT Exists (SELECT Form_Id FROM Menu_Master WHERE Form_Url = 'ConferenceLogReport.aspx') INSERT INTO Menu_Master(Form_Url,Menu_Name,Menu_Type,Order_No,Sub_Menu_Type) Values('ConferenceLogReport.aspx','Conference Call Log','Report',30,0)");
                 FunctionClassObj.AddColumn("Conference_Call", "Unique_Id", "Varchar(20)");
                 FunctionClassObj.ExecuteCommand("IF NOT Exists (SELECT Form_Id FROM Menu_Master WHERE Form_Url = 'ImportLog.aspx') INSERT INTO Menu_Master(Form_Url,Menu_Name,Menu_Type,Order_No,Sub_Menu_Type) Values('ImportLog.aspx','Import Log','Master',22,7)");
