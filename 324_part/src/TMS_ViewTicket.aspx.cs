@@ -252,6 +252,10 @@ public class TMS_ViewTicket : System.Web.UI.Page, IRequiresSessionState
             else if (Session["iLoginId"] == null)
             {
                 DataTable dtLogin = FunciotnClassObj.GetData("SELECT Login_Id,Email_Id,Login_Name,Records_Per_Page,Refresh_Interval FROM TMS_Login_Master WHERE isActive = 1 AND Login_Name = '" + Convert.ToString(Session["Agent_Name"]).Replace("'", "''") + "' AND Login_Password = '" + Convert.ToString(Session["Agent_Pwd"]).Replace("'", "''") + "'");
+                if (dtLogin.Rows.Count == 0)
+                {
+                    Response.Redirect("~/TMS/TMSLogin.aspx");
+                }
                 if (dtLogin.Rows.Count > 0)
                 {
                     Session["iLoginId"] = dtLogin.Rows[0]["Login_Id"].ToString();
@@ -522,7 +526,7 @@ public class TMS_ViewTicket : System.Web.UI.Page, IRequiresSessionState
             Updated_By.Text = dtTicket.Rows[0]["Last_Updated_By"].ToString();
             Updated_On.Text = dtTicket.Rows[0]["Last_Updated_On"].ToString();
             Ticket_Subject.Text = dtTicket.Rows[0]["Subject"].ToString(); ;
-            Ticket_Body_Text.Text =Server.HtmlDecode(dtTicket.Rows[0]["Body_Text"].ToString());
+            Ticket_Body_Text.Text =FullEmail.SafeHtml(Server.HtmlDecode(dtTicket.Rows[0]["Body_Text"].ToString()));
 
             FunciotnClassObj.SelectValue(ref this.isLocked, dtTicket.Rows[0]["isChecked"].ToString());
             FunciotnClassObj.SelectValue(ref isAssigned, dtTicket.Rows[0]["isAssigned"].ToString());
@@ -1070,7 +1074,7 @@ public class TMS_ViewTicket : System.Web.UI.Page, IRequiresSessionState
 
                     if (FunciotnClassObj.ExecuteScalar("SELECT Count(Email_on_Update_Status) FROM TMS_Login_Master WHERE Login_Id = '" + Session["iLoginId"].ToString() + "' AND Email_on_Update_Status = 1") > 0)
                     {
-                        DataTable dtManager = FunciotnClassObj.GetData("SELECT Login_Name,TMS_Email_Accounts.Email_Id FROM TMS_Login_Master JOIN TMS_Email_Accounts ON TMS_Login_Master.Email_Id = TMS_Email_Accounts.Account_Id WHERE Login_Id = '" + FunciotnClassObj.StringToInt(Session["iManagerId"].ToString()) + "'");
+                        DataTable dtManager = FunciotnClassObj.GetData("SELECT Login_Name,TMS_Email_Accounts.Email_Id,(SELECT Default_Account_Id FROM TMS_Queue_Master WHERE Queue_Id = " + FunciotnClassObj.StringToInt(Queue_Id.Text) + ") Default_Account_Id FROM TMS_Login_Master JOIN TMS_Email_Accounts ON TMS_Login_Master.Email_Id = TMS_Email_Accounts.Account_Id WHERE Login_Id = '" + FunciotnClassObj.StringToInt(Session["iManagerId"].ToString()) + "'");
 
                         if (dtManager.Rows.Count > 0)
                         {
@@ -1100,7 +1104,7 @@ public class TMS_ViewTicket : System.Web.UI.Page, IRequiresSessionState
                 FunciotnClassObj.ExecuteCommand(sSql);
                 FunciotnClassObj.AddTicketConversation(Ticket_Action.SelectedValue, Ticket_Id.Text, "", "0", Session["sLoginName"].ToString(), ATAgent_Name.SelectedItem.Text, "", "", ATSubject.Text.Replace("'", "").Trim(), ATText.Text.Replace("'", "''").Trim(), Status_Id.Text, Priority_Id.Text, Queue_Id.Text, Session["iLoginId"].ToString(), "None", "None", "0", "0");
 
-                DataTable dtAgent = FunciotnClassObj.GetData("SELECT Login_Name,TMS_Email_Accounts.Email_Id FROM TMS_Login_Master JOIN TMS_Email_Accounts ON TMS_Login_Master.Email_Id = TMS_Email_Accounts.Account_Id WHERE Login_Id = '" + FunciotnClassObj.StringToInt(ATAgent_Name.SelectedValue) + "' AND Email_on_Assignment = 1");
+                DataTable dtAgent = FunciotnClassObj.GetData("SELECT Login_Name,TMS_Email_Accounts.Email_Id,(SELECT Default_Account_Id FROM TMS_Queue_Master WHERE Queue_Id = " + FunciotnClassObj.StringToInt(Queue_Id.Text) + ") Default_Account_Id FROM TMS_Login_Master JOIN TMS_Email_Accounts ON TMS_Login_Master.Email_Id = TMS_Email_Accounts.Account_Id WHERE Login_Id = '" + FunciotnClassObj.StringToInt(ATAgent_Name.SelectedValue) + "' AND Email_on_Assignment = 1");
 
                 if (dtAgent.Rows.Count > 0)
                 {
@@ -1195,7 +1199,7 @@ public class TMS_ViewTicket : System.Web.UI.Page, IRequiresSessionState
                             sEmailBody = Server.HtmlDecode(dtTemplate.Rows[0]["Template_Body"].ToString()).Trim().Replace("##Ticket_Id##", Ticket_Id.Text).Replace("##Email_Subject##", EmailSubject.Text).Replace("##Ticket_Status##", Ticket_Status.Text);
                         }
 
-                        sEmailBody = sEmailBody.Replace("##Remarks##", Editor1.Content.Replace("'", "''"));
+                        sEmailBody = sEmailBody.Replace("##Remarks##", Editor1.Content);
                         sConversationId = AddTicketConversation(Ticket_Action.SelectedValue, Ticket_Id.Text, "", iAccountId.ToString(), sFromEmail, Email_To.SelectedItem.Text, Email_Cc.Text.Replace("'", "").Trim(), Email_Bcc.Text.Replace("'", "").Trim(), EmailSubject.Text.Replace("'", "").Trim(), Server.HtmlEncode(sEmailBody), Status_Id.Text, Priority_Id.Text, Queue_Id.Text, Email_From.SelectedValue, "New", "None", "0", "0");
 
                         string[] sAttachments = new string[dtTemp.Rows.Count];
@@ -1207,10 +1211,11 @@ public class TMS_ViewTicket : System.Web.UI.Page, IRequiresSessionState
                             System.IO.File.Copy(Server.MapPath(dtTemp.Rows[i]["Attachement_Path"].ToString()), Server.MapPath(sAttachmentPath), true);
                             FunciotnClassObj.ExecuteCommand("INSERT INTO TMS_Conversation_Attachements(Conversation_Id,Attachement_Name,Attachement_FilePath)VALUES(" + FunciotnClassObj.StringToInt(sConversationId) + ",'" + dtTemp.Rows[i]["fileName"].ToString().Replace("'", "''") + "','" + sAttachmentPath.Replace("'", "''") + "')");
                         }
+                        Session["dtEmailAttachment"] = null;
                     }
                     else
                     {
-                        AddTicketConversation(Ticket_Action.SelectedValue, Ticket_Id.Text, "", iAccountId.ToString(), sFromEmail, Email_To.SelectedItem.Text, Email_Cc.Text.Replace("'", "").Trim(), Email_Bcc.Text.Replace("'", "").Trim(), EmailSubject.Text.Replace("'", "").Trim(), Server.HtmlEncode(Editor1.Content.Replace("'", "''").Trim().Replace("##Remarks##", Ticket_Body_Text.Text)), Status_Id.Text, Priority_Id.Text, Queue_Id.Text, Email_From.SelectedValue, "New", "None", "0", "0");
+                        AddTicketConversation(Ticket_Action.SelectedValue, Ticket_Id.Text, "", iAccountId.ToString(), sFromEmail, Email_To.SelectedItem.Text, Email_Cc.Text.Replace("'", "").Trim(), Email_Bcc.Text.Replace("'", "").Trim(), EmailSubject.Text.Replace("'", "").Trim(), Server.HtmlEncode(Editor1.Content.Trim().Replace("##Remarks##", Ticket_Body_Text.Text)), Status_Id.Text, Priority_Id.Text, Queue_Id.Text, Email_From.SelectedValue, "New", "None", "0", "0");
                     }
                 }
                 else
@@ -2064,7 +2069,7 @@ public class TMS_ViewTicket : System.Web.UI.Page, IRequiresSessionState
         if (e.Item.ItemType == ListItemType.Item || e.Item.ItemType == ListItemType.AlternatingItem)
         {
             Label lblTemp = (Label)e.Item.FindControl("ConversationLabel");
-            lblTemp.Text = Server.HtmlDecode(lblTemp.Text);
+            lblTemp.Text = FullEmail.SafeHtml(Server.HtmlDecode(lblTemp.Text));
             Label lblId = (Label)e.Item.FindControl("Conversation_Id");
 
           GridView gvTemp = (GridView)e.Item.FindControl("gvAttachement");
@@ -2202,14 +2207,25 @@ public class TMS_ViewTicket : System.Web.UI.Page, IRequiresSessionState
 
         if (FileUpload1.HasFile && !string.IsNullOrEmpty(Attachement_Desc.Text.Trim()))
         {
-            sPath = "~\\Temp\\" + Attachement_Desc.Text.Replace(" ", "").Trim() + System.IO.Path.GetExtension(FileUpload1.PostedFile.FileName);
+            string sFileName = Attachement_Desc.Text.Replace(" ", "").Trim() + System.IO.Path.GetExtension(FileUpload1.PostedFile.FileName);
+            foreach (char cInvalid in System.IO.Path.GetInvalidFileNameChars())
+            {
+                sFileName = sFileName.Replace(cInvalid.ToString(), "");
+            }
+            sFileName = sFileName.Replace("\\", "").TrimEnd(' ', '.');
+            if (sFileName == "" || Array.IndexOf(new string[] { ".aspx", ".asp", ".ashx", ".asmx", ".asax", ".ascx", ".axd", ".svc", ".config", ".cshtml", ".vbhtml", ".master", ".shtml", ".soap", ".rem" }, System.IO.Path.GetExtension(sFileName).ToLower()) >= 0)
+            {
+                DisplayError("This file type can not be attached.");
+                return;
+            }
+            sPath = "~\\Temp\\" + sFileName;
             FileUpload1.SaveAs(Server.MapPath(sPath));
 
             drNew = dtTemp.NewRow();
             drNew[0] = 0;
             drNew[1] = Attachement_Desc.Text.Trim().Replace(" ", "");
             drNew[2] = sPath;
-            drNew[3] = Attachement_Desc.Text.Replace(" ", "").Trim() + System.IO.Path.GetExtension(FileUpload1.PostedFile.FileName);
+            drNew[3] = sFileName;
             dtTemp.Rows.Add(drNew);
             dtTemp.AcceptChanges();
 
