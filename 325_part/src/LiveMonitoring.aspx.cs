@@ -36,7 +36,10 @@ public partial class Admin_LiveMonitoring : MyDataPage
                 EnableSignalr.Value = "false";
             }
             if (Session["UserId"] == null)
+            {
                 Response.Redirect("~/Admin/LoginMessage.aspx", false);
+                return;
+            }
 
             IsAuthenticatedUser(Path.GetFileName(HttpContext.Current.Request.Url.AbsolutePath), Path.GetFileNameWithoutExtension(HttpContext.Current.Request.Url.AbsolutePath), Convert.ToString(Session["UserId"]), ref lblAddRight, ref lblEditRight, ref lblDelRight);
             BindListBox(ref Process_Name, "SELECT Process.Pid,Process.Process_Name FROM Process_Rights JOIN Process ON Process.Pid = Process_Rights.Process_Id WHERE User_Id = '" + Convert.ToString(Session["UserID"].ToString()) + "' AND View_Process = 'True' AND IsBackEnd = 0 AND IsClosed = 0 ORDER BY Process_Name");
@@ -80,9 +83,9 @@ public partial class Admin_LiveMonitoring : MyDataPage
             for (int i = 0; i < ProcessName.Length; i++)
             {
                 if (strQuery == "")
-                    strQuery = strQuery + "select count(1) CallCount,Agent_name from Process_" + SafeId(ProcessName[i]) + "_Log where Convert(Date,Start_time)=Convert(Date,Getdate()) and CallStatus !='''' AND CallStatus IS NOT NULL AND Campaign_Id IN(" + JoinIds(CampaignIds) + ") GROUP BY Agent_Name";
+                    strQuery = strQuery + "select count(1) CallCount,Agent_name from Process_" + SafeId(ProcessName[i]) + "_Log where Convert(Date,Start_time)=Convert(Date,Getdate()) and CallStatus !='' AND CallStatus IS NOT NULL AND Campaign_Id IN(" + JoinIds(CampaignIds) + ") GROUP BY Agent_Name";
                 else
-                    strQuery = strQuery + " UNION ALL select count(1) CallCount,Agent_name from Process_" + SafeId(ProcessName[i]) + "_Log where Convert(Date,Start_time)=Convert(Date,Getdate()) and CallStatus !='''' AND CallStatus IS NOT NULL AND Campaign_Id IN(" + JoinIds(CampaignIds) + ") GROUP BY Agent_Name";
+                    strQuery = strQuery + " UNION ALL select count(1) CallCount,Agent_name from Process_" + SafeId(ProcessName[i]) + "_Log where Convert(Date,Start_time)=Convert(Date,Getdate()) and CallStatus !='' AND CallStatus IS NOT NULL AND Campaign_Id IN(" + JoinIds(CampaignIds) + ") GROUP BY Agent_Name";
             }
             dt.Columns.Add("CallCount", typeof(string));
             dt.AcceptChanges();
@@ -343,6 +346,8 @@ public partial class Admin_LiveMonitoring : MyDataPage
             }
             else
             {
+                if (HttpContext.Current.Session["UserId"] == null || FunciotnClassobj.ExecuteScalar("SELECT ISNULL(Can_Log_Out_Agent,0) FROM User_Master WHERE User_Id = " + FunciotnClassobj.StringToInt(HttpContext.Current.Session["UserId"].ToString()) + "") != 1)
+                    return "FAIL";
                 FunciotnClassobj.ExecuteCommand("UPDATE Admin_Extention_Master SET CRM_State = 'AdminLogout' WHERE Agent_Name = '" + AgentName.Trim().Replace("'", "''") + "'");
                 MyDataPageobj.AddUserLog("Log Out Agent : " + AgentName.Trim());
             }
@@ -355,6 +360,8 @@ public partial class Admin_LiveMonitoring : MyDataPage
     {
         MyDataPage MyDataPageobj = new MyDataPage();
         FunciotnClass FunciotnClassobj = new FunciotnClass();
+        if (HttpContext.Current.Session["UserId"] == null)
+            return "";
         if (sPause == "P")
         {
             FunciotnClassobj.ExecuteCommand("UPDATE Admin_Extention_Master SET Pause_Ext=1 WHERE Agent_Name = '" + AgentName.Trim().Replace("'", "''") + "'");
