@@ -96,6 +96,7 @@ public partial class CampaignMonitoring : MyDataPage
                 ProcessCount += 1;
             }
         }
+        strProcessName = HttpUtility.JavaScriptStringEncode(Uri.EscapeDataString(strProcessName));
         if (FunctionClassObj.IsDate(From_Date.Text.Trim()))
         {
             Session["StartDate"] = " AND Last_Call_Time >= '" + FunctionClassObj.ConvertMdy(From_Date.Text.Trim()) + " " + Fromhh.SelectedValue + ":" + FromMM.SelectedValue + "'";
