@@ -74,7 +74,7 @@ public partial class Calltransfer1 : MyDataPage
                     strTemp = strTemp + " " + smsTemplate.Substring(ed, ed1 - ed);
                 }
             }
-            if (ed == -1)
+            if (ed == -1 || ed1 == -1)
             {
                 break;
             }
@@ -86,7 +86,7 @@ public partial class Calltransfer1 : MyDataPage
         for (int i = 0; splitArr.Length > i; i++)
         {
             dtMain = FunctionClassObj.GetData("SELECT Field_Name,Control_Type FROM Process_Master WHERE Pid = " + lblprocessid.Text + " AND Field_Name = '" + splitArr[i].Replace("'", "''") + "'");
-            if (dtMain.Rows.Count > 0)
+            if (dtMain.Rows.Count > 0 && dtMaster.Rows.Count > 0)
             {
                 IsMasterValue = true;
                 smsTemplate = smsTemplate.Replace("<<" + dtMain.Rows[0]["Field_Name"].ToString() + ">>", dtMaster.Rows[0][dtMain.Rows[0]["Field_Name"].ToString()].ToString());
@@ -94,19 +94,19 @@ public partial class Calltransfer1 : MyDataPage
             if (!IsMasterValue)
             {
                 dtMain = FunctionClassObj.GetData("SELECT Field_Name,Control_Type FROM Process_Log WHERE Pid =" + lblprocessid.Text + " AND Field_Name = '" + splitArr[i].Replace("'", "''") + "'");
-                if (dtMain.Rows.Count > 0)
+                if (dtMain.Rows.Count > 0 && logdata.Rows.Count > 0)
                 {
                     smsTemplate = smsTemplate.Replace("<<" + dtMain.Rows[0]["Field_Name"].ToString() + ">>", logdata.Rows[0][dtMain.Rows[0]["Field_Name"].ToString()].ToString());
                 }
             }
         }
         //For Dynamic Part
-        for (resplit = 0; resplit < dtMaster.Columns.Count; resplit++)
+        for (resplit = 0; dtMaster.Rows.Count > 0 && resplit < dtMaster.Columns.Count; resplit++)
         {
             smsTemplate = smsTemplate.Replace("<<" + dtMaster.Columns[resplit].ColumnName.ToString() + ">>", dtMaster.Rows[0][dtMaster.Columns[resplit].ColumnName.ToString()].ToString());
         }
 
-        for (resplit = 0; resplit < logdata.Columns.Count; resplit++)
+        for (resplit = 0; logdata.Rows.Count > 0 && resplit < logdata.Columns.Count; resplit++)
         {
             smsTemplate = smsTemplate.Replace("<<" + logdata.Columns[resplit].ColumnName.ToString() + ">>", logdata.Rows[0][logdata.Columns[resplit].ColumnName.ToString()].ToString());
         }
@@ -156,7 +156,7 @@ public partial class Calltransfer1 : MyDataPage
                 if (!IsMasterValue)
                 {
                     dtMain = FunctionClassObj.GetData("SELECT Field_Name,Control_Type FROM Process_Log WHERE Pid =" + lblprocessid.Text + " AND Field_Name = '" + splitArr[i].Replace("'", "''") + "'");
-                    if (dtMain.Rows.Count > 0)
+                    if (dtMain.Rows.Count > 0 && dtLog.Rows.Count > 0)
                     {
                         emailTemplate = emailTemplate.Replace("##" + dtMain.Rows[0]["Field_Name"].ToString() + "##", dtLog.Rows[0][dtMain.Rows[0]["Field_Name"].ToString()].ToString());
                     }
@@ -169,7 +169,7 @@ public partial class Calltransfer1 : MyDataPage
                 emailTemplate = emailTemplate.Replace("##" + dtTemp.Columns[i].ColumnName.ToString() + "##", dtTemp.Rows[0][dtTemp.Columns[i].ColumnName.ToString()].ToString());
             }
 
-            for (int i = 0; i < dtLog.Columns.Count; i++)
+            for (int i = 0; dtLog.Rows.Count > 0 && i < dtLog.Columns.Count; i++)
             {
                 emailTemplate = emailTemplate.Replace("##" + dtLog.Columns[i].ColumnName.ToString() + "##", dtLog.Rows[0][dtLog.Columns[i].ColumnName.ToString()].ToString());
             }
@@ -214,7 +214,7 @@ public partial class Calltransfer1 : MyDataPage
                 base.UpdateCRMState("Manual", lblDialedPhone_No.Text, lblUniqueId.Text, FunctionClassObj.StringToInt(lblCampaignId.Text), "Out");
 
             }
-            if (FunctionClassObj.IsDNCNumber(txtSANOther_Phone_No.Text.Trim(), FunctionClassObj.StringToInt(Session["pid"].ToString())) == false)
+            if (txtSANOther_Phone_No.Text.Trim() != string.Empty && FunctionClassObj.IsDNCNumber(txtSANOther_Phone_No.Text.Trim(), FunctionClassObj.StringToInt(Session["pid"].ToString())) == false)
             {
                 lblDialedPhone_No.Text = FunctionClassObj.StringToPhoneNo(txtSANOther_Phone_No.Text.Trim());
                 base.UpdateCRMState("Manual", lblDialedPhone_No.Text, lblUniqueId.Text, FunctionClassObj.StringToInt(lblCampaignId.Text), "Out");
