@@ -327,7 +327,7 @@ public partial class Calltransfer1 : MyDataPage
         {
             if (Line.Trim() == "")
             {
-                break;
+                continue;
             }
             string[] JavaScriptLine;
             JavaScriptLine = Line.Split('#');
