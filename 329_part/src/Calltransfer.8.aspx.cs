@@ -81,8 +81,8 @@ public partial class Calltransfer1 : MyDataPage
                     else if (controlType == "Check Box")
                     {
                         CheckBox1 = (CheckBox)PlaceHolder_Master.FindControl(Field_Name);
-                        if (CheckBox1 != null && FunctionClassObj.StringToBool(sValue) == "1")
-                            CheckBox1.Checked = true;
+                        if (CheckBox1 != null)
+                            CheckBox1.Checked = FunctionClassObj.StringToBool(sValue) == "1";
                     }
                     else if (controlType == "Date Time Picker")
                     {
@@ -153,7 +153,7 @@ public partial class Calltransfer1 : MyDataPage
                 if (z > 0)
                     sName = sName + " " + Save_Url_Value.Substring(j, z - j);
             }
-            if (j == -1)
+            if (j == -1 || z == -1)
                 break;
             i = z + 2;
         }
@@ -255,11 +255,12 @@ public partial class Calltransfer1 : MyDataPage
         }
 
         Session["smsTemplate"] = Save_Url_Value;
-        ScriptManager.RegisterClientScriptBlock(this, GetType(), "Script123", "window.open('" + Save_Url_Value + "','ScriptSaveURL','height=400,width=500,resizable=yes')", true);
+        ScriptManager.RegisterClientScriptBlock(this, GetType(), "Script123", "window.open('" + HttpUtility.JavaScriptStringEncode(Save_Url_Value) + "','ScriptSaveURL','height=400,width=500,resizable=yes')", true);
     }
     protected void SendSMS()
     {
         DataTable dtTemp1 = FunctionClassObj.GetData("SELECT Template_Master.Template_Text,Template_Master.Max_Length,SMS_Disposition.Other_No,SMS_Disposition.Send_To_Client,SMS_Disposition.Send_To_Branch,SMS_Disposition.Default_No_Field,Other_Field,Other_Field_Value FROM Template_Master JOIN SMS_Disposition ON SMS_Disposition.Template_ID = Template_Master.Template_ID WHERE Call_Status = '" + ddlCallStatus.SelectedItem.Text.Replace("'", "''") + "' AND Pid = " + lblprocessid.Text);
+        dtTemp = dtTemp1.Clone();
         for (int x = 0; x < dtTemp1.Rows.Count; x++)
         {
             try
@@ -273,21 +274,17 @@ public partial class Calltransfer1 : MyDataPage
                     {
                         TextBox txtTemp = (TextBox)Page.FindControl(sEmailControlId);
                         if (txtTemp != null && SOtherValue.ToLower().Trim().Replace("'", "") == txtTemp.Text.ToLower().Trim().Replace("'", ""))
-                            dtTemp = FunctionClassObj.FilterRecords(dtTemp1, "Other_Field_Value='" + SOtherValue + "'");
-                        else
-                            dtTemp = FunctionClassObj.FilterRecords(dtTemp1, "Other_Field_Value='' OR Other_Field_Value IS NULL");
+                            dtTemp.ImportRow(dtTemp1.Rows[x]);
                     }
                     else
                     {
                         DropDownList drpTemp = (DropDownList)Page.FindControl(sEmailControlId);
                         if (drpTemp != null && SOtherValue.ToLower().Trim().Replace("'", "") == drpTemp.SelectedItem.Text.ToLower().Trim().Replace("'", ""))
-                            dtTemp = FunctionClassObj.FilterRecords(dtTemp1, "Other_Field_Value='" + SOtherValue + "'");
-                        else
-                            dtTemp = FunctionClassObj.FilterRecords(dtTemp1, "Other_Field_Value='' OR Other_Field_Value IS NULL");
+                            dtTemp.ImportRow(dtTemp1.Rows[x]);
                     }
                 }
                 else
-                    dtTemp = dtTemp1;
+                    dtTemp.ImportRow(dtTemp1.Rows[x]);
             }
             catch (Exception Ex) { }
         }
@@ -358,21 +355,23 @@ public partial class Calltransfer1 : MyDataPage
         dtTemp = FunctionClassObj.GetData("SELECT Account_Id,Email_Template.Email_Content,Email_Template.Email_Subject,Email_Disposition.Other_Email,Email_Disposition.Send_To_Client,Email_Disposition.Default_Email_Field,Email_Disposition.Send_To_Branch,Other_Field,Other_Field_Value FROM Email_Template JOIN Email_Disposition ON Email_Disposition.Email_Template_ID = Email_Template.Email_Template_ID WHERE Call_Status = '" + ddlCallStatus.SelectedItem.Text.Replace("'", "''") + "' AND Pid = " + lblprocessid.Text);
 
         bool RowMatched = false;
-        for (int x = 0; x < dtTemp.Rows.Count; x++)
+        DataTable dtEmail = dtTemp;
+        dtTemp = dtEmail.Clone();
+        for (int x = 0; x < dtEmail.Rows.Count; x++)
         {
             try
             {
-                string sEmailControlId = dtTemp.Rows[x]["Other_Field"].ToString();
+                string sEmailControlId = dtEmail.Rows[x]["Other_Field"].ToString();
                 if (!string.IsNullOrEmpty(sEmailControlId))
                 {
-                    string SOtherValue = dtTemp.Rows[x]["Other_Field_Value"].ToString();
+                    string SOtherValue = dtEmail.Rows[x]["Other_Field_Value"].ToString();
                     string strControlType = Page.FindControl(sEmailControlId).GetType().ToString();
                     if (strControlType == "System.Web.UI.WebControls.TextBox")
                     {
                         TextBox txtTemp = (TextBox)Page.FindControl(sEmailControlId);
                         if (txtTemp != null && SOtherValue.ToLower().Trim().Replace("'", "") == txtTemp.Text.ToLower().Trim().Replace("'", ""))
                         {
-                            dtTemp = FunctionClassObj.FilterRecords(dtTemp, "Other_Field_Value='" + SOtherValue + "'");
+                            dtTemp.ImportRow(dtEmail.Rows[x]);
                             RowMatched = true;
                         }
                     }
@@ -381,7 +380,7 @@ public partial class Calltransfer1 : MyDataPage
                         DropDownList drpTemp = (DropDownList)Page.FindControl(sEmailControlId);
                         if (drpTemp != null && SOtherValue.ToLower().Trim().Replace("'", "") == drpTemp.SelectedItem.Text.ToLower().Trim().Replace("'", ""))
                         {
-                            dtTemp = FunctionClassObj.FilterRecords(dtTemp, "Other_Field_Value='" + SOtherValue + "'");
+                            dtTemp.ImportRow(dtEmail.Rows[x]);
                             RowMatched = true;
                         }
                     }
@@ -391,7 +390,7 @@ public partial class Calltransfer1 : MyDataPage
             { }
         }
         if (!RowMatched)
-            dtTemp = FunctionClassObj.FilterRecords(dtTemp, "Other_Field_Value='' OR Other_Field_Value IS NULL");
+            dtTemp = FunctionClassObj.FilterRecords(dtEmail, "Other_Field_Value='' OR Other_Field_Value IS NULL");
         
         for (int x = 0; dtTemp.Rows.Count > x; x++)
         {
@@ -452,7 +451,7 @@ public partial class Calltransfer1 : MyDataPage
             TextBox1 = (TextBox)PlaceHolder_Master.FindControl(btn.ID.Substring(4));
 
             if (TextBox1 != null && TextBox1.Text != "")
-                ScriptManager.RegisterClientScriptBlock(this, GetType(), "Open", "window.open('" + TextBox1.Text + "','Hyperlink1','channelmode=yes,resizable=yes,titlebar=yes,scrollbars=yes')", true);
+                ScriptManager.RegisterClientScriptBlock(this, GetType(), "Open", "window.open('" + HttpUtility.JavaScriptStringEncode(TextBox1.Text) + "','Hyperlink1','channelmode=yes,resizable=yes,titlebar=yes,scrollbars=yes')", true);
         }
         catch (Exception Ex)
         {
