@@ -81,7 +81,7 @@ public partial class Calltransfer1 : MyDataPage
 				{
 					ListBox1 = (ListBox)this.PlaceHolder_Master.FindControl(dtMain.Rows[0]["Field_Name"].ToString());
 					if (ListBox1 != null)
-						s = s.Replace("@" + dtMain.Rows[0]["Field_Name"].ToString() + "@", ListBox1.SelectedItem.Text);
+						s = s.Replace("@" + dtMain.Rows[0]["Field_Name"].ToString() + "@", ListBox1.SelectedItem != null ? ListBox1.SelectedItem.Text : "");
 					else
 						s = s.Replace("@" + dtMain.Rows[0]["Field_Name"].ToString() + "@", "");
 				}
@@ -143,7 +143,7 @@ public partial class Calltransfer1 : MyDataPage
 				}
 			}
 		}
-		ScriptManager.RegisterClientScriptBlock(this, GetType(), "Script123", "window.open('../" + s + "','ScriptCustomUrl','height=4,width=5,resizable=yes')", true);
+		ScriptManager.RegisterClientScriptBlock(this, GetType(), "Script123", "window.open('../" + HttpUtility.JavaScriptStringEncode(s) + "','ScriptCustomUrl','height=4,width=5,resizable=yes')", true);
 	
 		
 	}
