@@ -401,7 +401,7 @@ public partial class Calltransfer1 : MyDataPage, System.Web.SessionState.IRequir
                                 TextBox1.ReadOnly = false;
 
                             TextBox1.Width = Control_Width;
-                            TextBox1.MaxLength = 16;
+                            TextBox1.MaxLength = Field_Length;
                             TextBox1.Font.Size = Font_Size;
 
                             if (dtProcessMaster_Act.Rows.Count > 0 && tableType == "Master")
@@ -431,9 +431,9 @@ public partial class Calltransfer1 : MyDataPage, System.Web.SessionState.IRequir
                             Editor Editor1 = new Editor();
                             Editor1.ID = Field_Name;
                             if (Agent_Editable == false)
-                                Editor1.Enabled = true;
-                            else
                                 Editor1.Enabled = false;
+                            else
+                                Editor1.Enabled = true;
                             Editor1.Width = Control_Width;
                             Editor1.Height = 250;
 
