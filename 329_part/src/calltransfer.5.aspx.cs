@@ -284,7 +284,7 @@ public partial class Calltransfer1 : MyDataPage, IRequiresSessionState
             bool allow_null = Convert.ToBoolean(paraDt.Rows[dr]["allow_null"].ToString());
 
 
-            if (PlaceHolder_Master.ID == "PlaceHolder_Master" && !allow_null)
+            if (paraPlaceHolder.ID == "PlaceHolder_Master" && !allow_null)
             {
                 DataTable dtGroupName = FunctionClassObj.GetData("SELECT DISTINCT Process_Master.Group_Name,Combobox_Values,Validation_Value,Default_Open G_Open,GroupName.Field_Name FROM Process_Master LEFT JOIN GroupName ON GroupName.Group_Name =  Process_Master.Group_Name AND GroupName.Pid = Process_Master.Pid WHERE Process_Master.Pid = " + lblprocessid.Text + " AND Process_Master.Group_Name = '" + SqlEscape(strGroupName) + "'");
                 if (dtGroupName.Rows.Count > 0)
