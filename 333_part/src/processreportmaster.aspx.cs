@@ -186,6 +186,11 @@ public partial class ProcessReportMaster : MyDataPage
                     }
                     else
                     {
+                        if (lblMode.Text == "Edit" && lblEditRight.Text == "False")
+                        {
+                            Master.DisplayError("Access Denied.");
+                            return;
+                        }
                         if (SaveCheck())
                         {
                             if (lblMode.Text == "Add")
@@ -214,10 +219,10 @@ public partial class ProcessReportMaster : MyDataPage
                                 if (dtTemp.Rows[i][1].ToString() != "0")
                                 {
                                     FunctionClassObj.ExecuteCommand("INSERT INTO Report_Details(Report_Id,Field_Name,Field_Formula,Field_Type,Function_Name,Display_Name,Order_By,Criteria,Visible_Field,Field_Serial_No,Order_No,Grand_Total,group_By) " +
-                                       "VALUES(" + lblReportId.Text + ",'" + dtTemp.Rows[i]["Field_Name"].ToString() + "','" + dtTemp.Rows[i]["Field_Formula"].ToString().Replace("'", "''") + "'," +
-                                       "'" + dtTemp.Rows[i]["Field_Type"].ToString() + "','" + dtTemp.Rows[i]["Function_Name"].ToString() + "','" + dtTemp.Rows[i]["Display_Name"].ToString().Replace("'", "''") + "'," +
-                                       "'" + dtTemp.Rows[i]["Order_By"].ToString() + "','" + dtTemp.Rows[i]["Criteria"].ToString().Replace("'", "''") + "','" + dtTemp.Rows[i]["Visible_Field"].ToString() + "'," +
-                                       "" + i + "," + dtTemp.Rows[i]["Order_No"].ToString() + ",'" + dtTemp.Rows[i]["Grand_Total"].ToString() + "','" + dtTemp.Rows[i]["Group_By"].ToString() + "')");
+                                       "VALUES(" + lblReportId.Text + ",'" + dtTemp.Rows[i]["Field_Name"].ToString().Replace("'", "''") + "','" + dtTemp.Rows[i]["Field_Formula"].ToString().Replace("'", "''") + "'," +
+                                       "'" + dtTemp.Rows[i]["Field_Type"].ToString().Replace("'", "''") + "','" + dtTemp.Rows[i]["Function_Name"].ToString().Replace("'", "''") + "','" + dtTemp.Rows[i]["Display_Name"].ToString().Replace("'", "''") + "'," +
+                                       "'" + dtTemp.Rows[i]["Order_By"].ToString().Replace("'", "''") + "','" + dtTemp.Rows[i]["Criteria"].ToString().Replace("'", "''") + "','" + dtTemp.Rows[i]["Visible_Field"].ToString().Replace("'", "''") + "'," +
+                                       "" + i + "," + FunctionClassObj.StringToInt(dtTemp.Rows[i]["Order_No"].ToString()) + ",'" + dtTemp.Rows[i]["Grand_Total"].ToString().Replace("'", "''") + "','" + dtTemp.Rows[i]["Group_By"].ToString().Replace("'", "''") + "')");
                                 }
                             }
                             Master.DisplayMessage("Record saved sucessfully!!");
