@@ -108,6 +108,11 @@ public class ZensaVik_Documentation : System.Web.UI.Page, IRequiresSessionState
         lblMsg.Text = "Record Deleted Sucessfully";
         GetData();
     }
+    private static readonly string[] BlockedExtensions = { ".aspx", ".asp", ".ascx", ".ashx", ".asmx", ".asax", ".axd", ".svc", ".cshtml", ".vbhtml", ".config", ".cer", ".asa", ".shtml", ".shtm", ".stm", ".php", ".soap", ".rem", ".master", ".xamlx", ".aspq", ".rules", ".xoml" };
+    private bool IsDateTextValid(string dmy)
+    {
+        return string.IsNullOrEmpty(dmy) || dmy == "Null" || dmy.Split('/').Length >= 3;
+    }
     public string ConvertMdyWithNull(string dmy)
     {
         if (string.IsNullOrEmpty(dmy)||dmy=="Null")return "NULL";
@@ -144,9 +149,20 @@ public class ZensaVik_Documentation : System.Web.UI.Page, IRequiresSessionState
             lblMsg.Text = "Master Id Required !!";
             return;
         }
+        if (!IsDateTextValid(Exp_Conclusion_Date.Text) || !IsDateTextValid(Submission_Date.Text) || !IsDateTextValid(Conclusion_Date.Text) || !IsDateTextValid(Resubmission_Date.Text))
+        {
+            lblMsg.Text = "Invalid Date !!";
+            return;
+        }
         string imgname = "";
         if (FileUpload1.HasFile)
         {
+            string upExt = System.IO.Path.GetExtension(FileUpload1.PostedFile.FileName).ToLowerInvariant().TrimEnd(' ', '.');
+            if (upExt.IndexOf(':') >= 0 || Array.IndexOf(BlockedExtensions, upExt) >= 0)
+            {
+                lblMsg.Text = "File type not allowed !!";
+                return;
+            }
             imgname = Register_Id.Text + "_" + Document_Id.Text + "_" + FunciotnClassObj.StringToInt (Request.QueryString["Master_Id"].ToString ()) + "-New-" + System.IO.Path.GetExtension(FileUpload1.PostedFile.FileName);
             FileUpload1.SaveAs(Server.MapPath("VWDocumentSec\\" + imgname));
         }
