@@ -161,9 +161,9 @@ public partial class CallTransfer : MyDataPage
                         strURL = strURL.Replace("@agent_name@", Session["Agent_Name"].ToString());
                         if (dataTableMaster.Rows.Count > 0)
                         {
-                            for (int intColumnCount = 0; intColumnCount < dtProcessMaster_Act.Columns.Count; intColumnCount++)
+                            for (int intColumnCount = 0; intColumnCount < dataTableMaster.Columns.Count; intColumnCount++)
                             {
-                                strURL = strURL.Replace("@" + dtProcessMaster.Columns[intColumnCount].ColumnName.ToLower() + "@", dtProcessMaster.Rows[0][dtProcessMaster.Columns[intColumnCount]].ToString());
+                                strURL = strURL.Replace("@" + dataTableMaster.Columns[intColumnCount].ColumnName.ToLower() + "@", dataTableMaster.Rows[0][dataTableMaster.Columns[intColumnCount]].ToString());
                             }
                         }
                         myFrame.Attributes.Remove("src");
@@ -253,7 +253,7 @@ public partial class CallTransfer : MyDataPage
                                 }
                                 BindDropDown(ref DropDownList1, strCV);
 
-                                if (selectedValue != "")
+                                if (selectedValue != "" && DropDownList1.Items.FindByValue(selectedValue) != null)
                                 {
                                     DropDownList1.SelectedValue = selectedValue;
                                 }
@@ -314,9 +314,9 @@ public partial class CallTransfer : MyDataPage
                         else if (controlType == "Check Box")
                         {
                             CheckBox1 = (CheckBox)PlaceHolder_Master.FindControl(tempField);
-                            if (CheckBox1 != null && FunctionClassObj.StringToBool(tempValue) == "1")
+                            if (CheckBox1 != null)
                             {
-                                CheckBox1.Checked = true;
+                                CheckBox1.Checked = FunctionClassObj.StringToBool(tempValue) == "1";
                             }
                         }
                         else if (controlType == "Date Time Picker")
@@ -397,9 +397,9 @@ public partial class CallTransfer : MyDataPage
             strURL = strURL.Replace("@agent_name@", Session["Agent_Name"].ToString());
             if (dt.Rows.Count > 0)
             {
-                for (int intColumnCount = 0; intColumnCount < dtProcessMaster_Act.Columns.Count; intColumnCount++)
+                for (int intColumnCount = 0; intColumnCount < dt.Columns.Count; intColumnCount++)
                 {
-                    strURL = strURL.Replace("@" + dtProcessMaster.Columns[intColumnCount].ColumnName.ToLower() + "@", dtProcessMaster.Rows[0][dtProcessMaster.Columns[intColumnCount]].ToString());
+                    strURL = strURL.Replace("@" + dt.Columns[intColumnCount].ColumnName.ToLower() + "@", dt.Rows[0][dt.Columns[intColumnCount]].ToString());
                 }
             }
             myFrame.Attributes.Remove("src");
