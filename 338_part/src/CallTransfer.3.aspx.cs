@@ -53,7 +53,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
         }
 
 
-        ScriptManager.RegisterClientScriptBlock(this, GetType(), "Script12345", "window.open('EMail.aspx?ProcessId=" + lblprocessid.Text + "&EmailId=" + emailId + "','SendEmail','height=500,width=700,resizable=yes')", true);
+        ScriptManager.RegisterClientScriptBlock(this, GetType(), "Script12345", "window.open('EMail.aspx?ProcessId=" + lblprocessid.Text + "&EmailId=" + HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(emailId)) + "','SendEmail','height=500,width=700,resizable=yes')", true);
         ScriptManager.RegisterClientScriptBlock(this, GetType(), "email", "ShowHide();", true);
     }
 
@@ -292,7 +292,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
                 }
             }
 
-            if (iQ == -1)
+            if (iQ == -1 || jQ == -1)
             {
                 break;
             }
@@ -387,7 +387,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
                 if (flag == false)
                 {
                     dtMain = FunctionClassObj.GetData("SELECT Field_Name,Control_Type FROM Process_Log WHERE Pid = " + SqlNumber(lblprocessid.Text) + " AND Field_Name = '" + EscapeSqlText(arrFieldName[i]) + "'");
-                    if (dtMain.Rows.Count > 0)
+                    if (dtMain.Rows.Count > 0 && dtLogData.Rows.Count > 0)
                     {
                         emailTemplate = emailTemplate.Replace("##" + dtMain.Rows[0]["Field_Name"].ToString() + "##", dtLogData.Rows[0][dtMain.Rows[0]["Field_Name"].ToString()].ToString());
                     }
@@ -399,7 +399,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
                 emailTemplate = emailTemplate.Replace("##" + dt.Columns[i].ColumnName.ToString() + "##", dt.Rows[0][dt.Columns[i].ColumnName.ToString()].ToString());
             }
 
-            for (int i = 0; i < dtLogData.Columns.Count; i++)
+            for (int i = 0; dtLogData.Rows.Count > 0 && i < dtLogData.Columns.Count; i++)
             {
                 emailTemplate = emailTemplate.Replace("##" + dtLogData.Columns[i].ColumnName.ToString() + "##", dtLogData.Rows[0][dtLogData.Columns[i].ColumnName.ToString()].ToString());
             }
