@@ -42,7 +42,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
                     Get_String = Get_String + " " + l_url.Substring(l_astr_pos, l_next_pos - l_astr_pos);
                 }
             }
-            if (l_astr_pos == -1)
+            if (l_astr_pos == -1 || l_next_pos == -1)
             {
                 break;
             }
@@ -54,7 +54,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
         {
             blnIsFound = false;
             // *** Fetch Control Type *** 
-            dtMain = FunctionClassObj.GetData("SELECT Field_Name,Control_Type FROM Process_Master WHERE Pid = " + lblprocessid.Text + " AND Field_Name = '" + Strarr[k] + "'");
+            dtMain = FunctionClassObj.GetData("SELECT Field_Name,Control_Type FROM Process_Master WHERE Pid = " + lblprocessid.Text + " AND Field_Name = '" + Strarr[k].Replace("'", "''") + "'");
             if (dtMain.Rows.Count > 0)
             {
                 blnIsFound = true;
@@ -122,7 +122,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
             }
             if (!blnIsFound)
             {
-                dtMain = FunctionClassObj.GetData("SELECT Field_Name,Control_Type FROM Process_Log WHERE Pid = " + lblprocessid.Text + " AND Field_Name = '" + Strarr[k] + "'");
+                dtMain = FunctionClassObj.GetData("SELECT Field_Name,Control_Type FROM Process_Log WHERE Pid = " + lblprocessid.Text + " AND Field_Name = '" + Strarr[k].Replace("'", "''") + "'");
 
                 if (dtMain.Rows.Count > 0)
                 {
@@ -192,7 +192,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
         }
         // *** Pop-up URL *** 
         Session["smsTemplate"] = l_url;
-        ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "Script123", "window.open('" + l_url + "','ScriptSaveURL','height=400,width=500,resizable=yes')", true);
+        ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "Script123", "window.open('" + HttpUtility.JavaScriptStringEncode(l_url) + "','ScriptSaveURL','height=400,width=500,resizable=yes')", true);
     }
 
     //RandomNo
@@ -244,7 +244,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
         }
 
         DataTable dt_UniqueFields = FunctionClassObj.GetData("SELECT Field_Name FROM Process_Master WHERE Add_In_Wave_File=1 AND PID=" + Convert.ToString(Session["pid"]));
-        for (int i = 0; dt_UniqueFields.Rows.Count > i; i++)
+        for (int i = 0; dtProcessMaster_Act.Rows.Count > 0 && dt_UniqueFields.Rows.Count > i; i++)
         {
             if (dtProcessMaster_Act.Rows[0][dt_UniqueFields.Rows[i]["Field_Name"].ToString()].ToString() != "")
             {
