@@ -33,9 +33,9 @@ public partial class CallTransfer : MyDataPage, IRequiresSessionState {
             }
             else {
                 int Team_LeaderId = FunctionClassObj.ExecuteScalar("SELECT Team_Leader_Id FROM Admin_Agent_Master WHERE Agent_Name='" + lblagentName.Text + "'");
-                sqlStr = "IF NOT Exists(SELECT Log_Id FROM Process_" + lblprocessid.Text + "_Log WHERE Phone_No = '" + SqlLiteral(Phone_No.Text) + "' AND Start_Time = '" + lblstartTime.Text.Trim() + "' AND Agent_Name = '" + lblagentName.Text.Trim() + "') BEGIN INSERT INTO Process_" + lblprocessid.Text + "_Log (LastIVRDigits,DID_No,Call_Log_Attempt,Master_Id,Phone_No,Extention_No,Agent_Name,Start_Time,Pick_Time,End_Time,CallType,CallStatus,SAN_Sub_Disposition,Campaign_Id,Team_Leader_Id,Duration,Callback_Set_Time,SAN_Transfer_To,SAN_Transfer_No";
+                sqlStr = "IF NOT Exists(SELECT Log_Id FROM Process_" + lblprocessid.Text + "_Log WHERE Phone_No = '" + SqlLiteral(FunctionClassObj.StringToPhoneNo(lblDialedPhone_No.Text.Trim())) + "' AND Start_Time = '" + lblstartTime.Text.Trim() + "' AND Agent_Name = '" + lblagentName.Text.Trim() + "') BEGIN INSERT INTO Process_" + lblprocessid.Text + "_Log (LastIVRDigits,DID_No,Call_Log_Attempt,Master_Id,Phone_No,Extention_No,Agent_Name,Start_Time,Pick_Time,End_Time,CallType,CallStatus,SAN_Sub_Disposition,Campaign_Id,Team_Leader_Id,Duration,Callback_Set_Time,SAN_Transfer_To,SAN_Transfer_No";
                 sqlStr1 = "VALUES('" + SqlLiteral(IVRDigits.Text) + "','" + DID_No.Text.Replace("'", "").Trim() + "'," + FunctionClassObj.StringToInt(Call_Log_Attempt.Text) + "," + FunctionClassObj.StringToInt(Master_Id.Text) + ",'" + SqlLiteral(FunctionClassObj.StringToPhoneNo(lblDialedPhone_No.Text.Trim())) + "','" + SqlLiteral(txtExtensionNo.Text) + "','" + lblagentName.Text + "','" + lblstartTime.Text + "'," ;
-                if (lblstartTime.Text.ToString() == lblPickTime.Text.ToString()) sqlStr1 += "NULL";
+                if (lblstartTime.Text.ToString() == lblPickTime.Text.ToString() || lblPickTime.Text == "") sqlStr1 += "NULL";
                 else sqlStr1 += "'" + lblPickTime.Text + "'";
                 string DateTimeNowStatement = "";
                 DateTimeNowStatement = FunctionClassObj.ExecuteScalarString("SELECT CONVERT(Varchar,CASE WHEN CRM_State = 'Wrapup' THEN State_Time ELSE GETDATE() END,101) +' ' + CONVERT(Varchar,CASE WHEN CRM_State = 'Wrapup' THEN State_Time ELSE GETDATE() END,108)  FROM Admin_Extention_Master WHERE Extention_No = '" + SqlLiteral(txtExtensionNo.Text) + "'");
@@ -54,7 +54,7 @@ public partial class CallTransfer : MyDataPage, IRequiresSessionState {
                 paraFieldName = paraDt.Rows[i]["Field_Name"].ToString();
                 paraFieldType = paraDt.Rows[i]["Field_Type"].ToString();
                 paraControlType = paraDt.Rows[i]["Control_Type"].ToString();
-                if (paraControlType != "I-Frame") {
+                if (paraControlType != "I-Frame" && paraControlType != "Hyper Link") {
                     sqlStr = sqlStr + ",[" + paraFieldName + "]";
                     sqlStr1 = sqlStr1 + ",";
                 }
@@ -165,7 +165,7 @@ public partial class CallTransfer : MyDataPage, IRequiresSessionState {
                 else sqlStr1 = sqlStr1 + "," + HangupCauseCode;
 
                 sqlStr2 = sqlStr + ")" + sqlStr1 + ")";
-                lblLogId.Text = FunctionClassObj.ExecuteScalarString(sqlStr2 + ";SELECT SCOPE_IDENTITY() END ELSE SELECT Log_Id FROM Process_" + lblprocessid.Text + "_Log WHERE Phone_No = '" + SqlLiteral(Phone_No.Text) + "' AND Start_Time = '" + lblstartTime.Text.Trim() + "'");
+                lblLogId.Text = FunctionClassObj.ExecuteScalarString(sqlStr2 + ";SELECT SCOPE_IDENTITY() END ELSE SELECT Log_Id FROM Process_" + lblprocessid.Text + "_Log WHERE Phone_No = '" + SqlLiteral(FunctionClassObj.StringToPhoneNo(lblDialedPhone_No.Text.Trim())) + "' AND Start_Time = '" + lblstartTime.Text.Trim() + "'");
             }
             else {
                 sqlStr2 = sqlStr + ")" + sqlStr1 + ")";
@@ -194,7 +194,7 @@ public partial class CallTransfer : MyDataPage, IRequiresSessionState {
                 else if (paraControlType == "Text Box") {
                     TextBox1 = (TextBox)paraPlaceHolder.FindControl(paraFieldName);
                     if (TextBox1 != null) {
-                        if (paraFieldType == "Varchar" || paraFieldType == "EMail")
+                        if (paraFieldType == "Varchar" || paraFieldType == "EMail" || paraFieldType == "Text")
                             sqlStr = sqlStr + "[" + paraFieldName + "] = '" + TextBox1.Text.Replace("'", "") + "'";
                         else if (paraFieldType.ToLower() == "nvarchar")
                             sqlStr = sqlStr + "[" + paraFieldName + "] = N'" + TextBox1.Text.Replace("'", "") + "'";
@@ -285,7 +285,7 @@ public partial class CallTransfer : MyDataPage, IRequiresSessionState {
                 FunctionClassObj.ExecuteCommand(sqlStr);
             }
         }
-        if (string.IsNullOrEmpty(Master_Id.Text)) Master_Id.Text = FunctionClassObj.ExecuteScalarString("SELECT Master_Id FROM Process_" + lblprocessid.Text + "_Master WHERE Phone_No = '" + Phone_No.Text.Trim().Replace("'", "") + "'");
+        if (string.IsNullOrEmpty(Master_Id.Text)) Master_Id.Text = FunctionClassObj.ExecuteScalarString("SELECT Master_Id FROM Process_" + lblprocessid.Text + "_Master WHERE Phone_No = '" + SqlLiteral(FunctionClassObj.StringToPhoneNo(Phone_No.Text.Trim())) + "'");
     }
 
     private static string SqlLiteral(string value) {
