@@ -123,7 +123,7 @@ public partial class CallTransfer : MyDataPage
             TextBox1 = (TextBox)PlaceHolder_Master.FindControl(Open.ID.Substring(4));
             if (TextBox1 != null && TextBox1.Text != "")
             {
-                System.Web.UI.ScriptManager.RegisterClientScriptBlock(Page, GetType(), "Open", "window.open('" + TextBox1.Text + "','Hyperlink1','channelmode=yes,resizable=yes,titlebar=yes,scrollbars=yes')", true);
+                System.Web.UI.ScriptManager.RegisterClientScriptBlock(Page, GetType(), "Open", "window.open('" + HttpUtility.JavaScriptStringEncode(TextBox1.Text) + "','Hyperlink1','channelmode=yes,resizable=yes,titlebar=yes,scrollbars=yes')", true);
             }
         }
         catch (Exception ex)
