@@ -58,7 +58,7 @@ public partial class CallTransfer : MyDataPage
                 lblDialedPhone_No.Text = Call_Conf.SelectedValue;
                 UpdateCRMState("Manual", lblDialedPhone_No.Text, lblUniqueId.Text, FunctionClassObj.StringToInt(lblCampaignId.Text), "Out");
             }
-            if (!FunctionClassObj.IsDNCNumber(txtSANOther_Phone_No.Text.Trim(), FunctionClassObj.StringToInt(Session["pid"].ToString())))
+            if (txtSANOther_Phone_No.Text.Trim() != string.Empty && !FunctionClassObj.IsDNCNumber(txtSANOther_Phone_No.Text.Trim(), FunctionClassObj.StringToInt(Session["pid"].ToString())))
             {
                 lblDialedPhone_No.Text = FunctionClassObj.StringToPhoneNo(txtSANOther_Phone_No.Text.Trim());
                 UpdateCRMState("Manual", lblDialedPhone_No.Text, lblUniqueId.Text, FunctionClassObj.StringToInt(lblCampaignId.Text), "Out");
@@ -240,7 +240,7 @@ public partial class CallTransfer : MyDataPage
                     sTemp = sTemp + " " + Replace_Text.Substring(tStart, tEnd - tStart);
                 }
             }
-            if (tStart == -1)
+            if (tStart == -1 || tEnd == -1)
                 break; //this will stop while loop
             iNextCharStart = tEnd + 2;
         }
@@ -383,7 +383,7 @@ public partial class CallTransfer : MyDataPage
                 }
             }
         }
-        ScriptManager.RegisterClientScriptBlock(Page, this.GetType(), "Script123", "window.open('" + Replace_Text + "','ScriptSaveURL','height=400,width=500,resizable=yes')", true);
+        ScriptManager.RegisterClientScriptBlock(Page, this.GetType(), "Script123", "window.open('" + HttpUtility.JavaScriptStringEncode(Replace_Text) + "','ScriptSaveURL','height=400,width=500,resizable=yes')", true);
     }
 
     protected void ExecuteCustomURL(string url)
@@ -401,6 +401,6 @@ public partial class CallTransfer : MyDataPage
         {
             Replace_Text = Replace_Text.Replace("##" + col.ColumnName + "##", dtll.Rows[0][col.ColumnName].ToString());
         }
-        ScriptManager.RegisterClientScriptBlock(Page, this.GetType(), "Script123", "window.open('" + Replace_Text + "','ScriptCustomUrl','height=400,width=500,resizable=yes')", true);
+        ScriptManager.RegisterClientScriptBlock(Page, this.GetType(), "Script123", "window.open('" + HttpUtility.JavaScriptStringEncode(Replace_Text) + "','ScriptCustomUrl','height=400,width=500,resizable=yes')", true);
     }
 }
