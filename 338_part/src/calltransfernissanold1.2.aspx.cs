@@ -1176,11 +1176,11 @@ public partial class CallTransfer : MyDataPage
                                                     {
                                                         if (t1[2] == "PM")
                                                         {
-                                                            t2[0] = (FunctionClassObj.StringToInt(t2[0]) + 12).ToString();
+                                                            t2[0] = (FunctionClassObj.StringToInt(t2[0]) % 12 + 12).ToString();
                                                         }
-                                                        else if (t2[0].Length == 1)
+                                                        else
                                                         {
-                                                            t2[0] = "0" + t2[0];
+                                                            t2[0] = (FunctionClassObj.StringToInt(t2[0]) % 12).ToString("00");
                                                         }
                                                     }
                                                     hh = t2[0];
@@ -1218,6 +1218,14 @@ public partial class CallTransfer : MyDataPage
                                                 String[] t2 = t1[1].Split(':');
                                                 if (t2.Length > 1)
                                                 {
+                                                    if (t1.Length == 3)
+                                                    {
+                                                        t2[0] = (FunctionClassObj.StringToInt(t2[0]) % 12 + (t1[2] == "PM" ? 12 : 0)).ToString("00");
+                                                    }
+                                                    else if (t2[0].Length == 1)
+                                                    {
+                                                        t2[0] = "0" + t2[0];
+                                                    }
                                                     hh = t2[0];
                                                     mm = t2[1];
                                                 }
@@ -1298,7 +1306,7 @@ public partial class CallTransfer : MyDataPage
                         #endregion
                         #endregion
                         #region Requried
-                        if (Allow_NULL == false)
+                        if (Allow_NULL == false && Control_Type != "Label" && Control_Type != "Hyper Link" && Control_Type != "I-Frame")
                         {
                             
                             RequiredFieldValidator RequiredFieldValidator1 = new RequiredFieldValidator();
