@@ -184,7 +184,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
                         Session["SrNo"] = lblSrNo.Text = FunctionClassObj.ExecuteScalarString("SELECT SRNO FROM Campaign_" + lblprocessid.Text + "_Mapping WHERE CUSTOMER_ID=" + FunctionClassObj.StringToInt(Master_Id.Text));
                     }
 
-                    if (lblSrNo.Text != "")
+                    if (lblSrNo.Text == "")
                     {
                         Session["SrNo"] = lblSrNo.Text = FunctionClassObj.getCampaignSrNo(FunctionClassObj.StringToInt(Master_Id.Text), FunctionClassObj.StringToInt(lblprocessid.Text), FunctionClassObj.StringToInt(lblCampaignId.Text), 1).ToString();
                     }
