@@ -52,7 +52,7 @@ public partial class CallTransfer : MyDataPage
                 DropDownList1.Focus();
                 return false;
             }
-            TextBox1 = (TextBox)Page.FindControl("FirstName");
+            TextBox1 = (TextBox)Page.FindControl("First_Name");
             if (TextBox1 != null && string.IsNullOrEmpty(TextBox1.Text))
             {
                 DisplayMessage("First name required.");
@@ -294,7 +294,7 @@ public partial class CallTransfer : MyDataPage
             bool agentEditable = Convert.ToBoolean(paraDt.Rows[i]["Agent_Editable"].ToString());
             bool allowNull = Convert.ToBoolean(paraDt.Rows[i]["allow_null"].ToString());
 
-            if (PlaceHolder_Master.ID == "PlaceHolder_Master" && !(allowNull))
+            if (paraPlaceHolder.ID == "PlaceHolder_Master" && !(allowNull))
             {
                 DataTable dt = FunctionClassObj.GetData("SELECT DISTINCT Process_Master.Group_Name,Combobox_Values,Validation_Value,Default_Open G_Open,GroupName.Field_Name FROM Process_Master LEFT JOIN GroupName ON GroupName.Group_Name =  Process_Master.Group_Name AND GroupName.Pid = Process_Master.Pid WHERE Process_Master.Pid = " + lblprocessid.Text + " AND Process_Master.Group_Name = '" + strGroupName.Replace("'", "''") + "'");
                 if (dt.Rows.Count > 0)
