@@ -70,7 +70,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
                             if (this.SubDispositionTable == "Drabetix_Connect_SubDispositionTable")
                             {
                                 FunctionClassObj.BindDropDown(ref ddFunctional_Responsible, "SELECT DISTINCT Functional_Responsible,Functional_Responsible FROM " + SubDispositionTable + " WHERE Sub_Disposition='" + ddSub_Disposition.SelectedValue.Replace("'", "''") + "' AND  Main_Disposition = '" + ddMain_Disposition.SelectedValue.Replace("'", "''") + "' AND Group_Disposition = '" + ddGroup_Disposition.SelectedValue.Replace("'", "''") + "' ORDER BY 1");
-                                this.DisplayMessage("SELECT DISTINCT Functional_Responsible, Functional_Responsible FROM " + SubDispositionTable + " WHERE Sub_Disposition = '" + ddSub_Disposition.SelectedValue + "' AND  Main_Disposition = '" + ddMain_Disposition.SelectedValue + "' AND Group_Disposition = '" + ddGroup_Disposition.SelectedValue + "' ORDER BY 1");
+                                this.Trace.Write("CallTransfer", "SELECT DISTINCT Functional_Responsible, Functional_Responsible FROM " + SubDispositionTable + " WHERE Sub_Disposition = '" + ddSub_Disposition.SelectedValue + "' AND  Main_Disposition = '" + ddMain_Disposition.SelectedValue + "' AND Group_Disposition = '" + ddGroup_Disposition.SelectedValue + "' ORDER BY 1");
 
                             }
                             else
