@@ -118,6 +118,12 @@ public partial class CallTransfer : MyDataPage
         if (!string.IsNullOrEmpty(lblCampaignId.Text))
         {
             dtProcess = FunctionClassObj.GetData("SELECT Allow_NewLead_Button,Hide_Branch_At_Agent,Process_Name,Script_Id,Agent_Mapping,Enable_CallStatus,Font_Size,no_of_master_column,no_of_log_column,Enable_CallStatus,Callback_AgentMapping,Callback_FromAnyCampaign,Agent_Dialing,Disposition_Script,Save_Script,Dial_Randomly,Edit_PhoneNo,Dial_Option,Enable_Last_Campaign_Save,Auto_Save,Auto_Save_Time_Interval,Default_Disposition,Allow_Set_Callback,Enable_Attachment_Master,Save_URL,Hide_Phone_No,Allow_Edit_Once_Only,Allow_Set_DNC,Show_Process_Script_Automatic,Heading_Text_Align,Check_Callback_On_Preview,Mask_Email_Id FROM Process JOIN Campaign_Master on Process.pid = Campaign_Master.Process_Id WHERE Process.Pid = " + lblprocessid.Text + " AND Campaign_Id = " + lblCampaignId.Text + "");
+            if (dtProcess == null || dtProcess.Rows.Count == 0)
+            {
+                this.ShowError.Visible = true;
+                this.ErrorMessage.Text = "Process Not Found !! ";
+                return;
+            }
             Enable_Dial = Convert.ToBoolean(FunctionClassObj.ExecuteScalar("Select ISNULL(Enable_Dial,0) From Campaign_Master Where Process_Id=" + lblprocessid.Text + " AND Campaign_Id =" + lblCampaignId.Text + ""));
             Hide_Phone_No.Checked = Convert.ToBoolean(dtProcess.Rows[0]["Hide_Phone_No"].ToString());
             Mask_Email_Id.Checked = Convert.ToBoolean(dtProcess.Rows[0]["Mask_Email_Id"].ToString());
@@ -158,7 +164,7 @@ public partial class CallTransfer : MyDataPage
                 Phone_No.ReadOnly = true;
             }
         }
-        if (dtProcess.Rows.Count > 0)
+        if (dtProcess != null && dtProcess.Rows.Count > 0)
         {
             this.lblProcessName.Text = dtProcess.Rows[0]["Process_Name"].ToString();
         }
@@ -635,6 +641,7 @@ public partial class CallTransfer : MyDataPage
                         if (!string.IsNullOrEmpty(Phone_No.Text) && FunctionClassObj.IsDNDNumber(Phone_No.Text, FunctionClassObj.StringToInt(Session["pid"].ToString())))
                         {
                             FunctionClassObj.ExecuteCommand("UPDATE Campaign_" + lblprocessid.Text + "_Mapping SET Dialed = 'True',No_Of_Attempts = (ISNULL(No_Of_Attempts,0) + 1) WHERE SrNo = " + dtProgressivedialing.Rows[0]["SrNo"].ToString());
+                            Phone_No.Text = string.Empty;
                         }
                         else
                         {
