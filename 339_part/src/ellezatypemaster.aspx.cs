@@ -231,6 +231,7 @@ public partial class ellezatypemaster : MyDataPage
                 if (lblMode.Text == "Add")
                 {
                     FunctionClassObj.ExecuteCommand("INSERT INTO " + TableName + " (pid,card_type,annual_fee,rec_name) Values('" + ID + "','" + txtCard_Type.Text.Replace("'", "''") + "','" + txtAnnual_Fee.Text.Replace("'", "''")+ "','" + txtRecording_File_Name.Text.Replace("'", "''") + "')");                     
+                    lblID.Text = Convert.ToString(FunctionClassObj.ExecuteScalar("SELECT id FROM " + TableName + " WHERE card_type = '" + txtCard_Type.Text.Replace("'", "''") + "' and pid = '" + ID + "'"));
                     AddUserLog("fensanor_card_type_master,process name-" + ID + ",card Type-" + txtCard_Type.Text + " Added.");
                 }
                 else
