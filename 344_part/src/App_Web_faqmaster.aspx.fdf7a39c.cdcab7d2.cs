@@ -168,6 +168,11 @@ public class ScriptMaster : MyDataPage
                     {
                         return;
                     }
+                    if (lblMode.Text == "Edit" && lblEditRight.Text == "False")
+                    {
+                        Master.DisplayError("Access Denied.");
+                        return;
+                    }
                     if (!SaveCheck())
                         return;
                     #region AddEditMode
