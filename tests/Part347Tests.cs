@@ -17,6 +17,21 @@ public class Part347Tests
     }
 
     [Fact]
+    public void AddedGroupIsSavedFromTheRightsTab()
+    {
+        var name = "Group" + Guid.NewGuid().ToString("N")[..8];
+        var site = Part043Tests.SignedInAdmin();
+        site.Get("Admin/GroupRights.aspx");
+        site.PostBack(new() { [Part043Tests.P + "imgBtnAdd.x"] = "1", [Part043Tests.P + "imgBtnAdd.y"] = "1" });
+        site.PostBack(new() { ["__EVENTARGUMENT"] = "1" }, Part043Tests.P + "TabContainer1");
+        site.PostBack(new() { [Part043Tests.P + "User_Group"] = name, [Part043Tests.P + "gvUserRights$ctl02$Form_Open"] = "on", [Part043Tests.P + "imgBtnSave.x"] = "1", [Part043Tests.P + "imgBtnSave.y"] = "1" });
+        Assert.Contains("Record saved successfully.", site.Html);
+        var group = Site.Scalar("SELECT Group_Id FROM User_Mastre_Group_Rights WHERE Group_Name = @n", new SqlParameter("@n", name));
+        Assert.NotNull(group);
+        Assert.Equal(1, Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM User_Rights_Group_Rights WHERE Group_Id = @g AND Form_Open = 'True'", new SqlParameter("@g", group))));
+    }
+
+    [Fact]
     public void InsertRightNeedsOpenRight()
     {
         var site = Part043Tests.SignedInAdmin();

@@ -247,7 +247,7 @@ public partial class Admin_GroupRights :MyDataPage
                     return;
                 }
 
-                if (TabContainer1.ActiveTabIndex == 0 || Copy_Group.Checked == true)
+                if (TabContainer1.ActiveTabIndex == 0 || Copy_Group.Checked == true || lblMode.Text == "Add")
                 {
                     if (lblMode.Text == "Add")
 
