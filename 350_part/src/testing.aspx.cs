@@ -56,11 +56,11 @@ public partial class testing : MyDataPage
             Chilkat.HttpResponse resp = null;
 
 
-            // The same request object is sent twice, first over plain HTTP on port 80, then over
+            // The same request object is sent twice, both times over
             // TLS on 443; each status is written to the page.
-            resp = http.SynchronousRequest("http://pbx-api.example", 80, false, req);
-            // A failed send writes Chilkat's error text and stops, so the secure request is only
-            // tried when the plain one succeeded.
+            resp = http.SynchronousRequest("pbx-api.example", 443, true, req);
+            // A failed send writes Chilkat's error text and stops, so the second request is only
+            // tried when the first one succeeded.
             if (http.LastMethodSuccess == false)
             {
                 Response.Write(http.LastErrorText);
