@@ -51,6 +51,7 @@ public partial class ImportLog : MyDataPage
                 processname.Text = "Process_" + processId + "_Log";
                 FunctionClassObj.BindDropDown(ref ddlCampaign, "SELECT Campaign_Id,Campaign_Name FROM Campaign_Master WHERE Process_Id = " + processId + " AND Status = 0 ORDER BY Campaign_Name");
                 dtSchema = (DataTable)ViewState["Schema"];
+                dtSchema.Rows.Clear();
                 dtTemp = FunctionClassObj.GetData("SELECT Field_Name,Field_Length,Field_Type FROM Process_Log WHERE Pid = " + processId + " AND Field_Type <> 'I-Frame'");
 
                 dr = dtTemp.NewRow();
@@ -76,12 +77,12 @@ public partial class ImportLog : MyDataPage
                 dr = dtTemp.NewRow();
                 dr["Field_Name"] = "start_time";
                 dr["Field_Length"] = 19;
-                dr["Field_Type"] = "date time";
+                dr["Field_Type"] = "Date Time";
                 dtTemp.Rows.Add(dr);
                 dr = dtTemp.NewRow();
                 dr["Field_Name"] = "end_time";
                 dr["Field_Length"] = 19;
-                dr["Field_Type"] = "date time";
+                dr["Field_Type"] = "Date Time";
                 dtTemp.Rows.Add(dr);
 
                 for (int i = 0; i < dtTemp.Rows.Count; i++)
@@ -400,7 +401,7 @@ public partial class ImportLog : MyDataPage
                             }
                             dr[tableFieldName] = fieldValue;
                         }
-                        else if (tableFieldName != "Phone_No")
+                        else if (tableFieldName != "phone_no")
                         {
                             dr[tableFieldName] = DBNull.Value;
                         }
@@ -442,9 +443,9 @@ public partial class ImportLog : MyDataPage
                 logData.AcceptChanges();
             }
 
+            string tempTable = "TempLog" + DateTime.Now.ToString("yyMMddmmssffff");
             try
             {
-                string tempTable = "TempLog" + DateTime.Now.ToString("yyMMddmmssffff");
                 string columnList = ",Master_Id,Campaign_Id,SrNo";
                 foreach (DataRow schemaRow in dtSchema.Rows)
                 {
@@ -531,6 +532,10 @@ public partial class ImportLog : MyDataPage
             catch (Exception ex)
             {
                 DisplayError("Error :" + ex.Message);
+            }
+            finally
+            {
+                FunctionClassObj.ExecuteCommand("IF OBJECT_ID('" + tempTable + "') IS NOT NULL DROP TABLE " + tempTable);
             }
         }
         catch (Exception ex)
