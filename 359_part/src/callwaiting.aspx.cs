@@ -209,7 +209,7 @@ public class _CallWaiting : MyDataPage
                 {
                     if (!String.IsNullOrEmpty(CustomURL))
                     {
-                        Response.Redirect(CustomURL.Replace("##Agent_Name##", Session["Agent_Name"].ToString()).Replace("##PhoneNo##", FunctionClassObj.EncryptString(StringToPhoneNo(Session["Phone_No"].ToString()))) + "&callmode=dialerincoming" + "&SrNo=" + Session["SrNo"].ToString());
+                        Response.Redirect(CustomURL.Replace("##Agent_Name##", Session["Agent_Name"].ToString()).Replace("##PhoneNo##", FunctionClassObj.EncryptString(StringToPhoneNo(Session["Phone_No"].ToString()))) + "&callmode=manualdialing" + "&SrNo=" + Session["SrNo"].ToString());
                     }
                     else
                     {
@@ -327,7 +327,7 @@ public class _CallWaiting : MyDataPage
                                 DataTable dt = FunctionClassObj.GetData("SELECT DID_Customize_URL,isCustomizeURL FROM DID_Master JOIN Admin_Extention_Master ON DID_Master.DID_No = Admin_Extention_Master.DID_No JOIN Script_Master ON Script_Master.Script_Id = DID_Master.Script_Id WHERE Extention_No = '" + Session["Extention_No"].ToString() + "'");
                                 if (dt.Rows.Count>0 && dt.Rows[0]["isCustomizeURL"].ToString() != "True" && dt.Rows[0]["DID_Customize_URL"].ToString() != "")
                                 {
-                                    Response.Redirect(dt.Rows[0]["DID_Customize_URL"].ToString().Replace("##Agent_Name##", Session["Agent_Name"].ToString()).Replace("##Phone_No##", txtCaller_Id.Text.Trim()));
+                                    Response.Redirect(dt.Rows[0]["DID_Customize_URL"].ToString().Replace("##Agent_Name##", Session["Agent_Name"].ToString()).Replace("##Phone_No##", lblCaller_Id.Text.Trim()));
                                 }
                                 if (String.IsNullOrEmpty(dtTemp.Rows[0]["Client_Id"].ToString()))
                                 {
@@ -454,15 +454,15 @@ public class _CallWaiting : MyDataPage
             {
                 if (FunctionClassObj.StringToInt(dtTemp.Rows[0]["SrNo"].ToString()) == 0)
                 {
-                    if (FunctionClassObj.ExecuteScalar("SELECT COUNT(Master_Id) FROM Process_" + Session["pid"].ToString() + "_Master WHERE Phone_No = '" + StringToPhoneNo(txtCaller_Id.Text) + "'") > 1)
+                    if (FunctionClassObj.ExecuteScalar("SELECT COUNT(Master_Id) FROM Process_" + Session["pid"].ToString() + "_Master WHERE Phone_No = '" + StringToPhoneNo(lblCaller_Id.Text) + "'") > 1)
                     {
                         if (!String.IsNullOrEmpty(CustomURL))
                         {
-                            Response.Redirect(CustomURL.Replace("##Agent_Name##", Session["Agent_Name"].ToString()).Replace("##PhoneNo##", FunctionClassObj.EncryptString(StringToPhoneNo(txtCaller_Id.Text.Trim()))) + "&callmode=manualdialing");
+                            Response.Redirect(CustomURL.Replace("##Agent_Name##", Session["Agent_Name"].ToString()).Replace("##PhoneNo##", FunctionClassObj.EncryptString(StringToPhoneNo(lblCaller_Id.Text.Trim()))) + "&callmode=manualdialing");
                         }
                         else
                         {
-                            Response.Redirect("CallTransferIntermediate.aspx?callmode=incomingcall&Caller_Id=" + FunctionClassObj.EncryptString(StringToPhoneNo(txtCaller_Id.Text.Trim())));
+                            Response.Redirect("CallTransferIntermediate.aspx?callmode=incomingcall&Caller_Id=" + FunctionClassObj.EncryptString(StringToPhoneNo(lblCaller_Id.Text.Trim())));
                         }
                         return;
                     }
@@ -519,6 +519,7 @@ public class _CallWaiting : MyDataPage
                     {
                         ShowError.Visible = true;
                         ErrorMessage.Text = "Phone No. could not be dialed as it is DND phone no.";
+                        Timer1.Enabled = true;
                         return;
                     }
                     if (!string.IsNullOrEmpty(PhoneNo) && !FunctionClassObj.IsDNCNumber(PhoneNo, FunctionClassObj.StringToInt(Session["pid"].ToString())))
@@ -529,6 +530,7 @@ public class _CallWaiting : MyDataPage
                             {
                                 ShowError.Visible = true;
                                 ErrorMessage.Text = "Phone No. does not exists in your campaign.You are allowed to dial phone nos which are in your campaign only.";
+                                Timer1.Enabled = true;
                                 return;
                             }
                           
@@ -565,6 +567,7 @@ public class _CallWaiting : MyDataPage
                     {
                         ShowError.Visible = true;
                         ErrorMessage.Text = "Phone No. could not be dialed as it is DNC phone no.";
+                        Timer1.Enabled = true;
                         return;
                     }
                 }
@@ -572,6 +575,7 @@ public class _CallWaiting : MyDataPage
                 {
                     ShowError.Visible = true;
                     ErrorMessage.Text = "please check phone no./master id is invalid!!!";
+                    Timer1.Enabled = true;
                     return;
                 }
             }
