@@ -94,9 +94,9 @@ public partial class ChatHistory : System.Web.UI.Page
         }
         else if (txtToDate.Text != "")
         {
-            // With only a To date no time is appended, so the bound is midnight at the start of
-            // that day, unlike the 23:59 bound used when both dates are given.
-            strCondition = strCondition + " AND Start_time<='" + FunctionClassObj.DateToMDY(txtToDate.Text).Replace("'", "''") + "'";
+            // With only a To date the bound is 23:59 on that day, the same as when both dates
+            // are given.
+            strCondition = strCondition + " AND Start_time<='" + FunctionClassObj.DateToMDY(txtToDate.Text).Replace("'", "''") + " 23:59'";
         }
         if (email_id.Text != "")
         {
