@@ -12,4 +12,13 @@ public class Part362Tests
         Assert.Equal("/Login.aspx", site.Address.AbsolutePath);
         Assert.Contains("AdminUserName", site.Html);
     }
+
+    [Fact]
+    public void SignOutWithoutAnAgentNameStillEndsTheSession()
+    {
+        var site = Part043Tests.SignedInAdmin();
+        site.Get("LogOut.aspx?reqfrom=agent");
+        site.Get("Admin/IPPhoneLogReport.aspx");
+        Assert.EndsWith("/Admin/LoginMessage.aspx", site.Address.AbsolutePath);
+    }
 }

@@ -44,7 +44,8 @@ public partial class LogOut : System.Web.UI.Page
             }
             catch
             {
-
+                System.Web.Security.FormsAuthentication.SignOut();
+                Session.Abandon();
             }
             finally
             {
