@@ -81,6 +81,7 @@ public partial class SearchCouponDetails : System.Web.UI.Page, System.Web.Sessio
 
     public string ExecuteUrl(string method, string Remarks, string compFlag, string ExpireDate, string VoucherNo)
     {
+        string Wresponse = "";
         var httpWebRequest = default(HttpWebRequest);
         var httpResponse = default(HttpWebResponse);
         var streamReader = default(StreamReader);
@@ -120,6 +121,7 @@ public partial class SearchCouponDetails : System.Web.UI.Page, System.Web.Sessio
         }
         catch (WebException ex)
         {
+            Wresponse = ex.Message;
             if (ex.Response != null)
             {
                 using (var errorResponse = (HttpWebResponse)ex.Response)
@@ -146,6 +148,7 @@ public partial class SearchCouponDetails : System.Web.UI.Page, System.Web.Sessio
     }
     public string ExecuteUrlSecond(string method, string Remarks, string compFlag, string ExpireDate, string VoucherNo)
     {
+        string Wresponse = "";
         var httpWebRequest = default(HttpWebRequest);
         var httpResponse = default(HttpWebResponse);
         var streamReader = default(StreamReader);
@@ -173,6 +176,7 @@ public partial class SearchCouponDetails : System.Web.UI.Page, System.Web.Sessio
         }
         catch (WebException ex)
         {
+            Wresponse = ex.Message;
             if (ex.Response != null)
             {
                 using (var errorResponse = (HttpWebResponse)ex.Response)
@@ -210,6 +214,7 @@ public partial class SearchCouponDetails : System.Web.UI.Page, System.Web.Sessio
     public static string PostVoucherDetail(string VoucherNumber)
     {
         string postData = "";
+        string Wresponse = "";
         var httpWebRequest = default(HttpWebRequest);
         var httpResponse = default(HttpWebResponse);
 
@@ -238,9 +243,9 @@ public partial class SearchCouponDetails : System.Web.UI.Page, System.Web.Sessio
         {
             return Wresponse = ex.Message;
         }
-        catch (Exception)
+        catch (Exception ex)
         {
-            return Wresponse;
+            return Wresponse = ex.Message;
         }
         finally
         {
@@ -253,6 +258,7 @@ public partial class SearchCouponDetails : System.Web.UI.Page, System.Web.Sessio
     public static string SearchCouponDetail(string MobileNumber, string Email, string CouponCode)
     {
         string postData = "";
+        string Wresponse = "";
         var httpWebRequest = default(HttpWebRequest);
         var httpResponse = default(HttpWebResponse);
 
@@ -284,9 +290,9 @@ public partial class SearchCouponDetails : System.Web.UI.Page, System.Web.Sessio
         {
             return Wresponse = ex.Message;
         }
-        catch (Exception)
+        catch (Exception ex)
         {
-            return Wresponse;
+            return Wresponse = ex.Message;
         }
         finally
         {
@@ -299,6 +305,7 @@ public partial class SearchCouponDetails : System.Web.UI.Page, System.Web.Sessio
     public static string BlockCoupon(int PromoXCodeId, int ClientCodeId, string Remarks)
     {
         string postData = "";
+        string Wresponse = "";
         var httpWebRequest = default(HttpWebRequest);
         var httpResponse = default(HttpWebResponse);
 
@@ -331,9 +338,9 @@ public partial class SearchCouponDetails : System.Web.UI.Page, System.Web.Sessio
         {
             return Wresponse = ex.Message;
         }
-        catch (Exception)
+        catch (Exception ex)
         {
-            return Wresponse;
+            return Wresponse = ex.Message;
         }
         finally
         {
@@ -347,6 +354,7 @@ public partial class SearchCouponDetails : System.Web.UI.Page, System.Web.Sessio
     public static string ResendCoupon(int PromoXCodeId, int ClientCodeId, string Remarks, string CommunicationMode, string MobileNumber, string Email)
     {
         string postData = "";
+        string Wresponse = "";
         var httpWebRequest = default(HttpWebRequest);
         var httpResponse = default(HttpWebResponse);
 
@@ -379,9 +387,9 @@ public partial class SearchCouponDetails : System.Web.UI.Page, System.Web.Sessio
         {
             return Wresponse = ex.Message;
         }
-        catch (Exception)
+        catch (Exception ex)
         {
-            return Wresponse;
+            return Wresponse = ex.Message;
         }
         finally
         {
@@ -394,6 +402,7 @@ public partial class SearchCouponDetails : System.Web.UI.Page, System.Web.Sessio
     public static string IvrClaimCoupon(string PromotionId, string MobileNumber, string Option, string PromotionCode)
     {
         string postData = "";
+        string Wresponse = "";
         var httpWebRequest = default(HttpWebRequest);
         var httpResponse = default(HttpWebResponse);
 
@@ -425,9 +434,9 @@ public partial class SearchCouponDetails : System.Web.UI.Page, System.Web.Sessio
         {
             return Wresponse = ex.Message;
         }
-        catch (Exception)
+        catch (Exception ex)
         {
-            return Wresponse;
+            return Wresponse = ex.Message;
         }
         finally
         {
@@ -440,6 +449,7 @@ public partial class SearchCouponDetails : System.Web.UI.Page, System.Web.Sessio
     public static string IvrCheckEligibility(string PromotionId, string MobileNumber)
     {
         string postData = "";
+        string Wresponse = "";
         var httpWebRequest = default(HttpWebRequest);
         var httpResponse = default(HttpWebResponse);
 
@@ -471,9 +481,9 @@ public partial class SearchCouponDetails : System.Web.UI.Page, System.Web.Sessio
         {
             return Wresponse = ex.Message;
         }
-        catch (Exception)
+        catch (Exception ex)
         {
-            return Wresponse;
+            return Wresponse = ex.Message;
         }
         finally
         {
@@ -486,6 +496,7 @@ public partial class SearchCouponDetails : System.Web.UI.Page, System.Web.Sessio
     public static string GetPromoOptions(string PromotionId)
     {
         string postData = "";
+        string Wresponse = "";
         var httpWebRequest = default(HttpWebRequest);
         var httpResponse = default(HttpWebResponse);
 
@@ -516,9 +527,9 @@ public partial class SearchCouponDetails : System.Web.UI.Page, System.Web.Sessio
         {
             return Wresponse = ex.Message;
         }
-        catch (Exception)
+        catch (Exception ex)
         {
-            return Wresponse;
+            return Wresponse = ex.Message;
         }
         finally
         {
@@ -531,6 +542,7 @@ public partial class SearchCouponDetails : System.Web.UI.Page, System.Web.Sessio
     public static string OfflineShopCode(string MERCHANTID)
     {
         string postData = "";
+        string Wresponse = "";
         var httpWebRequest = default(HttpWebRequest);
         var httpResponse = default(HttpWebResponse);
 
@@ -561,9 +573,9 @@ public partial class SearchCouponDetails : System.Web.UI.Page, System.Web.Sessio
         {
             return Wresponse = ex.Message;
         }
-        catch (Exception)
+        catch (Exception ex)
         {
-            return Wresponse;
+            return Wresponse = ex.Message;
         }
         finally
         {
@@ -576,6 +588,7 @@ public partial class SearchCouponDetails : System.Web.UI.Page, System.Web.Sessio
     public static string OfflineConsumption(string ShopCode, string RequestType, string Remarks, string VoucherNumber, string RequestJobNumber)
     {
         string postData = "";
+        string Wresponse = "";
         var httpWebRequest = default(HttpWebRequest);
         var httpResponse = default(HttpWebResponse);
 
@@ -608,9 +621,9 @@ public partial class SearchCouponDetails : System.Web.UI.Page, System.Web.Sessio
         {
             return Wresponse = ex.Message;
         }
-        catch (Exception)
+        catch (Exception ex)
         {
-            return Wresponse;
+            return Wresponse = ex.Message;
         }
         finally
         {
