@@ -3,6 +3,7 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Data;
+using System.Data.SqlClient;
 
 public partial class Escort_PELTETOEnquiry : MyDataPage
 {
@@ -48,9 +49,21 @@ public partial class Escort_PELTETOEnquiry : MyDataPage
             {
                 if (FunctionClassObj.IsPhoneNo(dtTemp.Rows[i]["Phone_No"].ToString()))
                 {
-                    strQuery = strQuery ?? "";
-          
-                   string sMasterId =FunctionClassObj.ExecuteScalarString(strQuery);
+                    string sCols = "", sVals = "", sMasterId;
+                    SqlCommand cmd = new SqlCommand();
+                    foreach (DataColumn dc in dtTemp.Columns)
+                    {
+                        if (dc.AutoIncrement || dtTemp.Rows[i][dc] == DBNull.Value) continue;
+                        sCols += (sCols == "" ? "" : ",") + "[" + dc.ColumnName + "]";
+                        sVals += (sVals == "" ? "" : ",") + "@p" + dc.Ordinal;
+                        cmd.Parameters.AddWithValue("@p" + dc.Ordinal, dtTemp.Rows[i][dc]);
+                    }
+                    using (cmd.Connection = new SqlConnection(FunctionClassObj.GetConnectionString()))
+                    {
+                        cmd.CommandText = strQuery + " (" + sCols + ") VALUES (" + sVals + "); SELECT SCOPE_IDENTITY()";
+                        cmd.Connection.Open();
+                        sMasterId = Convert.ToString(cmd.ExecuteScalar());
+                    }
 
                     // A new contact starts undialled, with no attempts and no call-again details.
                     // The value returned here is stored as SrNo in the log row below.
