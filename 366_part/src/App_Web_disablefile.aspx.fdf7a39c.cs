@@ -54,6 +54,9 @@ public partial class FileMaster : MyDataPage
             // The first item is the placeholder. Giving it the value "0" lets BindGrid tell it
             // apart by SelectedIndex 0.
             sCampaign_Name.Items[0].Value = "0";
+            gvFileName.DataSource = null;
+            gvFileName.DataBind();
+            gvFileName.Visible = false;
         
     }
 
