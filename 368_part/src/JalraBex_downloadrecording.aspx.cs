@@ -20,9 +20,8 @@ public partial class JalraBex_downloadrecording : System.Web.UI.Page
             {
                 string apiresult = GETRECORDINGdETAILS(T1.Rows[0]["TTS_REC_URL"].ToString(), T1.Rows[0]["LEAP_AUTH_ID"].ToString());
                 recApiResponse recres = JsonConvert.DeserializeObject<recApiResponse>(apiresult);
-                // Only an empty string takes the failure branch; a missing file_name gives null,
-                // which falls into the update branch and writes the literal text '' into Rec_file.
-                if (recres.file_name != "")
+                // An empty reply, or a missing or empty file_name, takes the failure branch.
+                if (recres != null && !string.IsNullOrEmpty(recres.file_name))
                 {
                     // Doubling single quotes keeps the name inside the SQL string literal, because
                     // it is concatenated into the command text.
