@@ -6,9 +6,9 @@ public class Part373Tests
 {
     const string P = "ctl00$ContentPlaceHolder1$";
 
-    static Site Save(string did, Dictionary<string, string> fields)
+    static Site Save(string did, Dictionary<string, string> fields, Site signedIn = null)
     {
-        var site = Part043Tests.SignedInAdmin();
+        var site = signedIn ?? Part043Tests.SignedInAdmin();
         site.Get("DIDMaster.aspx");
         site.PostBack(new() { [P + "imgBtnAdd.x"] = "2", [P + "imgBtnAdd.y"] = "2" });
         fields[P + "DID_No"] = did; fields[P + "imgBtnSave.x"] = "2"; fields[P + "imgBtnSave.y"] = "2";
@@ -32,5 +32,23 @@ public class Part373Tests
         var site = Save(did, new() { [P + "isCustomizeURL"] = "on" });
         Assert.Contains("DID customize Url required.", site.Html);
         Assert.Null(Site.Scalar("SELECT 1 FROM DID_Master WHERE DID_No = @d", new SqlParameter("@d", did)));
+    }
+
+    [Fact]
+    public void AUserWhoMayAddButNotEditSavesANewDid()
+    {
+        Part043Tests.SignedInAdmin().Get("DIDMaster.aspx"); // lists the page among the forms
+        Site.Query(@"IF NOT EXISTS (SELECT 1 FROM User_Master WHERE User_Name = 'addonly373')
+            BEGIN
+            INSERT INTO User_Master (User_Name, User_Pwd, Disable) SELECT 'addonly373', User_Pwd, 0 FROM User_Master WHERE User_Name = 'admin'
+            INSERT INTO Rights_Master (Form_Id, User_Id, Form_Open, Form_Insert, Form_Update, Form_Delete) SELECT Form_Id, (SELECT User_Id FROM User_Master WHERE User_Name = 'addonly373'), 1, 1, 0, 0 FROM Menu_Master WHERE Form_Url = 'DIDMaster.aspx'
+            END");
+        var site = new Site();
+        site.Get("Login.aspx");
+        site.PostBack(new() { ["AdminUserName"] = "addonly373", ["AdminPassword"] = "admin", ["imgBtnLoginAdmin.x"] = "5", ["imgBtnLoginAdmin.y"] = "5" });
+        var did = Random.Shared.Next(10000000, 99999999).ToString();
+        Save(did, new() { [P + "DID_Name"] = "Support" }, site);
+        Assert.Contains("Record saved sucessfully", site.Html);
+        Assert.Equal("Support", Site.Scalar("SELECT DID_Name FROM DID_Master WHERE DID_No = @d", new SqlParameter("@d", did)));
     }
 }

@@ -112,7 +112,7 @@ public partial class DIDMaster : MyDataPage, System.Web.SessionState.IRequiresSe
                 }
                 break;
             case "Save":
-                if (lblEditRight.Text == "False")
+                if ((lblMode.Text == "Add" ? lblAddRight.Text : lblEditRight.Text) == "False")
                 {
                     DisplayError("Access Denied.");
                     return;
@@ -451,6 +451,11 @@ public partial class DIDMaster : MyDataPage, System.Web.SessionState.IRequiresSe
 
     protected void btnResetPswd_Click(object sender, EventArgs e)
     {
+        if (lblEditRight.Text == "False")
+        {
+            DisplayError("Access Denied.");
+            return;
+        }
         if (DID_No.Text.Trim() == "")
         {
             Master.DisplayMessage("DID No cant be left blank.");
