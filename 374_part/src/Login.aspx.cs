@@ -396,6 +396,7 @@ public partial class Login : MyDataPage
                                 else
                                     Session["CallBack_Condition"] = string.Empty;
 
+                                Session["lstCamapignId"] = string.Join(",", ddlCampaign.Items.Cast<ListItem>().Where(item => item.Selected).Select(item => item.Value).ToArray());
                                 if (!Convert.ToBoolean(FunctionClassObj.ExecuteScalarString("SELECT isNull(Callback_FromAnyCampaign,'False') FROM Process WHERE Pid = " + Convert.ToString(Session["pid"]))))
                                 {
                                     Session["CallBack_Condition"] += " AND Campaign_Mapping.Campaign_Id IN (" + Convert.ToString(Session["lstCamapignId"]) + ")";
@@ -921,7 +922,11 @@ public partial class Login : MyDataPage
         string pid = "";
         if (dt.Rows.Count > 0)
         {
-            lstCamp = FunctionClassObj.GetData("SELECT Campaign_Id FROM Admin_Agent_Campaign WHERE Agent_Name='" + strAgentName + "'").AsEnumerable().Select(row => row["Campaign_Id"].ToString()).Aggregate((s1, s2) => s1 + "," + s2);
+            lstCamp = string.Join(",", FunctionClassObj.GetData("SELECT Campaign_Id FROM Admin_Agent_Campaign WHERE Agent_Name='" + strAgentName + "'").AsEnumerable().Select(row => row["Campaign_Id"].ToString()).ToArray());
+            if (string.IsNullOrEmpty(lstCamp))
+            {
+                return;
+            }
             pid = dt.Rows[0]["PID"].ToString();
             string[] lstCids = lstCamp.Split(',');
             Session["Agent_Name"] = Request.QueryString["AgentName"];
@@ -944,7 +949,7 @@ public partial class Login : MyDataPage
             Session["CampaignName"] = dtt.Rows[0]["Campaign_Name"].ToString();
         }
         FunctionClassObj.ExecuteCommand("UPDATE Admin_Extention_Master SET" +
-              " Agent_Name='" + Convert.ToString(Session["Agent_Name"]) +
+              " Agent_Name='" + strAgentName +
               "',Campaign_Id='" + Convert.ToString(Session["CampaignId"]) +
               "',TL_Name='" + sTLName +
               "',Caller_Id=NULL," +
@@ -963,15 +968,15 @@ public partial class Login : MyDataPage
         string[] lstCampaign = lstCamp.Split(',');
         foreach (string singleCid in lstCampaign)
         {
-            FunctionClassObj.ExecuteCommand("IF EXISTS(SELECT 1 FROM Agent_Campaign_Skill_Level WHERE Agent_Name ='" + Convert.ToString(Session["Agent_Name"]) + "' AND Campaign_Id=" + FunctionClassObj.StringToInt(singleCid) +
+            FunctionClassObj.ExecuteCommand("IF EXISTS(SELECT 1 FROM Agent_Campaign_Skill_Level WHERE Agent_Name ='" + strAgentName + "' AND Campaign_Id=" + FunctionClassObj.StringToInt(singleCid) +
                          " AND Incoming_Calls< Call_limit AND Call_limit>0) UPDATE Extention_ACD SET Pause_extention=0 WHERE Extention_no ='" + Convert.ToString(Session["Extention_No"]) + "' AND Campaign_Id=" + FunctionClassObj.StringToInt(singleCid) +
                          " ELSE UPDATE Extention_ACD SET Pause_extention=1 WHERE Extention_no ='" + Convert.ToString(Session["Extention_No"]) + "' AND Campaign_Id=" + FunctionClassObj.StringToInt(singleCid));
         }
         UpdateCRMState("Login");
-        FunctionClassObj.ExecuteCommand("sp_Briefing 'Agent','Add','" + Convert.ToString(Session["Agent_Name"].ToString() + "',0," + pid));
+        FunctionClassObj.ExecuteCommand("sp_Briefing 'Agent','Add','" + Convert.ToString(strAgentName + "',0," + pid));
         try
         {
-            FunctionClassObj.ExecuteCommand("sp_AmbulanceLogin '" + Convert.ToString(Session["Agent_Name"].ToString() + "','" + Session.SessionID + "_" + Convert.ToString(Session["Agent_Name"].ToString() + "'")));
+            FunctionClassObj.ExecuteCommand("sp_AmbulanceLogin '" + Convert.ToString(strAgentName + "','" + Session.SessionID + "_" + Convert.ToString(strAgentName + "'")));
         }
         catch { }
 
