@@ -46,11 +46,11 @@ public partial class Radiate_InsertRecord : MyDataPage
                             strLEAP_AUTH_ID = myDetails[i].LEAP_AUTH_ID;
                             if (myDetails[i].Primary_Mobile == "")
                             {
-                                Response.Write("Primary_Mobile Required");
+                                clsResp1.response = "Primary_Mobile Required";
                             }
                             else if (!FunctionClassObj.IsPhoneNo(myDetails[i].Primary_Mobile))
                             {
-                                Response.Write("Invalid Phone No.");
+                                clsResp1.response = "Invalid Phone No.";
                             }
                             else
                             {
@@ -127,7 +127,7 @@ public partial class Radiate_InsertRecord : MyDataPage
                                     " AND File_Id = " + FunctionClassObj.StringToInt(Master_Id) + ";";
                                 FunctionClassObj.ExecuteScalar(sInsertCommand + "SELECT @Master_Id");
                             }
-                            clsResp1.response = "Success";
+                            clsResp1.response = clsResp1.response ?? "Success";
                             clsResp1.LEAP_AUTH_ID = myDetails[i].LEAP_AUTH_ID.Replace("'", "");
                             clsResp1.RespETime = DateTime.Now.ToString("dd/MM/yyyy hh:mm:ss:fff");
                             ObjRresponse.Add(clsResp1);
