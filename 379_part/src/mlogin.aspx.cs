@@ -249,7 +249,7 @@ public partial class mlogin : MyDataPage, System.Web.SessionState.IRequiresSessi
 
     protected void imgBtnLogin_Click(object sender, ImageClickEventArgs e)
     {
-        if (Session["Mlogin"].ToString() == "0")
+        if (Convert.ToString(Session["Mlogin"]) != "1")
         {
             DisplayMessage("please login in Zendetec portal");
             return;
@@ -320,7 +320,6 @@ public partial class mlogin : MyDataPage, System.Web.SessionState.IRequiresSessi
                 DisplayMessage("You can only login with '" + ProcessName + "' Process !");
                 return;
             }
-            FormsAuthentication.RedirectFromLoginPage(txtUserName.Text, false);
             Session["UniquePid"] = Session["pid"] = dtTemp.Rows[0]["Pid"].ToString();
             Session["Agent_Name"] = dtTemp.Rows[0]["Agent_Name"].ToString();
             Session["Agent_Pwd"] = dtTemp.Rows[0]["Agent_Pwd"].ToString();
@@ -815,6 +814,7 @@ public partial class mlogin : MyDataPage, System.Web.SessionState.IRequiresSessi
 
     public void AuthenticateAgent()
     {
+        FormsAuthentication.RedirectFromLoginPage(txtUserName.Text, false);
         string extentionNo = Convert.ToString(Session["Extention_No"]).Replace("'", "''");
         FunctionClassObj.ExecuteCommand("UPDATE Admin_Extention_Master SET Agent_Name='" +
                 Convert.ToString(Session["Agent_Name"]) + "',Campaign_Id='" + Convert.ToString(Session["CampaignId"]).Replace("'", "''") +
