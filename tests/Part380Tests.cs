@@ -21,6 +21,15 @@ public class Part380Tests
     }
 
     [Fact]
+    public void ALeadWithALongIdIsUpdated()
+    {
+        long id = 9_800_000_000L + Random.Shared.Next(1_000_000, int.MaxValue);
+        Assert.Equal("Success", Post(Lead(id, "Ravi")));
+        Assert.Equal("Success", Post(Lead(id, "Ravi Kumar")));
+        Assert.Equal("Ravi Kumar", Site.Scalar("SELECT Name FROM DALTAZASelvetoLeadDumP WHERE Unique_Id = @id", new SqlParameter("@id", id)));
+    }
+
+    [Fact]
     public void ABodyThatIsNoLeadIsRefused()
     {
         Assert.Equal("No record Post!", Post("not xml"));

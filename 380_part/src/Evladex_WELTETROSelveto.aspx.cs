@@ -80,7 +80,7 @@ public partial class Evladex_WELTETROSelveto : MyDataPage
                         }
                         else
                         {
-                            FunctionClassObj.ExecuteCommand(SqlUpdate + " WHERE Unique_Id=" + FunctionClassObj.StringToInt(id));
+                            FunctionClassObj.ExecuteCommand(SqlUpdate + " WHERE Unique_Id='" + SqlText(id) + "'");
 
                         }
                         Response.Write("Success");
