@@ -65,6 +65,8 @@ public partial class CustomReportView : MyDataPage , System.Web.SessionState.IRe
                 dt.AcceptChanges();
             }
 
+            if (Page.IsPostBack && ViewState["SortExpression"] != null)
+                dt = FunctionClassObj.SortDataTable(dt, Convert.ToString(ViewState["SortExpression"]));
             dtSearch = dt;
             if (Rdlc_Report.Text.Trim() != "" && File.Exists(Server.MapPath("~/RDLCReports/" + Rdlc_Report.Text.Trim() + ".rdlc")))
             {
@@ -116,7 +118,9 @@ public partial class CustomReportView : MyDataPage , System.Web.SessionState.IRe
    
     protected void gvLogTable_Sorting(object sender, GridViewSortEventArgs e)
     {
-        gvLogTable.DataSource = FunctionClassObj.SortDataTable((DataTable)gvLogTable.DataSource, e.SortExpression);
+        ViewState["SortExpression"] = e.SortExpression;
+        dtSearch = FunctionClassObj.SortDataTable((DataTable)gvLogTable.DataSource, e.SortExpression);
+        gvLogTable.DataSource = dtSearch;
         gvLogTable.DataBind();
     }
     protected void gvLogTable_RowDeleting(object sender, GridViewDeleteEventArgs e)
