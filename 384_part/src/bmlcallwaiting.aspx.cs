@@ -91,8 +91,8 @@ public partial class GALSALIXCallWaiting : System.Web.UI.Page
                     r1.Direction = "inbound";
                     r1.CallSessionId = dt_Admin_DID_Master.Rows[0]["Unique_Id"].ToString();
                     r1.CallDuration = "0";
-                    // "hh" is a 12-hour clock with no AM/PM marker, so 15:04 is sent as 03:04.
-                    r1.StartTime = DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss");
+                    // "HH" is a 24-hour clock, so 15:04 is sent as 15:04.
+                    r1.StartTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
                     r1.AgentName = Session["Agent_Name"].ToString(); 
 
 
@@ -155,8 +155,8 @@ public partial class GALSALIXCallWaiting : System.Web.UI.Page
             r1.SourceNumber = dt.Rows[0]["Phone_No"].ToString();
             r1.DestinationNumber = Session["Extention_No"].ToString();
             r1.DisplayNumber = dtLog.Rows[0]["did_no"].ToString();
-            r1.StartTime = btnTime.ToolTip;
-            r1.EndTime = DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss");
+            r1.StartTime = btnIdle.ToolTip;
+            r1.EndTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
             // The database computes elapsed seconds from the stored answer time, e.g. 10:00:00 to
             // 10:02:30 gives 150.
             r1.CallDuration = FunctionClassObj.ExecuteScalarString("SELECT DATEDIFF(SS,'" + SqlText(btnIdle.ToolTip) + "','" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "')");
