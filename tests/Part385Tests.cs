@@ -42,4 +42,16 @@ public class Part385Tests
         Assert.Equal("File not download", Site.Scalar("SELECT Disposition FROM Campaign_3_Mapping WHERE Customer_Id = @id", new SqlParameter("@id", id)));
         Assert.Equal("210", Convert.ToString(Site.Scalar("SELECT HangupCause_Code FROM Process_3_Log WHERE Master_Id = @id", new SqlParameter("@id", id))));
     }
+
+    [Fact]
+    public void AReplyWithoutAFileNameMarksTheCustomer()
+    {
+        var id = Customer();
+        using var service = new Outside("{\"success\":\"false\",\"message\":\"file not found\"}");
+
+        new Site().Get("JalraBex/downloadrecording.aspx?MasterId=" + id);
+
+        Assert.Equal("File not download", Site.Scalar("SELECT Disposition FROM Campaign_3_Mapping WHERE Customer_Id = @id", new SqlParameter("@id", id)));
+        Assert.Equal(1, Convert.ToInt32(Site.Scalar("SELECT Dialed FROM Campaign_3_Mapping WHERE Customer_Id = @id", new SqlParameter("@id", id))));
+    }
 }

@@ -48,9 +48,8 @@ public partial class JalraBex_downloadrecording : System.Web.UI.Page
                             recApiResponse SecMsgByUniqueId = Newtonsoft.Json.JsonConvert.DeserializeObject<recApiResponse>(SecondUrl);
                             SecFileName = SecMsgByUniqueId.file_name;
                         }
-                        // A null file_name passes this check, because only the empty string is
-                        // tested.
-                        if (MsgByUniqueId.file_name != "")
+                        // An empty reply, or a null or empty file_name, fails this check.
+                        if (MsgByUniqueId != null && !string.IsNullOrEmpty(MsgByUniqueId.file_name))
                         {
                             // Both statements go in one batch: save the file names and reset
                             // Dialed to 0 so the contact can be redialled. sec_Rec_file is written
