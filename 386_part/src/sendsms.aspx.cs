@@ -105,8 +105,9 @@ public partial class SendSMS : System.Web.UI.Page
                 lblMessage.Text = "Attachment type is not supported.";
                 return;
             }
-            FileUpload1.SaveAs(Server.MapPath("~\\WAAttachment\\" + fileName));
-            lnkattachement.NavigateUrl = "~\\WAAttachment\\" + fileName;
+            string storedName = Guid.NewGuid().ToString("N") + Path.GetExtension(fileName);
+            FileUpload1.SaveAs(Server.MapPath("~\\WAAttachment\\" + storedName));
+            lnkattachement.NavigateUrl = "~\\WAAttachment\\" + storedName;
             lnkattachement.Text = fileName;
         }
         if (IsSendScheduleSMS.Checked && string.IsNullOrEmpty(Schedule_Date.Text.Trim()))
@@ -367,7 +368,7 @@ public partial class SendSMS : System.Web.UI.Page
 
             using (var streamWriter = new StreamWriter(request.GetRequestStream()))
             {
-                PostWhatsApp postWhatsApp = new PostWhatsApp("YOUR_FB_ID", ToNumber, "surbo", Tempalate,true, Request.Url.Scheme + "://" + Request.Url.Authority + lnkattachement.NavigateUrl.Replace("~", "").Replace("\\", "/"),(MimeMapping.GetMimeMapping(AttachmentFilePath).Contains("pdf") ? "document~" + FileUpload1.PostedFile.FileName : MimeMapping.GetMimeMapping(AttachmentFilePath).Split('/')[0]));
+                PostWhatsApp postWhatsApp = new PostWhatsApp("YOUR_FB_ID", ToNumber, "surbo", Tempalate,true, Request.Url.Scheme + "://" + Request.Url.Authority + lnkattachement.NavigateUrl.Replace("~", "").Replace("\\", "/"),(MimeMapping.GetMimeMapping(AttachmentFilePath).Contains("pdf") ? "document~" + (FileUpload1.HasFile ? FileUpload1.PostedFile.FileName : Path.GetFileName(AttachmentFilePath)) : MimeMapping.GetMimeMapping(AttachmentFilePath).Split('/')[0]));
                 streamWriter.Write(JsonConvert.SerializeObject(postWhatsApp));
                 streamWriter.Flush();
             }
