@@ -32,4 +32,14 @@ public class Part390Tests
         Assert.Contains("ACD Code already Exists", AddAcd(code, "Second").Html);
         Assert.Equal(1, Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM ACD_Master WHERE ACD_Code = @c", new SqlParameter("@c", code))));
     }
+
+    [Fact]
+    public void DeletedAcdIsRemovedFromTheDialerToo()
+    {
+        var code = "A" + Guid.NewGuid().ToString("N")[..8];
+        var site = AddAcd(code, "Old Queue");
+        site.PostBack(new() { [P + "imgBtnDelete.x"] = "3", [P + "imgBtnDelete.y"] = "3" });
+        Assert.Contains("Record deleted sucessfully!!", site.Html);
+        Assert.Equal(0, Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM ACD_Group WHERE ACD_Code = @c", new SqlParameter("@c", code))));
+    }
 }

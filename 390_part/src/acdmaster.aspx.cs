@@ -141,6 +141,11 @@ public class ACDMaster : MyDataPage, System.Web.SessionState.IRequiresSessionSta
             case "Save":
                 if (lblMode.Text == "")
                     return;
+                if (lblMode.Text == "Edit" && lblEditRight.Text == "False")
+                {
+                    Master.DisplayError("Access Denied.");
+                    return;
+                }
                 if (SaveCheck())
                 {
                     if (lblMode.Text == "Add")
@@ -185,9 +190,15 @@ public class ACDMaster : MyDataPage, System.Web.SessionState.IRequiresSessionSta
                 break;
             case "Delete":
                 {
+                    if (lblDelRight.Text == "False")
+                    {
+                        Master.DisplayError("Access Denied.");
+                        return;
+                    }
                     rowId = Convert.ToInt32(lblRowId.Text);
+                    string deletedCode = lblACDCode.Text;
                     base.MyRefresh("Delete");
-                    FunctionClassObj.ODBCExecuteCommand("DELETE ACD_Group WHERE ACD_Name = '" + lblUniqueId.Text.Replace("'", "''") + "'");
+                    FunctionClassObj.ODBCExecuteCommand("DELETE ACD_Group WHERE UPPER(ACD_Code) = '" + deletedCode.Replace("'", "''").ToUpper() + "'");
                     Master.DisplayMessage("Record deleted sucessfully!!");
                     AddUserLog("ACD Name " + ACD_Name.Text + " Deleted.");
                     if (dtMain.Rows.Count == 0)
