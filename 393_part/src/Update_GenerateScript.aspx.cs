@@ -91,7 +91,7 @@ public class Update_GenerateScript : System.Web.UI.Page, System.Web.SessionState
                     {
                         // Depends on the file register from the first step; run without it, the
                         // script refers to File_Master before that table exists.
-                        Sqlstr.Append(Environment.NewLine + "UPDATE Campaign_Mapping SET File_Id = t1.File_Id FROM File_Master t1 JOIN Process_"+ dtProcess.Rows[i][0].ToString() + "_Master t2 ON t2.SAN_FileName = t1.file_name WHERE t2.Master_Id = Campaign_Mapping.Customer_Id;");
+                        Sqlstr.Append(Environment.NewLine + "EXEC('UPDATE Campaign_Mapping SET File_Id = t1.File_Id FROM File_Master t1 JOIN Process_"+ dtProcess.Rows[i][0].ToString() + "_Master t2 ON t2.SAN_FileName = t1.file_name WHERE t2.Master_Id = Campaign_Mapping.Customer_Id AND Campaign_Mapping.Campaign_Id IN (SELECT Campaign_Id FROM Campaign_Master WHERE Process_Id = " + dtProcess.Rows[i][0].ToString() + ")');");
                     }
                 }
             }
@@ -102,7 +102,7 @@ public class Update_GenerateScript : System.Web.UI.Page, System.Web.SessionState
                 Sqlstr.Append(Environment.NewLine + "ALTER TABLE Admin_Extention_Master Add SrNo Int");
                 // Existing extensions start at 0 so SrNo is never null for rows present at upgrade
                 // time.
-                Sqlstr.Append(Environment.NewLine + "UPDATE Admin_Extention_Master SET SrNo = 0 ");
+                Sqlstr.Append(Environment.NewLine + "EXEC('UPDATE Admin_Extention_Master SET SrNo = 0')");
                 Sqlstr.Append(Environment.NewLine + "End");
                 for (int i = 0; i < dtProcess.Rows.Count; i++)
                 {
@@ -121,7 +121,7 @@ public class Update_GenerateScript : System.Web.UI.Page, System.Web.SessionState
                     {
                         // Copies SrNo from the customer mapping by customer and campaign; the
                         // mapping must already have SrNo when the script runs.
-                        Sqlstr.Append(Environment.NewLine +"UPDATE Process_" + dtProcess.Rows[i][0].ToString() +"_Log SET SrNo = t1.SrNo FROM Campaign_Mapping t1 WHERE t1.Customer_Id = Process_"+ dtProcess.Rows[i][0].ToString() + "_Log.Master_Id AND t1.Campaign_Id = Process_" + dtProcess.Rows[i][0].ToString()+"_Log.Campaign_Id");
+                        Sqlstr.Append(Environment.NewLine +"EXEC('UPDATE Process_" + dtProcess.Rows[i][0].ToString() +"_Log SET SrNo = t1.SrNo FROM Campaign_Mapping t1 WHERE t1.Customer_Id = Process_"+ dtProcess.Rows[i][0].ToString() + "_Log.Master_Id AND t1.Campaign_Id = Process_" + dtProcess.Rows[i][0].ToString()+"_Log.Campaign_Id')");
                     }
                 }
             }
