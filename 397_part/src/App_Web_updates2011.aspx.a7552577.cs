@@ -242,7 +242,7 @@ public class Updates2011 : System.Web.UI.Page
                             FunctionClassObj.ExecuteCommand("INSERT INTO File_Master(File_Name,Inserted_On,isActive) SELECT DISTINCT SAN_Filename,GETDATE(),1 Inserted_On FROM Process_" + dtTemp.Rows[i][0].ToString() + "_Master WHERE SAN_Filename NOT IN (SELECT File_Name FROM File_Master) AND (SAN_Filename IS NOT NULL OR SAN_Filename <> '') ORDER BY SAN_Filename");
                             // Campaign_Mapping rows are matched to master rows through Customer_Id
                             // = Master_Id. Rows that don't match keep a NULL File_Id.
-                            FunctionClassObj.ExecuteCommand("UPDATE Campaign_Mapping SET File_Id = t1.File_Id FROM File_Master t1 JOIN Process_" + dtTemp.Rows[i][0].ToString() + "_Master t2 ON t2.SAN_FileName = t1.file_name WHERE t2.Master_Id = Campaign_Mapping.Customer_Id");
+                            FunctionClassObj.ExecuteCommand("UPDATE Campaign_Mapping SET File_Id = t1.File_Id FROM File_Master t1 JOIN Process_" + dtTemp.Rows[i][0].ToString() + "_Master t2 ON t2.SAN_FileName = t1.file_name WHERE t2.Master_Id = Campaign_Mapping.Customer_Id AND Campaign_Mapping.Campaign_Id IN (SELECT Campaign_Id FROM Campaign_Master WHERE Process_Id = " + dtTemp.Rows[i][0].ToString() + ")");
                         }
                     }
                 }
@@ -468,9 +468,17 @@ public class Updates2011 : System.Web.UI.Page
                 // rows get new Group_Id values starting from 1.
                 if (FunctionClassObj.IsColumnExist("User_Mastre_Group_Rights", "Group_Rights_Id"))
                 {
+                    FunctionClassObj.AddColumn("User_Mastre_Group_Rights", "Old_Group_Id", "Int");
+                    FunctionClassObj.ExecuteCommand("UPDATE User_Mastre_Group_Rights SET Old_Group_Id = Group_Id");
                     FunctionClassObj.DropColumn("User_Mastre_Group_Rights", "Group_Rights_Id");
                     FunctionClassObj.DropColumn("User_Mastre_Group_Rights", "Group_Id");
                     FunctionClassObj.ExecuteCommand("ALTER TABLE User_Mastre_Group_Rights ADD Group_Id Int IDENTITY(1,1)");
+                    FunctionClassObj.ExecuteCommand("UPDATE User_Rights_Group_Rights SET Group_Id = g.Group_Id FROM User_Mastre_Group_Rights g WHERE g.Old_Group_Id = User_Rights_Group_Rights.Group_Id");
+                    FunctionClassObj.ExecuteCommand("UPDATE Process_Rights_Group_Rights SET Group_Id = g.Group_Id FROM User_Mastre_Group_Rights g WHERE g.Old_Group_Id = Process_Rights_Group_Rights.Group_Id");
+                    FunctionClassObj.ExecuteCommand("UPDATE Process_Report_Group_Rights SET Group_Id = g.Group_Id FROM User_Mastre_Group_Rights g WHERE g.Old_Group_Id = Process_Report_Group_Rights.Group_Id");
+                    FunctionClassObj.ExecuteCommand("UPDATE Input_Group_Rights SET Group_Id = g.Group_Id FROM User_Mastre_Group_Rights g WHERE g.Old_Group_Id = Input_Group_Rights.Group_Id");
+                    FunctionClassObj.ExecuteCommand("UPDATE User_Master SET User_Group_Id = g.Group_Id FROM User_Mastre_Group_Rights g WHERE g.Old_Group_Id = User_Master.User_Group_Id");
+                    FunctionClassObj.DropColumn("User_Mastre_Group_Rights", "Old_Group_Id");
                 }
                 FunctionClassObj.DropTable("User_Group_Master");
                 // Per-process tables are excluded by the LIKE patterns, where each _ matches one
