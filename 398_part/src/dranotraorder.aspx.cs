@@ -78,7 +78,7 @@ public class TeldaTor_DranotraViewOrder : MyDataPage
                     else
                     {
                         FunctionClassObj.ExecuteCommand("UPDATE SC_ORDER_Master SET Total_Amt="
-                                                                                       + FunctionClassObj.StringToDecimal(lblTotalAmt.Text) + " WHERE Order_ID=" + lblOrderID.Text);
+                                                                                       + FunctionClassObj.StringToDecimal(lblTotalAmt.Text) + ",IsCancel='" + IsCancel.Checked + "',State='" + ddlState_Name.SelectedValue.Replace("'", "''") + "' WHERE Order_ID=" + lblOrderID.Text);
                     }
 
                     FunctionClassObj.ExecuteCommand("DELETE FROM SC_Order_Item WHERE ORDER_ID=" + lblOrderID.Text);
@@ -87,7 +87,7 @@ public class TeldaTor_DranotraViewOrder : MyDataPage
                     for (int I = 0; dtTemp.Rows.Count > I; I++)
                     {
                         FunctionClassObj.ExecuteCommand("INSERT INTO SC_Order_Item(Order_ID,Item_Name,QOH,MRP,QTY,Item_Total_Amt "
-                            + ",[Brand_Name],[Category_Name],[Subsegment],[Specification],[Size],[Scheme_Applicable],[Scheme_Applied]) "
+                            + ",[Brand_Name],[Category_Name],[Subsegment],[Specification],[Size],[Scheme_Applicable],[Scheme_Applied],[Rate_After_Discount]) "
                             + "VALUES(" + lblOrderID.Text + ",'"
                                        + dtTemp.Rows[I]["Item_Name"].ToString().Replace("'", "''") + "','"
                                         + FunctionClassObj.StringToDecimal(dtTemp.Rows[I]["QOH"].ToString()) + "','"
@@ -100,7 +100,8 @@ public class TeldaTor_DranotraViewOrder : MyDataPage
                                + dtTemp.Rows[I]["Specification"].ToString().Replace("'", "''") + "','"
                                 + dtTemp.Rows[I]["Size"].ToString().Replace("'", "''") + "','"
                                  + dtTemp.Rows[I]["Scheme_Applicable"].ToString().Replace("'", "''") + "','"
-                                  + dtTemp.Rows[I]["Scheme_Applied"].ToString().Replace("'", "''") + "')");
+                                  + dtTemp.Rows[I]["Scheme_Applied"].ToString().Replace("'", "''") + "','"
+                                   + FunctionClassObj.StringToDecimal(dtTemp.Rows[I]["Rate_After_Discount"].ToString()) + "')");
                     }
 
                     lblMsg.Text = "Record Saved Sucesfully !!";
