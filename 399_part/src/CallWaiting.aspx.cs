@@ -356,7 +356,7 @@ public partial class _CallWaiting : MyDataPage, System.Web.SessionState.IRequire
                     {
                         Response.Redirect((currenturl.Replace("##Agent_Name##", Session["Agent_Name"].ToString())
                                                      .Replace("##ExtNo##", Session["Extention_No"].ToString())
-                            .Replace("##PhoneNo##", FunctionClassObj.EncryptString(StringToPhoneNo(Session["Phone_No"].ToString())))) + "&callmode=dialerincoming&SrNo=" + Session["SrNo"].ToString() + "&ExtNo=" + Session["Extention_No"].ToString());
+                            .Replace("##PhoneNo##", FunctionClassObj.EncryptString(StringToPhoneNo(Session["Phone_No"].ToString())))) + "&callmode=manualdialing&SrNo=" + Session["SrNo"].ToString() + "&ExtNo=" + Session["Extention_No"].ToString());
                     }
                     else
                     {
@@ -407,7 +407,7 @@ public partial class _CallWaiting : MyDataPage, System.Web.SessionState.IRequire
                 }
                 else
                 {
-                    Response.Redirect(urlmode + "callmode=ManualOutgoing&Caller_Id=" + FunctionClassObj.EncryptString(dtAdmin.Rows[0]["Called_No"].ToString()));   
+                    Response.Redirect(urlmode.Replace("##Agent_Name##", Session["Agent_Name"].ToString()).Replace("##ExtNo##", Session["Extention_No"].ToString()).Replace("##PhoneNo##", FunctionClassObj.EncryptString(dtAdmin.Rows[0]["Called_No"].ToString())) + "&callmode=ManualOutgoing&Caller_Id=" + FunctionClassObj.EncryptString(dtAdmin.Rows[0]["Called_No"].ToString()));   
                 }
 }
             if (EnableSignalr.Value == "false")
@@ -584,7 +584,7 @@ public partial class _CallWaiting : MyDataPage, System.Web.SessionState.IRequire
                                 {
                                     if (dt.Rows[0]["isCustomizeURL"].ToString() != "True" && !string.IsNullOrEmpty(dt.Rows[0]["DID_Customize_URL"].ToString()))
                                     {
-                                        Response.Redirect(dt.Rows[0]["DID_Customize_URL"].ToString().Replace("##Agent_Name##", Session["Agent_Name"].ToString()).Replace("##Phone_No##", txtCaller_Id.Text.Trim()));
+                                        Response.Redirect(dt.Rows[0]["DID_Customize_URL"].ToString().Replace("##Agent_Name##", Session["Agent_Name"].ToString()).Replace("##Phone_No##", lblCaller_Id.Text.Trim()));
                                     }
                                 }
                                 if (string.IsNullOrEmpty(dtTemp.Rows[0]["Client_Id"].ToString()))
@@ -778,17 +778,17 @@ public partial class _CallWaiting : MyDataPage, System.Web.SessionState.IRequire
                 if (FunctionClassObj.StringToInt(dtTemp.Rows[0]["SrNo"].ToString()) == 0)
                 {
 
-                    if (FunctionClassObj.ExecuteScalar("SELECT COUNT(Master_Id) FROM Process_" + Session["pid"].ToString() + "_Master WITH(NOLOCK) WHERE Phone_No = '" + StringToPhoneNo(txtCaller_Id.Text) + "'") > 1)
+                    if (FunctionClassObj.ExecuteScalar("SELECT COUNT(Master_Id) FROM Process_" + Session["pid"].ToString() + "_Master WITH(NOLOCK) WHERE Phone_No = '" + StringToPhoneNo(lblCaller_Id.Text) + "'") > 1)
                     {
 
                         if (!string.IsNullOrEmpty(url) && isOpenCustomizeURLOnly("0"))
                         {
-                            Response.Redirect(url.Replace("##Agent_Name##", Session["Agent_Name"].ToString()).Replace("##PhoneNo##", FunctionClassObj.EncryptString(StringToPhoneNo(txtCaller_Id.Text.Trim()))) + "&callmode=manualdialing");
+                            Response.Redirect(url.Replace("##Agent_Name##", Session["Agent_Name"].ToString()).Replace("##PhoneNo##", FunctionClassObj.EncryptString(StringToPhoneNo(lblCaller_Id.Text.Trim()))) + "&callmode=manualdialing");
                             return;
                         }
                         else
                         {
-                            Response.Redirect("CallTransferIntermediate.aspx?callmode=incomingcall&Caller_Id=" + FunctionClassObj.EncryptString(StringToPhoneNo(txtCaller_Id.Text.Trim())));
+                            Response.Redirect("CallTransferIntermediate.aspx?callmode=incomingcall&Caller_Id=" + FunctionClassObj.EncryptString(StringToPhoneNo(lblCaller_Id.Text.Trim())));
                         }
                         return;
                     }
@@ -814,8 +814,8 @@ public partial class _CallWaiting : MyDataPage, System.Web.SessionState.IRequire
                 }
                 else if (!string.IsNullOrEmpty(url) && !isOpenCustomizeURLOnly("0"))
                 {
-                    ClientScript.RegisterStartupScript(GetType(), "StartScript", "<script>fn_OpenPopUp('" + url.Replace("##Agent_Name##", Session["Agent_Name"].ToString()).Replace("##PhoneNo##", FunctionClassObj.EncryptString(StringToPhoneNo(lblCaller_Id.Text.Trim()))) + "&callmode=incomingcall&Campaign_Id=" + getCampaignId(ACD_Code.Text) + "&SrNo=" + FunctionClassObj.StringToInt(dtTemp.Rows[0]["SrNo"].ToString()) + "&MasterId=" + Master_Id.Text + "','CustomURL')</script>");
-                    Response.Redirect("CallTransfer.aspx?callmode=incomingcall&Caller_Id=" + FunctionClassObj.EncryptString(StringToPhoneNo(lblCaller_Id.Text)) + "&Campaign_Id=" + getCampaignId(ACD_Code.Text, Session["pid"].ToString()) + "&SrNo=" + FunctionClassObj.StringToInt(dtTemp.Rows[0]["SrNo"].ToString()) + "&MasterId=" + Master_Id.Text);
+                    ScriptManager.RegisterStartupScript(this, GetType(), "StartScript", "fn_OpenPopUp('" + url.Replace("##Agent_Name##", Session["Agent_Name"].ToString()).Replace("##PhoneNo##", FunctionClassObj.EncryptString(StringToPhoneNo(lblCaller_Id.Text.Trim()))) + "&callmode=incomingcall&Campaign_Id=" + getCampaignId(ACD_Code.Text) + "&SrNo=" + FunctionClassObj.StringToInt(dtTemp.Rows[0]["SrNo"].ToString()) + "&MasterId=" + Master_Id.Text + "','CustomURL');"
+                        + "window.location.href='CallTransfer.aspx?callmode=incomingcall&Caller_Id=" + FunctionClassObj.EncryptString(StringToPhoneNo(lblCaller_Id.Text)) + "&Campaign_Id=" + getCampaignId(ACD_Code.Text, Session["pid"].ToString()) + "&SrNo=" + FunctionClassObj.StringToInt(dtTemp.Rows[0]["SrNo"].ToString()) + "&MasterId=" + Master_Id.Text + "';", true);
                 }
                 else
                 {
@@ -881,6 +881,7 @@ public partial class _CallWaiting : MyDataPage, System.Web.SessionState.IRequire
                         if (ISDNDNumber(PhoneNumber, out strResponse))
                         {
                             DisplayMessageC(strResponse);
+                            Timer1.Enabled = true;
                             return;
                         }
 
@@ -891,6 +892,7 @@ public partial class _CallWaiting : MyDataPage, System.Web.SessionState.IRequire
                                 if (FunctionClassObj.ExecuteScalar("SELECT Count(Master_Id) FROM Process_" + Session["pid"].ToString() + "_Master WITH(NOLOCK) JOIN Campaign_" + Session["pid"].ToString() + "_Mapping WITH(NOLOCK) ON Process_" + Session["pid"].ToString() + "_Master.Master_Id = Campaign_" + Session["pid"].ToString() + "_Mapping.Customer_Id WHERE Phone_No = '" + PhoneNumber + "' AND Campaign_Id IN (" + Session["lstCamapignId"].ToString() + ")") == 0)
                                 {
                                     DisplayMessageC("Phone No. does not exists in your campaign.You are allowed to dial phone nos which are in your campaign only.");
+                                    Timer1.Enabled = true;
                                     return;
                                 }
                             }
@@ -956,11 +958,12 @@ public partial class _CallWaiting : MyDataPage, System.Web.SessionState.IRequire
                         else
                         {
                             DisplayMessageC("Phone No. could not be dialed as it is DNC phone no.");
+                            Timer1.Enabled = true;
                             return;
                         }
                     }
                     else
-                    { DisplayMessageC("please check phone no./master id is invalid !"); return; }
+                    { DisplayMessageC("please check phone no./master id is invalid !"); Timer1.Enabled = true; return; }
                 }
                 else
                 {
@@ -1583,8 +1586,8 @@ public partial class _CallWaiting : MyDataPage, System.Web.SessionState.IRequire
         {
             for (int col = 0; dt.Columns.Count > col; col++)
             {
-                strHTML += "<div class='fg form-group col-md-3' ><span>" + dt.Columns[col].ColumnName + ":</span><br>";
-                strHTML += "<span style='color:#0a9ff9'>" + dt.Rows[0][dt.Columns[col].ColumnName].ToString() + "</span></div>";
+                strHTML += "<div class='fg form-group col-md-3' ><span>" + HttpUtility.HtmlEncode(dt.Columns[col].ColumnName) + ":</span><br>";
+                strHTML += "<span style='color:#0a9ff9'>" + HttpUtility.HtmlEncode(dt.Rows[0][dt.Columns[col].ColumnName].ToString()) + "</span></div>";
             }
         }
         litcustDetails.Text = strHTML; ;
