@@ -96,6 +96,8 @@ public partial class Evladex_netcore : MyDataPage
             FunctionClassObj.CreateTable("OTP_Sales_API_LOG", "MasterId INT,URL VARCHAR(1000),Response VARCHAR(500),Date DATETIME");
         }
 
+        URL = URL.Length > 1000 ? URL.Substring(0, 1000) : URL;
+        sResponse = sResponse.Length > 500 ? sResponse.Substring(0, 500) : sResponse;
         FunctionClassObj.ExecuteCommand("INSERT INTO OTP_Sales_API_LOG(MasterId,URL,Response,Date) VALUES(" +  FunctionClassObj.StringToInt(Request.QueryString["MasterId"].ToString()) + ",'" + URL.Replace("'", "''") + "','" + sResponse.Replace("'", "''") + "',GETDATE())");
     }
 
