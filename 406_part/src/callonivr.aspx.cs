@@ -32,7 +32,7 @@ public partial class CallOnIVR : System.Web.UI.Page
 
             // Runs on every load, so each timer postback re-reads the waiting calls.
             dtTemp = FunctionClassObj.GetData(lblQuery.Text);
-            // On zero rows the grid is not rebound, so it keeps whatever rows it last showed.
+            // On zero rows the grid is bound to the empty result, so it no longer shows the old rows.
             if (dtTemp.Rows.Count > 0)
             {
                 GVTrunk_Status.DataSource = dtTemp;
@@ -40,6 +40,8 @@ public partial class CallOnIVR : System.Web.UI.Page
             }
             else
             {
+                GVTrunk_Status.DataSource = dtTemp;
+                GVTrunk_Status.DataBind();
                 lblMessage.Text = "Currently no call on IVR.";
             }
         }
