@@ -481,11 +481,13 @@ public partial class QA_Agent : System.Web.UI.Page
         }
     }
     /// <summary>
-    /// The disposition list is not rebound here, so it keeps the options of the process chosen at
-    /// first load.
+    /// The disposition list is rebound here for the chosen process, and the sub-disposition list
+    /// is cleared.
     /// </summary>
     protected void ddlprocess_SelectedIndexChanged(object sender, EventArgs e)
     {
+        BindDropDown(ref ddlDisposition, "select distinct Call_Status, Call_Status from CallStatus where PID='" + ddlprocess.SelectedValue.Replace("'", "''") + "'");
+        ddlSubDisposition.Items.Clear();
         BindData(0);
         showdatalbl();
 
