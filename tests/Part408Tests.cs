@@ -41,4 +41,31 @@ public class Part408Tests
                 " DELETE FROM Campaign_1_Mapping WHERE Campaign_Id = @c; DELETE FROM Campaign_Master WHERE Campaign_Id = @c", new SqlParameter("@a", acd), new SqlParameter("@c", campaign));
         }
     }
+
+    // One CDR insert that adds two abandoned calls sets a callback for each caller, not only for one of them.
+    [Fact]
+    public void CallsBackEachAbandonedCallOfOneInsert()
+    {
+        Part011Tests.Process1Tables();
+        var acd = new Random().Next(50000, 59999).ToString();
+        string first = "98" + new Random().Next(10000000, 99999999), second = "96" + new Random().Next(10000000, 99999999);
+        var campaign = Convert.ToInt32(Site.Scalar("INSERT INTO Campaign_Master (Campaign_Name, Process_Id, Status, ACD_Code, Set_AutoCallback_On_Incoming_Call) VALUES (@n, 1, 1, @a, 1); SELECT SCOPE_IDENTITY()",
+            new SqlParameter("@n", "C" + Guid.NewGuid().ToString("N")[..8]), new SqlParameter("@a", acd)));
+        try
+        {
+            var site = new Site();
+            site.Get("Update/CDRAbandonCallTrigger.aspx");
+            site.PostBack(new() { ["btnGenerateTrigger"] = "Generate Trigger" });
+            Site.Query("INSERT INTO CDR (Start_Time, Acd_Time, Called_No, Out_In, Acd_Code) VALUES ('2026-02-01 10:00:00', '2026-02-01 10:00:05', @f, 'IN', @a), ('2026-02-01 10:01:00', '2026-02-01 10:01:05', @s, 'IN', @a)",
+                new SqlParameter("@f", first), new SqlParameter("@s", second), new SqlParameter("@a", acd));
+            Assert.Equal(new[] { second, first }, Site.Query("SELECT Call_Again_PhoneNo FROM Campaign_1_Mapping WHERE Campaign_Id = @c ORDER BY Call_Again_Time DESC",
+                new SqlParameter("@c", campaign)).Rows.Cast<System.Data.DataRow>().Select(r => r[0].ToString()).ToArray());
+        }
+        finally
+        {
+            Site.Query("IF EXISTS (SELECT name FROM sysobjects WHERE name = 'AutoTRGsetCallbackOnIncomingCall' AND type = 'TR') DROP TRIGGER AutoTRGsetCallbackOnIncomingCall;" +
+                " DELETE FROM CDR WHERE Acd_Code = @a; DELETE FROM Process_1_Master WHERE Master_Id IN (SELECT Customer_Id FROM Campaign_1_Mapping WHERE Campaign_Id = @c);" +
+                " DELETE FROM Campaign_1_Mapping WHERE Campaign_Id = @c; DELETE FROM Campaign_Master WHERE Campaign_Id = @c", new SqlParameter("@a", acd), new SqlParameter("@c", campaign));
+        }
+    }
 }

@@ -35,8 +35,7 @@ public class Update_CDRAbandonCallTrigger : MyDataPage, System.Web.SessionState.
             // Only campaigns with auto-callback on incoming calls switched on are covered. This
             // same table feeds the grid.
             dtMain = FunctionClassObj.GetData("SELECT Campaign_ID,campaign_Master.Process_Id,ACD_CODE,Campaign_Name,Process_Name FROM campaign_Master JOIN Process ON campaign_Master.Process_Id=Process.PId where Set_AutoCallback_On_Incoming_Call=1");
-            // With no flagged campaigns, the existing trigger is neither dropped nor replaced, so
-            // it keeps firing for the campaigns it was last built with.
+            // With no flagged campaigns, the existing trigger is dropped and not replaced.
             if(dtMain.Rows.Count>0)
             {
                 //delete trigger if already exists
@@ -47,7 +46,7 @@ public class Update_CDRAbandonCallTrigger : MyDataPage, System.Web.SessionState.
                 // An abandoned call is an inbound CDR row that reached the queue (Acd_Time set)
                 // but never an agent (Agent_Time null). Only the last 10 digits of Called_No are
                 // kept as the caller number. SANACDCode is a placeholder that is replaced later.
-                strTrigger += "\n AS \n BEGIN \n   DECLARE @MasterId Int,@SrNo Int,@CallerID Varchar(16),@StartTime Datetime,@CampaignId Int \n BEGIN TRY \n -- if CDR record is a Abandon call then get details \n       SELECT @CallerID = RIGHT(Called_No,10),@CampaignId = Campaign_Id,@StartTime = Start_Time FROM INSERTED \n       JOIN Campaign_Master ON INSERTED.Acd_Code = Campaign_Master.Acd_Code\n       WHERE Acd_Time IS NOT NULL AND Agent_Time IS NULL AND out_in = 'IN' AND INSERTED.ACD_CODE IN (SANACDCode)";
+                strTrigger += "\n AS \n BEGIN \n   DECLARE @MasterId Int,@SrNo Int,@CallerID Varchar(16),@StartTime Datetime,@CampaignId Int,@RowId Int \n BEGIN TRY \n   SET @RowId = 0 \n   WHILE 1 = 1 \n   BEGIN \n -- get details of the next Abandon call of the CDR records \n       SELECT @CampaignId = NULL,@SrNo = NULL,@MasterId = NULL \n       SELECT TOP 1 @RowId = INSERTED.auto_e_no,@CallerID = RIGHT(Called_No,10),@CampaignId = Campaign_Id,@StartTime = Start_Time FROM INSERTED \n       JOIN Campaign_Master ON INSERTED.Acd_Code = Campaign_Master.Acd_Code\n       WHERE Acd_Time IS NOT NULL AND Agent_Time IS NULL AND out_in = 'IN' AND INSERTED.ACD_CODE IN (SANACDCode) AND INSERTED.auto_e_no > @RowId ORDER BY INSERTED.auto_e_no \n       IF @CampaignId IS NULL BREAK";
 
                 // One IF block is emitted per process, because each process keeps its own set of
                 // tables.
@@ -57,6 +56,8 @@ public class Update_CDRAbandonCallTrigger : MyDataPage, System.Web.SessionState.
                     // Picks this process's campaigns from the first query. The id is compared as a
                     // quoted string.
                     dt = FunctionClassObj.FilterRecords(dtMain, "Process_Id='" + dtTemp.Rows[i][0].ToString() + "'");
+                    if (dt.Rows.Count == 0)
+                        continue;
                     // Reset for each process so that each IF block lists only its own campaigns.
                     CampaignID = "";
                     CampaignName = "";
@@ -98,6 +99,7 @@ public class Update_CDRAbandonCallTrigger : MyDataPage, System.Web.SessionState.
                                   "               INSERT INTO " + CampaignTable + "(Campaign_Id,Customer_Id,Dialed,Call_Again_Time,Last_Call_Time,No_Of_Attempts,Do_Not_Call,Call_Again_PhoneNo,[File_Id],Call_Again_Type) \n               Values(@CampaignId,@MasterId,0,@StartTime,@StartTime,1,0,@CallerID,1,'System-Incoming Call')\n           END \n        END";
                     
                 }
+                strTrigger += "\n   END";
                 strTrigger += "\n ---------------------------------End----------------------";
                 // Any error inside the trigger body is written to CDRError_Log along with the
                 // captured variables rather than being raised.
@@ -113,6 +115,7 @@ public class Update_CDRAbandonCallTrigger : MyDataPage, System.Web.SessionState.
             }
             else
             {
+                FunctionClassObj.ExecuteCommand("IF EXISTS (SELECT name FROM sysobjects WHERE name = 'AutoTRGsetCallbackOnIncomingCall' AND type = 'TR') DROP TRIGGER AutoTRGsetCallbackOnIncomingCall");
                 lblMsg.Text = "There is no campaign For Trigger.";
             }
         }
