@@ -287,7 +287,7 @@ public class _CallWaiting : MyDataPage, System.Web.SessionState.IRequiresSession
                 }
                 else if (!string.IsNullOrEmpty(URL) && isOpenCustomizeURLOnly("0"))
                 {
-                    Response.Redirect(URL.Replace("##Agent_Name##", Session["Agent_Name"].ToString()).Replace("##ExtNo##", Session["Extention_No"].ToString()).Replace("##PhoneNo##", FunctionClassObj.EncryptString(StringToPhoneNo(Session["Phone_No"].ToString()))) + "&callmode=dialerincoming&SrNo=" + Session["SrNo"].ToString() + "&ExtNo=" + Session["Extention_No"].ToString());
+                    Response.Redirect(URL.Replace("##Agent_Name##", Session["Agent_Name"].ToString()).Replace("##ExtNo##", Session["Extention_No"].ToString()).Replace("##PhoneNo##", FunctionClassObj.EncryptString(StringToPhoneNo(Session["Phone_No"].ToString()))) + "&callmode=manualdialing&SrNo=" + Session["SrNo"].ToString() + "&ExtNo=" + Session["Extention_No"].ToString());
                 }
                 else
                 {
@@ -482,7 +482,7 @@ public class _CallWaiting : MyDataPage, System.Web.SessionState.IRequiresSession
                                 DataTable dtDID = FunctionClassObj.GetData("SELECT DID_Customize_URL,isCustomizeURL FROM DID_Master JOIN Admin_Extention_Master ON DID_Master.DID_No = Admin_Extention_Master.DID_No JOIN Script_Master ON Script_Master.Script_Id = DID_Master.Script_Id WHERE Extention_No = '" + Session["Extention_No"].ToString() + "'");
                                 if (dtDID.Rows.Count > 0 && dtDID.Rows[0]["isCustomizeURL"].ToString() != "True" && !string.IsNullOrEmpty(dtDID.Rows[0]["DID_Customize_URL"].ToString()))
                                 {
-                                    Response.Redirect(dtDID.Rows[0]["DID_Customize_URL"].ToString().Replace("##Agent_Name##", Session["Agent_Name"].ToString()).Replace("##Phone_No##", txtCaller_Id.Text.Trim()));
+                                    Response.Redirect(dtDID.Rows[0]["DID_Customize_URL"].ToString().Replace("##Agent_Name##", Session["Agent_Name"].ToString()).Replace("##Phone_No##", lblCaller_Id.Text.Trim()));
                                 }
 
                                 if (string.IsNullOrEmpty(dtTemp.Rows[0]["Client_Id"].ToString()))
@@ -541,7 +541,7 @@ public class _CallWaiting : MyDataPage, System.Web.SessionState.IRequiresSession
                                    DataTable dtDID = FunctionClassObj.GetData("SELECT DID_Customize_URL,isCustomizeURL FROM DID_Master JOIN Admin_Extention_Master ON DID_Master.DID_No = Admin_Extention_Master.DID_No JOIN Script_Master ON Script_Master.Script_Id = DID_Master.Script_Id WHERE Extention_No = '" + Session["Extention_No"].ToString() + "'");
                                     if (dtDID.Rows.Count > 0 && dtDID.Rows[0]["isCustomizeURL"].ToString() != "True" && !string.IsNullOrEmpty(dtDID.Rows[0]["DID_Customize_URL"].ToString()))
                                     {
-                                        Response.Redirect(dtDID.Rows[0]["DID_Customize_URL"].ToString().Replace("##Agent_Name##", Session["Agent_Name"].ToString()).Replace("##Phone_No##", txtCaller_Id.Text.Trim()));
+                                        Response.Redirect(dtDID.Rows[0]["DID_Customize_URL"].ToString().Replace("##Agent_Name##", Session["Agent_Name"].ToString()).Replace("##Phone_No##", lblCaller_Id.Text.Trim()));
                                     }
 
                                     if (string.IsNullOrEmpty(dtTemp.Rows[0]["Client_Id"].ToString()))
@@ -719,12 +719,12 @@ public class _CallWaiting : MyDataPage, System.Web.SessionState.IRequiresSession
             if (string.IsNullOrEmpty(dtTemp.Rows[0]["Client_Id"].ToString()))
             {
                 if (FunctionClassObj.StringToInt(dtTemp.Rows[0]["SrNo"].ToString()) == 0)
-                    if (FunctionClassObj.ExecuteScalar("SELECT COUNT(Master_Id) FROM Process_" + Session["pid"].ToString() + "_Master WHERE Phone_No = '" + StringToPhoneNo(txtCaller_Id.Text) + "'") > 1)
+                    if (FunctionClassObj.ExecuteScalar("SELECT COUNT(Master_Id) FROM Process_" + Session["pid"].ToString() + "_Master WHERE Phone_No = '" + StringToPhoneNo(lblCaller_Id.Text) + "'") > 1)
                     {
                         if (!string.IsNullOrEmpty(URL) && isOpenCustomizeURLOnly("0"))
-                            Response.Redirect(URL.Replace("##Agent_Name##", Session["Agent_Name"].ToString()).Replace("##PhoneNo##", FunctionClassObj.EncryptString((StringToPhoneNo(txtCaller_Id.Text).Trim()))) + "&callmode=manualdialing");
+                            Response.Redirect(URL.Replace("##Agent_Name##", Session["Agent_Name"].ToString()).Replace("##PhoneNo##", FunctionClassObj.EncryptString((StringToPhoneNo(lblCaller_Id.Text).Trim()))) + "&callmode=manualdialing");
                         else
-                            Response.Redirect("CallTransferIntermediate.aspx?callmode=incomingcall&Caller_Id=" + FunctionClassObj.EncryptString((StringToPhoneNo(txtCaller_Id.Text).Trim())));
+                            Response.Redirect("CallTransferIntermediate.aspx?callmode=incomingcall&Caller_Id=" + FunctionClassObj.EncryptString((StringToPhoneNo(lblCaller_Id.Text).Trim())));
                         goto Continue;
                     }
 
@@ -748,8 +748,8 @@ public class _CallWaiting : MyDataPage, System.Web.SessionState.IRequiresSession
                 }
                 else if (!string.IsNullOrEmpty(URL) && !isOpenCustomizeURLOnly("0"))
                 {
-                    ClientScript.RegisterStartupScript(GetType(), "StartScript", "<script>fn_OpenPopUp('" + URL.Replace("##Agent_Name##", Session["Agent_Name"].ToString()).Replace("##PhoneNo##", FunctionClassObj.EncryptString(StringToPhoneNo(lblCaller_Id.Text.Trim()))) + "&callmode=incomingcall&Campaign_Id=" + getCampaignId(ACD_Code.Text) + "&SrNo=" + FunctionClassObj.StringToInt(dtTemp.Rows[0]["SrNo"].ToString()) + "&MasterId=" + Master_Id.Text + "','CustomURL')</script>");
-                    Response.Redirect("CallTransfer.aspx?callmode=incomingcall&Caller_Id=" + FunctionClassObj.EncryptString(StringToPhoneNo(lblCaller_Id.Text)) + "&Campaign_Id=" + getCampaignId(ACD_Code.Text, Session["pid"].ToString()) + "&SrNo=" + FunctionClassObj.StringToInt(dtTemp.Rows[0]["SrNo"].ToString()) + "&MasterId=" + Master_Id.Text);
+                    ScriptManager.RegisterStartupScript(this, GetType(), "StartScript", "fn_OpenPopUp('" + URL.Replace("##Agent_Name##", Session["Agent_Name"].ToString()).Replace("##PhoneNo##", FunctionClassObj.EncryptString(StringToPhoneNo(lblCaller_Id.Text.Trim()))) + "&callmode=incomingcall&Campaign_Id=" + getCampaignId(ACD_Code.Text) + "&SrNo=" + FunctionClassObj.StringToInt(dtTemp.Rows[0]["SrNo"].ToString()) + "&MasterId=" + Master_Id.Text + "','CustomURL');"
+                        + "window.location.href='CallTransfer.aspx?callmode=incomingcall&Caller_Id=" + FunctionClassObj.EncryptString(StringToPhoneNo(lblCaller_Id.Text)) + "&Campaign_Id=" + getCampaignId(ACD_Code.Text, Session["pid"].ToString()) + "&SrNo=" + FunctionClassObj.StringToInt(dtTemp.Rows[0]["SrNo"].ToString()) + "&MasterId=" + Master_Id.Text + "';", true);
                 }
                 else
                 {
@@ -889,7 +889,7 @@ public class _CallWaiting : MyDataPage, System.Web.SessionState.IRequiresSession
             ShowError.Visible = true;
             ErrorMessage.Text += ex.Message;
         }
-        FINISH: ;
+        FINISH: Timer1.Enabled = EnableSignalr.Value == "false";
     }
 
     private void DialApiNo(string PhoneNo)
@@ -1267,7 +1267,7 @@ public class _CallWaiting : MyDataPage, System.Web.SessionState.IRequiresSession
             }
             else if (!string.IsNullOrEmpty(URL) && myDataPage.isOpenCustomizeURLOnly("0"))
             {
-                callwaitingRedirectURL = URL.Replace("##Agent_Name##", System.Web.HttpContext.Current.Session["Agent_Name"].ToString()).Replace("##ExtNo##", System.Web.HttpContext.Current.Session["Extention_No"].ToString()).Replace("##PhoneNo##", FunctionClassObj.EncryptString(StringToPhoneNo(System.Web.HttpContext.Current.Session["Phone_No"].ToString()))) + "&callmode=dialerincoming&SrNo=" + System.Web.HttpContext.Current.Session["SrNo"].ToString() + "&ExtNo=" + System.Web.HttpContext.Current.Session["Extention_No"].ToString();
+                callwaitingRedirectURL = URL.Replace("##Agent_Name##", System.Web.HttpContext.Current.Session["Agent_Name"].ToString()).Replace("##ExtNo##", System.Web.HttpContext.Current.Session["Extention_No"].ToString()).Replace("##PhoneNo##", FunctionClassObj.EncryptString(StringToPhoneNo(System.Web.HttpContext.Current.Session["Phone_No"].ToString()))) + "&callmode=manualdialing&SrNo=" + System.Web.HttpContext.Current.Session["SrNo"].ToString() + "&ExtNo=" + System.Web.HttpContext.Current.Session["Extention_No"].ToString();
             }
             else
             {
