@@ -53,9 +53,11 @@ public partial class PRIDALINAfterSave : MyDataPage
                 try
                 {
                     var request = (HttpWebRequest)WebRequest.Create(myurl);
-                    var response = (HttpWebResponse)request.GetResponse();
-                    reader = new StreamReader(response.GetResponseStream());
-                    rslt = reader.ReadToEnd();
+                    using (var response = (HttpWebResponse)request.GetResponse())
+                    using (reader = new StreamReader(response.GetResponseStream()))
+                    {
+                        rslt = reader.ReadToEnd();
+                    }
                     sucess = true;
                 }
                 catch (Exception ex)
