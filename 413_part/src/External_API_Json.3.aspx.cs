@@ -96,10 +96,10 @@ public partial class external_api_json1 : System.Web.UI.Page, System.Web.Session
                     DateTime now = DateTime.Now;
                     sunquid = now.ToString("yyyyMMdd-HHmmss-ffff");
 
-                    func.ExecuteCommand("UpdateCRMState 'Manual','" + sExtNo + "','" + ajList.PhoneNo.Replace("'", "''") + "','" + sunquid.Replace("'", "''") + "'," + "''" + "," + sPid + "," + strcid + ",'',0,'OUT'");
+                    func.ExecuteCommand("UpdateCRMState 'Manual','" + sExtNo + "','" + ajList.PhoneNo.Replace("'", "''") + "','" + sunquid.Replace("'", "''") + "'," + "''" + "," + sPid + "," + strcid.Split(',')[0] + ",'',0,'OUT'");
                     
                     func.ExecuteCommand("Update admin_extention_Master set crm_unique_id_ext='" + sPid + func.ExecuteScalarString("SELECT REPLACE(CONVERT(VARCHAR,GETDATE(),121),' ','')") + "' WHERE Extention_No='" + sExtNo + "'");
-                    SetResponse("Call Placed", "Success");
+                    SetResponse("Call Placed", "200");
                     API_LOG(forrequest, instr, "Success", MyIpaddress);
                 }
             }
@@ -340,6 +340,10 @@ public partial class external_api_json1 : System.Web.UI.Page, System.Web.Session
                         SetResponse("ExtNo or Agent Name Required", "1012"); return;
                     }
                     string strphoneno = ajList.ExtNo;
+                    if (string.IsNullOrEmpty(strphoneno))
+                    {
+                        strphoneno = func.ExecuteScalarString("select Extention_No from Admin_Extention_Master where Agent_name='" + (ajList.AgentName ?? "").Trim().Replace("'", "''") + "'");
+                    }
 
                     if (!GetExtNo(ajList.ExtNo, ajList.AgentName))
                     {
@@ -673,7 +677,7 @@ public partial class external_api_json1 : System.Web.UI.Page, System.Web.Session
                         {
                             strlstMessage.Add(dtResult.Rows[i]["Break_Name"].ToString());
                         }
-                        SetResponse(strlstMessage, " 200");
+                        SetResponse(strlstMessage, "200");
                         API_LOG(forrequest, instr, "Success", MyIpaddress);
                     }
                     else
@@ -746,6 +750,11 @@ public partial class external_api_json1 : System.Web.UI.Page, System.Web.Session
 
                     string selsqry = "select Break_Id from Agent_Break_Master where Break_Name='" + ajList.Break_name.Trim().Replace("'", "''") + "'";
                     int sBreakId = func.ExecuteScalar(selsqry);
+                    if (sBreakId <= 0)
+                    {
+                        SetResponse("Break Name Not Exists!!!", "1033");
+                        return;
+                    }
                     string str = "if exists(select 1 from Process_Break where pid='" + sPId.Trim().Replace("'", "''") + "' and Break_Id='" + sBreakId + "') select 1 else select 0";
                     if (!(Convert.ToBoolean(func.ExecuteScalar(str))))
                     {
