@@ -171,7 +171,7 @@ public partial class external_api_json1 : System.Web.UI.Page
                     string Pk_Value = string.Empty;
                     if (column != "")
                     {
-                        Pk_Value = column.ToString();
+                        Pk_Value = EscapeSqlText(Convert.ToString(dataPost["data"][i][column]));
                     }
                     else
                     {
@@ -182,13 +182,13 @@ public partial class external_api_json1 : System.Web.UI.Page
                     for (int j = 0; dtMasterMeta.Rows.Count > j; j++)
                     {
                         valueObject = dataPost["data"][i][dtMasterMeta.Rows[j][0]];
-                        if (dtMasterMeta.Rows[j][1].ToString().Contains("Date") && dataPost["data"][i][dtMasterMeta.Rows[j][0]] != "")
+                        if (dtMasterMeta.Rows[j][1].ToString().Contains("Date") && valueObject == "")
                         {
                             updates = updates + "," + dtMasterMeta.Rows[j][0] + "=NULL";
                             columns = columns + "," + dtMasterMeta.Rows[j][0];
                             values = values + ",NULL";
                         }
-                        else if (dtMasterMeta.Rows[j][1].ToString().Contains("Decimal") && dataPost["data"][i][dtMasterMeta.Rows[j][0]] != "")
+                        else if (dtMasterMeta.Rows[j][1].ToString().Contains("Decimal") && valueObject == "")
                         {
                             updates = updates + "," + dtMasterMeta.Rows[j][0] + "=NULL";
                             columns = columns + "," + dtMasterMeta.Rows[j][0];
@@ -253,6 +253,9 @@ public partial class external_api_json1 : System.Web.UI.Page
                     else
                     {
                         SetResponse("Not-Inserted", "400");
+                        updates = string.Empty;
+                        columns = string.Empty;
+                        values = string.Empty;
                     }
                 }
 
