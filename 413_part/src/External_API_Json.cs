@@ -44,7 +44,7 @@ public partial class external_api_json1 : System.Web.UI.Page, IRequiresSessionSt
                     }
                     else
                     {
-                        string ExtentionNo = reqdata.ExtNo;
+                        string ExtentionNo = string.IsNullOrEmpty(reqdata.ExtNo) ? func.ExecuteScalarString("SELECT Extention_No FROM Admin_Extention_Master WHERE Agent_Name='" + SqlText(reqdata.AgentName) + "'") : reqdata.ExtNo;
 
                         if (!GetExtNo(reqdata.ExtNo, reqdata.AgentName))
                         {
@@ -288,7 +288,7 @@ public partial class external_api_json1 : System.Web.UI.Page, IRequiresSessionSt
                         {
                             if (func.IsDate(func.DateToMDYDate(reqdata.CallBackTime.ToString())))
                             {
-                                time = "'" + SqlText(reqdata.CallBackTime.ToString()) + "'";
+                                time = "'" + SqlText(func.DateToMDY(reqdata.CallBackTime.ToString())) + "'";
                             }
                             else
                             {
@@ -475,7 +475,7 @@ public partial class external_api_json1 : System.Web.UI.Page, IRequiresSessionSt
                         if (dt.Rows.Count > 0)
                         {
 
-                            func.ExecuteCommand("INSERT INTO Process_" + pid + "_Log(Master_Id,SrNo,Campaign_Id,Start_Time,End_Time,CallStatus,Extention_No,Phone_No)" + "VALUES(" + func.StringToInt(dt.Rows[0]["Master_Id"].ToString()) + "," + func.StringToInt(dt.Rows[0]["SrNo"].ToString()) + "," + func.StringToInt(dt.Rows[0]["Campaign_Id"].ToString()) + ",GETDATE(),GETDATE(),'" + reqdata.Disposition.ToString().Replace("'", "''") + "','" + SqlText(reqdata.ExtNo.ToString()) + "','" + SqlText(reqdata.PhoneNo.ToString()) + "') ");
+                            func.ExecuteCommand("INSERT INTO Process_" + pid + "_Log(Master_Id,SrNo,Campaign_Id,Start_Time,End_Time,CallStatus,Extention_No,Phone_No)" + "VALUES(" + func.StringToInt(dt.Rows[0]["Master_Id"].ToString()) + "," + func.StringToInt(dt.Rows[0]["SrNo"].ToString()) + "," + func.StringToInt(dt.Rows[0]["Campaign_Id"].ToString()) + ",GETDATE(),GETDATE(),'" + reqdata.Disposition.ToString().Replace("'", "''") + "','" + SqlText(reqdata.ExtNo) + "','" + SqlText(reqdata.PhoneNo.ToString()) + "') ");
                         }
 
                         if (cnt > 0)
@@ -550,10 +550,6 @@ public partial class external_api_json1 : System.Web.UI.Page, IRequiresSessionSt
                     }
 
                     string _Msg = reqdata.Disposition;
-                    if (!string.IsNullOrEmpty(reqdata.SubDisposition))
-                    {
-                        _Msg = _Msg + "#" + reqdata.SubDisposition.ToString();
-                    }
                     if (!string.IsNullOrEmpty(reqdata.SubDisposition))
                     {
                         _Msg = _Msg + "#" + reqdata.SubDisposition.ToString();
@@ -756,7 +752,7 @@ public partial class external_api_json1 : System.Web.UI.Page, IRequiresSessionSt
                     var CId = reqdata.Cid;
                     var Pid = func.StringToInt(reqdata.Pid);
                     var Caller = SqlText(reqdata.ExtNo);
-                    string[] Splitted_CId = CId.Split(',');
+                    string[] Splitted_CId = (CId ?? "").Split(',');
 
 
                     if (forrequest == "BREAK")
@@ -1018,6 +1014,7 @@ public partial class external_api_json1 : System.Web.UI.Page, IRequiresSessionSt
                                     PK_Id = LargePhoneNo;
                                 }
                             }
+                        }
 
                             int cnt = func.ExecuteCommand("UPDATE Campaign_" + pid + "_Mapping SET Stop_Calling=1 FROM Process_" + pid + "_Master,File_" + pid + "_Master  WHERE Process_" + pid + "_Master.Master_Id= Campaign_" + pid + "_Mapping.Customer_Id AND File_" + pid + "_Master.File_Id =Campaign_" + pid + "_Mapping.File_Id AND Process_" + pid + "_Master." + Primary_Key + "='" + PK_Id + "'");
                             if (cnt > 0)
@@ -1030,7 +1027,6 @@ public partial class external_api_json1 : System.Web.UI.Page, IRequiresSessionSt
                                 SetResponse("Fail", "201");
                                 API_LOG(forrequest, MaskAuthKey(Request), "Fail", MyIpaddress);
                             }
-                        }
                     }
                 }
             }
