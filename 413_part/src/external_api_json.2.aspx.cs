@@ -385,9 +385,10 @@ public partial class external_api_json1 : System.Web.UI.Page
                         string _campaign_Id = string.Empty;
                         string _Extention_No = string.Empty;
 
+                        objAssign.ExtNo = objAssign.ExtNo ?? func.ExecuteScalarString("select Extention_No from Admin_Extention_Master where Agent_Name='" + EscapeSqlText(objAssign.AgentName) + "'");
                         _proces_id = func.ExecuteScalarString("select pid from Admin_Extention_Master where Extention_No='" + EscapeSqlText(objAssign.ExtNo) + "'");
                         _campaign_Id = func.ExecuteScalarString("select Campaign_Id from Admin_Extention_Master where Extention_No='" + EscapeSqlText(objAssign.ExtNo) + "'");
-                        _Extention_No = func.ExecuteScalarString("select  Extention_No from Admin_Extention_Master where Extention_No='" + EscapeSqlText(objAssign.ExtNo) + "'and Agent_Name='" + EscapeSqlText(objAssign.AgentName) + "'");
+                        _Extention_No = func.ExecuteScalarString("select  Extention_No from Admin_Extention_Master where Extention_No='" + EscapeSqlText(objAssign.ExtNo) + "'" + (objAssign.AgentName == null ? "" : " and Agent_Name='" + EscapeSqlText(objAssign.AgentName) + "'"));
                         string[] cmpid = _campaign_Id.Split(',');
                         func.ExecuteCommand("UpdateCRMState 'Idle','" + _Extention_No + "','','','" + _agentName.Replace("'", "''") + "'," + _proces_id + "," + cmpid[0].ToString() + ",'',0,''");
                         SetResponse("Success", "200");
@@ -537,9 +538,13 @@ public partial class external_api_json1 : System.Web.UI.Page
                                 _Primary_Key_Field = "Phone_No";
                             }
 
-
+                            if (func.ExecuteScalar("SELECT COUNT(*) FROM Campaign_" + _pid + "_Mapping WHERE Customer_Id='" + EscapeSqlText(_customerId) + "' AND Campaign_ID='" + EscapeSqlText(Convert.ToString(objAssign.Cid)) + "'") <= 0)
+                            {
+                                SetResponse("Process Id or Campaign Id is not assigned to this agent or EMP Code is not given", "1004");
+                                return;
+                            }
                             func.ExecuteCommand("UPDATE Campaign_" + _pid + "_Mapping SET" +
-                                " Agent_Id='" + _agentId.Replace("'", "''") + "',Customer_Id='" + Count_Pid + "',Disposition='" + _disposition.Replace("'", "''") + "'," +
+                                " Agent_Id='" + _agentId.Replace("'", "''") + "',Customer_Id='" + EscapeSqlText(_customerId) + "',Disposition='" + _disposition.Replace("'", "''") + "'," +
                                 "Call_Again_Time='" + EscapeSqlText(_callBackTime) + "',Dialed=0,Map_To_Agent=1 WHERE Customer_Id='" + EscapeSqlText(_customerId) + "' AND Campaign_ID='" + EscapeSqlText(Convert.ToString(objAssign.Cid)) + "'");
 
                             DisposeCall(_pid, "", objAssign.Disposition, _Campaign_Id, _Primary_Key_Field, _primaryKey, "Close", objAssign.ExtNo, objAssign.PhoneNo);
