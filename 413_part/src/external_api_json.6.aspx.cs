@@ -208,7 +208,7 @@ public partial class external_api_json1 : System.Web.UI.Page
 
                         if (Phone_No_Column != "")
                         {
-                            Set_Phone_No_value = Phone_No_Column.ToString();
+                            Set_Phone_No_value = Convert.ToString(Data["data"][i][Phone_No_Column]).Replace("'", "''");
                         }
                         else
                         {
@@ -321,6 +321,11 @@ public partial class external_api_json1 : System.Web.UI.Page
                         else
                         {
                             this.SetResponse("Not-Inserted", "400");
+
+                            insert_Sql_Final = string.Empty;
+                            Update_Values = string.Empty;
+                            Insert_Cols = string.Empty;
+                            Insert_Vals = string.Empty;
 
                         }
                     }
