@@ -790,7 +790,7 @@ public partial class external_api_json1 : System.Web.UI.Page, System.Web.Session
 
 
                    
-                    sPwd = (_addagent.AgentPassword.Trim()).Replace("'", "''");
+                    sPwd = _addagent.AgentPassword.Trim();
                     sPwd = func.GetHash(sPwd);
                    
 
@@ -899,7 +899,7 @@ public partial class external_api_json1 : System.Web.UI.Page, System.Web.Session
                         }
                     }
 
-                    chkPwd = _modifyagent.AgentPassword.ToString().Replace("'", "''");
+                    chkPwd = _modifyagent.AgentPassword.ToString().Trim();
                     chkPwd = func.GetHash(chkPwd);
                    
                     string sUser = func.ExecuteScalarString("SELECT Agent_Name FROM Admin_Agent_Master WHERE Agent_Name='" + _modifyagent.AgentName.Replace("'", "''") + "'");
