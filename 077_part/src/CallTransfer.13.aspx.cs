@@ -312,7 +312,7 @@ public partial class CallTransfer
                 {
                     string TextBox1Text = FunctionClassObj.StringToPhoneNo(TextBox1.Text.Trim());
 
-                    if (!FunctionClassObj.IsDNCNumber(FunctionClassObj.StringToPhoneNo(Phone_No.Text), FunctionClassObj.StringToInt(Session["pid"].ToString())))
+                    if (!FunctionClassObj.IsDNCNumber(FunctionClassObj.StringToPhoneNo(Phone_No.Text), FunctionClassObj.StringToInt(Session["pid"].ToString())) && !FunctionClassObj.IsDNCNumber(TextBox1Text, FunctionClassObj.StringToInt(Session["pid"].ToString())))
                     {
                         if (lblCallMode.Text == "progressive" || lblCallMode.Text == "preview")
                         {

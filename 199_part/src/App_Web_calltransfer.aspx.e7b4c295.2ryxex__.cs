@@ -334,7 +334,7 @@ public partial class CallTransferLanromex : MyDataPage, IRequiresSessionState
         for (int count = 0; array.Length > count; count++)
         {
             dtMain = FunctionClassObj.GetData("SELECT Field_Name,Control_Type FROM Process_Master WHERE Pid = " + lblprocessid.Text + " AND Field_Name = '" + SqlText(array[count]) + "'");
-            if (dtMain.Rows.Count > 0)
+            if (dtMain.Rows.Count > 0 && dtMasterData.Rows.Count > 0)
             {
                 match = true;
                 smsTemplate = smsTemplate.Replace("<<" + dtMain.Rows[0]["Field_Name"].ToString() + ">>", dtMasterData.Rows[0][dtMain.Rows[0]["Field_Name"].ToString()].ToString());
@@ -342,19 +342,19 @@ public partial class CallTransferLanromex : MyDataPage, IRequiresSessionState
             if (match == false)
             {
                 dtMain = FunctionClassObj.GetData("SELECT Field_Name,Control_Type FROM Process_Log WHERE Pid =" + lblprocessid.Text + " AND Field_Name = '" + SqlText(array[count]) + "'");
-                if (dtMain.Rows.Count > 0)
+                if (dtMain.Rows.Count > 0 && dtLogData.Rows.Count > 0)
                 {
                     smsTemplate = smsTemplate.Replace("<<" + dtMain.Rows[0]["Field_Name"].ToString() + ">>", dtLogData.Rows[0][dtMain.Rows[0]["Field_Name"].ToString()].ToString());
                 }
             }
         }
 
-        for (int k = 0; k < dtMasterData.Columns.Count; k++)
+        for (int k = 0; dtMasterData.Rows.Count > 0 && k < dtMasterData.Columns.Count; k++)
         {
             smsTemplate = smsTemplate.Replace("<<" + dtMasterData.Columns[k].ColumnName.ToString() + ">>", dtMasterData.Rows[0][dtMasterData.Columns[k].ColumnName.ToString()].ToString());
         }
 
-        for (int k = 0; k < dtLogData.Columns.Count; k++)
+        for (int k = 0; dtLogData.Rows.Count > 0 && k < dtLogData.Columns.Count; k++)
         {
             smsTemplate = smsTemplate.Replace("<<" + dtLogData.Columns[k].ColumnName.ToString() + ">>", dtLogData.Rows[0][dtLogData.Columns[k].ColumnName.ToString()].ToString());
         }
@@ -394,7 +394,7 @@ public partial class CallTransferLanromex : MyDataPage, IRequiresSessionState
         for (int count = 0; array.Length > count; count++)
         {
             dtMain = FunctionClassObj.GetData("SELECT Field_Name,Control_Type FROM Process_Master WHERE Pid = " + lblprocessid.Text + " AND Field_Name = '" + SqlText(array[count]) + "'");
-            if (dtMain.Rows.Count > 0)
+            if (dtMain.Rows.Count > 0 && dtMasterData.Rows.Count > 0)
             {
                 match = true;
                 emailTemplate = emailTemplate.Replace("##" + dtMain.Rows[0]["Field_Name"].ToString() + "##", dtMasterData.Rows[0][dtMain.Rows[0]["Field_Name"].ToString()].ToString());
@@ -402,19 +402,19 @@ public partial class CallTransferLanromex : MyDataPage, IRequiresSessionState
             if (match == false)
             {
                 dtMain = FunctionClassObj.GetData("SELECT Field_Name,Control_Type FROM Process_Log WHERE Pid =" + lblprocessid.Text + " AND Field_Name = '" + SqlText(array[count]) + "'");
-                if (dtMain.Rows.Count > 0)
+                if (dtMain.Rows.Count > 0 && dtLogData.Rows.Count > 0)
                 {
                     emailTemplate = emailTemplate.Replace("##" + dtMain.Rows[0]["Field_Name"].ToString() + "##", dtLogData.Rows[0][dtMain.Rows[0]["Field_Name"].ToString()].ToString());
                 }
             }
         }
 
-        for (int k = 0; k < dtMasterData.Columns.Count; k++)
+        for (int k = 0; dtMasterData.Rows.Count > 0 && k < dtMasterData.Columns.Count; k++)
         {
             emailTemplate = emailTemplate.Replace("##" + dtMasterData.Columns[k].ColumnName.ToString() + "##", dtMasterData.Rows[0][dtMasterData.Columns[k].ColumnName.ToString()].ToString());
         }
 
-        for (int k = 0; k < dtLogData.Columns.Count; k++)
+        for (int k = 0; dtLogData.Rows.Count > 0 && k < dtLogData.Columns.Count; k++)
         {
             emailTemplate = emailTemplate.Replace("##" + dtLogData.Columns[k].ColumnName.ToString() + "##", dtLogData.Rows[0][dtLogData.Columns[k].ColumnName.ToString()].ToString());
         }

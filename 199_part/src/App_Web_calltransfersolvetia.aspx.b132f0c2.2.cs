@@ -284,7 +284,7 @@ public partial class CallTransferLanromex : MyDataPage, IRequiresSessionState
       Agent_Editable = Convert.ToBoolean(paraDt.Rows[i]["Agent_Editable"].ToString());
       Allow_Null = Convert.ToBoolean(paraDt.Rows[i]["allow_null"].ToString());
 
-      if (PlaceHolder_Master.ID == "PlaceHolder_Master" && !Allow_Null)
+      if (paraPlaceHolder.ID == "PlaceHolder_Master" && !Allow_Null)
       {
         DataTable dtGroup = FunctionClassObj.GetData("SELECT DISTINCT Process_Master.Group_Name,Combobox_Values,Validation_Value,Default_Open G_Open,GroupName.Field_Name FROM Process_Master LEFT JOIN GroupName ON GroupName.Group_Name =  Process_Master.Group_Name AND GroupName.Pid = Process_Master.Pid WHERE Process_Master.Pid = " + lblprocessid.Text + " AND Process_Master.Group_Name = '" + Group_Name.Replace("'", "''") + "'");
         if (dtGroup.Rows.Count > 0)

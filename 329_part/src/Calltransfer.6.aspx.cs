@@ -45,10 +45,10 @@ public partial class Calltransfer1 : MyDataPage
             else
             {
                 int Team_Leader_Id = FunctionClassObj.ExecuteScalar("SELECT Team_Leader_Id FROM Admin_Agent_Master WHERE Agent_Name='" + lblagentName.Text + "'");
-                stmt = "IF NOT Exists(SELECT Log_Id FROM Process_" + lblprocessid.Text + "_Log WHERE Phone_No = '" + Phone_No.Text.Replace("'", "''") + "' AND Start_Time = '" + lblstartTime.Text.Trim() + "' AND Agent_Name = '" + lblagentName.Text.Trim() + "') BEGIN INSERT INTO Process_" + lblprocessid.Text + "_Log (LastIVRDigits,DID_No,Call_Log_Attempt,Master_Id,Phone_No,Extention_No,Agent_Name,Start_Time,Pick_Time,End_Time,CallType,CallStatus,Campaign_Id,Team_Leader_Id,Duration,Callback_Set_Time";
+                stmt = "IF NOT Exists(SELECT Log_Id FROM Process_" + lblprocessid.Text + "_Log WHERE Phone_No = '" + FunctionClassObj.StringToPhoneNo(lblDialedPhone_No.Text.Trim()).Replace("'", "''") + "' AND Start_Time = '" + lblstartTime.Text.Trim() + "' AND Agent_Name = '" + lblagentName.Text.Trim() + "') BEGIN INSERT INTO Process_" + lblprocessid.Text + "_Log (LastIVRDigits,DID_No,Call_Log_Attempt,Master_Id,Phone_No,Extention_No,Agent_Name,Start_Time,Pick_Time,End_Time,CallType,CallStatus,Campaign_Id,Team_Leader_Id,Duration,Callback_Set_Time";
                 value = "VALUES('" + IVRDigits.Text + "','" + DID_No.Text.Replace("'", "").Trim() + "'," + FunctionClassObj.StringToInt(Call_Log_Attempt.Text) + "," + Master_Id.Text + ",'" + FunctionClassObj.StringToPhoneNo(lblDialedPhone_No.Text.Trim()) + "','" + txtExtensionNo.Text.Replace("'", "''") + "','" + lblagentName.Text + "','" + lblstartTime.Text + "',";
 
-                if (lblstartTime.Text.ToString() == lblPickTime.Text.ToString())
+                if (lblstartTime.Text.ToString() == lblPickTime.Text.ToString() || lblPickTime.Text == "")
                 {
                     value += "NULL";
                 }
@@ -84,7 +84,7 @@ public partial class Calltransfer1 : MyDataPage
                 string strType = paraDt.Rows[l]["Field_Type"].ToString();
                 string controlType = paraDt.Rows[l]["Control_Type"].ToString();
 
-                if (controlType != "I-Frame")
+                if (controlType != "I-Frame" && controlType != "Hyper Link")
                 {
                     stmt += ",[" + strcolName + "]";
                     value = value + ",";
@@ -112,7 +112,7 @@ public partial class Calltransfer1 : MyDataPage
                     TextBox1 = (System.Web.UI.WebControls.TextBox)paraPlaceHolder.FindControl(strcolName);
                     if (TextBox1 != null)
                     {
-                        if (strType == "Varchar" || strType == "EMail")
+                        if (strType == "Varchar" || strType == "EMail" || strType == "Text")
                         {
                             value = value + "'" + TextBox1.Text.Replace("'", "") + "'";
                         }
@@ -328,7 +328,7 @@ public partial class Calltransfer1 : MyDataPage
                     value = value + "," + strHangupCause;
                 }
                 stmt = stmt + ")" + value + ")";
-                lblLogId.Text = FunctionClassObj.ExecuteScalarString(stmt + ";SELECT SCOPE_IDENTITY() END ELSE SELECT Log_Id FROM Process_" + lblprocessid.Text + "_Log WHERE Phone_No = '" + Phone_No.Text.Replace("'", "''") + "' AND Start_Time = '" + lblstartTime.Text.Trim() + "'");
+                lblLogId.Text = FunctionClassObj.ExecuteScalarString(stmt + ";SELECT SCOPE_IDENTITY() END ELSE SELECT Log_Id FROM Process_" + lblprocessid.Text + "_Log WHERE Phone_No = '" + FunctionClassObj.StringToPhoneNo(lblDialedPhone_No.Text.Trim()).Replace("'", "''") + "' AND Start_Time = '" + lblstartTime.Text.Trim() + "'");
 
             }
             else
@@ -379,7 +379,7 @@ public partial class Calltransfer1 : MyDataPage
                     TextBox1 = (System.Web.UI.WebControls.TextBox)paraPlaceHolder.FindControl(strcolName);
                     if (TextBox1 != null)
                     {
-                        if (strType == "Varchar" || strType == "EMail")
+                        if (strType == "Varchar" || strType == "EMail" || strType == "Text")
                         {
                             UpdateStmt = UpdateStmt + "[" + strcolName + "] = '" + TextBox1.Text.Replace("'", "") + "'";
                         }
@@ -560,7 +560,7 @@ public partial class Calltransfer1 : MyDataPage
         }
         if (string.IsNullOrEmpty(Master_Id.Text))
         {
-            Master_Id.Text = FunctionClassObj.ExecuteScalarString("SELECT Master_Id FROM Process_" + lblprocessid.Text + "_Master WHERE Phone_No = '" + Phone_No.Text.Trim().Replace("'", "") + "'");
+            Master_Id.Text = FunctionClassObj.ExecuteScalarString("SELECT Master_Id FROM Process_" + lblprocessid.Text + "_Master WHERE Phone_No = '" + FunctionClassObj.StringToPhoneNo(Phone_No.Text.Trim()).Replace("'", "") + "'");
         }
     }
 }

@@ -351,9 +351,8 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
                                     else {
                                         if ((strControlType == "Check Box")) {
                                             this.CheckBox1 = ((System.Web.UI.WebControls.CheckBox)(this.PlaceHolder_Master.FindControl(strFieldName)));
-                                            if (((this.CheckBox1 != null) 
-                                                        && (base.FunctionClassObj.StringToBool(strValue) == "1"))) {
-                                                this.CheckBox1.Checked = true;
+                                            if ((this.CheckBox1 != null)) {
+                                                this.CheckBox1.Checked = (base.FunctionClassObj.StringToBool(strValue) == "1");
                                             }
                                         }
                                         else {

@@ -1209,7 +1209,7 @@ public partial class CallTransfer : MyDataPage
 
                                 tlpControlTableRow.Cells.Add(tlpControlTableCell);
                             }
-                            if (ControlTrue == false)
+                            if (ControlTrue == false && strControlType != "Label" && strControlType != "Hyper Link" && strControlType != "I-Frame")
                             {
                                 RequiredFieldValidator1 = new RequiredFieldValidator();
                                 ValidatorCalloutExtender1 = new ValidatorCalloutExtender();

@@ -147,7 +147,7 @@ public partial class CallTransfer : MyDataPage
             TextBox1 = (TextBox)PlaceHolder_Master.FindControl(btn.ID.Substring(4));
             if (TextBox1 != null && TextBox1.Text != "")
             {
-                ScriptManager.RegisterClientScriptBlock(this.Page, this.GetType(), "Open", "window.open('" + TextBox1.Text + "','Hyperlink1','channelmode=yes,resizable=yes,titlebar=yes,scrollbars=yes')", true);
+                ScriptManager.RegisterClientScriptBlock(this.Page, this.GetType(), "Open", "window.open('" + HttpUtility.JavaScriptStringEncode(TextBox1.Text) + "','Hyperlink1','channelmode=yes,resizable=yes,titlebar=yes,scrollbars=yes')", true);
             }
         }
         catch (Exception ex)
@@ -204,7 +204,7 @@ public partial class CallTransfer : MyDataPage
     }
     protected void btnSendSMS_Click(object sender, ImageClickEventArgs e)
     {
-        ScriptManager.RegisterClientScriptBlock(this.Page, this.GetType(), "Script", "window.open('SendSMS.aspx?ProcessId=" + lblprocessid.Text + "&PhoneNo=" + Phone_No.Text + "&MasterId=" + Master_Id.Text + "','SendSMS','height=400,width=350,resizable=yes')", true);
+        ScriptManager.RegisterClientScriptBlock(this.Page, this.GetType(), "Script", "window.open('SendSMS.aspx?ProcessId=" + lblprocessid.Text + "&PhoneNo=" + HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(Phone_No.Text)) + "&MasterId=" + Master_Id.Text + "','SendSMS','height=400,width=350,resizable=yes')", true);
         ScriptManager.RegisterClientScriptBlock(this.Page, this.GetType(), "sns", "ShowHide();", true);
     }
     protected void imgBtnSaveNext_Click(object sender, ImageClickEventArgs e)

@@ -271,7 +271,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
         for (int i = 0; returnArr.Length > i; i++)
         {
             dtMain = FunctionClassObj.GetData("SELECT Field_Name,Control_Type FROM Process_Master WHERE Pid = " + lblprocessid.Text + " AND Field_Name = '" + returnArr[i].Replace("'", "''") + "'");
-            if (dtMain.Rows.Count > 0)
+            if (dtMain.Rows.Count > 0 && dtProcessMaster.Rows.Count > 0)
             {
                 outDataLog = true;
                 smsTemplate = smsTemplate.Replace("<<" + dtMain.Rows[0]["Field_Name"].ToString() + ">>", dtProcessMaster.Rows[0][dtMain.Rows[0]["Field_Name"].ToString()].ToString());
@@ -280,18 +280,18 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
             if (!outDataLog)
             {
                 dtMain = FunctionClassObj.GetData("SELECT Field_Name,Control_Type FROM Process_Log WHERE Pid =" + lblprocessid.Text + " AND Field_Name = '" + returnArr[i].Replace("'", "''") + "'");
-                if (dtMain.Rows.Count > 0)
+                if (dtMain.Rows.Count > 0 && dtProcessLog.Rows.Count > 0)
                 {
                     smsTemplate = smsTemplate.Replace("<<" + dtMain.Rows[0]["Field_Name"].ToString() + ">>", dtProcessLog.Rows[0][dtMain.Rows[0]["Field_Name"].ToString()].ToString());
                 }
             }
         }
 
-        for (int i = 0; i < dtProcessMaster.Columns.Count; i++)
+        for (int i = 0; dtProcessMaster.Rows.Count > 0 && i < dtProcessMaster.Columns.Count; i++)
         {
             smsTemplate = smsTemplate.Replace("<<" + dtProcessMaster.Columns[i].ColumnName.ToString() + ">>", dtProcessMaster.Rows[0][dtProcessMaster.Columns[i].ColumnName.ToString()].ToString());
         }
-        for (int i = 0; i < dtProcessLog.Columns.Count; i++)
+        for (int i = 0; dtProcessLog.Rows.Count > 0 && i < dtProcessLog.Columns.Count; i++)
         {
             smsTemplate = smsTemplate.Replace("<<" + dtProcessLog.Columns[i].ColumnName.ToString() + ">>", dtProcessLog.Rows[0][dtProcessLog.Columns[i].ColumnName.ToString()].ToString());
         }
@@ -355,7 +355,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
                 if (!outDataLog)
                 {
                     dtMain = FunctionClassObj.GetData("SELECT Field_Name,Control_Type FROM Process_Log WHERE Pid =" + lblprocessid.Text + " AND Field_Name = '" + returnArr[i].Replace("'", "''") + "'");
-                    if (dtMain.Rows.Count > 0)
+                    if (dtMain.Rows.Count > 0 && dtMainData.Rows.Count > 0)
                     {
                         emailTemplate = emailTemplate.Replace("##" + dtMain.Rows[0]["Field_Name"].ToString() + "##", dtMainData.Rows[0][dtMain.Rows[0]["Field_Name"].ToString()].ToString());
                     }
@@ -366,7 +366,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
             {
                 emailTemplate = emailTemplate.Replace("##" + dtLog.Columns[i].ColumnName.ToString() + "##", dtLog.Rows[0][dtLog.Columns[i].ColumnName.ToString()].ToString());
             }
-            for (int i = 0; i < dtMainData.Columns.Count; i++)
+            for (int i = 0; dtMainData.Rows.Count > 0 && i < dtMainData.Columns.Count; i++)
             {
                 emailTemplate = emailTemplate.Replace("##" + dtMainData.Columns[i].ColumnName.ToString() + "##", dtMainData.Rows[0][dtMainData.Columns[i].ColumnName.ToString()].ToString());
             }

@@ -69,14 +69,14 @@ public partial class CallTransfer : MyDataPage, IRequiresSessionState
                     lblstartTime.Text = FunctionClassObj.ExecuteScalarString("SELECT CONVERT(Varchar, GETDATE(),101) +' ' + CONVERT(Varchar,GETDATE(),108)");
                 }
 
-                sSQL = "IF NOT Exists(SELECT Log_Id FROM Process_" + lblprocessid.Text + "_Log WHERE Phone_No = '" + EscapeSqlText(Phone_No.Text) + "' AND Start_Time = '" + EscapeSqlText(lblstartTime.Text.Trim()) + "' AND Agent_Name = '" + EscapeSqlText(lblagentName.Text.Trim()) + "') BEGIN INSERT INTO Process_" + lblprocessid.Text +
+                sSQL = "IF NOT Exists(SELECT Log_Id FROM Process_" + lblprocessid.Text + "_Log WHERE Phone_No = '" + EscapeSqlText(FunctionClassObj.StringToPhoneNo(lblDialedPhone_No.Text.Trim())) + "' AND Start_Time = '" + EscapeSqlText(lblstartTime.Text.Trim()) + "' AND Agent_Name = '" + EscapeSqlText(lblagentName.Text.Trim()) + "') BEGIN INSERT INTO Process_" + lblprocessid.Text +
                     "_Log (LastIVRDigits,DID_No,Call_Log_Attempt,Master_Id,Phone_No,Extention_No,Agent_Name,Start_Time,Pick_Time,End_Time,CallType,CallStatus,SAN_Sub_Disposition,Campaign_Id,Team_Leader_Id,Duration,Callback_Set_Time,SAN_Transfer_To,SAN_Transfer_No";
 
                 sSQL1 = "VALUES('" + EscapeSqlText(IVRDigits.Text) + "','" + DID_No.Text.Replace("'", "").Trim() + "'," + FunctionClassObj.StringToInt(Call_Log_Attempt.Text)
                     + "," + FunctionClassObj.StringToInt(Master_Id.Text) + ",'" + FunctionClassObj.StringToPhoneNo(lblDialedPhone_No.Text.Trim()) + "'"
                     + ",'" + EscapeSqlText(txtExtensionNo.Text)
                     + "','" + EscapeSqlText(lblagentName.Text) + "','" + EscapeSqlText(lblstartTime.Text) + "',";
-                if (lblstartTime.Text.ToString() == lblPickTime.Text.ToString())
+                if (lblstartTime.Text.ToString() == lblPickTime.Text.ToString() || lblPickTime.Text == "")
                 {
                     sSQL1 = sSQL1 + "NULL";
                 }
@@ -435,7 +435,7 @@ public partial class CallTransfer : MyDataPage, IRequiresSessionState
                 }
 
                 sValues = sSQL + ")" + sSQL1 + ")";
-                lblLogId.Text = FunctionClassObj.ExecuteScalarString(sValues + ";SELECT SCOPE_IDENTITY() END ELSE SELECT Log_Id FROM Process_" + lblprocessid.Text + "_Log WHERE Phone_No = '" + EscapeSqlText(Phone_No.Text) + "' AND Start_Time = '" + EscapeSqlText(lblstartTime.Text.Trim()) + "'");
+                lblLogId.Text = FunctionClassObj.ExecuteScalarString(sValues + ";SELECT SCOPE_IDENTITY() END ELSE SELECT Log_Id FROM Process_" + lblprocessid.Text + "_Log WHERE Phone_No = '" + EscapeSqlText(FunctionClassObj.StringToPhoneNo(lblDialedPhone_No.Text.Trim())) + "' AND Start_Time = '" + EscapeSqlText(lblstartTime.Text.Trim()) + "'");
 
             }
             else
@@ -706,7 +706,7 @@ public partial class CallTransfer : MyDataPage, IRequiresSessionState
 
         if (string.IsNullOrEmpty(Master_Id.Text))
         {
-            Master_Id.Text = FunctionClassObj.ExecuteScalarString("SELECT Master_Id FROM Process_" + lblprocessid.Text + "_Master WHERE Phone_No = '" + Phone_No.Text.Trim().Replace("'", "") + "'");
+            Master_Id.Text = FunctionClassObj.ExecuteScalarString("SELECT Master_Id FROM Process_" + lblprocessid.Text + "_Master WHERE Phone_No = '" + FunctionClassObj.StringToPhoneNo(Phone_No.Text.Trim()).Replace("'", "") + "'");
         }
     }
 }

@@ -722,7 +722,7 @@ public partial class CallTransferLanromex : MyDataPage
             {
 
                 if (value.Trim() == "")
-                    return;
+                    continue;
                 string[] jsc = value.Split('#');
 
                 
