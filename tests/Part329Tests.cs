@@ -12,4 +12,13 @@ public class Part329Tests
         Assert.Contains("Process Not Found !!", site.Html);
         Assert.Contains("id=\"lblSANOtherPhoneNo\"", site.Html);
     }
+
+    [Fact]
+    public void SendSmsHandsOnThePhoneNumberWhole()
+    {
+        var site = Part043Tests.SignedInAdmin();
+        site.Get("Calltransfer1.aspx");
+        site.PostBack(new() { ["Phone_No"] = "+91 98765 43210", ["btnSendSMS.x"] = "2", ["btnSendSMS.y"] = "2" });
+        Assert.Contains("&PhoneNo=%2b91+98765+43210','SendSMS'", site.Html);
+    }
 }

@@ -152,7 +152,7 @@ public partial class Calltransfer1 : MyDataPage
                 {
                     if ((dt.Rows[0]["CRM_State"].ToString().ToLower() == "wrapup" || dt.Rows[0]["CRM_State"].ToString().ToLower() == "idle") || (dt.Rows[0]["State"].ToString().ToLower() == "wrap" || dt.Rows[0]["State"].ToString().ToLower() == "idle"))
                     {
-                        lblEmailId.Text = FunctionClassObj.ExecuteScalarString("SELECT Email_Id FROM CallStatus WHERE Call_Status = '" + ddlCallStatus.SelectedValue.Replace("'", "''") + "'");
+                        lblEmailId.Text = FunctionClassObj.ExecuteScalarString("SELECT Email_Id FROM CallStatus WHERE PID=" + FunctionClassObj.StringToInt(lblprocessid.Text) + " AND Call_Status = '" + ddlCallStatus.SelectedValue.Replace("'", "''") + "'");
                     }
                     else
                     {
@@ -162,7 +162,7 @@ public partial class Calltransfer1 : MyDataPage
             }
             else
             {
-                lblEmailId.Text = FunctionClassObj.ExecuteScalarString("SELECT Email_Id FROM CallStatus WHERE Call_Status = '" + ddlCallStatus.SelectedValue.Replace("'", "''") + "'");
+                lblEmailId.Text = FunctionClassObj.ExecuteScalarString("SELECT Email_Id FROM CallStatus WHERE PID=" + FunctionClassObj.StringToInt(lblprocessid.Text) + " AND Call_Status = '" + ddlCallStatus.SelectedValue.Replace("'", "''") + "'");
             }
         }
         else
@@ -196,7 +196,7 @@ public partial class Calltransfer1 : MyDataPage
     {
         if (ddlExternalLink.SelectedValue != "--Select--")
         {
-            ScriptManager.RegisterClientScriptBlock(this, GetType(), "Script", "window.open('" + ddlExternalLink.SelectedValue.Replace("##Agent_Name##", lblagentName.Text).Replace("##Customer_Id##", Master_Id.Text).Replace("##Phone_No##", Phone_No.Text) + "','Script','channelmode=yes,resizable=yes,titlebar=yes,scrollbars=yes')", true);
+            ScriptManager.RegisterClientScriptBlock(this, GetType(), "Script", "window.open('" + HttpUtility.JavaScriptStringEncode(ddlExternalLink.SelectedValue.Replace("##Agent_Name##", lblagentName.Text).Replace("##Customer_Id##", Master_Id.Text).Replace("##Phone_No##", Phone_No.Text)) + "','Script','channelmode=yes,resizable=yes,titlebar=yes,scrollbars=yes')", true);
         }
     }
     protected void Dial1_Click(object sender, ImageClickEventArgs e)
@@ -393,7 +393,7 @@ public partial class Calltransfer1 : MyDataPage
                     optionItem = ((DropDownList)PlaceHolder1.FindControl("Search_" + fieldName)).SelectedItem.Text;
                     if (optionItem != "--Select--")
                     {
-                        sqlCommand += " AND " + fieldName + " = '" + optionItem + "'";
+                        sqlCommand += " AND " + fieldName + " = '" + optionItem.Replace("'", "''") + "'";
                     }
                 }
             }
@@ -402,12 +402,12 @@ public partial class Calltransfer1 : MyDataPage
                 optionItem = (((ListBox)PlaceHolder1.FindControl("Search_" + fieldName)).SelectedItem ?? new ListItem("--Select--")).Text;
                 if (optionItem != "--Select--")
                 {
-                    sqlCommand += " AND " + fieldName + " = '" + optionItem + "'";
+                    sqlCommand += " AND " + fieldName + " = '" + optionItem.Replace("'", "''") + "'";
                 }
             }
             else if (ctlType == "Radio Button")
             {
-                sqlCommand += " AND " + fieldName + " = '" + ((RadioButtonList)PlaceHolder1.FindControl("Search_" + fieldName)).SelectedItem.Text + "'";
+                sqlCommand += " AND " + fieldName + " = '" + ((RadioButtonList)PlaceHolder1.FindControl("Search_" + fieldName)).SelectedItem.Text.Replace("'", "''") + "'";
             }
             else if (ctlType == "Check Box")
             {

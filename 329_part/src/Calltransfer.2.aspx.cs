@@ -121,6 +121,12 @@ public partial class Calltransfer1 : MyDataPage
         if (!string.IsNullOrEmpty(lblCampaignId.Text))
         {
             dtProcess = FunctionClassObj.GetData(@"SELECT Allow_NewLead_Button,Hide_Branch_At_Agent,Process_Name,Script_Id,Agent_Mapping,Enable_CallStatus,Font_Size,no_of_master_column,no_of_log_column,Enable_CallStatus,Callback_AgentMapping,Callback_FromAnyCampaign,Agent_Dialing,Disposition_Script,Save_Script,Dial_Randomly,Edit_PhoneNo,Dial_Option,Enable_Last_Campaign_Save,Auto_Save,Auto_Save_Time_Interval,Default_Disposition,Allow_Set_Callback,Enable_Attachment_Master,Save_URL,Hide_Phone_No,Allow_Edit_Once_Only,Allow_Set_DNC,Show_Process_Script_Automatic,Heading_Text_Align,Check_Callback_On_Preview FROM Process JOIN Campaign_Master on Process.pid = Campaign_Master.Process_Id WHERE Process.Pid = " + lblprocessid.Text + " AND Campaign_Id = " + lblCampaignId.Text);
+            if (dtProcess.Rows.Count == 0)
+            {
+                ShowError.Visible = true;
+                ErrorMessage.Text = "Process Not Found !! ";
+                return;
+            }
             Enable_Dial = Convert.ToBoolean(FunctionClassObj.ExecuteScalar("Select Enable_Dial From Campaign_Master Where Process_Id=" + lblprocessid.Text + " AND Campaign_Id =" + lblCampaignId.Text));
             Hide_Phone_No.Checked = Convert.ToBoolean(dtProcess.Rows[0]["Hide_Phone_No"].ToString());
             Allow_Edit_Once_Only.Checked = Convert.ToBoolean(dtProcess.Rows[0]["Allow_Edit_Once_Only"].ToString());
@@ -200,7 +206,7 @@ public partial class Calltransfer1 : MyDataPage
                 lblCRM_Unique_ID.Text = Session["CRM_UNIQUE_ID"].ToString();
             }
             FunctionClassObj.BindDropDown(ref Call_Conf, "SELECT Admin_Extention_Master.Extention_No,Agent_Name + '-' + Admin_Extention_Master.Extention_No  Agent_Name FROM " +
-                "Admin_Extention_Master --JOIN Extention_ACD ON Admin_Extention_Master.Extention_No = Extention_ACD.Extention_No JOIN Campaign_Master ON Campaign_Master.Campaign_Id = Extention_ACD.Campaign_Id " +
+                "Admin_Extention_Master JOIN Extention_ACD ON Admin_Extention_Master.Extention_No = Extention_ACD.Extention_No JOIN Campaign_Master ON Campaign_Master.Campaign_Id = Extention_ACD.Campaign_Id " +
                 "WHERE Process_Id = " + lblprocessid.Text + " AND Agent_Name IS NOT NULL AND Admin_Extention_Master.Extention_No != '" + txtExtensionNo.Text.Replace("'", "''") + "' AND Admin_Extention_Master.State = 'IDLE' ORDER BY Agent_Name");
             FunctionClassObj.BindDropDown(ref SANBranch_Master, "SELECT Branch_Id,Branch_Name FROM Branch_Master Order By Branch_Name");
             SANBranch_Master.Items[0].Value = "0";

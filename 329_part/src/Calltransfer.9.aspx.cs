@@ -38,7 +38,7 @@ public partial class Calltransfer1 : MyDataPage
 
     protected void btnSendSMS_Click(object sender, ImageClickEventArgs e)
     {
-        ScriptManager.RegisterClientScriptBlock(this, GetType(), "Script", "window.open('SendSMS.aspx?ProcessId=" + lblprocessid.Text + "&PhoneNo=" + Phone_No.Text + "','SendSMS','height=400,width=350,resizable=yes')", true);
+        ScriptManager.RegisterClientScriptBlock(this, GetType(), "Script", "window.open('SendSMS.aspx?ProcessId=" + lblprocessid.Text + "&PhoneNo=" + HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(Phone_No.Text)) + "','SendSMS','height=400,width=350,resizable=yes')", true);
     }
 
     protected void imgBtnSaveNext_Click(object sender, ImageClickEventArgs e)

@@ -244,14 +244,14 @@ public partial class CallTransfer : MyDataPage
                 if (Dt.Rows.Count > 0)
                 {
                     if (Dt.Rows[0]["CRM_State"].ToString().ToLower() == "wrapup" || Dt.Rows[0]["CRM_State"].ToString().ToLower() == "idle" || Dt.Rows[0]["State"].ToString().ToLower() == "wrap" || Dt.Rows[0]["State"].ToString().ToLower() == "idle")
-                        lblEmailId.Text = FunctionClassObj.ExecuteScalarString("SELECT Email_Id FROM CallStatus WHERE Call_Status = '" + ddlCallStatus.SelectedValue.Replace("'", "''") + "'");
+                        lblEmailId.Text = FunctionClassObj.ExecuteScalarString("SELECT Email_Id FROM CallStatus WHERE PID=" + FunctionClassObj.StringToInt(lblprocessid.Text) + " AND Call_Status = '" + ddlCallStatus.SelectedValue.Replace("'", "''") + "'");
                     else
                         ddlCallStatus.SelectedIndex = 0;
                 }
             }
             else
             {
-                lblEmailId.Text = FunctionClassObj.ExecuteScalarString("SELECT Email_Id FROM CallStatus WHERE Call_Status = '" + ddlCallStatus.SelectedValue.Replace("'", "''") + "'");
+                lblEmailId.Text = FunctionClassObj.ExecuteScalarString("SELECT Email_Id FROM CallStatus WHERE PID=" + FunctionClassObj.StringToInt(lblprocessid.Text) + " AND Call_Status = '" + ddlCallStatus.SelectedValue.Replace("'", "''") + "'");
             }
         }
         else
@@ -344,7 +344,7 @@ public partial class CallTransfer : MyDataPage
 
                     // Save data in Master when agent click on dial button and navigate script
                     SaveUpadteData(dtProcessMaster, PlaceHolder_Master, "Master");
-                    if (!FunctionClassObj.IsDNCNumber(FunctionClassObj.StringToPhoneNo(Phone_No.Text), FunctionClassObj.StringToInt(Session["pid"].ToString())))
+                    if (!FunctionClassObj.IsDNCNumber(FunctionClassObj.StringToPhoneNo(Phone_No.Text), FunctionClassObj.StringToInt(Session["pid"].ToString())) && !FunctionClassObj.IsDNCNumber(pn, FunctionClassObj.StringToInt(Session["pid"].ToString())))
                     {
                         if (lblCallMode.Text == "progressive" || lblCallMode.Text == "preview")
                         {
