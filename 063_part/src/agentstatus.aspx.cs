@@ -81,7 +81,7 @@ public partial class AgentStatus : System.Web.UI.Page
 
 				if (Convert.ToString(Session["IsTeamLeader"]) == "True")
 				{
-					string csvAgentNames = FunctionClassObj.ExecuteScalarString("SELECT SUBSTRING((SELECT ',''' +  Agent_Name + '''' FROM Admin_Agent_Master WHERE Team_Leader_Id = " + Convert.ToString(Session["UserId"]) + " FOR XML PATH('')),2,200000) AS CSV");
+					string csvAgentNames = FunctionClassObj.ExecuteScalarString("SELECT SUBSTRING((SELECT ',''' +  REPLACE(Agent_Name, '''', '''''') + '''' FROM Admin_Agent_Master WHERE Team_Leader_Id = " + Convert.ToString(Session["UserId"]) + " FOR XML PATH('')),2,200000) AS CSV");
 
 					if (!string.IsNullOrEmpty(csvAgentNames))
 					{

@@ -92,9 +92,10 @@ public partial class Admin_AMSLogReport : MyDataPage, IRequiresSessionState
         {
 
             FunctionClassObj.BindListBox(ref ddlCAmpaign, "SELECT Campaign_Master.Campaign_Id,Campaign_Name FROM Campaign_Master JOIN CAMPAIGN_RIGHTS ON CAMPAIGN_RIGHTS.Campaign_Id=Campaign_Master.Campaign_Id  WHERE Status ='True' AND USER_ID=" + Session["UserId"].ToString() + "" + "AND View_Campaign=1 AND Process_Id IN (" + strProcess + ") ORDER BY Campaign_Name");
-            if(FunctionClassObj.ExecuteScalar("SELECT Call_Log_Report_Only_Excel FROM PROCESS WHERE PID IN(" + strProcess + ")") == 0)
+            if(ViewState["ReportToItemRemoved"] == null && FunctionClassObj.ExecuteScalar("SELECT Call_Log_Report_Only_Excel FROM PROCESS WHERE PID IN(" + strProcess + ")") == 0)
             {
                 ReportTo.Items.RemoveAt(1);
+                ViewState["ReportToItemRemoved"] = true;
             }
         }
 
@@ -145,7 +146,7 @@ public partial class Admin_AMSLogReport : MyDataPage, IRequiresSessionState
         if (Convert.ToString(Session["IsTeamLeader"]) == "True")//If Team Leader is Logged In
         {
 
-            agentNames = FunctionClassObj.ExecuteScalarString(@"SELECT SUBSTRING((SELECT ',''' +  Agent_Name + '''' FROM Admin_Agent_Master WHERE Team_Leader_Id = " + Convert.ToString(Session["UserId"]) + " FOR XML PATH('')),2,200000) AS CSV");
+            agentNames = FunctionClassObj.ExecuteScalarString(@"SELECT SUBSTRING((SELECT ',''' +  REPLACE(Agent_Name, '''', '''''') + '''' FROM Admin_Agent_Master WHERE Team_Leader_Id = " + Convert.ToString(Session["UserId"]) + " FOR XML PATH('')),2,200000) AS CSV");
 
             if (!String.IsNullOrEmpty(agentNames))
             {
@@ -413,7 +414,7 @@ public partial class Admin_AMSLogReport : MyDataPage, IRequiresSessionState
         }
         else
         {
-            bool Hide_Phone_No = Convert.ToBoolean(FunctionClassObj.ExecuteScalarString("SELECT Hide_Phone_No FROM Process WHERE pid=" + ddlProcess.SelectedValue));
+            bool Hide_Phone_No = Convert.ToBoolean(FunctionClassObj.ExecuteScalarString("SELECT CASE WHEN EXISTS(SELECT 1 FROM Process WHERE Hide_Phone_No = 'True'" + (process != "" ? " AND " + process.Replace("Ams_Log.Pid", "Process.Pid") : "") + ") THEN 'True' ELSE 'False' END"));
             string column="";
 
             if(Hide_Phone_No)

@@ -197,15 +197,15 @@ public partial class Admin_ACDGraph : MyDataPage
             dtTemp = FunctionClassObj.GetData("SELECT Group_Id,Extention_From,Extention_To FROM User_Master WHERE User_Name = '" + Convert.ToString(Session["UserName"]).Replace("'", "''") + "'");
             if (!string.IsNullOrEmpty(dtTemp.Rows[0]["Extention_From"].ToString()) && !string.IsNullOrEmpty(dtTemp.Rows[0]["Extention_To"].ToString()))
             {
-                sWhere = " AND CDR.Phone_No >= '" + dtTemp.Rows[0]["Extention_From"].ToString() + "' AND CDR.Phone_No <= '" + dtTemp.Rows[0]["Extention_To"].ToString() + "'";
+                sWhere = sWhere + " AND CDR.Phone_No >= ''" + dtTemp.Rows[0]["Extention_From"].ToString() + "'' AND CDR.Phone_No <= ''" + dtTemp.Rows[0]["Extention_To"].ToString() + "''";
             }
             else if (!string.IsNullOrEmpty(dtTemp.Rows[0]["Extention_From"].ToString()))
             {
-                sWhere = " AND CDR.Phone_No = '" + dtTemp.Rows[0]["Extention_From"].ToString() + "'";
+                sWhere = sWhere + " AND CDR.Phone_No = ''" + dtTemp.Rows[0]["Extention_From"].ToString() + "''";
             }
             else if (!string.IsNullOrEmpty(dtTemp.Rows[0]["Extention_To"].ToString()))
             {
-                sWhere = " AND CDR.Phone_No = '" + dtTemp.Rows[0]["Extention_To"].ToString() + "'";
+                sWhere = sWhere + " AND CDR.Phone_No = ''" + dtTemp.Rows[0]["Extention_To"].ToString() + "''";
             }
             if (FunctionClassObj.StringToInt(dtTemp.Rows[0]["Group_Id"].ToString()) > 0)
                 sWhere = sWhere + " AND (Admin_Extention_Master.Group_Id = " + dtTemp.Rows[0]["Group_Id"].ToString() + " OR DID_Master.Group_Id = " + dtTemp.Rows[0]["Group_Id"].ToString() + " )";
