@@ -30,6 +30,17 @@ public class Part548Tests
         Assert.StartsWith("{\"d\":\"[", site.Html);
     }
 
+    [Fact]
+    public void PauseExtentionWithoutASignedInUserPausesNothing()
+    {
+        var ext = Random.Shared.Next(548000, 549000).ToString();
+        Site.Query("INSERT INTO Admin_Extention_Master(Extention_No,Agent_Name,Pause_Ext) VALUES(@e,@a,0)", new SqlParameter("@e", ext), new SqlParameter("@a", "pause" + ext));
+        new Site().PostJson("Admin/LiveMonitoring.aspx/PauseExtention", "{\"AgentName\":\"pause" + ext + "\",\"sPause\":\"P\"}");
+        var paused = Site.Scalar("SELECT Pause_Ext FROM Admin_Extention_Master WHERE Extention_No = @e", new SqlParameter("@e", ext));
+        Site.Query("DELETE FROM Admin_Extention_Master WHERE Extention_No = @e", new SqlParameter("@e", ext));
+        Assert.Equal(false, paused);
+    }
+
     // GetCDRData answers today's calls of every ACD code (sp_GetCDRData_2); it first looks up the ACD code of the page's
     // own campaign 2 and fails without one, so campaign 2 has the test's code meanwhile.
     [Fact]

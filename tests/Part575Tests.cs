@@ -39,6 +39,20 @@ public class Part575Tests
     }
 
     [Fact]
+    public void ChangingTheProcessLeavesTheOtherProcesssFilesAlone()
+    {
+        var other = Part074Tests.CreateProcess(Part043Tests.SignedInAdmin(), "P575b " + DateTime.Now.Ticks % 1000000);
+        var otherFile = Site.Scalar($"INSERT INTO File_{other}_Master (File_Name, isActive, Mark_For_Deletion, File_Priority) VALUES ('F575b', 1, 0, 1); SELECT SCOPE_IDENTITY()").ToString();
+        var (site, _, _, file, _) = OpenFile();
+        Assert.Equal(file, otherFile); // each process numbers its own files
+        site.PostBack(new() { [P + "Process_Name"] = other.ToString() }, P + "Process_Name");
+        var row = P + "gvFileName$ctl02$";
+        site.PostBack(new() { [P + "Process_Name"] = other.ToString(), [P + "sCampaign_Name"] = "0", [row + "File_Priority"] = "5", [P + "imgBtnSave.x"] = "1", [P + "imgBtnSave.y"] = "1" });
+        var f = Site.Query($"SELECT isActive, File_Priority FROM File_{other}_Master WHERE File_Id = {otherFile}").Rows[0];
+        Assert.Equal("True|1", f[0] + "|" + f[1]);
+    }
+
+    [Fact]
     public void EligibleNumbersAreKeptInDialling()
     {
         var (site, pid, campaign, _, phone) = OpenFile();

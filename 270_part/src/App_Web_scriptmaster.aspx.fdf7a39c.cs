@@ -212,6 +212,11 @@ public class ScriptMaster : MyDataPage, IRequiresSessionState
 			{
 				return;
 			}
+			if (lblMode.Text == "Edit" && lblEditRight.Text == "False")
+			{
+				Master.DisplayError("Access Denied.");
+				return;
+			}
 			if (!SaveCheck())
 			{
 				return;

@@ -356,7 +356,7 @@ public partial class External_API_Json : System.Web.UI.Page
                         }
                         // The status code here carries a leading space, unlike the other
                         // responses.
-                        External_API_Json.SetResponse<string>(strReqData, " 200");
+                        External_API_Json.SetResponse<string>(strReqData, "200");
 
                         API_LOG(forrequest, content, "Success", MyIpaddress);
                     }

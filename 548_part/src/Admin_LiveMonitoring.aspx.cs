@@ -475,6 +475,10 @@ public partial class Admin_LiveMonitoring : MyDataPage, System.Web.SessionState.
     {
         MyDataPage _obj2 = new MyDataPage();
         FunciotnClass _obj1 = new FunciotnClass();
+        if (HttpContext.Current.Session["UserID"] == null)
+        {
+            return "";
+        }
         if (sPause == "P")
         {
 

@@ -137,6 +137,9 @@ public class FileMaster : MyDataPage, IRequiresSessionState
         }
 
         sCampaign_Name.Items[0].Value = "0";
+        gvFileName.DataSource = null;
+        gvFileName.DataBind();
+        gvFileName.Visible = false;
     }
 
     protected void imgBtnSave_Click(object sender, ImageClickEventArgs e) {

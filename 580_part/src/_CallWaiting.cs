@@ -335,7 +335,7 @@ public class CallWaiting1 : MyDataPage, System.Web.SessionState.IRequiresSession
                     {
                         if (!string.IsNullOrEmpty(CampCustomUrlMulti) && isOpenCustomizeURLOnly("0"))
                         {
-                            Response.Redirect(CampCustomUrlMulti.Replace("##Agent_Name##", Session["Agent_Name"].ToString()).Replace("##ExtNo##", Session["Extention_No"].ToString()).Replace("##PhoneNo##", FunctionClassObj.EncryptString(StringToPhoneNo(Session["Phone_No"].ToString()))) + "&callmode=dialerincoming&SrNo=" + Session["SrNo"].ToString() + "&ExtNo=" + Session["Extention_No"].ToString());
+                            Response.Redirect(CampCustomUrlMulti.Replace("##Agent_Name##", Session["Agent_Name"].ToString()).Replace("##ExtNo##", Session["Extention_No"].ToString()).Replace("##PhoneNo##", FunctionClassObj.EncryptString(StringToPhoneNo(Session["Phone_No"].ToString()))) + "&callmode=manualdialing&SrNo=" + Session["SrNo"].ToString() + "&ExtNo=" + Session["Extention_No"].ToString());
                         }
                         else
                             Response.Redirect("CallTransfer.aspx?callmode=manualdialing&Caller_Id=" + FunctionClassObj.EncryptString(StringToPhoneNo(Session["Phone_No"].ToString())) + "&SrNo=" + Session["SrNo"].ToString());
@@ -536,7 +536,7 @@ public class CallWaiting1 : MyDataPage, System.Web.SessionState.IRequiresSession
 
                                 if (CustomScript.Rows.Count > 0 && CustomScript.Rows[0]["isCustomizeURL"].ToString() != "True" && !string.IsNullOrEmpty(CustomScript.Rows[0]["DID_Customize_URL"].ToString()))
                                 {
-                                    Response.Redirect(CustomScript.Rows[0]["DID_Customize_URL"].ToString().Replace("##Agent_Name##", Session["Agent_Name"].ToString()).Replace("##Phone_No##", txtCaller_Id.Text.Trim()));
+                                    Response.Redirect(CustomScript.Rows[0]["DID_Customize_URL"].ToString().Replace("##Agent_Name##", Session["Agent_Name"].ToString()).Replace("##Phone_No##", lblCaller_Id.Text.Trim()));
                                 }
                                 else
                                 {
@@ -595,7 +595,7 @@ public class CallWaiting1 : MyDataPage, System.Web.SessionState.IRequiresSession
 
                                     if (CustomScript.Rows.Count > 0 && CustomScript.Rows[0]["isCustomizeURL"].ToString() != "True" && !string.IsNullOrEmpty(CustomScript.Rows[0]["DID_Customize_URL"].ToString()))
                                     {
-                                        Response.Redirect(CustomScript.Rows[0]["DID_Customize_URL"].ToString().Replace("##Agent_Name##", Session["Agent_Name"].ToString()).Replace("##Phone_No##", txtCaller_Id.Text.Trim()));
+                                        Response.Redirect(CustomScript.Rows[0]["DID_Customize_URL"].ToString().Replace("##Agent_Name##", Session["Agent_Name"].ToString()).Replace("##Phone_No##", lblCaller_Id.Text.Trim()));
                                     }
                                     else
                                     {
@@ -774,15 +774,15 @@ public class CallWaiting1 : MyDataPage, System.Web.SessionState.IRequiresSession
 
             if (string.IsNullOrEmpty(dtTemp.Rows[0]["Client_Id"].ToString()))
             {
-                if (FunctionClassObj.StringToInt(dtTemp.Rows[0]["SrNo"].ToString()) == 0 && FunctionClassObj.ExecuteScalar("SELECT COUNT(Master_Id) FROM Process_" + Session["pid"].ToString() + "_Master WHERE Phone_No = '" + StringToPhoneNo(txtCaller_Id.Text) + "'") > 1)
+                if (FunctionClassObj.StringToInt(dtTemp.Rows[0]["SrNo"].ToString()) == 0 && FunctionClassObj.ExecuteScalar("SELECT COUNT(Master_Id) FROM Process_" + Session["pid"].ToString() + "_Master WHERE Phone_No = '" + StringToPhoneNo(lblCaller_Id.Text) + "'") > 1)
                 {
                     if (!string.IsNullOrEmpty(CampCustomUrl) && isOpenCustomizeURLOnly("0"))
                     {
-                        Response.Redirect(CampCustomUrl.Replace("##Agent_Name##", Session["Agent_Name"].ToString()).Replace("##PhoneNo##", FunctionClassObj.EncryptString(StringToPhoneNo(txtCaller_Id.Text.Trim()))) + "&callmode=manualdialing");
+                        Response.Redirect(CampCustomUrl.Replace("##Agent_Name##", Session["Agent_Name"].ToString()).Replace("##PhoneNo##", FunctionClassObj.EncryptString(StringToPhoneNo(lblCaller_Id.Text.Trim()))) + "&callmode=manualdialing");
                     }
                     else
                     {
-                        Response.Redirect("CallTransferIntermediate.aspx?callmode=incomingcall&Caller_Id=" + FunctionClassObj.EncryptString(StringToPhoneNo(txtCaller_Id.Text.Trim())));
+                        Response.Redirect("CallTransferIntermediate.aspx?callmode=incomingcall&Caller_Id=" + FunctionClassObj.EncryptString(StringToPhoneNo(lblCaller_Id.Text.Trim())));
                     }
                 }
                 else
@@ -805,8 +805,8 @@ public class CallWaiting1 : MyDataPage, System.Web.SessionState.IRequiresSession
                     }
                     else if (!string.IsNullOrEmpty(CampCustomUrl) && !isOpenCustomizeURLOnly("0"))
                     {
-                        Page.ClientScript.RegisterStartupScript(this.GetType(), "StartScript", "<script>fn_OpenPopUp('" + CampCustomUrl.Replace("##Agent_Name##", Session["Agent_Name"].ToString()).Replace("##PhoneNo##", FunctionClassObj.EncryptString(StringToPhoneNo(lblCaller_Id.Text.Trim()))) + "&callmode=incomingcall&Campaign_Id=" + getCampaignId(ACD_Code.Text) + "&SrNo=" + FunctionClassObj.StringToInt(dtTemp.Rows[0]["SrNo"].ToString()) + "&MasterId=" + Master_Id.Text + "','CustomURL')</script>");
-                        Response.Redirect("CallTransfer.aspx?callmode=incomingcall&Caller_Id=" + FunctionClassObj.EncryptString(StringToPhoneNo(lblCaller_Id.Text)) + "&Campaign_Id=" + getCampaignId(ACD_Code.Text, Session["pid"].ToString()) + "&SrNo=" + FunctionClassObj.StringToInt(dtTemp.Rows[0]["SrNo"].ToString()) + "&MasterId=" + Master_Id.Text);
+                        ScriptManager.RegisterStartupScript(this, GetType(), "StartScript", "fn_OpenPopUp('" + CampCustomUrl.Replace("##Agent_Name##", Session["Agent_Name"].ToString()).Replace("##PhoneNo##", FunctionClassObj.EncryptString(StringToPhoneNo(lblCaller_Id.Text.Trim()))) + "&callmode=incomingcall&Campaign_Id=" + getCampaignId(ACD_Code.Text) + "&SrNo=" + FunctionClassObj.StringToInt(dtTemp.Rows[0]["SrNo"].ToString()) + "&MasterId=" + Master_Id.Text + "','CustomURL');"
+                            + "window.location.href='CallTransfer.aspx?callmode=incomingcall&Caller_Id=" + FunctionClassObj.EncryptString(StringToPhoneNo(lblCaller_Id.Text)) + "&Campaign_Id=" + getCampaignId(ACD_Code.Text, Session["pid"].ToString()) + "&SrNo=" + FunctionClassObj.StringToInt(dtTemp.Rows[0]["SrNo"].ToString()) + "&MasterId=" + Master_Id.Text + "';", true);
                     }
                     else
                     {
@@ -861,6 +861,7 @@ public class CallWaiting1 : MyDataPage, System.Web.SessionState.IRequiresSession
                     {
                         ShowError.Visible = true;
                         ErrorMessage.Text = "Phone No. could not be dialed as it is DND phone no.";
+                        Timer1.Enabled = true;
                         return;
                     }
                     else
@@ -874,6 +875,7 @@ public class CallWaiting1 : MyDataPage, System.Web.SessionState.IRequiresSession
                                 {
                                     ShowError.Visible = true;
                                     ErrorMessage.Text = "Phone No. does not exists in your campaign.You are allowed to dial phone nos which are in your campaign only.";
+                                    Timer1.Enabled = true;
                                     return;
                                 }
                             }
@@ -919,6 +921,7 @@ public class CallWaiting1 : MyDataPage, System.Web.SessionState.IRequiresSession
                         {
                             ShowError.Visible = true;
                             ErrorMessage.Text = "Phone No. could not be dialed as it is DNC phone no.";
+                            Timer1.Enabled = true;
                             return;
                         }
                     }
@@ -928,6 +931,7 @@ public class CallWaiting1 : MyDataPage, System.Web.SessionState.IRequiresSession
                 {
                     ShowError.Visible = true;
                     ErrorMessage.Text = "please check phone no./master id is invalid!!!";
+                    Timer1.Enabled = true;
                     return;
                 }
 
