@@ -35,13 +35,7 @@ public class Part318Tests
         var admin = Part043Tests.SignedInAdmin();
         admin.Get("HolidayMaster.aspx");
         AddHoliday(admin, "15/08/" + year, desc);
-        // A user who may open the form and add, but neither edit nor delete.
-        Site.Query(@"IF NOT EXISTS (SELECT 1 FROM User_Master WHERE User_Name = 'holiday318') INSERT INTO User_Master (User_Name, User_Pwd, Disable) SELECT 'holiday318', User_Pwd, 0 FROM User_Master WHERE User_Name = 'admin';
-            DELETE FROM Rights_Master WHERE User_Id = (SELECT User_Id FROM User_Master WHERE User_Name = 'holiday318');
-            INSERT INTO Rights_Master (Form_Id, User_Id, Form_Open, Form_Insert, Form_Update, Form_Delete) SELECT Form_Id, (SELECT User_Id FROM User_Master WHERE User_Name = 'holiday318'), 1, 1, 0, 0 FROM Menu_Master WHERE Form_Url = 'HolidayMaster.aspx'");
-        var site = new Site();
-        site.Get("Login.aspx");
-        site.PostBack(new() { ["AdminUserName"] = "holiday318", ["AdminPassword"] = "admin", ["imgBtnLoginAdmin.x"] = "5", ["imgBtnLoginAdmin.y"] = "5" });
+        var site = Part043Tests.SignedInWithRights("holiday318", "HolidayMaster.aspx", true, false, false);
         site.Get("HolidayMaster.aspx");
         var count = Site.Scalar("SELECT COUNT(*) FROM Holiday_Master");
         site.PostBack(new() { [P + "imgBtnDelete.x"] = "3", [P + "imgBtnDelete.y"] = "3" });

@@ -38,14 +38,7 @@ public class Part373Tests
     public void AUserWhoMayAddButNotEditSavesANewDid()
     {
         Part043Tests.SignedInAdmin().Get("DIDMaster.aspx"); // lists the page among the forms
-        Site.Query(@"IF NOT EXISTS (SELECT 1 FROM User_Master WHERE User_Name = 'addonly373')
-            BEGIN
-            INSERT INTO User_Master (User_Name, User_Pwd, Disable) SELECT 'addonly373', User_Pwd, 0 FROM User_Master WHERE User_Name = 'admin'
-            INSERT INTO Rights_Master (Form_Id, User_Id, Form_Open, Form_Insert, Form_Update, Form_Delete) SELECT Form_Id, (SELECT User_Id FROM User_Master WHERE User_Name = 'addonly373'), 1, 1, 0, 0 FROM Menu_Master WHERE Form_Url = 'DIDMaster.aspx'
-            END");
-        var site = new Site();
-        site.Get("Login.aspx");
-        site.PostBack(new() { ["AdminUserName"] = "addonly373", ["AdminPassword"] = "admin", ["imgBtnLoginAdmin.x"] = "5", ["imgBtnLoginAdmin.y"] = "5" });
+        var site = Part043Tests.SignedInWithRights("addonly373", "DIDMaster.aspx", true, false, false);
         var did = Random.Shared.Next(10000000, 99999999).ToString();
         Save(did, new() { [P + "DID_Name"] = "Support" }, site);
         Assert.Contains("Record saved sucessfully", site.Html);

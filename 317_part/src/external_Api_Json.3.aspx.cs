@@ -354,8 +354,6 @@ public partial class External_API_Json : System.Web.UI.Page
 
                             strReqData.Add(dt.Rows[i]["Break_Name"].ToString());
                         }
-                        // The status code here carries a leading space, unlike the other
-                        // responses.
                         External_API_Json.SetResponse<string>(strReqData, "200");
 
                         API_LOG(forrequest, content, "Success", MyIpaddress);

@@ -32,7 +32,7 @@ public partial class CallOnIVR : System.Web.UI.Page
 
             // Runs on every load, so each timer postback re-reads the waiting calls.
             dtTemp = FunctionClassObj.GetData(lblQuery.Text);
-            // On zero rows the grid is bound to the empty result, so it no longer shows the old rows.
+            // On zero rows the grid is bound to the empty result, so it shows no rows.
             if (dtTemp.Rows.Count > 0)
             {
                 GVTrunk_Status.DataSource = dtTemp;
