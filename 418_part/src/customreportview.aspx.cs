@@ -125,7 +125,7 @@ public partial class Admin_CustomReportView : MyDataPage
                     gvLogTable.DataSource = dtMain;
                     gvLogTable.DataBind();
                 }
-                export.Visible = lnkExportData.Visible = Convert.ToBoolean(FunctionClassObj.ExecuteScalarString("SELECT ISNULL(Allow_Export,0) FROM Custom_Report_Master WHERE Report_Id =" + reportId));
+                export.Visible = lnkExportData.Visible = !(Rdlc_Report.Text.Trim() != "" && File.Exists(Server.MapPath("~/RDLCReports/" + Rdlc_Report.Text.Trim() + ".rdlc"))) && Convert.ToBoolean(FunctionClassObj.ExecuteScalarString("SELECT ISNULL(Allow_Export,0) FROM Custom_Report_Master WHERE Report_Id =" + reportId));
             }
             else
             {
@@ -148,7 +148,7 @@ public partial class Admin_CustomReportView : MyDataPage
         GridView tempGv = new GridView();
         if (IsTMS.Checked)
         {
-            tempGv.DataSource = FunctionClassObj.addIdentityColumn((DataTable)GridView1.DataSource, "Sr.No.", 1, 1);
+            tempGv.DataSource = FunctionClassObj.addIdentityColumn((DataTable)gvLogTable.DataSource, "Sr.No.", 1, 1);
         }
         else
         {
