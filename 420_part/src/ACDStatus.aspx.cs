@@ -110,13 +110,16 @@ public partial class ACDStatus : System.Web.UI.Page
 
                 ACDCode = dtTemp.AsEnumerable().Select(row => row["ACDCode"].ToString()).Aggregate((s1, s2) => s1 + "','" + s2);
                 DataTable dts = FunctionClassObj.GetData(Convert.ToString(ViewState["sqlQuery2"]) + " AND ACD_Code IN('" + ACDCode + "') group by ACD_Code order by ACD_Code");
-                if (dtTemp.Rows.Count == dts.Rows.Count)
+                if (dts.Rows.Count > 0)
                 {
-                    for (int i = 0; dtTemp.Rows.Count > i; i++)
+                    for (int i = 0; dts.Rows.Count > i; i++)
                     {
                         if (FunctionClassObj.StringToInt(dts.Rows[i]["ConnectPer"].ToString()) > 0)
                         {
-                            dts.Rows[i]["ChannelReq"] = ((FunctionClassObj.StringToInt(dtTemp.Rows[i]["Agents"].ToString()) - FunctionClassObj.StringToInt(dtTemp.Rows[i]["Wrapup"].ToString()))
+                            string acd = dts.Rows[i]["ACD_Code"].ToString().Trim();
+                            int freeAgents = dtTemp.AsEnumerable().Where(r => string.Equals(r["ACDCode"].ToString().Trim(), acd, StringComparison.OrdinalIgnoreCase))
+                                .Sum(r => FunctionClassObj.StringToInt(r["Agents"].ToString()) - FunctionClassObj.StringToInt(r["Wrapup"].ToString()));
+                            dts.Rows[i]["ChannelReq"] = (freeAgents
                             * 100 / FunctionClassObj.StringToInt(dts.Rows[i]["ConnectPer"].ToString()));
                         }
                     }
