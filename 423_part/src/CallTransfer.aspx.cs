@@ -42,7 +42,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
             SessionNull();
             Response.Redirect("CallWaiting.aspx", false);
         }
-        if (!(ddlBreak1.SelectedIndex > 0 && ManualDialOn.Checked))
+        if (!(ddlBreak1.SelectedIndex > 0))
         {
             CallEvvaTraFunctions("Ready", "Ready");
         }
