@@ -146,7 +146,8 @@ public partial class cp_AddRights : MyDataPage, System.Web.SessionState.IRequire
                     return;
                 }
                 rowId = Convert.ToInt32(lblRowId.Text);
-                if (FunctionClassObj.ExecuteCommand("DELETE Process_Rights WHERE User_Id = " + CurrentUserId()) == 1)
+                FunctionClassObj.ExecuteCommand("DELETE Process_Rights_Reports WHERE User_Id = " + CurrentUserId());
+                if (FunctionClassObj.ExecuteCommand("DELETE Process_Rights WHERE User_Id = " + CurrentUserId()) >= 1)
                 {
                     Master.DisplayMessage("Record delete successfully.");
                     AddUserLog("Procees Rights " + txtUserName.Text + " Deleted");
