@@ -32,4 +32,19 @@ public class Part429Tests
         Assert.Contains("FROM [backend].dbo.User_Master JOIN [backend].dbo.Process_Rights ON Process_Rights.User_Id = User_Master.User_Id", (string)report["Report_Query"]);
         Assert.Equal("Process_Rights", Site.Scalar("SELECT Right_Table_Name FROM Custom_Report_Tables WHERE Report_Id = @r AND Left_Table_Name = 'User_Master'", new SqlParameter("@r", report["Report_Id"])));
     }
+
+    [Fact]
+    public void AUserWhoMayNotEditCannotSaveAFoundReport()
+    {
+        var name = "Re" + Guid.NewGuid().ToString("N")[..8];
+        Site.Query("INSERT INTO Custom_Report_Master (Report_Name, Report_Query, Custom_Query) VALUES (@n, 'SELECT * FROM Branch_Master WHERE 1=1', 'True')", new SqlParameter("@n", name));
+        Part043Tests.SignedInAdmin().Get("CustomReportDesigner.aspx"); // lists the page among the forms
+        var site = Part043Tests.SignedInWithRights("addonly429", "CustomReportDesigner.aspx", true, false, false);
+        site.Get("CustomReportDesigner.aspx");
+        site.PostBack(new() { [P + "ddSearch"] = "sReport_Name", [P + "Search_Opr1"] = "=", [P + "txtSearch"] = name, [P + "BtnSearch"] = "Search" });
+        Assert.Contains("value=\"" + name + "\"", site.Html);
+        site.PostBack(new() { [P + "txtReportName"] = name + "x", [P + "imgBtnSave.x"] = "1", [P + "imgBtnSave.y"] = "1" });
+        Assert.Contains("Access Denied.", site.Html);
+        Assert.Equal(1, Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM Custom_Report_Master WHERE Report_Name = @n", new SqlParameter("@n", name))));
+    }
 }

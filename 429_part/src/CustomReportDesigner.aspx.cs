@@ -136,6 +136,11 @@ public partial class CustomReportDesigner : MyDataPage
                 case ("Save"):
                     if (lblMode.Text == "")
                     { return; }
+                    if (lblMode.Text == "Edit" && lblEditRight.Text == "False")
+                    {
+                        Master.DisplayError("Access Denied.");
+                        return;
+                    }
                     if (!SaveCheck())
                     { return; }
                     string sCommand;
@@ -332,8 +337,7 @@ public partial class CustomReportDesigner : MyDataPage
                 }
             }
         }
-        if (Report_Query.Text.ToLower().Contains("insert ") || Report_Query.Text.ToLower().Contains("update ") || Report_Query.Text.ToLower().Contains("delete ") ||
-            Report_Query.Text.ToLower().Contains("drop ") || Report_Query.Text.ToLower().Contains("truncate ") || Report_Query.Text.ToLower().Contains("alter "))
+        if (System.Text.RegularExpressions.Regex.IsMatch(Report_Query.Text, @"(insert|update|delete|drop|truncate|alter|exec|execute)\s", System.Text.RegularExpressions.RegexOptions.IgnoreCase))
         {
             Master.DisplayError("Only select statements are allowed in report query."); Report_Query.Focus(); return false;
         }
@@ -815,7 +819,8 @@ public partial class CustomReportDesigner : MyDataPage
     public DataTable GetFields()
     {
         DataTable dt = new DataTable();
-        dt = FunctionClassObj.GetData("SELECT SYS.Tables.Name + '.' + SYS.COLUMNS.Name Name,SYS.Tables.Name + '.' + SYS.COLUMNS.Name NAME  FROM SYS.COLUMNS  JOIN SYS.Tables ON SYS.COLUMNS.Object_Id =SYS.TABLES.Object_Id  WHERE SYS.Tables.Name  IN(select Left_Table_Name FROM Custom_Report_Tables WHERE REPORT_ID =" + lblReportId.Text + " UNION  select Right_Table_Name from Custom_Report_Tables WHERE REPORT_ID =" + lblReportId.Text + " ) ORDER BY 1");
+        string sReportId = string.IsNullOrEmpty(lblReportId.Text.Trim()) ? "-1" : lblReportId.Text;
+        dt = FunctionClassObj.GetData("SELECT SYS.Tables.Name + '.' + SYS.COLUMNS.Name Name,SYS.Tables.Name + '.' + SYS.COLUMNS.Name NAME  FROM SYS.COLUMNS  JOIN SYS.Tables ON SYS.COLUMNS.Object_Id =SYS.TABLES.Object_Id  WHERE SYS.Tables.Name  IN(select Left_Table_Name FROM Custom_Report_Tables WHERE REPORT_ID =" + sReportId + " UNION  select Right_Table_Name from Custom_Report_Tables WHERE REPORT_ID =" + sReportId + " ) ORDER BY 1");
         return dt;
     }
     protected void lnkUpDownMaster_Click(object sender, EventArgs e)
@@ -1018,6 +1023,7 @@ public partial class CustomReportDesigner : MyDataPage
     protected string ReportQuery(DataTable dtTables, DataTable dtReportField)
     {
         string sSql = "", sGroupBy = "", sOrderBy = "", sCriteria = "", Temp = "", sFromTable = "", sFields = "";
+        int nSelectNo = 0;
         if (dtReportField.Rows.Count == 0)
         {
             sSql = "SELECT * ";
@@ -1030,6 +1036,7 @@ public partial class CustomReportDesigner : MyDataPage
         {
             if (dtReportField.Rows[i]["Visible_Field"].ToString().ToLower() == "true")
             {
+                nSelectNo++;
                 Temp = "";
                 if (dtReportField.Rows[i]["Field_Name"].ToString() == "--Formula")
                 {
@@ -1076,11 +1083,11 @@ public partial class CustomReportDesigner : MyDataPage
                 {
                     if (string.IsNullOrEmpty(sOrderBy))
                     {
-                        sOrderBy = sOrderBy + (i + 1).ToString();
+                        sOrderBy = sOrderBy + nSelectNo.ToString();
                     }
                     else
                     {
-                        sOrderBy = sOrderBy + "," + (i + 1).ToString();
+                        sOrderBy = sOrderBy + "," + nSelectNo.ToString();
                     }
                 }
             }
@@ -1145,7 +1152,7 @@ public partial class CustomReportDesigner : MyDataPage
 
     protected void btnCopy_Click(object sender, EventArgs e)
     {
-        if (lblEditRight.Text == "False")
+        if (lblAddRight.Text == "False")
         {
             DisplayMessage("Access Denied.");
             return;

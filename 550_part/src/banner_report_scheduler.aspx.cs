@@ -257,7 +257,7 @@ public class ReportScheduler : MyDataPage
             return false;
         }
 
-        if (Report_Query.Text.ToLower().Contains("insert") || Report_Query.Text.ToLower().Contains("update") || Report_Query.Text.ToLower().Contains("delete") || Report_Query.Text.ToLower().Contains("drop") || Report_Query.Text.ToLower().Contains("truncate"))
+        if (Report_Query.Text.ToLower().Contains("insert") || Report_Query.Text.ToLower().Contains("update") || Report_Query.Text.ToLower().Contains("delete") || Report_Query.Text.ToLower().Contains("drop") || Report_Query.Text.ToLower().Contains("truncate") || Report_Query.Text.ToLower().Contains("exec"))
         {
             DisplayError("dangerious keywords not allowed.");
             return false;
