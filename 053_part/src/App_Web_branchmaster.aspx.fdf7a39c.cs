@@ -532,7 +532,7 @@ public partial class BranchMaster : global::MyDataPage, System.Web.SessionState.
                 } else {
                     FunctionClassObj.ExecuteCommand("UPDATE " + TableName
                         + " SET Branch_Name = '" + Branch_Name.Text.Trim().Replace("'", "''")
-                        + "',Contact_Person = '" + Contact_Person.Text.Trim().Replace("'", "")
+                        + "',Contact_Person = '" + Contact_Person.Text.Trim().Replace("'", "''")
                         + "',Branch_Address = '" + Branch_Address.Text.Trim().Replace("'", "")
                         + "', Branch_PhoneNo = '" + Branch_PhoneNo.Text.Trim().Replace("'", "")
                         + "', Branch_EmailId = '" + Branch_EmailId.Text.Trim().Replace("'", "")

@@ -146,8 +146,8 @@ public partial class Admin_BranchAlbezoMaster : MyDataPage
                 }
                 else
                 {
-                    FunctionClassObj.ExecuteCommand("UPDATE " + TableName + " SET Albezo_Id='" + txtAlbezoID.Text.Trim().Replace("'", "") + "',Branch_Name = '" + Branch_Name.Text.Trim().Replace("'", "") +
-                                                        "',Contact_Person = '" + Contact_Person.Text.Trim().Replace("'", "") +
+                    FunctionClassObj.ExecuteCommand("UPDATE " + TableName + " SET Albezo_Id='" + txtAlbezoID.Text.Trim().Replace("'", "") + "',Branch_Name = '" + Branch_Name.Text.Trim().Replace("'", "''") +
+                                                        "',Contact_Person = '" + Contact_Person.Text.Trim().Replace("'", "''") +
                              "',Branch_Address = '" + Branch_Address.Text.Trim().Replace("'", "") + "', Branch_PhoneNo = '" + Branch_PhoneNo.Text.Trim().Replace("'", "") +
                              "', Branch_EmailId = '" + Branch_EmailId.Text.Trim().Replace("'", "") + "',Branch_Remarks = '" + Branch_Remarks.Text.Trim().Replace("'", "") + "' WHERE Branch_Id = " +
                             lblUniqueId.Text.Trim());
@@ -156,7 +156,7 @@ public partial class Admin_BranchAlbezoMaster : MyDataPage
                 DisplayMessage("Record saved sucessfully!!");
 
                 currentPosition = FunctionClassObj.ExecuteScalar("SELECT row_no FROM (SELECT *,row_number() Over (Order By " + TableOrderBy +
-                        ") AS row_no FROM " + TableName + ") AS " + TableName + " WHERE " + TableOrderBy + " = '" + Branch_Name.Text.Trim().Replace("'", "") + "'");
+                        ") AS row_no FROM " + TableName + ") AS " + TableName + " WHERE " + TableOrderBy + " = '" + Branch_Name.Text.Trim().Replace("'", "''") + "'");
                 lblCurrentPosition.Text = Convert.ToString(currentPosition);
                 lblMode.Text = "Edit";
                 GetData();
