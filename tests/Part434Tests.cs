@@ -9,15 +9,10 @@ public class Part434Tests
     [Fact]
     public void ListsTweetsAndTogglesAFavorite()
     {
-        var n = Random.Shared.Next(100000, 999999);
-        var account = "tw" + n;
-        Site.Query("INSERT INTO Omni_Setup (PID, CID, Twitter_Id, API_keys, API_Secret, Access_Token, Access_Token_Secret, IsActive) VALUES (@n, @n, @a, 'key', 'secret', 'token', 'tsecret', 1)",
-            new SqlParameter("@n", n), new SqlParameter("@a", account));
-        Site.Query("INSERT INTO Twitter_Tweets (For_User_Id, Create_Time, tweet_Id, tweet_text, favorite_count) VALUES (@a, GETDATE(), @t, 'Order late?', 0)",
-            new SqlParameter("@a", account), new SqlParameter("@t", "9" + n));
-        var site = new Site();
+        var (n, c, account) = TweetOfAProcess();
+        var site = Part043Tests.SignedInAdmin();
         Assert.Contains("ddl_ProcessId", site.Get("Twitter/Twitter.aspx"));
-        Assert.Contains("\\\"tweet_text\\\":\\\"Order late?\\\"", site.PostJson("Twitter/Twitter.aspx/getInfoandTweets", $"{{\"pid\":\"{n}\",\"cid\":\"{n}\"}}"));
+        Assert.Contains("\\\"tweet_text\\\":\\\"Order late?\\\"", site.PostJson("Twitter/Twitter.aspx/getInfoandTweets", $"{{\"pid\":\"{n}\",\"cid\":\"{c}\"}}"));
 
         var favorite = $"{{\"Twitter_Id\":\"{account}\",\"TweetId\":\"9{n}\"}}";
         using (var api = new Outside("{\"created_at\":\"now\",\"favorited\":true}"))
@@ -33,5 +28,26 @@ public class Part434Tests
             Assert.Equal("/1.1/favorites/destroy.json", api.Requests.Single().Path);
         }
         Assert.Equal(0, Site.Scalar("SELECT favorite_count FROM Twitter_Tweets WHERE tweet_Id = @t", new SqlParameter("@t", "9" + n)));
+    }
+
+    // A process and its campaign on a Twitter account with one tweet; the admin has the process's report rights.
+    static (int, int, string) TweetOfAProcess()
+    {
+        var n = Random.Shared.Next(100000, 999999);
+        var account = "tw" + n;
+        var c = Convert.ToInt32(Site.Scalar("INSERT INTO Campaign_Master (Campaign_Name, Process_Id) VALUES (@a, @n); SELECT SCOPE_IDENTITY()", new SqlParameter("@n", n), new SqlParameter("@a", account)));
+        Site.Query("INSERT INTO Process_Rights (Process_Id, User_Id, View_Process, View_Report) SELECT @n, User_Id, 1, 1 FROM User_Master WHERE User_Name = 'admin'", new SqlParameter("@n", n));
+        Site.Query("INSERT INTO Omni_Setup (PID, CID, Twitter_Id, API_keys, API_Secret, Access_Token, Access_Token_Secret, IsActive) VALUES (@n, @c, @a, 'key', 'secret', 'token', 'tsecret', 1)",
+            new SqlParameter("@n", n), new SqlParameter("@c", c), new SqlParameter("@a", account));
+        Site.Query("INSERT INTO Twitter_Tweets (For_User_Id, Create_Time, tweet_Id, tweet_text, favorite_count) VALUES (@a, GETDATE(), @t, 'Order late?', 0)",
+            new SqlParameter("@a", account), new SqlParameter("@t", "9" + n));
+        return (n, c, account);
+    }
+
+    [Fact]
+    public void NoTweetsWithoutTheProcesssRights()
+    {
+        var (n, c, _) = TweetOfAProcess();
+        Assert.DoesNotContain("Order late?", new Site().PostJson("Twitter/Twitter.aspx/getInfoandTweets", $"{{\"pid\":\"{n}\",\"cid\":\"{c}\"}}"));
     }
 }

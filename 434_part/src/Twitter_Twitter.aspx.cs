@@ -63,7 +63,22 @@ public class Twitter_Twitter : MyDataPage, System.Web.SessionState.IRequiresSess
         FunciotnClass fcObj = new FunciotnClass();
         try
         {
-            qry = "Exec GetTweets '" + (pid ?? "").Replace("'", "''") + "','" + (cid ?? "").Replace("'", "''") + "'";           
+            HttpContext ctx = HttpContext.Current;
+            string safePid = (pid ?? "").Replace("'", "''");
+            string safeCid = (cid ?? "").Replace("'", "''");
+            string safeUser = Convert.ToString(ctx.Session["UserId"]).Replace("'", "''");
+            string rightsQry = "SELECT COUNT(1) Cnt FROM Process_Rights WHERE User_Id = '" + safeUser + "' AND Process_Id = '" + safePid + "' AND View_Report = 'True'";
+            if (Convert.ToString(ctx.Session["UserName"]) == "admin")
+                rightsQry += " AND EXISTS (SELECT 1 FROM Campaign_Master WHERE Campaign_Id = '" + safeCid + "' AND Process_Id = '" + safePid + "')";
+            else
+                rightsQry += " AND EXISTS (SELECT 1 FROM Campaign_Master JOIN CAMPAIGN_RIGHTS ON CAMPAIGN_RIGHTS.Campaign_Id=Campaign_Master.Campaign_Id WHERE Campaign_Master.Campaign_Id = '" + safeCid + "' AND Process_Id = '" + safePid + "' AND USER_ID = '" + safeUser + "' AND View_Campaign=1)";
+            DataTable dtRights = fcObj.GetData(rightsQry);
+            if (dtRights.Rows.Count == 0 || fcObj.StringToInt(Convert.ToString(dtRights.Rows[0]["Cnt"])) == 0)
+            {
+                msg = "201";
+                return "{\"Status\":true , \"Message\":\"" + msg + "\" ,\"Error\":\"\"}";
+            }
+            qry = "Exec GetTweets '" + safePid + "','" + safeCid + "'";           
             DataSet dt = fcObj.GetDataSet(qry);
             if (dt.Tables.Count > 0)
             {
@@ -125,7 +140,7 @@ public class Twitter_Twitter : MyDataPage, System.Web.SessionState.IRequiresSess
             }
             else
             {
-                msg = "101";
+                msg = "102";
                 return "{\"Status\":true , \"Message\":\"" + msg + "\"}";
             }
         }
