@@ -126,7 +126,15 @@ public class Reports_EMail : MyDataPage
                         {
                             System.IO.File.Delete(Server.MapPath(dtTemp.Rows[j]["Attachement_Path"].ToString()));
                         }
+                        dtTemp.Rows[j].Delete();
                     }
+                }
+                dtTemp.AcceptChanges();
+                if (Session["dtTemp"] != null)
+                {
+                    Session["dtTemp"] = dtTemp;
+                    gvDocument.DataSource = dtTemp;
+                    gvDocument.DataBind();
                 }
                 
             }
@@ -217,6 +225,13 @@ public class Reports_EMail : MyDataPage
             if (!targetPath.StartsWith(tempFolder, StringComparison.OrdinalIgnoreCase) || targetPath.Length == tempFolder.Length)
             {
                 lblMessage.Text = "Invalid description for email attachement.";
+                return;
+            }
+
+            string[] blockedExtensions = { ".aspx", ".asp", ".ascx", ".ashx", ".asmx", ".asax", ".axd", ".asa", ".cdx", ".cer", ".config", ".cshtml", ".vbhtml", ".master", ".svc", ".xamlx", ".rem", ".soap", ".shtml", ".shtm", ".stm", ".idc", ".htr", ".php" };
+            if (Array.IndexOf(blockedExtensions, System.IO.Path.GetExtension(targetPath).ToLowerInvariant()) >= 0)
+            {
+                lblMessage.Text = "Invalid file type for email attachement.";
                 return;
             }
 
@@ -366,6 +381,30 @@ public class Reports_EMail : MyDataPage
                 else
                 {
                     email.AddTo("", emailTo);
+                }
+
+                // Add Email_Cc and Email_Bcc
+
+                if (!String.IsNullOrEmpty(emailCc))
+                {
+                    foreach (string addr in emailCc.Split(',', ';'))
+                    {
+                        if (addr.Trim() != "")
+                        {
+                            email.AddCC("", addr.Trim());
+                        }
+                    }
+                }
+
+                if (!String.IsNullOrEmpty(emailBcc))
+                {
+                    foreach (string addr in emailBcc.Split(',', ';'))
+                    {
+                        if (addr.Trim() != "")
+                        {
+                            email.AddBcc("", addr.Trim());
+                        }
+                    }
                 }
 
                 // Send email

@@ -21,6 +21,8 @@ namespace Chilkat
     {
         internal readonly List<KeyValuePair<string, string>> Headers = new List<KeyValuePair<string, string>>();
         internal readonly List<MailAddress> To = new List<MailAddress>();
+        internal readonly List<MailAddress> CC = new List<MailAddress>();
+        internal readonly List<MailAddress> Bcc = new List<MailAddress>();
         internal readonly List<string> Attachments = new List<string>();
         internal string HtmlBody;
 
@@ -42,6 +44,18 @@ namespace Chilkat
         public bool AddTo(string friendlyName, string emailAddress)
         {
             To.Add(new MailAddress(emailAddress.Trim(), friendlyName));
+            return true;
+        }
+
+        public bool AddCC(string friendlyName, string emailAddress)
+        {
+            CC.Add(new MailAddress(emailAddress.Trim(), friendlyName));
+            return true;
+        }
+
+        public bool AddBcc(string friendlyName, string emailAddress)
+        {
+            Bcc.Add(new MailAddress(emailAddress.Trim(), friendlyName));
             return true;
         }
 
@@ -88,6 +102,8 @@ namespace Chilkat
                 {
                     m.From = new MailAddress(email.FromAddress, email.FromName);
                     foreach (var a in email.To) m.To.Add(a);
+                    foreach (var a in email.CC) m.CC.Add(a);
+                    foreach (var a in email.Bcc) m.Bcc.Add(a);
                     m.Subject = email.Subject;
                     m.IsBodyHtml = email.HtmlBody != null;
                     m.Body = email.HtmlBody ?? email.Body;
