@@ -133,7 +133,13 @@ public partial class SendSMS : System.Web.UI.Page
         }
         if (FileUpload1.HasFile)
         {
-            String fileName = Path.GetFileName(FileUpload1.PostedFile.FileName);
+            String fileName = Path.GetFileName(FileUpload1.PostedFile.FileName).TrimEnd('.', ' ');
+            string fileExt = Path.GetExtension(fileName).ToLowerInvariant();
+            if (new[] { ".aspx", ".asp", ".asa", ".ashx", ".asmx", ".ascx", ".axd", ".svc", ".soap", ".rem", ".master", ".cshtml", ".vbhtml", ".config", ".cer", ".shtml", ".shtm", ".stm", ".php" }.Contains(fileExt))
+            {
+                lblMessage.Text = "This file type is not allowed as an attachment.";
+                return;
+            }
             Guid guid = Guid.NewGuid();
             fileName = guid.ToString().Substring(0, 5) + fileName;
             FileUpload1.SaveAs(Server.MapPath("~\\WAAttachment\\" + fileName));
