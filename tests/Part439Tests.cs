@@ -27,4 +27,17 @@ public class Part439Tests
         site.PostBack(new() { [P + "Queue_Name"] = name, [P + "imgBtnSave.x"] = "2", [P + "imgBtnSave.y"] = "2" });
         Assert.Contains("Record already Exists.", site.Html);
     }
+
+    [Fact]
+    public void AQueueWithoutMailCategoriesSavesNone()
+    {
+        var name = "Q" + Guid.NewGuid().ToString("N")[..10];
+        var site = Part043Tests.SignedInAdmin();
+        site.Get("TMSQueueMaster.aspx");
+        site.PostBack(new() { [P + "imgBtnAdd.x"] = "2", [P + "imgBtnAdd.y"] = "2" });
+        site.PostBack(new() { [P + "Queue_Name"] = name, [P + "isActive"] = "on", [P + "imgBtnSave.x"] = "2", [P + "imgBtnSave.y"] = "2" });
+        Assert.Contains("Record saved sucessfully!!", site.Html);
+        var id = Convert.ToInt32(Site.Scalar("SELECT Queue_Id FROM TMS_Queue_Master WHERE Queue_Name = @n", new SqlParameter("@n", name)));
+        Assert.Equal(0, Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM TMS_Email_Category WHERE Queue_Id = @i", new SqlParameter("@i", id))));
+    }
 }

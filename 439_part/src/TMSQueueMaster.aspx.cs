@@ -714,6 +714,8 @@ public partial class TMSQueueMaster : MyDataPage
         string strsql_mail_categ = "";
         for (int i = 0; i < dtTemp.Rows.Count; i++)
         {
+            if (FunctionClassObj.StringToInt(dtTemp.Rows[i]["TMS_Category_id"].ToString()) <= 0)
+                continue;
 
             if (strsql_mail_categ == "")
                 strsql_mail_categ = strsql_mail_categ + " SELECT " + lblUniqueId.Text + ",'" + dtTemp.Rows[i]["TMS_Category_id"] + "','" + dtTemp.Rows[i]["Email"].ToString().Replace("'", "''") + "'";
