@@ -34,7 +34,7 @@ public partial class Admin_viewdata : MyDataPage
             }
 
 
-            GetData("Excel");
+            GetData(btnExport.Visible ? "Excel" : "View");
         }
 
     }
