@@ -20,7 +20,7 @@ public class Part447Tests
         Assert.DoesNotContain("44700123", System.Text.Encoding.ASCII.GetString(account));
         Assert.True(account.Length > 8);
         Assert.Equal(DBNull.Value, row["Card_No"]);
-        Assert.Equal(1, Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM encash_ivr_log WHERE Phone_No = @p AND Acc_No = '44700123'", new SqlParameter("@p", phone))));
+        Assert.Equal(1, Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM encash_ivr_log WHERE Phone_No = @p AND Acc_No = '****0123' AND Request_Url NOT LIKE '%44700123%'", new SqlParameter("@p", phone))));
     }
 
     [Fact]

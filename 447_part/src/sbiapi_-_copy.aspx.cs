@@ -44,12 +44,21 @@ public partial class SBIAPI : System.Web.UI.Page
 	{
 		return value == null ? "" : value.Replace("'", "''");
 	}
+
+	private static string MaskValue(string value)
+	{
+		if (string.IsNullOrEmpty(value)) return "";
+		if (value.Length <= 4) return new string('*', value.Length);
+		return new string('*', value.Length - 4) + value.Substring(value.Length - 4);
+	}
    
 	protected void Page_Load(object sender, EventArgs e)
     {
 		try
         {
-            FunctionClassObj.ExecuteScalarString("Insert into encash_ivr_log values (getdate(),'" + SqlEscape(HttpContext.Current.Request.Url.AbsoluteUri) + "','','" + SqlEscape(Request.QueryString["AccNo"]) + "','" + SqlEscape(Request.QueryString["PressDigit"]) + "','" + SqlEscape(Request.QueryString["Phone_No"]) + "')");
+            System.Collections.Specialized.NameValueCollection logQuery = HttpUtility.ParseQueryString(HttpContext.Current.Request.Url.Query);
+            if (logQuery["AccNo"] != null) logQuery["AccNo"] = MaskValue(logQuery["AccNo"]);
+            FunctionClassObj.ExecuteScalarString("Insert into encash_ivr_log values (getdate(),'" + SqlEscape(HttpContext.Current.Request.Url.GetLeftPart(UriPartial.Path) + "?" + logQuery) + "','','" + SqlEscape(MaskValue(Request.QueryString["AccNo"])) + "','" + SqlEscape(Request.QueryString["PressDigit"]) + "','" + SqlEscape(Request.QueryString["Phone_No"]) + "')");
 
 			string Pid ="";
 
