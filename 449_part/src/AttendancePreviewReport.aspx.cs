@@ -178,7 +178,8 @@ public class AttendancePreviewReport : System.Web.UI.Page, System.Web.SessionSta
 
                 case "PDF":
                     Document document = new Document(new iTextSharp.text.Rectangle(1000f, 800f));
-                    PdfWriter.GetInstance(document, new FileStream(Server.MapPath("temp") + "\\" + fileName, FileMode.Create));
+                    MemoryStream pdfStream = new MemoryStream();
+                    PdfWriter.GetInstance(document, pdfStream);
                     document.Open();
                     iTextSharp.text.Table datatable = new iTextSharp.text.Table(gridViewToExport.Rows[0].Cells.Count, gridViewToExport.Rows.Count);
                     datatable.Padding = 1;
@@ -200,7 +201,9 @@ public class AttendancePreviewReport : System.Web.UI.Page, System.Web.SessionSta
                     }
                     document.Add(datatable);
                     document.Close();
-                    Response.Redirect("~/temp//" + fileName);
+                    Response.ContentType = "application/pdf";
+                    Response.BinaryWrite(pdfStream.ToArray());
+                    Response.End();
                     break;
 
                 default:
@@ -229,6 +232,10 @@ public class AttendancePreviewReport : System.Web.UI.Page, System.Web.SessionSta
          if (e.Row.RowType == DataControlRowType.DataRow)
                 {
 
+                    if (dtColor.Rows.Count == 0)
+                    {
+                        dtColor = FunciotnClassObj.GetData("SELECT Attendance_Type,Attendance_Color from Attendance_Type_Master");
+                    }
                     for (int i = 3; i < 35; i++)
                     {
                         for (int j = 0; j < dtColor.Rows.Count; j++)
