@@ -241,6 +241,7 @@ public partial class external_api_json1 : System.Web.UI.Page
                         else
                         {
                             SetResponse<string>("Not-Inserted", "400");
+                            SQl = string.Empty; MOrderId = string.Empty; Fields = string.Empty; FileName = string.Empty;
                         }
                     }
                 }

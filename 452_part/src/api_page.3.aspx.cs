@@ -121,7 +121,7 @@ public partial class API_PAGE : System.Web.UI.Page
                     string Primaryvalue = string.Empty;
                     if (Primarykey != "")
                     {
-                        Primaryvalue = Primarykey.ToString();
+                        Primaryvalue = dataobj[cnt][Primarykey].ToString().Replace("'", "''");
                     }
                     else
                     {
@@ -196,6 +196,10 @@ public partial class API_PAGE : System.Web.UI.Page
                     else
                     {
                         SetResponse("Not-Inserted", "400", refno);
+                        response = string.Empty;
+                        updatecolvalue = string.Empty;
+                        colnm = string.Empty;
+                        valnm = string.Empty;
                     }
 
 
