@@ -334,13 +334,13 @@ public void Barging()
                     SetResponse("No extension is given to this user", "1004", prm.refno);
                     return;
                 }
-                if (FunctionClassObj.ExecuteScalar("select count(*) from Admin_Extention_Master where Agent_Name='" + EscapeSql(prm.user) + "'") <= 0)
+                if (FunctionClassObj.ExecuteScalar("select count(*) from Admin_Extention_Master where Agent_Name='" + EscapeSql(Agent_name) + "'") <= 0)
                 {
 
                     SetResponse("Agent not Login", "LTOP001", prm.refno);
                     return;
                 }
-                if (FunctionClassObj.ExecuteScalar("select count(*) from Admin_Extention_Master where Agent_Name='" + EscapeSql(prm.user) + "' and State  in ('Idle') ") <= 0)
+                if (FunctionClassObj.ExecuteScalar("select count(*) from Admin_Extention_Master where Agent_Name='" + EscapeSql(Agent_name) + "' and State  in ('Idle') ") <= 0)
                 {
                     SetResponse("You Cannot Login into Other Process in ONCALL / RINGING / DIALING / WRAPUP / MISSED state", "LTOP002", prm.refno);
                     return;
