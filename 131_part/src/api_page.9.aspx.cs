@@ -18,7 +18,7 @@ public partial class API_PAGE1 : API_PAGE
             string Pid = string.Empty;
             string campid = string.Empty;
             //Validation 
-            if (LOGINObjList.username.Trim() == null || LOGINObjList.username.ToString().Trim() == "")
+            if (LOGINObjList.username == null || LOGINObjList.username.ToString().Trim() == "")
             {
                 SetResponse("Username/Password should not be empty !!", "LI002", LOGINObjList.refno);
                 return;

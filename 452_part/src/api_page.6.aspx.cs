@@ -29,7 +29,7 @@ public partial class API_PAGE : System.Web.UI.Page, IRequiresSessionState
                 string process_id = string.Empty;
                 string Campaignid = string.Empty;
 
-                if (objDeserialize.username.Trim() == null || objDeserialize.username.ToString().Trim() == "")
+                if (objDeserialize.username == null || objDeserialize.username.ToString().Trim() == "")
                 {
                     SetResponse<string>("Username/Password should not be empty !!", "LI002", objDeserialize.refno);
                     return;

@@ -204,7 +204,7 @@ public partial class API_PAGE : System.Web.UI.Page, IRequiresSessionState
                     JsonConvert.DeserializeObject<CLS_get_Login>(strresp);
                 string Process_Id = string.Empty;
                 string Campaign_Id = string.Empty;
-                if (cls.username.Trim() == null || cls.username.ToString().Trim() == "")
+                if (cls.username == null || cls.username.ToString().Trim() == "")
                 {
                     SetResponse("Username/Password should not be empty !!", "LI002", cls.refno);
                     return;
