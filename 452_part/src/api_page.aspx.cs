@@ -368,18 +368,18 @@ public partial class API_PAGE : System.Web.UI.Page, IRequiresSessionState
                     return;
                 }
 
-                if (FunctionClassObj.ExecuteScalar("select count(*) from Admin_Extention_Master where Agent_name='" + cls.user.Trim().Replace("'", "''") + "'") <= 0)
+                if (FunctionClassObj.ExecuteScalar("select count(*) from Admin_Extention_Master where Agent_name='" + agentname.Trim().Replace("'", "''") + "'") <= 0)
                 {
                     SetResponse("This User is not Logged-in", "LO002", cls.refno);
                     return;
                 }
-                if (FunctionClassObj.ExecuteScalar("select count(*) from Admin_Extention_Master where Agent_name='" + cls.user.Trim().Replace("'", "''") + "' and CRM_State='Idle'") <= 0)
+                if (FunctionClassObj.ExecuteScalar("select count(*) from Admin_Extention_Master where Agent_name='" + agentname.Trim().Replace("'", "''") + "' and CRM_State='Idle'") <= 0)
                 {
                     SetResponse("You Cannot Logout Since This User is WRAPUP / RINGING / ONCALL / DIALING.", "LO003", cls.refno);
                     return;
                 }
 
-                string agentstatus = cls.user.Trim() == null ? "" : cls.user.Trim();
+                string agentstatus = agentname.Trim() == null ? "" : agentname.Trim();
 
                 string[] cid = Campaign_Id.Split(',');
                 FunctionClassObj.ExecuteCommand("DELETE Extention_ACD WHERE Extention_No = '" + pbxlogin + "'");
@@ -440,7 +440,7 @@ public partial class API_PAGE : System.Web.UI.Page, IRequiresSessionState
                     return;
 
                 }
-                else if (FunctionClassObj.ExecuteScalar("SELECT count(*) from Admin_Extention_Master where Agent_name ='" + cls.user.Replace("'", "''") + "' and CRM_State = 'Idle'") <= 0)
+                else if (FunctionClassObj.ExecuteScalar("SELECT count(*) from Admin_Extention_Master where Agent_name ='" + agentname.Replace("'", "''") + "' and CRM_State = 'Idle'") <= 0)
                 {
                     SetResponse("Requested Agent is not in IDLE state", "CL004", cls.refno);
                     return;
@@ -459,7 +459,7 @@ public partial class API_PAGE : System.Web.UI.Page, IRequiresSessionState
                 {
                     string UniqueID = "";
                     UniqueID = DateTime.Now.ToString("yyyyMMdd-HHmmss-ffff");
-                    FunctionClassObj.ExecuteCommand("UpdateCRMState 'Manual','" + Extension + "','" + cls.phone_number.Replace("'", "''") + "','" + UniqueID.Replace("'", "''") + "','',"+Process_Id+"," + Campaign_Id+",'',0,'OUT'");
+                    FunctionClassObj.ExecuteCommand("UpdateCRMState 'Manual','" + Extension + "','" + cls.phone_number.Replace("'", "''") + "','" + UniqueID.Replace("'", "''") + "','',"+Process_Id+",'" + Campaign_Id.Split(',')[0]+"','',0,'OUT'");
                     FunctionClassObj.ExecuteCommand("Update admin_extention_Master set crm_unique_id_ext='" + Process_Id + "" + FunctionClassObj.ExecuteScalarString("SELECT REPLACE(CONVERT(VARCHAR,GETDATE(),121),' ','')") + "' WHERE Extention_No='" + Extension + "'");
                
                 ResponseClass RC = new ResponseClass();
@@ -544,7 +544,7 @@ public partial class API_PAGE : System.Web.UI.Page, IRequiresSessionState
                 {
                     string UniqueID = "";
                     UniqueID = DateTime.Now.ToString("yyyyMMdd-HHmmss-ffff");
-                    FunctionClassObj.ExecuteCommand("UpdateCRMState 'Manual','" + Extension + "','" + cls.phone_number.Replace("'", "''") + "','" + UniqueID.Replace("'", "''") + "','',"+Process_Id+"," + Campaign_Id+",'',0,'OUT'");
+                    FunctionClassObj.ExecuteCommand("UpdateCRMState 'Manual','" + Extension + "','" + cls.phone_number.Replace("'", "''") + "','" + UniqueID.Replace("'", "''") + "','',"+Process_Id+",'" + Campaign_Id.Split(',')[0]+"','',0,'OUT'");
                     FunctionClassObj.ExecuteCommand("Update admin_extention_Master set crm_unique_id_ext='" + Process_Id + "" + FunctionClassObj.ExecuteScalarString("SELECT REPLACE(CONVERT(VARCHAR,GETDATE(),121),' ','')") + "' WHERE Extention_No='" + Extension + "'");
                     ResponseClass RC = new ResponseClass();
                     RC.STATUS = "SUCCESS";
