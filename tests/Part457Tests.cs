@@ -22,4 +22,15 @@ public class Part457Tests
         var site = Submitted();
         Assert.Contains("window.open('TrunkStatus.aspx?Status=Busy&PRINo=2&ExtentionNo=101','TrunkStatus'", System.Net.WebUtility.HtmlDecode(site.Html));
     }
+    [Fact]
+    public void AUserSubmittingWithNothingChosenGetsTheTrunkStatus()
+    {
+        Site.Query("IF NOT EXISTS (SELECT 1 FROM User_Master WHERE User_Name = 'u457') INSERT INTO User_Master (User_Name, User_Pwd, Disable) SELECT 'u457', User_Pwd, 0 FROM User_Master WHERE User_Name = 'admin';" +
+                   " DELETE FROM Campaign_Rights WHERE User_Id = (SELECT User_Id FROM User_Master WHERE User_Name = 'u457');" +
+                   " INSERT INTO Campaign_Rights (Campaign_Id, User_Id, View_Campaign) SELECT 1, User_Id, 1 FROM User_Master WHERE User_Name = 'u457'");
+        var site = Part043Tests.SignedInWithRights("u457", "TrunkMonitoring.aspx", false, false, false);
+        site.Get("TrunkMonitoring.aspx");
+        site.PostBack(new() { [P + "Call_Status"] = "Busy", [P + "btnSubmit"] = "Submit" });
+        Assert.Contains("window.open('TrunkStatus.aspx?Status=Busy','TrunkStatus'", System.Net.WebUtility.HtmlDecode(site.Html));
+    }
 }

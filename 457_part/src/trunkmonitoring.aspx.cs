@@ -136,10 +136,9 @@ public class TrunkMonitoring : MyDataPage
                 }
             }
 
-            Session["CampaignId"] = FunctionClassObj.GetData(@"SELECT Campaign_Id FROM CAMPAIGN_MASTER WHERE Campaign_Id IN(" + Session["UserCampaignId"].ToString() + ") AND Process_id IN ("+ Process_Ids +")")
+            Session["CampaignId"] = string.Join(",", FunctionClassObj.GetData(@"SELECT Campaign_Id FROM CAMPAIGN_MASTER WHERE Campaign_Id IN(" + Session["UserCampaignId"].ToString() + ") AND Process_id IN ("+ (Process_Ids == "" ? "0" : Process_Ids) +")")
                 .AsEnumerable()
-                .Select(row => row["Campaign_Id"].ToString())
-                .Aggregate((s1, s2) => s1 + "," + s2);
+                .Select(row => row["Campaign_Id"].ToString()));
         }
 
 
