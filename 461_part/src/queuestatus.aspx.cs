@@ -194,6 +194,8 @@ public class PBXStatus : System.Web.UI.Page
         TableRow TR2 = new TableRow();
         TableRow TR3 = new TableRow();
 
+        maxHeight = FunctionClassObj.StringToInt(lblMaxCallInQueue.Text);
+
         for (int r = 0; r < dtTemp.Rows.Count; r++)
         {
             {
@@ -210,8 +212,8 @@ public class PBXStatus : System.Web.UI.Page
 
                 // Bars scale linearly to 200 pixels, so a queue of 5 with a maxHeight of 20 gives
                 // 50. Values above maxHeight are clamped first, so no bar grows past 200. When
-                // maxHeight is zero this division throws.
-                int ApplyHeight = Convert.ToInt32((Convert.ToDecimal(i) / maxHeight) * 200);
+                // maxHeight is zero every bar gets zero height.
+                int ApplyHeight = maxHeight > 0 ? Convert.ToInt32((Convert.ToDecimal(i) / maxHeight) * 200) : 0;
 
                 // The first row draws no bar. Its cell gets a transparent 205-pixel label, which
                 // keeps row one at full height so the bars of the other rows line up at the
