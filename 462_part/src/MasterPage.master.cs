@@ -49,10 +49,13 @@ public partial class MasterPage : System.Web.UI.MasterPage
       Request.Browser.Adapters.Clear();
     }
 
-        // The redirect does not end the response, so the rest of Page_Load still runs. An agent
+        // The redirect does not end the response, so Page_Load returns right after it. An agent
         // idle for more than 180 seconds (three minutes) since Last_Time is logged out.
         if(Session["Agent_Name"] == null)
+        {
             Response.Redirect("LoginMessage.aspx", false);
+            return;
+        }
         else
             //Log out the agent 
             if(FunctionClassObj.ExecuteScalar("SELECT Count(Agent_Name) FROM Admin_Extention_Master WHERE datediff(ss,Last_Time,GETDATE()) > 180 AND Agent_Name = '" + SqlEscape(Session["Agent_Name"].ToString()) + "' AND Extention_No = '" + SqlEscape(Session["Extention_No"].ToString()) + "'") > 0)
