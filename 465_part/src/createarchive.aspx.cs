@@ -336,6 +336,7 @@ public partial class CreateArchive : MyDataPage, System.Web.SessionState.IRequir
             catch (Exception ex)
             {
                 Master.DisplayError("Error : " + ex.Message);
+                throw;
             }
         }
     }
