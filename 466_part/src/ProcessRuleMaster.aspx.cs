@@ -124,6 +124,11 @@ public partial class ProcessRuleMaster : MyDataPage
 
                 case "Save":
                     if (lblMode.Text == "") return;
+                    if ((lblMode.Text == "Edit") && (lblEditRight.Text == "False"))
+                    {
+                        Master.DisplayError("Access Denied.");
+                        return;
+                    }
                     if (!SaveCheck()) return;
 
                     if (lblMode.Text == "Add")
