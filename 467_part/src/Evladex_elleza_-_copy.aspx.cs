@@ -47,7 +47,7 @@ public class Evladex_elleza : System.Web.UI.Page
                         string Pincode1 = PincodeEnc.data;
                         string YOB1 = YOBEnc.data;
 
-                        Response.Redirect(SBIURL.Replace("hs_token", Convert.ToString(HStoken.data)).Replace("YOB", YOB1).Replace("PINCODE", Pincode1));
+                        Response.Redirect(SBIURL.Replace("hs_token", Uri.EscapeDataString(Convert.ToString(HStoken.data))).Replace("YOB", Uri.EscapeDataString(YOB1)).Replace("PINCODE", Uri.EscapeDataString(Pincode1)));
                     }
                     else
                     {
