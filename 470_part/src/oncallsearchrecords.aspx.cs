@@ -61,9 +61,9 @@ public partial class SearchRecords : MyDataPage
             if (!IsPostBack)
             {
                 if (Request.QueryString["CallerId"] != null)
-                    lblPhoneNo.Text = Request.QueryString["CallerId"].ToString();
+                    lblPhoneNo.Text = HttpUtility.HtmlEncode(Request.QueryString["CallerId"].ToString());
                 if (Request.QueryString["callmode"] != null)
-                    lblcallmode.Text = Request.QueryString["callmode"].ToString();
+                    lblcallmode.Text = HttpUtility.HtmlEncode(Request.QueryString["callmode"].ToString());
                 if (ViewState["SoftwareBackColor"] != null)
                     SoftwareBackColor.BgColor = ViewState["SoftwareBackColor"].ToString();
                 else
@@ -159,7 +159,7 @@ public partial class SearchRecords : MyDataPage
         if (tableType == "Master")
         {
             k = -2;
-            n = n - 2;
+            n = Math.Min(n - 2, paraDt.Rows.Count);
             loop++;
         }
         for (int iRows = 0; iRows < loop; iRows++)
