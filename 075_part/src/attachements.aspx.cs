@@ -71,6 +71,12 @@ public class Attachements : System.Web.UI.Page, System.Web.SessionState.IRequire
                 return;
             }
 
+            if (IsServerPageExtension(System.IO.Path.GetExtension(Attachement_Path.PostedFile.FileName)))
+            {
+                ShowMessage("This Attachement type is not allowed.");
+                return;
+            }
+
             string Path = "~/Process_" + Process_Id.Text + "_Attachement/" + Attachement_Description.SelectedItem + "-" + Process_Id.Text + "-" + Master_Id.Text + System.IO.Path.GetExtension(Attachement_Path.PostedFile.FileName);
             Attachement_Path.SaveAs(Server.MapPath(Path));
 
@@ -113,6 +119,11 @@ public class Attachements : System.Web.UI.Page, System.Web.SessionState.IRequire
         FunctionClassObj.ExecuteCommand("DELETE Process_" + Process_Id.Text + "_Attachement WHERE Attachement_Id = '" + Quote(Id) + "'");
 
         DisplayDocument();
+    }
+    private static bool IsServerPageExtension(string extension)
+    {
+        string ext = extension.Trim().TrimEnd('.', ' ').ToLowerInvariant();
+        return Array.IndexOf(new string[] { ".aspx", ".asp", ".ashx", ".asmx", ".svc", ".cshtml", ".vbhtml", ".config", ".cer", ".cdx", ".shtml", ".shtm", ".stm" }, ext) >= 0;
     }
     private static string ToNumber(string value)
     {

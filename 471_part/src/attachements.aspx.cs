@@ -32,6 +32,12 @@ public partial class Attachements : System.Web.UI.Page
         return String.Concat(name.Split(System.IO.Path.GetInvalidFileNameChars()));
     }
 
+    private static bool IsServerPageExtension(string extension)
+    {
+        string ext = ToFileName(extension).Trim().TrimEnd('.', ' ').ToLowerInvariant();
+        return Array.IndexOf(new string[] { ".aspx", ".asp", ".ashx", ".asmx", ".svc", ".cshtml", ".vbhtml", ".config", ".cer", ".cdx", ".shtml", ".shtm", ".stm" }, ext) >= 0;
+    }
+
     private static string NumericOrEmpty(string value)
     {
         long number;
@@ -61,7 +67,18 @@ public partial class Attachements : System.Web.UI.Page
                     ShowMessage("Attachement Description can't be left blank.");
                     return;
                 }
+                if (IsServerPageExtension(System.IO.Path.GetExtension(Attachement_Path.PostedFile.FileName)))
+                {
+                    ShowMessage("This Attachement type is not allowed.");
+                    return;
+                }
                 string Path = "~\\Process_" + Process_Id.Text + "_Attachement\\" + ToFileName(Attachement_Description.Text.Replace(" ", "").Trim() + "-"+Process_Id.Text+"-" + Master_Id.Text + System.IO.Path.GetExtension(Attachement_Path.PostedFile.FileName));
+                if (File.Exists(Server.MapPath(Path)))
+                {
+                    ShowMessage(Attachement_Description.Text + " already Exists.");
+                    Attachement_Description.Focus();
+                    return;
+                }
                                    
                 Attachement_Path.SaveAs(Server.MapPath(Path));
                 FunctionClassObj.ExecuteCommand("INSERT INTO Process_" + Process_Id.Text + "_Attachement(Master_Id,Attachement_Description,Attachement_Path) Values('" + Master_Id.Text + "','" + Attachement_Description.Text.Trim().Replace("'", "") + "','" + Path.Replace("'", "''") + "')");
