@@ -47,7 +47,7 @@ public partial class ViewDetails : MyDataPage
     public DataTable dtProcess;
     public DataTable dtProcessMaster;
     public DataTable dtProcessLog;
-    public DataTable dtProcessLogTemp;
+    public DataTable dtProcessLogTemp = new DataTable();
     public DataTable dtProgressivedialing;
     public DataTable dtProcessMasterUnique;
     public DataTable dtAlternateFields;
@@ -90,7 +90,7 @@ public partial class ViewDetails : MyDataPage
             lblCampaignId.Text = dtProcessMaster_Act.Rows[0]["Campaign_Id"].ToString();
             if (FunctionClassObj.StringToBoolean(dtProcess.Rows[0]["Hide_Phone_No"].ToString()))
             {
-                lblPhoneNoHide.Text = "******" + Phone_No.Text.Substring(6);
+                lblPhoneNoHide.Text = "******" + (Phone_No.Text.Length >= 6 ? Phone_No.Text.Substring(6) : "");
                 lblPhoneNoHide.Visible = true;
             }
             else
@@ -633,12 +633,12 @@ public partial class ViewDetails : MyDataPage
                             TextBox1.ID = Field_Name;
                             if (!Agent_Editable)
                             {
-                               TextBox1.Enabled = true;
+                               TextBox1.Enabled = false;
                                 
                             }
                             else
                             {
-                                TextBox1.Enabled = false;
+                                TextBox1.Enabled = true;
                             }
                             TextBox1.Width = Convert.ToInt32(Control_Width);
                             TextBox1.Height = Convert.ToInt32(250);
@@ -881,7 +881,7 @@ public partial class ViewDetails : MyDataPage
                                     else if (dtProcessLogTemp.Rows.Count > 0 && tableType == "Log"
                                         && dtProcessLogTemp.Columns.Contains(cstrings[0]))
                                     {
-                                        valuecheck = dtProcessLogTemp.Rows[0][Field_Name].ToString();
+                                        valuecheck = dtProcessLogTemp.Rows[0][cstrings[0]].ToString();
                                     }
 
                                     if (Session["Field_" + cstrings[0].ToString()] != null
@@ -1101,9 +1101,9 @@ public partial class ViewDetails : MyDataPage
                                     CheckBox1.Checked = FunctionClassObj.StringToBoolean(dtProcessMaster_Act.Rows[0][Field_Name].ToString());
                                 }
                             }
-                            else if (dtProcessLogTemp.Rows.Count > 0 && tableType == "Master")
+                            else if (dtProcessLogTemp.Rows.Count > 0 && tableType == "Log")
                             {
-                                if (!string.IsNullOrEmpty(dtProcessMaster_Act.Rows[0][Field_Name].ToString()))
+                                if (!string.IsNullOrEmpty(dtProcessLogTemp.Rows[0][Field_Name].ToString()))
                                 {
                                     CheckBox1.Checked = FunctionClassObj.StringToBoolean(dtProcessLogTemp.Rows[0][Field_Name].ToString());
                                 }
@@ -1186,7 +1186,8 @@ public partial class ViewDetails : MyDataPage
                                                     if (timearr.Length == 3)
                                                     {
                                                         if (timearr[2] == "PM")
-                                                        { timearr1[0] = (FunctionClassObj.StringToInt(timearr1[0]) + 12).ToString(); }
+                                                        { timearr1[0] = (FunctionClassObj.StringToInt(timearr1[0]) % 12 + 12).ToString(); }
+                                                        else if (timearr1[0] == "12") { timearr1[0] = "00"; }
                                                         else if (timearr1[0].Length == 1)
                                                         {
                                                             timearr1[0] = "0" + timearr1[0];
@@ -1229,6 +1230,16 @@ public partial class ViewDetails : MyDataPage
 
                                                 if (timearr1.Length > 1)
                                                 {
+                                                    if (timearr.Length == 3)
+                                                    {
+                                                        if (timearr[2] == "PM")
+                                                        { timearr1[0] = (FunctionClassObj.StringToInt(timearr1[0]) % 12 + 12).ToString(); }
+                                                        else if (timearr1[0] == "12") { timearr1[0] = "00"; }
+                                                        else if (timearr1[0].Length == 1)
+                                                        {
+                                                            timearr1[0] = "0" + timearr1[0];
+                                                        }
+                                                    }
                                                     HH = timearr1[0];
                                                     MM = timearr1[1];
                                                 }
@@ -1612,7 +1623,7 @@ public partial class ViewDetails : MyDataPage
         ErrorMessage.Text = msg;
         ShowSuccess.Visible = false;
         ShowError.Attributes.Add("class", "alert alert-danger alert-dismissible mr");
-        System.Web.UI.ScriptManager.RegisterClientScriptBlock(this, GetType(), "Alert", "ToastAlertMessage('error','" + msg + "');", true);
+        System.Web.UI.ScriptManager.RegisterClientScriptBlock(this, GetType(), "Alert", "ToastAlertMessage('error','" + HttpUtility.JavaScriptStringEncode(msg) + "');", true);
     }
 
     //This function is used to display message
