@@ -23,4 +23,13 @@ public class Part389Tests
         Assert.Contains("<td>" + five + "</td>", html);
         Assert.DoesNotContain("<table", new Site().Get("Radiate/RadiateLiveReport.aspx?PID=7"));
     }
+
+    // The page (like 474_part's copy) once matched the PID by a digit in it: process 12 is not process 1.
+    [Fact]
+    public void AnotherProcessWithTheDigitOneShowsNoReports()
+    {
+        Report(9, "SELECT 'Live389Nine' AS Report");
+        Report(5, "SELECT 'Live389Five' AS Report");
+        Assert.DoesNotContain("<table", new Site().Get("Radiate/RadiateLiveReport.aspx?PID=12"));
+    }
 }

@@ -18,9 +18,9 @@ public partial class Radiate_RadiateLiveReport : MyDataPage, IRequiresSessionSta
     public void getdata()
     {
 
-        // Contains, not equality: a PID such as "12" matches this branch before "2" is tried.
+        // Exact match, so only PID "1" takes this branch and only PID "2" takes the next.
         // Missing or other PIDs bind nothing and leave the grids empty.
-        if (Request.QueryString["PID"] != null && Request.QueryString["PID"].Contains("1"))
+        if (Request.QueryString["PID"] == "1")
         {
             // Two round trips per grid: the first fetches the stored SQL text, the second runs it.
             gvReport.DataSource = FunctionClassObj.GetData(FunctionClassObj.ExecuteScalarString("SELECT Report_Query FROM Custom_Report_Master where Report_Id=9"));
@@ -33,7 +33,7 @@ public partial class Radiate_RadiateLiveReport : MyDataPage, IRequiresSessionSta
             GridView2.DataSource = FunctionClassObj.GetData(FunctionClassObj.ExecuteScalarString("SELECT Report_Query FROM Custom_Report_Master where Report_Id=5"));
             GridView2.DataBind();
         }
-        else if (Request.QueryString["PID"] != null && Request.QueryString["PID"].Contains("2"))
+        else if (Request.QueryString["PID"] == "2")
         {
             gvReport.DataSource = FunctionClassObj.GetData(FunctionClassObj.ExecuteScalarString("SELECT Report_Query FROM Custom_Report_Master where Report_Id=6"));
             gvReport.DataBind();

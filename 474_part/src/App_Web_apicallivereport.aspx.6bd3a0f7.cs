@@ -30,9 +30,9 @@ public class Radiate_RadiateLiveReport : MyDataPage
     {
         string pid = Request.QueryString["PID"] ?? string.Empty;
 
-        // Substring match, so any PID containing "1" (such as "13") takes this branch before the
-        // "3" test is reached. A missing PID becomes empty and binds neither grid.
-        if (pid.Contains("1"))
+        // Exact match, so only PID "1" takes this branch and only PID "3" takes the next.
+        // A missing PID becomes empty and binds neither grid.
+        if (pid == "1")
         {
 
             // Reports 10 and 11 fill both grids.
@@ -43,7 +43,7 @@ public class Radiate_RadiateLiveReport : MyDataPage
             GridView1.DataBind();
         }
 
-        else if (pid.Contains("3"))
+        else if (pid == "3")
         {
             gvReport.DataSource = FunctionClassObj.GetData(FunctionClassObj.ExecuteScalarString("SELECT Report_Query FROM Custom_Report_Master where Report_Id=12"));
             gvReport.DataBind();
