@@ -560,7 +560,7 @@ public partial class CallerForm : MyDataPage
                     {
                         lblError.Text = "";
                     }
-                    if (CSCategoryDD.SelectedIndex == -1)
+                    if (CSCategoryDD.SelectedIndex <= 0)
                     {
                         DivError.Visible = true;
                         lblError.Text = "Sub Category Required!!";
@@ -603,8 +603,8 @@ public partial class CallerForm : MyDataPage
                 CStateDD.SelectedIndex = 0;
             }
 
-            DataTable DT3 = FunctionClassObj.GetData("SELECT CASE WHEN Language='Hindi' then 93 WHEN Language = 'Punjabi' then 90 WHEN Language = 'Telagu' then 88 WHEN Language IN('Tamil', 'Malyalam') then 7 WHEN Language = 'Gujrati' then 91 WHEN Language = 'Marathi' then 97 WHEN Language IN('Bengali', 'Oriya') then 715 WHEN Language = 'karnatka' then 89  END COMPAIGN_ID FROM MELNORIO.PELTETO.dbo.Adm_MstRegions WHERE Name = '" + SqlText(CStateDD.SelectedValue) + "' or Name = '" + SqlText(DStateDD.SelectedValue) + "' and tag = 'S' and Language is not null and Language != ''");
-            if (DT3.Rows.Count > 0)
+            DataTable DT3 = FunctionClassObj.GetData("SELECT CASE WHEN Language='Hindi' then 93 WHEN Language = 'Punjabi' then 90 WHEN Language = 'Telagu' then 88 WHEN Language IN('Tamil', 'Malyalam') then 7 WHEN Language = 'Gujrati' then 91 WHEN Language = 'Marathi' then 97 WHEN Language IN('Bengali', 'Oriya') then 715 WHEN Language = 'karnatka' then 89  END COMPAIGN_ID FROM MELNORIO.PELTETO.dbo.Adm_MstRegions WHERE (Name = '" + SqlText(CStateDD.SelectedValue) + "' or Name = '" + SqlText(DStateDD.SelectedValue) + "') and tag = 'S' and Language is not null and Language != ''");
+            if (DT3.Rows.Count > 0 && DT3.Rows[0]["COMPAIGN_ID"] != DBNull.Value)
             {
                 DTC = FunctionClassObj.GetData("SELECT Customer_Id FROM Campaign_4_Mapping WHERE Customer_Id =" + DT1.Rows[0]["Master_Id"].ToString() + " AND Campaign_Id = " + DT3.Rows[0]["COMPAIGN_ID"].ToString() + "");
                 if (DTC.Rows.Count > 0)
@@ -633,6 +633,13 @@ public partial class CallerForm : MyDataPage
                 lblsuccess.Text = "Record saved successfully";
                 ScriptManager.RegisterClientScriptBlock(this, GetType(), "Script", "this.close();",
             true);
+            }
+            else
+            {
+                clearall();
+                DivError.Visible = true;
+                lblsuccess.Text = "";
+                lblError.Text = "Record saved, but no campaign found for the selected state";
             }
         }
         catch (Exception ex)
