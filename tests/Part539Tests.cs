@@ -33,4 +33,16 @@ public class Part539Tests
         Assert.Contains("Record already Exists.", site.Html);
         Assert.Equal(1, Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM Admin_Agent_Master WHERE Agent_Name = @n", new SqlParameter("@n", name))));
     }
+
+    // "Insert" on a row of the report rights grid puts a new, empty row in its place.
+    [Fact]
+    public void InsertInTheReportRightsGridAddsARow()
+    {
+        var site = Part043Tests.SignedInAdmin();
+        site.Get("cp/AgentMaster.aspx");
+        site.PostBack(new() { [P + "imgBtnAdd.x"] = "2", [P + "imgBtnAdd.y"] = "2" });
+        site.PostBack(new(), P + "LinkButtonAddLink1");
+        site.PostBack(new(), P + "gvReportRights$ctl02$ctl00");
+        Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(site.Html, "gvReportRights\\$ctl0\\d\\$Report_Id").Count);
+    }
 }

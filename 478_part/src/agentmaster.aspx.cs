@@ -1010,7 +1010,7 @@ public partial class cp_AgentMaster : MyDataPage
         dtTemp = (DataTable)Session["ProcessReportRights"];
         UpdateDtWithGridView(gvReportRights, dtTemp);
         DataRow drNew = dtTemp.NewRow();
-        drNew["Report_Name"] = "0";
+        drNew["Report_Id"] = "0";
         dtTemp.Rows.InsertAt(drNew, e.NewEditIndex);
         Session["ProcessReportRights"] = dtTemp;
         FillGrid(ref gvReportRights, dtTemp);
@@ -1200,7 +1200,7 @@ public partial class cp_AgentMaster : MyDataPage
         dtTemp = (DataTable)Session["SkillLevel"];
         UpdateDtWithGridView(gvSkillLevel, dtTemp);
         DataRow drNew = dtTemp.NewRow();
-        drNew["Report_Name"] = "0";
+        drNew["Campaign_Id"] = "0";
         dtTemp.Rows.InsertAt(drNew, e.NewEditIndex);
         Session["SkillLevel"] = dtTemp;
         FillGridSkillLevel(ref gvSkillLevel, dtTemp);

@@ -969,7 +969,7 @@ public class cp_AgentMaster : MyDataPage, System.Web.SessionState.IRequiresSessi
         dtTemp = (DataTable)Session["ProcessReportRights"];
         UpdateDtWithGridView(gvReportRights, dtTemp);
         DataRow dr = dtTemp.NewRow();
-        dr["Report_Name"] = "0";
+        dr["Report_Id"] = "0";
         dtTemp.Rows.InsertAt(dr, e.NewEditIndex);
         Session["ProcessReportRights"] = dtTemp;
         FillGrid(ref gvReportRights, dtTemp);
@@ -1146,7 +1146,7 @@ public class cp_AgentMaster : MyDataPage, System.Web.SessionState.IRequiresSessi
         dtTemp = (DataTable)Session["SkillLevel"];
         UpdateDtWithGridView(gvSkillLevel, dtTemp);
         DataRow dr = dtTemp.NewRow();
-        dr["Report_Name"] = "0";
+        dr["Campaign_Id"] = "0";
         dtTemp.Rows.InsertAt(dr, e.NewEditIndex);
         Session["SkillLevel"] = dtTemp;
         FillGridSkillLevel(ref gvSkillLevel, dtTemp);
