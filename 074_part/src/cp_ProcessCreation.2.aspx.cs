@@ -442,7 +442,7 @@ public partial class cp_ProcessCreation : MyDataPage
     }
     protected void btnCopy_Click(object sender, EventArgs e)
     {
-        if (lblEditRight.Text == "False")
+        if (lblAddRight.Text == "False")
         {
             DisplayMessage("Access Denied.");
         }

@@ -1069,7 +1069,7 @@ public partial class QA_QualityPageMaster : MyDataPage
 	}
 	protected void btnCopy_Click(object sender, EventArgs e)
 	{
-		if (lblEditRight.Text == "False")
+		if (lblAddRight.Text == "False")
 		{
 			DisplayMessage("Access Denied.");
 			return;

@@ -281,8 +281,7 @@ public partial class ProcessReportMaster : MyDataPage
             return false;
         }
 
-        if (Report_Query.Text.ToLower().Contains("insert ") || Report_Query.Text.ToLower().Contains("update ") || Report_Query.Text.ToLower().Contains("delete ")
-            || Report_Query.Text.ToLower().Contains("drop ") || Report_Query.Text.ToLower().Contains("truncate ") || Report_Query.Text.ToLower().Contains("alter "))
+        if (System.Text.RegularExpressions.Regex.IsMatch(Report_Query.Text, @"(insert|update|delete|drop|truncate|alter|exec|execute|merge|create|grant|revoke|deny)\s", System.Text.RegularExpressions.RegexOptions.IgnoreCase))
         {
             Master.DisplayError("Only select statements are allowed in report query.");
             Report_Query.Focus();
@@ -862,7 +861,7 @@ public partial class ProcessReportMaster : MyDataPage
     }
     protected void btnCopy_Click(object sender, EventArgs e)
     {
-        if (lblEditRight.Text == "False")
+        if (lblAddRight.Text == "False")
         {
             DisplayMessage("Access Denied.");
             return;

@@ -473,7 +473,7 @@ public partial class Admin_GroupRights :MyDataPage
 
     protected void btnCopy_Click(object sender, EventArgs e)
     {
-        if (lblEditRight.Text == "False")
+        if (lblAddRight.Text == "False")
         {
             base.DisplayMessage("Access Denied.");
             return;

@@ -785,7 +785,7 @@ public partial class ProcessRuleMaster : MyDataPage
 
     protected void btnCopy_Click(object sender, EventArgs e)
     {
-        if (lblEditRight.Text == "False")
+        if (lblAddRight.Text == "False")
         {
             DisplayMessage("Access Denied.");
             return;

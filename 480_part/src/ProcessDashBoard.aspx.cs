@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Text.RegularExpressions;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
@@ -256,7 +257,7 @@ public partial class ProcessDashBoard : MyDataPage
                     }
 
                     Master.DisplayMessage("Record saved sucessfully!!");
-                    currentPosition = FunctionClassObj.ExecuteScalar("SELECT row_no FROM (SELECT *,row_number() OVER (ORDER BY " + TableOrderBy + ") AS row_no FROM " + TableName + ") AS " + TableName + " WHERE Dashboard_Name = '" + Dashboard_Name.Text.Trim().Replace("'", "''") + "'");
+                    currentPosition = FunctionClassObj.ExecuteScalar("SELECT row_no FROM (SELECT *,row_number() OVER (ORDER BY " + TableOrderBy + ") AS row_no FROM " + TableName + " WHERE Process_Id IN (SELECT pid FROM Process WHERE Process_Status = 'True' AND Pid IN(" + Convert.ToString(Session["UserProcessId"]) + "))) AS " + TableName + " WHERE Dashboard_Name = '" + Dashboard_Name.Text.Trim().Replace("'", "''") + "'");
                     lblCurrentPosition.Text = Convert.ToString(currentPosition);
                     lblMode.Text = "Edit";
                     GetData();
@@ -350,7 +351,7 @@ public partial class ProcessDashBoard : MyDataPage
 
         #region "Check For DML Queries"
 
-        if (Dashboard_Query.Text.ToLower().Contains("insert ") || Dashboard_Query.Text.ToLower().Contains("update ") || Dashboard_Query.Text.ToLower().Contains("delete ") || Dashboard_Query.Text.ToLower().Contains("drop ") || Dashboard_Query.Text.ToLower().Contains("truncate ") || Dashboard_Query.Text.ToLower().Contains("alter "))
+        if (Regex.IsMatch(Dashboard_Query.Text, @"(insert|update|delete|drop|truncate|alter|exec|execute|merge|create|grant|revoke|deny)\s", RegexOptions.IgnoreCase))
         {
             Master.DisplayError("Only select statements are allowed in report query.");
             Dashboard_Query.Focus();
@@ -1197,7 +1198,7 @@ public partial class ProcessDashBoard : MyDataPage
     }
     protected void btnCopy_Click(object sender, EventArgs e)
     {
-        if (lblEditRight.Text == "False")
+        if (lblAddRight.Text == "False")
         {
             DisplayMessage("Access Denied.");
             return;

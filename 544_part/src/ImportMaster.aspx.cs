@@ -323,7 +323,7 @@ public partial class ImportMaster : MyDataPage
             {
                 if (!string.IsNullOrEmpty(txtFileName.Text.Trim()) && !string.IsNullOrEmpty(txtSQLQuery.Text.Trim()))
                 {
-                    if (txtSQLQuery.Text.ToLower().Contains("insert ") || txtSQLQuery.Text.ToLower().Contains("update ") || txtSQLQuery.Text.ToLower().Contains("delete ") || txtSQLQuery.Text.ToLower().Contains("drop ") || txtSQLQuery.Text.ToLower().Contains("truncate ") || txtSQLQuery.Text.ToLower().Contains("alter "))
+                    if (System.Text.RegularExpressions.Regex.IsMatch(txtSQLQuery.Text, @"(insert|update|delete|drop|truncate|alter|exec|execute|merge|create|grant|revoke|deny)\s", System.Text.RegularExpressions.RegexOptions.IgnoreCase))
                     {
                         DisplayError("Only select statements are allowed in report query.");
                         txtSQLQuery.Focus();
