@@ -254,7 +254,7 @@ public class SMSReport : MyDataPage, System.Web.SessionState.IRequiresSessionSta
         if (Campaign_Name.SelectedIndex <= 0 && Convert.ToString(Session["UserName"]).ToLower() != "admin")
         {
             var row = FunctionClassObj.GetData("SELECT Campaign_Id FROM CAMPAIGN_MASTER WHERE Campaign_Id IN(" + Session["UserCampaignId"].ToString() + ") AND Process_id IN (" + Process_Name.SelectedValue + ")").AsEnumerable();
-            string ids = row.Select(row1 => row1["Campaign_Id"].ToString()).Aggregate((a, b) => a + "," + b);
+            string ids = row.Select(row1 => row1["Campaign_Id"].ToString()).DefaultIfEmpty("NULL").Aggregate((a, b) => a + "," + b);
             Condition += " AND Campaign_Id IN (" + ids + ")";
         }
 
@@ -395,8 +395,8 @@ public class SMSReport : MyDataPage, System.Web.SessionState.IRequiresSessionSta
 
     protected void gvSMS_PageIndexChanging(object sender, GridViewPageEventArgs e)
     {
-        bindData("");
         gvSMS.PageIndex = e.NewPageIndex;
+        bindData("");
     }
     #endregion
 }
