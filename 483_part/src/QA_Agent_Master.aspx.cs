@@ -242,6 +242,11 @@ public partial class QA_Agent_Master : MyDataPage
         if (ViewState["CurrentTable"] != null)
         {
             DataTable dt = (DataTable)ViewState["CurrentTable"];
+            for (int i = 0; i < dt.Rows.Count; i++)
+            {
+                DropDownList ddlCurrentAgent = (DropDownList)Gridview1.Rows[i].Cells[1].FindControl("ddlagent");
+                dt.Rows[i]["Agent_Name"] = ddlCurrentAgent.SelectedItem.Text;
+            }
             if (dt.Rows.Count > 1)
             {
                 // Only rows before the last can be removed. The entry row always stays at the
@@ -260,7 +265,7 @@ public partial class QA_Agent_Master : MyDataPage
             Gridview1.DataBind();
         }
 
-        SetPreviousData();
+        SetPreviousBindData();
     }
 
     protected void Gridview1_RowDataBound(object sender, GridViewRowEventArgs e)
@@ -337,10 +342,10 @@ public partial class QA_Agent_Master : MyDataPage
             DataTable dt1 = FunctionClassObj.GetData(sql1);
             if (dt1.Rows.Count > 0)
             {
-                FillGrid(ref Gridview1, dt1);
                 // ViewState has to hold the loaded table before SetPreviousBindData runs, because
                 // that method walks these rows.
                 ViewState["CurrentTable"] = dt1;
+                FillGrid(ref Gridview1, dt1);
                 SetPreviousBindData();
 
 
