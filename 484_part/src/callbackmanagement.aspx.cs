@@ -84,7 +84,7 @@ public partial class CallBackManagement : MyDataPage
         // postbacks.
         if (strFields != "" && (!IsPostBack))
         {
-            string[] strField = strFields.Split(',');
+            string[] strField = strFields.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
             for (int i = 0; strField.Length > i; i++)
             {
                 BoundField boundField = new BoundField();
