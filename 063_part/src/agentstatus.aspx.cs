@@ -116,7 +116,7 @@ public partial class AgentStatus : System.Web.UI.Page
 
 		if (Request.QueryString["Process"] != null)
 		{
-			this.Title = Request.QueryString["Process"].ToString() + " : Agent Status";
+			this.Title = HttpUtility.HtmlEncode(Request.QueryString["Process"].ToString()) + " : Agent Status";
 		}
 
 	}

@@ -66,7 +66,7 @@ public partial class AgentStatusCampaignWise : System.Web.UI.Page
 
         if (Request.QueryString["Process"] != null)
         {
-            Title = Request.QueryString["Process"].ToString() + " : Agent Status";
+            Title = HttpUtility.HtmlEncode(Request.QueryString["Process"].ToString()) + " : Agent Status";
         }
     }
     private void helper_GroupHeader(string groupName, object[] values, GridViewRow row)

@@ -21,7 +21,7 @@ public partial class Admin_ListLogStatus : System.Web.UI.Page
             {
                 if ((Convert.ToString(Request.QueryString["Process"]) != null))
                 {
-                    Title = Request.QueryString["Process"].ToString() +" : List Log Status";
+                    Title = HttpUtility.HtmlEncode(Request.QueryString["Process"].ToString()) +" : List Log Status";
                 }
 
                 // ToString throws when ProcessId is missing from the query string.

@@ -71,7 +71,7 @@ public partial class TicketStatus : System.Web.UI.Page
 
         if (Request.QueryString["Process"] != null)
         {
-            this.Title = Request.QueryString["Process"].ToString() + " :Ticket Status ";
+            this.Title = HttpUtility.HtmlEncode(Request.QueryString["Process"].ToString()) + " :Ticket Status ";
         }
     }
     protected void Timer1_Tick(object sender, EventArgs e)

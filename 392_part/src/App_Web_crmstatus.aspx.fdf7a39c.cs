@@ -43,7 +43,7 @@ public class CRMStatus : System.Web.UI.Page, System.Web.SessionState.IRequiresSe
         }
         if (Request.QueryString["Process"]!= null)
         {
-            this.Title = Request.QueryString["Process"].ToString() + " : CRM Status";
+            this.Title = HttpUtility.HtmlEncode(Request.QueryString["Process"].ToString()) + " : CRM Status";
         }
     }
 

@@ -11,7 +11,7 @@ public partial class CallOnIVR : System.Web.UI.Page
     {
         if (Request.QueryString["Process"] != null)
         {
-            this.Title = Request.QueryString["Process"].ToString() + " : Call On IVR";
+            this.Title = System.Web.HttpUtility.HtmlEncode(Request.QueryString["Process"].ToString()) + " : Call On IVR";
         }
         // Cleared on each load so a previous message or error does not stay on screen.
         lblMessage.Text = "";

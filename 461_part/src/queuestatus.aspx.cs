@@ -67,7 +67,7 @@ public class PBXStatus : System.Web.UI.Page
                 ddlChartType.SelectedValue = "Column";
                 ddlChartType.DataBind();
 
-                if (Request.QueryString["Process"] != null) this.Title = Request.QueryString["Process"].ToString() + " : Queue Status";
+                if (Request.QueryString["Process"] != null) this.Title = HttpUtility.HtmlEncode(Request.QueryString["Process"].ToString()) + " : Queue Status";
                 lblMaxCallInQueue.Text = FunctionClassObj.ExecuteScalarString("Select Top 1 Max_Call_In_Queue FROM Company_Setup");
                 sqlQuery.Value = BuildQueueQuery();
             }

@@ -69,7 +69,7 @@ public partial class SuperviorMonitor : System.Web.UI.Page
 
         if (Request.QueryString["Process"] != null)
         {
-            this.Title = Request.QueryString["Process"].ToString() + " : Agent Status";
+            this.Title = HttpUtility.HtmlEncode(Request.QueryString["Process"].ToString()) + " : Agent Status";
         }
 
     }
@@ -297,7 +297,7 @@ public partial class SuperviorMonitor : System.Web.UI.Page
                 {
                     if (item1.Selected)
                     {
-                        temp = FunctionClassObj.ExecuteScalarString("SELECT Agent_Name FROM Admin_Extention_Master JOIN Extention_ACD ON Extention_ACD.Extention_No = Admin_Extention_Master.Extention_No WHERE Admin_Extention_Master.Extention_No = '" + item.Value + "' AND ACD_Code = '" + item1.Value + "' AND Agent_Name IS NULL");
+                        temp = FunctionClassObj.ExecuteScalarString("SELECT Agent_Name FROM Admin_Extention_Master JOIN Extention_ACD ON Extention_ACD.Extention_No = Admin_Extention_Master.Extention_No WHERE Admin_Extention_Master.Extention_No = '" + item.Value + "' AND ACD_Code = '" + item1.Value + "' AND Agent_Name IS NOT NULL");
                         if (string.IsNullOrEmpty(temp))
                         {
                             FunctionClassObj.ExecuteCommand("INSERT INTO Extention_ACD(Extention_No,Campaign_Id,ACD_Code) SELECT " + item.Value + " Extention_No,Campaign_Id,ACD_Code FROM Campaign_Master WHERE ACD_Code = '" + item1.Value + "'");

@@ -29,7 +29,7 @@ public partial class CampaignLogStatus : System.Web.UI.Page
         {
             if (!IsPostBack && Request.QueryString["Process"] != null)
             {
-                this.Title = Request.QueryString["Process"].ToString() + " : Campaign Status";
+                this.Title = HttpUtility.HtmlEncode(Request.QueryString["Process"].ToString()) + " : Campaign Status";
             }
 
             // The query is rebuilt on every request, including timer postbacks, because the field

@@ -22,7 +22,7 @@ public class TrunkStatus : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
         if (Request.QueryString["Process"] != null)
-            Title = Request.QueryString["Process"].ToString() + " : Trunk Status";
+            Title = HttpUtility.HtmlEncode(Request.QueryString["Process"].ToString()) + " : Trunk Status";
         lblMessage.Text = "";
         // The query is built only on first load and kept in lblQuery, so timer postbacks re-run
         // the same filters without re-reading the query string.
