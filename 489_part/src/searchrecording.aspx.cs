@@ -110,7 +110,7 @@ public partial class Admin_Search_Recording : MyDataPage, IRequiresSessionState
             // stays selected, and an empty list is left untouched.
             if (tempList.Items[i].Value.ToLower().Trim() == Value.ToLower().Trim())
             {
-                tempList.SelectedValue = Value;
+                tempList.SelectedIndex = i;
                 return;
             }
             else
