@@ -170,7 +170,7 @@ public partial class UpdateDisposition : MyDataPage
                 }
                 else if (ControlType == "List Box")
                 {
-                    string ListValue = ((ListBox)PlaceHolder_Master.FindControl(fieldName)).SelectedItem.Text;
+                    string ListValue = ((ListBox)PlaceHolder_Master.FindControl(fieldName)).SelectedItem == null ? "--Select--" : ((ListBox)PlaceHolder_Master.FindControl(fieldName)).SelectedItem.Text;
                     if (ListValue != "--Select--")
                     {
                         qry = qry + " AND " + fieldName + " = '" + ListValue + "' ";
@@ -178,7 +178,7 @@ public partial class UpdateDisposition : MyDataPage
                 }
                 else if (ControlType == "Radio Button")
                 {
-                    qry = qry + " AND " + fieldName + " = '" + ((RadioButton)PlaceHolder_Master.FindControl(fieldName)).Checked + "' ";
+                    qry = qry + " AND " + fieldName + " = '" + ((RadioButtonList)PlaceHolder_Master.FindControl(fieldName)).SelectedValue + "' ";
                 }
                 else if (ControlType == "Check Box")
                 {
@@ -681,7 +681,7 @@ public partial class UpdateDisposition : MyDataPage
                         qry = "";
                     }
                 }
-                if (qry != string.Empty && qry.Length < 1000)
+                if (qry != string.Empty && qry.Length <= 1000)
                 {
                     FunctionClassObj.ExecuteCommand(qry);
                 }
