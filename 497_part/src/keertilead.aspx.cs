@@ -13,8 +13,8 @@ public partial class EvvatraLead : System.Web.UI.Page
     {
         if (IsPostBack == false)
         {
-            Session["PID"] = "53";
-            Session["Extention_No"] = "137";
+            if (Session["PID"] == null) Session["PID"] = "53";
+            if (Session["Extention_No"] == null) Session["Extention_No"] = "137";
 
             dtLead = GetDataPivot(FunctionClassObj.GetData("exec SAN_LEADS_REPORT " + Session["PID"].ToString() + "," + Session["CampaignId"].ToString()));
             rowRepeater.DataSource = dtLead;
