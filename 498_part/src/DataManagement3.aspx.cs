@@ -71,6 +71,7 @@ public partial class DataManagement3 : MyDataPage
     }
     private DataTable logData;
     private DataTable masterData;
+    private bool updateFailed;
     public TextBox TextBox1;
     public ListBox ListBox1;
     public DropDownList DropDownList1;
@@ -512,6 +513,7 @@ public partial class DataManagement3 : MyDataPage
                         {
                             mystr = mystr + ControlName + " = " + TextBox1.Text.Replace("'", "");
                         }
+                        else if (ControlType != "Decimal" && TextBox1.Text.Trim() != "") { mystr = mystr + ControlName + " = '" + TextBox1.Text.Replace("'", "''") + "'"; }
                         else {mystr = mystr + ControlName + " = NULL";}
                         TextBox1.Text = String.Empty;
                     }else { mystr = mystr + ControlName + " = NULL"; }
@@ -522,7 +524,7 @@ public partial class DataManagement3 : MyDataPage
                     if (DropDownList1 != null)
                     {
                         mystr = mystr + ControlName + " = '" + DropDownList1.SelectedValue.Replace("'", "''") + "'";
-                        DropDownList1.SelectedValue = "--Select--";
+                        DropDownList1.ClearSelection();
                     }else { mystr = mystr + ControlName + " = NULL"; }
                 }
                 else if (ctrltype == "List Box")
@@ -531,7 +533,7 @@ public partial class DataManagement3 : MyDataPage
                     if (ListBox1 != null)
                     {
                         mystr = mystr + ControlName + " = '" + ListBox1.SelectedValue.Replace("'", "''") + "'";
-                        ListBox1.SelectedValue = "--Select--";
+                        ListBox1.ClearSelection();
                     }else { mystr = mystr + ControlName + " = NULL"; }
                 }
                 else if (ctrltype == "Radio Button")
@@ -592,10 +594,11 @@ public partial class DataManagement3 : MyDataPage
             this.txtPhoneNo.Text = String.Empty;
             txtPhoneNo.Focus();
             ShowError.Visible = true;
-            ErrorMessage.Text = " Records Updated Sucessfully !!";
+            if (!updateFailed) ErrorMessage.Text = " Records Updated Sucessfully !!";
         }
         catch (Exception ex)
         {
+            updateFailed = true;
             ShowError.Visible = true;
             ErrorMessage.Text = "Error : " + ex.Message;
         }
