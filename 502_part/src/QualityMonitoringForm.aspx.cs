@@ -280,7 +280,7 @@ public partial class QA_QualityMonitoringForm : MyDataPage
                 var sb = new StringBuilder();
                 for (int i = 0; i < dtdata.Columns.Count; i++)
                 {
-                    string tableheaderHtml = "<div class='form-group col-md-4'><label>" + Convert.ToString(dtdata.Columns[i].ColumnName) + "</label> : <label>" + Convert.ToString(dtdata.Rows[0][i]) + "</label></div>";
+                    string tableheaderHtml = "<div class='form-group col-md-4'><label>" + HttpUtility.HtmlEncode(Convert.ToString(dtdata.Columns[i].ColumnName)) + "</label> : <label>" + HttpUtility.HtmlEncode(Convert.ToString(dtdata.Rows[0][i])) + "</label></div>";
                     sb.Append(tableheaderHtml);
                 }
                 AllGridData.InnerHtml = sb.ToString();
@@ -512,7 +512,7 @@ public partial class QA_QualityMonitoringForm : MyDataPage
             {
                 if (tempList.Items[i].Value.ToLower().Trim() == Value.ToLower().Trim())
                 {
-                    tempList.SelectedValue = Value;
+                    tempList.SelectedIndex = i;
                     break;
                 }
                 else
@@ -680,6 +680,7 @@ public partial class QA_QualityMonitoringForm : MyDataPage
                                     "EvaluationMode='" + txtEvolutionMode.Text.Trim().Replace("'", "") + "' ," +
                                     "ACPT='" + txtAcpt.Text.Trim().Replace("'", "") + "'," +
                                     "RecordingUrl='" + txtrecording.Text.Trim().Replace("'", "") + "' ," +
+                                    (path != "" ? "Recoeding_path='~\\QA\\Recordings\\" + path + "'," : "") +
                                     "ShowInTLDashboard='" + chkShowinTL.Checked + "' where Q_id=" + FunctionClassObj.StringToInt(txtUserId.Text));
                             }
                             SaveMonitoringFormDetails();
@@ -1112,11 +1113,11 @@ public partial class QA_QualityMonitoringForm : MyDataPage
 
                     if (ur == string.Empty)
                     {
-                        ur = " SELECT " + FunctionClassObj.StringToInt(txtUserId.Text) + "," + FunctionClassObj.StringToInt(process_name.SelectedValue) + ",'[" + ParameterName + "]','[" + status + "]','[" + question + "]','" + FunctionClassObj.StringToDecimal(weightage) + "','" + FunctionClassObj.StringToDecimal(applicableweightage) + "','" + FunctionClassObj.StringToDecimal(agentgrade) + "','" + rating.Replace("'", "''") + "','" + qacomment.Replace("'", "") + "'," + j + ",'" + wrongdisposition + "'";
+                        ur = " SELECT " + FunctionClassObj.StringToInt(txtUserId.Text) + "," + FunctionClassObj.StringToInt(process_name.SelectedValue) + ",'[" + ParameterName.Replace("'", "''") + "]','[" + status.Replace("'", "''") + "]','[" + question.Replace("'", "''") + "]','" + FunctionClassObj.StringToDecimal(weightage) + "','" + FunctionClassObj.StringToDecimal(applicableweightage) + "','" + FunctionClassObj.StringToDecimal(agentgrade) + "','" + rating.Replace("'", "''") + "','" + qacomment.Replace("'", "") + "'," + j + ",'" + wrongdisposition + "'";
                     }
                     else
                     {
-                        ur = ur + " UNION ALL SELECT " + FunctionClassObj.StringToInt(txtUserId.Text) + "," + FunctionClassObj.StringToInt(process_name.SelectedValue) + ",'[" + ParameterName + "]','[" + status + "]','[" + question + "]','" + FunctionClassObj.StringToDecimal(weightage) + "','" + FunctionClassObj.StringToDecimal(applicableweightage) + "','" + FunctionClassObj.StringToDecimal(agentgrade) + "','" + rating.Replace("'", "''") + "','" + qacomment.Replace("'", "") + "'," + j + ",'" + wrongdisposition + "'";
+                        ur = ur + " UNION ALL SELECT " + FunctionClassObj.StringToInt(txtUserId.Text) + "," + FunctionClassObj.StringToInt(process_name.SelectedValue) + ",'[" + ParameterName.Replace("'", "''") + "]','[" + status.Replace("'", "''") + "]','[" + question.Replace("'", "''") + "]','" + FunctionClassObj.StringToDecimal(weightage) + "','" + FunctionClassObj.StringToDecimal(applicableweightage) + "','" + FunctionClassObj.StringToDecimal(agentgrade) + "','" + rating.Replace("'", "''") + "','" + qacomment.Replace("'", "") + "'," + j + ",'" + wrongdisposition + "'";
                     }
                 }
             }
@@ -1225,7 +1226,7 @@ public partial class QA_QualityMonitoringForm : MyDataPage
                 if (!string.IsNullOrEmpty(dt.Rows[i]["rec_file"].ToString()))
                 {
                     string strWAVFile = dt.Rows[i]["rec_file"].ToString().Substring(dt.Rows[i]["rec_file"].ToString().LastIndexOf('/') + 1);
-                    destFile = dt.Rows[i]["crm_unique_id"].ToString().Substring(Process_name.Length, 8 + Process_name.Length).Replace("-", "");
+                    destFile = dt.Rows[i]["crm_unique_id"].ToString().Substring(Process_name.Length, 8).Replace("-", "");
                     try
                     {
                         string path = "";
@@ -1356,7 +1357,7 @@ public partial class QA_QualityMonitoringForm : MyDataPage
             Session["RecordingAgent"] = txtagentname.Text.Trim();
 
              ScriptManager.RegisterClientScriptBlock(this, GetType(), "",
-"window.open('PlayRecording.aspx?Log_Id=" + Log_ID + "&pid=" + Process_name + "&type=" + RecordingRule + "&Agent=" + Convert.ToString(Agent) + "" + "','Report','height:150;width:500;channelmode=yes,resizable=yes,titlebar=no,scrollbars=yes')", true);
+"window.open('PlayRecording.aspx?Log_Id=" + HttpUtility.JavaScriptStringEncode(Log_ID) + "&pid=" + Process_name + "&type=" + RecordingRule + "&Agent=" + HttpUtility.JavaScriptStringEncode(Convert.ToString(Agent)) + "" + "','Report','height:150;width:500;channelmode=yes,resizable=yes,titlebar=no,scrollbars=yes')", true);
         }
 
         [System.Web.Script.Services.ScriptMethod()]
@@ -1426,6 +1427,12 @@ public partial class QA_QualityMonitoringForm : MyDataPage
             string processRec = FunctionClassObj.ExecuteScalarString("SELECT Process_Recording_Folder FROM Process WHERE PID=" + FunctionClassObj.StringToInt(Process_name));
 
             string crmunique = txtfilePath.Text;
+            if (crmunique.Contains(".."))
+            {
+                lblrecMsg.Text = "No Records found";
+                ScriptManager.RegisterClientScriptBlock(this, GetType(), Guid.NewGuid().ToString("N"), "ShowModal();", true);
+                return;
+            }
             if (dtw.Rows.Count > 0)
             {
                 WaveFileAddress1 = dtw.Rows[0]["Wave_Address"].ToString() + "\\";
