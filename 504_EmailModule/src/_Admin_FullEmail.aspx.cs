@@ -102,16 +102,16 @@ public partial class Admin_FullEmail : System.Web.UI.Page
     {
         if (e.Row.RowType == DataControlRowType.DataRow)
         {
-            DataTable dt = (DataTable)this.ViewState["gvOutboxEmail"];
-            if (dt.Rows[e.Row.RowIndex]["rFlag"].ToString() == "False")
+            DataRowView row = (DataRowView)e.Row.DataItem;
+            if (row["rFlag"].ToString() == "False")
             {
                 e.Row.Font.Bold = true;
             }
             e.Row.Attributes["onclick"] = "javascript:window.open('FullEmail.aspx?ID="
-                + dt.Rows[e.Row.RowIndex]["Conversation_Id"].ToString()
-                + "','ShowEmail" + dt.Rows[e.Row.RowIndex]["Conversation_Id"].ToString() + "','');";
+                + row["Conversation_Id"].ToString()
+                + "','ShowEmail" + row["Conversation_Id"].ToString() + "','');";
             e.Row.Attributes["style"] = "cursor:pointer";
-            e.Row.ToolTip = dt.Rows[e.Row.RowIndex]["Subject"].ToString();
+            e.Row.ToolTip = row["Subject"].ToString();
             e.Row.Attributes.Add("onmouseover", "this.originalstyle=this.style.backgroundColor;this.style.backgroundColor='LightBlue'");
             e.Row.Attributes.Add("onmouseout", "this.style.backgroundColor=this.originalstyle;");
         }
