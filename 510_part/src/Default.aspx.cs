@@ -134,8 +134,8 @@ public partial class EmailModule_Default : System.Web.UI.Page
             gvOutboxEmail.AllowPaging = false;
         }
         lblMessage.Text = "Total " + dt.Rows.Count.ToString() + " email(s) found.";
-        // The table is kept in ViewState before DataBind because RowDataBound reads it back for
-        // every row, and the sort handler re-sorts this copy without going back to the database.
+        // The table is kept in ViewState because the sort handler re-sorts this copy without going
+        // back to the database.
         this.ViewState["gvOutboxEmail"] = dt;
         gvOutboxEmail.DataSource = dt;
         gvOutboxEmail.DataBind();
@@ -144,15 +144,10 @@ public partial class EmailModule_Default : System.Web.UI.Page
     {
         if (e.Row.RowType == DataControlRowType.DataRow)
         {
-            int j, PgSize;
-            PgSize = FunciotnClassObj.StringToInt(ddlList.SelectedValue);
-            j = PgSize * gvOutboxEmail.PageIndex;
-            DataTable dt = (DataTable)ViewState["gvOutboxEmail"];
-
-            // The grid row index restarts at 0 on each page, so the row in the full ViewState
-            // table is page size times page index plus the row index. With 25 per page, page index
-            // 2 and row 3, that reads row 53.
-            if (dt.Rows[j + e.Row.RowIndex]["rFlag"].ToString() == "False")
+            // The values are read from the row's own data item, so they match the row as bound,
+            // whatever the page or sort order.
+            DataRowView drv = (DataRowView)e.Row.DataItem;
+            if (drv["rFlag"].ToString() == "False")
             {
                 e.Row.Font.Bold = true;
             }
@@ -163,7 +158,7 @@ public partial class EmailModule_Default : System.Web.UI.Page
             e.Row.Attributes.Add("onmouseover", "this.originalstyle=this.style.backgroundColor;this.style.backgroundColor='LightBlue'");
             e.Row.Attributes.Add("onmouseout", "this.style.backgroundColor=this.originalstyle;");
             // Rows that have any follow-up date are highlighted.
-            if (dt.Rows[j + e.Row.RowIndex]["Follow_Up_Date"].ToString() != "")
+            if (drv["Follow_Up_Date"].ToString() != "")
             {
                 e.Row.BackColor = Color.FromName("#f9f091");
                 e.Row.ForeColor = Color.Red;
@@ -237,6 +232,8 @@ public partial class EmailModule_Default : System.Web.UI.Page
         // Paging is turned off before rendering so the printed copy holds every row, not just the
         // current page.
         gvOutboxEmail.AllowPaging = false;
+        gvOutboxEmail.DataSource = (DataTable)this.ViewState["gvOutboxEmail"];
+        gvOutboxEmail.DataBind();
         gvOutboxEmail.RenderControl(htmlWrite);
         gvOutboxEmail.AllowPaging = false;
         Session["PrintMe"] = stringWrite.ToString();
