@@ -1553,7 +1553,7 @@ public partial class Evladex_allcrm : MyDataPage, System.Web.SessionState.IRequi
         {
             if (item.Trim() == "")
             {
-                return;
+                continue;
             }
             string[] JavaScript = item.Split('#');
             string JavaScript_Select = FunctionClassObj.ExecuteScalarString("SELECT Combo_Value FROM Process_" + ddlSender.ToolTip.ToString() + " WHERE Pid = '" + lblprocessid.Text + "' AND Field_Name = '" + JavaScript[0].ToString() + "'");

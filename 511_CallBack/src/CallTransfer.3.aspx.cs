@@ -333,7 +333,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
         {
             if (strValuesnew.Trim() == "")
             {
-                return;
+                continue;
             }
 
             string[] Field_Name = strValuesnew.Split('#');
