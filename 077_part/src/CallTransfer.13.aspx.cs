@@ -443,7 +443,7 @@ public partial class CallTransfer
                                     + txtExtensionNo.Text.Replace("'", "''") + "','"
                                     + this.lblagentName.Text + "','" + this.lblstartTime.Text + "',";
                 string sPickTime= "";
-                if (lblstartTime.Text.ToString() == lblPickTime.Text.ToString())
+                if (lblstartTime.Text.ToString() == lblPickTime.Text.ToString() || lblPickTime.Text == "")
                 {
                     sQuery1 += "NULL";
                 }
@@ -507,7 +507,7 @@ public partial class CallTransfer
 
                     if (EditorControl != null)
                     {
-                        sQuery1 += "'" + Server.HtmlEncode(EditorControl.Content.Replace("'", "''")) + "'";
+                        sQuery1 += "'" + Server.HtmlEncode(EditorControl.Content).Replace("'", "''") + "'";
                     }
                     else
                     {
@@ -790,7 +790,7 @@ public partial class CallTransfer
 
                     if (EditorControl != null)
                     {
-                        sQuery += "[" + sFieldName + "] = '" + Server.HtmlEncode(EditorControl.Content.Replace("'", "''")) + "'";
+                        sQuery += "[" + sFieldName + "] = '" + Server.HtmlEncode(EditorControl.Content).Replace("'", "''") + "'";
                     }
                     else
                     {

@@ -51,7 +51,7 @@ public partial class CallTransferLanromex : MyDataPage, System.Web.SessionState.
                 Query1 = "IF NOT Exists(SELECT Log_Id FROM Process_" + lblprocessid.Text + "_Log WHERE Phone_No = '" + Phone_No.Text.Replace("'", "''") + "' AND Start_Time = '" + lblstartTime.Text.Trim() + "') BEGIN INSERT INTO Process_" + lblprocessid.Text + "_Log (DID_No,Call_Log_Attempt,Master_Id,Phone_No,Extention_No,Agent_Name,Start_Time,Pick_Time,End_Time,CallType,CallStatus,Campaign_Id,Team_Leader_Id,Duration";
 
                 Query2 = "VALUES('" + DID_No.Text.Replace("'", "").Trim() + "'," + FunctionClassObj.StringToInt(Call_Log_Attempt.Text) + "," + Master_Id.Text + ",'" + FunctionClassObj.StringToPhoneNo(lblDialedPhone_No.Text.Trim()) + "','" + txtExtensionNo.Text.Replace("'", "''") + "','" + lblagentName.Text + "','" + lblstartTime.Text + "',";
-                if (lblstartTime.Text.ToString() == lblPickTime.Text.ToString())
+                if (lblstartTime.Text.ToString() == lblPickTime.Text.ToString() || lblPickTime.Text == "")
                 {
                     Query2 = Query2 + "NULL";
                 }
@@ -90,7 +90,7 @@ public partial class CallTransferLanromex : MyDataPage, System.Web.SessionState.
                     AjaxControlToolkit.HTMLEditor.Editor HTMLEditor = (AjaxControlToolkit.HTMLEditor.Editor)paraPlaceHolder.FindControl(Field_Name);
                     if (HTMLEditor != null)
                     {
-                        Query2 = Query2 + "'" + Server.HtmlEncode(HTMLEditor.Content.Replace("'", "''")) + "'";
+                        Query2 = Query2 + "'" + Server.HtmlEncode(HTMLEditor.Content).Replace("'", "''") + "'";
                     }
                     else
                     {
@@ -268,7 +268,7 @@ public partial class CallTransferLanromex : MyDataPage, System.Web.SessionState.
                     if (HTMLEditor != null)
                     {
 
-                        Query = Query + "[" + Field_Name + "] = '" + Server.HtmlEncode(HTMLEditor.Content.Replace("'", "''")) + "'";
+                        Query = Query + "[" + Field_Name + "] = '" + Server.HtmlEncode(HTMLEditor.Content).Replace("'", "''") + "'";
                     }
                     else
                     {

@@ -1625,7 +1625,7 @@ public partial class ProcessInputEntry :MyDataPage, IRequiresSessionState
 
           if (editor != null)
           {
-            sql2 = sql2 + "'" +Server.HtmlEncode(editor.Content.Replace("'", "''")) + "'";
+            sql2 = sql2 + "'" +Server.HtmlEncode(editor.Content).Replace("'", "''") + "'";
           }
           else
           {
@@ -1780,7 +1780,7 @@ public partial class ProcessInputEntry :MyDataPage, IRequiresSessionState
           AjaxControlToolkit.HTMLEditor.Editor editor = (AjaxControlToolkit.HTMLEditor.Editor)paraPlaceHolder.FindControl(fieldName);
           if (editor != null)
           {
-             sql = sql + "[" + fieldName + "] = '" + Server.HtmlEncode(editor.Content.Replace("'", "''")) + "'";
+             sql = sql + "[" + fieldName + "] = '" + Server.HtmlEncode(editor.Content).Replace("'", "''") + "'";
 
           }
           else

@@ -95,7 +95,7 @@ public partial class Calltransfer1 : MyDataPage
                     AjaxControlToolkit.HTMLEditor.Editor editorField1 = (AjaxControlToolkit.HTMLEditor.Editor)paraPlaceHolder.FindControl(strcolName);
                     if (editorField1 != null)
                     {
-                        value = value + "'" + Server.HtmlEncode(editorField1.Content.Replace("'", "''")) + "'";
+                        value = value + "'" + Server.HtmlEncode(editorField1.Content).Replace("'", "''") + "'";
                     }
                     else
                     {
@@ -362,7 +362,7 @@ public partial class Calltransfer1 : MyDataPage
                     AjaxControlToolkit.HTMLEditor.Editor editorField1 = (AjaxControlToolkit.HTMLEditor.Editor)paraPlaceHolder.FindControl(strcolName);
                     if (editorField1 != null)
                     {
-                        UpdateStmt = UpdateStmt + "[" + strcolName + "] = '" + Server.HtmlEncode(editorField1.Content.Replace("'", "''")) + "'";
+                        UpdateStmt = UpdateStmt + "[" + strcolName + "] = '" + Server.HtmlEncode(editorField1.Content).Replace("'", "''") + "'";
                     }
                     else
                     {

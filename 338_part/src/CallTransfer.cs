@@ -61,7 +61,7 @@ public partial class CallTransfer : MyDataPage, IRequiresSessionState {
                 if (paraControlType == "Html Editor") {
                     Editor HTMLEditor2 = (Editor)paraPlaceHolder.FindControl(paraFieldName);
                     if (HTMLEditor2 != null)
-                        sqlStr1 = sqlStr1 + "'" + Server.HtmlEncode(HTMLEditor2.Content.Replace("'", "''")) + "'";
+                        sqlStr1 = sqlStr1 + "'" + Server.HtmlEncode(HTMLEditor2.Content).Replace("'", "''") + "'";
                     else sqlStr1 = sqlStr1 + "NULL";
                 }
                 else if (paraControlType == "Label") {
@@ -184,7 +184,7 @@ public partial class CallTransfer : MyDataPage, IRequiresSessionState {
                     sqlStr = sqlStr + ",";
                 if (paraControlType == "Html Editor") {
                     Editor HTMLEditor1 = (Editor)paraPlaceHolder.FindControl(paraFieldName);
-                    if (HTMLEditor1 != null) sqlStr = sqlStr + "[" + paraFieldName + "] = '" + Server.HtmlEncode(HTMLEditor1.Content.Replace("'", "''")) + "'";
+                    if (HTMLEditor1 != null) sqlStr = sqlStr + "[" + paraFieldName + "] = '" + Server.HtmlEncode(HTMLEditor1.Content).Replace("'", "''") + "'";
                     else sqlStr = sqlStr + "[" + paraFieldName + "] = NULL";
                 }
                 else if (paraControlType == "Label") {

@@ -149,7 +149,7 @@ public partial class CallTransfer : MyDataPage, IRequiresSessionState
 
                     if (oEditorSAN != null)
                     {
-                        sSQL1 = sSQL1 + "'" + Server.HtmlEncode(oEditorSAN.Content.Replace("'", "''")) + "'";
+                        sSQL1 = sSQL1 + "'" + EscapeSqlText(Server.HtmlEncode(oEditorSAN.Content)) + "'";
                     }
                     else
                     {
@@ -470,7 +470,7 @@ public partial class CallTransfer : MyDataPage, IRequiresSessionState
                     oEditorSAN = (AjaxControlToolkit.HTMLEditor.Editor)paraPlaceHolder.FindControl(sField);
                     if (oEditorSAN != null)
                     {
-                        sSQL1 = sSQL1 + "[" + sField + "] = '" + Server.HtmlEncode(oEditorSAN.Content.Replace("'", "''")) + "'";
+                        sSQL1 = sSQL1 + "[" + sField + "] = '" + EscapeSqlText(Server.HtmlEncode(oEditorSAN.Content)) + "'";
                     }
                     else
                     {

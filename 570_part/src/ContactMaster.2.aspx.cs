@@ -189,7 +189,7 @@ public partial class ContactMaster : MyDataPage
                     Editor lHTMLEditor1 = (Editor)paraPlaceHolder.FindControl(strFieldName);
                     if (lHTMLEditor1 != null)
                     {
-                        strQueryValue = strQueryValue + "'" + Server.HtmlEncode(lHTMLEditor1.Content.Replace("'", "''")) + "'";
+                        strQueryValue = strQueryValue + "'" + Server.HtmlEncode(lHTMLEditor1.Content).Replace("'", "''") + "'";
                     }
                     else
                     {
@@ -435,7 +435,7 @@ public partial class ContactMaster : MyDataPage
                     Editor lHTMLEditor1 = (Editor)paraPlaceHolder.FindControl(strFieldName);
                     if (lHTMLEditor1 != null)
                     {
-                        strQuery = strQuery + "[" + strFieldName + "] = '" + Server.HtmlEncode(lHTMLEditor1.Content.Replace("'", "''")) + "'";
+                        strQuery = strQuery + "[" + strFieldName + "] = '" + Server.HtmlEncode(lHTMLEditor1.Content).Replace("'", "''") + "'";
                     }
                     else
                     {
