@@ -104,7 +104,7 @@ public class CWYLLOGApp : MyDataPage
                     fileName = DateTime.Now.ToString("yyyyMMdd-HHmmss-ffff");
                 }
                 string uniqueId = dtAgentProcessExt.Rows[0]["pid"].ToString() + FunctionClassObj.ExecuteScalarString("SELECT REPLACE(CONVERT(VARCHAR,GETDATE(),121),' ','')");
-                FunctionClassObj.ExecuteCommand("UpdateCRMState 'Manual','" + EscapeSql(Request.QueryString["ExtNo"]) + "','" + EscapeSql(number) + "','" + fileName.Replace("'", "''") + "',''," + dtAgentProcessExt.Rows[0]["pid"].ToString() + "," + campaignIds + ",'',0,'OUT'");
+                FunctionClassObj.ExecuteCommand("UpdateCRMState 'Manual','" + EscapeSql(Request.QueryString["ExtNo"]) + "','" + EscapeSql(number) + "','" + fileName.Replace("'", "''") + "',''," + dtAgentProcessExt.Rows[0]["pid"].ToString() + ",'" + campaignIds + "','',0,'OUT'");
                 FunctionClassObj.ExecuteCommand("Update Admin_Extention_Master SET crm_unique_id_ext='" + uniqueId + "' WHERE Extention_No='" + EscapeSql(Request.QueryString["ExtNo"]) + "'");
                 FunctionClassObj.ExecuteCommand("Update Process_4_master set Flag_status=1 where isnull(Flag_status,0)=0 and phone_no='" + EscapeSql(number) + "'");
                 BindGrid1();

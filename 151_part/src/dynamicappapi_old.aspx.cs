@@ -511,8 +511,8 @@ public partial class DynamicAppAPI : System.Web.UI.Page
         FunctionClassObj.ExecuteCommand("DELETE Extention_ACD WHERE Extention_No = '" + safeExtentionNo + "'");
         FunctionClassObj.ExecuteCommand("INSERT INTO Extention_ACD(Extention_No,Campaign_Id,ACD_Code)(SELECT '" + safeExtentionNo + "',Campaign_Id,ACD_Code FROM Campaign_Master WHERE ACD_Code IS NOT NULL AND ACD_Code != '0' AND Campaign_Id IN (" + campaignIds + ") AND process_id=" + pid + ") ");
 
-        FunctionClassObj.ExecuteCommand("UpdateCRMState 'Login','" + safeExtentionNo + "','','','" + safeUserName + "'," + pid + "," + campaignIds + ",'',0,''");
-        FunctionClassObj.ExecuteCommand("UpdateCRMState 'Idle','" + safeExtentionNo + "','','','" + safeUserName + "'," + pid + "," + campaignIds + ",'',0,''");
+        FunctionClassObj.ExecuteCommand("UpdateCRMState 'Login','" + safeExtentionNo + "','','','" + safeUserName + "'," + pid + "," + campaignIds.Split(',')[0] + ",'',0,''");
+        FunctionClassObj.ExecuteCommand("UpdateCRMState 'Idle','" + safeExtentionNo + "','','','" + safeUserName + "'," + pid + "," + campaignIds.Split(',')[0] + ",'',0,''");
 
 
         // Evvatra ivr api hit

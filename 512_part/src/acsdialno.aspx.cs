@@ -128,7 +128,7 @@ public partial class acsdialno : System.Web.UI.Page
 
             FunctionClassObj.ExecuteCommand("UpdateCRMState 'Manual','" + dtAgent.Rows[0]["ExtentionNo"].ToString() + "'," +
               "'" + SqlText(Request.QueryString["PhoneNo"]) + "'," + "'','', " + dtAgent.Rows[0]["pid"].ToString() +
-              "," + strcampaignid + ",'',0,'OUT'");
+              ",'" + SqlText(strcampaignid) + "','',0,'OUT'");
 
             FunctionClassObj.ExecuteCommand("Update Admin_Extention_Master SET Unique_Id='" + SqlText(Request.QueryString["UniqueId"]) + "',crm_unique_id_ext='"
                 + dtAgent.Rows[0]["CRMUID"].ToString() + "',SAN_Master_Id=" + masterid + " WHERE Extention_No='" + dtAgent.Rows[0]["ExtentionNo"].ToString()
