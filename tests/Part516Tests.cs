@@ -33,4 +33,18 @@ public class Part516Tests
         Assert.Contains("1 Trunk(s) added successfully.", site.Html);
         Assert.Equal(3, Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM Trunk WHERE Trunk_No LIKE @p", new SqlParameter("@p", pre + "%"))));
     }
+
+    // A user whose rights on the trunk master leave out delete is refused, and the shown trunk stays.
+    [Fact]
+    public void DeleteNeedsTheDeleteRight()
+    {
+        Part011Tests.Admin().Get("cp/TrunkMaster.aspx");   // the admin's first visit names the page in Menu_Master
+        Site.Query("INSERT INTO Trunk_Master (Trunk_No) VALUES (@n)", new SqlParameter("@n", "Zap\\516" + new Random().Next(10000, 99999)));
+        var site = Part043Tests.SignedInWithRights("trunk516", "TrunkMaster.aspx", true, true, false);
+        site.Get("cp/TrunkMaster.aspx");
+        int before = Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM Trunk_Master"));
+        site.PostBack(new() { [P + "imgBtnDelete.x"] = "3", [P + "imgBtnDelete.y"] = "3" });
+        Assert.Contains("Access Denied.", site.Html);
+        Assert.Equal(before, Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM Trunk_Master")));
+    }
 }

@@ -89,6 +89,11 @@ public partial class cp_TrunkMaster : MyDataPage
                 txtTrunkNo.Focus();
                 break;
             case "Delete":
+                if (lblDelRight.Text == "False")
+                {
+                    Master.DisplayError("Access Denied.");
+                    return;
+                }
                 rowId = Convert.ToInt32(lblRowId.Text);
                 base.MyRefresh("Delete");
 
@@ -112,6 +117,11 @@ public partial class cp_TrunkMaster : MyDataPage
                     return;
                 else
                 {
+                    if (lblMode.Text == "Edit" && lblEditRight.Text == "False")
+                    {
+                        Master.DisplayError("Access Denied.");
+                        return;
+                    }
                     if (!SaveCheck())
                         return;
 
@@ -462,7 +472,7 @@ public partial class cp_TrunkMaster : MyDataPage
                 rtn = FunctionClassObj.ExecuteCommand("IF NOT Exists (SELECT Trunk_No FROM Trunk_Master WHERE Trunk_No = '" + trunkno + "') INSERT INTO Trunk_Master (Trunk_No,Group_Id,Caller_Id,Pri_No) Values('" + trunkno + "','" + FunctionClassObj.StringToInt(importGroup_Id.SelectedValue) + "'," + (string.IsNullOrEmpty(import_CallerId.Text.Trim()) ? "NULL" : import_CallerId.Text.Trim()) + "," + (string.IsNullOrEmpty(import_PRINo.Text.Trim()) ? "NULL" : import_PRINo.Text.Trim()) + ")");
 
                 //For Inserting into Side Table
-                if (FunctionClassObj.ODBCExecuteScalar("SELECT Count(Trunk_No) FROM Trunk WHERE UPPER(Trunk_No) = '" + trunkno + "'") == 0)
+                if (FunctionClassObj.ODBCExecuteScalar("SELECT Count(Trunk_No) FROM Trunk WHERE UPPER(Trunk_No) = '" + trunkno.ToUpper() + "'") == 0)
                 {
                     FunctionClassObj.ODBCExecuteCommand("INSERT INTO Trunk(Trunk_No,Trunk_G,CallerId,Pri_No) Values('" + trunkno + "','" + importGroup_Id.SelectedItem.Text.Replace("'", "''") + "'," + (string.IsNullOrEmpty(import_CallerId.Text.Trim()) ? "''" : import_CallerId.Text.Trim()) + "," + (string.IsNullOrEmpty(import_PRINo.Text.Trim()) ? "0" : import_PRINo.Text.Trim()) + ")");
                 }
