@@ -21,4 +21,13 @@ public class Part518Tests
         site.Get("TMS/UserNewTicket.aspx");
         Assert.Contains("this.close();", site.Html);
     }
+
+    // Without a sign-in, a customer id in the address doesn't open the screen: the visitor is sent to the sign-in.
+    [Fact]
+    public void CustomerIdWithoutSignInGoesToTheSignIn()
+    {
+        var site = new Site();
+        site.Get("TMS/UserNewTicket.aspx?CustomerId=1&ProcessId=1");
+        Assert.EndsWith("/TMS/TMSLogin.aspx", site.Address.AbsolutePath, StringComparison.OrdinalIgnoreCase);
+    }
 }

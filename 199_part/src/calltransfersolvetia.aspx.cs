@@ -423,7 +423,7 @@ public partial class CallTransferLanromex : MyDataPage
                             LabelSAN.Font.Size = Font_Size;
 
                             if (dtProcessMaster_Act.Rows.Count > 0 && tableType == "Master")
-                                LabelSAN.Text = Server.HtmlDecode(dtProcessMaster_Act.Rows[0][FieldName].ToString());
+                                LabelSAN.Text = Server.HtmlEncode(Server.HtmlDecode(dtProcessMaster_Act.Rows[0][FieldName].ToString()));
                             else if (dtProcessLogTemp.Rows.Count > 0 && tableType == "Log" && Request.QueryString["Log_Id"] != null)
                                 LabelSAN.Text = Server.HtmlDecode(dtProcessLogTemp.Rows[0][FieldName].ToString());
                             else

@@ -1643,7 +1643,7 @@ public class TMS_ViewTicket : System.Web.UI.Page, IRequiresSessionState
                             LabelSAN.Font.Size = Font_Size;
                             if (dtProcessMaster_Act.Rows.Count > 0 && tableType == "Master")
                             {
-                                LabelSAN.Text = Server.HtmlDecode(dtProcessMaster_Act.Rows[0][sFieldName].ToString());
+                                LabelSAN.Text = Server.HtmlEncode(Server.HtmlDecode(dtProcessMaster_Act.Rows[0][sFieldName].ToString()));
                             }
                             else if (dtProcessLogTemp.Rows.Count > 0 && tableType == "Log" && Request.QueryString["Log_Id"] != null)
                             {

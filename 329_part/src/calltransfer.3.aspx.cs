@@ -496,7 +496,7 @@ public partial class Calltransfer1 : MyDataPage, System.Web.SessionState.IRequir
 
                             if (dtProcessMaster_Act.Rows.Count > 0 && tableType == "Master")
                             {
-                                LabelSAN.Text = Server.HtmlDecode(dtProcessMaster_Act.Rows[0][Field_Name].ToString());
+                                LabelSAN.Text = Server.HtmlEncode(Server.HtmlDecode(dtProcessMaster_Act.Rows[0][Field_Name].ToString()));
                             }
                             else
                             {

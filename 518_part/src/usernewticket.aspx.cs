@@ -105,6 +105,8 @@ public class TMS_UserNewTicket : System.Web.UI.Page
                     sQueueId += "," + dtEditCalllog.Rows[i]["Queue_Id"].ToString();
                 Session["sQueueId"] = sQueueId;
             }
+            else
+                Response.Redirect("~/TMS/TMSLogin.aspx");
         }
 
         ShowError.Visible = ShowMessage.Visible = false;
@@ -283,7 +285,7 @@ public class TMS_UserNewTicket : System.Web.UI.Page
                         query += "," + FunciotnClassObj.StringToInt(dtAutoEmail.Rows[0]["Default_Account_Id"].ToString()) + ",'" + FunciotnClassObj.ExecuteScalarString("SELECT Display_Name + '<' + Email_Id + '>' FROM TMS_Email_Accounts WHERE Account_Id = " + FunciotnClassObj.StringToInt(dtAutoEmail.Rows[0]["Default_Account_Id"].ToString())) + "'";
 
 
-                    query += ",'" + Customer_EmailId.Text.Replace("'", "").Trim() + "','" + Cc.Text.Replace("'", "").Trim() + "','" + Bcc.Text.Replace("'", "").Trim() + "','" + FunciotnClassObj.ExecuteScalarString("SELECT Email_Subject FROM TMS_Template_Master WHERE Template_Id = " + FunciotnClassObj.StringToInt(dtAutoEmail.Rows[0]["Auto_Reply_Email"].ToString()) + "") + "','" + Server.HtmlDecode(FunciotnClassObj.ExecuteScalarString("SELECT Template_Body FROM TMS_Template_Master WHERE Template_Id = " + FunciotnClassObj.StringToInt(dtAutoEmail.Rows[0]["Auto_Reply_Email"].ToString()))) + "',NULL," + Ticket_Status.SelectedValue + "," + Ticket_Priority.SelectedValue + "," + Queue_id + "," + FunciotnClassObj.StringToInt(Session["iLoginId"].ToString()) + ",'New','None',0,10)";
+                    query += ",'" + Customer_EmailId.Text.Replace("'", "").Trim() + "','" + Cc.Text.Replace("'", "").Trim() + "','" + Bcc.Text.Replace("'", "").Trim() + "','" + FunciotnClassObj.ExecuteScalarString("SELECT Email_Subject FROM TMS_Template_Master WHERE Template_Id = " + FunciotnClassObj.StringToInt(dtAutoEmail.Rows[0]["Auto_Reply_Email"].ToString()) + "").Replace("'", "''") + "','" + Server.HtmlDecode(FunciotnClassObj.ExecuteScalarString("SELECT Template_Body FROM TMS_Template_Master WHERE Template_Id = " + FunciotnClassObj.StringToInt(dtAutoEmail.Rows[0]["Auto_Reply_Email"].ToString()))).Replace("'", "''") + "',NULL," + Ticket_Status.SelectedValue + "," + Ticket_Priority.SelectedValue + "," + Queue_id + "," + FunciotnClassObj.StringToInt(Session["iLoginId"].ToString()) + ",'New','None',0,10)";
                     FunciotnClassObj.ExecuteCommand(query);
 
                     FunciotnClassObj.TicketActionLog(FunciotnClassObj.StringToInt(Ticket_Id.Text), FunciotnClassObj.StringToInt(Session["iLoginId"].ToString()), "Auto Reply Email", "Auto reply for new ticket send to customer by email.");
@@ -330,7 +332,8 @@ public class TMS_UserNewTicket : System.Web.UI.Page
             #endregion
 
             //------------Auto Email and Auto SMS Process End--------------
-            FunciotnClassObj.ExecuteCommand("UPDATE TMS_Ticket_Master SET isAssigned=NULL,Assigned_To=NULL,Assigned_By=NULL,isChecked=NULL,Checked_On=NULL,Assigned_On=NULL,Checked_By=NULL WHERE Ticket_Id=" + FunciotnClassObj.StringToInt(Ticket_Id.Text) + "");
+            if (Agent_Name.SelectedIndex <= 0)
+                FunciotnClassObj.ExecuteCommand("UPDATE TMS_Ticket_Master SET isAssigned=NULL,Assigned_To=NULL,Assigned_By=NULL,isChecked=NULL,Checked_On=NULL,Assigned_On=NULL,Checked_By=NULL WHERE Ticket_Id=" + FunciotnClassObj.StringToInt(Ticket_Id.Text) + "");
         }
         catch (Exception ex)
         {
@@ -352,7 +355,7 @@ public class TMS_UserNewTicket : System.Web.UI.Page
         //Validation for closed status to force it to be asssigned to someone.
         if (Agent_Name.SelectedIndex <= 0)
         {
-            DataTable statusIDs = FunciotnClassObj.GetData("SELECT Status_Name FROM TMS_Status_Master WHERE Status_Type = 'Final Status'");
+            DataTable statusIDs = FunciotnClassObj.GetData("SELECT Status_Id FROM TMS_Status_Master WHERE Status_Type = 'Final Status'");
 
             for (int i = 0; i < statusIDs.Rows.Count; i++)
             {
@@ -677,7 +680,7 @@ public class TMS_UserNewTicket : System.Web.UI.Page
                             LabelSAN.Font.Size = Font_Size;
 
                             if (dtProcessMaster_Act.Rows.Count > 0 && tableType == "Master")
-                                LabelSAN.Text = Server.HtmlDecode(dtProcessMaster_Act.Rows[0][dataFieldName].ToString());
+                                LabelSAN.Text = Server.HtmlEncode(Server.HtmlDecode(dtProcessMaster_Act.Rows[0][dataFieldName].ToString()));
                             else if (dtProcessLogTemp.Rows.Count > 0 && tableType == "Log" && Request.QueryString["Log_Id"] != null)
                                 LabelSAN.Text = Server.HtmlDecode(dtProcessLogTemp.Rows[0][dataFieldName].ToString());
                             else

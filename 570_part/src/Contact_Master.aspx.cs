@@ -388,7 +388,7 @@ public partial class ContactMaster : MyDataPage
                             LabelSAN.Font.Size = Font_Size;
                             if (dtProcessMaster_Act.Rows.Count > 0 && tableType == "Master")
                             {
-                                LabelSAN.Text = Server.HtmlDecode(dtProcessMaster_Act.Rows[0][Field_Name].ToString());
+                                LabelSAN.Text = Server.HtmlEncode(Server.HtmlDecode(dtProcessMaster_Act.Rows[0][Field_Name].ToString()));
                             }
                             else if (dtProcessLogTemp.Rows.Count > 0 && tableType == "Log" && Request.QueryString["Log_Id"] != null)
                             {
