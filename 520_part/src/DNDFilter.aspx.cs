@@ -192,11 +192,13 @@ public partial class DNDFilter : MyDataPage, System.Web.SessionState.IRequiresSe
                             DataTable dtSelFile = FunctionClassObj.FilterRecords(dtFile, "SRNo>=" + (i * 5000) + " AND SRNo<" + 5000 * (i + 1));
                             if (dtSelFile.Rows.Count > 0)
                             {
-                                // The response is overwritten on every batch, so the success check
-                                // after the loop sees only the last batch's message. FilterCount,
-                                // by contrast, adds up the rows updated by every batch.
+                                // The loop stops at the first batch whose response lacks "Success",
+                                // so the success check after the loop sees that failure message.
+                                // FilterCount adds up the rows updated by every batch sent.
                                 FilterRecords(dtSelFile,out response, out CntUpdate);
                                 FilterCount += CntUpdate;
+                                if (!response.Contains("Success"))
+                                    break;
                             }
                         }
                     }
