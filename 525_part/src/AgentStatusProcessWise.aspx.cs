@@ -50,7 +50,7 @@ public partial class Admin_AgentStatusProcessWise : System.Web.UI.Page {
             return;
         }
         if (Request.QueryString["Process"] != null)
-            Title = Request.QueryString["Process"].ToString() + " : Agent Status";
+            Title = HttpUtility.HtmlEncode(Request.QueryString["Process"].ToString()) + " : Agent Status";
     }
     private void helper_GroupHeader(string groupName, object[] values, GridViewRow row) {
         if (groupName == "Process_Name") {
