@@ -191,10 +191,11 @@ public class agentconsoletype2 : MyDataPage, System.Web.SessionState.IRequiresSe
                 // reason selected.
                 ddlBreak.SelectedIndex = 0;
             }
-            // Both branches finish by reloading the extension status and today's break, login and
-            // wrap-up totals.
+            // Both branches finish by reloading the extension status and today's login and
+            // wrap-up totals; today's break total is reloaded only when the button now reads
+            // "Break", so the allowance read by the timer is kept.
             lblExtentionStatus.Text = FunctionClassObj.ExecuteScalarString("SELECT CASE WHEN PBX_Login = 1 THEN 'Login' ELSE 'Logout' END FROM Admin_Extention_Master WHERE Extention_No = '" + SqlText(Session["Extention_No"].ToString()) + "'");
-            lblBreakTime.Text = FunctionClassObj.SecToHour(FunctionClassObj.ExecuteScalar("select isnull(Sum(Datediff(Second,Log_Date,End_Time)),0) Duration from Ams_log where State='Break' And Log_Date >= convert(varchar, getdate(),111) And Agent_Name = '" + SqlText(Convert.ToString(Session["Agent_Name"])) + "'"));
+            if (btnAgentState.Text == "Break") lblBreakTime.Text = FunctionClassObj.SecToHour(FunctionClassObj.ExecuteScalar("select isnull(Sum(Datediff(Second,Log_Date,End_Time)),0) Duration from Ams_log where State='Break' And Log_Date >= convert(varchar, getdate(),111) And Agent_Name = '" + SqlText(Convert.ToString(Session["Agent_Name"])) + "'"));
             lblLoginTime.Text = FunctionClassObj.SecToHour(FunctionClassObj.ExecuteScalar("select isnull(Sum(Datediff(Second,Log_Date,End_Time)),0) Duration from Ams_log where  Log_Date >= convert(varchar, getdate(),111) And Agent_Name = '" + SqlText(Convert.ToString(Session["Agent_Name"])) + "'"));
             lblwrap.Text = FunctionClassObj.SecToHour(FunctionClassObj.ExecuteScalar("SELECT isnull(Sum(Datediff(Second,Log_Date,End_Time)),0) Duration from Ams_log where State = 'WrapUp' And Log_Date >= convert(varchar, getdate(),111) And Agent_Name = '" + SqlText(Convert.ToString(Session["Agent_Name"])) + "'"));
         }
