@@ -22,4 +22,15 @@ public class Part531Tests
         Assert.Equal(1, Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM TMS_Action_Master WHERE Action_Name = @n", new System.Data.SqlClient.SqlParameter("@n", name))));
         Assert.Contains("Action Name already Exists", Add(name).Html);
     }
+
+    // A system action shown on the screen stays when its name is edited in the box before Delete is pressed.
+    [Fact]
+    public void SystemActionStaysWhenItsShownNameIsEdited()
+    {
+        Site.Query("DELETE FROM TMS_Action_Master WHERE Action_Name = 'Reopen Ticket'");
+        var site = Add("Reopen Ticket");
+        site.PostBack(new() { [C + "TabContainer1$TabPanel1$Action_Name"] = "Reopen Ticket later", [C + "imgBtnDelete.x"] = "2", [C + "imgBtnDelete.y"] = "2" });
+        Assert.Contains("Access Denied.", site.Html);
+        Assert.Equal(1, Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM TMS_Action_Master WHERE Action_Name = 'Reopen Ticket'")));
+    }
 }

@@ -68,7 +68,7 @@ public partial class TMS_TMSActionMaster : MyDataPage
                 }
                 break;
             case "Delete":
-                string ActionName = Action_Name.Text.Trim().ToLower();
+                string ActionName = (FunctionClassObj.ExecuteScalarString("SELECT Action_Name FROM " + TableName + " WHERE Convert(int, time_stamp) = " + Convert.ToInt32(lblRowId.Text)) ?? string.Empty).Trim().ToLower();
                 if (((ActionName == "add internal note") || (ActionName == "assigne/re-assigne to") || (ActionName == "change priority") || (ActionName == "change queue") || (ActionName == "close ticket") || (ActionName == "conversation log") || (ActionName == "phone call") || (ActionName == "reopen ticket") || (ActionName == "send email") || (ActionName == "send sms") || (ActionName == "update status") || (ActionName == "view history log")))
                 {
                     Master.DisplayError("Access Denied.");
