@@ -49,10 +49,11 @@ public partial class Admin_AgentStatusProcessWise : System.Web.UI.Page, System.W
         if (!IsPostBack)
         {
             // Builds a comma list of active campaign ids, for example 3,7,9, that is later spliced
-            // into IN(...). Aggregate with no seed throws when no campaign has Status=1.
+            // into IN(...). When no campaign has Status=1 the result is null.
             Session["CampaignId"] = FunctionClassObj.GetData("SELECT campaign_id From Campaign_Master WHERE Status=1")
                 .AsEnumerable()
                 .Select(row => row["campaign_id"].ToString())
+                .DefaultIfEmpty()
                 .Aggregate((s1, s2) => s1 + "," + s2);
         }
 
