@@ -61,12 +61,23 @@ public partial class Reports_EMail : MyDataPage
                     lblMessage.Text = SendMail(Email_To.Text.Replace("'", "").Trim(), Email_Cc.Text.Replace("'", "").Trim(), EMail_Bcc.Text.Replace("'", "").Trim(), dtMain.Rows[0]["Email_Id"].ToString(), Email_Subject.Text.Replace("'", "").Trim(), Email.Content, dtMain.Rows[0]["SMTP_Server"].ToString(), dtMain.Rows[0]["Email_Id"].ToString(), dtMain.Rows[0]["Password"].ToString(), dtMain.Rows[0]["SMTP_Port"].ToString(), Convert.ToBoolean(dtMain.Rows[0]["SMTP_isSSL"].ToString()));
                 }
                 FunctionClassObj.generateEMailLog(dtMain.Rows[0]["Email_Id"].ToString(), Email_To.Text.Replace("'", "").Trim() + "," + EMail_Bcc.Text.Replace("'", "").Trim() + "," + Email_Cc.Text.Replace("'", "").Trim(), Email_Subject.Text.Replace("'", "").Trim(), Email.Content.Replace("'", ""), lblMessage.Text, sUserName, dtMain.Rows[0]["Account_Id"].ToString(), FunctionClassObj.StringToInt(Request.QueryString["PID"]).ToString(), FunctionClassObj.StringToInt(Request.QueryString["MID"]).ToString());
-                for (int k = 0; k < dtTemp.Rows.Count; k++)
+                for (int k = dtTemp.Rows.Count - 1; k >= 0; k--)
                 {
-                    if (dtTemp.Rows[k][0].ToString() == "0" && System.IO.File.Exists(Server.MapPath(dtTemp.Rows[k]["Attachement_Path"].ToString())))
+                    if (dtTemp.Rows[k][0].ToString() == "0")
                     {
-                        System.IO.File.Delete(Server.MapPath(dtTemp.Rows[k]["Attachement_Path"].ToString()));
+                        if (System.IO.File.Exists(Server.MapPath(dtTemp.Rows[k]["Attachement_Path"].ToString())))
+                        {
+                            System.IO.File.Delete(Server.MapPath(dtTemp.Rows[k]["Attachement_Path"].ToString()));
+                        }
+                        dtTemp.Rows[k].Delete();
                     }
+                }
+                dtTemp.AcceptChanges();
+                if (Session["dtTemp"] != null)
+                {
+                    Session["dtTemp"] = dtTemp;
+                    gvDocument.DataSource = dtTemp;
+                    gvDocument.DataBind();
                 }
             }
             else
@@ -120,7 +131,7 @@ public partial class Reports_EMail : MyDataPage
                 lblMessage.Text = "Description contains characters that are not allowed in a file name.";
                 return;
             }
-            string sUploadPath = "~\\Temp\\" + sFileName;
+            string sUploadPath = "~\\Temp\\" + Guid.NewGuid().ToString("N") + "\\" + sFileName;
             string sTempFolder = System.IO.Path.GetFullPath(Server.MapPath("~\\Temp\\")).TrimEnd(System.IO.Path.DirectorySeparatorChar) + System.IO.Path.DirectorySeparatorChar;
             string sFullPath = System.IO.Path.GetFullPath(Server.MapPath(sUploadPath));
             if (!sFullPath.StartsWith(sTempFolder, StringComparison.OrdinalIgnoreCase))
@@ -128,6 +139,7 @@ public partial class Reports_EMail : MyDataPage
                 lblMessage.Text = "Description contains characters that are not allowed in a file name.";
                 return;
             }
+            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(sFullPath));
             Attachement_File.SaveAs(sFullPath);
             DataRow drow = dtTemp.NewRow();
             drow[0] = 0;
@@ -227,6 +239,7 @@ public partial class Reports_EMail : MyDataPage
                         mailMessage.Attachments.Add(new Attachment(file));
                     }
                 }
+                // attachments are released in the finally block below
                 SmtpClient smtpClient = new SmtpClient();
                 smtpClient.UseDefaultCredentials = true;
                 smtpClient.Host = emailServer;
@@ -246,6 +259,10 @@ public partial class Reports_EMail : MyDataPage
         catch (Exception ex)
         {
             ret = ex.Message;
+        }
+        finally
+        {
+            mailMessage.Dispose();
         }
         return ret;
     }
