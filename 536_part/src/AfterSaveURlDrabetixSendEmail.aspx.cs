@@ -161,14 +161,14 @@ public class AfterSaveURlDrabetixSendEmail : System.Web.UI.Page
                             Email_Template = Email_Template.Replace("##" + dc.ColumnName + "##", dsMaster.Rows[0][dc.ColumnName].ToString());
                         }
 
-                        foreach (DataColumn dc in dsCallLog.Columns)
+                        if (dsCallLog.Rows.Count > 0) foreach (DataColumn dc in dsCallLog.Columns)
                         {
                             Email_Subject = Email_Subject.Replace("##" + dc.ColumnName + "##", dsCallLog.Rows[0][dc.ColumnName].ToString());
                             Email_Template = Email_Template.Replace("##" + dc.ColumnName + "##", dsCallLog.Rows[0][dc.ColumnName].ToString());
 
                         }
 
-                        SendEmail(Pid, sDLRMail, "", Email_Subject, Server.HtmlDecode(Email_Template), dsCallLog.Rows[0]["Agent_Name"].ToString());
+                        SendEmail(Pid, sDLRMail, "", Email_Subject, Server.HtmlDecode(Email_Template), dsCallLog.Rows.Count > 0 ? dsCallLog.Rows[0]["Agent_Name"].ToString() : "");
                     }
 
                     dsEmailTemplate = FunciotnClassObj.GetData("SELECT Template_Text FROM Template_Master WHERE Template_Id=15");
@@ -186,7 +186,7 @@ public class AfterSaveURlDrabetixSendEmail : System.Web.UI.Page
                             Email_Template = Email_Template.Replace("<<" + dc.ColumnName + ">>", dsMaster.Rows[0][dc.ColumnName].ToString());
                         }
 
-                        foreach (DataColumn dc in dsCallLog.Columns)
+                        if (dsCallLog.Rows.Count > 0) foreach (DataColumn dc in dsCallLog.Columns)
                         {
                             Email_Template = Email_Template.Replace("<<" + dc.ColumnName + ">>", dsCallLog.Rows[0][dc.ColumnName].ToString());
                         }
