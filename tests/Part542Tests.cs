@@ -43,4 +43,15 @@ public class Part542Tests
         Assert.StartsWith("all Attachement not found", new Site().Get("Quadalin/kalyanapi.aspx?LogId=" + log));
         Assert.Empty(partner.Requests);
     }
+
+    [Fact]
+    public void EightDocumentsWithOneTwiceAndOneMissingStopIt()
+    {
+        int log = Log(7);
+        Site.Query("INSERT INTO Process_1_Attachement (Master_Id, Attachement_Description, Attachement_Path) SELECT Master_Id, 'PhotoFile', '~/Login.aspx' FROM Process_1_Log WHERE Log_Id = @l",
+            new SqlParameter("@l", log));
+        using var partner = new Outside("{}");
+        Assert.StartsWith("all Attachement not found", new Site().Get("Quadalin/kalyanapi.aspx?LogId=" + log));
+        Assert.Empty(partner.Requests);
+    }
 }

@@ -59,7 +59,7 @@ public partial class Quadalin_kalyanapi : System.Web.UI.Page
         #region Attachement
         DataTable dt1 = FunctionClassObj.GetData("select * from Process_" + PID + "_Attachement WHERE Master_Id=" + dt.Rows[0]["Master_Id"].ToString());
         #endregion
-        if (dt1.Rows.Count > 7)
+        if (dt1.Rows.Count > 7 && new[] { "PhotoFile", "ApplicationForm", "ReferenceLetter", "PoliceClearenceCertificate", "IdProof", "PanCard", "AdharCard", "RbankStatement" }.All(d => dt1.Select("Attachement_Description='" + d + "'").Length > 0))
         {
             #region RestClinent
             var client = new RestSharp.RestClient(System.Configuration.ConfigurationManager.AppSettings["KalyanAgentCreateUrl"] + "?access_token=YOUR_ACCESS_TOKEN");
@@ -219,7 +219,7 @@ public partial class Quadalin_kalyanapi : System.Web.UI.Page
                 if (responseString.Contains("access_token"))
                 {
                     dynamic Response1 = Newtonsoft.Json.JsonConvert.DeserializeObject(responseString);
-                    TokenAPI = Convert.ToString(Response1["id"]);
+                    Token = Convert.ToString(Response1["id"]);
                 }
                 else
                 {
