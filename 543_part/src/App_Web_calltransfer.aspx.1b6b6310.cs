@@ -126,7 +126,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
             var httpWebRequest = (HttpWebRequest)WebRequest.Create(strDND_API);
             httpWebRequest.ContentType = "application/json";
             httpWebRequest.Method = "POST";
-            ServicePointManager.SecurityProtocol  = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls
+            ServicePointManager.SecurityProtocol  = SecurityProtocolType.Tls
             | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
             using (var streamWriter = new StreamWriter(httpWebRequest.GetRequestStream())) {
                 APIRequest Data = new APIRequest();
