@@ -64,9 +64,9 @@ public partial class melvariosSettings : System.Web.UI.Page, System.Web.SessionS
             }
             else
             {
-                FunciotnClassObj.ExecuteCommand("INSERT INTO Canon_MelvaRio_Settings(Broker_Records,Broker_Table_Name,Developer_Records,Developer_Table_Name,Leads_Per_Day,Process_Table_Name,Montly_Target_Per,Locality_Table_Name,Max_Developer_Records) Values("
+                FunciotnClassObj.ExecuteCommand("INSERT INTO Canon_MelvaRio_Settings(Broker_Records,Broker_Table_Name,Developer_Records,Developer_Table_Name,Leads_Per_Day,Process_Table_Name,Montly_Target_Per,Locality_Table_Name,Max_Developer_Records,Budget_Per) Values("
                     + FunciotnClassObj.StringToInt(Broker_Records.Text.Trim()) + ",'" + Broker_Table_Name.Text.Replace("'", "").Trim() + "'," + FunciotnClassObj.StringToInt(Developer_Records.Text.Trim()) + ",'" + Developer_Table_Name.Text.Replace("'", "").Trim() + "','"
-                    + FunciotnClassObj.StringToInt(Leads_Per_Day.Text) + "','" + Process_Table_Name.Text.Replace("'", "") + "'," + FunciotnClassObj.StringToInt(Montly_Target_Per.Text) + ",'" + Locality_Table_Name.Text.Replace("'", "") + "','" + Max_Developer_Records.Text.Replace("'", "") + "')");
+                    + FunciotnClassObj.StringToInt(Leads_Per_Day.Text) + "','" + Process_Table_Name.Text.Replace("'", "") + "'," + FunciotnClassObj.StringToInt(Montly_Target_Per.Text) + ",'" + Locality_Table_Name.Text.Replace("'", "") + "','" + Max_Developer_Records.Text.Replace("'", "") + "'," + FunciotnClassObj.StringToInt(Budget_Per.Text) + ")");
             }
             lblMessage.Text = "Settings updated successfully!!";
         }
