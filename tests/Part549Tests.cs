@@ -18,4 +18,15 @@ public class Part549Tests
         Assert.Contains("background-color:PaleGreen", site.Html);
         Assert.DoesNotContain(old, site.Html);
     }
+
+    [Fact]
+    public void AnAcceptedRequestShowsItsAgeSinceAcceptance()
+    {
+        string name = "Taken" + Guid.NewGuid().ToString("N")[..8];
+        Site.Query("INSERT INTO Chat_Request(Request_Name,Request_Email_Id,Request_Message,Request_Time,Requested_Accpted,Requested_Accpted_By,Requested_Accpted_Time)"
+            + " VALUES(@n,'a@b.in','hello',DATEADD(mi,-6,GETDATE()),1,'agent549',DATEADD(mi,-5,GETDATE()))", new System.Data.SqlClient.SqlParameter("@n", name));
+        var site = Part043Tests.SignedInAdmin();
+        site.Get("ChatRequestStatus.aspx");
+        Assert.Matches("(?s)<td>" + name + "</td>(?:(?!</tr>).)*<td>00:05:0\\d\\s*</td>", site.Html);
+    }
 }

@@ -25,7 +25,7 @@ public class ChatRequestStatus : System.Web.UI.Page
     /// and drives the row colour. Duration formats it as hh:mm:ss, e.g. 754 seconds shows as
     /// 00:12:34.
     /// </summary>
-    private const string ChatRequestQuery = "SELECT ROW_NUMBER() OVER (ORDER BY Request_Time DESC) SrNo,Request_Id,Request_Name,Request_Email_Id,Request_Message,Requested_Accpted,Requested_Accpted_By,CONVERT(char(10),DateAdd(ss,CASE WHEN Requested_Accpted_Time IS NOT NULL THEN DATEDIFF(MI,Requested_Accpted_Time,GETDATE()) ELSE DATEDIFF(SS,Request_Time,GETDATE()) END,'00:00:00'),108) Duration, CASE WHEN Requested_Accpted_Time IS NOT NULL THEN DATEDIFF(SS,Requested_Accpted_Time,GETDATE()) ELSE DATEDIFF(SS,Request_Time,GETDATE()) END Duration1 FROM Chat_Request WHERE (CASE WHEN Requested_Accpted_Time IS NOT NULL THEN DATEDIFF(SS,Requested_Accpted_Time,GETDATE()) ELSE DATEDIFF(SS,Request_Time,GETDATE()) END) < 900";
+    private const string ChatRequestQuery = "SELECT ROW_NUMBER() OVER (ORDER BY Request_Time DESC) SrNo,Request_Id,Request_Name,Request_Email_Id,Request_Message,Requested_Accpted,Requested_Accpted_By,CONVERT(char(10),DateAdd(ss,CASE WHEN Requested_Accpted_Time IS NOT NULL THEN DATEDIFF(SS,Requested_Accpted_Time,GETDATE()) ELSE DATEDIFF(SS,Request_Time,GETDATE()) END,'00:00:00'),108) Duration, CASE WHEN Requested_Accpted_Time IS NOT NULL THEN DATEDIFF(SS,Requested_Accpted_Time,GETDATE()) ELSE DATEDIFF(SS,Request_Time,GETDATE()) END Duration1 FROM Chat_Request WHERE (CASE WHEN Requested_Accpted_Time IS NOT NULL THEN DATEDIFF(SS,Requested_Accpted_Time,GETDATE()) ELSE DATEDIFF(SS,Request_Time,GETDATE()) END) < 900";
 
     protected void Page_Load(object sender, EventArgs e)
     {
@@ -108,10 +108,9 @@ public class ChatRequestStatus : System.Web.UI.Page
             string agentName = Session["Agent_Name"].ToString().Replace("'", "''");
             // Request_Id is parsed as a number and quotes in the agent name are doubled before
             // both values go into the SQL text.
-            FunctionClassObj.ExecuteCommand("UPDATE Chat_Request SET Requested_Accpted=1,Requested_Accpted_By='" + agentName + "',Requested_Accpted_Time=GETDATE() WHERE Request_Id=" + requestId);
             // The UNION puts the customer's original message and the agent greeting into Chat_Room
-            // as two rows.
-            FunctionClassObj.ExecuteCommand("INSERT INTO Chat_Room(Request_Id,Request_Name,Agent_Name,[Message],Message_Time,Message_Mode)  SELECT Request_Id,Request_Name, '' Agent_Name,Request_Message,Request_Time,'Customer' Message_Mode FROM Chat_Request WHERE Request_Id=" + requestId + " UNION SELECT " + requestId + ",'','" + agentName + "','Greetings!! from QuasaTia <br> Operator " + agentName + " has joined the chat.',GETDATE(),'Agent'");
+            // as two rows, only when this call is the one that accepted the request.
+            FunctionClassObj.ExecuteCommand("UPDATE Chat_Request SET Requested_Accpted=1,Requested_Accpted_By='" + agentName + "',Requested_Accpted_Time=GETDATE() WHERE Request_Id=" + requestId + " AND Requested_Accpted_Time IS NULL; IF @@ROWCOUNT > 0 INSERT INTO Chat_Room(Request_Id,Request_Name,Agent_Name,[Message],Message_Time,Message_Mode)  SELECT Request_Id,Request_Name, '' Agent_Name,Request_Message,Request_Time,'Customer' Message_Mode FROM Chat_Request WHERE Request_Id=" + requestId + " UNION SELECT " + requestId + ",'','" + agentName + "','Greetings!! from QuasaTia <br> Operator " + agentName + " has joined the chat.',GETDATE(),'Agent'");
 
             // The window name includes the request id, so each request opens in its own window and
             // reopening one reuses that window.
