@@ -34,4 +34,34 @@ public class Part551Tests
         Assert.Contains("Please provide valid Mobile No !!", site.Html);
         Assert.Empty(vouchers.Requests);
     }
+
+    static string Vouchers(string message, params string[] numbers) => "{\"ResultType\":\"Success\",\"Message\":\"" + message + "\",\"response_data\":{\"VoucherDetail\":["
+        + string.Join(",", numbers.Select(n => "{\"VOUCHERNAME\":\"Gift\",\"VOUCHERNO\":\"" + n + "\",\"STATUS\":\"Active\",\"PROGRAMNAME\":\"Prog\",\"VOUCHERGUID\":\"G" + n + "\"}")) + "]}}";
+
+    [Fact]
+    public void VouchersOfTheSecondServiceThatTheFirstHasNotAreListedWithTheFirstOnes()
+    {
+        var mobile = "98" + Random.Shared.Next(10000000, 99999999);
+        var site = new Site();
+        using (new Outside(Vouchers("Records found successfully", "VNO5511", "VNO5512"), "http://127.0.0.1:8091/api/voucher2/"))
+        using (new Outside(Vouchers("Records found successfully", "VNO5513"), "http://127.0.0.1:8091/api/voucher/"))
+        {
+            site.Get("GarriVia.aspx");
+            site.PostBack(new() { ["MobileNo"] = mobile, ["btnSearch"] = "Search" });
+        }
+        foreach (var n in new[] { "VNO5511", "VNO5512", "VNO5513" }) Assert.Contains("<td>" + n + "</td>", site.Html);
+    }
+
+    [Fact]
+    public void ASuccessAnswerIsListedWhateverTheCaseOfItsMessage()
+    {
+        var site = new Site();
+        using (new Outside(Vouchers("Records found", "VNO5514")))
+        {
+            site.Get("GarriVia.aspx");
+            site.PostBack(new() { ["MobileNo"] = "98" + Random.Shared.Next(10000000, 99999999), ["btnSearch"] = "Search" });
+        }
+        Assert.Contains("<td>VNO5514</td>", site.Html);
+        Assert.DoesNotContain("No record found !!", site.Html);
+    }
 }

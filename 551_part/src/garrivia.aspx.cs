@@ -17,6 +17,7 @@ public partial class GarriVia : System.Web.UI.Page
     FunciotnClass FunctionClassObj = new FunciotnClass();
     public static string  SecondURL = System.Configuration.ConfigurationManager.AppSettings["VoucherApiSecondUrl"];
     public static string URL = System.Configuration.ConfigurationManager.AppSettings["VoucherApiUrl"];
+    [ThreadStatic]
     public static string Wresponse = "";
     public static string Username = "YOUR_USERID";
     public static string Password = "YOUR_PASSWORD";
@@ -201,6 +202,7 @@ public partial class GarriVia : System.Web.UI.Page
         {
 
             //Create Request  
+            Wresponse = "";
             var httpWebRequest = (HttpWebRequest)WebRequest.Create(URL + method);
             //add the method
             httpWebRequest.Method = "POST";
@@ -277,6 +279,7 @@ public partial class GarriVia : System.Web.UI.Page
         {
 
             //Create Request  
+            Wresponse = "";
             var httpWebRequest = (HttpWebRequest)WebRequest.Create(SecondURL + method);
             //add the method
             httpWebRequest.Method = "POST";
@@ -337,6 +340,7 @@ public partial class GarriVia : System.Web.UI.Page
 
     public  void SearchCoupons(string searchStr)
     {
+        Wresponse = "";
         try
         {
             if (searchStr!=null)
@@ -429,9 +433,9 @@ public partial class GarriVia : System.Web.UI.Page
                                 else
                                 {
 
-                                    BindListBoxVal(ref VoucherName, _obj.response_data.VoucherDetail[i].VOUCHERNAME);
-                                    BindListBoxVal(ref ddlStatus, _obj.response_data.VoucherDetail[i].STATUS);
-                                    BindListBoxVal(ref ProgramName, _obj.response_data.VoucherDetail[i].PROGRAMNAME);
+                                    BindListBoxVal(ref VoucherName, _objapp.response_data.VoucherDetail[i].VOUCHERNAME);
+                                    BindListBoxVal(ref ddlStatus, _objapp.response_data.VoucherDetail[i].STATUS);
+                                    BindListBoxVal(ref ProgramName, _objapp.response_data.VoucherDetail[i].PROGRAMNAME);
                                 }
                             }
                          
@@ -468,6 +472,7 @@ public partial class GarriVia : System.Web.UI.Page
     //second utl
     public void SearchCouponsSecondUrl(string searchStr)
     {
+        Wresponse = "";
      
             try
             {
@@ -685,7 +690,7 @@ public partial class GarriVia : System.Web.UI.Page
         }
         SearchCouponsSecondUrl(webCalls);
         SearchCoupons(searchStr);
-        if (!Wresponse.Contains("success")) {
+        if (Wresponse.IndexOf("success", StringComparison.OrdinalIgnoreCase) < 0) {
 
             this.DisplaymsgType("error", "No record found !!");
             GridView1.DataSource = null;
@@ -714,6 +719,7 @@ public partial class GarriVia : System.Web.UI.Page
         {
 
             //Create Request  
+            Wresponse = "";
             var httpWebRequest = (HttpWebRequest)WebRequest.Create(URL + "PostVoucherDetail");
             //add the method
             httpWebRequest.Method = "POST";
@@ -768,6 +774,7 @@ public partial class GarriVia : System.Web.UI.Page
         {
 
             //Create Request  
+            Wresponse = "";
             var httpWebRequest = (HttpWebRequest)WebRequest.Create(URL + "OfflineShopCode");
             //add the method
             httpWebRequest.Method = "POST";
@@ -822,6 +829,7 @@ public partial class GarriVia : System.Web.UI.Page
         {
 
             //Create Request  
+            Wresponse = "";
             var httpWebRequest = (HttpWebRequest)WebRequest.Create(URL + "OfflineConsumption");
             //add the method
             httpWebRequest.Method = "POST";
