@@ -245,6 +245,11 @@ public class Admin_ProcessInputMaster : MyDataPage, System.Web.SessionState.IReq
                     break;
 
                 case "Delete":
+                    if (lblDelRight.Text == "False")
+                    {
+                        Master.DisplayError("Access Denied.");
+                        return;
+                    }
                     FunctionClassObj.ExecuteCommand("DELETE Input_Detail WHERE Input_Id  = " + lblEntryId.Text);
                     rowId = Convert.ToInt32(lblRowId.Text);
                     base.MyRefresh(command);
@@ -270,7 +275,7 @@ public class Admin_ProcessInputMaster : MyDataPage, System.Web.SessionState.IReq
                         return;
                     }
 
-                    if (TabContainer1.ActiveTabIndex == 0 || !string.IsNullOrEmpty(Input_Remarks.Text))
+                    if (lblMode.Text == "Add" || TabContainer1.ActiveTabIndex == 0 || !string.IsNullOrEmpty(Input_Remarks.Text))
                     {
                         if (lblMode.Text == "Add")
                         {
@@ -341,7 +346,7 @@ public class Admin_ProcessInputMaster : MyDataPage, System.Web.SessionState.IReq
                     }
                     
                     Master.DisplayMessage("Record saved sucessfully!!");
-                    currentPosition = FunctionClassObj.ExecuteScalar("SELECT row_no FROM (SELECT *,row_number() OVER (ORDER BY " + TableOrderBy + ") AS row_no FROM " + TableName + ") AS " + TableName + " WHERE Input_Name = '" + txtEntryName.Text.Trim().Replace("'", "''") + "'");
+                    currentPosition = FunctionClassObj.ExecuteScalar("SELECT row_no FROM (" + TableQuery + ") AS " + TableName + " WHERE Input_Name = '" + txtEntryName.Text.Trim().Replace("'", "''") + "'");
                     lblCurrentPosition.Text = Convert.ToString(currentPosition);
                     lblMode.Text = "Edit";
                     //  Get the Data
