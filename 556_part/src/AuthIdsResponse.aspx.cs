@@ -43,7 +43,7 @@ public partial class AuthIdsResponse : System.Web.UI.Page
                                                                     SELECT LEAP_AUTH_ID, CASE WHEN CallStatus is NULL then CONVERT(Varchar,HangupCause_Master.HangupCause_Code)+'-'+Hangup_Cause ELSE CallStatus END CallStatus,Phone_No,Start_Time
                                                                     FROM(  SELECT LEAP_AUTH_ID, MAX(LOG_ID) MAX_LOG_ID FROM webcrm_new.dbo.Process_{PID}_Master
                                                                     LEFT JOIN webcrm_new.dbo.Process_{PID}_Log ON Process_{PID}_Master.Master_Id = Process_{PID}_Log.Master_Id WHERE LEAP_AUTH_ID IN('{Authids}')
-                                                                    GROUP BY LEAP_AUTH_ID ) AS T1 LEFT JOIN PROCESS_{PID}_LOG ON T1.MAX_LOG_ID = Process_{PID}_Log.Log_Id 
+                                                                    GROUP BY LEAP_AUTH_ID ) AS T1 LEFT JOIN webcrm_new.dbo.Process_{PID}_Log ON T1.MAX_LOG_ID = Process_{PID}_Log.Log_Id 
                                                                     LEFT JOIN webcrm_new.dbo.HangupCause_Master on HangupCause_Master.HangupCause_Code=Process_{PID}_Log.HangupCause_Code");
 
                         for (int i = 0; AuthIdsObj.Authids.Count > i; i++)
