@@ -96,7 +96,7 @@ public partial class HangupCauseReport : System.Web.UI.Page
             "FROM Process_" + Session["pid"].ToString() + "_Master,Campaign_" + Session["pid"].ToString() + "_Mapping Campaign_Mapping " +
             "WHERE Process_" + Session["pid"].ToString() + "_Master.Master_ID = Campaign_Mapping.Customer_ID " + Convert.ToString(Session["searchQuery"]);
             string hangupCode = "";
-            foreach (GridViewRow gr in gvSystemDisposed.Rows)
+            foreach (GridViewRow gr in gvtNotDialed.Rows)
             {
                 CheckBox chk = (CheckBox)gr.Cells[0].FindControl("chkSelect");
                 if (chk != null)
@@ -196,7 +196,7 @@ public partial class HangupCauseReport : System.Web.UI.Page
             "from Process_" + Session["pid"].ToString() + "_Master as Process,Campaign_" + Session["pid"].ToString() + "_Mapping Campaign_Mapping " +
             "WHERE Process.Master_ID = Campaign_Mapping.Customer_ID and (Dialed = 0 OR Dialed IS NULL) AND Call_Again_Time IS NULL " + Convert.ToString(Session["searchQuery"]);
             string hangupCode = "";
-            foreach (GridViewRow gr in gvSystemDisposed.Rows)
+            foreach (GridViewRow gr in gvtNotDialed.Rows)
             {
                 CheckBox chk = (CheckBox)gr.Cells[0].FindControl("chkSelect");
                 if (chk != null)
