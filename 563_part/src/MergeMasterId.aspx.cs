@@ -238,7 +238,7 @@ WHERE User_Id = '", Convert.ToString(Session["UserID"]), "' AND process_status =
             if (i == 1)
             {
                 int j = FunctionClassObj.ExecuteCommand("Update " + tableLog + " SET Master_id =" + lblMasterIDTo.Text.Trim() + " Where Master_Id =" + lblMasterIdfrom.Text.Trim() + "");
-                if (j > 0)
+                if (j >= 0)
                 {
                     FunctionClassObj.ExecuteCommand("Delete from " + tableMaster + " where Master_Id =" + lblMasterIdfrom.Text.Trim());
                     BindGrid();
