@@ -66,4 +66,42 @@ public class Part564Tests
                 new SqlParameter("@a", api ?? DBNull.Value));
         }
     }
+
+    [Fact]
+    public void ReloadingTheCallPageKeepsItsOneCall()
+    {
+        string phone = "98564" + Random.Shared.Next(10000, 99999);
+        var api = Site.Scalar("SELECT Video_Call_API FROM Company_Setup");
+        Site.Query("UPDATE Company_Setup SET Video_Call_API = 'http://127.0.0.1:8091/vc'");
+        try
+        {
+            var site = new Site();
+            var page = "videocallingcustomer.aspx?UID=" + Uri.EscapeDataString(Token("{\"timeStamp\":\"1\",\"expireTime\":\"" + DateTime.Now.AddHours(1).ToString("yyyy-MM-dd HH:mm:ss")
+                + "\",\"MID\":\"0\",\"PID\":\"1\",\"CID\":\"1\",\"SrNo\":\"0\",\"callType\":\"video\",\"PhoneNo\":\"" + phone + "\"}"));
+            site.Get(page);
+            site.Get(page);
+            Assert.Equal(1, Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM Current_Calling_Video WHERE PhoneNo = @p", new SqlParameter("@p", phone))));
+        }
+        finally
+        {
+            Site.Query("UPDATE Company_Setup SET Video_Call_API = @a", new SqlParameter("@a", api ?? DBNull.Value));
+        }
+    }
+
+    [Fact]
+    public void AnAudioCallOpensThePbxAtItsStoredAddress()
+    {
+        var vid = "A564" + DateTime.Now.ToString("HHmmssfff");
+        Site.Query("INSERT INTO Current_Calling_Video (LogDate, PID, CID, MID, SrNo, CallType, VID, PhoneNo) VALUES (GETDATE(), 1, 1, 5, 7, 'IN', @v, '9800056401')", new SqlParameter("@v", vid));
+        var ip = Site.Scalar("SELECT PBX_Public_IP FROM Company_Setup");
+        Site.Query("UPDATE Company_Setup SET PBX_Public_IP = 'http://127.0.0.1:8091/pbx/'");
+        try
+        {
+            Assert.Contains("src=\"http://127.0.0.1:8091/pbx/pbxadmin/dialplanapi/clicktocall?caller=" + vid + "&amp;acdcode=", new Site().Get("videocallingcustomer.aspx?VID=" + vid));
+        }
+        finally
+        {
+            Site.Query("UPDATE Company_Setup SET PBX_Public_IP = @a", new SqlParameter("@a", ip ?? DBNull.Value));
+        }
+    }
 }

@@ -161,7 +161,7 @@ public partial class videocallingcustomer : System.Web.UI.Page {
             string vid = "";
             if (Session["VID"] == null) {
                 vid = Guid.NewGuid().ToString().Replace("-", "");
-            } else if (FunctionClassObj.ExecuteCommand("SELECT 1 FROM Current_Calling_Video WHERE VID='" + Session["VID"].ToString().Replace("'", "''") + "'") > 0) {
+            } else if (FunctionClassObj.ExecuteScalar("SELECT 1 FROM Current_Calling_Video WHERE VID='" + Session["VID"].ToString().Replace("'", "''") + "'") > 0) {
                 vid = Session["VID"].ToString();
             } else {
                 Session["VID"] = null;
@@ -231,8 +231,9 @@ public partial class videocallingcustomer : System.Web.UI.Page {
             }
             string pbxIp = FunctionClassObj.ExecuteScalarString("SELECT PBX_Public_IP FROM Company_setup");
             if (pbxIp != "") {
+                pbxIp = pbxIp.Contains("http") ? pbxIp : "https://" + pbxIp;
                 sVID.Text = Request.QueryString["VID"].Replace("'", "");
-                sanvCalling.Attributes.Add("src", "https://" + pbxIp + "/pbxadmin/dialplanapi/clicktocall?caller=" + Request.QueryString["VID"].Replace("'", "") + "&acdcode=" + callData.Rows[0]["acd_code"].ToString());
+                sanvCalling.Attributes.Add("src", pbxIp.TrimEnd('/') + "/pbxadmin/dialplanapi/clicktocall?caller=" + Request.QueryString["VID"].Replace("'", "") + "&acdcode=" + callData.Rows[0]["acd_code"].ToString());
                 return;
             }
             DisplayMessage("error", "No API found");
