@@ -36,4 +36,27 @@ public class Part567Tests
             foreach (var id in present) Site.Query("UPDATE Attendance_Type_Master SET IsPresent = 1 WHERE Attendance_Type_Id = @i", new SqlParameter("@i", id));
         }
     }
+
+    [Fact]
+    public void AUserWithoutEditAndDeleteRightsChangesNoType()
+    {
+        var a = "0A" + Guid.NewGuid().ToString("N")[..8]; // first in the list, so the page opens on it
+        Site.Query("INSERT INTO Attendance_Type_Master (Attendance_Type, Type_Description, IsPresent, IsAbsent, IsHalfDay) VALUES (@a, 'd567', 0, 0, 0)", new SqlParameter("@a", a));
+        try
+        {
+            Part043Tests.SignedInAdmin().Get("AttendanceTypeMaster.aspx");
+            var site = Part043Tests.SignedInWithRights("attendance567", "AttendanceTypeMaster.aspx", true, false, false);
+            site.Get("AttendanceTypeMaster.aspx");
+            Assert.Contains("value=\"" + a + "\"", site.Html);
+            site.PostBack(new() { [P + "imgBtnDelete.x"] = "3", [P + "imgBtnDelete.y"] = "3" });
+            Assert.Contains("Access Denied.", site.Html);
+            site.PostBack(new() { [P + "Attendance_Type"] = a, [P + "Description"] = "changed", [P + "imgBtnSave.x"] = "3", [P + "imgBtnSave.y"] = "3" });
+            Assert.Contains("Access Denied.", site.Html);
+            Assert.Equal("d567", Site.Scalar("SELECT Type_Description FROM Attendance_Type_Master WHERE Attendance_Type = @a", new SqlParameter("@a", a)));
+        }
+        finally
+        {
+            Site.Query("DELETE FROM Attendance_Type_Master WHERE Attendance_Type = @a", new SqlParameter("@a", a));
+        }
+    }
 }

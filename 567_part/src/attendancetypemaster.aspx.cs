@@ -173,6 +173,11 @@ public partial class AttendanceTypeMaster : MyDataPage
                 break;
 
             case "Delete":
+                if (lblDelRight.Text == "False")
+                {
+                    Master.DisplayError("Access Denied.");
+                    return;
+                }
                 rowId = Convert.ToInt32(lblRowId.Text);
                 base.MyRefresh("Delete");
                 Master.DisplayMessage("Record deleted sucessfully!!");
@@ -188,6 +193,11 @@ public partial class AttendanceTypeMaster : MyDataPage
                 
             case "Save":
                 if (lblMode.Text == "") { return; }
+                if (lblMode.Text == "Edit" && lblEditRight.Text == "False")
+                {
+                    Master.DisplayError("Access Denied.");
+                    return;
+                }
                 if (!SaveCheck()) { return; }
 
 
