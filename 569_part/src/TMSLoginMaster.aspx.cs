@@ -467,6 +467,11 @@ public partial class TMSLoginMaster : MyDataPage, System.Web.SessionState.IRequi
 
     protected void btnResetPswd_Click(object sender, EventArgs e)
     {
+        if (lblEditRight.Text == "False")
+        {
+            Master.DisplayError("Access Denied.");
+            return;
+        }
         if (Login_Name.Text.Replace("'", "").Trim() == "")
         {
             Master.DisplayError("Login Name can not be left blank.");
