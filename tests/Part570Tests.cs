@@ -43,4 +43,37 @@ public class Part570Tests
         Assert.Matches("<td>KA01AB1234</td>.*<td>MH12CD5678</td>", System.Text.RegularExpressions.Regex.Replace(site.Html, @"\s+", " "));
         Assert.DoesNotContain("KA99ZZ0000", site.Html);
     }
+
+    [Fact]
+    public void SavesARequiredUnicodeTextField()
+    {
+        var site = Part043Tests.SignedInAdmin();
+        var pid = Part074Tests.CreateProcess(site, "N570 " + DateTime.Now.Ticks % 1000000);
+        var campaign = Site.Scalar("INSERT INTO Campaign_Master (Campaign_Name, Process_Id, Status) VALUES ('N570', @p, 'True'); SELECT SCOPE_IDENTITY()", new SqlParameter("@p", pid)).ToString();
+        var id = Site.Scalar($"INSERT INTO Process_{pid}_Master (Customer_Name, Phone_No) VALUES ('Old570', '9800057002'); SELECT SCOPE_IDENTITY()").ToString();
+        Site.Query($"INSERT INTO Campaign_{pid}_Mapping (Campaign_Id, Customer_Id, Dialed) VALUES (@c, @m, 0)", new SqlParameter("@c", campaign), new SqlParameter("@m", id));
+        Site.Query("INSERT INTO CallStatus (Call_Status, Pid, User_Selectable) VALUES ('Interested', @p, 1)", new SqlParameter("@p", pid));
+        Site.Query("UPDATE Process SET No_Of_Master_Column = 2, No_Of_Log_Column = 2 WHERE Pid = @p", new SqlParameter("@p", pid));
+        Site.Query("UPDATE Process_Master SET Field_Type = 'nVarchar', Allow_Null = 0, User_Editable = 1 WHERE Pid = @p AND Field_Name = 'Customer_Name'", new SqlParameter("@p", pid));
+        site.Get($"ContactMaster.aspx?processid={pid}&CampaignId={campaign}&MasterId={id}");
+        site.PostBack(new() { ["Phone_No"] = "9800057002", ["Customer_Name"] = "Nila570", ["ddlCallStatus"] = "Interested", ["Remarks"] = "call 570", ["imgBtnSave.x"] = "1", ["imgBtnSave.y"] = "1" });
+        Assert.Contains("Record saved successfully!!", site.Html);
+        Assert.Equal("Nila570", Site.Scalar($"SELECT Customer_Name FROM Process_{pid}_Master WHERE Master_Id = {id}"));
+    }
+
+    [Fact]
+    public void OffersTheCampaignsDispositionsOnFirstLoad()
+    {
+        var site = Part043Tests.SignedInAdmin();
+        var pid = Part074Tests.CreateProcess(site, "D570 " + DateTime.Now.Ticks % 1000000);
+        var campaign = Site.Scalar("INSERT INTO Campaign_Master (Campaign_Name, Process_Id, Status) VALUES ('D570', @p, 'True'); SELECT SCOPE_IDENTITY()", new SqlParameter("@p", pid)).ToString();
+        var id = Site.Scalar($"INSERT INTO Process_{pid}_Master (Customer_Name, Phone_No) VALUES ('Disp570', '9800057003'); SELECT SCOPE_IDENTITY()").ToString();
+        Site.Query($"INSERT INTO Campaign_{pid}_Mapping (Campaign_Id, Customer_Id, Dialed) VALUES (@c, @m, 0)", new SqlParameter("@c", campaign), new SqlParameter("@m", id));
+        Site.Query("INSERT INTO CallStatus (Call_Status, Pid, User_Selectable) VALUES ('Generic570', @p, 1), ('Campaign570', @p, 1);" +
+            "INSERT INTO Campaign_Disposition_Master (Campaign_Id, Disposition) VALUES (@c, 'Campaign570')", new SqlParameter("@p", pid), new SqlParameter("@c", Convert.ToInt32(campaign)));
+        Site.Query("UPDATE Process SET No_Of_Master_Column = 2, No_Of_Log_Column = 2 WHERE Pid = @p", new SqlParameter("@p", pid));
+        site.Get($"ContactMaster.aspx?processid={pid}&CampaignId={campaign}&MasterId={id}");
+        Assert.Contains(">Campaign570</option>", site.Html);
+        Assert.DoesNotContain(">Generic570</option>", site.Html);
+    }
 }

@@ -52,7 +52,7 @@ public partial class ContactMaster : MyDataPage
                     TextBox1 = (TextBox)paraPlaceHolder.FindControl(strFieldName);
                     if (TextBox1 != null)
                     {
-                        if (strFieldType == "Varchar" || strFieldType == "EMail")
+                        if (strFieldType == "Varchar" || strFieldType == "EMail" || strFieldType.ToLower() == "nvarchar")
                         {
                             if (TextBox1.Text.Replace("'", "") == "")
                             {
