@@ -165,7 +165,7 @@ public partial class ContactMaster : MyDataPage, System.Web.SessionState.IRequir
     {
         if (FunctionClassObj.StringToInt(Master_Id.Text) == 0)
         {
-            Response.Redirect("ContactMaster.aspx?processid=" + lblProcessId.Text + "&CampaignId=" + lblCampaignId.Text + "&MasterId=" + FunctionClassObj.ExecuteScalarString("SELECT Customer_Id FROM Campaign_" + FunctionClassObj.StringToInt(lblProcessId.Text) + "_Mapping WHERE SrNo = " + Convert.ToString(Session["LastSrNo"])) + "", true);
+            Response.Redirect("ContactMaster.aspx?processid=" + lblProcessId.Text + "&CampaignId=" + lblCampaignId.Text + "&MasterId=" + FunctionClassObj.ExecuteScalarString("SELECT Customer_Id FROM Campaign_" + FunctionClassObj.StringToInt(lblProcessId.Text) + "_Mapping WHERE SrNo = " + FunctionClassObj.StringToInt(Convert.ToString(Session["LastSrNo"]))) + "", true);
         }
         else if (FunctionClassObj.StringToInt(Master_Id.Text) > 0)
         {
@@ -213,7 +213,7 @@ public partial class ContactMaster : MyDataPage, System.Web.SessionState.IRequir
 
             if (TextBox1 != null && TextBox1.Text != "")
             {
-                System.Web.UI.ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "Open", "window.open('" + TextBox1.Text + "','Hyperlink1','channelmode=yes,resizable=yes,titlebar=yes,scrollbars=yes')", true);
+                System.Web.UI.ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "Open", "window.open('" + HttpUtility.JavaScriptStringEncode(TextBox1.Text) + "','Hyperlink1','channelmode=yes,resizable=yes,titlebar=yes,scrollbars=yes')", true);
             }
         }
         catch (Exception ex)
@@ -230,7 +230,7 @@ public partial class ContactMaster : MyDataPage, System.Web.SessionState.IRequir
 
     protected void btnSendSMS_Click(object sender, EventArgs e)
     {
-        System.Web.UI.ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "Script", "window.open('../SendSMS.aspx?ProcessId=" + lblProcessId.Text + "&PhoneNo=" + Phone_No.Text + "','SendSMS','height=400,width=350,resizable=yes')", true);
+        System.Web.UI.ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "Script", "window.open('../SendSMS.aspx?ProcessId=" + lblProcessId.Text + "&PhoneNo=" + HttpUtility.JavaScriptStringEncode(Phone_No.Text) + "','SendSMS','height=400,width=350,resizable=yes')", true);
     }
 
     protected void lnkAttachements_Click(object sender, EventArgs e)
@@ -313,7 +313,7 @@ public partial class ContactMaster : MyDataPage, System.Web.SessionState.IRequir
                     fieldName = fieldName + " " + smsTemplate.Substring(LithIndex, endIndex - LithIndex);
                 }
             }
-            if (LithIndex == -1)
+            if (LithIndex == -1 || endIndex == -1)
             {
                 break;
             }
@@ -329,7 +329,7 @@ public partial class ContactMaster : MyDataPage, System.Web.SessionState.IRequir
         {
             dtMain = FunctionClassObj.GetData("SELECT Field_Name,Control_Type FROM Process_Master WHERE Pid = " + processId + " AND Field_Name = '" + variableArray[VariableCount].Replace("'", "''") + "'");
 
-            if (dtMain.Rows.Count > 0)
+            if (dtMain.Rows.Count > 0 && dtMasterRecord.Rows.Count > 0)
             {
                 blnBusy = true;
                 smsTemplate = smsTemplate.Replace("<<" + dtMain.Rows[0]["Field_Name"] + ">>", dtMasterRecord.Rows[0][dtMain.Rows[0]["Field_Name"].ToString()].ToString());
@@ -338,19 +338,19 @@ public partial class ContactMaster : MyDataPage, System.Web.SessionState.IRequir
             {
                 dtMain = FunctionClassObj.GetData("SELECT Field_Name,Control_Type FROM Process_Log WHERE Pid =" + processId + " AND Field_Name = '" + variableArray[VariableCount].Replace("'", "''") + "'");
 
-                if (dtMain.Rows.Count > 0)
+                if (dtMain.Rows.Count > 0 && dtLogRecord.Rows.Count > 0)
                 {
                     smsTemplate = smsTemplate.Replace("<<" + dtMain.Rows[0]["Field_Name"] + ">>", dtLogRecord.Rows[0][dtMain.Rows[0]["Field_Name"].ToString()].ToString());
                 }
             }
         }
 
-        for (int intCount = 0; intCount < dtMasterRecord.Columns.Count; intCount++)
+        for (int intCount = 0; intCount < dtMasterRecord.Columns.Count && dtMasterRecord.Rows.Count > 0; intCount++)
         {
             smsTemplate = smsTemplate.Replace("<<" + dtMasterRecord.Columns[intCount].ColumnName + ">>", dtMasterRecord.Rows[0][dtMasterRecord.Columns[intCount].ColumnName].ToString());
         }
 
-        for (int intCount = 0; intCount < dtLogRecord.Columns.Count; intCount++)
+        for (int intCount = 0; intCount < dtLogRecord.Columns.Count && dtLogRecord.Rows.Count > 0; intCount++)
         {
             smsTemplate = smsTemplate.Replace("<<" + dtLogRecord.Columns[intCount].ColumnName + ">>", dtLogRecord.Rows[0][dtLogRecord.Columns[intCount].ColumnName].ToString());
         }
@@ -395,7 +395,7 @@ public partial class ContactMaster : MyDataPage, System.Web.SessionState.IRequir
         {
             dtMain = FunctionClassObj.GetData("SELECT Field_Name,Control_Type FROM Process_Master WHERE Pid = " + processId + " AND Field_Name = '" + variableArray[VariableCount].Replace("'", "''") + "'");
 
-            if (dtMain.Rows.Count > 0)
+            if (dtMain.Rows.Count > 0 && dtMasterRecord.Rows.Count > 0)
             {
                 blnBusy = true;
                 emailTemplate = emailTemplate.Replace("##" + dtMain.Rows[0]["Field_Name"] + "##", dtMasterRecord.Rows[0][dtMain.Rows[0]["Field_Name"].ToString()].ToString());
@@ -404,19 +404,19 @@ public partial class ContactMaster : MyDataPage, System.Web.SessionState.IRequir
             {
                 dtMain = FunctionClassObj.GetData("SELECT Field_Name,Control_Type FROM Process_Log WHERE Pid =" + processId + " AND Field_Name = '" + variableArray[VariableCount].Replace("'", "''") + "'");
 
-                if (dtMain.Rows.Count > 0)
+                if (dtMain.Rows.Count > 0 && dtLogRecord.Rows.Count > 0)
                 {
                     emailTemplate = emailTemplate.Replace("##" + dtMain.Rows[0]["Field_Name"] + "##", dtLogRecord.Rows[0][dtMain.Rows[0]["Field_Name"].ToString()].ToString());
                 }
             }
         }
 
-        for (int intCount = 0; intCount < dtMasterRecord.Columns.Count; intCount++)
+        for (int intCount = 0; intCount < dtMasterRecord.Columns.Count && dtMasterRecord.Rows.Count > 0; intCount++)
         {
             emailTemplate = emailTemplate.Replace("##" + dtMasterRecord.Columns[intCount].ColumnName + "##", dtMasterRecord.Rows[0][dtMasterRecord.Columns[intCount].ColumnName].ToString());
         }
 
-        for (int intCount = 0; intCount < dtLogRecord.Columns.Count; intCount++)
+        for (int intCount = 0; intCount < dtLogRecord.Columns.Count && dtLogRecord.Rows.Count > 0; intCount++)
         {
             emailTemplate = emailTemplate.Replace("##" + dtLogRecord.Columns[intCount].ColumnName + "##", dtLogRecord.Rows[0][dtLogRecord.Columns[intCount].ColumnName].ToString());
         }
