@@ -170,6 +170,7 @@ public partial class ContactMaster : MyDataPage, IRequiresSessionState
                 }
             }
 
+            lblCampaignId.Text = Request.QueryString["CampaignId"] != null ? FunctionClassObj.StringToInt(Request.QueryString["CampaignId"].ToString()).ToString() : "0";
             if (FunctionClassObj.StringToInt(lblProcessId.Text) > 0)
             {
                 ddlProcess.SelectedValue = lblProcessId.Text;
