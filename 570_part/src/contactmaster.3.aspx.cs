@@ -32,7 +32,7 @@ public partial class ContactMaster : MyDataPage
                         TextBox TextBoxTemp = (TextBox)Page.FindControl(strOtherField);
                         if (TextBoxTemp != null && strValue.ToLower().Trim().Replace("'", "") == TextBoxTemp.Text.ToLower().Trim().Replace("'", ""))
                         {
-                            dtTemp.Merge(FunctionClassObj.FilterRecords(dataTable, "Other_Field_Value='" + strValue + "'"));
+                            dtTemp.ImportRow(dataTable.Rows[i]);
                         }
                     }
                     else //For Combo Box
@@ -40,20 +40,20 @@ public partial class ContactMaster : MyDataPage
                         DropDownList DropDownListTemp = (DropDownList)Page.FindControl(strOtherField);
                         if (DropDownListTemp != null && strValue.ToLower().Trim().Replace("'", "") == DropDownListTemp.SelectedItem.Text.ToLower().Trim().Replace("'", ""))
                         {
-                            dtTemp.Merge(FunctionClassObj.FilterRecords(dataTable, "Other_Field_Value='" + strValue + "'"));
+                            dtTemp.ImportRow(dataTable.Rows[i]);
                         }
                     }
-                }
-
-                if (dataTable.Rows.Count == i + 1) //Add blank records at the end
-                {
-                    dtTemp.Merge(FunctionClassObj.FilterRecords(dataTable, "Other_Field_Value='' OR Other_Field_Value IS NULL"));
                 }
 
             }
             catch (Exception)
             {
 
+            }
+
+            if (dataTable.Rows.Count == i + 1) //Add blank records at the end
+            {
+                dtTemp.Merge(FunctionClassObj.FilterRecords(dataTable, "Other_Field_Value='' OR Other_Field_Value IS NULL"));
             }
         }
 
@@ -128,16 +128,18 @@ public partial class ContactMaster : MyDataPage
     #region "SendEmail"
     public void SendEmail()
     {
-        dtTemp = FunctionClassObj.GetData("SELECT Account_Id,Email_Template.Email_Content,Email_Template.Email_Subject,Email_Disposition.Other_Email,Email_Disposition.Send_To_Client,Email_Disposition.Default_Email_Field,Email_Disposition.Send_To_Branch,Other_Field,Other_Field_Value FROM Email_Template JOIN Email_Disposition ON Email_Disposition.Email_Template_ID = Email_Template.Email_Template_ID WHERE Can_Admin_Send_Email = 1 AND Call_Status = '" + ddlCallStatus.SelectedItem.Text.Replace("'", "''") + "' AND Pid = " + lblProcessId.Text + "");
+        DataTable dataTable = FunctionClassObj.GetData("SELECT Account_Id,Email_Template.Email_Content,Email_Template.Email_Subject,Email_Disposition.Other_Email,Email_Disposition.Send_To_Client,Email_Disposition.Default_Email_Field,Email_Disposition.Send_To_Branch,Other_Field,Other_Field_Value FROM Email_Template JOIN Email_Disposition ON Email_Disposition.Email_Template_ID = Email_Template.Email_Template_ID WHERE Can_Admin_Send_Email = 1 AND Call_Status = '" + ddlCallStatus.SelectedItem.Text.Replace("'", "''") + "' AND Pid = " + lblProcessId.Text + "");
 
-        for (int i = 0; i < dtTemp.Rows.Count; i++)
+        dtTemp = dataTable.Clone();
+
+        for (int i = 0; i < dataTable.Rows.Count; i++)
         {
             try
             {
-                string strOtherField = dtTemp.Rows[i]["Other_Field"].ToString();
+                string strOtherField = dataTable.Rows[i]["Other_Field"].ToString();
                 if (!string.IsNullOrEmpty(strOtherField))
                 {
-                    string strValue = dtTemp.Rows[i]["Other_Field_Value"].ToString();
+                    string strValue = dataTable.Rows[i]["Other_Field_Value"].ToString();
                     string name = Page.FindControl(strOtherField).GetType().ToString();
 
                     if (name == "System.Web.UI.WebControls.TextBox")
@@ -145,11 +147,7 @@ public partial class ContactMaster : MyDataPage
                         TextBox TextBoxTemp = (TextBox)Page.FindControl(strOtherField);
                         if (TextBoxTemp != null && strValue.ToLower().Trim().Replace("'", "") == TextBoxTemp.Text.ToLower().Trim().Replace("'", ""))
                         {
-                            dtTemp = FunctionClassObj.FilterRecords(dtTemp, "Other_Field_Value='" + strValue + "'");
-                        }
-                        else
-                        {
-                            dtTemp = FunctionClassObj.FilterRecords(dtTemp, "Other_Field_Value='' OR Other_Field_Value IS NULL");
+                            dtTemp.ImportRow(dataTable.Rows[i]);
                         }
                     }
                     else //For Combo Box
@@ -157,13 +155,13 @@ public partial class ContactMaster : MyDataPage
                         DropDownList DropDownListTemp = (DropDownList)Page.FindControl(strOtherField);
                         if (DropDownListTemp != null && strValue.ToLower().Trim().Replace("'", "") == DropDownListTemp.SelectedItem.Text.ToLower().Trim().Replace("'", ""))
                         {
-                            dtTemp = FunctionClassObj.FilterRecords(dtTemp, "Other_Field_Value='" + strValue + "'");
-                        }
-                        else
-                        {
-                            dtTemp = FunctionClassObj.FilterRecords(dtTemp, "Other_Field_Value='' OR Other_Field_Value IS NULL");
+                            dtTemp.ImportRow(dataTable.Rows[i]);
                         }
                     }
+                }
+                else
+                {
+                    dtTemp.ImportRow(dataTable.Rows[i]);
                 }
 
             }
@@ -415,6 +413,10 @@ public partial class ContactMaster : MyDataPage
                     if (FunctionClassObj.StringToBool(strData) == "1")
                     {
                         CheckBox1.Checked = true;
+                    }
+                    else
+                    {
+                        CheckBox1.Checked = false;
                     }
                 }
             }
