@@ -52,7 +52,7 @@ public partial class ContactMaster : MyDataPage
                     s = s + " " + param.Substring(startcount, lastcount - startcount);
                 }
             }
-            if (startcount == -1)
+            if (startcount == -1 || lastcount == -1)
             {
                 break;
             }
@@ -94,7 +94,7 @@ public partial class ContactMaster : MyDataPage
                 {
                     this.ListBox1 = (ListBox)(this.PlaceHolder_Master.FindControl(dtMain.Rows[0]["Field_Name"].ToString()));
                     if (this.ListBox1 != null)
-                        param = param.Replace("@" + dtMain.Rows[0]["Field_Name"].ToString() + "@", ListBox1.SelectedItem.Text);
+                        param = param.Replace("@" + dtMain.Rows[0]["Field_Name"].ToString() + "@", ListBox1.SelectedItem != null ? ListBox1.SelectedItem.Text : "");
                     else
                         param = param.Replace("@" + dtMain.Rows[0]["Field_Name"].ToString() + "@", "");
                 }
@@ -140,7 +140,7 @@ public partial class ContactMaster : MyDataPage
                     {
                         this.ListBox1 = (ListBox)(this.PlaceHolder_Log.FindControl(dtMain.Rows[0]["Field_Name"].ToString()));
                         if (this.ListBox1 != null)
-                            param = param.Replace("@" + dtMain.Rows[0]["Field_Name"].ToString() + "@", ListBox1.SelectedItem.Text);
+                            param = param.Replace("@" + dtMain.Rows[0]["Field_Name"].ToString() + "@", ListBox1.SelectedItem != null ? ListBox1.SelectedItem.Text : "");
                         else
                             param = param.Replace("@" + dtMain.Rows[0]["Field_Name"].ToString() + "@", "");
                     }
@@ -155,7 +155,7 @@ public partial class ContactMaster : MyDataPage
                 }
             }
         }
-        ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "Script123", "window.open('" + param + "','ScriptCustomUrl','height=400,width=500,resizable=yes')", true);
+        ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "Script123", "window.open('" + HttpUtility.JavaScriptStringEncode(param) + "','ScriptCustomUrl','height=400,width=500,resizable=yes')", true);
     }
 
     //Sub Disposition
@@ -531,6 +531,12 @@ public partial class ContactMaster : MyDataPage
             return;
         }
 
+        if (Master_Id.Text.Trim() == "")
+        {
+            base.DisplayMessage("Please save master record first");
+            return;
+        }
+
 
         //--------master sub---------
         DataTable dtMasterSub = FunctionClassObj.GetData("SELECT * FROM Process_MASTER_SUB WHERE PID=" + lblProcessId.Text);
@@ -562,7 +568,7 @@ public partial class ContactMaster : MyDataPage
                         strMasterSubValue = strMasterSubValue + TextBox1.Text.Replace("'", "");
                     else
                         strMasterSubValue = strMasterSubValue + "NULL";
-                    strMasterSubUpdate = strMasterSubUpdate + ",[" + fieldNm + "]='" + TextBox1.Text.Replace("'", "") + "'";
+                    strMasterSubUpdate = strMasterSubUpdate + ",[" + fieldNm + "]=" + ((fieldType == "Decimal" && !FunctionClassObj.IsDecimal(TextBox1.Text.Replace("'", ""))) ? "NULL" : "'" + TextBox1.Text.Replace("'", "") + "'");
 
                     this.TextBox1.Text = "";
 
