@@ -378,7 +378,7 @@ public class _CallWaiting : MyDataPage, System.Web.SessionState.IRequiresSession
                                     {
                                         if (!string.IsNullOrEmpty(dtDidUrlConfig.Rows[0]["DID_Customize_URL"].ToString()))
                                         {
-                                            Response.Redirect(dtDidUrlConfig.Rows[0]["DID_Customize_URL"].ToString().Replace("##Agent_Name##", Session["Agent_Name"].ToString()).Replace("##Phone_No##", txtCaller_Id.Text.Trim()));
+                                            Response.Redirect(dtDidUrlConfig.Rows[0]["DID_Customize_URL"].ToString().Replace("##Agent_Name##", Session["Agent_Name"].ToString()).Replace("##Phone_No##", Caller_Id));
                                         }
                                     }
                                 }
@@ -442,7 +442,7 @@ public class _CallWaiting : MyDataPage, System.Web.SessionState.IRequiresSession
                                         {
                                             if (!string.IsNullOrEmpty(dtDidUrlConfig.Rows[0]["DID_Customize_URL"].ToString()))
                                             {
-                                                Response.Redirect(dtDidUrlConfig.Rows[0]["DID_Customize_URL"].ToString().Replace("##Agent_Name##", Session["Agent_Name"].ToString()).Replace("##Phone_No##", txtCaller_Id.Text.Trim()));
+                                                Response.Redirect(dtDidUrlConfig.Rows[0]["DID_Customize_URL"].ToString().Replace("##Agent_Name##", Session["Agent_Name"].ToString()).Replace("##Phone_No##", Caller_Id));
                                             }
                                         }
                                     }
@@ -607,7 +607,7 @@ public class _CallWaiting : MyDataPage, System.Web.SessionState.IRequiresSession
             {
                 if (FunctionClassObj.StringToInt(dtTemp.Rows[0]["SrNo"].ToString()) == 0)
                 {
-                    if (FunctionClassObj.ExecuteScalar("SELECT COUNT(Master_Id) FROM Process_" + Session["pid"].ToString() + "_Master WHERE Phone_No = '" + StringToPhoneNo(txtCaller_Id.Text) + "'") > 1)
+                    if (FunctionClassObj.ExecuteScalar("SELECT COUNT(Master_Id) FROM Process_" + Session["pid"].ToString() + "_Master WHERE Phone_No = '" + StringToPhoneNo(lblCaller_Id.Text) + "'") > 1)
                     {
 
                         if (!string.IsNullOrEmpty(hosturl) && isOpenCustomizeURLOnly("0"))
@@ -616,7 +616,7 @@ public class _CallWaiting : MyDataPage, System.Web.SessionState.IRequiresSession
                         }
                         else
                         {
-                            Response.Redirect("CallTransferIntermediate.aspx?callmode=incomingcall&Caller_Id=" + FunctionClassObj.EncryptString(StringToPhoneNo(txtCaller_Id.Text.Trim())));
+                            Response.Redirect("CallTransferIntermediate.aspx?callmode=incomingcall&Caller_Id=" + FunctionClassObj.EncryptString(StringToPhoneNo(lblCaller_Id.Text.Trim())));
                         }
                     }
                     else
@@ -628,7 +628,7 @@ public class _CallWaiting : MyDataPage, System.Web.SessionState.IRequiresSession
                         else if (!string.IsNullOrEmpty(hosturl) && !isOpenCustomizeURLOnly("0"))
                         {
                             Page.ClientScript.RegisterStartupScript(GetType(), "StartScript", "<script>fn_OpenPopUp('" + (hosturl.Replace("##Agent_Name##", Session["Agent_Name"].ToString()).Replace("##PhoneNo##", FunctionClassObj.EncryptString(StringToPhoneNo(lblCaller_Id.Text.Trim())))) + "&callmode=incomingcall&Campaign_Id=" + getCampaignId(ACD_Code.Text) + "&SrNo=" + FunctionClassObj.StringToInt(dtTemp.Rows[0]["SrNo"].ToString()) + "&MasterId=" + Master_Id.Text + "','CustomURL')</script>");
-                            Response.Redirect("CallTransfer.aspx?pageName=CallWaiting8&callmode=incomingcall&Caller_Id=" + FunctionClassObj.EncryptString(StringToPhoneNo(lblCaller_Id.Text)) + "&Campaign_Id=" + getCampaignId(ACD_Code.Text, Session["pid"].ToString()) + "&SrNo=" + FunctionClassObj.StringToInt(dtTemp.Rows[0]["SrNo"].ToString()) + "&MasterId=" + Master_Id.Text);
+                            Session["callmodeurl"] = "CallTransfer.aspx?pageName=CallWaiting8&callmode=incomingcall&Caller_Id=" + FunctionClassObj.EncryptString(StringToPhoneNo(lblCaller_Id.Text)) + "&Campaign_Id=" + getCampaignId(ACD_Code.Text, Session["pid"].ToString()) + "&SrNo=" + FunctionClassObj.StringToInt(dtTemp.Rows[0]["SrNo"].ToString()) + "&MasterId=" + Master_Id.Text;
                         }
                         else
                         {
@@ -645,7 +645,7 @@ public class _CallWaiting : MyDataPage, System.Web.SessionState.IRequiresSession
                     else if (!string.IsNullOrEmpty(hosturl) && !isOpenCustomizeURLOnly("0"))
                     {
                         Page.ClientScript.RegisterStartupScript(GetType(), "StartScript", "<script>fn_OpenPopUp('" + (hosturl.Replace("##Agent_Name##", Session["Agent_Name"].ToString()).Replace("##PhoneNo##", FunctionClassObj.EncryptString(StringToPhoneNo(lblCaller_Id.Text.Trim())))) + "&callmode=incomingcall&Campaign_Id=" + getCampaignId(ACD_Code.Text) + "&SrNo=" + FunctionClassObj.StringToInt(dtTemp.Rows[0]["SrNo"].ToString()) + "&MasterId=" + Master_Id.Text + "','CustomURL')</script>");
-                        Response.Redirect("CallTransfer.aspx?pageName=CallWaiting8&callmode=incomingcall&Caller_Id=" + FunctionClassObj.EncryptString(StringToPhoneNo(lblCaller_Id.Text)) + "&Campaign_Id=" + getCampaignId(ACD_Code.Text, Session["pid"].ToString()) + "&SrNo=" + FunctionClassObj.StringToInt(dtTemp.Rows[0]["SrNo"].ToString()) + "&MasterId=" + Master_Id.Text);
+                        Session["callmodeurl"] = "CallTransfer.aspx?pageName=CallWaiting8&callmode=incomingcall&Caller_Id=" + FunctionClassObj.EncryptString(StringToPhoneNo(lblCaller_Id.Text)) + "&Campaign_Id=" + getCampaignId(ACD_Code.Text, Session["pid"].ToString()) + "&SrNo=" + FunctionClassObj.StringToInt(dtTemp.Rows[0]["SrNo"].ToString()) + "&MasterId=" + Master_Id.Text;
                     }
                     else
                     {
@@ -775,6 +775,10 @@ public class _CallWaiting : MyDataPage, System.Web.SessionState.IRequiresSession
         {
             ShowError.Visible = true;
             ErrorMessage.Text += ex.Message;
+        }
+        finally
+        {
+            Timer1.Enabled = true;
         }
     }
     protected void gvCallBack_RowDeleting(object sender, GridViewDeleteEventArgs e)
@@ -933,6 +937,8 @@ public class _CallWaiting : MyDataPage, System.Web.SessionState.IRequiresSession
         else
         {
             lblCallbackErrorMessage.Text = "DNC Phone no(s) can not be dialed!!";
+            FunctionClassObj.ExecuteCommand("UPDATE Campaign_" + System.Convert.ToString(Session["Pid"]) + "_Mapping SET Callbackdial_on_Hold=0 WHERE SrNo=" + FunctionClassObj.StringToInt(lblCallbackSrNo.Text));
+            ViewState["CallbackdialHold"] = null;
         }
     }
     protected void btnSearch_Click(object sender, EventArgs e)
@@ -968,6 +974,9 @@ public class _CallWaiting : MyDataPage, System.Web.SessionState.IRequiresSession
     protected void gvSearchResult_SelectedIndexChanging(object sender, GridViewSelectEventArgs e)
     {
         string MasterId = gvSearchResult.Rows[e.NewSelectedIndex].Cells[1].Text.ToString();
-        txtCaller_Id.Text = FunctionClassObj.ExecuteScalarString("SELECT Phone_No FROM Process_" + Convert.ToString(Session["Pid"]) + "_Master Where Master_Id=" + FunctionClassObj.StringToInt(MasterId));
+        if (System.Convert.ToBoolean(FunctionClassObj.ExecuteScalar("SELECT ISNULL(Hide_Phone_No,0) FROM Process WHERE Pid = " + Session["Pid"].ToString())))
+            txtCaller_Id.Text = FunctionClassObj.StringToInt(MasterId).ToString();
+        else
+            txtCaller_Id.Text = FunctionClassObj.ExecuteScalarString("SELECT Phone_No FROM Process_" + Convert.ToString(Session["Pid"]) + "_Master Where Master_Id=" + FunctionClassObj.StringToInt(MasterId));
     }
 }
