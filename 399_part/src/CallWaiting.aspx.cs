@@ -1314,6 +1314,8 @@ public partial class _CallWaiting : MyDataPage, System.Web.SessionState.IRequire
         else
         {
             lblCallbackErrorMessage.Text = "DNC Phone no(s) can not be dialed!!";
+            FunctionClassObj.ExecuteCommand("UPDATE Campaign_" + Convert.ToString(Session["Pid"]) + "_Mapping SET Callbackdial_on_Hold=0 WHERE SrNo=" + FunctionClassObj.StringToInt(lblCallbackSrNo.Text));
+            ViewState["CallbackdialHold"] = null;
         }
 
     }
@@ -1354,7 +1356,10 @@ public partial class _CallWaiting : MyDataPage, System.Web.SessionState.IRequire
     protected void gvSearchResult_SelectedIndexChanging(object sender, GridViewSelectEventArgs e)
     {
         string Master_Id = gvSearchResult.Rows[e.NewSelectedIndex].Cells[1].Text.ToString();
-        txtCaller_Id.Text = FunctionClassObj.ExecuteScalarString("SELECT Phone_No FROM Process_" + Convert.ToString(Session["Pid"]) + "_Master WITH(NOLOCK) Where Master_Id=" + FunctionClassObj.StringToInt(Master_Id));
+        if (Convert.ToBoolean(Show_Caller_Id.Text))
+            txtCaller_Id.Text = FunctionClassObj.StringToInt(Master_Id).ToString();
+        else
+            txtCaller_Id.Text = FunctionClassObj.ExecuteScalarString("SELECT Phone_No FROM Process_" + Convert.ToString(Session["Pid"]) + "_Master WITH(NOLOCK) Where Master_Id=" + FunctionClassObj.StringToInt(Master_Id));
     }
 
     protected void ImgBtnSearch_Click(object sender, EventArgs e)
