@@ -475,7 +475,7 @@ public partial class ContactMaster : MyDataPage
                 FILEID = FunctionClassObj.StringToInt(File_NameDropDown.SelectedValue).ToString();
             if (string.IsNullOrEmpty(Master_Id.Text) || Master_Id.Text == "0")
             {
-                Master_Id.Text = FunctionClassObj.ExecuteScalarString("SELECT Master_Id FROM Process_" + lblProcessId.Text + "_Master WHERE Phone_No = '" + EscapeSql(Phone_No.Text) + "'");
+                Master_Id.Text = FunctionClassObj.ExecuteScalarString("SELECT TOP 1 Master_Id FROM Process_" + lblProcessId.Text + "_Master WHERE Phone_No = '" + EscapeSql(Phone_No.Text) + "' ORDER BY Master_Id DESC");
                 FunctionClassObj.ExecuteCommand("INSERT INTO Campaign_" + lblProcessId.Text + "_Mapping (Campaign_Id,Customer_Id,Dialed,File_Id) VALUES('" + EscapeSql(ddlCampaign.SelectedValue) + "','" + EscapeSql(Master_Id.Text) + "',0," + FILEID + ")");
             }
             else
@@ -492,7 +492,7 @@ public partial class ContactMaster : MyDataPage
                 {
                     Call_Again_PhoneNo.Text = Phone_No.Text.Trim();
                 }
-                FunctionClassObj.ExecuteCommand("UPDATE Campaign_" + lblProcessId.Text + "_Mapping SET Dialed = 'False',Call_Again_Time = '" + EscapeSql(FunctionClassObj.ConvertMdy(txtCallBackDate.Text.Trim()) + " " + callbacktimeHr.SelectedValue + ":" + callbacktimeMm.SelectedValue) + "',Last_Call_Time = '" + DateTime.Now + "',Disposition = '" + EscapeSql(ddlCallStatus.SelectedValue) + "',Call_Again_PhoneNo = '" + EscapeSql(Call_Again_PhoneNo.Text) + "' WHERE Customer_Id = '" + EscapeSql(Master_Id.Text) + "' AND Campaign_Id = '" + EscapeSql(ddlCampaign.Text) + "'");
+                FunctionClassObj.ExecuteCommand("UPDATE Campaign_" + lblProcessId.Text + "_Mapping SET Dialed = 'False',Call_Again_Time = '" + EscapeSql(FunctionClassObj.ConvertMdy(txtCallBackDate.Text.Trim()) + " " + callbacktimeHr.SelectedValue + ":" + callbacktimeMm.SelectedValue) + "',Last_Call_Time = GETDATE(),Disposition = '" + EscapeSql(ddlCallStatus.SelectedValue) + "',Call_Again_PhoneNo = '" + EscapeSql(Call_Again_PhoneNo.Text) + "' WHERE Customer_Id = '" + EscapeSql(Master_Id.Text) + "' AND Campaign_Id = '" + EscapeSql(ddlCampaign.Text) + "'");
             }
             else
             {
