@@ -69,4 +69,16 @@ public class Part571Tests
         Assert.Empty(service.Requests);
         Assert.DoesNotContain("id=\"lnkDownloadZip\"", site.Html);
     }
+
+    [Fact]
+    public void ExportIsHiddenFromAUserWithoutExportRights()
+    {
+        var site = Part043Tests.SignedInAdmin();
+        var pid = SearchedCallLog(site, ("e571.wav", "c571e"));
+        Site.Query("UPDATE Process_Rights SET Export_Data = 0 WHERE User_Id = 1 AND Process_Id = @p", new SqlParameter("@p", pid));
+        using var service = new Outside("{\"data\":[],\"message\":\"queued\"}");
+        site.Get($"cp/PreviewConfReport.aspx?PID={pid}&recordPerPageQ=0");
+        Assert.Contains("<td>e571.wav</td>", site.Html);
+        Assert.DoesNotContain("id=\"btnExport\"", site.Html);
+    }
 }

@@ -117,6 +117,8 @@ public partial class cp_PreviewConfReport : System.Web.UI.Page
                         if (Session["UserID"] != null)
                         {
                             DataTable dtRights = FunciotnClassObj.GetData("select export_data from Process_Rights where user_id = '" + Session["UserID"].ToString().Replace("'", "''") + "' and Process_Id='" + lblPid.Text + "'");
+                            if (dtRights.Rows.Count == 0 || !FunciotnClassObj.StringToBoolean(dtRights.Rows[0]["export_data"].ToString()))
+                                btnExport.Visible = false;
                         }
                     }
                     Session["dtSearch"] = dtSearch;
@@ -501,7 +503,7 @@ public partial class cp_PreviewConfReport : System.Web.UI.Page
                             {
                                 for (int j = 0; DeserilizeJson1.data.Length > j; j++)
                                 {
-                                    if (DeserilizeJson1.data[j].Contains(dt.Rows[i]["rec_file_name"].ToString()) && dt.Rows[i]["rec_file_name"].ToString() != "")
+                                    if (DeserilizeJson1.data[j].Contains(dt.Rows[i][dt.Columns.Contains("rec_file_name") ? "rec_file_name" : "file_name"].ToString()) && dt.Rows[i][dt.Columns.Contains("rec_file_name") ? "rec_file_name" : "file_name"].ToString() != "")
                                     {
                                         dt.Rows[i]["WaveFileAddress"] = DeserilizeJson1.data[j];
                                     }

@@ -15,4 +15,5 @@ public partial class cp_PreviewConfReport
     protected global::AjaxControlToolkit.ModalPopupExtender ModalPopupExtender2;
     protected global::System.Web.UI.WebControls.TextBox txtFileName;
     protected global::System.Web.UI.WebControls.DropDownList ddlExportTo;
+    protected global::System.Web.UI.WebControls.Button btnExport;
 }
