@@ -136,13 +136,16 @@ public partial class ACDStatus : System.Web.UI.Page
                 string sqlQuery2Value = Convert.ToString(ViewState["sqlQuery2"]) + " AND ACD_Code IN('" + ACDCode + "') group by ACD_Code";
                 sqlQuery2Value = sqlQuery2Value + " UNION ALL " + sqlQuery2Value.Replace("webcrm", "webcrm_new") + " order by ACD_Code";
                 DataTable dtTemp6 = FunctionClassObj.GetData(sqlQuery2Value);
-                if (dtTemp.Rows.Count == dtTemp6.Rows.Count)
+                if (dtTemp6.Rows.Count > 0)
                 {
-                    for (int i = 0; i < dtTemp.Rows.Count; i++)
+                    for (int i = 0; i < dtTemp6.Rows.Count; i++)
                     {
                         if (FunctionClassObj.StringToInt(dtTemp6.Rows[i]["ConnectPer"].ToString()) > 0)
                         {
-                            dtTemp6.Rows[i]["ChannelReq"] = (FunctionClassObj.StringToInt(dtTemp.Rows[i]["Agents"].ToString()) - FunctionClassObj.StringToInt(dtTemp.Rows[i]["Wrapup"].ToString())) * 100 / FunctionClassObj.StringToInt(dtTemp6.Rows[i]["ConnectPer"].ToString());
+                            string acd = dtTemp6.Rows[i]["ACD_Code"].ToString().Trim();
+                            int freeAgents = dtTemp.AsEnumerable().Where(r => string.Equals(r["ACDCode"].ToString().Trim(), acd, StringComparison.OrdinalIgnoreCase))
+                                .Sum(r => FunctionClassObj.StringToInt(r["Agents"].ToString()) - FunctionClassObj.StringToInt(r["Wrapup"].ToString()));
+                            dtTemp6.Rows[i]["ChannelReq"] = freeAgents * 100 / FunctionClassObj.StringToInt(dtTemp6.Rows[i]["ConnectPer"].ToString());
                         }
                     }
                 }
