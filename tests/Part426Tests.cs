@@ -37,4 +37,26 @@ public class Part426Tests
         Assert.Contains("Record Already Exist", site.Html);
         Assert.Equal(1, Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM VW_DocumentationSec WHERE Master_Id = " + master)));
     }
+
+    [Fact]
+    public void AskForTheMasterIdWhenThePageHasNone()
+    {
+        Site.Query(@"IF NOT EXISTS (SELECT 1 FROM VW_Document_Master WHERE Document_Type = 'Marriage Record')
+            BEGIN
+            INSERT INTO VW_Registration_Master (Registration_Type, Color) VALUES ('Nationality', 'EEEEEE')
+            INSERT INTO VW_Register_Master (Register_Type) VALUES ('Parish')
+            INSERT INTO VW_Individual_Master (Individual_Type) VALUES ('Mother')
+            INSERT INTO VW_Document_Master (Document_Type) VALUES ('Marriage Record')
+            END");
+        string Id(string table, string type) => Site.Scalar($"SELECT MIN({table}_Id) FROM VW_{table}_Master WHERE {table}_Type = '{type}'").ToString();
+        var site = new Site();
+        site.Get("ZensaVik/DocumentationSec.aspx");
+        site.PostBack(new()
+        {
+            ["Registration_Id"] = Id("Registration", "Nationality"), ["Register_Id"] = Id("Register", "Parish"),
+            ["Document_Id"] = Id("Document", "Marriage Record"), ["Individual_Id"] = Id("Individual", "Mother"),
+            ["Name"] = "Ines", ["Place"] = "Porto", ["btnUpdate"] = "Update"
+        });
+        Assert.Contains("Master Id Required !!", site.Html);
+    }
 }

@@ -671,7 +671,7 @@ namespace ASP {
         }
         
         protected void btnUpdate_Click(object sender, global::System.EventArgs e) {
-            string existsSql = "SELECT 1 FROM VW_Documentation WHERE Master_Id=" + FunciotnClassObj.StringToInt(Request.QueryString["Master_Id"].ToString())
+            string existsSql = "SELECT 1 FROM VW_Documentation WHERE Master_Id=" + FunciotnClassObj.StringToInt(global::System.Convert.ToString(Request.QueryString["Master_Id"]))
                 + " AND Document_Id=" + Document_Id.SelectedValue
                 + " AND Individual_Id=" + Individual_Id.SelectedValue;
             if (FunciotnClassObj.ExecuteScalar(existsSql) > 0 && FunciotnClassObj.StringToInt(lblUniqueId.Text) <= 0) {
@@ -679,7 +679,7 @@ namespace ASP {
                 GetData();
                 return;
             }
-            if (FunciotnClassObj.StringToInt(Request.QueryString["Master_Id"].ToString()) <= 0) {
+            if (FunciotnClassObj.StringToInt(global::System.Convert.ToString(Request.QueryString["Master_Id"])) <= 0) {
                 lblMsg.Text = "Master Id Required !!";
                 return;
             }

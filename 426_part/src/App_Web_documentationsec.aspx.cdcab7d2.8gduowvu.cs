@@ -159,12 +159,12 @@ public class ZensaVik_DocumentationSec : System.Web.UI.Page
     }
     protected void btnUpdate_Click(object sender, EventArgs e)
     {
-        if (FunciotnClassObj.ExecuteScalar("SELECT 1 FROM VW_DocumentationSec WHERE Master_Id=" + FunciotnClassObj.StringToInt(Request.QueryString["Master_Id"].ToString()) + " AND Document_Id=" + Document_Id.SelectedValue + " AND Individual_Id=" + Individual_Id.SelectedValue) > 0 && FunciotnClassObj.StringToInt(lblUniqueId.Text) <= 0)
+        if (FunciotnClassObj.ExecuteScalar("SELECT 1 FROM VW_DocumentationSec WHERE Master_Id=" + FunciotnClassObj.StringToInt(Convert.ToString(Request.QueryString["Master_Id"])) + " AND Document_Id=" + Document_Id.SelectedValue + " AND Individual_Id=" + Individual_Id.SelectedValue) > 0 && FunciotnClassObj.StringToInt(lblUniqueId.Text) <= 0)
         {
             lblMsg.Text = "Record Already Exist for This Document  and Document Of !!";
             GetData();
         }
-        else if (FunciotnClassObj.StringToInt(Request.QueryString["Master_Id"].ToString()) > 0)
+        else if (FunciotnClassObj.StringToInt(Convert.ToString(Request.QueryString["Master_Id"])) > 0)
         {
             string FileName = "";
             if (FileUpload1.HasFile)
@@ -175,7 +175,7 @@ public class ZensaVik_DocumentationSec : System.Web.UI.Page
                     GetData();
                     return;
                 }
-                FileName = Register_Id.SelectedValue + "_" + Document_Id.SelectedValue + "_" + FunciotnClassObj.StringToInt(Request.QueryString["Master_Id"].ToString()) + Path.GetExtension(FileUpload1.PostedFile.FileName);
+                FileName = Register_Id.SelectedValue + "_" + Document_Id.SelectedValue + "_" + Individual_Id.SelectedValue + "_" + FunciotnClassObj.StringToInt(Request.QueryString["Master_Id"].ToString()) + Path.GetExtension(FileUpload1.PostedFile.FileName);
                 FileUpload1.SaveAs(Server.MapPath(@"VWDocumentSec\" + FileName));
             }
             if (FunciotnClassObj.StringToInt(lblUniqueId.Text) > 0)
