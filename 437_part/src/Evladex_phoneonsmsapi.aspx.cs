@@ -44,7 +44,7 @@ public partial class Evladex_phoneonsmsapi : System.Web.UI.Page
 
            else if (Request.QueryString["SMS"] == "5")
             {
-                string_09 = "<paraID>1</paraID>\r\n                          <paraValue>" + Request.QueryString["CDate"] + "</paraValue>";
+                string_09 = "<paraID>1</paraID>\r\n                          <paraValue>" + HttpUtility.HtmlEncode(Request.QueryString["CDate"]) + "</paraValue>";
 
 
                 vtemplate_id = "";
@@ -63,7 +63,7 @@ public partial class Evladex_phoneonsmsapi : System.Web.UI.Page
                 vreqxml_09 = "<Root>\r\n                        <User>\r\n                            <UserID>" + UserName +
                             "</UserID>\r\n                            <password>" + APIPwd +
                             "</password>\r\n                        </User>\r\n                        <Job>\r\n                            <JDF1></JDF1>\r\n                            <JDF2></JDF2>\r\n                            <NDNCScrub>Y</NDNCScrub>\r\n                            <IgnoreDuplicates></IgnoreDuplicates>\r\n                            <Message>" + HttpUtility.UrlEncode(Request.QueryString["SMS"]) +
-                            "</Message>\r\n                            <StartTime></StartTime>\r\n                       <SMS>\r\n                            <PhoneNo>" + Request.QueryString["PhoneNo"] +
+                            "</Message>\r\n                            <StartTime></StartTime>\r\n                       <SMS>\r\n                            <PhoneNo>" + HttpUtility.HtmlEncode(Request.QueryString["PhoneNo"]) +
                             "</PhoneNo>\r\n                            <UDF1></UDF1>\r\n                            <UDF2></UDF2>\r\n                            <params>\r\n                            " + string_09 +
                             "\r\n                            </params>\r\n                       </SMS>\r\n                       </Job></Root>";
             }
@@ -81,7 +81,7 @@ public partial class Evladex_phoneonsmsapi : System.Web.UI.Page
                                 "</DLT_Template_ID>\r\n                            <SenderID>" + sendername +
                                 "</SenderID>\r\n                            <HeaderID>" + headerid +
                                 "</HeaderID>\r\n                            <SmsCategory>" + smscategory +
-                                "</SmsCategory>\r\n                            <StartTime></StartTime>\r\n                            <SMS>\r\n                                <PhoneNo>" + Request.QueryString["PhoneNo"] +
+                                "</SmsCategory>\r\n                            <StartTime></StartTime>\r\n                            <SMS>\r\n                                <PhoneNo>" + HttpUtility.HtmlEncode(Request.QueryString["PhoneNo"]) +
                                 "</PhoneNo>\r\n                                <UDF1></UDF1>\r\n                                <UDF2></UDF2>\r\n                                <params>\r\n                                " + string_09 +
                                 "\r\n                                </params>\r\n                            </SMS>\r\n                       </Job>\r\n                </Root>";
                 }
