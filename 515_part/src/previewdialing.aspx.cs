@@ -1079,6 +1079,13 @@ public partial class previewdialing1 : MyDataPage
             if (gvSearchResults.Columns.Count != dtTemp.Columns.Count - 2)
             {
                 BoundField boundField;
+                for (int c = gvSearchResults.Columns.Count - 1; c >= 0; c--)
+                {
+                    if (gvSearchResults.Columns[c] is BoundField)
+                    {
+                        gvSearchResults.Columns.RemoveAt(c);
+                    }
+                }
                 foreach (DataColumn dc in dtTemp.Columns)
                 {
                     if (dc.ColumnName != "PhoneNo" && dc.ColumnName != "SrNo")
@@ -1112,7 +1119,7 @@ public partial class previewdialing1 : MyDataPage
 
     private void bindLatestView()
     {
-        dgvLatestViewed.DataSource = FunctionClassObj.GetData("select distinct TOP 10  SrNo,Phone_No ,Convert(varchar,Start_Time ,103) from Process_" + Session["Pid"].ToString() + "_log WHERE Agent_Name ='" + Session["Agent_Name"].ToString().Replace("'", "''") + "' order by Convert(varchar,Start_Time ,103) desc");
+        dgvLatestViewed.DataSource = FunctionClassObj.GetData("select TOP 10  SrNo,Phone_No ,Convert(varchar,Start_Time ,103) from Process_" + Session["Pid"].ToString() + "_log WHERE Agent_Name ='" + Session["Agent_Name"].ToString().Replace("'", "''") + "' group by SrNo,Phone_No ,Convert(varchar,Start_Time ,103) order by MAX(Start_Time) desc");
         dgvLatestViewed.DataBind();
     }
 
