@@ -98,4 +98,42 @@ public class Part544Tests
             new SqlParameter("@c", cid)).Rows.Cast<System.Data.DataRow>().Select(r => $"{r[0]}:{r[1]}");
         Assert.Equal(new[] { "Anil:", "Bina:first544", "Chitra:third544" }, agents);
     }
+
+    // Two users load their queries' leads before either imports: each import takes the leads that its own user loaded.
+    [Fact]
+    public void EachUsersImportTakesItsOwnLeads()
+    {
+        var (pid, cid, source) = ProcessWithLeads("('9854400021', 'Esha')");
+        var (pid2, cid2, source2) = ProcessWithLeads("('9854400022', 'Farid')");
+        var first = Part043Tests.SignedInAdmin();
+        var second = Part043Tests.SignedInAdmin();
+        foreach (var (site, p, c, src) in new[] { (first, pid, cid, source), (second, pid2, cid2, source2) })
+        {
+            site.Get("ImportMaster.aspx");
+            site.PostBack(new() { ["ddlProcessName"] = p.ToString() }, "ddlProcessName");
+            site.PostBack(new() { ["ddlProcessName"] = p.ToString(), ["ddlCampaign"] = c.ToString(), ["ImportFromType"] = "SQL" }, "ImportFromType");
+            site.PostBack(new() { ["ddlProcessName"] = p.ToString(), ["ddlCampaign"] = c.ToString(), ["ImportFromType"] = "SQL", ["txtFileName"] = "leads544",
+                ["txtSQLQuery"] = "SELECT Phone_No, Customer_Name FROM " + src, ["btnQueryOk"] = "Ok" });
+        }
+        first.PostBack(new() { ["ddlProcessName"] = pid.ToString(), ["ddlCampaign"] = cid.ToString(), ["ImportFromType"] = "SQL", ["imgBtnSave.x"] = "2", ["imgBtnSave.y"] = "2" });
+        Assert.Equal("Esha", Convert.ToString(Site.Scalar($"SELECT M.Customer_Name FROM Process_{pid}_Master M JOIN Campaign_{pid}_Mapping C ON C.Customer_Id = M.Master_Id WHERE C.Campaign_Id = @c",
+            new SqlParameter("@c", cid))));
+    }
+
+    // A query that filters on a text value imports the leads it selects.
+    [Fact]
+    public void QueryWithATextFilterImports()
+    {
+        var (pid, cid, source) = ProcessWithLeads("('9854400031', 'Gita'), ('9854400032', 'Hari')");
+        var site = Part043Tests.SignedInAdmin();
+        site.Get("ImportMaster.aspx");
+        site.PostBack(new() { ["ddlProcessName"] = pid.ToString() }, "ddlProcessName");
+        site.PostBack(new() { ["ddlProcessName"] = pid.ToString(), ["ddlCampaign"] = cid.ToString(), ["ImportFromType"] = "SQL" }, "ImportFromType");
+        site.PostBack(new() { ["ddlProcessName"] = pid.ToString(), ["ddlCampaign"] = cid.ToString(), ["ImportFromType"] = "SQL", ["txtFileName"] = "leads544",
+            ["txtSQLQuery"] = "SELECT Phone_No, Customer_Name FROM " + source + " WHERE Customer_Name = 'Hari'", ["btnQueryOk"] = "Ok" });
+        site.PostBack(new() { ["ddlProcessName"] = pid.ToString(), ["ddlCampaign"] = cid.ToString(), ["ImportFromType"] = "SQL", ["imgBtnSave.x"] = "2", ["imgBtnSave.y"] = "2" });
+        var leads = Site.Query($"SELECT M.Customer_Name FROM Process_{pid}_Master M JOIN Campaign_{pid}_Mapping C ON C.Customer_Id = M.Master_Id WHERE C.Campaign_Id = @c",
+            new SqlParameter("@c", cid)).Rows;
+        Assert.Equal(new[] { "Hari" }, leads.Cast<System.Data.DataRow>().Select(r => Convert.ToString(r["Customer_Name"])));
+    }
 }

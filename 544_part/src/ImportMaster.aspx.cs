@@ -245,7 +245,7 @@ public partial class ImportMaster : MyDataPage
                             myCommand.Dispose();
                         }
 
-                        Cache["dataFile"] = dt1;
+                        Session["dataFile"] = dt1;
 
                         dtSchema = (DataTable)this.ViewState["Schema"];
                         dtFileFields = (DataTable)this.ViewState["FileFields"];
@@ -334,8 +334,8 @@ public partial class ImportMaster : MyDataPage
                     string sqlString = (" IF((SELECT Count(File_Id) FROM File_" + ddlProcessName.SelectedValue + "_Master WHERE File_Name = '" + queryFileName + ".sql') > 0) BEGIN    UPDATE File_" + ddlProcessName.SelectedValue + "_Master SET Updated_On = GETDATE(),Mark_for_Deletion = 0 WHERE File_Name = '" + queryFileName + ".sql'   SELECT File_Id FROM File_" + ddlProcessName.SelectedValue + "_Master WHERE File_Name = '" + queryFileName + ".sql'  END  ELSE    BEGIN     INSERT INTO File_" + ddlProcessName.SelectedValue + "_Master(File_Name,Inserted_On,IsActive,Mark_For_Deletion) VALUES('" + queryFileName + ".sql',GETDATE(),'" + IsActiveFile.Checked + "',0)    SELECT Scope_Identity() END");
                     lblFile_Id.Text = FunctionClassObj.ExecuteScalarString(sqlString);
 
-                    DataTable dt1 = FunctionClassObj.GetData(txtSQLQuery.Text.Replace("'", "''"));
-                    Cache["dataFile"] = dt1;
+                    DataTable dt1 = FunctionClassObj.GetData(txtSQLQuery.Text);
+                    Session["dataFile"] = dt1;
 
                     dtSchema = (DataTable)this.ViewState["Schema"];
                     dtFileFields = (DataTable)this.ViewState["FileFields"];
@@ -445,7 +445,7 @@ public partial class ImportMaster : MyDataPage
             }
             dt.PrimaryKey = dataColumn;
 
-            DataTable myData1 = (DataTable)Cache["dataFile"];
+            DataTable myData1 = ((DataTable)Session["dataFile"]).Copy();
             DataTable dtDuplicate = myData1.Clone();
             DataTable dtPhoneNoField = FunctionClassObj.GetData("SELECT Field_Name FROM Process_Master WHERE Field_Type = 'Phone No' AND Pid = " + ddlProcessName.SelectedValue);
 
@@ -534,7 +534,7 @@ public partial class ImportMaster : MyDataPage
                 }
             }
 
-            //Get Agent_Name,Call_Again_Time column if exist in Cache DataTable else don't import these fields.
+            //Get Agent_Name,Call_Again_Time column if exist in Session DataTable else don't import these fields.
             bool Agent_Name_Exist = false, Call_Again_Time_Exist = false, BranchName_Exist = false, BranchID_Exist = false;
 
             #region Add Additional Columns
@@ -712,7 +712,7 @@ public partial class ImportMaster : MyDataPage
                                         return;
                                     }
                                 }
-                                else if (dtSchema.Rows[schemaCount]["tableFieldName"].ToString() != "Phone_No")
+                                else if (dtSchema.Rows[schemaCount]["tableFieldName"].ToString().ToLower() != "phone_no")
                                 {
                                     dr[dtSchema.Rows[schemaCount]["tableFieldName"].ToString()] = DBNull.Value;
                                 }
@@ -767,6 +767,7 @@ public partial class ImportMaster : MyDataPage
             catch (Exception er)
             {
                 DisplayError("Error Message :" + er.Message);
+                return;
             }
 
             #region for duplicate data
@@ -938,7 +939,7 @@ public partial class ImportMaster : MyDataPage
 
 
                         if (Retain)
-                            SQLString += " AND Dialed = 1 AND (Dialed = 0 AND Call_Again_Time IS NULL)";
+                            SQLString += " AND (" + TableName1 + ".Dialed = 1 OR (" + TableName1 + ".Dialed = 0 AND " + TableName1 + ".Call_Again_Time IS NULL))";
 
                         CntCU = FunctionClassObj.ExecuteCommand(SQLString);
                     }
