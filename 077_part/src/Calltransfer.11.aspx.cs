@@ -287,7 +287,7 @@ public partial class CallTransfer : MyDataPage
             SessionNull();
             Response.Redirect("CallWaiting.aspx", false);
         }
-        if ((ddlBreak1.SelectedIndex > 0 && ManualDialOn.Checked) == false)
+        if ((ddlBreak1.SelectedIndex > 0) == false)
         {
             CallEvvaTraFunctions("Ready", "Ready");
         }
