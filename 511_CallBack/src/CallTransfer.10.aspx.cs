@@ -438,7 +438,7 @@ public partial class CallTransfer : MyDataPage
                         strFieldValue += "NULL";
                     }
 
-                    strOldField += ",[" + FieldName + "]='" + TextBox1.Text.Replace("'", "") + "'";
+                    strOldField += ",[" + FieldName + "]=" + (FieldType.ToLower() == "nvarchar" ? "N" : "") + "'" + TextBox1.Text.Replace("'", "") + "'";
 
                     TextBox1.Text = "";
                 }
