@@ -890,7 +890,7 @@ public partial class Evladex_allcrm : MyDataPage, System.Web.SessionState.IRequi
                                     tempValue = Session["Field_" + Field_Name].ToString();
                                 }
                                 BindDropDown(ref DropDownList1, Combo_Value);
-                                if (tempValue != "")
+                                if (tempValue != "" && DropDownList1.Items.FindByValue(tempValue) != null)
                                 {
                                     DropDownList1.SelectedValue = tempValue;
                                 }

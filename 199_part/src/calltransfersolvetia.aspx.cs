@@ -563,7 +563,8 @@ public partial class CallTransferLanromex : MyDataPage
 
     
                                 FunctionClassObj.BindDropDown(ref DropDownList1, ComboValue);
-                                DropDownList1.SelectedValue = strSelectedValue;
+                                if (DropDownList1.Items.FindByValue(strSelectedValue) != null)
+                                    DropDownList1.SelectedValue = strSelectedValue;
 
                                 if (DropDownList1.SelectedValue == strSelectedValue)
                                     TrueCond = true;

@@ -1728,7 +1728,8 @@ public class TMS_ViewTicket : System.Web.UI.Page, IRequiresSessionState
                                 }
 
                                 FunciotnClassObj.BindDropDown(ref DropDownList1, sComboValue);
-                                DropDownList1.SelectedValue = sTableColumnValue;
+                                if (DropDownList1.Items.FindByValue(sTableColumnValue) != null)
+                                    DropDownList1.SelectedValue = sTableColumnValue;
 
                                 if (DropDownList1.SelectedValue == sTableColumnValue)
                                 {

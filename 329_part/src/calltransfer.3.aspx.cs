@@ -695,7 +695,7 @@ public partial class Calltransfer1 : MyDataPage, System.Web.SessionState.IRequir
                                 if(Combo_Value.Contains("@@") == false)
                                     BindDropDown(ref DropDownList1, Combo_Value);
 
-                                if (SelectedValue_Str != "")
+                                if (SelectedValue_Str != "" && DropDownList1.Items.FindByValue(SelectedValue_Str) != null)
                                 {
                                     DropDownList1.SelectedValue = SelectedValue_Str;
                                 }

@@ -846,7 +846,7 @@ public partial class CallTransfer : MyDataPage
 
                                 BindDropDown(ref DropDownList1, Combo_Value);
 
-                                if (strSelectedValue != "")
+                                if (strSelectedValue != "" && DropDownList1.Items.FindByValue(strSelectedValue) != null)
                                 {
                                     DropDownList1.SelectedValue = strSelectedValue;
                                 }

@@ -761,7 +761,7 @@ public partial class CallTransfer : MyDataPage
                                         tempTextBoxValue = Session["Field_" + strFieldName].ToString();
                                     }
                                     BindDropDown(ref DropDownList1, strCombovalue);
-                                    if (tempTextBoxValue != "")
+                                    if (tempTextBoxValue != "" && DropDownList1.Items.FindByValue(tempTextBoxValue) != null)
                                     {
                                         DropDownList1.SelectedValue = tempTextBoxValue;
                                     }
