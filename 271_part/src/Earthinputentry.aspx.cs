@@ -2446,7 +2446,7 @@ public partial class ProcessInputEntry :MyDataPage, IRequiresSessionState
       }
     }
 
-    string url = "window.open('EMail.aspx?ProcessId=" + lblProcessId.Text + "&EmailId=" + Email + "','SendEmail','height=500,width=700,resizable=yes')";
+    string url = "window.open('EMail.aspx?ProcessId=" + lblProcessId.Text + "&EmailId=" + HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(Email)) + "','SendEmail','height=500,width=700,resizable=yes')";
     ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "Script12345", url, true);
   }
 }
