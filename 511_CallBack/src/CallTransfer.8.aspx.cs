@@ -246,7 +246,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
                 }
             }
         }
-        ScriptManager.RegisterClientScriptBlock(this, GetType(), "Script123", "window.open('" + SSU + "','ScriptSaveURL','height=400,width=500,resizable=yes')", true);
+        ScriptManager.RegisterClientScriptBlock(this, GetType(), "Script123", "window.open('" + HttpUtility.JavaScriptStringEncode(SSU) + "','ScriptSaveURL','height=400,width=500,resizable=yes')", true);
     }
     protected void ExecuteCustomURL(string url) {
         string SSU = url;
