@@ -212,7 +212,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
             for (int i = 0; i < strName.Length; i++)
             {
                 Flag = false;
-                dtMain = FunctionClassObj.GetData("SELECT Field_Name,Control_Type FROM Process_Master WITH(NOLOCK) WHERE Pid = " + lblprocessid.Text + " AND Field_Name = '" + strName[i] + "'");
+                dtMain = FunctionClassObj.GetData("SELECT Field_Name,Control_Type FROM Process_Master WITH(NOLOCK) WHERE Pid = " + lblprocessid.Text + " AND Field_Name = '" + strName[i].Replace("'", "''") + "'");
                 if (dtMain.Rows.Count > 0)
                 {
                     Flag = true;
@@ -260,7 +260,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
                 }
                 if (!Flag)
                 {
-                    dtMain = FunctionClassObj.GetData("SELECT Field_Name,Control_Type FROM Process_Log WITH(NOLOCK) WHERE Pid = " + lblprocessid.Text + " AND Field_Name = '" + strName[i] + "'");
+                    dtMain = FunctionClassObj.GetData("SELECT Field_Name,Control_Type FROM Process_Log WITH(NOLOCK) WHERE Pid = " + lblprocessid.Text + " AND Field_Name = '" + strName[i].Replace("'", "''") + "'");
                     if (dtMain.Rows.Count > 0)
                     {
                         if (dtMain.Rows[0]["Control_Type"].ToString() == "Phone No")
@@ -307,7 +307,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
                     }
                 }
             }
-            ScriptManager.RegisterClientScriptBlock(this, GetType(), "Script123", "window.open('" + urlQueryStr + "','ScriptSaveURL','height=400,width=500,resizable=yes')", true);
+            ScriptManager.RegisterClientScriptBlock(this, GetType(), "Script123", "window.open('" + HttpUtility.JavaScriptStringEncode(urlQueryStr) + "','ScriptSaveURL','height=400,width=500,resizable=yes')", true);
         }
         catch (Exception ae)
         {
@@ -384,7 +384,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
             for (int i = 0; i < strName.Length; i++)
             {
                 Flag = false;
-                dtMain = FunctionClassObj.GetData("SELECT Field_Name,Control_Type FROM Process_Master WITH(NOLOCK) WHERE Pid = " + lblprocessid.Text + " AND Field_Name = '" + strName[i] + "'");
+                dtMain = FunctionClassObj.GetData("SELECT Field_Name,Control_Type FROM Process_Master WITH(NOLOCK) WHERE Pid = " + lblprocessid.Text + " AND Field_Name = '" + strName[i].Replace("'", "''") + "'");
                 if (dtMain.Rows.Count > 0)
                 {
                     Flag = true;
@@ -432,7 +432,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
                 }
                 if (!Flag)
                 {
-                    dtMain = FunctionClassObj.GetData("SELECT Field_Name,Control_Type FROM Process_Log WITH(NOLOCK) WHERE Pid = " + lblprocessid.Text + " AND Field_Name = '" + strName[i] + "'");
+                    dtMain = FunctionClassObj.GetData("SELECT Field_Name,Control_Type FROM Process_Log WITH(NOLOCK) WHERE Pid = " + lblprocessid.Text + " AND Field_Name = '" + strName[i].Replace("'", "''") + "'");
                     if (dtMain.Rows.Count > 0)
                     {
                         if (dtMain.Rows[0]["Control_Type"].ToString() == "Phone No")
@@ -480,7 +480,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
                 }
             }
             Session["smsTemplate"] = urlQueryStr;
-            ScriptManager.RegisterClientScriptBlock(this, GetType(), "Script123", "window.open('" + urlQueryStr + "','ScriptSaveURL','height=400,width=500,resizable=yes')", true);
+            ScriptManager.RegisterClientScriptBlock(this, GetType(), "Script123", "window.open('" + HttpUtility.JavaScriptStringEncode(urlQueryStr) + "','ScriptSaveURL','height=400,width=500,resizable=yes')", true);
         }
         catch (Exception ae)
         {

@@ -65,7 +65,7 @@ public partial class CallTransfer : MyDataPage
             {
                 blnControlFound = false;
                 this.dtMain = this.FunctionClassObj.GetData("SELECT Field_Name,Control_Type FROM Process_Master WHERE Pid = "
-                               + this.lblprocessid.Text + " AND Field_Name = '" + sMergeCode[i] + "'");
+                               + this.lblprocessid.Text + " AND Field_Name = '" + sMergeCode[i].Replace("'", "''") + "'");
                 if (this.dtMain.Rows.Count > 0)
                 {
                     blnControlFound = true;
@@ -134,7 +134,7 @@ public partial class CallTransfer : MyDataPage
                 else if (!blnControlFound)
                 {
                     this.dtMain = this.FunctionClassObj.GetData("SELECT Field_Name,Control_Type FROM Process_Log WHERE Pid = "
-                        + this.lblprocessid.Text + " AND Field_Name = '" + sMergeCode[i] + "'");
+                        + this.lblprocessid.Text + " AND Field_Name = '" + sMergeCode[i].Replace("'", "''") + "'");
                     if (this.dtMain.Rows.Count > 0)
                     {
                         if (this.dtMain.Rows[0]["Control_Type"].ToString() == "Phone No")
@@ -205,7 +205,7 @@ public partial class CallTransfer : MyDataPage
             }
 
             Session["smsTemplate"] = sURL;
-            ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "Script123", "window.open('" + sURL + "','ScriptSaveURL','height=400,width=500,resizable=yes')", true);
+            ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "Script123", "window.open('" + HttpUtility.JavaScriptStringEncode(sURL) + "','ScriptSaveURL','height=400,width=500,resizable=yes')", true);
         }
         catch (Exception ex)
         {
@@ -234,7 +234,7 @@ public partial class CallTransfer : MyDataPage
     {
         lblCampaignName.Text = FunctionClassObj.ExecuteScalarString("SELECT Campaign_Name FROM Campaign_Master WHERE Campaign_Id = " + lblCampaignId.Text);
         DataTable drFile = FunctionClassObj.GetData("SELECT Process_Name,WaveFile_With_AgentName ,WaveFile_With_ProcessName,WaveFile_With_CampaignName FROM Process Where pid =" + Convert.ToString(Session["pid"]));
-        this.sqlString = "SELECT TOP 1 * FROM Process_" + this.lblprocessid.Text + "_Master WITH (NOLOCK) WHERE Master_Id = '" + this.Master_Id.Text + "'";
+        this.sqlString = "SELECT TOP 1 * FROM Process_" + this.lblprocessid.Text + "_Master WITH (NOLOCK) WHERE Master_Id = '" + this.Master_Id.Text.Replace("'", "''") + "'";
         this.dtProcessMaster_Act = FunctionClassObj.GetData(sqlString);
         if (drFile.Rows.Count > 0)
         {
