@@ -33,7 +33,7 @@ public partial class CallTransfer : MyDataPage, System.Web.SessionState.IRequire
     protected void LinkButton3_Click(object sender, EventArgs e)
     {
         string state = FunctionClassObj.ExecuteScalarString("SELECT TOP 1 CallStatus FROM Process_" + lblprocessid.Text + "_Log WHERE Master_Id = " + Master_Id.Text + " ORDER BY Log_Id DESC");
-        int script_id = FunctionClassObj.ExecuteScalar("SELECT ISNULL(Script_Id,0) FROM CallStatus WHERE Call_Status = '" + state + "'");
+        int script_id = FunctionClassObj.ExecuteScalar("SELECT ISNULL(Script_Id,0) FROM CallStatus WHERE Call_Status = '" + state.Replace("'", "''") + "'");
         if (FunctionClassObj.StringToInt(script_id.ToString()) <= 0)
         {
             script_id = FunctionClassObj.ExecuteScalar("SELECT ISNULL(Campaign_Script_Id,0) FROM Campaign_Master WHERE Campaign_Id = " + lblCampaignId.Text + "");
