@@ -416,7 +416,7 @@ public partial class Calltransfer : MyDataPage, System.Web.SessionState.IRequire
                     {
                         DropDownList1.Items.RemoveAt(i);
                     }
-                    if (dd.SelectedValue == "Diesel")
+                    if (dd.SelectedValue == "Diesel" || dd.SelectedValue == "Petrol")
                     {
                         DropDownList1.Items.Add("--Select--");
                         DropDownList1.Items.Add("AMBIENTE");

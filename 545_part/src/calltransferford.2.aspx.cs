@@ -448,7 +448,7 @@ public partial class CallTransferLanromex : MyDataPage
                         {
                             DropDownList1.Items.RemoveAt(i);
                         }
-                        if (l.SelectedValue == "Diesel")
+                        if (l.SelectedValue == "Diesel" || l.SelectedValue == "Petrol")
                         {
                             DropDownList1.Items.Add("--Select--");
                             DropDownList1.Items.Add("AMBIENTE");
