@@ -79,7 +79,8 @@ public partial class Winshildwaapi : System.Web.UI.Page
             + dt.Rows[0]["Email_Id"].ToString() + @""","""
             + dt.Rows[0]["Location"].ToString() + @""","""
             + dt.Rows[0]["requirement"].ToString() + @""","""
-            + dt.Rows[0]["nature_of_project"].ToString() + @""",""Details_of_project""] }, 
+            + dt.Rows[0]["nature_of_project"].ToString() + @""","""
+            + dt.Rows[0]["Details_of_project"].ToString() + @"""] }, 
 					{ ""mobile"": ""919000000001"", ""language"": ""en"", 
 					""params"": [ ""Name"",""center"",""name"",""919000000005"",""91900000006"",""test@test.com"",""hyderabad"",""requirements"",""window glass"",""details""] }] }";
         }
