@@ -30,4 +30,23 @@ public class Part472Tests
         Assert.Null(Site.Scalar("SELECT Master_Id FROM Process_3_Master WHERE LEAP_AUTH_ID = @i", new SqlParameter("@i", bad)));
         Assert.Equal(2, Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM JALRABEX_TTS_LOG WHERE LEAP_AUTH_ID IN (@i, @b)", new SqlParameter("@i", id), new SqlParameter("@b", bad))));
     }
+
+    // A lead posted without a callback time is queued with none (NULL), not with an empty one.
+    [Fact]
+    public void ALeadWithoutACallbackTimeIsQueuedWithNone()
+    {
+        Site.Table("Process_3_Master", "Master_Id int IDENTITY(1,1) PRIMARY KEY, Phone_No varchar(16), SAN_InsertDate datetime, SAN_FileName varchar(100), SAN_DNC bit,"
+            + " LEAP_AUTH_ID varchar(50), GLUSR_USR_ID varchar(50), LEAD_TYPE varchar(20), Rec_file varchar(100), san_unique_id varchar(50), TTS_REC_URL varchar(300), TTS_ID varchar(50),"
+            + " OFFER_ID varchar(50), TTS_LANG varchar(20), TTS_SEC_REC_URL varchar(300)");
+        Site.Table("File_3_Master", "File_Id int IDENTITY(1,1) PRIMARY KEY, File_Name varchar(200), Inserted_On datetime, IsActive bit, Mark_For_Deletion bit");
+        Site.Table("Campaign_3_Mapping", "Customer_Id int, Campaign_Id int, Dialed int, No_Of_Attempts int, Do_Not_Call bit, Stop_Calling bit, File_Id int,"
+            + " Call_Again_PhoneNo varchar(16), Call_Again_Time datetime, Call_Again_Type varchar(30), Call_Connected bit, Unique_Id varchar(30)");
+        string id = "T" + Guid.NewGuid().ToString("N")[..10], phone = "98" + Random.Shared.Next(10000000, 99999999);
+
+        var answer = new Site().PostJson("ivr_blast_insertrecordttsres.aspx", $"[{{\"LEAP_AUTH_ID\":\"{id}\",\"GLUSR_USR_ID\":\"U1\",\"Primary_Mobile\":\"{phone}\",\"LEAD_TYPE\":\"472\",\"TTS_REC_URL\":\"http://tts.example/a.wav\",\"TTS_ID\":\"7\",\"OFFER_ID\":\"O9\"}}]");
+
+        Assert.StartsWith("[{\"response\":\"Success\",\"responseType\":\"insert\"", answer);
+        var mapping = Site.Query("SELECT Call_Again_Time FROM Campaign_3_Mapping WHERE Customer_Id = (SELECT Master_Id FROM Process_3_Master WHERE LEAP_AUTH_ID = @i)", new SqlParameter("@i", id));
+        Assert.Equal(DBNull.Value, mapping.Rows[0][0]);
+    }
 }

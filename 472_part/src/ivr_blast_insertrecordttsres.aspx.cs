@@ -123,7 +123,7 @@ public partial class ivr_blast_insertrecordttsres : MyDataPage
                                     UpdateExistingMasterData = false;
                                 }
 
-                                if (objPostedRec[i].CALLBACK_DATETIME != "")
+                                if (!string.IsNullOrEmpty(objPostedRec[i].CALLBACK_DATETIME))
                                 {
                                     CallBackDateTime = "'" + (objPostedRec[i].CALLBACK_DATETIME ?? "").Replace("'", "''") + "'";
                                 }
