@@ -41,8 +41,8 @@ public class Part548Tests
         Assert.Equal(false, paused);
     }
 
-    // GetCDRData answers today's calls of every ACD code (sp_GetCDRData_2); it first looks up the ACD code of the page's
-    // own campaign 2 and fails without one, so campaign 2 has the test's code meanwhile.
+    // GetCDRData answers today's calls of every ACD code (sp_GetCDRData_2); it first looks up the ACD code of the campaign
+    // asked for (2) and fails without one, so campaign 2 has the test's code meanwhile.
     [Fact]
     public void CdrDataCountsTodaysCallsOfEachAcdCode()
     {
@@ -67,6 +67,31 @@ public class Part548Tests
             Site.Query("DELETE FROM CDR WHERE acd_code IN (@a, @b)", new SqlParameter("@a", acd), new SqlParameter("@b", acd + "9"));
             if (had.Rows.Count == 0) Site.Query("DELETE FROM Campaign_Master WHERE Campaign_Id = 2");
             else Site.Query("UPDATE Campaign_Master SET ACD_Code = @o WHERE Campaign_Id = 2", new SqlParameter("@o", had.Rows[0][0]));
+        }
+    }
+
+    [Fact]
+    public void AVisitorWhoIsNotSignedInIsSentToTheLoginMessage()
+    {
+        var site = new Site();
+        site.Get("Admin/LiveMonitoring.aspx");
+        Assert.EndsWith("/Admin/LoginMessage.aspx", site.Address.AbsolutePath);
+    }
+
+    [Fact]
+    public void ANotificationToAllGoesToTheAgentsOfTheChosenCampaigns()
+    {
+        var ext = Random.Shared.Next(5480000, 5490000).ToString();
+        Site.Query("INSERT INTO Admin_Extention_Master(Extention_No,Agent_Name,Campaign_Id) VALUES(@e,@a,@e)", new SqlParameter("@e", ext), new SqlParameter("@a", "note" + ext));
+        try
+        {
+            var site = Part043Tests.SignedInAdmin();
+            site.PostJson("Admin/LiveMonitoring.aspx/SendNotification", "{\"AgentName\":\"All\",\"notification\":\"Meeting at five\",\"CampaignIds\":[\"" + ext + "\"]}");
+            Assert.Equal("Meeting at five", Site.Scalar("SELECT Admin_notification FROM Admin_Extention_Master WHERE Extention_No = @e", new SqlParameter("@e", ext)));
+        }
+        finally
+        {
+            Site.Query("DELETE FROM Admin_Extention_Master WHERE Extention_No = @e", new SqlParameter("@e", ext));
         }
     }
 }

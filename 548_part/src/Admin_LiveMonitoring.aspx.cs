@@ -21,7 +21,6 @@ public partial class Admin_LiveMonitoring : MyDataPage, System.Web.SessionState.
 
     protected void Page_Load(object sender, EventArgs e)
     {
-        Session["UserId"] = "1";
         if (!IsPostBack)
         {
             Session["ipExt"] = FunctionClassObj.ExecuteScalarString("SELECT Extention_No FROM Admin_Extention_Master WHERE Computer_Name = '" + Request.ServerVariables["remote_addr"].ToString() + "'");
@@ -43,6 +42,7 @@ public partial class Admin_LiveMonitoring : MyDataPage, System.Web.SessionState.
             if (Session["UserId"] == null)
             {
                 Response.Redirect("~/Admin/LoginMessage.aspx", false);
+                return;
             }
             IsAuthenticatedUser(Path.GetFileName(HttpContext.Current.Request.Url.AbsolutePath), Path.GetFileNameWithoutExtension(HttpContext.Current.Request.Url.AbsolutePath), Convert.ToString(Session["UserId"]), ref lblAddRight, ref lblEditRight, ref lblDelRight);
             BindListBox(ref Process_Name, "SELECT Process.Pid,Process.Process_Name FROM Process_Rights JOIN Process ON Process.Pid = Process_Rights.Process_Id WHERE User_Id = '" + Convert.ToString(Session["UserID"].ToString()) + "' AND View_Process = 'True' AND IsBackEnd = 0 AND IsClosed = 0 ORDER BY Process_Name");
@@ -92,7 +92,6 @@ public partial class Admin_LiveMonitoring : MyDataPage, System.Web.SessionState.
         DataTable dt = new DataTable();
         FunciotnClass _obj1 = new FunciotnClass();
 
-        CampaignIds = CPIDS.CampaignIds;
         if (CampaignIds != null)
         {
             if (status == "ProcessWise")
@@ -115,7 +114,6 @@ public partial class Admin_LiveMonitoring : MyDataPage, System.Web.SessionState.
         DataTable dt = new DataTable();
         FunciotnClass _obj1 = new FunciotnClass();
 
-        ProcessName = CPIDS.PID;
         if (ProcessName != null)
         {
             if (HttpContext.Current.Session["UserId"].ToString() == "1")
@@ -137,7 +135,6 @@ public partial class Admin_LiveMonitoring : MyDataPage, System.Web.SessionState.
     [WebMethod(true)]
     public static string GetAcdStatusOld(string[] campaignIds)
     {
-        campaignIds = CPIDS.CampaignIds;
         DataTable dt = new DataTable();
         DataTable campnames = new DataTable();
         DataTable dtZC = new DataTable();
@@ -213,7 +210,6 @@ public partial class Admin_LiveMonitoring : MyDataPage, System.Web.SessionState.
     public static string GetAcdStatus(string[] campaignIds)
     {
 
-        campaignIds = CPIDS.CampaignIds;
         DataTable dt = new DataTable();
         DataTable dtZC = new DataTable();
         DataTable tempDt = new DataTable();
@@ -303,7 +299,6 @@ public partial class Admin_LiveMonitoring : MyDataPage, System.Web.SessionState.
     [WebMethod(EnableSession = true)]
     public static string GetDispositionStatus(string[] ProcessName)
     {
-        ProcessName = CPIDS.PID;
         DataTable dt = new DataTable();
         FunciotnClass _obj1 = new FunciotnClass();
 
@@ -322,7 +317,6 @@ public partial class Admin_LiveMonitoring : MyDataPage, System.Web.SessionState.
     [WebMethod(EnableSession = true)]
     public static string GetCDRData(string[] CampaignIds)
     {
-        CampaignIds = CPIDS.CampaignIds;
         System.Data.DataTable dtAcdCode;
         DataTable dt = new DataTable();
         string AcdCode;
@@ -340,9 +334,6 @@ public partial class Admin_LiveMonitoring : MyDataPage, System.Web.SessionState.
     [WebMethod(EnableSession = true)]
     public static string GetCallingData(string[] CampaignIds, string[] ProcessName)
     {
-        CampaignIds = CPIDS.CampaignIds;
-        ProcessName = CPIDS.PID;
-
         DataTable dt = new DataTable();
         FunciotnClass _obj1 = new FunciotnClass();
 
@@ -361,7 +352,6 @@ public partial class Admin_LiveMonitoring : MyDataPage, System.Web.SessionState.
     [WebMethod(EnableSession = true)]
     public static string GetAHTASA(string[] CampaignIds)
     {
-        CampaignIds = CPIDS.CampaignIds;
         DataTable dt = new DataTable();
 
         FunciotnClass _obj1 = new FunciotnClass();
@@ -376,7 +366,6 @@ public partial class Admin_LiveMonitoring : MyDataPage, System.Web.SessionState.
     [WebMethod(EnableSession = true)]
     public static string GetDID(string[] campaignIds)
     {
-        campaignIds = CPIDS.CampaignIds;
         DataTable dt = new DataTable();
         FunciotnClass _obj1 = new FunciotnClass();
         if (campaignIds != null)
@@ -390,7 +379,6 @@ public partial class Admin_LiveMonitoring : MyDataPage, System.Web.SessionState.
     [WebMethod(EnableSession = true)]
     public static string GetAgents(string[] CampaignIds)
     {
-        CampaignIds = CPIDS.CampaignIds;
         DataTable dt = new DataTable();
         FunciotnClass _obj1 = new FunciotnClass();
 
@@ -406,7 +394,6 @@ public partial class Admin_LiveMonitoring : MyDataPage, System.Web.SessionState.
     [WebMethod(EnableSession = true)]
     public static string SendNotification(string AgentName, string notification, string[] CampaignIds)
     {
-        CampaignIds = CPIDS.CampaignIds;
         FunciotnClass _obj1 = new FunciotnClass();
         MyDataPage _obj2 = new MyDataPage();
 
@@ -444,7 +431,6 @@ public partial class Admin_LiveMonitoring : MyDataPage, System.Web.SessionState.
     [WebMethod(EnableSession = true)]
     public static string Logout(string AgentName, string[] CampaignIds)
     {
-        CampaignIds = CPIDS.CampaignIds;
         FunciotnClass _obj1 = new FunciotnClass();
         MyDataPage _obj2 = new MyDataPage();
         if (HttpContext.Current.Session["UserID"] == null || _obj1.ExecuteScalar("SELECT CONVERT(int, ISNULL(Can_Log_Out_Agent,0)) FROM User_Master WHERE User_Id = " + _obj1.StringToInt(HttpContext.Current.Session["UserID"].ToString())) != 1)
