@@ -90,11 +90,11 @@ public partial class DynamicAppAPI : System.Web.UI.Page
         {
 
             if (State == "Answer")
-                json = "{channelNo:mobile,CallingNo:" + CallingNumber + ",Extention:" + ExtentionNo + ",CallConnectedTime:" + DateTime.Now.ToString("MM/dd/yyyy hh:mm:ss") + ", CallType:OUT}";
+                json = Newtonsoft.Json.JsonConvert.SerializeObject(new { channelNo = "mobile", CallingNo = CallingNumber, Extention = ExtentionNo, CallConnectedTime = DateTime.Now.ToString("MM/dd/yyyy hh:mm:ss"), CallType = "OUT" });
             else
-                json = "{NumberCalled:" + CallingNumber + ",ExtensionNumber:" + ExtentionNo + ",CallStartTime:,CallEndTime:,CallDuration:CallType:OUT,RecordingFile:,CallStatus:NoAnswer,uniqueid:" + uid + "}";
+                json = Newtonsoft.Json.JsonConvert.SerializeObject(new { NumberCalled = CallingNumber, ExtensionNumber = ExtentionNo, CallStartTime = "", CallEndTime = "", CallDuration = "", CallType = "OUT", RecordingFile = "", CallStatus = "NoAnswer", uniqueid = uid });
 
-            var httpWebRequestnew = (HttpWebRequest)WebRequest.Create("http://dialer-api.example/eCRM/dialer/DilaerResponse/InsertDialerResponse?JsonDialerResponse=" + json);
+            var httpWebRequestnew = (HttpWebRequest)WebRequest.Create("http://dialer-api.example/eCRM/dialer/DilaerResponse/InsertDialerResponse?JsonDialerResponse=" + Uri.EscapeDataString(json));
             httpWebRequestnew.ContentType = "application/json";
             httpWebRequestnew.Headers.Add(HttpRequestHeader.Authorization, "YOUR_DIALER_API_KEY");
             httpWebRequestnew.Method = "POST";

@@ -241,11 +241,11 @@ public partial class test1 : System.Web.UI.Page
 
            
            
-                request = "{NumberCalled:" + Number + ",ExtensionNumber:" + ExtentionNo + ",CallStartTime:" + StartTime + ",CallEndTime:" + Endtime + ",CallDuration:" + duration + ",CallType:" + calltype + ",RecordingFile:" + filename + ",CallStatus:Dialed,uniqueid:" + uniqueId + "}";
+                request = JsonConvert.SerializeObject(new { NumberCalled = Number, ExtensionNumber = ExtentionNo, CallStartTime = StartTime, CallEndTime = Endtime, CallDuration = duration, CallType = calltype, RecordingFile = filename, CallStatus = "Dialed", uniqueid = uniqueId });
 
             ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
 
-                var httpWebRequest = (HttpWebRequest)WebRequest.Create("http://uatdialerapi.dialer-crm.example/eCRM/dialer/DilaerResponse/InsertDialerResponse?JsonDialerResponse=" + request + "");
+                var httpWebRequest = (HttpWebRequest)WebRequest.Create("http://uatdialerapi.dialer-crm.example/eCRM/dialer/DilaerResponse/InsertDialerResponse?JsonDialerResponse=" + Uri.EscapeDataString(request) + "");
                 httpWebRequest.ContentType = "application/json";
                 httpWebRequest.Headers.Add("Authorization", "DIALER_API_KEY_PLACEHOLDER");
                 httpWebRequest.Method = "POST";
@@ -324,11 +324,13 @@ public partial class test1 : System.Web.UI.Page
     {
         string sql = "SELECT * from User_log for json path, root('UserDetails')";
 
-        SqlConnection conn = new SqlConnection(ConfigurationManager.ConnectionStrings["ConnectionString"].ToString());
-        SqlCommand cmd = new SqlCommand(sql, conn);
+        using (SqlConnection conn = new SqlConnection(ConfigurationManager.ConnectionStrings["ConnectionString"].ToString()))
+        using (SqlCommand cmd = new SqlCommand(sql, conn))
+        {
         conn.Open();
         StringBuilder strBuilder = new StringBuilder(); 
-        SqlDataReader myReader = cmd.ExecuteReader();
+        using (SqlDataReader myReader = cmd.ExecuteReader())
+        {
         if (myReader.HasRows)
         {
 
@@ -338,7 +340,9 @@ public partial class test1 : System.Web.UI.Page
 
             }
         }
+        }
         return strBuilder;
+        }
     }
     #region SolarRadiation
     public string ExecuteURLInBackground(string URLString)
@@ -404,7 +408,15 @@ public partial class test1 : System.Web.UI.Page
         XmlDocument XDoc = new XmlDocument();
         XDoc.XmlResolver = null;
         DataSet Tempds = new DataSet();
-        XDoc.LoadXml(reader.ReadToEnd());
+        try
+        {
+            XDoc.LoadXml(reader.ReadToEnd());
+        }
+        finally
+        {
+            reader.Close();
+            response.Close();
+        }
         XmlReader xmlReader = new XmlNodeReader(XDoc);
         Tempds.ReadXml(xmlReader);
         if (Tempds.Tables.Count > 2)
