@@ -30,4 +30,73 @@ public class Part452Tests
         Assert.Equal("{\"response\":\"BR000\",\"data\":\"BREAK ADDED Successfully!!!\",\"count\":\"r1\"}", new Site().PostJson("API_PAGE.aspx?RequestFor=ADD_BREAK", "{\"operation\":\"add\",\"Process_name\":\"Process1\",\"break_name\":\"" + name + "\",\"break_time\":\"15\",\"assigned_to_process\":\"N\",\"refno\":\"r1\"}"));
         Assert.Equal(1, Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM Agent_Break_Master WHERE Break_Name = @n", new SqlParameter("@n", name))));
     }
+    // An agent whose employee code differs from the name, on an extension with the state given; the rows go when done.
+    static void WithAgent(string name, string state, Action<string, string> run)
+    {
+        var ext = Random.Shared.Next(45200, 45999).ToString();
+        var code = "E" + ext;
+        Site.Query("INSERT INTO Admin_Agent_Master (Agent_Name, Emp_Code, Pid, Campaign_Id, ExtentionNo, Disable) VALUES (@a, @c, 1, '1', @e, 0);" +
+                   " INSERT INTO Admin_Extention_Master (Extention_No, Pid, Agent_Name, State, CRM_State) VALUES (@e, 1, @a, @s, @s)",
+                   new SqlParameter("@a", name), new SqlParameter("@c", code), new SqlParameter("@e", ext), new SqlParameter("@s", state));
+        try { run(code, ext); }
+        finally
+        {
+            Site.Query("DELETE FROM Extention_ACD WHERE Extention_No = @e; DELETE FROM Admin_Extention_Master WHERE Extention_No = @e; DELETE FROM Admin_Agent_Master WHERE Emp_Code = @c",
+                       new SqlParameter("@c", code), new SqlParameter("@e", ext));
+        }
+    }
+
+    [Fact]
+    public void TheBreakListIsAnsweredWithTheSuccessCode()
+    {
+        var name = "Tea" + Guid.NewGuid().ToString("N").Substring(0, 6);
+        var site = new Site();
+        site.PostJson("API_PAGE.aspx?RequestFor=ADD_BREAK", "{\"operation\":\"add\",\"Process_name\":\"Process1\",\"break_name\":\"" + name + "\",\"break_time\":\"15\",\"assigned_to_process\":\"Y\",\"refno\":\"r1\"}");
+        Assert.StartsWith("{\"response\":\"BR000\",\"data\":[", site.PostJson("API_PAGE.aspx?RequestFor=GET_BREAKLIST", "{\"operation\":\"list\",\"process_name\":\"Process1\",\"refno\":\"r2\"}"));
+    }
+
+    [Fact]
+    public void ALoginWithoutAUsernameIsAskedForIt()
+    {
+        Assert.Contains("\"LI002\"", new Site().PostJson("API_PAGE.aspx?RequestFor=LOGINUSER", "{\"password\":\"pw\",\"refno\":\"r1\"}"));
+        Assert.Contains("\"LI002\"", new Site().PostJson("API_PAGE.aspx?RequestFor=REMOTE_LOGINUSER", "{\"password\":\"pw\",\"refno\":\"r1\"}"));
+    }
+
+    [Fact]
+    public void LogoutByEmployeeCodeLogsTheAgentOut()
+    {
+        WithAgent("lo" + Guid.NewGuid().ToString("N")[..8], "Idle", (code, ext) =>
+        {
+            Assert.DoesNotContain("LO002", new Site().PostJson("API_PAGE.aspx?RequestFor=LOGOUTUSER", "{\"user\":\"" + code + "\",\"refno\":\"r1\"}"));
+            Assert.Equal(DBNull.Value, Site.Scalar("SELECT Agent_Name FROM Admin_Extention_Master WHERE Extention_No = @e", new SqlParameter("@e", ext)));
+        });
+    }
+
+    [Fact]
+    public void AnIdleAgentLogsIntoAnotherProcessByEmployeeCode()
+    {
+        Part011Tests.Process1Tables();
+        WithAgent("lp" + Guid.NewGuid().ToString("N")[..8], "Idle", (code, ext) =>
+        {
+            Assert.Contains("\"LTOP000\"", new Site().PostJson("API_PAGE.aspx?RequestFor=LOGIN_TO_OTHER_PROCESS", "{\"user\":\"" + code + "\",\"new_process_name\":\"Process1\",\"new_camapign\":\"Campaign1\",\"refno\":\"r1\"}"));
+            Assert.Equal(1, Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM Extention_ACD WHERE Extention_No = @e AND Campaign_Id = 1", new SqlParameter("@e", ext))));
+        });
+    }
+
+    [Fact]
+    public void AnAgentNamedWithAnApostropheInWrapupIsToldSo()
+    {
+        WithAgent("O'Brien" + Guid.NewGuid().ToString("N")[..6], "Wrapup", (code, ext) =>
+            Assert.Contains("\"BR012\"", new Site().PostJson("API_PAGE.aspx?RequestFor=GO_TO_BREAK", "{\"operation\":\"break\",\"agent_id\":\"" + code + "\",\"break_name\":\"Tea\",\"refno\":\"r1\"}")));
+    }
+    [Fact]
+    public void DataUploadFindsTheRecordByTheProcessKey()
+    {
+        var name = "T" + Guid.NewGuid().ToString("N")[..10];
+        int pid = Part074Tests.CreateProcess(Part043Tests.SignedInAdmin(), name);
+        Site.Query("UPDATE Process SET Primary_Key_Field = 'Customer_Name' WHERE Pid = @p; INSERT INTO Campaign_Master (Campaign_Name, Process_Id, Status) VALUES (@n, @p, 1)", new SqlParameter("@p", pid), new SqlParameter("@n", "C" + name));
+        foreach (var phone in new[] { "9845200001", "9845200002" })
+            Assert.Contains("\"200\"", new Site().PostJson("API_PAGE.aspx?RequestFor=DATAUPLOAD", "{\"process\":\"" + name + "\",\"campaign\":\"C" + name + "\",\"refno\":\"r1\",\"data\":[{\"mobile\":\"" + phone + "\",\"Customer_Name\":\"Asha\"}]}"));
+        Assert.Equal("9845200002", Assert.Single(Site.Query($"SELECT Phone_No FROM Process_{pid}_Master WHERE Customer_Name = 'Asha'").Rows.Cast<System.Data.DataRow>())[0]);
+    }
 }

@@ -219,7 +219,7 @@ public partial class API_PAGE : System.Web.UI.Page
 
                         }
 
-                        FunctionClassObj.ExecuteCommand("UPDATE Campaign_" + ProcessId + "_Mapping SET Agent_Id='" + AgentName.Replace("'", "''") + "',Customer_Id='" + aCustID + "',Disposition='" + Disp.Replace("'", "''") + "',Call_Again_Time='" + expDateTime + "',Dialed=0,Map_To_Agent=1 WHERE Customer_Id='" + Customer_Id + "' AND Campaign_ID='" + CampaignId + "'");
+                        FunctionClassObj.ExecuteCommand("UPDATE Campaign_" + ProcessId + "_Mapping SET Agent_Id='" + AgentName.Replace("'", "''") + "',Customer_Id='" + Customer_Id + "',Disposition='" + Disp.Replace("'", "''") + "',Call_Again_Time='" + expDateTime + "',Dialed=0,Map_To_Agent=1 WHERE Customer_Id='" + Customer_Id + "' AND Campaign_ID='" + CampaignId + "'");
                        DisposeCall(ProcessId, "", ObjSetCallBack.disposition, CampaignId, PKname, Primary_Key_value, ObjSetCallBack.endcall_type, ObjSetCallBack.diallerid, ObjSetCallBack.mobile_number);
                         SetResponse<string>("Call Closed", "EC000", ObjSetCallBack.refno);
 
@@ -633,7 +633,7 @@ public partial class API_PAGE : System.Web.UI.Page
                     {
                         Breaknames.Add(dt.Rows[icounter]["Break_Name"].ToString());
                     }
-                    SetResponse<string>(Breaknames, " BR000", CLSObj.refno);
+                    SetResponse<string>(Breaknames, "BR000", CLSObj.refno);
                     return;
 
                 }
@@ -688,13 +688,13 @@ public partial class API_PAGE : System.Web.UI.Page
                         return;
                     }
                 }
-                if (FunctionClassObj.ExecuteScalar("SELECT count(*) from Admin_Extention_Master where Agent_name ='" + AgentName + "' and CRM_State = 'Idle'") <= 0)
+                if (FunctionClassObj.ExecuteScalar("SELECT count(*) from Admin_Extention_Master where Agent_name ='" + AgentName.Replace("'", "''") + "' and CRM_State = 'Idle'") <= 0)
                 {
                     SetResponse<string>("agent cannot goto break when agent in wrapup state", "BR012", CLSObj.refno);
                     return;
                 }
 
-                if (FunctionClassObj.ExecuteScalar("SELECT COUNT(*) FROM Admin_Extention_Master WHERE Agent_Name='" + AgentName + "' AND Extention_No='" + ExtNo + "'") <= 0)
+                if (FunctionClassObj.ExecuteScalar("SELECT COUNT(*) FROM Admin_Extention_Master WHERE Agent_Name='" + AgentName.Replace("'", "''") + "' AND Extention_No='" + ExtNo + "'") <= 0)
                 {
                     SetResponse<string>("ExtNo or Agent Name combination not match", "1013", CLSObj.refno);
                     return;
