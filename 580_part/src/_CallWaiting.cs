@@ -1253,6 +1253,8 @@ public class CallWaiting1 : MyDataPage, System.Web.SessionState.IRequiresSession
         else
         {
             lblCallbackErrorMessage.Text = "DNC Phone no(s) can not be dialed!!";
+            FunctionClassObj.ExecuteCommand("UPDATE Campaign_" + Convert.ToString(Session["Pid"]) + "_Mapping SET Callbackdial_on_Hold=0 WHERE SrNo=" + FunctionClassObj.StringToInt(lblCallbackSrNo.Text));
+            ViewState["CallbackdialHold"] = null;
         }
     }
 
@@ -1292,7 +1294,10 @@ public class CallWaiting1 : MyDataPage, System.Web.SessionState.IRequiresSession
     protected void gvSearchResult_SelectedIndexChanging(object sender, GridViewSelectEventArgs e)
     {
         string strMasterId = gvSearchResult.Rows[e.NewSelectedIndex].Cells[1].Text.ToString();
-        txtCaller_Id.Text = FunctionClassObj.ExecuteScalarString("SELECT Phone_No FROM Process_" + Convert.ToString(Session["Pid"]) + "_Master Where Master_Id=" + FunctionClassObj.StringToInt(strMasterId));
+        if (Convert.ToBoolean(Show_Caller_Id.Text))
+            txtCaller_Id.Text = FunctionClassObj.StringToInt(strMasterId).ToString();
+        else
+            txtCaller_Id.Text = FunctionClassObj.ExecuteScalarString("SELECT Phone_No FROM Process_" + Convert.ToString(Session["Pid"]) + "_Master Where Master_Id=" + FunctionClassObj.StringToInt(strMasterId));
     }
 
     protected void ImgBtnSearch_Click(object sender, EventArgs e)
