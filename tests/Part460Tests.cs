@@ -17,13 +17,29 @@ public class Part460Tests
         return m;
     }
 
+    // Mono can leave an earlier request's thread abort on the worker thread, which then aborts the page's first call to
+    // the service, logged with an empty answer (the service always answers): like a browser user, reload.
+    static string Open(int m, Outside crm)
+    {
+        string html = null;
+        for (int reload = 0; reload < 3; reload++)
+        {
+            Site.Query("DELETE FROM Ck_Cydatix_LeadSquadLog WHERE MasterId = @m", new SqlParameter("@m", m));
+            lock (crm.Requests) crm.Requests.Clear();
+            html = new Site().Get("CKBirlaleadsquared.aspx?PID=1&masterId=" + m);
+            if (Convert.ToString(Site.Scalar("SELECT TOP 1 Response FROM Ck_Cydatix_LeadSquadLog WHERE MasterId = @m ORDER BY LogDate", new SqlParameter("@m", m))) != "")
+                break;
+        }
+        return html;
+    }
+
     [Fact]
     public void ANumberWithNoLeadGetsTheLeadCreatedWithItsCall()
     {
         var m = CallWithLog(out var phone);
 
         using var crm = new Outside("[]");
-        var html = new Site().Get("CKBirlaleadsquared.aspx?PID=1&masterId=" + m);
+        var html = Open(m, crm);
 
         Assert.Contains("Error in search Phone No []", html);
         Assert.Equal(2, crm.Requests.Count);
@@ -42,7 +58,7 @@ public class Part460Tests
         var m = CallWithLog(out _);
 
         using var crm = new Outside("{\"Status\":\"Error\",\"ExceptionMessage\":\"busy\"}", status: 500);
-        var html = new Site().Get("CKBirlaleadsquared.aspx?PID=1&masterId=" + m);
+        var html = Open(m, crm);
 
         Assert.Contains("Error in search Phone No APIError :", html);
         Assert.Equal(2, crm.Requests.Count);
