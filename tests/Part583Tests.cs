@@ -34,6 +34,11 @@ public class Part583Tests
         Assert.Equal(new object[] { "D'Souza", "Pune", "External Interface" }, row.ItemArray.Skip(1).ToArray());
         Assert.Equal("External API", Site.Scalar("SELECT Call_Again_Type FROM Campaign_35_Mapping WHERE Campaign_Id = 40 AND Customer_Id = @m", new SqlParameter("@m", row[0])));
         Assert.Equal("SUCCESS", Site.Scalar("SELECT Response FROM TalriTo_Log WHERE Phone_No = @p AND RequestFor = 'Lead Push'", new SqlParameter("@p", phone)));
+
+        // A lead without the optional alternate mobile and e-mail is saved too.
+        var other = "95" + Random.Shared.Next(10000000, 99999999);
+        Assert.Equal("{\"response\":\"SUCCESS\"}", Push("Basic YOUR_AUTH_TOKEN", Lead(other).Replace("\"alt_mobile_1\":\"\",\"alt_email_1\":\"\",", "")));
+        Assert.Equal("D'Souza", Site.Scalar("SELECT name FROM Process_35_Master WHERE Phone_No = @p", new SqlParameter("@p", other)));
     }
 
     [Fact]
