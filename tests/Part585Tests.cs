@@ -20,6 +20,7 @@ public class Part585Tests
         var acd = Site.Query("SELECT ACD_Code FROM Extention_ACD WHERE Extention_No = @e ORDER BY ACD_Code", new SqlParameter("@e", ext)).Rows.Cast<System.Data.DataRow>().Select(r => r[0].ToString());
         Assert.Equal(new object[] { ext + "1", ext + "2" }, acd);
         Assert.Equal(agent, Site.Scalar("SELECT Agent_Name FROM Admin_Extention_Master WHERE Extention_No = @e AND PBX_Login = 1", new SqlParameter("@e", ext)));
+        Assert.Equal(ids[0], Site.Scalar("SELECT Campaign_Id FROM Admin_Extention_Master WHERE Extention_No = @e", new SqlParameter("@e", ext)));
         Site.Query("DELETE FROM Extention_ACD WHERE Extention_No = @e; DELETE FROM Admin_Extention_Master WHERE Extention_No = @e; DELETE FROM Campaign_Master WHERE Campaign_Id IN (@a, @b)",
             new SqlParameter("@e", ext), new SqlParameter("@a", ids[0]), new SqlParameter("@b", ids[1]));
     }
