@@ -6,7 +6,7 @@ public class Part586Tests
 {
     const string C = "ctl00$ContentPlaceHolder1$";
 
-    static Site Save(int pid, int cid, string pageId, string whatsAppNo)
+    static Site Save(int pid, int cid, string pageId, string whatsAppNo, string twitterId = "")
     {
         var template = Convert.ToString(Site.Scalar("INSERT INTO Email_Template (Template_Name, Email_Subject) VALUES ('T586', 'Thanks'); SELECT SCOPE_IDENTITY()"));
         var account = Convert.ToString(Site.Scalar("INSERT INTO Email_Accounts (Display_Name, Email_Id) VALUES ('A586', 'a586@x.in'); SELECT SCOPE_IDENTITY()"));
@@ -18,7 +18,7 @@ public class Part586Tests
         {
             [C + "ddlProcessName"] = pid.ToString(), [C + "ddlCampaignName"] = cid.ToString(), [C + "txtFBPageId"] = pageId, [C + "txtFBAppId"] = pageId, [C + "txtFBPageName"] = "Page 586",
             [C + "chkActive"] = "on", [C + "ddlThanksTemplate"] = template, [C + "ddlAgentNotAvailable"] = template, [C + "ddlEmailConfiguredTo"] = account,
-            [C + "WhatsAppNo"] = whatsAppNo, [C + "WA_Solution_Provider"] = "--Select--", [C + "imgBtnSave.x"] = "2", [C + "imgBtnSave.y"] = "2"
+            [C + "WhatsAppNo"] = whatsAppNo, [C + "WA_Solution_Provider"] = "--Select--", [C + "twTweeterId"] = twitterId, [C + "txtEmailId"] = pageId + "@x.in", [C + "imgBtnSave.x"] = "2", [C + "imgBtnSave.y"] = "2"
         });
         return site;
     }
@@ -47,5 +47,16 @@ public class Part586Tests
         var pageId = "FB" + Random.Shared.Next(5000000, 9999999);
         Assert.Contains("WhatsApp solution provider required.", Save(pid, cid, pageId, "9876500586").Html);
         Assert.Equal(0, Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM OMNI_Setup WHERE FB_Page_Id = @p", new SqlParameter("@p", pageId))));
+    }
+
+    [Fact]
+    public void SearchLoadsTheRecordFoundAndAddStartsItsCopyEmpty()
+    {
+        var (pid, cid) = Process();
+        var pageId = "FB" + Random.Shared.Next(1000000, 9999999);
+        var site = Save(pid, cid, pageId, "", "tw" + pageId);
+        site.PostBack(new() { [C + "ddSearch"] = "Xomni.Email_Id", [C + "Search_Opr1"] = "=", [C + "txtSearch"] = pageId + "@x.in", [C + "BtnSearch"] = "Search" });
+        Assert.Contains("tw" + pageId, site.Html);
+        Assert.DoesNotContain("tw" + pageId, site.PostBack(new() { [C + "imgBtnAdd.x"] = "2", [C + "imgBtnAdd.y"] = "2" }));
     }
 }

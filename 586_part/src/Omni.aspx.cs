@@ -76,7 +76,8 @@ public partial class OmniMaster : MyDataPage
     /// </summary>
     public override void ClearData()
     {
-        Auto_Reply_Chat.Text = FbAutoResponse.Text = WhatsAppAutoResponse.Text = WhatsApp_Pwd.Text = WhatsApp_User_Id.Text = WhatsAppAutoResponse.Text = Fb_Page_Access_Token.Text = Fb_User_Id.Text= txtFBPageId.Text = txtFBPageName.Text = txtFBAppId.Text = txtFBAppName.Text = txtFBAppSecret.Text = txtFBUserAccessToken.Text = txtClientDomain.Text = txtAgentUrl.Text = txtEmailId.Text = "";
+        Auto_Reply_Chat.Text = FbAutoResponse.Text = WhatsAppAutoResponse.Text = WhatsApp_Pwd.Text = WhatsApp_User_Id.Text = WhatsAppNo.Text = Fb_Page_Access_Token.Text = Fb_User_Id.Text= txtFBPageId.Text = txtFBPageName.Text = txtFBAppId.Text = txtFBAppName.Text = txtFBAppSecret.Text = txtFBUserAccessToken.Text = txtClientDomain.Text = txtAgentUrl.Text = txtEmailId.Text = "";
+        twTweeterAppId.Text = twTweeterId.Text = twAutoResponse.Text = twDirectMessage.Text = twApiKey.Text = twApiSecret.Text = twAccToken.Text = twAccTokenSecret.Text = twEnvName.Text = "";
         ddlCampaignName.SelectedIndex = -1;
         ddlProcessName.SelectedIndex = ddlThanksTemplate.SelectedIndex = ddlAgentNotAvailable.SelectedIndex = WA_Solution_Provider.SelectedIndex = ddlEmailConfiguredTo.SelectedIndex = 0;
     }
@@ -218,6 +219,11 @@ public partial class OmniMaster : MyDataPage
                 Master.DisplayError("FBPageId, FBAppId already Exists. Please enter valid inputs.");
                 return false;
             }
+        }
+        if (ddlProcessName.SelectedIndex <= 0 || ddlCampaignName.SelectedIndex <= 0 || ddlThanksTemplate.SelectedIndex <= 0 || ddlAgentNotAvailable.SelectedIndex <= 0 || ddlEmailConfiguredTo.SelectedIndex <= 0)
+        {
+            Master.DisplayError("Please select Process, Campaign, Thanks Template, Agent Not Available and Email Configured To.");
+            return false;
         }
         if (WhatsAppNo.Text != "" && WA_Solution_Provider.SelectedIndex <= 0)
         {
@@ -507,7 +513,7 @@ public partial class OmniMaster : MyDataPage
                 }
             }
             // When this 'SELECT' query is updated here it shows up on Search tab.
-            string sQuery = "SELECT  row_number() over (order by omni.Omni_Id) as SrNo, " + selStr + ", omni.FB_Page_Id FBPageId, omni.FB_App_Name FBAppName, omni.FB_Page_Name FBPageName, omni.FB_App_Secret FBAppSecret, omni.FB_User_Access_Token FBUserAccessToken, process.process_name ProcessName, campMaster.Campaign_Name CampaignName, omni.CID, omni.IsActive, omni.Agent_Url AgentUrl FROM " + TableName + " omni join process process on process.pid = omni.PID left join Campaign_Master campMaster on campMaster.Campaign_Id = omni.CID ";
+            string sQuery = "SELECT  omni.SrNo, " + selStr + ", omni.FB_Page_Id FBPageId, omni.FB_App_Name FBAppName, omni.FB_Page_Name FBPageName, omni.FB_App_Secret FBAppSecret, omni.FB_User_Access_Token FBUserAccessToken, process.process_name ProcessName, campMaster.Campaign_Name CampaignName, omni.CID, omni.IsActive, omni.Agent_Url AgentUrl FROM (SELECT *, row_number() over (order by " + TableOrderBy + ") as SrNo FROM " + TableName + ") omni join process process on process.pid = omni.PID left join Campaign_Master campMaster on campMaster.Campaign_Id = omni.CID ";
             #endregion
             #region  Set Selection based search content and criteria
             if (txtSearch.Text != string.Empty)
