@@ -45,4 +45,14 @@ public class Part587Tests
         site.Get("Update/CampaignMapping.aspx?Pid=1");
         Assert.Contains("Invalid Password.Unable to update software.", site.PostBack(new() { ["Admin_Password"] = "wrong", ["btnConfirmOk"] = "OK" }));
     }
+
+    [Fact]
+    public void ConfirmingWithoutAPidAsksForOneAndEndsTheRun()
+    {
+        var site = new Site();
+        site.Get("Update/CampaignMapping.aspx");
+        Assert.Contains("Default Process Id required.", site.PostBack(new() { ["Admin_Password"] = "admin", ["btnConfirmOk"] = "OK" }));
+        site.Get("Update/CampaignMapping.aspx");
+        Assert.Contains("btnConfirmOk", site.Get("Update/CampaignMapping.aspx"));
+    }
 }

@@ -57,7 +57,7 @@ public class Update_CampaignMapping : System.Web.UI.Page
             if (Session["MaxPid"] == null) { Session["MaxPid"] = FunctionClassObj.ExecuteScalar("SELECT IsNull(MAX(Pid),0) FROM Process");}
             // Work only starts for Pids from 1 to MaxPid. The timer then does the work on its
             // tick, so the progress panel can render first.
-            if (FunctionClassObj.StringToInt(Request.QueryString["Pid"].ToString()) > 0 && FunctionClassObj.StringToInt(Request.QueryString["Pid"].ToString()) <= FunctionClassObj.StringToInt(Session["MaxPid"].ToString()))
+            if (FunctionClassObj.StringToInt(Convert.ToString(Request.QueryString["Pid"])) > 0 && FunctionClassObj.StringToInt(Convert.ToString(Request.QueryString["Pid"])) <= FunctionClassObj.StringToInt(Session["MaxPid"].ToString()))
             {
                
                 Timer1.Enabled = true;
@@ -66,7 +66,7 @@ public class Update_CampaignMapping : System.Web.UI.Page
             {
                 // A Pid outside that range ends the run. It shows the messages gathered so far and
                 // clears the password flag, so the next visit asks for the password again.
-                DisplayMessage(Session["SessionMessage"].ToString());
+                DisplayMessage(Convert.ToString(Session["SessionMessage"]));
                 Session["SessionMessage"] = null;
                 Session["PasswordChecked"] = null;
             }
@@ -255,6 +255,7 @@ public class Update_CampaignMapping : System.Web.UI.Page
                 {
                     DisplayMessage(Session["SessionMessage"].ToString());
                     Session["SessionMessage"] = null;
+                    Session["PasswordChecked"] = null;
                 }
             }
             else
