@@ -396,7 +396,7 @@ public class CallWaiting1 : MyDataPage, System.Web.SessionState.IRequiresSession
             }
             else
             {
-                lblSQLStateMent.Text = "SELECT Caller_Id,API_NO,State,SrNo,ISNULL(Client_Id,'') Client_Id,ACD_Code_Ext,did_no,Unique_Id FROM Admin_Extention_Master WHERE (Caller_Id IS NOT NULL OR (API_NO !='' OR API_NO IS NOT NULL )) AND Extention_No = '" + Session["Extention_No"].ToString() + "'";
+                lblSQLStateMent.Text = "SELECT Caller_Id,API_NO,State,SrNo,ISNULL(Client_Id,'') Client_Id,ACD_Code_Ext,did_no,Unique_Id FROM Admin_Extention_Master WHERE (Caller_Id IS NOT NULL OR (API_NO !='' AND API_NO IS NOT NULL )) AND Extention_No = '" + Session["Extention_No"].ToString() + "'";
                 dtTemp = FunctionClassObj.GetData(lblSQLStateMent.Text);
                 if (dtTemp.Rows.Count > 0)
                 {
@@ -1348,8 +1348,8 @@ public class CallWaiting1 : MyDataPage, System.Web.SessionState.IRequiresSession
             if (FunctionClassObj.StringToInt(Master_Id.Text) <= 0)
             {
                 Master_Id.Text = FunctionClassObj.GetMasterId(Session["pid"].ToString(), txtCaller_Id.Text);
-                lblstr2.Text = FunctionClassObj.getCampaignSrNo(FunctionClassObj.StringToInt(Master_Id.Text), FunctionClassObj.StringToInt(Session["pid"].ToString()), FunctionClassObj.StringToInt(Session["CampaignId"].ToString()), 1).ToString();
             }
+            lblstr2.Text = FunctionClassObj.getCampaignSrNo(FunctionClassObj.StringToInt(Master_Id.Text), FunctionClassObj.StringToInt(Session["pid"].ToString()), FunctionClassObj.StringToInt(Session["CampaignId"].ToString()), 1).ToString();
 
             dtTemp = FunctionClassObj.GetData("SELECT Call_Connected,Call_Count,Unique_Id FROM Admin_Extention_Master WHERE Extention_No = '" + Session["Extention_No"] + "'");
 
@@ -1369,7 +1369,7 @@ public class CallWaiting1 : MyDataPage, System.Web.SessionState.IRequiresSession
                 "Start_Time,Pick_Time,End_Time,CallType,CallStatus,Campaign_Id,Team_Leader_Id,Duration,Call_Connected,Call_Count,Unique_Id,Crm_unique_Id) " +
                 "VALUES(" + lblstr2.Text + ",1," + Master_Id.Text + ",'" + txtCaller_Id.Text.Replace("'", "''") + "','" + Session["Extention_no"] + "','" +
                 Session["Agent_Name"] + "','" + Session["Start_Time"] + "','" + lblStartTime.Text + "',getdate(),'Dialed','" + ddlDisp.SelectedValue.Replace("'", "''") + "','" + Session["CampaignId"] + "','" + Team_Leader_Id +
-                "',convert(int,(DateDiff(second,'" + lblStartTime.Text + "',GETDATE())))," + FunctionClassObj.StringToInt(ConAnswer) + "," + FunctionClassObj.StringToInt(CallCount) + ",'" + MyCountUniqueId + "','" + Session["CRM_UNIQUE_ID"] + "')");
+                "',convert(int,(DateDiff(second," + (string.IsNullOrEmpty(lblStartTime.Text) ? "GETDATE()" : "'" + lblStartTime.Text + "'") + ",GETDATE())))," + FunctionClassObj.StringToInt(ConAnswer) + "," + FunctionClassObj.StringToInt(CallCount) + ",'" + MyCountUniqueId + "','" + Session["CRM_UNIQUE_ID"] + "')");
 
             UpdateCRMState("Idle", FunctionClassObj.StringToInt(Session["CampaignId"].ToString()));
             lblRecordingFileName.Text = lblStartTime.Text = lblstr2.Text = Master_Id.Text = txtCaller_Id.Text = "";
