@@ -2628,7 +2628,7 @@ CREATE PROCEDURE dbo.sp_callWaiting
 AS
 BEGIN
     SELECT Caller_Id, API_NO, State, SrNo, ISNULL(Client_Id, '') Client_Id, ACD_Code_Ext, DID_No, Unique_Id
-    FROM Admin_Extention_Master WHERE (Caller_Id IS NOT NULL OR API_NO IS NOT NULL) AND Extention_No = @ExtNo
+    FROM Admin_Extention_Master WHERE (Caller_Id IS NOT NULL OR API_NO != '') AND Extention_No = @ExtNo
 END
 GO
 

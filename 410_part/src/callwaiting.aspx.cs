@@ -353,7 +353,7 @@ public class _CallWaiting : MyDataPage, System.Web.SessionState.IRequiresSession
             }
             else
             {
-                lblSQLStateMent.Text = "SELECT Caller_Id,API_NO,State,SrNo,ISNULL(Client_Id,'') Client_Id,ACD_Code_Ext,did_no,Unique_Id FROM Admin_Extention_Master WHERE (Caller_Id IS NOT NULL OR (API_NO !='' OR API_NO IS NOT NULL )) AND Extention_No = '" + Session["Extention_No"].ToString() + "'";
+                lblSQLStateMent.Text = "SELECT Caller_Id,API_NO,State,SrNo,ISNULL(Client_Id,'') Client_Id,ACD_Code_Ext,did_no,Unique_Id FROM Admin_Extention_Master WHERE (Caller_Id IS NOT NULL OR (API_NO !='' AND API_NO IS NOT NULL )) AND Extention_No = '" + Session["Extention_No"].ToString() + "'";
                 dtTemp = FunctionClassObj.GetData(lblSQLStateMent.Text);
 
                 if (dtTemp.Rows.Count > 0)
