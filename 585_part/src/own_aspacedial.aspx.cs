@@ -51,18 +51,21 @@ public partial class own_aspacedial : System.Web.UI.Page
                             return;
                         }
 
+                        // The extension and the CRM state log hold one campaign: the first of the list.
+                        string FirstCampaign_Id = Campaign_Id.Split(',')[0].Trim();
+
                         if (commandVal.Contains("LOGIN"))
                         {
-                            FunciotnClassObj.ExecuteCommand("UPDATE Admin_Extention_Master SET Agent_Name='" + Sql(Convert.ToString(Request.QueryString["AgentName"])) + "',Campaign_Id='" + Sql(Campaign_Id.Split(',')[0].Trim()) + "',Caller_Id=NULL,Called_No = NULL,Log_In_Time=GETDATE(),Last_Time=GETDATE(),State_Time=GETDATE(),PBX_Login=1,SrNo=0,Manual_On=0,Take_Next_Call=0 WHERE Extention_No = '" + Sql(Convert.ToString(Request.QueryString["ExtNo"])) + "'");
+                            FunciotnClassObj.ExecuteCommand("UPDATE Admin_Extention_Master SET Agent_Name='" + Sql(Convert.ToString(Request.QueryString["AgentName"])) + "',Campaign_Id='" + Sql(FirstCampaign_Id) + "',Caller_Id=NULL,Called_No = NULL,Log_In_Time=GETDATE(),Last_Time=GETDATE(),State_Time=GETDATE(),PBX_Login=1,SrNo=0,Manual_On=0,Take_Next_Call=0 WHERE Extention_No = '" + Sql(Convert.ToString(Request.QueryString["ExtNo"])) + "'");
                             FunciotnClassObj.ExecuteCommand("DELETE Extention_ACD WHERE Extention_No = '" + Sql(Convert.ToString(Request.QueryString["ExtNo"])) + "'");
                             FunciotnClassObj.ExecuteCommand("INSERT INTO Extention_ACD(Extention_No,Campaign_Id,ACD_Code)(SELECT '" + Sql(Convert.ToString(Request.QueryString["ExtNo"])) + "',Campaign_Id,ACD_Code FROM Campaign_Master WHERE ACD_Code IS NOT NULL AND ACD_Code != '0' AND Campaign_Id IN (" + Campaign_Id + "))");
-                            FunciotnClassObj.ExecuteCommand("UpdateCRMState 'Login','" + Sql(Convert.ToString(Request.QueryString["ExtNo"])) + "','','','" + Sql(Convert.ToString(Request.QueryString["AgentName"])) + "'," + Campid + "," + Campaign_Id + ",'',0,''");
-                            FunciotnClassObj.ExecuteCommand("UpdateCRMState 'IDLE','" + Sql(Convert.ToString(Request.QueryString["ExtNo"])) + "','','','" + Sql(Convert.ToString(Request.QueryString["AgentName"])) + "'," + Campid + "," + Campaign_Id + ",'',0,''");
+                            FunciotnClassObj.ExecuteCommand("UpdateCRMState 'Login','" + Sql(Convert.ToString(Request.QueryString["ExtNo"])) + "','','','" + Sql(Convert.ToString(Request.QueryString["AgentName"])) + "'," + Campid + "," + FirstCampaign_Id + ",'',0,''");
+                            FunciotnClassObj.ExecuteCommand("UpdateCRMState 'IDLE','" + Sql(Convert.ToString(Request.QueryString["ExtNo"])) + "','','','" + Sql(Convert.ToString(Request.QueryString["AgentName"])) + "'," + Campid + "," + FirstCampaign_Id + ",'',0,''");
                             Response.Write("SUCCESS");
                         }
                         else if (commandVal.Contains("IDLE"))
                         {
-                            FunciotnClassObj.ExecuteCommand("UpdateCRMState 'IDLE','" + Sql(Convert.ToString(Request.QueryString["ExtNo"])) + "','','','" + Sql(Convert.ToString(Request.QueryString["AgentName"])) + "'," + Campid + "," + Campaign_Id + ",'',0,''");
+                            FunciotnClassObj.ExecuteCommand("UpdateCRMState 'IDLE','" + Sql(Convert.ToString(Request.QueryString["ExtNo"])) + "','','','" + Sql(Convert.ToString(Request.QueryString["AgentName"])) + "'," + Campid + "," + FirstCampaign_Id + ",'',0,''");
                         }
                         return;
                     }
