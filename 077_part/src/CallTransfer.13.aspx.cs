@@ -48,8 +48,7 @@ public partial class CallTransfer
             {
                 DataTable dtAdmin = FunctionClassObj.GetData("SELECT Auth_Key,Sender_Id FROM Company_Setup WITH(NOLOCK)");
 
-                var webAddr = ConfigurationManager.AppSettings["FcmSendUrl"];
-                var httpWebRequest = (HttpWebRequest)WebRequest.Create(webAddr);
+                var httpWebRequest = (HttpWebRequest)WebRequest.Create(ConfigurationManager.AppSettings["FcmSendUrl"]);
                 httpWebRequest.ContentType = "application/json";
 
                 httpWebRequest.Headers.Add(System.Net.HttpRequestHeader.Authorization, "key=" + dtAdmin.Rows[0]["Auth_Key"].ToString());
@@ -101,8 +100,7 @@ public partial class CallTransfer
         {
             DataTable dtAdmin = FunctionClassObj.GetData("SELECT Auth_Key,Sender_Id FROM Company_Setup WITH(NOLOCK)");
 
-            var webAddr = ConfigurationManager.AppSettings["FcmSendUrl"];
-            var httpWebRequest = (HttpWebRequest)WebRequest.Create(webAddr);
+            var httpWebRequest = (HttpWebRequest)WebRequest.Create(ConfigurationManager.AppSettings["FcmSendUrl"]);
             httpWebRequest.ContentType = "application/json";
 
             httpWebRequest.Headers.Add(System.Net.HttpRequestHeader.Authorization, "key=" + dtAdmin.Rows[0]["Auth_Key"].ToString());
@@ -396,7 +394,7 @@ public partial class CallTransfer
         {
             sCallType = "Received";
         }
-        else if  (lblstartTime.Text.ToString() == lblPickTime.Text.ToString())
+        else if  (lblstartTime.Text == lblPickTime.Text)
         {
             sCallType = lblCallMode.Text == "callbackdialing" ? lblCallMode.Text : lblCallMode.Text + " Dialed";
         }
@@ -407,7 +405,7 @@ public partial class CallTransfer
         }
 
 
-        if ((tableType == "Log" && (Request.QueryString["Log_Id"] == null || FunctionClassObj.StringToInt(Request.QueryString["Log_Id"].ToString()) <= 0)) ||
+        if ((tableType == "Log" && (Request.QueryString["Log_Id"] == null || FunctionClassObj.StringToInt(Request.QueryString["Log_Id"]) <= 0)) ||
             (tableType == "Master" && (FunctionClassObj.StringToInt(this.Master_Id.Text) == 0 || string.IsNullOrEmpty(this.Master_Id.Text.Trim()))))
         {
             # region
@@ -443,7 +441,7 @@ public partial class CallTransfer
                                     + txtExtensionNo.Text.Replace("'", "''") + "','"
                                     + this.lblagentName.Text + "','" + this.lblstartTime.Text + "',";
                 string sPickTime= "";
-                if (lblstartTime.Text.ToString() == lblPickTime.Text.ToString() || lblPickTime.Text == "")
+                if (lblstartTime.Text == lblPickTime.Text || lblPickTime.Text == "")
                 {
                     sQuery1 += "NULL";
                 }
@@ -1017,10 +1015,10 @@ public partial class CallTransfer
     {
         FunciotnClass ifc = new FunciotnClass();
 
-        string s = ifc.SendSMS(ConfigurationManager.AppSettings["CoopGrievancesUrl"] + "GetFarmerDetails?Userid=YOUR_USER_ID&Password=YOUR_PASSWORD&RegistrationNo={0}", Uri.EscapeDataString(KisanID ?? ""), "");
+        string farmerXml = ifc.SendSMS(ConfigurationManager.AppSettings["CoopGrievancesUrl"] + "GetFarmerDetails?Userid=YOUR_USER_ID&Password=YOUR_PASSWORD&RegistrationNo={0}", Uri.EscapeDataString(KisanID ?? ""), "");
 
         System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
-        doc.LoadXml(s);
+        doc.LoadXml(farmerXml);
         System.String jsonText = JsonConvert.SerializeXmlNode(doc);
         dynamic dynObj = JsonConvert.DeserializeObject(jsonText, typeof(object));
 

@@ -130,8 +130,7 @@ public partial class CallTransfer
         string VID = FunctionClassObj.ExecuteScalarString("SELECT VID from Current_Calling_Video WHERE Agent_name='" + lblagentName.Text.Replace("'", "''") + "' AND CRM_UID='" + lblCRM_Unique_ID.Text.Replace("'", "''") + "'");
         if (String.IsNullOrEmpty(VID))
         {
-            Guid guid = Guid.NewGuid();
-            VID = guid.ToString().Replace("-", "");
+            VID = Guid.NewGuid().ToString().Replace("-", "");
             FunctionClassObj.ExecuteCommand("INSERT INTO Current_Calling_Video (LogDate,PID,CID,MID,SrNo,Agent_Name,ExtNo,CRM_UID,CallType,VID,PhoneNo) VALUES(GETDATE()," + FunctionClassObj.StringToInt(Convert.ToString(Session["pid"])) + "," + FunctionClassObj.StringToInt(Convert.ToString(Session["CampaignId"])) + "," + FunctionClassObj.StringToInt(Master_Id.Text) + "," + FunctionClassObj.StringToInt(lblSrNo.Text) + ",'" + lblagentName.Text.Replace("'", "''") + "','" + Convert.ToString(Session["extention_no"]).Replace("'", "''") + "','" + lblCRM_Unique_ID.Text.Replace("'", "''") + "','INV','" + VID + "','" + Phone_No.Text.Replace("'", "''") + "'); Update Admin_Extention_Master SET V_Call =1 WHERE Extention_No='" + Convert.ToString(Session["extention_no"]).Replace("'", "''") + "'");
         }
         string url = "videocalling.aspx?VID=" + VID;

@@ -25,7 +25,6 @@ public partial class CallTransfer
     {
         List<string> citys = new List<string>();
         FunciotnClass dataLayer = new FunciotnClass();
-        string sqlCmd = string.Empty;
         DataTable dt = dataLayer.GetData("select Distinct City  from process_10_Master where state='" + SqlEscape(State) + "'");
         if (dt.Rows.Count > 0)
         {
@@ -43,7 +42,6 @@ public partial class CallTransfer
     {
         List<string> Branch = new List<string>();
         FunciotnClass dataLayer = new FunciotnClass();
-        string sqlCmd = string.Empty;
         DataTable dt = dataLayer.GetData("select Branch from process_10_master where Bank_Name='" + SqlEscape(Bank) + "' and State='" + SqlEscape(State) + "' and City='" + SqlEscape(City) + "' and Location='" + SqlEscape(Location) + "'");
         if (dt.Rows.Count > 0)
         {
@@ -61,7 +59,6 @@ public partial class CallTransfer
     {
         List<string> IFSC =new List<string>();
         FunciotnClass dataLayer = new FunciotnClass();
-        string sqlCmd = string.Empty;
         DataTable dt = dataLayer.GetData("select IFSC_Code from process_10_master where Bank_Name='" + SqlEscape(Bank) + "' and State='" + SqlEscape(State) + "' and City='" + SqlEscape(City) + "' and Branch='" + SqlEscape(Branch) + "'");
         if (dt.Rows.Count > 0)
         {
@@ -79,7 +76,6 @@ public partial class CallTransfer
     {
         List<string> Bank = new List<string>();
         FunciotnClass dataLayer = new FunciotnClass();
-        string sqlCmd = string.Empty;
         DataTable dt = dataLayer.GetData("select Bank_Name,State,City,Branch,Location from process_10_master Where IFSC_Code='" + SqlEscape(IFSC) + "'");
         if (dt.Rows.Count > 0)
         {
@@ -99,7 +95,6 @@ public partial class CallTransfer
     {
         List<string> LocationSearch = new List<string>();
         FunciotnClass dataLayer = new FunciotnClass();
-        string sqlCmd = string.Empty;
         DataTable dt = dataLayer.GetData("select Location from process_10_master where Bank_Name='" + SqlEscape(Bank) + "' and State='" + SqlEscape(State) + "' and City='" + SqlEscape(City) + "' and Location LIKE '%" + SqlEscape(Location) + "%'");
         if (dt.Rows.Count > 0)
         {
@@ -117,7 +112,6 @@ public partial class CallTransfer
     {
         List<string> IFSCSearch = new List<string>();
         FunciotnClass dataLayer = new FunciotnClass();
-        string sqlCmd = string.Empty;
         DataTable dt = dataLayer.GetData("select IFSC_Code from process_10_master where IFSC_Code LIKE '" + SqlEscape(IFSC_Code) + "%'");
         if (dt.Rows.Count > 0)
         {
@@ -134,7 +128,6 @@ public partial class CallTransfer
     public static string GetTMSHostUrl()
     {
         FunciotnClass dataLayer = new FunciotnClass();
-        string sqlCmd = string.Empty;
         string URL = dataLayer.ExecuteScalarString("select TmsHostUrl from Company_Setup where Company_Id='1'");
         if (!string.IsNullOrEmpty(URL))
         {

@@ -62,18 +62,18 @@ public partial class CallTransfer
             }
 
             string emiamt ="";
-            string producamt = ((DropDownList)Page.FindControl("Product_Amount")).SelectedValue.ToString();
-            string emitenure = ((DropDownList)Page.FindControl("EMI_Tenure")).SelectedValue.ToString();
-            string productmodal = ((DropDownList)Page.FindControl("Product_Model")).SelectedValue.ToString();
-            string ivrlang = ((DropDownList)Page.FindControl("IVR_Language")).SelectedValue.ToString();
+            string producamt = ((DropDownList)Page.FindControl("Product_Amount")).SelectedValue;
+            string emitenure = ((DropDownList)Page.FindControl("EMI_Tenure")).SelectedValue;
+            string productmodal = ((DropDownList)Page.FindControl("Product_Model")).SelectedValue;
+            string ivrlang = ((DropDownList)Page.FindControl("IVR_Language")).SelectedValue;
             
             if (lblprocessid.Text == "17")
             {
-                emiamt = ((DropDownList)Page.FindControl("EMI_Amount")).SelectedValue.ToString();
+                emiamt = ((DropDownList)Page.FindControl("EMI_Amount")).SelectedValue;
             }
             else
             {
-                emiamt = ((TextBox)Page.FindControl("EMI_Amount")).Text.ToString();
+                emiamt = ((TextBox)Page.FindControl("EMI_Amount")).Text;
             }
 
 
@@ -99,8 +99,7 @@ public partial class CallTransfer
             };
 
 
-            var jsonString = JsonConvert.SerializeObject(data);
-            request.AddParameter("application/json", jsonString, ParameterType.RequestBody);
+            request.AddParameter("application/json", JsonConvert.SerializeObject(data), ParameterType.RequestBody);
 
             IRestResponse response = client.Execute(request);
             DisplayMessage("IVR Resp:"+ response.Content);

@@ -39,8 +39,7 @@ public partial class CallTransfer
 
             if (dtnew.Rows.Count > 0)
             {
-                string output = Newtonsoft.Json.JsonConvert.SerializeObject(dtnew);
-                return output;
+                return Newtonsoft.Json.JsonConvert.SerializeObject(dtnew);
             }
             else
             {
@@ -55,16 +54,16 @@ public partial class CallTransfer
 
     public void CallEvvaTraFunctions(string PhoneNo, string state)
     {
-        int ret = FunctionClassObj.ExecuteScalar("SELECT ISNULL(Use_Evvatra,0) FROM Process WHERE PID=" + lblprocessid.Text);
-        if (ret == 1)
+        int useEvvatra = FunctionClassObj.ExecuteScalar("SELECT ISNULL(Use_Evvatra,0) FROM Process WHERE PID=" + lblprocessid.Text);
+        if (useEvvatra == 1)
         {
             if (state == "Dial")
             {
-                string retd = garterixObj.DialNo(txtExtensionNo.Text, PhoneNo, did_no_out.Text, lblprocessid.Text);
-                if (!retd.Contains("success"))
+                string dialResult = garterixObj.DialNo(txtExtensionNo.Text, PhoneNo, did_no_out.Text, lblprocessid.Text);
+                if (!dialResult.Contains("success"))
                 {
-                    ErrorMessage.Text = retd;
-                    if (retd.Contains("DND"))
+                    ErrorMessage.Text = dialResult;
+                    if (dialResult.Contains("DND"))
                     {
                         FunctionClassObj.ExecuteCommand("UPDATE ADMIN_EXTENTION_MASTER SET ext_hangup_cause='-1' WHERE Extention_No='" + SqlText(txtExtensionNo.Text) + "'");
                     }

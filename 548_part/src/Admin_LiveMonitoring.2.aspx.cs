@@ -36,7 +36,7 @@ public partial class Admin_LiveMonitoring
                 String query = "select SUM(CASE WHEN CallStatus='Connected' THEN 1 ELSE 0 END)  Connected,SUM(CASE WHEN CallStatus='Not Connected' THEN 1 ELSE 0 END)  NotConnected,Agent_Name from process_" + SafeId(ProcessName[i]) + "_log WHERE CONVERT(DATE,Start_Time)=CONVERT(DATE,GETDATE()) AND CallStatus IN('Connected','Not Connected') GROUP BY Agent_Name";
                 dtagentsts.Merge(web.GetData(query));
             }
-            return JsonConvert.SerializeObject(dtagentsts); ;
+            return JsonConvert.SerializeObject(dtagentsts);
         }
         else
             return "";
@@ -120,10 +120,10 @@ public partial class Admin_LiveMonitoring
                     }
                  };
 
-                var serializer = JsonConvert.SerializeObject(payloadss);
+                var payloadJson = JsonConvert.SerializeObject(payloadss);
                 using (var streamWriter = new StreamWriter(httpWebRequest.GetRequestStream()))
                 {
-                    streamWriter.Write(serializer);
+                    streamWriter.Write(payloadJson);
                 }
 
                 var httpResponse = httpWebRequest.GetResponse();
