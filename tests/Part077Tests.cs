@@ -1,7 +1,7 @@
 using System.Data.SqlClient;
 using Xunit;
 
-// 077_part: the CallTransfer members that the built call page lacks (077_part/src/CallTransfer.13.aspx.cs). Its page
+// 077_part: the CallTransfer members that the built call page lacks (077_part/src/calltransfer.SubDialAndSave.aspx.cs). Its page
 // methods run without the agent's session: the extension's recording file name (RefreshFileName) and the farmer's
 // details from the co-operative portal (PelrotorKissanDetails, CoopGrievancesUrl) with his panchayat's district lists
 // from process 2. The buttons (WhatsApp, the sub-number dial) need an agent session, which the licence check stops.

@@ -1,7 +1,7 @@
 using System.Data.SqlClient;
 using Xunit;
 
-// 096_part: the CallTransfer members that the built call page lacks (096_part/src/CallTransfer.2.aspx.cs). Its page method
+// 096_part: the CallTransfer members that the built call page lacks (096_part/src/CallTransfer.WhatsAppAndVideo.aspx.cs). Its page method
 // runs without the agent's session: the WhatsApp send from the call log (SendMessageToWa, to the campaign's OMNI agent
 // URL). The buttons (video call, attended transfer) need an agent session, which the licence check stops.
 [Collection("Outside")]

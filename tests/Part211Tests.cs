@@ -1,7 +1,7 @@
 using System.Data.SqlClient;
 using Xunit;
 
-// 211_part: what its copy of CallTransfer adds, moved into the built class (211_part/src/CallTransfer.2.aspx.cs): the
+// 211_part: what its copy of CallTransfer adds, moved into the built class (211_part/src/CallTransfer.BankIfscLookup.aspx.cs): the
 // call page's bank look-ups over process 10's bank list (cities, branches, IFSC codes, a code's bank details, and
 // the searches by part of a location or code), and the TMS host address from Company_Setup.
 public class Part211Tests

@@ -1,7 +1,7 @@
 using System.Data.SqlClient;
 using Xunit;
 
-// 338_part: what its copies of CallTransfer add, moved into the built class (338_part/src/CallTransfer.5.aspx.cs): the
+// 338_part: what its copies of CallTransfer add, moved into the built class (338_part/src/CallTransfer.CrossProcessSearch.aspx.cs): the
 // call page's searches of the customer's other processes (master data in process 185, service history in 192), and
 // its Page_Init, which hands the page's script the SignalR flag and the process's auto-save interval. The dealer
 // search's state list is filled once the agent's process is found, behind the agent sign-in.

@@ -1,7 +1,7 @@
 using System.Data.SqlClient;
 using Xunit;
 
-// 391_part: what its copy of CallTransfer adds, moved into the built class (391_part/src/CallTransfer.2.aspx.cs): the
+// 391_part: what its copy of CallTransfer adds, moved into the built class (391_part/src/CallTransfer.OmniLogAndEvvatra.aspx.cs): the
 // OmniLog page method gives a call's chat/social messages from the process's Omni table ("101" when there are none,
 // "401" when the process has no such table). Its Evvatra calls on break run behind the agent sign-in.
 public class Part391Tests
