@@ -1,4 +1,4 @@
-// The members that INSERTRECORD (131_part/src/api_page.10.aspx.cs) reads and this API_PAGE lacks:
+// The members that INSERTRECORD (131_part/src/api_page.InsertRecord.aspx.cs) reads and this API_PAGE lacks:
 // the request body as text (which API_PAGE1, 131's version built on this class, sets from the body it has read),
 // IsPhoneNo, and the five-column API_LOG.
 using System.Configuration;
