@@ -26,7 +26,7 @@ public class Part131Tests
         }
     }
 
-    // INSERTRECORD (api_page.10.aspx.cs) is built into API_PAGE, whose page serves it without the licence check.
+    // INSERTRECORD (api_page.InsertRecord.aspx.cs) is built into API_PAGE, whose page serves it without the licence check.
     [Fact]
     public void InsertRecordTakesARecordWithoutTheOptionalKeys()
     {

@@ -1,7 +1,7 @@
 using System.Data.SqlClient;
 using Xunit;
 
-// 269_part: emi_calculator.aspx (its App_Web_emi_calculator.aspx.cdcab7d2.cs, built as its own page at its file's
+// 269_part: emi_calculator.aspx (its emi_calculator.aspx.cs, built as its own page at its file's
 // name; class renamed emi_calculator): the EMI calculator offers IRR's rates and asks for
 // the amount, the rate and the tenure before it runs sp_EMI_Calculator, then shows the EMI and its monthly breakup.
 public class Part269Tests

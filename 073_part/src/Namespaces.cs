@@ -1,7 +1,7 @@
 // Own namespaces that pages import and that hold nothing the first commit calls: declared so that their using
 // directives resolve (ReadFromSql: SATFunction; MasterPage: dial2win_cs; biharlokshikayat: WebApplication1;
 // BELSANIA_OPSModule: MsgReplace; tmslogin: DataAccessLayer; Footer: ZenveNex.Data; PelnoTecWeb; CRMStatus:
-// GridViewHelperNameSpace, GridViewHelper itself standing in the global namespace; api_page.7: DatabaseLayer;
+// GridViewHelperNameSpace, GridViewHelper itself standing in the global namespace; api_page.RequestResponseClasses: DatabaseLayer;
 // emi_calculatornew: Point2Sale; CallTransfer (423_part): AMS_Agent; footer (189): ED_DataAccess.ED_SQL_Database;
 // gsmsmsreport: OutOfOffice; CallTransferLanromex (199_part): BelnoRel, NotifyMessage;
 // API_PAGE1 (131_part): BaseClass, CrmService, Concomm).

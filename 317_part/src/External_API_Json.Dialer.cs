@@ -1,4 +1,4 @@
-// The members of External_API_Json (external_api_json.8) that no file holds, written from their callers and their
+// The members of External_API_Json (External_API_Json.FunctionRouting.aspx.cs) that no file holds, written from their callers and their
 // v1 neighbours: the signed-in dialer session's values, the query string, the disposition list and the v2 CRM opens.
 using System;
 using System.Data;
