@@ -36,7 +36,7 @@ public partial class DataManagement3 : MyDataPage
                 IsAuthenticatedUser(System.IO.Path.GetFileName(HttpContext.Current.Request.Url.AbsolutePath), System.IO.Path.GetFileNameWithoutExtension(System.Web.HttpContext.Current.Request.Url.AbsolutePath), Session["UserId"].ToString(),ref lblAddRight,ref lblEditRight,ref lblDelRight ); 
                 FunctionClassObj.BindDropDown(ref ddlProcessName, "SELECT Process.Pid,Process.Process_Name FROM Process_Rights JOIN Process ON Process.Pid = Process_Rights.Process_Id WHERE User_Id = '" + Session["UserID"].ToString() + "' AND View_Process = 'True' AND IsClosed = 0 ORDER BY Process_Name");
             }
-            Title = this.Title + " " + (string)FunctionClassObj.ExecuteScalarString("SELECT TOP 1 Company_Name FROM Company_Setup");
+            Title = this.Title + " " + FunctionClassObj.ExecuteScalarString("SELECT TOP 1 Company_Name FROM Company_Setup");
 
             if(FunctionClassObj.StringToInt(ddlProcessName.SelectedValue.ToString()) > 0 && FunctionClassObj.StringToInt(ddlEntryName.SelectedValue.ToString()) > 0 && txtPhoneNo.Text != string.Empty)
             {

@@ -281,15 +281,11 @@ public partial class CallTransfer : MyDataPage, IRequiresSessionState
                     {
                         if (sFieldType.ToLower() == "nvarchar")
                         {
-                            object obj1 = sSQL1;
-                            object[] objArray1 = new object[] { obj1, "N'", CheckBox1.Checked, "'" };
-                            sSQL1 = String.Concat(objArray1);
+                            sSQL1 = sSQL1 + "N'" + CheckBox1.Checked + "'";
                         }
                         else
                         {
-                            object obj2 = sSQL1;
-                            object[] objArray2 = new object[] { obj2, "'", CheckBox1.Checked, "'" };
-                            sSQL1 = String.Concat(objArray2);
+                            sSQL1 = sSQL1 + "'" + CheckBox1.Checked + "'";
                         }
 
                     }
@@ -600,15 +596,11 @@ public partial class CallTransfer : MyDataPage, IRequiresSessionState
                     {
                         if (sFieldType.ToLower() == "nvarchar")
                         {
-                            object obj1 = sSQL1;
-                            object[] objArray1 = new object[] { obj1, "[", sField, "] = N'", CheckBox1.Checked, "'" };
-                            sSQL1 = String.Concat(objArray1);
+                            sSQL1 = sSQL1 + "[" + sField + "] = N'" + CheckBox1.Checked + "'";
                         }
                         else
                         {
-                            object obj2 = sSQL1;
-                            object[] objArray2 = new object[] { obj2, "[", sField, "] = '", CheckBox1.Checked, "'" };
-                            sSQL1 = String.Concat(objArray2);
+                            sSQL1 = sSQL1 + "[" + sField + "] = '" + CheckBox1.Checked + "'";
                         }
                     }
                     else
@@ -692,9 +684,7 @@ public partial class CallTransfer : MyDataPage, IRequiresSessionState
                 }
                 else
                 {
-                    object obj = sSQL1;
-                    object[] objArray = new object[] { "UPDATE Process_", lblprocessid.Text, "_Log SET ", obj, " WHERE Log_Id = ", Log_Id };
-                    sSQL = string.Concat(objArray);
+                    sSQL = "UPDATE Process_" + lblprocessid.Text + "_Log SET " + sSQL1 + " WHERE Log_Id = " + Log_Id;
                     lblLogId.Text = Log_Id.ToString();
                 }
 

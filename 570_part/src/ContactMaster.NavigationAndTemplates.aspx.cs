@@ -37,7 +37,7 @@ public partial class ContactMaster : MyDataPage, System.Web.SessionState.IRequir
         if (dtTemp.Rows.Count > 0)
         {
             Session["LastSrNo"] = dtTemp.Rows[0]["SrNo"].ToString();
-            Session["CStart_Time"] = (object)null;
+            Session["CStart_Time"] = null;
             Response.Redirect("ContactMaster.aspx?processid=" + lblProcessId.Text + "&CampaignId=" + lblCampaignId.Text + "&MasterId=" + dtTemp.Rows[0]["Master_Id"].ToString(), true);
         }
     }
@@ -62,7 +62,7 @@ public partial class ContactMaster : MyDataPage, System.Web.SessionState.IRequir
         if (dtTemp.Rows.Count > 0)
         {
             Session["LastSrNo"] = dtTemp.Rows[0]["SrNo"].ToString();
-            Session["CStart_Time"] = (object)null;
+            Session["CStart_Time"] = null;
             Response.Redirect("ContactMaster.aspx?processid=" + lblProcessId.Text + "&CampaignId=" + lblCampaignId.Text + "&MasterId=" + dtTemp.Rows[0]["Master_Id"].ToString(), true);
         }
     }
@@ -88,7 +88,7 @@ public partial class ContactMaster : MyDataPage, System.Web.SessionState.IRequir
         if (dtTemp.Rows.Count > 0)
         {
             Session["LastSrNo"] = dtTemp.Rows[0]["SrNo"].ToString();
-            Session["CStart_Time"] = (object)null;
+            Session["CStart_Time"] = null;
             Response.Redirect("ContactMaster.aspx?processid=" + lblProcessId.Text + "&CampaignId=" + lblCampaignId.Text + "&MasterId=" + dtTemp.Rows[0]["Master_Id"].ToString(), true);
         }
     }
@@ -107,7 +107,7 @@ public partial class ContactMaster : MyDataPage, System.Web.SessionState.IRequir
         if (dtTemp.Rows.Count > 0)
         {
             Session["LastSrNo"] = dtTemp.Rows[0]["SrNo"].ToString();
-            Session["CStart_Time"] = (object)null;
+            Session["CStart_Time"] = null;
             Response.Redirect("ContactMaster.aspx?processid=" + lblProcessId.Text + "&CampaignId=" + lblCampaignId.Text + "&MasterId=" + dtTemp.Rows[0]["Master_Id"].ToString(), true);
         }
     }
@@ -122,8 +122,8 @@ public partial class ContactMaster : MyDataPage, System.Web.SessionState.IRequir
 
                 if (savemycall())
                 {
-                    Session["Start_Time"] = (object)null;
-                    Session["CStart_Time"] = (object)null;
+                    Session["Start_Time"] = null;
+                    Session["CStart_Time"] = null;
 
                     Response.Redirect("ContactMaster.aspx?flag=true&processid=" + lblProcessId.Text + "&CampaignId=" + lblCampaignId.Text + "&MasterId=" + Master_Id.Text.Trim(), true);
 
