@@ -213,7 +213,7 @@ public partial class API_PAGE : System.Web.UI.Page, System.Web.SessionState.IReq
                         }
                     }
 
-                    int flag = 0;
+                    int sanDnc = 0;
                     var dncRow = FunctionClassObj.GetData("SELECT DND_Table_Name,DND_Phone_No_Field_Name FROM Company_Setup WHERE DND_Table_Name IS NOT NULL AND DND_Table_Name !='' AND DND_Phone_No_Field_Name IS NOT NULL AND DND_Phone_No_Field_Name != ''");
                     if (dncRow.Rows.Count > 0)
                     {
@@ -221,7 +221,7 @@ public partial class API_PAGE : System.Web.UI.Page, System.Web.SessionState.IReq
                         {
                             if (FunctionClassObj.ExecuteScalar("SELECT 1 FROM " + dncRow.Rows[0]["DND_Table_Name"].ToString() + " WHERE Opstype = 'A' AND " + dncRow.Rows[0]["DND_Phone_No_Field_Name"].ToString() + " = '" + sCustomerPhoneNo + "'") == 1)
                             {
-                                flag = 1;
+                                sanDnc = 1;
                             }
                         }
                     }
@@ -231,7 +231,7 @@ public partial class API_PAGE : System.Web.UI.Page, System.Web.SessionState.IReq
                        + (sPrimaryfield == "Phone_No" ? " OR (SELECT Duplicate_No_In_Process FROM Process WHERE Pid = " + sProcessIdQuery + ") = 1" : "")
                        + " BEGIN INSERT INTO Process_" + sProcessIdQuery +
                        "_Master (SAN_InsertDate,SAN_FileName,Phone_No,SAN_DNC" + sMasterFieldSet
-                       + ") VALUES(GETDATE(),'" + sFileName + "','" + sCustomerPhoneNo + "'," + flag.ToString() + sMasterFieldName + "); "
+                       + ") VALUES(GETDATE(),'" + sFileName + "','" + sCustomerPhoneNo + "'," + sanDnc.ToString() + sMasterFieldName + "); "
                        + "SELECT @Master_Id = SCOPE_IDENTITY(); END ";
 
                     // updating in master
@@ -241,7 +241,7 @@ public partial class API_PAGE : System.Web.UI.Page, System.Web.SessionState.IReq
                             + " ELSE "
                             + " BEGIN UPDATE Process_"
                             + sProcessIdQuery
-                            + "_Master SET SAN_FileName = '" + sFileName + "',SAN_InsertDate = GETDATE(),SAN_DNC = " + flag.ToString() + ",Phone_No='" + sCustomerPhoneNo + "'" + sMasterFieldSetUpdate;
+                            + "_Master SET SAN_FileName = '" + sFileName + "',SAN_InsertDate = GETDATE(),SAN_DNC = " + sanDnc.ToString() + ",Phone_No='" + sCustomerPhoneNo + "'" + sMasterFieldSetUpdate;
 
                         UpdatecontactQueryMaster = UpdatecontactQueryMaster
                             + " WHERE "

@@ -609,18 +609,18 @@ public partial class cp_PreviewReport : System.Web.UI.Page
                                 }
                             }
                             #endregion
-                            bool flag = false;
+                            bool hasIdColumn = false;
                             foreach (DataColumn dtColumn in dtSearch.Columns)
                             {
                                 if (dtColumn.ColumnName.ToLower() == "log_id" || dtColumn.ColumnName.ToLower() == "logid" || dtColumn.ColumnName.ToLower() == "phoneno" || dtColumn.ColumnName.ToLower() == "phone_no" || dtColumn.ColumnName.ToLower() == "primary no" || dtColumn.ColumnName.ToLower() == "master_id" || dtColumn.ColumnName.ToLower() == "masterid")
-                                    flag = true;
+                                    hasIdColumn = true;
                             }
                             Session["dtSearch"] = dtSearch;
                             gvLogTable.DataSource = dtSearch;
                             gvLogTable.DataBind();
                             gvLogTable.Columns[0].Visible = false;
-                            gvLogTable.Columns[1].Visible = flag;
-                            gvLogTable.Columns[2].Visible = flag;
+                            gvLogTable.Columns[1].Visible = hasIdColumn;
+                            gvLogTable.Columns[2].Visible = hasIdColumn;
                             gvLogTable.Visible = true;
                         }
                         else

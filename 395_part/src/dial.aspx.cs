@@ -23,7 +23,7 @@ public partial class Dial : System.Web.UI.Page
         string SAN_FileName = "DialApi";
         string ExtNo = "", AgentName = "";
         string Command = "", whr = "", San_Unqiue_ID = "";
-        int flag = 0;
+        int sanDnc = 0;
         try
         {
             if(Request.QueryString["Command"] != null)
@@ -185,7 +185,7 @@ public partial class Dial : System.Web.UI.Page
 
 
             string SelectQry = "DECLARE @Master_Id Int; IF NOT EXISTS(SELECT Phone_No FROM Process_" + pid + "_Master WHERE Phone_No = '" + SqlQuote(No) + "')  BEGIN INSERT INTO Process_" + pid + "_Master (SAN_InsertDate,SAN_FileName,Phone_No,SAN_DNC",
-                InsertSql = ") VALUES(GETDATE(),'" + SAN_FileName + "','" + SqlQuote(No) + "'," + flag;
+                InsertSql = ") VALUES(GETDATE(),'" + SAN_FileName + "','" + SqlQuote(No) + "'," + sanDnc;
             foreach (string values in output)
             {
                 string[] KeyValue = values.Split(new char[] { '=' }, 2);
@@ -198,7 +198,7 @@ public partial class Dial : System.Web.UI.Page
             SelectQry = SelectQry + InsertSql + "); SELECT @Master_Id = SCOPE_IDENTITY(); END ";
             SelectQry += " ELSE ";
             {
-                SelectQry += " BEGIN UPDATE Process_" + pid + "_Master SET SAN_FileName = '" + SAN_FileName + "',SAN_InsertDate = GETDATE(),SAN_DNC = " + flag + "";
+                SelectQry += " BEGIN UPDATE Process_" + pid + "_Master SET SAN_FileName = '" + SAN_FileName + "',SAN_InsertDate = GETDATE(),SAN_DNC = " + sanDnc + "";
                 foreach (string values in output)
                 {
                     string[] KeyValue = values.Split(new char[] { '=' }, 2);
