@@ -2,7 +2,7 @@ using System.Data.SqlClient;
 using Xunit;
 
 // 313_part: what its copy of Admin/LiveMonitoring.aspx adds, moved into the built page (548_part's
-// Admin_LiveMonitoring.2.aspx.cs): the server's CPU and RAM, and each agent's connected/not connected calls of today
+// Admin_LiveMonitoring.StatsAndNotification.aspx.cs): the server's CPU and RAM, and each agent's connected/not connected calls of today
 // in the chosen processes.
 public class Part313Tests
 {
