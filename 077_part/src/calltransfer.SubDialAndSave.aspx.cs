@@ -85,12 +85,11 @@ public partial class CallTransfer
 
                 using (StreamReader streamReader1 = new StreamReader(webResponse.GetResponseStream()))
                 {
-                    string str = streamReader1.ReadToEnd();
+                    streamReader1.ReadToEnd();
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                var check = ex.Message;
             }
         });
     }
@@ -134,11 +133,11 @@ public partial class CallTransfer
 
             using (StreamReader streamReader1 = new StreamReader(webResponse.GetResponseStream()))
             {
-                string str = streamReader1.ReadToEnd();
+                streamReader1.ReadToEnd();
             }
         }
-        catch (Exception ex)
-        { var check = ex.Message; }
+        catch (Exception)
+        { }
     }
     #endregion
 
@@ -1055,8 +1054,6 @@ public partial class CallTransfer
 
         return finalResult;
     }
-    private static string getStatus(DataRow row) => row["callstatus"].ToString();
-    private static string fileNo(string s1,string s2) => s1 + "','" + s2;
     private async void SendFirebaseNotification(string PhoneNo)
     {
         await SendNotificationFromFirebaseCloud(PhoneNo);

@@ -42,7 +42,7 @@ public partial class CallTransfer
     {
         // Live push is on only when the setting is exactly lowercase "true"; a missing key or any
         // other spelling leaves the hidden flag "false" for the client script.
-        if (ConfigurationManager.AppSettings["UsingSignalr"] != null && ConfigurationManager.AppSettings["UsingSignalr"] == "true")
+        if (ConfigurationManager.AppSettings["UsingSignalr"] == "true")
         {
             UsingSignalr.Value = "true";
             // Order matters: the SignalR jQuery plugin must load before the generated hubs proxy,
