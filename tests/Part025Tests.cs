@@ -1,7 +1,8 @@
 using System.Data.SqlClient;
 using Xunit;
 
-// Admin/EmailTemplate.aspx: the e-mail template master (add, save, duplicate names refused).
+// Admin/EmailTemplate.aspx: the e-mail template master (add, save, duplicate names refused, attachments uploaded; a file
+// that the server would run as a page is refused).
 public class Part025Tests
 {
     const string C = "ctl00$ContentPlaceHolder1$";
@@ -36,5 +37,18 @@ public class Part025Tests
         Save(Page(), name);
         Assert.Contains("Record already Exists.", Save(Page(), name));
         Assert.Equal(1, Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM Email_Template WHERE Template_Name = @n", new SqlParameter("@n", name))));
+    }
+
+    [Fact]
+    public void UploadsAnAttachementButNotAPageFile()
+    {
+        var site = Page();
+        var name = "Att" + Guid.NewGuid().ToString("N").Substring(0, 8);
+        Save(site, name);
+        site.PostBackFile(new() { [C + "Attachement_Description"] = name, [C + "btnUpload"] = "Upload" }, C + "Attachement_Path", "prices.txt", "Price list"u8.ToArray());
+        Assert.Contains("Attachement uploaded successfully.", site.Html);
+        site.PostBackFile(new() { [C + "Attachement_Description"] = name + "b", [C + "btnUpload"] = "Upload" }, C + "Attachement_Path", "prices.aspx", "Price list"u8.ToArray());
+        Assert.Contains("Invalid Attachement type.", site.Html);
+        Assert.Equal(0, Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM EmailTemplate_Attachement WHERE Attachement_Description = @d", new SqlParameter("@d", name + "b"))));
     }
 }

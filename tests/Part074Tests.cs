@@ -50,6 +50,22 @@ public class Part074Tests
         Assert.Equal(new[] { "System Hangup Cause", "" }, Site.Query($"SELECT ISNULL(Call_Again_Type, '') FROM Campaign_{pid}_Mapping ORDER BY Customer_Id").Rows.Cast<System.Data.DataRow>().Select(r => (string)r[0]));
     }
 
+    // A link whose description has an apostrophe is kept when the links tab is saved again as loaded (here for a
+    // new Zendesk address).
+    [Fact]
+    public void ALinkWithAnApostropheIsKeptWhenTheLinksAreSavedAgain()
+    {
+        var site = Part043Tests.SignedInAdmin();
+        int pid = CreateProcess(site, NewName());
+        site.PostBack(new() { ["__EVENTARGUMENT"] = "3" }, P + "TabContainer1");
+        site.PostBack(new(), P + "LinkButtonAddLink");
+        var row = P + "gvExternalLink$ctl03$"; // below the empty row that stands for "No External Link Added."
+        site.PostBack(Save(new() { [row + "Link_Desc"] = "Customer's page", [row + "Link_Url"] = "http://crm.example/customer" }));
+        site.PostBack(Save(new() { [P + "Zendesk_URL"] = "http://help.example" }));
+        Assert.Contains("Record saved sucessfully!!", site.Html);
+        Assert.Equal("Customer's page", Site.Scalar("SELECT Link_Desc FROM External_Link WHERE Pid = @p", new SqlParameter("@p", pid)));
+    }
+
     [Fact]
     public void AProcessNameIsTakenOnlyOnce()
     {

@@ -440,12 +440,17 @@ public class Admin_EmailTemplate : MyDataPage
                         string strPath = "~\\EmailTemplateAttachement\\" + Attachement_Description.Text.Replace(" ", "").Trim() +
                              FunctionClassObj.ExecuteCommand("SELECT IsNull(Max(Attachement_Id) + 1,1) FROM EmailTemplate_Attachement WHERE Email_Template_ID = '" + lblUniqueId.Text + "'") +
                              Path.GetExtension(Attachement_Path.PostedFile.FileName);
-                        string baseFolder = Path.GetFullPath(Server.MapPath("~\\EmailTemplateAttachement")).TrimEnd(Path.DirectorySeparatorChar);
-                        string fullPath = Path.GetFullPath(Server.MapPath(strPath));
+                        string baseFolder = Path.GetFullPath(Server.MapPath("~/EmailTemplateAttachement")).TrimEnd(Path.DirectorySeparatorChar);
+                        string fullPath = Path.GetFullPath(Server.MapPath(strPath.Replace("\\", "/")));
                         if (!string.Equals(Path.GetDirectoryName(fullPath), baseFolder, StringComparison.OrdinalIgnoreCase))
                         {
                             Master.DisplayError("Invalid Attachement Description.");
                             Attachement_Description.Focus();
+                            return;
+                        }
+                        if (Array.IndexOf(new string[] { ".aspx", ".asp", ".ascx", ".ashx", ".asmx", ".asax", ".axd", ".asa", ".cdx", ".cer", ".config", ".cshtml", ".vbhtml", ".master", ".svc", ".xamlx", ".rem", ".soap", ".shtml", ".shtm", ".stm", ".idc", ".htr", ".php" }, Path.GetExtension(fullPath.TrimEnd('.', ' ')).ToLowerInvariant()) >= 0)
+                        {
+                            Master.DisplayError("Invalid Attachement type.");
                             return;
                         }
                         Attachement_Path.SaveAs(fullPath);

@@ -336,7 +336,12 @@ public class ReadFromSql : Hub
                 
                 Uri myUri = new Uri(msg.Replace(@"\","/"));
                 ChatType = "whatsapp ATTACHMENT";
-                Fun.SendWhatsAppFile(System.Web.HttpContext.Current.Server.MapPath(myUri.AbsolutePath), WAAPI, PhoneNo, "");
+                string waFolder = Path.GetFullPath(System.Web.HttpContext.Current.Server.MapPath("~/WAAttachment")).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+                string filePath = Path.GetFullPath(System.Web.HttpContext.Current.Server.MapPath(myUri.AbsolutePath));
+                if (filePath.StartsWith(waFolder, StringComparison.OrdinalIgnoreCase))
+                {
+                    Fun.SendWhatsAppFile(filePath, WAAPI, PhoneNo, "");
+                }
             }
 
         }

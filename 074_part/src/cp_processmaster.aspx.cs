@@ -333,6 +333,7 @@ public partial class cp_ProcessCreation : MyDataPage, IRequiresSessionState
                     {
                         FunctionClassObj.ExecuteCommand("DELETE External_Link WHERE Pid = " + txtPid.Text);
                         dtTemp = (DataTable)ViewState["dtLink"];
+                        UpdateDtWithGridView(gvExternalLink, dtTemp);
                         for (int i = 0; i < dtTemp.Rows.Count; i++)
                         {
                             if (dtTemp.Rows[i]["Link_Desc"].ToString() != string.Empty)

@@ -107,7 +107,9 @@ public partial class CallTransfer
                     else
                     {
                         Uri uri = new Uri(msg.Replace(@"\", "/"));
-                        sResult = objFun.SendWhatsAppFile(HttpContext.Current.Server.MapPath(uri.AbsolutePath), WAAPI, PhoneNo, " ");
+                        string waFolder = Path.GetFullPath(HttpContext.Current.Server.MapPath("~/WAAttachment")).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+                        if (Path.GetFullPath(HttpContext.Current.Server.MapPath(uri.AbsolutePath)).StartsWith(waFolder, StringComparison.OrdinalIgnoreCase))
+                            sResult = objFun.SendWhatsAppFile(HttpContext.Current.Server.MapPath(uri.AbsolutePath), WAAPI, PhoneNo, " ");
 
                         sResult += HttpContext.Current.Server.MapPath(uri.AbsolutePath);
                     }

@@ -31,7 +31,7 @@ public partial class DorteNo_apfapi : System.Web.UI.Page
             { SetResponse("invalid json format", "102", null); }
             else if (Request.Headers["Authorization"] == null)
             { SetResponse("missing Authorization header", "103", null); }
-            else if (Request.Headers["Authorization"].ToString() != "YOUR_AUTHORIZATION_KEY")
+            else if (Request.Headers["Authorization"].ToString() != System.Configuration.ConfigurationManager.AppSettings["ApfApiAuthorizationKey"])
             { SetResponse("invalid Authorization header", "104", null); }
             else if (!ISDate(Orderobj.FromDate))
             { SetResponse("invalid FromDate(yyyy-MM-dd hh:mm:ss)", "105", null); }

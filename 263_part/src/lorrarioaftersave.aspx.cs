@@ -44,7 +44,7 @@ public partial class lorrarioaftersave : System.Web.UI.Page
                                     request.AddParameter("function", "add_lead");
                                     request.AddParameter("source", "external");
                                     request.AddParameter("user", "api");
-                                    request.AddParameter("pass", "YOUR_API_PASSWORD");
+                                    request.AddParameter("pass", ConfigurationManager.AppSettings["LorrarioApiPassword"]);
                                     request.AddParameter("source_id", dt.Rows[0]["Log_Id"].ToString());
                                     request.AddParameter("vendor_lead_code", "PrileLia");
                                     request.AddParameter("phone_number", dt.Rows[0]["Phone_No"].ToString());

@@ -30,7 +30,7 @@ public class FcsAftersave : System.Web.UI.Page, System.Web.SessionState.IRequire
         if (Request.QueryString["Agentname"] != null && Request.QueryString["Agentname"].ToString() != "" && Request.QueryString["PhoneNo"] != null && Request.QueryString["PhoneNo"].ToString() != "")
         {
             string authenticationKey = objfncls.ExecuteScalarString("select Agent_Desc from admin_agent_master where Agent_name='" + Request.QueryString["Agentname"].ToString().Replace("'", "''") + "'");
-            Response.Redirect("http://portal.example/Home/Home/Login?AuthKey=" + authenticationKey + "&MobileNo=" + Request.QueryString["PhoneNo"].ToString());
+            Response.Redirect("http://portal.example/Home/Home/Login?AuthKey=" + authenticationKey + "&MobileNo=" + HttpUtility.UrlEncode(Request.QueryString["PhoneNo"].ToString()));
         }
         else
         {

@@ -673,6 +673,7 @@ public partial class External_API_Json : System.Web.UI.Page, System.Web.SessionS
         try
         {
               CLS_get_Barging DATA = JsonConvert.DeserializeObject<CLS_get_Barging>(content);
+                if (!CheckAuthantication(DATA.AuthKey)) { SetResponse("Authantication Failed", "AT1001"); return; }
             
 
                
@@ -724,6 +725,7 @@ public partial class External_API_Json : System.Web.UI.Page, System.Web.SessionS
         try
         {
               CLS_get_Whisper DATA = JsonConvert.DeserializeObject<CLS_get_Whisper>(content);
+                if (!CheckAuthantication(DATA.AuthKey)) { SetResponse("Authantication Failed", "AT1001"); return; }
 
                
                 if (string.IsNullOrEmpty(DATA.operation))

@@ -808,7 +808,11 @@ public partial class external_api_json1 : System.Web.UI.Page, IRequiresSessionSt
             {
                 Request = (reader.ReadToEnd());
                 CLS_get_Barging reqdata = JsonConvert.DeserializeObject<CLS_get_Barging>(Request);
-
+                if (!CheckAuthantication(reqdata.AuthKey))
+                {
+                    SetResponse("Authantication Failed", "AT1001");
+                    return;
+                }
 
                 if (string.IsNullOrEmpty(reqdata.operation))
                 {
@@ -857,7 +861,11 @@ public partial class external_api_json1 : System.Web.UI.Page, IRequiresSessionSt
             {
                 Request = (reader.ReadToEnd());
                 CLS_get_Whisper reqdata = JsonConvert.DeserializeObject<CLS_get_Whisper>(Request);
-
+                if (!CheckAuthantication(reqdata.AuthKey))
+                {
+                    SetResponse("Authantication Failed", "AT1001");
+                    return;
+                }
 
                 if (string.IsNullOrEmpty(reqdata.operation))
                 {

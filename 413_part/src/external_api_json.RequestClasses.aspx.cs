@@ -325,6 +325,7 @@ public partial class external_api_json1 : System.Web.UI.Page, IRequiresSessionSt
         public string agent_id { get; set; }
         public string station { get; set; }
         public string BargCode { get; set; }
+        public string AuthKey { get; set; }
         public string refno { get; set; }
 
 
@@ -336,6 +337,7 @@ public partial class external_api_json1 : System.Web.UI.Page, IRequiresSessionSt
         public string operation { get; set; }
         public string agent_id { get; set; }
         public string station { get; set; }
+        public string AuthKey { get; set; }
         public string refno { get; set; }
 
 

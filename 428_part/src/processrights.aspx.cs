@@ -180,7 +180,7 @@ public partial class cp_AddRights : MyDataPage, System.Web.SessionState.IRequire
                 }
                 if (lblMode.Text == "Add")
                 {
-                    txtUserId.Text = FunctionClassObj.ExecuteScalarString("INSERT INTO User_Master (User_Name,User_Pwd,CallLogReport_Days) Values('" + txtUserName.Text.Trim().Replace("'", "''") + "','" + txtUserName.Text.Trim().Replace("'", "''") + "','" +  FunctionClassObj.StringToInt(CallLogReport_Days.Text.Replace("'","")) + "');SELECT SCOPE_IDENTITY()");
+                    txtUserId.Text = FunctionClassObj.ExecuteScalarString("INSERT INTO User_Master (User_Name,User_Pwd,CallLogReport_Days) Values('" + txtUserName.Text.Trim().Replace("'", "''") + "','" + FunctionClassObj.GetHash(txtUserName.Text.Trim().Replace("'", "''")) + "','" +  FunctionClassObj.StringToInt(CallLogReport_Days.Text.Replace("'","")) + "');SELECT SCOPE_IDENTITY()");
                 }
                 else
                 {

@@ -139,6 +139,11 @@ public partial class Reports_EMail : MyDataPage
                 lblMessage.Text = "Description contains characters that are not allowed in a file name.";
                 return;
             }
+            if (Array.IndexOf(new string[] { ".aspx", ".asp", ".ascx", ".ashx", ".asmx", ".asax", ".axd", ".asa", ".cdx", ".cer", ".config", ".cshtml", ".vbhtml", ".master", ".svc", ".xamlx", ".rem", ".soap", ".shtml", ".shtm", ".stm", ".idc", ".htr", ".php" }, System.IO.Path.GetExtension(sFullPath.TrimEnd('.', ' ')).ToLowerInvariant()) >= 0)
+            {
+                lblMessage.Text = "Invalid file type for email attachement.";
+                return;
+            }
             System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(sFullPath));
             Attachement_File.SaveAs(sFullPath);
             DataRow drow = dtTemp.NewRow();
