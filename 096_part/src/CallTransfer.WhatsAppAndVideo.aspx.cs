@@ -108,8 +108,9 @@ public partial class CallTransfer
                     {
                         Uri uri = new Uri(msg.Replace(@"\", "/"));
                         string waFolder = Path.GetFullPath(HttpContext.Current.Server.MapPath("~/WAAttachment")).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
-                        if (Path.GetFullPath(HttpContext.Current.Server.MapPath(uri.AbsolutePath)).StartsWith(waFolder, StringComparison.OrdinalIgnoreCase))
-                            sResult = objFun.SendWhatsAppFile(HttpContext.Current.Server.MapPath(uri.AbsolutePath), WAAPI, PhoneNo, " ");
+                        string filePath = Path.GetFullPath(HttpContext.Current.Server.MapPath(uri.AbsolutePath));
+                        if (filePath.StartsWith(waFolder, StringComparison.OrdinalIgnoreCase))
+                            sResult = objFun.SendWhatsAppFile(filePath, WAAPI, PhoneNo, " ");
 
                         sResult += HttpContext.Current.Server.MapPath(uri.AbsolutePath);
                     }
