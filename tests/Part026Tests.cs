@@ -19,5 +19,6 @@ public class Part026Tests
         Assert.Equal("key=K26", sent.Headers["Authorization"]);
         Assert.Contains("\"to\":\"DEVICE26\"", sent.Body);
         Assert.Contains("\"phone\":\"9876543210\"", sent.Body);
+        Assert.Contains("\"campaign_Id\":\"1\"", sent.Body);
     }
 }

@@ -32,6 +32,16 @@ public class Part074Tests
 
     static string NewName() => "T" + Guid.NewGuid().ToString("N")[..10];
 
+    // Copies the process shown to a new name, as the admin would with Copy and then Save (with the given fields); returns the name.
+    static string Copy(Site admin, Dictionary<string, string> fields)
+    {
+        var name = NewName();
+        admin.PostBack(new() { [P + "btnCopy"] = "Copy" });
+        fields[P + "txtProcessName"] = name;
+        admin.PostBack(Save(fields));
+        return name;
+    }
+
     [Fact]
     public void SavingANewProcessCreatesItsTables()
     {
@@ -64,6 +74,50 @@ public class Part074Tests
         site.PostBack(Save(new() { [P + "Zendesk_URL"] = "http://help.example" }));
         Assert.Contains("Record saved sucessfully!!", site.Html);
         Assert.Equal("Customer's page", Site.Scalar("SELECT Link_Desc FROM External_Link WHERE Pid = @p", new SqlParameter("@p", pid)));
+    }
+
+    // A disposition whose name has an apostrophe, made the default disposition, is kept when the process is copied.
+    [Fact]
+    public void ADispositionWithAnApostropheIsKeptWhenTheProcessIsCopied()
+    {
+        var site = Part043Tests.SignedInAdmin();
+        CreateProcess(site, NewName());
+        site.PostBack(new() { ["__EVENTARGUMENT"] = "2" }, P + "TabContainer1");
+        site.PostBack(new(), P + "LinkButtonAddCallDisposition");
+        site.PostBack(Save(new() { [P + "gvCallStatus$ctl02$Call_Status"] = "Customer's call" }));
+        var copy = Copy(site, new() { [P + "Default_Disposition"] = "Customer's call" });
+        Assert.Equal("Customer's call", Site.Scalar("SELECT Call_Status FROM CallStatus JOIN Process ON Process.Pid = CallStatus.Pid WHERE Process_Name = @n AND Default_Disposition = Call_Status", new SqlParameter("@n", copy)));
+    }
+
+    // A log sub-table field whose combo values have an apostrophe is kept when the process is copied.
+    [Fact]
+    public void ALogSubFieldWithAnApostropheIsKeptWhenTheProcessIsCopied()
+    {
+        var site = Part043Tests.SignedInAdmin();
+        CreateProcess(site, NewName());
+        site.PostBack(new() { ["__EVENTARGUMENT"] = "6" }, P + "TabContainer1");
+        site.PostBack(new(), P + "LinkButtonProcessLogSubTable");
+        var row = P + "gvProcessLogSubTable$ctl02$";
+        site.PostBack(Save(new() { [row + "Field_Name"] = "Reason", [row + "Field_Length"] = "50", [row + "Control_Type"] = "Combo Box", [row + "Combo_Value"] = "Paid,Won't pay" }));
+        var copy = Copy(site, new());
+        Assert.Equal("Paid,Won't pay", Site.Scalar("SELECT Combo_Value FROM Process_Log_Sub_Table JOIN Process ON Process.Pid = Process_Log_Sub_Table.Pid WHERE Process_Name = @n", new SqlParameter("@n", copy)));
+    }
+
+    // An SMS rule for a disposition with an apostrophe, sent when a log field holds a value with one, is saved and
+    // kept when the process is copied.
+    [Fact]
+    public void AnSmsRuleWithApostrophesIsKeptWhenTheProcessIsCopied()
+    {
+        var site = Part043Tests.SignedInAdmin();
+        int pid = CreateProcess(site, NewName());
+        var template = Convert.ToInt32(Site.Scalar("INSERT INTO CallStatus (Pid, Call_Status) VALUES (@p, 'Customer''s call');" +
+            " INSERT INTO Template_Master (Template_Type, Template_Name, Template_Text, Process_Id) VALUES ('SMS', 'Thanks', 'Thank you', @p); SELECT SCOPE_IDENTITY()", new SqlParameter("@p", pid)));
+        site.PostBack(new() { ["__EVENTARGUMENT"] = "7" }, P + "TabContainer1");
+        site.PostBack(new(), P + "LinkButtonAddLink1");
+        var row = P + "gvDetails1$ctl02$";
+        site.PostBack(Save(new() { [row + "Call_Status"] = "Customer's call", [row + "Template_ID"] = template.ToString(), [row + "Other_Field"] = "Remarks", [row + "Other_Field_Value"] = "Won't pay" }));
+        var copy = Copy(site, new());
+        Assert.Equal("Won't pay", Site.Scalar("SELECT Other_Field_Value FROM SMS_Disposition JOIN Process ON Process.Pid = SMS_Disposition.Pid WHERE Process_Name = @n AND Call_Status = 'Customer''s call'", new SqlParameter("@n", copy)));
     }
 
     [Fact]

@@ -21,6 +21,9 @@ public class Part200Tests
         Assert.Contains("Please check invalid User Name or Password.", site.Html);
         site.PostBack(new() { ["TMSUserName"] = name, ["TMSPassword"] = "pw200", ["AdminLogin"] = "Login" });
         Assert.Equal("/TMS/Default.aspx", site.Address.AbsolutePath);
+        var handedOver = new Site();
+        handedOver.Get("TMS/TMSLogin.aspx?Action=login&LoginId=" + name + "&Password=pw200");
+        Assert.Equal("/TMS/Default.aspx", handedOver.Address.AbsolutePath);
         Assert.NotNull(Site.Scalar("SELECT Last_Login FROM TMS_Login_Master WHERE Login_Id = @i AND Last_Login IS NOT NULL", new SqlParameter("@i", manager)));
     }
 }

@@ -30,6 +30,17 @@ public class Part434Tests
         Assert.Equal(0, Site.Scalar("SELECT favorite_count FROM Twitter_Tweets WHERE tweet_Id = @t", new SqlParameter("@t", "9" + n)));
     }
 
+    [Fact]
+    public void NoReplyThroughAnAccountWithoutItsProcesssRights()
+    {
+        var (n, _, account) = TweetOfAProcess();
+        var site = Part043Tests.SignedInWithRights("twitter434", "Twitter/Twitter.aspx", false, false, false);
+        using var api = new Outside("{\"created_at\":\"now\"}");
+        Assert.Contains("\\\"Message\\\":\\\"102\\\"", site.PostJson("Twitter/Twitter.aspx/TweetReplyTo",
+            $"{{\"Tweet_to_Id\":\"1\",\"Tweet_to_screen_name\":\"customer\",\"Twitter_Id\":\"{account}\",\"TwittText\":\"Sorry\",\"TweetId\":\"9{n}\"}}"));
+        Assert.Empty(api.Requests);
+    }
+
     // A process and its campaign on a Twitter account with one tweet; the admin has the process's report rights.
     static (int, int, string) TweetOfAProcess()
     {

@@ -43,7 +43,7 @@ public partial class extcrm : System.Web.UI.Page
                     title = "",
                     body = "",
                     phone = PhoneNo,
-                    campaign_Id = "GARLEVIA",
+                    campaign_Id = Campaign_Id,
                     operation = "Call",
                 },
                 time_to_live = "4500s",

@@ -116,7 +116,7 @@ public class SearchRecords : MyDataPage, IRequiresSessionState
 	{
 		getSearchCondition();
 		bool visible = false;
-		string cmdText = ViewState["searchQuery"].ToString().Replace("'", "''") ?? "";
+		string cmdText = "SELECT * FROM Process_" + Session["pid"].ToString() + "_Master WHERE 1=1 " + ViewState["searchQuery"].ToString();
 		gvIntermediateData.Columns[0].Visible = visible;
 		DataTable data = FunctionClassObj.GetData(cmdText);
 		gvIntermediateData.DataSource = data;

@@ -72,7 +72,7 @@ public class FunciotnClass
         return cmd;
     }
 
-    private DataTable Query(string sql, params SqlParameter[] parameters)
+    public DataTable Query(string sql, params SqlParameter[] parameters)
     {
         DataTable dt = new DataTable();
         using (SqlConnection connection = new SqlConnection(GetConnectionString()))

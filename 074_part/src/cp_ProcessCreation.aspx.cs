@@ -251,7 +251,8 @@ public partial class cp_ProcessCreation : MyDataPage
                 // The same table goes to ViewState and to dtTemp. ViewState holds it even when it
                 // has no rows.
                 ViewState["dtSMS"] = dtTemp = FunctionClassObj.GetData("SELECT Call_Status,Template_Id,Other_No,Send_To_Client,Send_To_Branch,Default_No_field,Other_Field,Other_Field_Value,Can_Admin_Send_SMS,SendMsg_From FROM SMS_Disposition WHERE pid=" + FunctionClassObj.StringToInt(txtPid.Text));
-                // With no SMS rules the grid is hidden rather than bound to an empty table.
+                // With no SMS rules the grid is cleared, as ClearData does, and hidden: rows of a process
+                // shown before would otherwise stay in it, for a save or a copy to read back as this one's.
                 if (dtTemp.Rows.Count > 0)
                 {
                     gvDetails1.DataSource = dtTemp;
@@ -259,10 +260,13 @@ public partial class cp_ProcessCreation : MyDataPage
                     gvDetails1.Visible = true;
                 }
                 else
+                {
+                    gvDetails1.DataSource = ""; gvDetails1.DataBind();
                     gvDetails1.Visible = false;
+                }
 
                 ViewState["dtEmail"] = dtTemp = FunctionClassObj.GetData("SELECT Call_Status,Account_Id,Email_Template_Id,Other_Email,Send_To_Client,Default_Email_field,Send_To_Branch,Other_Field,Other_Field_Value,Can_Admin_Send_Email FROM Email_Disposition WHERE Pid=" + FunctionClassObj.StringToInt(txtPid.Text));
-                // With no e-mail rules the grid is hidden, as with the SMS grid.
+                // With no e-mail rules the grid is cleared and hidden, as with the SMS grid.
                 if (dtTemp.Rows.Count > 0)
                 {
                     gvEmail.DataSource = dtTemp;
@@ -270,7 +274,10 @@ public partial class cp_ProcessCreation : MyDataPage
                     gvEmail.Visible = true;
                 }
                 else
+                {
+                    gvEmail.DataSource = ""; gvEmail.DataBind();
                     gvEmail.Visible = false;
+                }
 
 
                 ViewState["Process_Break"] = dtTemp = FunctionClassObj.GetData("SELECT PID,BREAK_ID FROM Process_Break WHERE PId=" + FunctionClassObj.StringToInt(txtPid.Text));

@@ -1893,7 +1893,7 @@ public partial class Evladex_allcrm : MyDataPage, System.Web.SessionState.IRequi
         ErrorMessage.Text = msg;
         ShowSuccess.Visible = false;
         ShowError.Attributes.Add("class", "alert alert-danger alert-dismissible mr");
-        ScriptManager.RegisterClientScriptBlock(this, GetType(), "Alert", "ToastAlertMessage('error','" + msg + "');", true);
+        ScriptManager.RegisterClientScriptBlock(this, GetType(), "Alert", "ToastAlertMessage('error','" + HttpUtility.JavaScriptStringEncode(msg) + "');", true);
     }
     public void DisplayMessage(string msg, string type)
     {
@@ -1909,7 +1909,7 @@ public partial class Evladex_allcrm : MyDataPage, System.Web.SessionState.IRequi
             ShowError.Visible = true;
             ErrorMessage.Text = msg;
         }
-        ScriptManager.RegisterClientScriptBlock(this, GetType(), "Alert", "ToastAlertMessage('" + type + "','" + msg + "');", true);
+        ScriptManager.RegisterClientScriptBlock(this, GetType(), "Alert", "ToastAlertMessage('" + type + "','" + HttpUtility.JavaScriptStringEncode(msg) + "');", true);
     }
     public bool SaveCheck()
     {
@@ -2635,7 +2635,7 @@ public partial class Evladex_allcrm : MyDataPage, System.Web.SessionState.IRequi
             }
 
             //If IIS is already registerd in FENSANOR then only this code will work
-            ScriptManager.RegisterClientScriptBlock(this, GetType(), "Script", "window.open('Evladex/elleza.aspx?AN=" + lblagentName.Text + "&MD=" + FunctionClassObj.EncryptString(Master_Id.Text) + "&PD=" + FunctionClassObj.EncryptString(lblprocessid.Text) + "&YOB=" + ((TextBox)Page.FindControl("Customer_Date_Of_Year")).Text + "&PINCODE=" + ((TextBox)Page.FindControl("Customer_Address_PinCode")).Text + "','FENSANOR Card','height=800,width=1200,resizable=yes,scrollbars=yes')", true);
+            ScriptManager.RegisterClientScriptBlock(this, GetType(), "Script", "window.open('elleza.aspx?AN=" + HttpUtility.UrlEncode(lblagentName.Text) + "&MD=" + FunctionClassObj.EncryptString(Master_Id.Text) + "&PD=" + FunctionClassObj.EncryptString(lblprocessid.Text) + "&YOB=" + HttpUtility.UrlEncode(((TextBox)Page.FindControl("Customer_Date_Of_Year")).Text) + "&PINCODE=" + HttpUtility.UrlEncode(((TextBox)Page.FindControl("Customer_Address_PinCode")).Text) + "','FENSANOR Card','height=800,width=1200,resizable=yes,scrollbars=yes')", true);
             btnFENSANORFlexi.ToolTip = (FunctionClassObj.StringToInt(btnFENSANORFlexi.ToolTip) + 1).ToString();
         }
         else if (Request.QueryString["RequestServer"] == "Encash")
@@ -2654,7 +2654,7 @@ public partial class Evladex_allcrm : MyDataPage, System.Web.SessionState.IRequi
             }
 
             //If IIS is already registerd in FENSANOR then only this code will work
-            ScriptManager.RegisterClientScriptBlock(this, GetType(), "Script", "window.open('Evladex/elleza.aspx?AN=" + lblagentName.Text + "&MD=" + FunctionClassObj.EncryptString(Master_Id.Text) + "&PD=" + FunctionClassObj.EncryptString(lblprocessid.Text) + "&YOB=" + ((TextBox)Page.FindControl("Customer_Date_Of_Year")).Text + "&PINCODE=" + ((TextBox)Page.FindControl("Customer_Address_PinCode")).Text + "','FENSANOR Card','height=800,width=1200,resizable=yes,scrollbars=yes')", true);
+            ScriptManager.RegisterClientScriptBlock(this, GetType(), "Script", "window.open('elleza.aspx?AN=" + HttpUtility.UrlEncode(lblagentName.Text) + "&MD=" + FunctionClassObj.EncryptString(Master_Id.Text) + "&PD=" + FunctionClassObj.EncryptString(lblprocessid.Text) + "&YOB=" + HttpUtility.UrlEncode(((TextBox)Page.FindControl("Customer_Date_Of_Year")).Text) + "&PINCODE=" + HttpUtility.UrlEncode(((TextBox)Page.FindControl("Customer_Address_PinCode")).Text) + "','FENSANOR Card','height=800,width=1200,resizable=yes,scrollbars=yes')", true);
             btnFENSANORFlexi.ToolTip = (FunctionClassObj.StringToInt(btnFENSANORFlexi.ToolTip) + 1).ToString();
         }
         else if (Request.QueryString["RequestServer"] == "EncashInline")
@@ -2673,7 +2673,7 @@ public partial class Evladex_allcrm : MyDataPage, System.Web.SessionState.IRequi
             }
 
             //If IIS is already registerd in FENSANOR then only this code will work
-            ScriptManager.RegisterClientScriptBlock(this, GetType(), "Script", "window.open('Evladex/elleza.aspx?AN=" + lblagentName.Text + "&MD=" + FunctionClassObj.EncryptString(Master_Id.Text) + "&PD=" + FunctionClassObj.EncryptString(lblprocessid.Text) + "&YOB=" + ((TextBox)Page.FindControl("Customer_Date_Of_Year")).Text + "&PINCODE=" + ((TextBox)Page.FindControl("Customer_Address_PinCode")).Text + "','FENSANOR Card','height=800,width=1200,resizable=yes,scrollbars=yes')", true);
+            ScriptManager.RegisterClientScriptBlock(this, GetType(), "Script", "window.open('elleza.aspx?AN=" + HttpUtility.UrlEncode(lblagentName.Text) + "&MD=" + FunctionClassObj.EncryptString(Master_Id.Text) + "&PD=" + FunctionClassObj.EncryptString(lblprocessid.Text) + "&YOB=" + HttpUtility.UrlEncode(((TextBox)Page.FindControl("Customer_Date_Of_Year")).Text) + "&PINCODE=" + HttpUtility.UrlEncode(((TextBox)Page.FindControl("Customer_Address_PinCode")).Text) + "','FENSANOR Card','height=800,width=1200,resizable=yes,scrollbars=yes')", true);
             btnFENSANORFlexi.ToolTip = (FunctionClassObj.StringToInt(btnFENSANORFlexi.ToolTip) + 1).ToString();
         }
         else if (Request.QueryString["RequestServer"] == "Flexi")
@@ -2692,7 +2692,7 @@ public partial class Evladex_allcrm : MyDataPage, System.Web.SessionState.IRequi
             }
 
             //If IIS is already registerd in FENSANOR then only this code will work
-            ScriptManager.RegisterClientScriptBlock(this, GetType(), "Script", "window.open('Evladex/elleza.aspx?AN=" + lblagentName.Text + "&MD=" + FunctionClassObj.EncryptString(Master_Id.Text) + "&PD=" + FunctionClassObj.EncryptString(lblprocessid.Text) + "&YOB=" + ((TextBox)Page.FindControl("Customer_Date_Of_Year")).Text + "&PINCODE=" + ((TextBox)Page.FindControl("Customer_Address_PinCode")).Text + "','FENSANOR Card Flexi','height=800,width=1200,resizable=yes,scrollbars=yes')", true);
+            ScriptManager.RegisterClientScriptBlock(this, GetType(), "Script", "window.open('elleza.aspx?AN=" + HttpUtility.UrlEncode(lblagentName.Text) + "&MD=" + FunctionClassObj.EncryptString(Master_Id.Text) + "&PD=" + FunctionClassObj.EncryptString(lblprocessid.Text) + "&YOB=" + HttpUtility.UrlEncode(((TextBox)Page.FindControl("Customer_Date_Of_Year")).Text) + "&PINCODE=" + HttpUtility.UrlEncode(((TextBox)Page.FindControl("Customer_Address_PinCode")).Text) + "','FENSANOR Card Flexi','height=800,width=1200,resizable=yes,scrollbars=yes')", true);
             btnFENSANORFlexi.ToolTip = (FunctionClassObj.StringToInt(btnFENSANORFlexi.ToolTip) + 1).ToString();
         }
         else
@@ -2707,28 +2707,28 @@ public partial class Evladex_allcrm : MyDataPage, System.Web.SessionState.IRequi
         {
             if (ddlCallStatus.SelectedValue == "Complete")
             {
-                FunctionClassObj.ExecuteURLInBackground("https://crm-gateway.example:8077/api/LogOut?employeeID=" + lblagentName.Text + "&ProcessType=encash");
+                FunctionClassObj.ExecuteURLInBackground("https://crm-gateway.example:8077/api/LogOut?employeeID=" + HttpUtility.UrlEncode(lblagentName.Text) + "&ProcessType=encash");
             }
         }
         else if (Request.QueryString["RequestServer"] == "Encash")
         {
             if (ddlCallStatus.SelectedValue == "Complete")
             {
-                FunctionClassObj.ExecuteURLInBackground("https://crm-gateway.example:8077/api/LogOut?employeeID=" + lblagentName.Text + "&ProcessType=encash");
+                FunctionClassObj.ExecuteURLInBackground("https://crm-gateway.example:8077/api/LogOut?employeeID=" + HttpUtility.UrlEncode(lblagentName.Text) + "&ProcessType=encash");
             }
         }
         else if (Request.QueryString["RequestServer"] == "EncashInline")
         {
             if (ddlCallStatus.SelectedValue == "Complete")
             {
-                FunctionClassObj.ExecuteURLInBackground("https://crm-gateway.example:8077/api/LogOut?employeeID=" + lblagentName.Text + "&ProcessType=encash");
+                FunctionClassObj.ExecuteURLInBackground("https://crm-gateway.example:8077/api/LogOut?employeeID=" + HttpUtility.UrlEncode(lblagentName.Text) + "&ProcessType=encash");
             }
         }
         else if (Request.QueryString["RequestServer"] == "Flexi")
         {
             if (ddlCallStatus.SelectedValue == "Complete")
             {
-                FunctionClassObj.ExecuteURLInBackground("https://crm-gateway.example:8077/api/LogOut?employeeID=" + lblagentName.Text + "&ProcessType=encash");
+                FunctionClassObj.ExecuteURLInBackground("https://crm-gateway.example:8077/api/LogOut?employeeID=" + HttpUtility.UrlEncode(lblagentName.Text) + "&ProcessType=encash");
             }
         }
     }
@@ -3060,7 +3060,7 @@ public partial class Evladex_allcrm : MyDataPage, System.Web.SessionState.IRequi
                 }
                 if (Transfer_No == "")
                 {
-                    Transfer_No = Call_Transfer.SelectedValue;
+                    Transfer_No = txtTransferNo.Text;
                 }
 
 
@@ -3095,7 +3095,7 @@ public partial class Evladex_allcrm : MyDataPage, System.Web.SessionState.IRequi
                 }
 
                 ExecuteCommandConnectionString("UPDATE Admin_Extention_Master SET SrNo = 0,pbx_command = 'REDIRECT" + SqlText(Transfer_No) + "',rec_file_name = NULL,DID_No=NULL,LastIVRDigit=NULL WHERE Extention_No = '" + SqlText(txtExtensionNo.Text) + "'", Request.QueryString["LoginServer"]);
-                DisplayMessage("UPDATE Admin_Extention_Master SET SrNo = 0, pbx_command = 'REDIRECT" + Transfer_No + "', rec_file_name = NULL, DID_No = NULL, LastIVRDigit = NULL WHERE Extention_No = '" + txtExtensionNo.Text + "'  Server:" + Request.QueryString["LoginServer"]);
+                DisplayMessage("Call transferred successfully", "success");
             }
         }
         catch (Exception ee)

@@ -86,7 +86,7 @@ public class TMS_TMSLogin : System.Web.UI.Page, System.Web.SessionState.IRequire
                 if (sAction.ToLower() == "login")
                 {
                     DataTable AgentFromCRM = FunciotnClassObj.GetData("SELECT Login_Id,Manager_Id,Email_Id,Login_Name,Records_Per_Page,Refresh_Interval,Can_Assign_Ticket,Can_Assign_Ticket FROM TMS_Login_Master "
-                        + "WHERE isActive = 1 AND Login_Name = '" + (sLoginId ?? "").Replace("'", "''") + "' AND Login_Password = '" + (sPassword ?? "").Replace("'", "''") + "'");
+                        + "WHERE isActive = 1 AND Login_Name = '" + (sLoginId ?? "").Replace("'", "''") + "' AND Login_Password = '" + FunciotnClassObj.GetHash(sPassword ?? "") + "'");
 
                     if (AgentFromCRM.Rows.Count > 0)
                     {

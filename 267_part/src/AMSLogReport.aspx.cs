@@ -263,27 +263,27 @@ public partial class Admin_AMSLogGraph : MyDataPage
 
         if (rbReportType.SelectedValue == "Agent Summary")
         {
-            ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "", "window.open('Report.aspx?ReportType=AgentSummary&StartTime=" + FromDate.Text.Trim() + " " + FromHour.SelectedValue + ":" + FromMinut.SelectedValue + "&EndTime=" + ToDate.Text.Trim() + " " + ToHour.SelectedValue + ":" + ToMinute.SelectedValue + "','Report','channelmode=yes,resizable=yes,titlebar=no,scrollbars=yes')", true);
+            ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "", "window.open('Report.aspx?ReportType=AgentSummary&StartTime=" + HttpUtility.UrlEncode(FromDate.Text.Trim()) + " " + FromHour.SelectedValue + ":" + FromMinut.SelectedValue + "&EndTime=" + HttpUtility.UrlEncode(ToDate.Text.Trim()) + " " + ToHour.SelectedValue + ":" + ToMinute.SelectedValue + "','Report','channelmode=yes,resizable=yes,titlebar=no,scrollbars=yes')", true);
             return;
         }
 
         if (rbReportType.SelectedValue == "Agent Date Wise Summary")
         {
-            ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "", "window.open('Report.aspx?ReportType=AgentDateWiseSummary&StartTime=" + FromDate.Text.Trim() + " " + FromHour.SelectedValue 
-                + ":" + FromMinut.SelectedValue + "&EndTime=" + ToDate.Text.Trim() + " " + ToHour.SelectedValue + ":" + ToMinute.SelectedValue + "','Report','channelmode=yes,resizable=yes,titlebar=no,scrollbars=yes')", true);
+            ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "", "window.open('Report.aspx?ReportType=AgentDateWiseSummary&StartTime=" + HttpUtility.UrlEncode(FromDate.Text.Trim()) + " " + FromHour.SelectedValue 
+                + ":" + FromMinut.SelectedValue + "&EndTime=" + HttpUtility.UrlEncode(ToDate.Text.Trim()) + " " + ToHour.SelectedValue + ":" + ToMinute.SelectedValue + "','Report','channelmode=yes,resizable=yes,titlebar=no,scrollbars=yes')", true);
             return;
         }
         if (rbReportType.SelectedValue == "Agent TimeWise Summary")
         {
-            ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "", "window.open('Report.aspx?ReportType=AgentTimeWiseSummary&Duration=" + Duration.SelectedValue + "&StartTime=" + FromDate.Text.Trim() + " " + FromHour.SelectedValue + 
-                ":" + FromMinut.SelectedValue + "&EndTime=" + ToDate.Text.Trim() + " " + ToHour.SelectedValue + ":" + ToMinute.SelectedValue + "','Report','channelmode=yes,resizable=yes,titlebar=no,scrollbars=yes')", true);
+            ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "", "window.open('Report.aspx?ReportType=AgentTimeWiseSummary&Duration=" + Duration.SelectedValue + "&StartTime=" + HttpUtility.UrlEncode(FromDate.Text.Trim()) + " " + FromHour.SelectedValue + 
+                ":" + FromMinut.SelectedValue + "&EndTime=" + HttpUtility.UrlEncode(ToDate.Text.Trim()) + " " + ToHour.SelectedValue + ":" + ToMinute.SelectedValue + "','Report','channelmode=yes,resizable=yes,titlebar=no,scrollbars=yes')", true);
             return;
         }
 
         if (rbReportType.SelectedValue == "Date Wise Summary")
         {
-            ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "", "window.open('Report.aspx?ReportType=DateWiseSummary&Duration=" + Duration.SelectedValue + "&StartTime=" + FromDate.Text.Trim() + " " + FromHour.SelectedValue + 
-                ":" + FromMinut.SelectedValue + "&EndTime=" + ToDate.Text.Trim() + " " + ToHour.SelectedValue + ":" + ToMinute.SelectedValue + "','Report','channelmode=yes,resizable=yes,titlebar=no,scrollbars=yes')", true);
+            ScriptManager.RegisterClientScriptBlock(this, this.GetType(), "", "window.open('Report.aspx?ReportType=DateWiseSummary&Duration=" + Duration.SelectedValue + "&StartTime=" + HttpUtility.UrlEncode(FromDate.Text.Trim()) + " " + FromHour.SelectedValue + 
+                ":" + FromMinut.SelectedValue + "&EndTime=" + HttpUtility.UrlEncode(ToDate.Text.Trim()) + " " + ToHour.SelectedValue + ":" + ToMinute.SelectedValue + "','Report','channelmode=yes,resizable=yes,titlebar=no,scrollbars=yes')", true);
         }
     }
 }

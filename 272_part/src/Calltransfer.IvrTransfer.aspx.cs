@@ -90,7 +90,7 @@ public partial class CallTransfer
             client.Timeout = -1;
             var request = new RestRequest(RestSharp.Method.POST);
             request.AddHeader("Content-Type", "text/plain");
-            request.AddHeader("Authorization", "Basic <BASIC_AUTH_TOKEN>");
+            request.AddHeader("Authorization", System.Configuration.ConfigurationManager.AppSettings["ZenbezaPbxApiAuthorization"]);
             var data = new
             {
                 endpoint = "ari",

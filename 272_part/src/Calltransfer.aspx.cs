@@ -170,11 +170,11 @@ public partial class CallTransfer : MyDataPage
 
 
 
-            var client = new RestClient("http://203.0.113.10/pbxadmin/sanpbxapi");
+            var client = new RestClient(System.Configuration.ConfigurationManager.AppSettings["ZenbezaPbxApiUrl"]);
             client.Timeout = -1;
             var request = new RestRequest(Method.POST);
             request.AddHeader("Content-Type", "text/plain");
-            request.AddHeader("Authorization", "Basic <BASIC_AUTH_TOKEN>");
+            request.AddHeader("Authorization", System.Configuration.ConfigurationManager.AppSettings["ZenbezaPbxApiAuthorization"]);
             var data = new
             {
                 endpoint = "ari",

@@ -775,6 +775,7 @@ public partial class External_API_Json : System.Web.UI.Page, System.Web.SessionS
         try
         {
             CLS_get_CONF demo = JsonConvert.DeserializeObject<CLS_get_CONF>(content);
+            if (!CheckAuthantication(demo.AuthKey)) { SetResponse("Authantication Failed", "AT1001"); return; }
             if (demo.conf_no_list == null) { SetResponse("Station Required Required", "1012", demo.refno); }
 
             else

@@ -1647,7 +1647,7 @@ public class TMS_ViewTicket : System.Web.UI.Page, IRequiresSessionState
                             }
                             else if (dtProcessLogTemp.Rows.Count > 0 && tableType == "Log" && Request.QueryString["Log_Id"] != null)
                             {
-                                LabelSAN.Text = Server.HtmlDecode(dtProcessLogTemp.Rows[0][sFieldName].ToString());
+                                LabelSAN.Text = Server.HtmlEncode(Server.HtmlDecode(dtProcessLogTemp.Rows[0][sFieldName].ToString()));
                             }
                             else
                             {

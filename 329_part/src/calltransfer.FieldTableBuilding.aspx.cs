@@ -502,7 +502,7 @@ public partial class Calltransfer1 : MyDataPage, System.Web.SessionState.IRequir
                             {
                                 if (dtProcessLogTemp.Rows.Count > 0 && tableType == "Log" && Request.QueryString["Log_Id"] != null)
                                 {
-                                    LabelSAN.Text = Server.HtmlDecode(dtProcessLogTemp.Rows[0][Field_Name].ToString());
+                                    LabelSAN.Text = Server.HtmlEncode(Server.HtmlDecode(dtProcessLogTemp.Rows[0][Field_Name].ToString()));
                                 }
                                 else
                                     LabelSAN.Text = Server.HtmlDecode(Default_Value);

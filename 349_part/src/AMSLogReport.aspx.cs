@@ -362,55 +362,55 @@ public partial class Admin_AMSLogReport : MyDataPage, IRequiresSessionState
 
         if (rbReportType.SelectedValue == "Agent Summary")
         {
-            ScriptManager.RegisterClientScriptBlock(this, GetType(), "", "window.open('Report.aspx?ReportType=AgentSummary&ReportTo=" + ReportTo.SelectedValue + "&StartTime=" + FromDate.Text.Trim() + " " + FromHour.SelectedValue + ":"
-                  + FromMinut.SelectedValue + "&EndTime=" + ToDate.Text.Trim() + " " + ToHour.SelectedValue + ":" + ToMinute.SelectedValue + "','Report','channelmode=yes,resizable=yes,titlebar=no,scrollbars=yes')", true);
+            ScriptManager.RegisterClientScriptBlock(this, GetType(), "", "window.open('Report.aspx?ReportType=AgentSummary&ReportTo=" + ReportTo.SelectedValue + "&StartTime=" + HttpUtility.UrlEncode(FromDate.Text.Trim()) + " " + FromHour.SelectedValue + ":"
+                  + FromMinut.SelectedValue + "&EndTime=" + HttpUtility.UrlEncode(ToDate.Text.Trim()) + " " + ToHour.SelectedValue + ":" + ToMinute.SelectedValue + "','Report','channelmode=yes,resizable=yes,titlebar=no,scrollbars=yes')", true);
         }
         else if (rbReportType.SelectedValue == "Agent Campaign Summary")
         {
-            ScriptManager.RegisterClientScriptBlock(this, GetType(), "", "window.open('Report.aspx?ReportType=AgentSummaryCampaignWise&ReportTo=" + ReportTo.SelectedValue + "&StartTime=" + FromDate.Text.Trim() + " " + FromHour.SelectedValue + ":"
-                  + FromMinut.SelectedValue + "&EndTime=" + ToDate.Text.Trim() + " " + ToHour.SelectedValue + ":" + ToMinute.SelectedValue + "','Report','channelmode=yes,resizable=yes,titlebar=no,scrollbars=yes')", true);
+            ScriptManager.RegisterClientScriptBlock(this, GetType(), "", "window.open('Report.aspx?ReportType=AgentSummaryCampaignWise&ReportTo=" + ReportTo.SelectedValue + "&StartTime=" + HttpUtility.UrlEncode(FromDate.Text.Trim()) + " " + FromHour.SelectedValue + ":"
+                  + FromMinut.SelectedValue + "&EndTime=" + HttpUtility.UrlEncode(ToDate.Text.Trim()) + " " + ToHour.SelectedValue + ":" + ToMinute.SelectedValue + "','Report','channelmode=yes,resizable=yes,titlebar=no,scrollbars=yes')", true);
         }
         else if (rbReportType.SelectedValue == "Agent Summary CDR")
         {
-            ScriptManager.RegisterClientScriptBlock(this, GetType(), "", "window.open('Report.aspx?ReportType=AgentSummaryCDR&ReportTo=" + ReportTo.SelectedValue + "&StartTime=" + FromDate.Text.Trim() + " " + FromHour.SelectedValue + ":"
-                  + FromMinut.SelectedValue + "&EndTime=" + ToDate.Text.Trim() + " " + ToHour.SelectedValue + ":" + ToMinute.SelectedValue + "','Report','channelmode=yes,resizable=yes,titlebar=no,scrollbars=yes')", true);
+            ScriptManager.RegisterClientScriptBlock(this, GetType(), "", "window.open('Report.aspx?ReportType=AgentSummaryCDR&ReportTo=" + ReportTo.SelectedValue + "&StartTime=" + HttpUtility.UrlEncode(FromDate.Text.Trim()) + " " + FromHour.SelectedValue + ":"
+                  + FromMinut.SelectedValue + "&EndTime=" + HttpUtility.UrlEncode(ToDate.Text.Trim()) + " " + ToHour.SelectedValue + ":" + ToMinute.SelectedValue + "','Report','channelmode=yes,resizable=yes,titlebar=no,scrollbars=yes')", true);
         }
         else if (rbReportType.SelectedValue == "Agent Date Wise Summary")
         {
-            ScriptManager.RegisterClientScriptBlock(this, GetType(), "", "window.open('Report.aspx?ReportType=AgentDateWiseSummary&ReportTo=" + ReportTo.SelectedValue + "&StartTime=" + FromDate.Text.Trim() + " " + FromHour.SelectedValue + ":"
-                  + FromMinut.SelectedValue + "&EndTime=" + ToDate.Text.Trim() + " " + ToHour.SelectedValue + ":" + ToMinute.SelectedValue + "','Report','channelmode=yes,resizable=yes,titlebar=no,scrollbars=yes')", true);
+            ScriptManager.RegisterClientScriptBlock(this, GetType(), "", "window.open('Report.aspx?ReportType=AgentDateWiseSummary&ReportTo=" + ReportTo.SelectedValue + "&StartTime=" + HttpUtility.UrlEncode(FromDate.Text.Trim()) + " " + FromHour.SelectedValue + ":"
+                  + FromMinut.SelectedValue + "&EndTime=" + HttpUtility.UrlEncode(ToDate.Text.Trim()) + " " + ToHour.SelectedValue + ":" + ToMinute.SelectedValue + "','Report','channelmode=yes,resizable=yes,titlebar=no,scrollbars=yes')", true);
         }
         else if (rbReportType.SelectedValue == "Agent TimeWise Summary")
         {
-            ScriptManager.RegisterClientScriptBlock(this, GetType(), "", "window.open('Report.aspx?ReportType=AgentTimeWiseSummary&Duration=" + Duration.SelectedValue + "&ReportTo=" + ReportTo.SelectedValue + "&StartTime=" + FromDate.Text.Trim() + " " + FromHour.SelectedValue + ":"
-                  + FromMinut.SelectedValue + "&EndTime=" + ToDate.Text.Trim() + " " + ToHour.SelectedValue + ":" + ToMinute.SelectedValue + "','Report','channelmode=yes,resizable=yes,titlebar=no,scrollbars=yes')", true);
+            ScriptManager.RegisterClientScriptBlock(this, GetType(), "", "window.open('Report.aspx?ReportType=AgentTimeWiseSummary&Duration=" + Duration.SelectedValue + "&ReportTo=" + ReportTo.SelectedValue + "&StartTime=" + HttpUtility.UrlEncode(FromDate.Text.Trim()) + " " + FromHour.SelectedValue + ":"
+                  + FromMinut.SelectedValue + "&EndTime=" + HttpUtility.UrlEncode(ToDate.Text.Trim()) + " " + ToHour.SelectedValue + ":" + ToMinute.SelectedValue + "','Report','channelmode=yes,resizable=yes,titlebar=no,scrollbars=yes')", true);
         }
         else if (rbReportType.SelectedValue == "Campaign Date Wise Summary")
         {
-            ScriptManager.RegisterClientScriptBlock(this, GetType(), "", "window.open('Report.aspx?ReportType=CampaignDateWiseSummary&ReportTo=" + ReportTo.SelectedValue + "&StartTime=" + FromDate.Text.Trim() + " " + FromHour.SelectedValue + ":"
-                  + FromMinut.SelectedValue + "&EndTime=" + ToDate.Text.Trim() + " " + ToHour.SelectedValue + ":" + ToMinute.SelectedValue + "','Report','channelmode=yes,resizable=yes,titlebar=no,scrollbars=yes')", true);
+            ScriptManager.RegisterClientScriptBlock(this, GetType(), "", "window.open('Report.aspx?ReportType=CampaignDateWiseSummary&ReportTo=" + ReportTo.SelectedValue + "&StartTime=" + HttpUtility.UrlEncode(FromDate.Text.Trim()) + " " + FromHour.SelectedValue + ":"
+                  + FromMinut.SelectedValue + "&EndTime=" + HttpUtility.UrlEncode(ToDate.Text.Trim()) + " " + ToHour.SelectedValue + ":" + ToMinute.SelectedValue + "','Report','channelmode=yes,resizable=yes,titlebar=no,scrollbars=yes')", true);
         }
         else if (rbReportType.SelectedValue == "Campaign Summary")
         {
-            ScriptManager.RegisterClientScriptBlock(this, GetType(), "", "window.open('Report.aspx?ReportType=CampaignSummary&ReportTo=" + ReportTo.SelectedValue + "&StartTime=" + FromDate.Text.Trim() + " " + FromHour.SelectedValue + ":"
-                  + FromMinut.SelectedValue + "&EndTime=" + ToDate.Text.Trim() + " " + ToHour.SelectedValue + ":" + ToMinute.SelectedValue + "','Report','channelmode=yes,resizable=yes,titlebar=no,scrollbars=yes')", true);
+            ScriptManager.RegisterClientScriptBlock(this, GetType(), "", "window.open('Report.aspx?ReportType=CampaignSummary&ReportTo=" + ReportTo.SelectedValue + "&StartTime=" + HttpUtility.UrlEncode(FromDate.Text.Trim()) + " " + FromHour.SelectedValue + ":"
+                  + FromMinut.SelectedValue + "&EndTime=" + HttpUtility.UrlEncode(ToDate.Text.Trim()) + " " + ToHour.SelectedValue + ":" + ToMinute.SelectedValue + "','Report','channelmode=yes,resizable=yes,titlebar=no,scrollbars=yes')", true);
         }
         else if (rbReportType.SelectedValue == "Campaign Wise Agent Summary")
         {
-            ScriptManager.RegisterClientScriptBlock(this, GetType(), "", "window.open('Report.aspx?ReportType=CampaignWiseAgentSummary&ReportTo=" + ReportTo.SelectedValue + "&StartTime=" + FromDate.Text.Trim() + " " + FromHour.SelectedValue + ":"
-                  + FromMinut.SelectedValue + "&EndTime=" + ToDate.Text.Trim() + " " + ToHour.SelectedValue + ":" + ToMinute.SelectedValue + "','Report','channelmode=yes,resizable=yes,titlebar=no,scrollbars=yes')", true);
+            ScriptManager.RegisterClientScriptBlock(this, GetType(), "", "window.open('Report.aspx?ReportType=CampaignWiseAgentSummary&ReportTo=" + ReportTo.SelectedValue + "&StartTime=" + HttpUtility.UrlEncode(FromDate.Text.Trim()) + " " + FromHour.SelectedValue + ":"
+                  + FromMinut.SelectedValue + "&EndTime=" + HttpUtility.UrlEncode(ToDate.Text.Trim()) + " " + ToHour.SelectedValue + ":" + ToMinute.SelectedValue + "','Report','channelmode=yes,resizable=yes,titlebar=no,scrollbars=yes')", true);
         }
         else if (rbReportType.SelectedValue == "Date Wise Summary")
         {
-            ScriptManager.RegisterClientScriptBlock(this, GetType(), "", "window.open('Report.aspx?ReportType=DateWiseSummary&Duration=" + Duration.SelectedValue + "&ReportTo=" + ReportTo.SelectedValue + "&StartTime=" + FromDate.Text.Trim() + " " + FromHour.SelectedValue + ":"
-                 + FromMinut.SelectedValue + "&EndTime=" + ToDate.Text.Trim() + " " + ToHour.SelectedValue + ":" + ToMinute.SelectedValue + "','Report','channelmode=yes,resizable=yes,titlebar=no,scrollbars=yes')", true);
+            ScriptManager.RegisterClientScriptBlock(this, GetType(), "", "window.open('Report.aspx?ReportType=DateWiseSummary&Duration=" + Duration.SelectedValue + "&ReportTo=" + ReportTo.SelectedValue + "&StartTime=" + HttpUtility.UrlEncode(FromDate.Text.Trim()) + " " + FromHour.SelectedValue + ":"
+                 + FromMinut.SelectedValue + "&EndTime=" + HttpUtility.UrlEncode(ToDate.Text.Trim()) + " " + ToHour.SelectedValue + ":" + ToMinute.SelectedValue + "','Report','channelmode=yes,resizable=yes,titlebar=no,scrollbars=yes')", true);
         }
         else if (rbReportType.SelectedValue == "Agent Login/Logout Summary")
         {
             Session["searchQuery"] = lblMessage.Text = query = "SELECT Agent_Name,State,Convert(Varchar,Log_date,103)+ ' ' +Convert(Varchar,Log_date,108) Log_Date FROM AMS_Log WHERE (State = 'Login' OR State = 'Logout') " + query2 + " ORDER BY Log_Date ";
 
-            ScriptManager.RegisterClientScriptBlock(this, GetType(), "", "window.open('Report.aspx?ReportType=AgentLoginLogoutSummary&ReportTo=" + ReportTo.SelectedValue + "&StartTime=" + FromDate.Text.Trim() + " " + FromHour.SelectedValue + ":"
-                  + FromMinut.SelectedValue + "&EndTime=" + ToDate.Text.Trim() + " " + ToHour.SelectedValue + ":" + ToMinute.SelectedValue + "','Report','channelmode=yes,resizable=yes,titlebar=no,scrollbars=yes')", true);
+            ScriptManager.RegisterClientScriptBlock(this, GetType(), "", "window.open('Report.aspx?ReportType=AgentLoginLogoutSummary&ReportTo=" + ReportTo.SelectedValue + "&StartTime=" + HttpUtility.UrlEncode(FromDate.Text.Trim()) + " " + FromHour.SelectedValue + ":"
+                  + FromMinut.SelectedValue + "&EndTime=" + HttpUtility.UrlEncode(ToDate.Text.Trim()) + " " + ToHour.SelectedValue + ":" + ToMinute.SelectedValue + "','Report','channelmode=yes,resizable=yes,titlebar=no,scrollbars=yes')", true);
         }
         else
         {
@@ -434,8 +434,8 @@ public partial class Admin_AMSLogReport : MyDataPage, IRequiresSessionState
             query = query + " WHERE 1 = 1 " + query2;
 
             Session["searchQuery"] = lblMessage.Text = query;
-            ScriptManager.RegisterClientScriptBlock(this, GetType(), "", "window.open('Report.aspx?ReportType=" + reportName + "&ReportTo=" + ReportTo.SelectedValue + "&StartTime=" + FromDate.Text.Trim() + " " + FromHour.SelectedValue + ":"
-                  + FromMinut.SelectedValue + "&EndTime=" + ToDate.Text.Trim() + " " + ToHour.SelectedValue + ":" + ToMinute.SelectedValue + "','Report','channelmode=yes,resizable=yes,titlebar=no,scrollbars=yes')", true);
+            ScriptManager.RegisterClientScriptBlock(this, GetType(), "", "window.open('Report.aspx?ReportType=" + reportName + "&ReportTo=" + ReportTo.SelectedValue + "&StartTime=" + HttpUtility.UrlEncode(FromDate.Text.Trim()) + " " + FromHour.SelectedValue + ":"
+                  + FromMinut.SelectedValue + "&EndTime=" + HttpUtility.UrlEncode(ToDate.Text.Trim()) + " " + ToHour.SelectedValue + ":" + ToMinute.SelectedValue + "','Report','channelmode=yes,resizable=yes,titlebar=no,scrollbars=yes')", true);
         }
 
         AddUserLog("AMS Report:Submitted");

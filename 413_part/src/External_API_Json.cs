@@ -914,6 +914,11 @@ public partial class external_api_json1 : System.Web.UI.Page, IRequiresSessionSt
             {
                 Request = (reader.ReadToEnd());
                 CLS_get_CONF reqdata = JsonConvert.DeserializeObject<CLS_get_CONF>(Request);
+                if (!CheckAuthantication(reqdata.AuthKey))
+                {
+                    SetResponse("Authantication Failed", "AT1001");
+                    return;
+                }
 
                 if (reqdata.conf_no_list == null)
                 {

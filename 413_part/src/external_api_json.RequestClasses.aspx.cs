@@ -348,6 +348,7 @@ public partial class external_api_json1 : System.Web.UI.Page, IRequiresSessionSt
         public string action { get; set; }
         public string operation { get; set; }
         public string conf_no_list { get; set; }
+        public string AuthKey { get; set; }
         public string refno { get; set; }
 
 

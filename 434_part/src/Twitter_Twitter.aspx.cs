@@ -1,6 +1,7 @@
 using System;
 using System.Web.UI;
 using System.Data;
+using System.Data.SqlClient;
 using System.Net.Mail;
 using System.Web.UI.WebControls;
 using System.Web;
@@ -106,6 +107,9 @@ public class Twitter_Twitter : MyDataPage, System.Web.SessionState.IRequiresSess
         FunciotnClass fcObj = new FunciotnClass();
         try
         {
+            DataTable dtTweet = fcObj.Query("SELECT For_User_Id FROM Twitter_Tweets WHERE tweet_Id = @Twitt_Id", new SqlParameter("@Twitt_Id", Twitt_Id ?? ""));
+            if (dtTweet.Rows.Count == 0 || !HasAccountRights(Convert.ToString(dtTweet.Rows[0]["For_User_Id"])))
+                return "{\"Status\":true , \"Message\":\"201\" ,\"Error\":\"\"}";
             qry = "Exec GetTweetsChild '" + (Twitt_Id ?? "").Replace("'", "''") + "'";
             DataSet dt = fcObj.GetDataSet(qry);
             if (dt.Tables.Count > 0)
@@ -132,6 +136,8 @@ public class Twitter_Twitter : MyDataPage, System.Web.SessionState.IRequiresSess
         twitter objTwitter = new twitter(Twitter_Id);
         try
         {
+            if (!HasAccountRights(Twitter_Id))
+                return "{\"Status\":true , \"Message\":\"102\"}";
             string res = objTwitter.ReplyingOnTweet(TweetId, Tweet_to_screen_name, TwittText);
             if (res.Contains("created_at"))
             {
@@ -158,6 +164,8 @@ public class Twitter_Twitter : MyDataPage, System.Web.SessionState.IRequiresSess
         FunciotnClass fcObj = new FunciotnClass();
         try
         {
+            if (!HasAccountRights(Twitter_Id))
+                return "{\"Status\":true , \"Message\":\"102\"}";
             string res = "";
             string Sql="";
             int Isfav = 0;
@@ -225,6 +233,16 @@ public class Twitter_Twitter : MyDataPage, System.Web.SessionState.IRequiresSess
         string result = "{\"Status\":true , \"Message\":\"" + msg + "\"}";
             return result;
         }
+    }
+    // The session user's rights to the process of a Twitter account of Omni_Setup and, but for the admin, to its campaign,
+    // as getInfoandTweets checks them for a pid and cid.
+    static bool HasAccountRights(string Twitter_Id)
+    {
+        string rightsQry = "SELECT COUNT(1) Cnt FROM Omni_Setup JOIN Process_Rights ON Process_Rights.Process_Id = Omni_Setup.PID WHERE Omni_Setup.Twitter_Id = @Twitter_Id AND Process_Rights.User_Id = @User AND View_Report = 'True'";
+        if (Convert.ToString(HttpContext.Current.Session["UserName"]) != "admin")
+            rightsQry += " AND EXISTS (SELECT 1 FROM CAMPAIGN_RIGHTS WHERE CAMPAIGN_RIGHTS.Campaign_Id = Omni_Setup.CID AND USER_ID = @User AND View_Campaign=1)";
+        FunciotnClass fcCheck = new FunciotnClass();
+        return fcCheck.StringToInt(Convert.ToString(fcCheck.Query(rightsQry, new SqlParameter("@Twitter_Id", Twitter_Id ?? ""), new SqlParameter("@User", Convert.ToString(HttpContext.Current.Session["UserId"]))).Rows[0]["Cnt"])) > 0;
     }
     public static void AddUserLog(string Log)
     {

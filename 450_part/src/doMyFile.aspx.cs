@@ -285,7 +285,7 @@ public partial class test1 : System.Web.UI.Page
     {
         try
         {
-            string NewPassword = "test";
+            string NewPassword = System.Configuration.ConfigurationManager.AppSettings["DoMyFileOAuthPassword"];
             string ti = "AgentLogin";
 
             string timestamp = Decrypt(Request.Headers["timestamp"].ToString(), MasterPwd(""));

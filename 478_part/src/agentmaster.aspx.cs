@@ -729,7 +729,7 @@ public partial class cp_AgentMaster : MyDataPage
             Master.DisplayError("Agent Name can not be left blank.");
             return;
         }
-        FunctionClassObj.ExecuteCommand("UPDATE Admin_Agent_Master SET Agent_Pwd = '" + FunctionClassObj.GetHash(txtAgentName.Text.Trim()) + "' WHERE Agent_Name = '" + txtAgentName.Text.Replace("'", "''") + "'");
+        FunctionClassObj.ExecuteCommand("UPDATE Admin_Agent_Master SET Pwd_Change_On=NULL,Agent_Pwd = '" + FunctionClassObj.GetHash(txtAgentName.Text.Trim()) + "' WHERE Agent_Name = '" + txtAgentName.Text.Replace("'", "''") + "'");
         base.AddUserLog("Agent Password reset :" + txtAgentName.Text.Replace("'", ""));
     }
 

@@ -682,7 +682,7 @@ public class TMS_UserNewTicket : System.Web.UI.Page
                             if (dtProcessMaster_Act.Rows.Count > 0 && tableType == "Master")
                                 LabelSAN.Text = Server.HtmlEncode(Server.HtmlDecode(dtProcessMaster_Act.Rows[0][dataFieldName].ToString()));
                             else if (dtProcessLogTemp.Rows.Count > 0 && tableType == "Log" && Request.QueryString["Log_Id"] != null)
-                                LabelSAN.Text = Server.HtmlDecode(dtProcessLogTemp.Rows[0][dataFieldName].ToString());
+                                LabelSAN.Text = Server.HtmlEncode(Server.HtmlDecode(dtProcessLogTemp.Rows[0][dataFieldName].ToString()));
                             else
                                 LabelSAN.Text = Server.HtmlDecode(defaultData);
 
