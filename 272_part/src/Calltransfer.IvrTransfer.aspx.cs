@@ -4,7 +4,7 @@ using Newtonsoft.Json;
 using RestSharp;
 
 // The part of 272_part/src/Calltransfer.aspx.cs that the built CallTransfer (511_CallBack) lacks: the IVR transfer (the
-// plan's offer row written to ZENBEZA_IVR_Obritia, the call sent to the PBX's ARI IVR, setting ZenbezaPbxApiUrl).
+// plan's offer row written to ZENBEZA_IVR_Obritia, the call sent to the PBX's ARI IVR, settings ZenbezaPbxApiUrl and ZenbezaPbxApiAuthorization).
 public partial class CallTransfer
 {
     protected void btncallARIAPi_Click(object sender, EventArgs e)
