@@ -1,7 +1,9 @@
 using System.Data.SqlClient;
 using Xunit;
 
-// 049_part: ACS/acsdialno.aspx, the API that puts a number in process 1 and pushes it to the agent's app.
+// 049_part: ACS/acsdialno.aspx, the API that puts a number in process 1 and pushes it to the agent's app (setting
+// FCM_Url, a listener of this test on 127.0.0.1:8099).
+[Collection("Outside")]
 public class Part049Tests
 {
     static string Call(string query) { var site = new Site(); return site.Get("ACS/acsdialno.aspx?" + query); }
@@ -15,6 +17,7 @@ public class Part049Tests
             Site.Query("INSERT INTO Admin_Agent_Campaign (Agent_Name, Campaign_Id) VALUES ('agent1', 1)");
         Site.Query("UPDATE Admin_Extention_Master SET Agent_Name = 'agent1', CRM_State = 'Idle' WHERE Extention_No = '101'");
         var phone = "97" + DateTime.Now.ToString("HHmmssfff").Substring(0, 8);
+        using var fcm = new Outside("{\"success\":1}", "http://127.0.0.1:8099/fcm/send/");
 
         Assert.Equal("PhoneNo required", Call("AgentName=agent1"));
         Assert.Equal("Agent Not login", Call("PhoneNo=" + phone + "&AgentName=nobody"));

@@ -60,6 +60,34 @@ public class Part135Tests
         }
     }
 
+    // The page opened for a call that is already logged (Log_Id): the agent's disposition goes into that log row, the
+    // page shows its id, and the row's other log fields (shown to the agent, not editable) keep their values.
+    [Fact]
+    public void SavingACallOpenedWithItsLogIdUpdatesThatLog()
+    {
+        var master = Part011Tests.Process1Tables("Uniq_Ref_No varchar(50)");
+        var reference = "L135" + Random.Shared.Next(100000, 999999);
+        var log = Convert.ToInt32(Site.Scalar(@"UPDATE Process_1_Master SET Uniq_Ref_No = @r WHERE Master_Id = @m;
+            INSERT INTO Process_Log (Pid, Field_Name, Field_Description, Group_Name, Call_Status, Field_Type, Control_Type, Field_Length, Allow_Null, Order_No) VALUES (1, 'Remarks', 'Remarks', '0', '0', 'Varchar', 'Text Box', 50, 1, 1);
+            INSERT INTO CallStatus (Pid, Call_Status, Agent_Selectable) VALUES (1, 'Saved135', 1);
+            INSERT INTO Process_1_Log (Master_Id, Phone_No, Start_Time, Remarks) VALUES (@m, '9800011111', GETDATE(), 'Kept135'); SELECT SCOPE_IDENTITY()",
+            new SqlParameter("@r", reference), new SqlParameter("@m", master)));
+        try
+        {
+            var site = new Site();
+            site.Get($"Evladex/allcrm.aspx?LoginServer=1&PID=1&UniqRefNo={reference}&AgentName=agent135&ExtNo=1353&CRMUID={reference}&Log_Id={log}");
+            site.PostBack(new() { ["ddlCallStatus"] = "Saved135", ["imgBtnSave.x"] = "3", ["imgBtnSave.y"] = "3" });
+            Assert.Contains($"<span id=\"lblLogId\">{log}</span>", site.Html);
+            var row = Site.Query("SELECT CallStatus, Remarks FROM Process_1_Log WHERE Log_Id = @l", new SqlParameter("@l", log)).Rows[0];
+            Assert.Equal("Saved135|Kept135", row[0] + "|" + row[1]);
+        }
+        finally
+        {
+            Site.Query("DELETE FROM CallStatus WHERE Pid = 1 AND Call_Status = 'Saved135'; DELETE FROM Process_Log WHERE Pid = 1; DELETE FROM UnifiedCRM_PageSave_Status WHERE CRM_Unique_Id = @r",
+                new SqlParameter("@r", reference));
+        }
+    }
+
     // The FENSANOR button of a Flexi call (process 70) opens the card page beside this one (Evladex/elleza.aspx) for the
     // agent, with the customer's year of birth and pin code: an agent's name with an apostrophe goes URL-encoded.
     [Fact]

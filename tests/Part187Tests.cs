@@ -39,9 +39,33 @@ public class Part187Tests
         Assert.Contains("<span id=\"lbl4\">1</span>", site.Html);
         site.PostBack(new() { ["grdAgentDetails$ctl02$chkfilestatus"] = "on", ["grdAgentDetails$ctl02$ddlStatus"] = "Ok", ["grdAgentDetails$ctl02$txtRemarkAgent"] = "papers fine", ["btnSave"] = "Save" });
         Assert.Contains("alert('Data Assigned')", site.Html);
-        var log = Site.Query("SELECT L.Agent1_Status, L.Agent1_Remark, O.User_Name, O.Status FROM Process_1_Log L JOIN Process_1_Master M ON M.Master_Id = L.Master_Id"
+        var log = Site.Query("SELECT L.Agent1_Status, L.Agent1_Remark, O.User_Name, O.Agent_Name, O.Status FROM Process_1_Log L JOIN Process_1_Master M ON M.Master_Id = L.Master_Id"
             + " JOIN OPS_Agent O ON O.Log_ID = CONVERT(varchar(20), L.Log_Id) WHERE M.Registration_No = @r", new SqlParameter("@r", reg)).Rows[0];
-        Assert.Equal(new object[] { "Ok", "papers fine", "OPSAgent1", "Ok" }, log.ItemArray);
+        Assert.Equal(new object[] { "Ok", "papers fine", "admin", "OPSAgent1", "Ok" }, log.ItemArray);
+    }
+
+    // Stage 7 (handover): an accepted call stays where it is; a rejected one goes back to its agent as an OPS reject callback.
+    [Fact]
+    public void HandoverRequeuesOnlyARejection()
+    {
+        var reg = Call();
+        Site.Query(@"IF NOT EXISTS (SELECT 1 FROM User_Mastre_Group_Rights WHERE Group_Name = 'OPSAgent7')
+                INSERT INTO User_Mastre_Group_Rights (Group_Name) VALUES ('OPSAgent7')
+            IF NOT EXISTS (SELECT 1 FROM OPSgrouprights R JOIN User_Mastre_Group_Rights G ON G.Group_Id = R.Group_Id WHERE R.User_Id = 1 AND G.Group_Name = 'OPSAgent7')
+                INSERT INTO OPSgrouprights (User_Id, Group_Id, Group_Access) SELECT 1, Group_Id, 1 FROM User_Mastre_Group_Rights WHERE Group_Name = 'OPSAgent7'
+            INSERT INTO Campaign_1_Mapping (Campaign_Id, Customer_Id, Dialed) SELECT 1, Master_Id, 1 FROM Process_1_Master WHERE Registration_No = @r", new SqlParameter("@r", reg));
+        var site = Part043Tests.SignedInAdmin();
+        site.Get("BELSANIA/OPSModule.aspx");
+        site.PostBack(new() { ["ddlsession"] = "OPSAgent7", ["txtRegistrationno"] = reg, ["btnsession"] = "Start" });
+        string Save(string status) => site.PostBack(new() { ["grdAgentDetails$ctl02$chkfilestatus"] = "on", ["grdAgentDetails$ctl02$ddlStatus"] = status,
+            ["grdAgentDetails$ctl02$txtHandoverDate"] = "02/01/2026", ["grdAgentDetails$ctl02$txtHandoverPerosn"] = "Ravi", ["grdAgentDetails$ctl02$txtRelation"] = "Self",
+            ["grdAgentDetails$ctl02$txtContactNo"] = "9822233344", ["btnSave"] = "Save" });
+        string Requeued() => Convert.ToString(Site.Scalar("SELECT C.Call_Again_Type FROM Campaign_1_Mapping C JOIN Process_1_Master M ON M.Master_Id = C.Customer_Id WHERE M.Registration_No = @r", new SqlParameter("@r", reg)));
+
+        Assert.Contains("alert('Data Assigned')", Save("Ok"));
+        Assert.Equal("", Requeued());
+        Assert.Contains("alert('Data Assigned')", Save("Not Ok"));
+        Assert.Equal("OPS Reject Call", Requeued());
     }
 
     [Fact]

@@ -20,4 +20,13 @@ public class Part341Tests
         var rule = Site.Query("SELECT Order_No, Field_Name, Field_Value, Agent_Name FROM Process_Rule_Master WHERE Process_Id = @p", new SqlParameter("@p", pid)).Rows.Cast<System.Data.DataRow>().Single();
         Assert.Equal("1|Customer_Name|Pune|agent1", string.Join("|", rule.ItemArray));
     }
+
+    [Fact]
+    public void SavingBeforeAProcessIsChosenAsksForOne()
+    {
+        var site = Part043Tests.SignedInAdmin();
+        site.Get("Admin/ProcessRuleMaster.aspx");
+        site.PostBack(new() { [P + "imgBtnSave.x"] = "2", [P + "imgBtnSave.y"] = "2" });
+        Assert.Contains("ErrorMessage\">Please select Process Name</span>", site.Html);
+    }
 }

@@ -6,7 +6,7 @@ using Xunit;
 public class Part446Tests
 {
     [Fact]
-    public void ATickedTransactionIsBookedWithItsTenure()
+    public void ATickedTransactionIsBookedWithItsTenureAndItsTotals()
     {
         Site.Table("Process_4_Master", "Master_Id int IDENTITY(1,1) PRIMARY KEY, Phone_No varchar(16), last_4_digits_of_card_number varchar(4), mobile_calling varchar(16)");
         Site.Table("process_6_master", "Master_Id int IDENTITY(1,1) PRIMARY KEY, CheckFlag bit, uni_ref_No varchar(30), Transaction_Date datetime, Merchant_Description varchar(100), Transaction_Amount decimal(12,2), interest_rate decimal(10,3),"
@@ -28,9 +28,11 @@ public class Part446Tests
         site.PostBack(new() { [R + "chkbox"] = "on", [R + "txtbookedamount"] = "12000", [R + "ddltenure"] = "12", [R + "ddlbooking"] = "Yes" }, R + "ddlbooking");
         site.PostBack(new() { [R + "chkbox"] = "on", [R + "txtbookedamount"] = "12000", [R + "ddltenure"] = "12", [R + "ddlbooking"] = "Yes", ["btnsave"] = "Save" });
         Assert.Contains("Record Saved successfully", site.Html);
-        var row = Site.Query("SELECT BStatus, Tenure_Period, Booked_Amount, Emi_Amount, Booking_status, MasterTableID FROM process_6_master WHERE uni_ref_No = @r", new SqlParameter("@r", reference)).Rows[0];
+        var row = Site.Query("SELECT BStatus, Tenure_Period, Booked_Amount, Emi_Amount, Booking_status, MasterTableID, TotalEmiAmount, TotalAmountBook, TotalInterestcomponent FROM process_6_master WHERE uni_ref_No = @r", new SqlParameter("@r", reference)).Rows[0];
         Assert.Equal(("Booked", 12, 12000m, "Yes", master), ((string)row["BStatus"], Convert.ToInt32(row["Tenure_Period"]), Convert.ToDecimal(row["Booked_Amount"]), (string)row["Booking_status"], Convert.ToInt32(row["MasterTableID"])));
         // 12000 at 14.5% a year over 12 months: 1080.27 a month.
         Assert.Equal(1080.27m, Convert.ToDecimal(row["Emi_Amount"]));
+        // The totals stored are the 12-month summary's (EMI, amount booked, and interest: the unrounded EMI * 12 - 12000), not the empty 6-month one's.
+        Assert.Equal((1080.27m, 12000m, 963.25m), (Convert.ToDecimal(row["TotalEmiAmount"]), Convert.ToDecimal(row["TotalAmountBook"]), Convert.ToDecimal(row["TotalInterestcomponent"])));
     }
 }

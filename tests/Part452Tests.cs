@@ -99,4 +99,25 @@ public class Part452Tests
             Assert.Contains("\"200\"", new Site().PostJson("API_PAGE.aspx?RequestFor=DATAUPLOAD", "{\"process\":\"" + name + "\",\"campaign\":\"C" + name + "\",\"refno\":\"r1\",\"data\":[{\"mobile\":\"" + phone + "\",\"Customer_Name\":\"Asha\"}]}"));
         Assert.Equal("9845200002", Assert.Single(Site.Query($"SELECT Phone_No FROM Process_{pid}_Master WHERE Customer_Name = 'Asha'").Rows.Cast<System.Data.DataRow>())[0]);
     }
+
+    // A process keyed by a field of its own (Primary_Key_Field): closing a call disposes the record that the request
+    // names by that field, as the transfers to an agent, a queue or a process (here and in API_PAGE1) take it too.
+    [Fact]
+    public void CloseDisposesTheRecordNamedByTheProcessKey()
+    {
+        var master = Part011Tests.Process1Tables();
+        var key = Site.Scalar("SELECT Primary_Key_Field FROM Process WHERE Pid = 1");
+        Site.Query("UPDATE Process SET Primary_Key_Field = 'Customer_Name' WHERE Pid = 1; INSERT INTO CallStatus (Pid, Call_Status) VALUES (1, 'Closed452')");
+        try
+        {
+            WithAgent("cl" + Guid.NewGuid().ToString("N")[..8], "Incoming", (code, ext) =>
+                Assert.Contains("\"EC000\"", new Site().PostJson("API_PAGE.aspx?RequestFor=CLOSE", $"{{\"process_crm_id\":\"1\",\"mobile_number\":\"9800011111\",\"Customer_Name\":\"Asha\",\"disposition\":\"Closed452\"," +
+                    $"\"agent_id\":\"{code}\",\"diallerid\":\"{ext}\",\"endcall_type\":\"Manual\",\"set_followUp\":\"Y\",\"callback_date\":\"{DateTime.Now.AddDays(2):yyyy-MM-dd}\",\"callback_hrs\":\"10\",\"callback_mins\":\"30\",\"refno\":\"r1\"}}")));
+            Assert.Equal("Closed452", Site.Scalar("SELECT Disposition FROM Campaign_1_Mapping WHERE Customer_Id = @m", new SqlParameter("@m", master)));
+        }
+        finally
+        {
+            Site.Query("UPDATE Process SET Primary_Key_Field = @k WHERE Pid = 1; DELETE FROM CallStatus WHERE Pid = 1 AND Call_Status = 'Closed452'", new SqlParameter("@k", key ?? DBNull.Value));
+        }
+    }
 }

@@ -27,12 +27,13 @@ public class Part502Tests
             Assert.Contains("Greeted the customer?", admin.Html);
             Assert.Contains("value=\"agent1\"", admin.Html);
             var row = P + "GridView1$ctl02$GridView2$ctl02$";
-            admin.PostBack(new() { [P + "txtcustomername"] = "Ravi", [row + "Rating"] = "Yes", [row + "QA_comment"] = "fine",
+            admin.PostBack(new() { [P + "txtcustomername"] = "Ravi", [row + "Agents_Grade"] = "7", [row + "Rating"] = "Yes", [row + "QA_comment"] = "fine",
                 ["ctl00$ContentPlaceHolder1$imgBtnSave.x"] = "2", ["ctl00$ContentPlaceHolder1$imgBtnSave.y"] = "2" });
             Assert.Contains("Record saved sucessfully!!", admin.Html);
             var audit = Site.Query("SELECT Q_id, Agent_Name, Customer_Name, Mobile FROM QA_AgentDetails WHERE P_id = @p AND Log_ID = @l", new SqlParameter("@p", pid), new SqlParameter("@l", log.ToString())).Rows[0];
             Assert.Equal("agent1|Ravi|9800012345", $"{audit[1]}|{audit[2]}|{audit[3]}");
-            Assert.Equal($"[{param}]|[Greeted the customer?]|Yes|fine", string.Join("|", Site.Query("SELECT Parameter_Name, Question, rating, QA_comment FROM QA_MonitoringFormDetails WHERE Q_id = @q", new SqlParameter("@q", audit[0])).Rows[0].ItemArray));
+            // the agent's grade is the one keyed in (7 of the question's 10), not its applicable weightage (10.00)
+            Assert.Equal($"[{param}]|[Greeted the customer?]|7|Yes|fine", string.Join("|", Site.Query("SELECT Parameter_Name, Question, Agents_Grade, rating, QA_comment FROM QA_MonitoringFormDetails WHERE Q_id = @q", new SqlParameter("@q", audit[0])).Rows[0].ItemArray));
             Assert.Equal("1", Convert.ToString(Site.Scalar($"SELECT Status FROM Process_{pid}_Log WHERE Log_Id = {log}")));
         }
         finally { if (made) Site.Query("DELETE FROM QA_Setup_Master"); }

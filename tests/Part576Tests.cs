@@ -16,6 +16,20 @@ public class Part576Tests
         Assert.Contains("{\\\"StatusType\\\":\\\"" + status + "\\\",\\\"Counts\\\":2}", reply);
     }
 
+    // Only the calls of the department, doctor and days asked for are counted (dd/MM/yyyy, the last day whole).
+    [Fact]
+    public void CountsOnlyTheCallsOfTheFilters()
+    {
+        Part011Tests.Process1Tables("", "Department varchar(50), Doctor varchar(50)");
+        var status = "F576_" + Random.Shared.Next(100000, 999999);
+        foreach (var (dept, doctor, day) in new[] { ("Cardio", "Dr Rao", 0), ("Cardio", "Dr Rao", -1), ("Cardio", "Dr Iyer", 0), ("Ortho", "Dr Rao", 0), ("Cardio", "Dr Rao", -10) })
+            Site.Query("INSERT INTO Process_1_Log (Master_Id, Start_Time, CallStatus, Department, Doctor) VALUES (0, @t, @s, @d, @r)",
+                new SqlParameter("@t", DateTime.Today.AddDays(day).AddHours(12)), new SqlParameter("@s", status), new SqlParameter("@d", dept), new SqlParameter("@r", doctor));
+        string Day(int d) => DateTime.Today.AddDays(d).ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
+        var reply = new Site().PostJson("ObtanixDashboard.aspx/GetDashboard", "{\"Department\":\"Cardio\",\"Doctor\":\"Dr Rao\",\"FromDate\":\"" + Day(-1) + "\",\"ToDate\":\"" + Day(0) + "\"}");
+        Assert.Equal("{\"d\":\"[{\\\"StatusType\\\":\\\"" + status + "\\\",\\\"Counts\\\":2}]\"}", reply);
+    }
+
     [Fact]
     public void ListsTheDoctorsOfTheDepartment()
     {

@@ -58,15 +58,14 @@ public partial class ACS_acsdialno : System.Web.UI.Page
                 }
                 int masterid = InsertRecord();
 
-                callAppFirebase(masterid);
-                s = "success";
+                s = callAppFirebase(masterid);
             }
 
             Response.Write(s);
 
         }
     }
-    public void callAppFirebase(int masterid)
+    public string callAppFirebase(int masterid)
     {
         string sResult = "";
         string sSan_phone = Request.QueryString["PhoneNo"];
@@ -117,10 +116,12 @@ public partial class ACS_acsdialno : System.Web.UI.Page
                 sResult = streamReader.ReadToEnd();
             }
             FunctionClassObj.ExecuteCommand("Update Admin_Extention_Master SET Unique_Id='" + SqlText(Request.QueryString["UniqueId"]) + "',crm_unique_id_ext='" + dtAgnet.Rows[0]["CRMUID"].ToString() + "',SAN_Master_Id=" + masterid + " WHERE Extention_No='" + SqlText(dtAgnet.Rows[0]["ExtentionNo"].ToString()) + "'");
+            return "success";
         }
         catch (Exception ex)
         {
             sResult = ex.Message;
+            return sResult;
         }
         finally
         {

@@ -27,7 +27,7 @@ public partial class Magic_Bricks_ExecuteURL : System.Web.UI.Page
                 string Locality = dtJson.Rows[0]["Locality"].ToString();
                 string City = dtJson.Rows[0]["City"].ToString();
 
-                string Time_Frame_To_Buy = "Time_Frame_To_Buy";
+                string Time_Frame_To_Buy = dtJson.Rows[0]["Time_Frame_To_Buy"].ToString();
                 string Yes_No_Projects = Request.QueryString["SiteVisitProjects"].ToString();
 
 
@@ -43,7 +43,7 @@ public partial class Magic_Bricks_ExecuteURL : System.Web.UI.Page
                             Yes_No_Projects = "yes";
                         }
                     }
-                    runmyUrlInBackground(System.Configuration.ConfigurationManager.AppSettings["MagicBricksURL"] + "callCentreConnect.html?name=" + Customer_Name + "&email=" + Email_Id + "&isdCode=1&contactNum=" + Phone_No + "&projectId= " + strLastProject + "&message=I am looking to buy a " + Property_Type + " in " + Locality + "," + City + ". Required " + Time_Frame_To_Buy + " , Site Visit required " + Yes_No_Projects + ". Please call. Warm Regards.&userType=I");
+                    runmyUrlInBackground(System.Configuration.ConfigurationManager.AppSettings["MagicBricksURL"] + "callCentreConnect.html?name=" + HttpUtility.UrlEncode(Customer_Name) + "&email=" + HttpUtility.UrlEncode(Email_Id) + "&isdCode=1&contactNum=" + HttpUtility.UrlEncode(Phone_No) + "&projectId= " + HttpUtility.UrlEncode(strLastProject) + "&message=I am looking to buy a " + HttpUtility.UrlEncode(Property_Type) + " in " + HttpUtility.UrlEncode(Locality) + "," + HttpUtility.UrlEncode(City) + ". Required " + HttpUtility.UrlEncode(Time_Frame_To_Buy) + " , Site Visit required " + Yes_No_Projects + ". Please call. Warm Regards.&userType=I");
                 }
 
                 if (Request.QueryString["BrokerIntrested"] != null && Request.QueryString["BrokerTable"] != null && IsSafeTableName(Request.QueryString["BrokerTable"].ToString()))
@@ -58,7 +58,7 @@ public partial class Magic_Bricks_ExecuteURL : System.Web.UI.Page
                             continue;
                         }
                         string strGetData = FunciotnClassObj.ExecuteScalarString("SELECT User_Ref_Number FROM " + Request.QueryString["BrokerTable"].ToString() + " WHERE Master_Id = " + BrokerId);
-                        runmyUrlInBackground(System.Configuration.ConfigurationManager.AppSettings["MagicBricksURL"] + "callCentreConnectBroker.html?name=" + Customer_Name + "&email=" + Email_Id + "&isdCode=1&contactNum=" + Phone_No + "&referenceId= " + strGetData + "&message=I am looking to buy a " + Property_Type + " in " + Locality + "," + City + ". Required " + Time_Frame_To_Buy + ". Please call. Warm Regards.");
+                        runmyUrlInBackground(System.Configuration.ConfigurationManager.AppSettings["MagicBricksURL"] + "callCentreConnectBroker.html?name=" + HttpUtility.UrlEncode(Customer_Name) + "&email=" + HttpUtility.UrlEncode(Email_Id) + "&isdCode=1&contactNum=" + HttpUtility.UrlEncode(Phone_No) + "&referenceId= " + HttpUtility.UrlEncode(strGetData) + "&message=I am looking to buy a " + HttpUtility.UrlEncode(Property_Type) + " in " + HttpUtility.UrlEncode(Locality) + "," + HttpUtility.UrlEncode(City) + ". Required " + HttpUtility.UrlEncode(Time_Frame_To_Buy) + ". Please call. Warm Regards.");
                     }
                 }
 

@@ -358,7 +358,7 @@ public partial class API_PAGE1 : API_PAGE
 
             if (primary_Key_Name != "")
             {
-                primary_Key_Value = primary_Key_Name.ToString();
+                primary_Key_Value = Convert.ToString(Newtonsoft.Json.Linq.JObject.Parse(content)[primary_Key_Name]);
             }
             else
             {

@@ -38,7 +38,7 @@ public partial class API_PAGE1 : API_PAGE, System.Web.SessionState.IRequiresSess
     /// <summary>
     /// Runs after a fixed delay and only acts when the agent is in progressive mode, not in manual
     /// mode and idle, so a call is placed only for an agent who is free. Any exception, including a
-    /// failed lookup or HTTP call, is swallowed and nothing is reported to the caller.
+    /// failed lookup or HTTP call, is written to API_LOG with the agent's name.
     /// </summary>
     private async Task TestData(string PID, string CID, string AgentName)
     {
@@ -57,7 +57,7 @@ public partial class API_PAGE1 : API_PAGE, System.Web.SessionState.IRequiresSess
             if (agent_Details.Rows.Count > 0)
             {
                 // Convert.ToBoolean throws on anything other than "True"/"False" text, including a
-                // null column, and the outer catch then ends the routine quietly.
+                // null column, and the outer catch then ends the routine and logs the error.
                 if (agent_Details.Rows[0]["Dial_Mode"].ToString() == "Progressive" && Convert.ToBoolean(agent_Details.Rows[0]["Manual_On"].ToString()) == false)
                 {
                     if (agent_Details.Rows[0]["CRM_State"].ToString() == "Idle")
@@ -84,7 +84,7 @@ public partial class API_PAGE1 : API_PAGE, System.Web.SessionState.IRequiresSess
                             FunctionClassObj.ExecuteCommand("Update admin_extention_Master set crm_unique_id_ext='" + SqlText(PID) + FunctionClassObj.ExecuteScalarString("SELECT REPLACE(CONVERT(VARCHAR,GETDATE(),121),' ','')") + "',SAN_Master_Id='" + SqlText(NextLead.Rows[0]["Master_Id"]) + "' WHERE Extention_No='" + SqlText(agent_Details.Rows[0]["Extention_No"]) + "'");
                             // The configured URL must end where the extension value belongs, since
                             // the extension is appended directly and only "&Mob=" is added after
-                            // it; a missing setting throws here and is swallowed.
+                            // it; a missing setting throws here into the outer catch.
                             string url = ConfigurationManager.AppSettings["CallStatusPage"].ToString();
                             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url + agent_Details.Rows[0]["Extention_No"].ToString() + "&Mob=" + NextLead.Rows[0]["Phone_No"].ToString());
                             request.Method = "GET";
@@ -98,8 +98,9 @@ public partial class API_PAGE1 : API_PAGE, System.Web.SessionState.IRequiresSess
                 }
             }
         }
-        catch (Exception)
+        catch (Exception ex)
         {
+            API_LOG("TestData", AgentName, ex.Message, MyIpaddress, "TestData");
         }
     }
 

@@ -127,7 +127,7 @@ public partial class API_PAGE1 : API_PAGE, System.Web.SessionState.IRequiresSess
             string phoneno = string.Empty;
             if (key != "")
             {
-                phoneno = (key).ToString();
+                phoneno = Convert.ToString(JObject.Parse(content)[key]);
             }
             else
             {
@@ -267,7 +267,7 @@ public partial class API_PAGE1 : API_PAGE, System.Web.SessionState.IRequiresSess
             string phoneno = string.Empty;
             if (key != "")
             {
-                phoneno = (key).ToString();
+                phoneno = Convert.ToString(JObject.Parse(content)[key]);
             }
             else
             {

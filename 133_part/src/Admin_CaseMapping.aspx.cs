@@ -22,9 +22,10 @@ public partial class Admin_CaseMapping : System.Web.UI.Page
 
             lblProcessId.Text = ToIntText(Request.QueryString["ProcessId"].ToString());
 
-            lblClientName.Text = FunctionClassObj.ExecuteScalarString("SELECT Client_Name FROM Process_1_Master WHERE Master_Id =" + lblMasterId.Text);
-            SANAssigned_Date.Text = FunctionClassObj.DateToMDYDate(FunctionClassObj.ExecuteScalarString("SELECT Convert(Varchar,SANAssigned_Date,103) FROM Process_" + lblProcessId.Text + "_Master WHERE Master_Id = " + lblMasterId.Text));
-            SANClose_Date.Text = FunctionClassObj.DateToMDYDate(FunctionClassObj.ExecuteScalarString("SELECT Convert(Varchar,SANClose_Date,103) FROM Process_" + lblProcessId.Text + "_Master WHERE Master_Id = " + lblMasterId.Text));
+            lblClientName.Text = FunctionClassObj.ExecuteScalarString("SELECT Client_Name FROM Process_" + lblProcessId.Text + "_Master WHERE Master_Id =" + lblMasterId.Text);
+            // The dates are read as MM/dd/yyyy (101) and shown swapped, as dd/MM/yyyy: the form that btnSave_Click swaps back.
+            SANAssigned_Date.Text = FunctionClassObj.DateToMDYDate(FunctionClassObj.ExecuteScalarString("SELECT Convert(Varchar,SANAssigned_Date,101) FROM Process_" + lblProcessId.Text + "_Master WHERE Master_Id = " + lblMasterId.Text));
+            SANClose_Date.Text = FunctionClassObj.DateToMDYDate(FunctionClassObj.ExecuteScalarString("SELECT Convert(Varchar,SANClose_Date,101) FROM Process_" + lblProcessId.Text + "_Master WHERE Master_Id = " + lblMasterId.Text));
 
             dtTempData = (ViewState["dtTempData"] = FunctionClassObj.GetData("SELECT Master_Id,User_Id,Input_Id FROM Case_Mapping WHERE Process_Id = " + lblProcessId.Text + " AND Master_Id = " + FunctionClassObj.StringToInt(lblMasterId.Text))) as DataTable;
 

@@ -377,7 +377,7 @@ public partial class BELSANIA_OPSModule : System.Web.UI.Page
                     		                 + "Policy_Dispatch_Date,Courier_Company_FEName,"
                                   		 + "Docket_No,Handover_Date,Handover_Person,"
                                   		 +" relation,Contact_No,Date) "
-                                  		  + "values('1',@LogId,@GroupName,@UserName,@Status,@Remark"
+                                  		  + "values('1',@LogId,@UserName,@GroupName,@Status,@Remark"
                                   		  + ",@CheckDepDate,@BankStatus,@BankVoucherNumber,@BankClearanceDate"
                                           + ",@HandoverTo,@DocumentHandoverDate,@HandoverCompany,@VBDate"
                                   		  + ",@DispatchAddress,@DispatchPinCode,@DispatchDate,@Courier"
@@ -686,7 +686,7 @@ public partial class BELSANIA_OPSModule : System.Web.UI.Page
                     else if (Session["GroupName"].ToString() == "OPSAgent7")
                     {
                         string status = ddlStatus.SelectedValue;
-                        if (ddlStatus.SelectedValue == "Not Ok")
+                        if (ddlStatus.SelectedValue == "Ok")
                         {
 
                             ExecuteWithParameters("Update process_1_log set Agent1_Status= @Status, Docket_No=@DocketNo," +

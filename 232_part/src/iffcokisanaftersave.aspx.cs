@@ -16,6 +16,8 @@ public class PelrotorKisan_iffcokisanaftersave : System.Web.UI.Page
     public Dictionary<int, string> GrievancesType = new Dictionary<int, string>() { { 1, "Technical" }, { 2, "Administrative" }, { 3, "Cooperative Bank" } };
     public Dictionary<int, string> SchemeCategory = new Dictionary<int, string>() { { 1, "Procurement" }, { 2, "Bihar Rajya Fasal Sahayta Yojana" }, { 3, "KISAN CREDIT CARD" }, { 4, "PACS MEMBERSHIP" }, { 5, "MUKHYAMANTRI HARIT KRISHI SANYANTRA YOJNA" }, { 6, "SOCIETY REGISTRATION" }, { 7, "Cooperative Bank" } };
     public Dictionary<int, string> GrievancesCategory = new Dictionary<int, string>() { { 1, "Registration For Paddy Procurement" }, { 2, "Paddy Procurement" }, { 3, "Wheat procurement" }, { 4, "Payment for Paddy Procurement" }, { 5, "Payment for Wheat Procurement" }, { 6, "Other" }, { 7, "Registration" }, { 8, "Inspection" }, { 9, "Payment" }, { 10, "Registration For Wheat Procurement" }, { 11, "KISAN CREDIT CARD" }, { 12, "PACS MEMBERSHIP_REGISTRATION" }, { 13, "Other" }, { 14, "MHKSY_EQUIPMENT" }, { 15, "MHKSY_EQUIPMENT RENTAL RATE" }, { 16, "MHKSY_OTHER" }, { 17, "SOCIETY REGISTRATION PROCESS" }, { 18, "SOCIETY REGISTRATION_OTHER" }, { 19, "KCC Issue_Renewal" }, { 21, "Loan Disbursement" }, { 22, "Loan Recovery" }, { 23, "Pacs Payment Related" }, { 24, "Account_Deposit_Withdrawal" }, { 25, "Employees Service Related" }, { 26, "Other" } };
+    // A grievance category "Other" by its scheme's code (the list above names three alike): the scheme's own "Other" category.
+    public Dictionary<int, int> OtherGrievancesCategory = new Dictionary<int, int>() { { 1, 6 }, { 4, 13 }, { 5, 16 }, { 6, 18 }, { 7, 26 } };
     public Dictionary<int, string> CallerCategory = new Dictionary<int, string>() { { 1, "Registered Farmer" }, { 2, "Non Registered farmer" }, { 3, "Citizen" } };
 
     protected void Page_Load(object sender, EventArgs e)
@@ -52,7 +54,7 @@ public class PelrotorKisan_iffcokisanaftersave : System.Web.UI.Page
                             + "&FarmerFatherName=" + UrlParam(dtLog.Rows[0]["FarmerFatherName_Log"].ToString())
                             + "&MobileNumber=" + UrlParam(dtLog.Rows[0]["Phone_No"].ToString())
                             + "&SchemeCategory=" + GetCatValue("SchemeCategory_Log", dtLog.Rows[0]["SchemeCategory_Log"].ToString())
-                            + "&GrievancesCategory=" + GetCatValue("GrievancesCategory_Log", dtLog.Rows[0]["GrievancesCategory_Log"].ToString())
+                            + "&GrievancesCategory=" + GetCatValue("GrievancesCategory_Log", dtLog.Rows[0]["GrievancesCategory_Log"].ToString(), dtLog.Rows[0]["SchemeCategory_Log"].ToString())
                             + "&GrievancesDetails=" + UrlParam(dtLog.Rows[0]["GrievancesDetails_Log"].ToString())
                             + "&EntryMode=C";
                     }
@@ -71,7 +73,7 @@ public class PelrotorKisan_iffcokisanaftersave : System.Web.UI.Page
                             + "&FarmerFatherName=" + UrlParam(dtLog.Rows[0]["FarmerFatherName_Log"].ToString())
                             + "&MobileNumber=" + UrlParam(dtLog.Rows[0]["Phone_No"].ToString())
                             + "&SchemeCategory=" + GetCatValue("SchemeCategory_Log", dtLog.Rows[0]["SchemeCategory_Log"].ToString())
-                            + "&GrievancesCategory=" + GetCatValue("GrievancesCategory_Log", dtLog.Rows[0]["GrievancesCategory_Log"].ToString())
+                            + "&GrievancesCategory=" + GetCatValue("GrievancesCategory_Log", dtLog.Rows[0]["GrievancesCategory_Log"].ToString(), dtLog.Rows[0]["SchemeCategory_Log"].ToString())
                             + "&GrievancesDetails=" + UrlParam(dtLog.Rows[0]["GrievancesDetails_Log"].ToString())
                             + "&EntryMode=C"
                             + "&BankCode=" + UrlParam(dtLog.Rows[0]["BankCode"].ToString())
@@ -94,7 +96,7 @@ public class PelrotorKisan_iffcokisanaftersave : System.Web.UI.Page
         return Uri.EscapeDataString(Convert.ToString(value) ?? string.Empty);
     }
 
-    public int GetCatValue(string DicName,string Value)
+    public int GetCatValue(string DicName,string Value,string Scheme = "")
     {
         try
         {
@@ -102,6 +104,8 @@ public class PelrotorKisan_iffcokisanaftersave : System.Web.UI.Page
                 return GrievancesType.FirstOrDefault(x => x.Value == Value).Key;
             else if (DicName == "SchemeCategory_Log")
                 return SchemeCategory.FirstOrDefault(x => x.Value == Value).Key;
+            else if (DicName == "GrievancesCategory_Log" && Value == "Other" && OtherGrievancesCategory.ContainsKey(GetCatValue("SchemeCategory_Log", Scheme)))
+                return OtherGrievancesCategory[GetCatValue("SchemeCategory_Log", Scheme)];
             else if (DicName == "GrievancesCategory_Log")
                 return GrievancesCategory.FirstOrDefault(x => x.Value == Value).Key;
             else

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
 using System.Web;
 using System.Web.Profile;
 using System.Web.Security;
@@ -37,6 +39,7 @@ public partial class Report : System.Web.UI.Page
     string SQLQuery = "";
     string SQLCondition = "";
     string SQLCondition1 = "";
+    List<SqlParameter> SQLParameters = new List<SqlParameter>();
 
     protected void Page_Load(object sender, EventArgs e)
     {
@@ -44,66 +47,73 @@ public partial class Report : System.Web.UI.Page
         {
             if (Request.QueryString["Process"] != null)
             {
-                SQLCondition = SQLCondition1 = " AND Process_Id = " + Request.QueryString["Process"].ToString();
+                SQLCondition = SQLCondition1 = " AND Process_Id = @Process";
+                SQLParameters.Add(new SqlParameter("@Process", Request.QueryString["Process"].ToString()));
             }
             if (Request.QueryString["TicketId"] != null)
             {
                 if (Request.QueryString["Report"].ToString() == "Ticket Detail")
                 {
-                    SQLCondition1 += " AND Ticket_Master.Ticket_Id = " + Request.QueryString["TicketId"].ToString();
+                    SQLCondition1 += " AND Ticket_Master.Ticket_Id = @TicketId";
                 }
                 else
                 {
-                    SQLCondition += " AND Message_Master.Ticket_Id = " + Request.QueryString["TicketId"].ToString();
+                    SQLCondition += " AND Message_Master.Ticket_Id = @TicketId";
                 }
+                SQLParameters.Add(new SqlParameter("@TicketId", Request.QueryString["TicketId"].ToString()));
             }
 
             if (Request.QueryString["FromEmail"] != null)
             {
                 if (Request.QueryString["Report"].ToString() == "Ticket Detail")
                 {
-                    SQLCondition1 += " AND Reply_To LIKE '%" + Request.QueryString["FromEmail"].ToString() + "%'";
+                    SQLCondition1 += " AND Reply_To LIKE '%' + @FromEmail + '%'";
                 }
                 else
                 {
-                    SQLCondition += " AND [From] LIKE '%" + Request.QueryString["FromEmail"].ToString() + "%'";
+                    SQLCondition += " AND [From] LIKE '%' + @FromEmail + '%'";
                 }
+                SQLParameters.Add(new SqlParameter("@FromEmail", Request.QueryString["FromEmail"].ToString()));
             }
 
             if (Request.QueryString["FromDate"] != null)
             {
                 if (Request.QueryString["Report"].ToString() == "Ticket Detail")
                 {
-                    SQLCondition1 += " AND Start_Date >= '" + Request.QueryString["FromDate"].ToString() + "'";
+                    SQLCondition1 += " AND Start_Date >= @FromDate";
                 }
                 else
                 {
-                    SQLCondition += " AND Message_Date >= '" + Request.QueryString["FromDate"].ToString() + "'";
+                    SQLCondition += " AND Message_Date >= @FromDate";
                 }
+                SQLParameters.Add(new SqlParameter("@FromDate", Request.QueryString["FromDate"].ToString()));
             }
 
             if (Request.QueryString["ToDate"] != null)
             {
                 if (Request.QueryString["Report"].ToString() == "Ticket Detail")
                 {
-                    SQLCondition1 += " AND Start_Date <= '" + Request.QueryString["ToDate"].ToString() + "'";
+                    SQLCondition1 += " AND Start_Date <= @ToDate";
                 }
                 else
                 {
-                    SQLCondition += " AND Message_Date <= '" + Request.QueryString["ToDate"].ToString() + "'";
+                    SQLCondition += " AND Message_Date <= @ToDate";
                 }
+                SQLParameters.Add(new SqlParameter("@ToDate", Request.QueryString["ToDate"].ToString()));
             }
 
             if (Request.QueryString["AgentName"] != null)
             {
-                SQLCondition += " AND Agent_Name = '" + Request.QueryString["AgentName"].ToString() + "'";
-                SQLCondition1 += " AND Agent_Name = '" + Request.QueryString["AgentName"].ToString() + "'";
+                SQLCondition += " AND Agent_Name = @AgentName";
+                SQLCondition1 += " AND Agent_Name = @AgentName";
+                SQLParameters.Add(new SqlParameter("@AgentName", Request.QueryString["AgentName"].ToString()));
             }
 
 
             if (Convert.ToString(Request.QueryString["Report"]) == "Ticket Summery")
             {
                 SQLQuery = "SELECT Process.Process_Name,SUM(CASE WHEN Type = 'Incoming EMail' THEN 1 ELSE 0 END) Incoming_EMail,SUM(CASE WHEN Type = 'Auto Response' THEN 1 ELSE 0 END) Auto_Response,SUM(CASE WHEN Type = 'Replied' THEN 1 ELSE 0 END) Replied,SUM(CASE WHEN Type = 'Updated' THEN 1 ELSE 0 END) Updated FROM Message_Master JOIN Process ON Process.Pid = Message_Master.Process_Id WHERE 1 = 1 " + SQLCondition + " GROUP BY Process.Process_Name ";
+                dsTicketSummery.Tables.Add(FunciotnClassObj.Query(SQLQuery, SQLParameters.ToArray()));
 
                 myReport.Load(Server.MapPath("TicketSummery.rpt"));
             }
@@ -111,6 +121,7 @@ public partial class Report : System.Web.UI.Page
             if (Convert.ToString(Request.QueryString["Report"]) == "Ticket Summery Agent Wise")
             {
                 SQLQuery = "SELECT Process.Process_Name,Agent_Name,SUM(CASE WHEN Type = 'Incoming EMail' THEN 1 ELSE 0 END) Incoming_EMail,SUM(CASE WHEN Type = 'Auto Response' THEN 1 ELSE 0 END) Auto_Response,SUM(CASE WHEN Type = 'Replied' THEN 1 ELSE 0 END) Replied,SUM(CASE WHEN Type = 'Updated' THEN 1 ELSE 0 END) Updated FROM Message_Master JOIN Process ON Process.Pid = Message_Master.Process_Id WHERE 1 = 1 " + SQLCondition + " GROUP BY Process.Process_Name,Agent_Name ";
+                dsTicketSummery.Tables.Add(FunciotnClassObj.Query(SQLQuery, SQLParameters.ToArray()));
 
                 myReport.Load(Server.MapPath("TicketSummeryAgentWise.rpt"));
             }
@@ -118,6 +129,7 @@ public partial class Report : System.Web.UI.Page
             if (Convert.ToString(Request.QueryString["Report"]) == "Ticket Summery Date Wise")
             {
                 SQLQuery = "SELECT Process.Process_Name,Convert(Varchar,Message_Date,103) Message_Date,SUM(CASE WHEN Type = 'Incoming EMail' THEN 1 ELSE 0 END) Incoming_EMail,SUM(CASE WHEN Type = 'Auto Response' THEN 1 ELSE 0 END) Auto_Response,SUM(CASE WHEN Type = 'Replied' THEN 1 ELSE 0 END) Replied,SUM(CASE WHEN Type = 'Updated' THEN 1 ELSE 0 END) Updated FROM Message_Master JOIN Process ON Process.Pid = Message_Master.Process_Id WHERE 1 = 1 " + SQLCondition + " GROUP BY Process.Process_Name,Convert(Varchar,Message_Date,103) ";
+                dsTicketSummery.Tables.Add(FunciotnClassObj.Query(SQLQuery, SQLParameters.ToArray()));
 
                 myReport.Load(Server.MapPath("TicketSummeryDateWise.rpt"));
             }
@@ -125,6 +137,7 @@ public partial class Report : System.Web.UI.Page
             if (Convert.ToString(Request.QueryString["Report"]) == "Ticket Detail")
             {
                 SQLQuery = "SELECT Ticket_Id,Message_Id,Convert(Varchar,Message_Date,103) + ' ' + Convert(Varchar,Message_Date,108) Message_Date,[From],[To],Status,Agent_Name,[Type],Email_Status,No_Of_Try FROM Message_Master WHERE 1 = 1" + SQLCondition + " ORDER BY Message_Date";
+                dsTicketSummery.Tables.Add(FunciotnClassObj.Query(SQLQuery, SQLParameters.ToArray()));
 
                 myReport.Load(Server.MapPath("TicketDetail.rpt"));
             }

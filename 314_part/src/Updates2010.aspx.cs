@@ -584,6 +584,9 @@ public partial class Updates2010 : System.Web.UI.Page
                 }
                 if (FunctionClassObj.IsTableExist("Admin_Trunk_Master"))
                 {
+                    // The Trunk_Master made above is new and empty while the trunks are still in
+                    // Admin_Trunk_Master, so it gives way for the rename to carry them over.
+                    FunctionClassObj.DropTable("Trunk_Master");
                     FunctionClassObj.RenameTable("Admin_Trunk_Master", "Trunk_Master");
                 }
                 FunctionClassObj.ExecuteCommand("DELETE Menu_Master WHERE Form_Url = 'DeleteAMSLog.aspx' ");

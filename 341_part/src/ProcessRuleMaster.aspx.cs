@@ -35,16 +35,16 @@ public partial class Admin_ProcessRuleMaster : System.Web.UI.Page
     }
     protected void imgBtnSave_Click(object sender, ImageClickEventArgs e)
     {
+        if (ddlProcessName.SelectedIndex <= 0)
+        {
+            Master.DisplayError("Please select Process Name");
+            return;
+        }
+
         GetGvData();
         if (dtTemp.Rows.Count <= 0)
         {
             Master.DisplayError("Add atleast one rule");
-            return;
-        }
-
-        if (ddlProcessName.SelectedIndex <= 0)
-        {
-            Master.DisplayError("Please select Process Name");
             return;
         }
         for (int i = 0; i < dtTemp.Rows.Count; i++)

@@ -60,7 +60,7 @@ public partial class API_PAGE : System.Web.UI.Page, IRequiresSessionState
                     string primarykeyField = FunctionClassObj.ExecuteScalarString("select Primary_Key_Field from process WHERE pid=" + proccrmid);
                     if (primarykeyField != "")
                     {
-                        phnoo = primarykeyField.ToString();
+                        phnoo = Convert.ToString(Newtonsoft.Json.Linq.JObject.Parse(jsonSend)[primarykeyField]);
                     }
                     else
                     {
@@ -400,7 +400,7 @@ public partial class API_PAGE : System.Web.UI.Page, IRequiresSessionState
 
                 if (proccrmid != "")
                 {
-                    phnoo = proccrmid.ToString();
+                    phnoo = Convert.ToString(Newtonsoft.Json.Linq.JObject.Parse(jsonSend)[proccrmid]);
                 }
                 else
                 {
@@ -564,7 +564,7 @@ public partial class API_PAGE : System.Web.UI.Page, IRequiresSessionState
 
                 if (proccrmid != "")
                 {
-                    phnoo = proccrmid.ToString();
+                    phnoo = Convert.ToString(Newtonsoft.Json.Linq.JObject.Parse(jsonSend)[proccrmid]);
                 }
                 else
                 {

@@ -1101,7 +1101,7 @@ public partial class QA_QualityMonitoringForm : MyDataPage
                     question = ((Label)Gridview2.Rows[j].FindControl("Question")).Text;
                     weightage = ((TextBox)Gridview2.Rows[j].FindControl("Weightage")).Text;
                     applicableweightage = ((TextBox)Gridview2.Rows[j].FindControl("Applicable_Weightage")).Text;
-                    agentgrade = ((TextBox)Gridview2.Rows[j].FindControl("Applicable_Weightage")).Text;
+                    agentgrade = ((TextBox)Gridview2.Rows[j].FindControl("Agents_Grade")).Text;
                     rating = ((DropDownList)Gridview2.Rows[j].FindControl("Rating")).SelectedValue;
 
                     if (rating == "No")

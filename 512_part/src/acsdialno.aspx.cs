@@ -64,15 +64,14 @@ public partial class acsdialno : System.Web.UI.Page
             else
             {
                 int masterid = InsertRecord();
-                callAppFirebase(masterid);
-                strText = "success";
+                strText = callAppFirebase(masterid);
             }
             Response.Write(strText);
         }
     }
 
     #region CRM Functions starts here
-    public void callAppFirebase(int masterid)
+    public string callAppFirebase(int masterid)
     {
         string phoneno = Request.QueryString["PhoneNo"];
         try
@@ -133,10 +132,11 @@ public partial class acsdialno : System.Web.UI.Page
             FunctionClassObj.ExecuteCommand("Update Admin_Extention_Master SET Unique_Id='" + SqlText(Request.QueryString["UniqueId"]) + "',crm_unique_id_ext='"
                 + dtAgent.Rows[0]["CRMUID"].ToString() + "',SAN_Master_Id=" + masterid + " WHERE Extention_No='" + dtAgent.Rows[0]["ExtentionNo"].ToString()
                 + "'");
+            return "success";
         }
         catch (Exception ex)
         {
-            var strmssg = ex.Message;
+            return ex.Message;
         }
     }
     public int InsertRecord()
