@@ -60,6 +60,20 @@ public class Part074Tests
         Assert.Equal(new[] { "System Hangup Cause", "" }, Site.Query($"SELECT ISNULL(Call_Again_Type, '') FROM Campaign_{pid}_Mapping ORDER BY Customer_Id").Rows.Cast<System.Data.DataRow>().Select(r => (string)r[0]));
     }
 
+    // Turning on Allow_Set_DNC alone on the settings tab rebuilds the process's dial procedure, which then leaves out
+    // the leads marked DNC.
+    [Fact]
+    public void AllowSetDncAloneRebuildsTheDialProcedure()
+    {
+        var site = Part043Tests.SignedInAdmin();
+        var name = NewName();
+        int pid = CreateProcess(site, name);
+        site.PostBack(new() { ["__EVENTARGUMENT"] = "0" }, P + "TabContainer1");
+        site.PostBack(Save(new() { [P + "txtProcessName"] = name, [P + "txtFontSize"] = "12", [P + "Allow_Set_DNC"] = "on" }));
+        Assert.Contains("Record saved sucessfully!!", site.Html);
+        Assert.Contains("IsDNC", (string)Site.Scalar("SELECT ROUTINE_DEFINITION FROM INFORMATION_SCHEMA.ROUTINES WHERE ROUTINE_NAME = @n", new SqlParameter("@n", "IPCapture" + pid)));
+    }
+
     // A link whose description has an apostrophe is kept when the links tab is saved again as loaded (here for a
     // new Zendesk address).
     [Fact]

@@ -117,4 +117,23 @@ public class Part135Tests
                 new SqlParameter("@c", campaign), new SqlParameter("@r", reference));
         }
     }
+
+    // A field that the agent may not edit is shown in a disabled editor.
+    [Fact]
+    public void AnHtmlEditorTheAgentMayNotEditIsDisabled()
+    {
+        Part011Tests.Process1Tables("Uniq_Ref_No varchar(50), Note135 varchar(200)");
+        var reference = "H135" + Random.Shared.Next(100000, 999999);
+        Site.Query(@"INSERT INTO Process_Master (Pid, Field_Name, Field_Description, Group_Name, Control_Type, Agent_Editable, Order_No) VALUES (1, 'Note135', 'Note', '0', 'Html Editor', 0, 1);
+            INSERT INTO Process_1_Master (Phone_No, Uniq_Ref_No) VALUES ('9813500003', @r); INSERT INTO Campaign_1_Mapping (Campaign_Id, Customer_Id, Dialed) VALUES (1, SCOPE_IDENTITY(), 0)", new SqlParameter("@r", reference));
+        try
+        {
+            var html = new Site().Get($"Evladex/allcrm.aspx?LoginServer=1&PID=1&UniqRefNo={reference}&AgentName=agent135&ExtNo=1352&CRMUID={reference}");
+            Assert.Contains("disabled", System.Text.RegularExpressions.Regex.Match(html, "<textarea[^>]*name=\"Note135\"[^>]*>").Value, StringComparison.OrdinalIgnoreCase);
+        }
+        finally
+        {
+            Site.Query("DELETE FROM Process_Master WHERE Pid = 1 AND Field_Name = 'Note135'; DELETE FROM UnifiedCRM_PageSave_Status WHERE CRM_Unique_Id = @r", new SqlParameter("@r", reference));
+        }
+    }
 }

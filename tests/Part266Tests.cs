@@ -29,4 +29,23 @@ public class Part266Tests
         Assert.Contains("Chat Shortcut Code already Exists", site.Html);
         Assert.Equal(1, Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM Chat_ShortCuts WHERE ShortCuts = @c", new SqlParameter("@c", code))));
     }
+
+    // The shortcut shown is its own match on Save (only its message changed), and Delete removes it.
+    [Fact]
+    public void AShownShortcutIsEditedAndDeleted()
+    {
+        var site = Part043Tests.SignedInAdmin();
+        site.Get("Admin/ChatShortCuts.aspx");
+        var code = "/e" + Random.Shared.Next(10000, 99999);
+        Save(site, code);
+        site.PostBack(new() { [P + "imgBtnLast.x"] = "2", [P + "imgBtnLast.y"] = "2" });
+        Assert.Contains("value=\"" + code + "\"", site.Html);
+        site.PostBack(new() { [T + "ddlProcessName"] = "1", [T + "ddlCampaignName"] = "1", [T + "txtShortCutCode"] = code, [T + "txtShortCutDescription"] = "Please hold the line",
+            [P + "imgBtnSave.x"] = "2", [P + "imgBtnSave.y"] = "2" });
+        Assert.Contains("Records updated successfully.", site.Html);
+        Assert.Equal("Please hold the line", Site.Scalar("SELECT msg FROM Chat_ShortCuts WHERE ShortCuts = @c", new SqlParameter("@c", code)));
+        site.PostBack(new() { [P + "imgBtnDelete.x"] = "2", [P + "imgBtnDelete.y"] = "2" });
+        Assert.Contains("Record deleted sucessfully", site.Html);
+        Assert.Equal(0, Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM Chat_ShortCuts WHERE ShortCuts = @c", new SqlParameter("@c", code))));
+    }
 }

@@ -25,6 +25,20 @@ public class Part312Tests
     }
 
     [Fact]
+    public void AfterSaveSendsTheCallsOwnSessionId()
+    {
+        Part011Tests.Process1Tables("", "did_no");
+        Site.Table("Process_1_SubLog", "Crm_Unique_Id varchar(50), Durn float, rec_file");
+        var crm = Guid.NewGuid().ToString("N");
+        int master = Convert.ToInt32(Site.Scalar("INSERT INTO Process_1_Master (Phone_No) VALUES ('9831200312'); SELECT SCOPE_IDENTITY()"));
+        Site.Query("INSERT INTO Process_1_Log (Master_Id, Start_Time, End_Time, CallType, Call_Connected, Crm_unique_Id, Agent_Name) VALUES (@m, GETDATE(), GETDATE(), 'Received', 1, @c, 'agent1')",
+            new SqlParameter("@m", master), new SqlParameter("@c", crm));
+        using var crmApi = new Outside("{\"Status\":\"Success\"}");
+        new Site().Get($"lead_squared_api.aspx?MasterId={master}&AfterSave=1&logId={master}");
+        Assert.Contains($"\"CallSessionId\":\"{crm}\"", crmApi.Requests.Single().Body);
+    }
+
+    [Fact]
     public void WithoutAMasterIdNothingIsSent()
     {
         using var crmApi = new Outside("{}");

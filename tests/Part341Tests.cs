@@ -22,6 +22,20 @@ public class Part341Tests
     }
 
     [Fact]
+    public void ARuleWithNoAgentChosenIsNotSaved()
+    {
+        int pid = Part074Tests.CreateProcess(Part043Tests.SignedInAdmin(), "T" + Guid.NewGuid().ToString("N")[..10]);
+        var site = Part043Tests.SignedInAdmin();
+        site.Get("Admin/ProcessRuleMaster.aspx");
+        site.PostBack(new() { [P + "ddlProcessName"] = pid.ToString() }, P + "ddlProcessName");
+        site.PostBack(new(), P + "LinkButtonAddLink");
+        var row = P + "gvDetails$ctl02$";
+        site.PostBack(new() { [row + "Field_Name"] = "Customer_Name", [row + "Field_Value"] = "Pune", [row + "Agent_Name"] = "--Select--", [P + "imgBtnSave.x"] = "2", [P + "imgBtnSave.y"] = "2" });
+        Assert.Contains("ErrorMessage\">Please select Agent Name</span>", site.Html);
+        Assert.Equal(0, Site.Query("SELECT * FROM Process_Rule_Master WHERE Process_Id = @p", new SqlParameter("@p", pid)).Rows.Count);
+    }
+
+    [Fact]
     public void SavingBeforeAProcessIsChosenAsksForOne()
     {
         var site = Part043Tests.SignedInAdmin();

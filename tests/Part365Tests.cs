@@ -25,4 +25,18 @@ public class Part365Tests
         site.PostBack(new() { ["btnUpdate"] = "Update" });
         Assert.Contains("0 Record(s) update sucessfully", site.Html);
     }
+
+    // A checked ticket of the list is removed from the ticket table that the list reads.
+    [Fact]
+    public void DeleteRemovesTheCheckedTicket()
+    {
+        var pid = Convert.ToInt32(Site.Scalar("INSERT INTO Process (Process_Name) VALUES (@n); SELECT SCOPE_IDENTITY()", new SqlParameter("@n", "P365_d_" + Random.Shared.Next(100000, 999999))));
+        var id = Convert.ToInt32(Site.Scalar("INSERT INTO TMS_Ticket_Master (Process_Id, Subject, [From], Start_Date) VALUES (@p, 'Refund', 'x@y.in', GETDATE()); SELECT SCOPE_IDENTITY()", new SqlParameter("@p", pid)));
+
+        var site = new Site();
+        site.Get($"TicketStatus.aspx?ProcessId={pid}&Process=Mail");
+        site.PostBack(new() { ["GVEmailInbox$ctl02$select"] = "on", ["btnDelete"] = "Delete" });
+        Assert.Contains("Currently no new email found in inbox.", site.Html);
+        Assert.Equal(0, Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM TMS_Ticket_Master WHERE Ticket_Id = @t", new SqlParameter("@t", id))));
+    }
 }

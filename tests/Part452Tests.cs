@@ -120,4 +120,24 @@ public class Part452Tests
             Site.Query("UPDATE Process SET Primary_Key_Field = @k WHERE Pid = 1; DELETE FROM CallStatus WHERE Pid = 1 AND Call_Status = 'Closed452'", new SqlParameter("@k", key ?? DBNull.Value));
         }
     }
+
+    // A call logged under a process other than 1 is found by its number: each process logs its calls in its own table.
+    [Fact]
+    public void CallStatusFindsACallLoggedUnderAnyProcess()
+    {
+        var name = "T" + Guid.NewGuid().ToString("N")[..10];
+        int pid = Part074Tests.CreateProcess(Part043Tests.SignedInAdmin(), name);
+        var phone = "98452" + Random.Shared.Next(10000, 99999);
+        Site.Query($"INSERT INTO Campaign_Master (Campaign_Name, Process_Id, Status) VALUES (@n, @p, 1); DECLARE @c int = SCOPE_IDENTITY();" +
+                   $" INSERT INTO Process_{pid}_Log (Phone_No, Agent_Name, Start_Time, CallStatus, Campaign_Id) VALUES (@m, 'agent1', GETDATE(), 'Interested', @c)",
+                   new SqlParameter("@n", "C" + name), new SqlParameter("@p", pid), new SqlParameter("@m", phone));
+        // Other parts' fixtures leave some process logs with fewer columns than process creation makes: they get those read here.
+        var logs = Site.Query("SELECT TABLE_NAME, COLUMN_NAME FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME LIKE 'Process%Log'").Rows.Cast<System.Data.DataRow>()
+            .Where(r => System.Text.RegularExpressions.Regex.IsMatch((string)r[0], @"^Process_\d+_Log$", System.Text.RegularExpressions.RegexOptions.IgnoreCase))
+            .ToLookup(r => (string)r[0], r => ((string)r[1]).ToLowerInvariant());
+        foreach (var log in logs)
+            foreach (var column in new[] { "Phone_No varchar(16)", "Agent_Name varchar(50)", "Start_Time datetime", "CallStatus varchar(50)", "Campaign_Id int" }.Where(c => !log.Contains(c.Split(' ')[0].ToLowerInvariant())))
+                Site.Query($"ALTER TABLE {log.Key} ADD {column}");
+        Assert.Contains("\"queueName\":\"C" + name + "\"", new Site().PostJson("API_PAGE.aspx?RequestFor=CALL_STATUS", "{\"mobNo\":\"" + phone + "\",\"refno\":\"r1\"}"));
+    }
 }

@@ -17,4 +17,14 @@ public class Part469Tests
         Assert.Contains("\"unique_id\":\"U469\"", sent.Body);
         Assert.Contains("\"CallType\":\"audio\"", sent.Body);
     }
+
+    [Fact]
+    public void AFailedCallShowsItsReply()
+    {
+        using var vcall = new Outside("Service Unavailable", status: 503);
+        var site = new Site();
+        site.Get("avtest.aspx");
+        site.PostBack(new() { ["txtphoneNo"] = "U469", ["btnvideocall"] = "Video Call" });
+        Assert.Contains("Service Unavailable", site.Html);
+    }
 }

@@ -76,4 +76,31 @@ public class Part570Tests
         Assert.Contains(">Campaign570</option>", site.Html);
         Assert.DoesNotContain(">Generic570</option>", site.Html);
     }
+
+    [Fact]
+    public void ShowsASavedCallsFieldsAsTheProcessSetsThem()
+    {
+        var site = Part043Tests.SignedInAdmin();
+        var pid = Part074Tests.CreateProcess(site, "L570 " + DateTime.Now.Ticks % 1000000);
+        var campaign = Site.Scalar("INSERT INTO Campaign_Master (Campaign_Name, Process_Id, Status) VALUES ('L570', @p, 'True'); SELECT SCOPE_IDENTITY()", new SqlParameter("@p", pid)).ToString();
+        var id = Site.Scalar($"INSERT INTO Process_{pid}_Master (Customer_Name, Phone_No) VALUES ('Log570', '9800057004'); SELECT SCOPE_IDENTITY()").ToString();
+        Site.Query($"INSERT INTO Campaign_{pid}_Mapping (Campaign_Id, Customer_Id, Dialed) VALUES (@c, @m, 0)", new SqlParameter("@c", campaign), new SqlParameter("@m", id));
+        Site.Query("UPDATE Process SET No_Of_Master_Column = 2, No_Of_Log_Column = 2 WHERE Pid = @p", new SqlParameter("@p", pid));
+        // The name in an editor that the user may not change; among the call's fields the remarks a check box, a label,
+        // and a list from the database that the label's value narrows.
+        const string copy = "INSERT INTO Process_Log (Pid, Order_No, Field_Description, Field_Name, Field_Type, Field_Length, Control_Type, Group_Name, Call_Status, Allow_Null, User_Editable, By_Other_DB) " +
+            "SELECT Pid, Order_No, Field_Description, '{0}', Field_Type, Field_Length, '{1}', Group_Name, Call_Status, Allow_Null, User_Editable, By_Other_DB FROM Process_Log WHERE Pid = @p AND Field_Name = 'Remarks';";
+        Site.Query("UPDATE Process_Master SET Control_Type = 'Html Editor', User_Editable = 0 WHERE Pid = @p AND Field_Name = 'Customer_Name';" +
+            string.Format(copy, "Note570", "Label") + string.Format(copy, "Pick570", "Combo Box") +
+            "UPDATE Process_Log SET By_Other_DB = 1, Combo_Value = @combo WHERE Pid = @p AND Field_Name = 'Pick570';" +
+            "UPDATE Process_Log SET Control_Type = 'Check Box' WHERE Pid = @p AND Field_Name = 'Remarks'",
+            new SqlParameter("@p", pid), new SqlParameter("@combo", $"Note570#SELECT Note570 FROM Process_{pid}_Log WHERE Note570 = [Condition]"));
+        Site.Query($"ALTER TABLE Process_{pid}_Log ADD Note570 varchar(50), Pick570 varchar(50)");
+        var log = Site.Scalar($"INSERT INTO Process_{pid}_Log (Master_Id, Campaign_Id, Remarks, Note570) VALUES (@m, @c, 'True', 'Seen570'); SELECT SCOPE_IDENTITY()", new SqlParameter("@m", id), new SqlParameter("@c", campaign)).ToString();
+        site.Get($"ContactMaster.aspx?Mode=EditLog&processid={pid}&CampaignId={campaign}&LogId={log}&MasterId={id}");
+        Assert.Contains("disabled", System.Text.RegularExpressions.Regex.Match(site.Html, "<textarea[^>]*name=\"Customer_Name\"[^>]*>").Value, StringComparison.OrdinalIgnoreCase);
+        Assert.Contains("checked", System.Text.RegularExpressions.Regex.Match(site.Html, "<input[^>]*name=\"Remarks\"[^>]*>").Value);
+        Assert.Contains(">Seen570</span>", site.Html);
+        Assert.Contains(">Seen570</option>", site.Html);
+    }
 }

@@ -64,4 +64,15 @@ public class Part575Tests
         Assert.Equal(1, Convert.ToInt32(Site.Scalar("SELECT COUNT(*) FROM Garrivia_API_LOG WHERE Phone_No = @p AND APIResponse LIKE '%Eligible%'", new SqlParameter("@p", phone))));
         Assert.False(Convert.ToBoolean(Site.Scalar($"SELECT Stop_Calling FROM Campaign_{pid}_Mapping WHERE File_Id IS NOT NULL")));
     }
+
+    [Fact]
+    public void TheFileCampaignsViewReadsTheProcessChosenThere()
+    {
+        var (site, pid, _, file, _) = OpenFile();
+        site.Get("FileMaster.aspx"); // the first view's process left unchosen
+        site.PostBack(new() { [P + "File_Options"] = "File Campaigns" }, P + "File_Options$1");
+        site.PostBack(new() { [P + "DdlProcess"] = pid.ToString() }, P + "DdlProcess");
+        site.PostBack(new() { [P + "DdlProcess"] = pid.ToString(), [P + "DdlFileName"] = file }, P + "DdlFileName");
+        Assert.Contains("<td>C575</td>", site.Html);
+    }
 }

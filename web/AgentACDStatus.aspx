@@ -8,16 +8,16 @@
     <asp:HiddenField ID="sqlQuery1" runat="server" />
     <asp:GridView ID="GVACD_Status" runat="server" AutoGenerateColumns="false" AllowSorting="true" OnRowDataBound="GVACD_Status_RowDataBound" OnSorting="GVACD_Status_Sorting">
       <Columns>
-        <asp:BoundField DataField="Process_Name" HeaderText="Process" />
-        <asp:BoundField DataField="ACDName" HeaderText="ACD" />
-        <asp:BoundField DataField="Agents" HeaderText="Agents" />
-        <asp:BoundField DataField="Idle" HeaderText="Idle" />
-        <asp:BoundField DataField="Break" HeaderText="Break" />
-        <asp:BoundField DataField="Ringing" HeaderText="Ringing" />
-        <asp:BoundField DataField="OnCall" HeaderText="On Call" />
-        <asp:BoundField DataField="Busy" HeaderText="Busy" />
-        <asp:BoundField DataField="Queue" HeaderText="Queue" />
-        <asp:BoundField DataField="Queue_Time" HeaderText="Queue Time" />
+        <asp:BoundField DataField="Process_Name" SortExpression="Process_Name" HeaderText="Process" />
+        <asp:BoundField DataField="ACDName" SortExpression="ACDName" HeaderText="ACD" />
+        <asp:BoundField DataField="Agents" SortExpression="Agents" HeaderText="Agents" />
+        <asp:BoundField DataField="Idle" SortExpression="Idle" HeaderText="Idle" />
+        <asp:BoundField DataField="Break" SortExpression="Break" HeaderText="Break" />
+        <asp:BoundField DataField="Ringing" SortExpression="Ringing" HeaderText="Ringing" />
+        <asp:BoundField DataField="OnCall" SortExpression="OnCall" HeaderText="On Call" />
+        <asp:BoundField DataField="Busy" SortExpression="Busy" HeaderText="Busy" />
+        <asp:BoundField DataField="Queue" SortExpression="Queue" HeaderText="Queue" />
+        <asp:BoundField DataField="Queue_Time" SortExpression="Queue_Time" HeaderText="Queue Time" />
       </Columns>
     </asp:GridView>
   </ContentTemplate></asp:UpdatePanel>

@@ -109,11 +109,11 @@ public partial class Radiate_InsertRecord : MyDataPage
                                 //End Create File
 
 
-                                if (APIRecordObj[i].SKILL_GROUP.Replace("'", "''") == "1")
+                                if ((APIRecordObj[i].SKILL_GROUP ?? "").Replace("'", "''") == "1")
                                 {
                                     Cid = "4";
                                 }
-                                else if (APIRecordObj[i].SKILL_GROUP.Replace("'", "''") == "0")
+                                else if ((APIRecordObj[i].SKILL_GROUP ?? "").Replace("'", "''") == "0")
                                 {
                                     Cid = "1";
                                 }
@@ -146,7 +146,7 @@ public partial class Radiate_InsertRecord : MyDataPage
                                     UpdateExistingMasterData = false;
                                 }
 
-                                if (APIRecordObj[i].CallBackDateTime != "")
+                                if (!string.IsNullOrEmpty(APIRecordObj[i].CallBackDateTime))
                                 {
                                     CallBackDateTime = "'" + (APIRecordObj[i].CallBackDateTime ?? "").Replace("'", "''") + "'";
                                 }
@@ -156,13 +156,13 @@ public partial class Radiate_InsertRecord : MyDataPage
                                 }
 
                                 string SQl = "DECLARE @Master_Id Int; IF NOT EXISTS(SELECT " + PrimaryKey + " FROM Process_" + Pid + "_Master WHERE " + PrimaryKey + "= '" + PrimarkyKeyValue + "') " + (PrimaryKey == "Phone_No" ? " OR (SELECT Duplicate_No_In_Process FROM Process WHERE Pid = " + Pid + ") = 1" : "") + " BEGIN INSERT INTO Process_" + Pid + "_Master (SAN_InsertDate,SAN_FileName,Phone_No,SAN_DNC,USER_NAME,TITLE,DESCRIPTION,LEAP_AUTH_ID,GLUSR_USR_ID,S_Mobile,Secondary_Mobile,LEAD_TYPE,SKILL_GROUP,Master_CallBack";
-                                string SQLVALUES = ") VALUES(GETDATE(),'" + FileName + "','" + sPhoneNo + "'," + IsSAN_DNC + ",'" + APIRecordObj[i].USER_NAME.Replace("'", "''") + "','" + APIRecordObj[i].TITLE.Replace("'", "''") + "','" + APIRecordObj[i].DESCRIPTION.Replace("'", "''") + "','" + APIRecordObj[i].LEAP_AUTH_ID.Replace("'", "''") + "','" + APIRecordObj[i].GLUSR_USR_ID.Replace("'", "''") + "','" + APIRecordObj[i].S_Mobile.Replace("'", "''") + "','" + APIRecordObj[i].Secondary_Mobile.Replace("'", "''") + "','" + APIRecordObj[i].LEAD_TYPE.Replace("'", "''") + "','" + APIRecordObj[i].SKILL_GROUP.Replace("'", "''") + "'," + CallBackDateTime + "";
+                                string SQLVALUES = ") VALUES(GETDATE(),'" + FileName + "','" + sPhoneNo + "'," + IsSAN_DNC + ",'" + (APIRecordObj[i].USER_NAME ?? "").Replace("'", "''") + "','" + (APIRecordObj[i].TITLE ?? "").Replace("'", "''") + "','" + (APIRecordObj[i].DESCRIPTION ?? "").Replace("'", "''") + "','" + APIRecordObj[i].LEAP_AUTH_ID.Replace("'", "''") + "','" + (APIRecordObj[i].GLUSR_USR_ID ?? "").Replace("'", "''") + "','" + (APIRecordObj[i].S_Mobile ?? "").Replace("'", "''") + "','" + (APIRecordObj[i].Secondary_Mobile ?? "").Replace("'", "''") + "','" + (APIRecordObj[i].LEAD_TYPE ?? "").Replace("'", "''") + "','" + (APIRecordObj[i].SKILL_GROUP ?? "").Replace("'", "''") + "'," + CallBackDateTime + "";
                                 SQl += SQLVALUES + "); SELECT @Master_Id = SCOPE_IDENTITY(); END ";
 
                                 if (UpdateExistingMasterData)
                                 {
                                     SQl += " ELSE ";
-                                    SQl += " BEGIN UPDATE Process_" + Pid + "_Master SET SAN_FileName = '" + FileName + "',SAN_InsertDate = GETDATE(),SAN_DNC = " + IsSAN_DNC + ",Phone_No='" + sPhoneNo + "',USER_NAME='" + APIRecordObj[i].USER_NAME.Replace("'", "''") + "',TITLE='" + APIRecordObj[i].TITLE.Replace("'", "''") + "',DESCRIPTION='" + APIRecordObj[i].DESCRIPTION.Replace("'", "''") + "',LEAP_AUTH_ID='" + APIRecordObj[i].LEAP_AUTH_ID.Replace("'", "''") + "',GLUSR_USR_ID='" + APIRecordObj[i].GLUSR_USR_ID.Replace("'", "''") + "',S_Mobile='" + APIRecordObj[i].S_Mobile.Replace("'", "''") + "',Secondary_Mobile='"+ APIRecordObj[i].Secondary_Mobile.Replace("'", "''")+"',LEAD_TYPE='"+ APIRecordObj[i].LEAD_TYPE.Replace("'", "''")+"',SKILL_GROUP='"+ APIRecordObj[i].SKILL_GROUP.Replace("'", "''")+"',Master_CallBack="+CallBackDateTime+"";
+                                    SQl += " BEGIN UPDATE Process_" + Pid + "_Master SET SAN_FileName = '" + FileName + "',SAN_InsertDate = GETDATE(),SAN_DNC = " + IsSAN_DNC + ",Phone_No='" + sPhoneNo + "',USER_NAME='" + (APIRecordObj[i].USER_NAME ?? "").Replace("'", "''") + "',TITLE='" + (APIRecordObj[i].TITLE ?? "").Replace("'", "''") + "',DESCRIPTION='" + (APIRecordObj[i].DESCRIPTION ?? "").Replace("'", "''") + "',LEAP_AUTH_ID='" + APIRecordObj[i].LEAP_AUTH_ID.Replace("'", "''") + "',GLUSR_USR_ID='" + (APIRecordObj[i].GLUSR_USR_ID ?? "").Replace("'", "''") + "',S_Mobile='" + (APIRecordObj[i].S_Mobile ?? "").Replace("'", "''") + "',Secondary_Mobile='"+ (APIRecordObj[i].Secondary_Mobile ?? "").Replace("'", "''")+"',LEAD_TYPE='"+ (APIRecordObj[i].LEAD_TYPE ?? "").Replace("'", "''")+"',SKILL_GROUP='"+ (APIRecordObj[i].SKILL_GROUP ?? "").Replace("'", "''")+"',Master_CallBack="+CallBackDateTime+"";
                                     SQl += " WHERE " + PrimaryKey + " = '" + PrimarkyKeyValue + "';";
                                     SQl += " SELECT @Master_Id = Master_Id FROM Process_" + Pid + "_Master WHERE " + PrimaryKey + " = '" + PrimarkyKeyValue + "'; END";
                                 }

@@ -150,10 +150,10 @@ public partial class Radiate_InsertRecord : MyDataPage
 
 									qry += " BEGIN INSERT INTO Process_" + Pid + "_Master (SAN_InsertDate,SAN_FileName,Phone_No,SAN_DNC,GLID,LEADID,MOBILE_ALT,GL_NAME,COMP_NAME,LEAD_DATE,AUTHID,REDIRECTION_URL";
 
-									qry += ") VALUES(GETDATE(),'" + fileName + "','" + sPhoneNo + "'," + isDNC.ToString() + ",'" + objDataFields[i].GLID.Replace("'", "''") + "','" +
-																objDataFields[i].LEADID.Replace("'", "''") + "','" + objDataFields[i].MOBILE_ALT.Replace("'", "''") + "','" +
-																objDataFields[i].GL_NAME.Replace("'", "''") + "','" + objDataFields[i].COMP_NAME.Replace("'", "''") + "','" + objDataFields[i].LEAD_DATE.Replace("'", "''") + "','" +
-																objDataFields[i].AUTHID.Replace("'", "''") + "','" + objDataFields[i].REDIRECTION_URL.Replace("'", "''") + "'";
+									qry += ") VALUES(GETDATE(),'" + fileName + "','" + sPhoneNo + "'," + isDNC.ToString() + ",'" + (objDataFields[i].GLID ?? "").Replace("'", "''") + "','" +
+																(objDataFields[i].LEADID ?? "").Replace("'", "''") + "','" + (objDataFields[i].MOBILE_ALT ?? "").Replace("'", "''") + "','" +
+																(objDataFields[i].GL_NAME ?? "").Replace("'", "''") + "','" + (objDataFields[i].COMP_NAME ?? "").Replace("'", "''") + "','" + (objDataFields[i].LEAD_DATE ?? "").Replace("'", "''") + "','" +
+																objDataFields[i].AUTHID.Replace("'", "''") + "','" + (objDataFields[i].REDIRECTION_URL ?? "").Replace("'", "''") + "'";
 
 									qry += "); SELECT @Master_Id = SCOPE_IDENTITY(); END ";
 
@@ -162,10 +162,10 @@ public partial class Radiate_InsertRecord : MyDataPage
 										qry += " ELSE ";
 
 										qry += " BEGIN UPDATE Process_" + Pid + "_Master SET SAN_FileName = '" + fileName + "',SAN_InsertDate = GETDATE(),SAN_DNC = " + isDNC.ToString() +
-												",Phone_No='" + sPhoneNo + "',GLID='" + objDataFields[i].GLID.Replace("'", "''") + "',LEADID='" + objDataFields[i].LEADID.Replace("'", "''") +
-											   "',MOBILE_ALT='" + objDataFields[i].MOBILE_ALT.Replace("'", "''") + "',GL_NAME='" + objDataFields[i].GL_NAME.Replace("'", "''") +
-											   "',COMP_NAME='" + objDataFields[i].COMP_NAME.Replace("'", "''") + "',LEAD_DATE='" + objDataFields[i].LEAD_DATE.Replace("'", "''") +
-											   "',AUTHID='" + objDataFields[i].AUTHID.Replace("'", "''") + "',REDIRECTION_URL='" + objDataFields[i].REDIRECTION_URL.Replace("'", "''") + "'";
+												",Phone_No='" + sPhoneNo + "',GLID='" + (objDataFields[i].GLID ?? "").Replace("'", "''") + "',LEADID='" + (objDataFields[i].LEADID ?? "").Replace("'", "''") +
+											   "',MOBILE_ALT='" + (objDataFields[i].MOBILE_ALT ?? "").Replace("'", "''") + "',GL_NAME='" + (objDataFields[i].GL_NAME ?? "").Replace("'", "''") +
+											   "',COMP_NAME='" + (objDataFields[i].COMP_NAME ?? "").Replace("'", "''") + "',LEAD_DATE='" + (objDataFields[i].LEAD_DATE ?? "").Replace("'", "''") +
+											   "',AUTHID='" + objDataFields[i].AUTHID.Replace("'", "''") + "',REDIRECTION_URL='" + (objDataFields[i].REDIRECTION_URL ?? "").Replace("'", "''") + "'";
 
 										qry += " WHERE " + PrimaryKey + " = '" + PrimarkyKeyValue + "'; SELECT @Master_Id = Master_Id FROM Process_" + Pid +
 											   "_Master WHERE " + PrimaryKey + " = '" + PrimarkyKeyValue + "'; END";

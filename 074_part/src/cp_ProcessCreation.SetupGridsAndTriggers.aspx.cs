@@ -346,7 +346,7 @@ public partial class cp_ProcessCreation : MyDataPage, IRequiresSessionState
         {
             string Sort_Value = FunctionClassObj.ExecuteScalarString("SELECT ISNULL(Calling_Order_By,'') FROM Process WHERE pid = " + Pid);
             string Function_Name = "IPCapture" + Pid;
-            if (Sort_Value.ToLower().Trim() != Calling_Order_By.Text.ToLower().Trim() || !FunctionClassObj.IsProcedureExist(Function_Name) || Dial_Randomly.Checked != FunctionClassObj.StringToBoolean(Dial_Randomly.ToolTip))
+            if (Sort_Value.ToLower().Trim() != Calling_Order_By.Text.ToLower().Trim() || !FunctionClassObj.IsProcedureExist(Function_Name) || Dial_Randomly.Checked != FunctionClassObj.StringToBoolean(Dial_Randomly.ToolTip) || Allow_Set_DNC.Checked != FunctionClassObj.StringToBoolean(Allow_Set_DNC.ToolTip))
             {
                 if (FunctionClassObj.IsProcedureExist(Function_Name))
                 {

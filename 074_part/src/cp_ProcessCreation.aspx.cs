@@ -131,6 +131,8 @@ public partial class cp_ProcessCreation : MyDataPage
                 Process_Recording_Folder.Text = dtMain.Rows[0]["Process_Recording_Folder"].ToString();
                 Duplicate_No_In_Campaign.Checked = FunctionClassObj.StringToBoolean(dtMain.Rows[0]["Duplicate_No_In_Campaign"]);
                 FunctionClassObj.SelectValue(ref Allow_Set_DNC, dtMain.Rows[0]["Allow_Set_DNC"].ToString());
+                // As Dial_Randomly's, the tooltip keeps the loaded flag, so a change rebuilds the dial procedure.
+                Allow_Set_DNC.ToolTip = Allow_Set_DNC.Checked.ToString();
                 FunctionClassObj.SelectValue(ref Allow_Agent_View_Queue_Status, dtMain.Rows[0]["Allow_Agent_View_Queue_Status"].ToString());
                 FunctionClassObj.SelectValue(ref Mask_Email_Id, dtMain.Rows[0]["Mask_Email_Id"].ToString());
                 Call_back_Interval_Time.Text = dtMain.Rows[0]["Call_back_Interval_Time"].ToString();

@@ -441,12 +441,9 @@ public partial class CallTransfer : MyDataPage
                 }
             }
         }
-        catch
+        catch (Exception ex)
         {
-            for (int i = 0; dtProgressivedialing.Columns.Count > i; i++)
-            {
-                Response.Write(dtProgressivedialing.Columns[i].ColumnName);
-            }
+            DisplayMessage(ex.Message);
         }
         return false;
     }

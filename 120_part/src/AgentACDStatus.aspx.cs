@@ -124,7 +124,7 @@ public partial class AgentACDStatus : System.Web.UI.Page
     }
     protected void GVACD_Status_Sorting(object sender, GridViewSortEventArgs e)
     {
-        this.Session["OrderBy"] = e.SortExpression;
+        this.ViewState["OrderBy"] = e.SortExpression;
         BindData();
     }
     public void BindData()
@@ -146,6 +146,8 @@ public partial class AgentACDStatus : System.Web.UI.Page
                         dtTemp.AcceptChanges();
                     }
                 }
+                if (this.ViewState["OrderBy"] != null) // by process first, as the grid groups its rows by it
+                    dtTemp = FunctionClassObj.SortDataTable(dtTemp, "Process_Name," + Convert.ToString(this.ViewState["OrderBy"]));
                 GVACD_Status.DataSource = dtTemp;
                 GVACD_Status.DataBind();
             }

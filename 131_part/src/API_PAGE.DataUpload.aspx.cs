@@ -141,7 +141,6 @@ public partial class API_PAGE1 : API_PAGE, IRequiresSessionState
             string customid = string.Empty;
             if (ph_no_field != "")
             {
-                ph_no_field = "Lead_id";
                 customid = Request["data"][i][ph_no_field.ToString()].ToString();
             }
             else

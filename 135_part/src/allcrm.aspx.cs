@@ -636,11 +636,11 @@ public partial class Evladex_allcrm : MyDataPage, System.Web.SessionState.IRequi
                             htmlEditor.ID = Field_Name;
                             if (Agent_Editable == false)
                             {
-                                htmlEditor.Enabled = true;
+                                htmlEditor.Enabled = false;
                             }
                             else
                             {
-                                htmlEditor.Enabled = false;
+                                htmlEditor.Enabled = true;
                             }
                             htmlEditor.Width = Control_Width;
                             htmlEditor.Height = 250;

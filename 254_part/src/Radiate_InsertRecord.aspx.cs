@@ -167,11 +167,11 @@ public partial class Radiate_InsertRecord : MyDataPage
                                 }
 
                                 Cid = "1";
-                                if (objreq[i].SKILL_GROUP.Replace("'", "''") == "1")
+                                if ((objreq[i].SKILL_GROUP ?? "").Replace("'", "''") == "1")
                                 {
                                     Cid = "4";
                                 }
-                                else if (objreq[i].SKILL_GROUP.Replace("'", "''") == "0")
+                                else if ((objreq[i].SKILL_GROUP ?? "").Replace("'", "''") == "0")
                                 {
                                     Cid = "1";
                                 }
@@ -190,7 +190,7 @@ public partial class Radiate_InsertRecord : MyDataPage
 
                                 int iDNC = 0;
                                 int iMasterCount = ExecuteScalar(sSQLCollection, "SELECT master_id FROM Process_" + Pid + "_Master WHERE " + PrimaryKey + "= '" + PrimarkyKeyValue + "'");
-                                if (iMasterCount <= 0)
+                                if (iMasterCount > 0)
                                 {
                                     UpdateExistingMasterData = true;
                                 }
@@ -198,7 +198,7 @@ public partial class Radiate_InsertRecord : MyDataPage
                                 {
                                     UpdateExistingMasterData = false;
                                 }
-                                if (objreq[i].CallBackDateTime != "")
+                                if (!string.IsNullOrEmpty(objreq[i].CallBackDateTime))
                                 {
                                     CallBackDateTime = "'" + (objreq[i].CallBackDateTime ?? "").Replace("'", "''") + "'";
                                 }
@@ -214,12 +214,12 @@ public partial class Radiate_InsertRecord : MyDataPage
                                 " IF ISNULL(@Master_Id,0)<=0 " + (PrimaryKey == "Phone_No" ? " OR (SELECT Duplicate_No_In_Process FROM Process WHERE Pid = " + Pid + ") = 1" : "") + " BEGIN " +
                                 " INSERT INTO Process_" + Pid + "_Master (SAN_InsertDate,SAN_FileName,Phone_No,SAN_DNC,USER_NAME,TITLE,DESCRIPTION,LEAP_AUTH_ID,GLUSR_USR_ID,S_Mobile,Secondary_Mobile,LEAD_TYPE,SKILL_GROUP";
                                 string sSQLValues = ") " +
-                                " VALUES(GETDATE(),'" + sFileName + "','" + sPhoneNo + "'," + iDNC.ToString() + ",'" + objreq[i].USER_NAME.Replace("'", "''") + "','" + objreq[i].TITLE.Replace("'", "''") + "','" + objreq[i].DESCRIPTION.Replace("'", "''") + "','" + objreq[i].LEAP_AUTH_ID.Replace("'", "''") + "','" + objreq[i].GLUSR_USR_ID.Replace("'", "''") + "','" + objreq[i].S_Mobile.Replace("'", "''") + "','" + objreq[i].Secondary_Mobile.Replace("'", "''") + "','" + objreq[i].LEAD_TYPE.Replace("'", "''") + "','" + objreq[i].SKILL_GROUP.Replace("'", "''") + "'";
+                                " VALUES(GETDATE(),'" + sFileName + "','" + sPhoneNo + "'," + iDNC.ToString() + ",'" + (objreq[i].USER_NAME ?? "").Replace("'", "''") + "','" + (objreq[i].TITLE ?? "").Replace("'", "''") + "','" + (objreq[i].DESCRIPTION ?? "").Replace("'", "''") + "','" + objreq[i].LEAP_AUTH_ID.Replace("'", "''") + "','" + (objreq[i].GLUSR_USR_ID ?? "").Replace("'", "''") + "','" + (objreq[i].S_Mobile ?? "").Replace("'", "''") + "','" + (objreq[i].Secondary_Mobile ?? "").Replace("'", "''") + "','" + (objreq[i].LEAD_TYPE ?? "").Replace("'", "''") + "','" + (objreq[i].SKILL_GROUP ?? "").Replace("'", "''") + "'";
                                 sSQLProcess += sSQLValues + "); SELECT @Master_Id = SCOPE_IDENTITY(); END ";
                                 if (UpdateExistingMasterData)
                                 {
                                     sSQLProcess += " ELSE ";
-                                    sSQLProcess += " BEGIN UPDATE Process_" + Pid + "_Master SET SAN_FileName = '" + sFileName + "',SAN_InsertDate = GETDATE(),SAN_DNC = " + iDNC.ToString() + ",Phone_No='" + sPhoneNo + "',USER_NAME='" + objreq[i].USER_NAME.Replace("'", "''") + "',TITLE='" + objreq[i].TITLE.Replace("'", "''") + "',DESCRIPTION='" + objreq[i].DESCRIPTION.Replace("'", "''") + "',LEAP_AUTH_ID='" + objreq[i].LEAP_AUTH_ID.Replace("'", "''") + "',GLUSR_USR_ID='" + objreq[i].GLUSR_USR_ID.Replace("'", "''") + "',S_Mobile='" + objreq[i].S_Mobile.Replace("'", "''") + "',Secondary_Mobile='" + objreq[i].Secondary_Mobile.Replace("'", "''") + "',LEAD_TYPE='" + objreq[i].LEAD_TYPE.Replace("'", "''") + "',SKILL_GROUP='" + objreq[i].SKILL_GROUP.Replace("'", "''") + "'";
+                                    sSQLProcess += " BEGIN UPDATE Process_" + Pid + "_Master SET SAN_FileName = '" + sFileName + "',SAN_InsertDate = GETDATE(),SAN_DNC = " + iDNC.ToString() + ",Phone_No='" + sPhoneNo + "',USER_NAME='" + (objreq[i].USER_NAME ?? "").Replace("'", "''") + "',TITLE='" + (objreq[i].TITLE ?? "").Replace("'", "''") + "',DESCRIPTION='" + (objreq[i].DESCRIPTION ?? "").Replace("'", "''") + "',LEAP_AUTH_ID='" + objreq[i].LEAP_AUTH_ID.Replace("'", "''") + "',GLUSR_USR_ID='" + (objreq[i].GLUSR_USR_ID ?? "").Replace("'", "''") + "',S_Mobile='" + (objreq[i].S_Mobile ?? "").Replace("'", "''") + "',Secondary_Mobile='" + (objreq[i].Secondary_Mobile ?? "").Replace("'", "''") + "',LEAD_TYPE='" + (objreq[i].LEAD_TYPE ?? "").Replace("'", "''") + "',SKILL_GROUP='" + (objreq[i].SKILL_GROUP ?? "").Replace("'", "''") + "'";
 
                                     sSQLProcess += " WHERE " + PrimaryKey + " = '" + PrimarkyKeyValue + "';";
                                     sSQLProcess += "  END";

@@ -216,7 +216,7 @@ public partial class Admin_ChatShortCuts : MyDataPage
             }
         }
         
-        if (FunctionClassObj.ExecuteScalar("select count(*) from " + TableName + " where PID = " + ddlProcessName.SelectedValue + " and CID = " + ddlCampaignName.SelectedValue + " and ShortCuts = '" + txtShortCutCode.Text.Replace("'", "''") + "' ") > 0)
+        if (FunctionClassObj.CheckExisting(TableName, "PID = " + ddlProcessName.SelectedValue + " and CID = " + ddlCampaignName.SelectedValue + " and ShortCuts = '" + txtShortCutCode.Text.Replace("'", "''") + "' ", lblMode.Text, rowId))
         { 
             Master.DisplayError("Chat Shortcut Code already Exists for the selected campaign. Please enter valid inputs.");
             return false;
@@ -276,7 +276,7 @@ public partial class Admin_ChatShortCuts : MyDataPage
                 break;
             case "Delete":
                 rowId = Convert.ToInt32(lblRowId.Text);
-                if (FunctionClassObj.ExecuteScalar("Select count(Id) From Chat_ShortCuts_test where Id ='" + lblChatShortcutId.Text + "'") <= 0)
+                if (FunctionClassObj.ExecuteScalar("Select count(Id) From " + TableName + " where Id ='" + lblChatShortcutId.Text + "'") > 0)
                 {
                     
                     base.MyRefresh("Delete");

@@ -136,7 +136,7 @@ public partial class Report : System.Web.UI.Page
 
             if (Convert.ToString(Request.QueryString["Report"]) == "Ticket Detail")
             {
-                SQLQuery = "SELECT Ticket_Id,Message_Id,Convert(Varchar,Message_Date,103) + ' ' + Convert(Varchar,Message_Date,108) Message_Date,[From],[To],Status,Agent_Name,[Type],Email_Status,No_Of_Try FROM Message_Master WHERE 1 = 1" + SQLCondition + " ORDER BY Message_Date";
+                SQLQuery = "SELECT Ticket_Id,Message_Id,Convert(Varchar,Message_Date,103) + ' ' + Convert(Varchar,Message_Date,108) Message_Date,[From],[To],Status,Agent_Name,[Type],Email_Status,No_Of_Try FROM Message_Master WHERE Ticket_Id IN (SELECT Ticket_Id FROM Ticket_Master WHERE 1 = 1" + SQLCondition1 + ") ORDER BY Message_Date";
                 dsTicketSummery.Tables.Add(FunciotnClassObj.Query(SQLQuery, SQLParameters.ToArray()));
 
                 myReport.Load(Server.MapPath("TicketDetail.rpt"));

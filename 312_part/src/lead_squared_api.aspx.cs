@@ -120,11 +120,10 @@ public partial class lead_squared_api : System.Web.UI.Page
                         ContactLead.DestinationNumber = dtmasterr.Rows[0]["Phone_No"].ToString();
                     }
                     ContactLead.DisplayNumber = dtExtension.Rows[0]["did_no"].ToString();
-                    // Status is set from the extension's derived direction (Inbound, Outbound or
-                    // the raw State), while Direction is always sent as "Inbound" regardless of
-                    // the branch above.
-                    ContactLead.Status = dtExtension.Rows[0]["direction"].ToString();
-                    ContactLead.Direction = "Inbound";
+                    // The popup reports an answered call; Direction is the extension's derived
+                    // direction (Inbound, Outbound or the raw State), as in the branch above.
+                    ContactLead.Status = "answer";
+                    ContactLead.Direction = dtExtension.Rows[0]["Direction"].ToString();
                     ContactLead.CallSessionId = dtExtension.Rows[0]["Unique_Id"].ToString();
                     ContactLead.CallDuration = "0";
                     // "HH" is the 24-hour clock, so 14:05 is sent as 14:05.
@@ -216,8 +215,8 @@ public partial class lead_squared_api : System.Web.UI.Page
             // The session id comes from btnTime's tooltip, which Page_Load fills from the popup
             // response's LSQCallSessionId. It is only present when this runs on a postback of the
             // same page (btnIdle); on the AfterSave query-string path Page_Load never sets it, so
-            // the value is empty there.
-            ContactLead.CallSessionId = btnTime.ToolTip;
+            // the call's own id from the log row is sent there.
+            ContactLead.CallSessionId = btnTime.ToolTip != "" ? btnTime.ToolTip : dtlogg.Rows[0]["crm_unique_id"].ToString();
             ContactLead.AgentName = dtlogg.Rows[0]["Agent_Name"].ToString();
 
             string json = JsonConvert.SerializeObject(ContactLead);

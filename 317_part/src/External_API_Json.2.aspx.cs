@@ -915,9 +915,17 @@ public partial class External_API_Json : System.Web.UI.Page
                     }
                     _PhoneNo = _PhoneNo.Substring(0, _PhoneNo.Length - 1);
 
-                    string sql = " select Phone_No,Agent_Name,Dial_Mode, [callStatus],Start_Time [Call Time], Campaign_Name " +
-                                " from process_1_log pl Join Campaign_Master cm on cm.Campaign_Id = pl.Campaign_Id "+
+                    // Each process logs its calls in its own table, so the log of every process that has one is searched.
+                    string sql = string.Empty;
+                    foreach (DataRow process in func.GetData("select Pid from Process").Rows)
+                    {
+                        if (func.IsTableExist("Process_" + process["Pid"] + "_Log"))
+                        {
+                            sql += (sql == "" ? "" : " UNION ALL ") + " select Phone_No,Agent_Name,Dial_Mode, [callStatus],Start_Time [Call Time], Campaign_Name " +
+                                " from process_" + process["Pid"] + "_log pl Join Campaign_Master cm on cm.Campaign_Id = pl.Campaign_Id "+
                                 " where Phone_No in ("+ _PhoneNo +")";
+                        }
+                    }
                     DataTable dt = func.GetData(sql);
                     if (dt.Rows.Count > 0)
                     {

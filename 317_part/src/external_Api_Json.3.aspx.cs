@@ -38,10 +38,17 @@ public partial class External_API_Json : System.Web.UI.Page
                     else
                     {
                         string ExtNo = datas.ExtNo;
+                        // A request that names the agent only acts on the agent's extension.
+                        if (string.IsNullOrEmpty(ExtNo))
+                        {
+                            DataTable dtExt = func.Query("select Extention_No from Admin_Extention_Master where Agent_Name=@AgentName", new SqlParameter("@AgentName", (datas.AgentName ?? "").Trim()));
+                            ExtNo = dtExt.Rows.Count > 0 ? dtExt.Rows[0]["Extention_No"].ToString() : "";
+                        }
                         // The lookup takes both the extension number and the agent name. Either
-                        // one alone is enough to pass the earlier null check, and a false result
-                        // ends the request with code 1014 before any update.
-                        if (GetExtNo(datas.ExtNo, datas.AgentName) == false)
+                        // one alone is enough to pass the earlier null check, and a false result,
+                        // or an agent name that no extension carries, ends the request with code
+                        // 1014 before any update.
+                        if (GetExtNo(datas.ExtNo, datas.AgentName) == false || ExtNo == "")
                         {
                             External_API_Json.SetResponse<string>("Either Agent Not Login OR Not Exists or extention no not exists", "1014");
                             return;

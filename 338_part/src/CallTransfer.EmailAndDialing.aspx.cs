@@ -430,10 +430,10 @@ public partial class CallTransfer : MyDataPage
                     FunctionClassObj.ExecuteCommand("UPDATE Campaign_" + lblprocessid.Text + "_Mapping SET Dialed = 'True',Call_Again_Time = NULL,Call_Again_PhoneNo = NULL,Call_Again_Type = NULL WHERE SrNo = " + dtProgressivedialing.Rows[0]["SrNo"].ToString());
             }
         }
-        catch (Exception)
+        catch (Exception ex)
         {
-            for (i = 0; dtProgressivedialing.Columns.Count > i; i++)
-                Response.Write(dtProgressivedialing.Columns[i].ColumnName);
+            ShowError.Visible = true;
+            ErrorMessage.Text = ex.Message;
         }
         return false;
     }

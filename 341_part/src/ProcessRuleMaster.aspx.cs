@@ -49,7 +49,7 @@ public partial class Admin_ProcessRuleMaster : System.Web.UI.Page
         }
         for (int i = 0; i < dtTemp.Rows.Count; i++)
         {
-            if (dtTemp.Rows[i]["Field_Name"].ToString() == "")
+            if (dtTemp.Rows[i]["Field_Name"].ToString() == "--Select--")
             {
                 Master.DisplayError("Please Select field name");
                 ((DropDownList)gvDetails.Rows[i].FindControl("Field_Name")).Focus();
@@ -61,7 +61,7 @@ public partial class Admin_ProcessRuleMaster : System.Web.UI.Page
                 ((TextBox)gvDetails.Rows[i].FindControl("Field_Value")).Focus();
                 return;
             }
-            if (dtTemp.Rows[i]["Agent_Name"].ToString() == "")
+            if (dtTemp.Rows[i]["Agent_Name"].ToString() == "--Select--")
             {
                 Master.DisplayError("Please select Agent Name");
                 ((DropDownList)gvDetails.Rows[i].FindControl("Agent_Name")).Focus();

@@ -187,7 +187,7 @@ public partial class TicketStatus : System.Web.UI.Page
 
             if (chk != null)
             {
-                if (chk.Checked) { FunctionClassObj.ExecuteCommand("DELETE Ticket_Master WHERE Ticket_Id = " + chk.ToolTip.ToString()); }
+                if (chk.Checked) { FunctionClassObj.ExecuteCommand("DELETE TMS_Ticket_Master WHERE Ticket_Id = " + chk.ToolTip.ToString()); }
 
             }
         }

@@ -101,18 +101,18 @@ public partial class Radiate_InsertRecord : MyDataPage
 
                                 string sInsertCommand = "DECLARE @Master_Id Int; IF NOT EXISTS(SELECT " + PrimaryKey + " FROM Process_" + Pid + "_Master WHERE " + PrimaryKey + "= '" + PrimarkyKeyValue + "') " + (PrimaryKey == "Phone_No" ? " OR (SELECT Duplicate_No_In_Process FROM Process WHERE Pid = " + Pid + ") = 1" : "") + " BEGIN INSERT INTO Process_" + Pid + "_Master (SAN_InsertDate,SAN_FileName,Phone_No,SAN_DNC,USER_NAME,TITLE,DESCRIPTION,LEAP_AUTH_ID,GLUSR_USR_ID,S_Mobile,Secondary_Mobile,LEAD_TYPE,SKILL_GROUP";
 
-                                sInsertCommand += ") VALUES(GETDATE(),'" + IDExtRef + "','" + sPhoneNo + "'," + iDNC + ",'" + myDetails[i].USER_NAME.Replace("'", "''") + "','" + myDetails[i].TITLE.Replace("'", "''") + "','" + myDetails[i].DESCRIPTION.Replace("'", "''") + "','" + myDetails[i].LEAP_AUTH_ID.Replace("'", "''") +
-                                         "','" + myDetails[i].GLUSR_USR_ID.Replace("'", "''") + "','" + myDetails[i].S_Mobile.Replace("'", "''") + "','" + myDetails[i].Secondary_Mobile.Replace("'", "''") + "','" + (myDetails[i].LEAD_TYPE ?? "").Replace("'", "''") + "','" + (myDetails[i].SKILL_GROUP ?? "").Replace("'", "''") + "'";
+                                sInsertCommand += ") VALUES(GETDATE(),'" + IDExtRef + "','" + sPhoneNo + "'," + iDNC + ",'" + (myDetails[i].USER_NAME ?? "").Replace("'", "''") + "','" + (myDetails[i].TITLE ?? "").Replace("'", "''") + "','" + (myDetails[i].DESCRIPTION ?? "").Replace("'", "''") + "','" + myDetails[i].LEAP_AUTH_ID.Replace("'", "''") +
+                                         "','" + (myDetails[i].GLUSR_USR_ID ?? "").Replace("'", "''") + "','" + (myDetails[i].S_Mobile ?? "").Replace("'", "''") + "','" + (myDetails[i].Secondary_Mobile ?? "").Replace("'", "''") + "','" + (myDetails[i].LEAD_TYPE ?? "").Replace("'", "''") + "','" + (myDetails[i].SKILL_GROUP ?? "").Replace("'", "''") + "'";
                                 sInsertCommand += "); SELECT @Master_Id = SCOPE_IDENTITY(); END ";
 
                                 if (UpdateExisting)
                                 {
                                     sInsertCommand += " ELSE ";
                                     sInsertCommand += " BEGIN UPDATE Process_" + Pid + "_Master SET SAN_FileName = '" + IDExtRef + "',SAN_InsertDate = GETDATE(),SAN_DNC = " + iDNC + ",Phone_No='" + sPhoneNo +
-                                        "',USER_NAME='" + myDetails[i].USER_NAME.Replace("'", "''") + "',TITLE='" + myDetails[i].TITLE.Replace("'", "''") +
-                                        "',DESCRIPTION='" + myDetails[i].DESCRIPTION.Replace("'", "''") +
-                                        "',LEAP_AUTH_ID='" + myDetails[i].LEAP_AUTH_ID.Replace("'", "''") + "',GLUSR_USR_ID='" + myDetails[i].GLUSR_USR_ID.Replace("'", "''") +
-                                        "',S_Mobile='" + myDetails[i].S_Mobile.Replace("'", "''") + "',Secondary_Mobile='" + myDetails[i].Secondary_Mobile.Replace("'", "''") + "',LEAD_TYPE='" + (myDetails[i].LEAD_TYPE ?? "").Replace("'", "''") + "',SKILL_GROUP='" + (myDetails[i].SKILL_GROUP ?? "").Replace("'", "''") + "'";
+                                        "',USER_NAME='" + (myDetails[i].USER_NAME ?? "").Replace("'", "''") + "',TITLE='" + (myDetails[i].TITLE ?? "").Replace("'", "''") +
+                                        "',DESCRIPTION='" + (myDetails[i].DESCRIPTION ?? "").Replace("'", "''") +
+                                        "',LEAP_AUTH_ID='" + myDetails[i].LEAP_AUTH_ID.Replace("'", "''") + "',GLUSR_USR_ID='" + (myDetails[i].GLUSR_USR_ID ?? "").Replace("'", "''") +
+                                        "',S_Mobile='" + (myDetails[i].S_Mobile ?? "").Replace("'", "''") + "',Secondary_Mobile='" + (myDetails[i].Secondary_Mobile ?? "").Replace("'", "''") + "',LEAD_TYPE='" + (myDetails[i].LEAD_TYPE ?? "").Replace("'", "''") + "',SKILL_GROUP='" + (myDetails[i].SKILL_GROUP ?? "").Replace("'", "''") + "'";
 
                                     sInsertCommand += " WHERE " + PrimaryKey + " = '" + PrimarkyKeyValue + "';";
                                     sInsertCommand += " SELECT @Master_Id = Master_Id FROM Process_" + Pid + "_Master WHERE " + PrimaryKey + " = '" + PrimarkyKeyValue + "'; END";

@@ -112,8 +112,7 @@ public partial class GALSALIXCallWaiting : System.Web.UI.Page
                     responseData deserialized = JsonConvert.DeserializeObject<responseData>(result);
 
                     // The session id returned by the service is kept in this tooltip. View state
-                    // carries it to later postbacks, where it is sent as both StartTime and
-                    // CallSessionId.
+                    // carries it to later postbacks, where it is sent as CallSessionId.
                     btnTime.ToolTip = deserialized.LSQCallSessionId;
                     Response.Write(result.ToString());
                 }
@@ -141,9 +140,19 @@ public partial class GALSALIXCallWaiting : System.Web.UI.Page
         string strTransfer_RefId = Session["PID"].ToString();
         DataTable dt = FunctionClassObj.GetData("SELECT * FROM Process_" + strTransfer_RefId + "_Master Where Master_Id='" + SqlText(Request.QueryString["MasterId"].ToString()) + "'");
         // TOP 1 with descending LOG_ID gives the most recent log row for this master record.
-        DataTable dtLog = FunctionClassObj.GetData("SELECT top 1 * FROM Process_" + strTransfer_RefId + "_Log WHERE MasterId='" + SqlText(Request.QueryString["MasterId"].ToString()) + "' ORDER BY LOG_ID DESC");
+        DataTable dtLog = FunctionClassObj.GetData("SELECT top 1 * FROM Process_" + strTransfer_RefId + "_Log WHERE Master_Id='" + SqlText(Request.QueryString["MasterId"].ToString()) + "' ORDER BY LOG_ID DESC");
         // The log row's crm_unique_id links it to its sub-log row.
         string RecordingUrl = FunctionClassObj.ExecuteScalarString("SELECT rec_file FROM Process_" + strTransfer_RefId + "_SubLog WHERE crm_unique_id='" + SqlText(dtLog.Rows[0]["crm_unique_id"].ToString()) + "'");
+        // On a first load with AfterSave nothing has set the tooltips yet: the call's log row gives
+        // its start time and id instead.
+        if (btnIdle.ToolTip == "")
+        {
+            btnIdle.ToolTip = Convert.ToDateTime(dtLog.Rows[0]["Start_Time"]).ToString("yyyy-MM-dd HH:mm:ss");
+        }
+        if (btnTime.ToolTip == "")
+        {
+            btnTime.ToolTip = dtLog.Rows[0]["crm_unique_id"].ToString();
+        }
     
         HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(Url);
         httpWebRequest.ContentType = "application/x-www-form-urlencoded";
@@ -162,8 +171,8 @@ public partial class GALSALIXCallWaiting : System.Web.UI.Page
             r1.CallDuration = FunctionClassObj.ExecuteScalarString("SELECT DATEDIFF(SS,'" + SqlText(btnIdle.ToolTip) + "','" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "')");
             r1.Status = "";
             r1.CallNotes = "";
-            // The recording file name comes from the latest log row.
-            r1.ResourceURL = dtLog.Rows[0]["Rec_File_Name"].ToString();
+            // The recording file comes from the latest log row's sub-log row.
+            r1.ResourceURL = RecordingUrl;
             r1.Direction = "inbound";
             r1.CallSessionId = btnTime.ToolTip;            
             r1.AgentName = Session["Agent_Name"].ToString();

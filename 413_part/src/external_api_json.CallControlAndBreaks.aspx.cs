@@ -286,9 +286,17 @@ public partial class external_api_json1 : System.Web.UI.Page, System.Web.Session
                         tempphone = tempphone + "'" + str[i].ToString().Replace("'", "''") + "',";
                     }
                     tempphone = tempphone.Substring(0, tempphone.Length - 1);
-                    string sSearchQry = @"select Phone_No,Agent_Name,Dial_Mode, [callStatus],Start_Time [Call Time], Campaign_Name
-                                from process_1_log pl Join Campaign_Master cm on cm.Campaign_Id = pl.Campaign_Id
+                    // Each process logs its calls in its own table, so the log of every process that has one is searched.
+                    string sSearchQry = string.Empty;
+                    foreach (DataRow process in func.GetData("select Pid from Process").Rows)
+                    {
+                        if (func.IsTableExist("Process_" + process["Pid"] + "_Log"))
+                        {
+                            sSearchQry += (sSearchQry == "" ? "" : " UNION ALL ") + @"select Phone_No,Agent_Name,Dial_Mode, [callStatus],Start_Time [Call Time], Campaign_Name
+                                from process_" + process["Pid"] + @"_log pl Join Campaign_Master cm on cm.Campaign_Id = pl.Campaign_Id
                                 where Phone_No in (" + tempphone + ")";
+                        }
+                    }
 
                     #endregion
 
@@ -345,7 +353,7 @@ public partial class external_api_json1 : System.Web.UI.Page, System.Web.Session
                         strphoneno = func.ExecuteScalarString("select Extention_No from Admin_Extention_Master where Agent_name='" + (ajList.AgentName ?? "").Trim().Replace("'", "''") + "'");
                     }
 
-                    if (!GetExtNo(ajList.ExtNo, ajList.AgentName))
+                    if (!GetExtNo(ajList.ExtNo, ajList.AgentName) || string.IsNullOrEmpty(strphoneno))
                     {
                         SetResponse("Either Agent Not Login OR Not Exists or extention no not exists", "1014"); return;
                     }

@@ -277,10 +277,18 @@ public void Barging()
                     return;
                 }
 
-                string PhoneStatus = @"select Phone_No [mobNo],Agent_Name [tsoCode],Dial_Mode callMode, [callStatus],
+                // Each process logs its calls in its own table, so the log of every process that has one is searched.
+                string PhoneStatus = string.Empty;
+                foreach (DataRow process in FunctionClassObj.GetData("select Pid from Process").Rows)
+                {
+                    if (FunctionClassObj.IsTableExist("Process_" + process["Pid"] + "_Log"))
+                    {
+                        PhoneStatus += (PhoneStatus == "" ? "" : " UNION ALL ") + @"select Phone_No [mobNo],Agent_Name [tsoCode],Dial_Mode callMode, [callStatus],
                                 Format(Start_Time, 'dd-MM-yyyy') callDate,Convert(varchar(2), Start_Time, 108)callHour,Format(Start_Time, 'mm')callMinute, Campaign_Name queueName
-                                from process_1_log pl Join Campaign_Master cm on cm.Campaign_Id = pl.Campaign_Id
+                                from process_" + process["Pid"] + @"_log pl Join Campaign_Master cm on cm.Campaign_Id = pl.Campaign_Id
                                 where Phone_No = '" + EscapeSql(prm.mobNo) + "'";
+                    }
+                }
 
 
                 DataTable dt = FunctionClassObj.GetData(PhoneStatus);

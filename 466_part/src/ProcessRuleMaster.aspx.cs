@@ -71,6 +71,7 @@ public partial class ProcessRuleMaster : MyDataPage
         try
         {
             ddlProcessName.SelectedValue = "--Select--";
+            lblReportId.Text = string.Empty;
 
             dtTemp = FunctionClassObj.GetData("SELECT * FROM Report_Details WHERE Report_Id = -1");
             Session["Report_Details"] = dtTemp;

@@ -42,11 +42,13 @@ public class avtest : System.Web.UI.Page
         request.AddParameter("application/json", body, ParameterType.RequestBody);
         IRestResponse response = client.Execute(request);
 
-        dynamic json = JsonConvert.DeserializeObject(response.Content);
+        // An empty or non-JSON reply (the call failed or timed out) reads as null.
+        dynamic json = null;
+        try { json = JsonConvert.DeserializeObject(response.Content); } catch (JsonReaderException) { }
 
-        // A missing token property reads as null, and an empty token is caught below, so both
-        // count as failure and show the reply.
-        if (json.token != null)
+        // A null reply or a missing token property, and an empty token caught below, all count as
+        // failure and show the reply.
+        if (json != null && json.token != null)
         {
             if (json.token.ToString() != "")
             {
@@ -62,7 +64,7 @@ public class avtest : System.Web.UI.Page
         }
         else
         {
-            Response.Write(HttpUtility.HtmlEncode((string)json.ToString()));
+            Response.Write(HttpUtility.HtmlEncode(response.Content));
         }
     }
 }

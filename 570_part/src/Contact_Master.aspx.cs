@@ -268,11 +268,11 @@ public partial class ContactMaster : MyDataPage
                             Editor.ID = Field_Name;
                             if (User_Editable == false)
                             {
-                                Editor.Enabled = true;
+                                Editor.Enabled = false;
                             }
                             else
                             {
-                                Editor.Enabled = false;
+                                Editor.Enabled = true;
                             }
                             Editor.Width = Control_Width;
                             Editor.Height = 250;
@@ -390,9 +390,9 @@ public partial class ContactMaster : MyDataPage
                             {
                                 LabelSAN.Text = Server.HtmlEncode(Server.HtmlDecode(dtProcessMaster_Act.Rows[0][Field_Name].ToString()));
                             }
-                            else if (dtProcessLogTemp.Rows.Count > 0 && tableType == "Log" && Request.QueryString["Log_Id"] != null)
+                            else if (dtProcessLogTemp.Rows.Count > 0 && tableType == "Log" && Request.QueryString["LogId"] != null)
                             {
-                                LabelSAN.Text = Server.HtmlDecode(dtProcessLogTemp.Rows[0][Field_Name].ToString());
+                                LabelSAN.Text = Server.HtmlEncode(Server.HtmlDecode(dtProcessLogTemp.Rows[0][Field_Name].ToString()));
                             }
                             else
                             {
@@ -504,7 +504,7 @@ public partial class ContactMaster : MyDataPage
                                     }
                                     else if (dtProcessLogTemp.Rows.Count > 0 && tableType == "Log" && dtProcessLogTemp.Columns.Contains(ComboValues[0]))
                                     {
-                                        ColumnValue = dtProcessLogTemp.Rows[0][Field_Name].ToString();
+                                        ColumnValue = dtProcessLogTemp.Rows[0][ComboValues[0]].ToString();
                                     }
                                     Combo_Value = ComboValues[1].Replace("[Condition]", "N'" + ColumnValue.Replace("'", "''") + "'");
                                 }
@@ -696,7 +696,7 @@ public partial class ContactMaster : MyDataPage
                             {
                                 CheckBox1.Checked = FunctionClassObj.StringToBoolean(dtProcessMaster_Act.Rows[0][Field_Name].ToString());
                             }
-                            else if (dtProcessLogTemp.Rows.Count > 0 && tableType == "Master")
+                            else if (dtProcessLogTemp.Rows.Count > 0 && tableType == "Log" && Request.QueryString["LogId"] != null)
                             {
                                 CheckBox1.Checked = FunctionClassObj.StringToBoolean(dtProcessLogTemp.Rows[0][Field_Name].ToString());
                             }

@@ -223,6 +223,7 @@ public class FileMaster : MyDataPage, IRequiresSessionState
             }
         }
         else {
+            processId = FunctionClassObj.StringToInt(DdlProcess.SelectedValue);
             string strData = "SELECT File_Name,Campaign_Name,COUNT(SrNo) Total, SUM(CASE WHEN (Dialed = 1 OR (Dialed = 0 AND Call_Again_Time IS NOT NULL)) THEN 1 ELSE 0 END) DialedNumber,SUM(CASE WHEN Do_Not_Call = 1 THEN 1 ELSE 0 END) DND, SUM(CASE WHEN (Dialed = 1 AND Disposition IS NOT NULL) THEN 1 ELSE 0 END) AgentDisposed, SUM(CASE WHEN (Dialed = 1 AND Disposition IS NULL) THEN 1 ELSE 0 END) SystemDisposed, SUM(CASE WHEN (Dialed = 0 AND Call_Again_Time IS NULL) THEN 1 ELSE 0 END) NotDialed, SUM(CASE WHEN (Dialed = 0 AND Call_Again_Time IS NULL AND Disposition is  NULL AND Hangup_Cause IS NULL) THEN 1 ELSE 0 END) FreshNumber, SUM(CASE WHEN (Dialed = 0 AND Call_Again_Time IS NOT NULL AND Last_Call_Time IS NOT NULL) THEN 1 ELSE 0 END) Resheduled, SUM(CASE WHEN (Dialed = 0 AND Call_Again_Time IS NULL AND (Disposition is NOT NULL OR Hangup_Cause IS NOT NULL)) THEN 1 ELSE 0 END) CallAgain FROM Campaign_" + FunctionClassObj.StringToInt(DdlProcess.SelectedValue) + "_Mapping Campaign_Mapping JOIN Campaign_Master ON Campaign_Master.Campaign_Id = Campaign_Mapping.Campaign_Id " + " JOIN File_" + processId + "_Master ON File_" + processId + "_Master.File_Id = Campaign_Mapping.File_Id WHERE Mark_For_Deletion = 0 AND File_" + processId + "_Master.File_ID = " + FunctionClassObj.StringToInt(DdlFileName.SelectedValue) + " GROUP BY Campaign_Name,File_Name ORDER BY File_Name,Campaign_Name";
             dtMain = FunctionClassObj.GetData(strData);
             if (dtMain.Rows.Count > 0) {
@@ -249,7 +250,7 @@ public class FileMaster : MyDataPage, IRequiresSessionState
 
     protected void DdlProcess_SelectedIndexChanged(object sender, EventArgs e) {
         if (DdlProcess.SelectedValue != "--Select--") {
-            var processId = FunctionClassObj.StringToInt(Process_Name.SelectedValue);
+            var processId = FunctionClassObj.StringToInt(DdlProcess.SelectedValue);
             var mappingProcessId = FunctionClassObj.StringToInt(DdlProcess.SelectedValue);
             FunctionClassObj.BindDropDown(ref this.DdlFileName, "SELECT DISTINCT File_" + processId + "_Master.[File_Id],[File_Name] FROM File_" + processId + "_Master JOIN Campaign_" + mappingProcessId + "_Mapping ON Campaign_" + mappingProcessId + "_Mapping.File_Id = File_" + processId + "_Master.File_Id ORDER BY [FILE_NAME]");
         }

@@ -292,7 +292,8 @@ namespace AjaxControlToolkit
 
 namespace AjaxControlToolkit.HTMLEditor
 {
-    /// <summary>HTML editor: Content is shown in a textarea and read back from the post.</summary>
+    /// <summary>HTML editor: Content is shown in a textarea and read back from the post; a validator checks Content.</summary>
+    [ValidationProperty("Content")]
     public class Editor : WebControl, IPostBackDataHandler
     {
         public Editor() : base(HtmlTextWriterTag.Textarea) { }
